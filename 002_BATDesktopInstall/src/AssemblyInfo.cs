@@ -1,0 +1,8 @@
+using FrameworkBase.Business;
+using FrameworkBase.Business.Attributes;
+
+[FrameworkBase.Business.Attributes.DefaultNamespace("BATDesktopInstall")]
+
+sealed class AssemblyInfo
+{
+}

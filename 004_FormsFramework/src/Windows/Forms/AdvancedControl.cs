@@ -1,0 +1,19 @@
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+
+namespace FormsFramework.Windows.Forms
+{
+    /// <summary>
+    /// Plain Control subclass with no added behaviour.
+    /// </summary>
+    public class AdvancedControl : Control
+    {
+        #region Public Constructors
+
+        public AdvancedControl()
+        {
+        }
+
+        #endregion Public Constructors
+    }
+}

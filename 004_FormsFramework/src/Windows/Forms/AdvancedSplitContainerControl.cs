@@ -1,0 +1,39 @@
+namespace FormsFramework.Windows.Forms
+{
+  using System.ComponentModel;
+  using System.Windows.Forms;
+  using System.Drawing.Design;
+  using System.Drawing.Text;
+  using FormsFramework.Common;
+  using DevExpress.XtraEditors;
+  using DevExpress.XtraEditors.ViewInfo;
+  using DevExpress.XtraEditors.Registrator;
+
+  [ToolboxItem(true)]
+  public class AdvancedSplitContainerControl : DevExpress.XtraEditors.SplitContainerControl
+  {
+    #region Public Interface
+
+    public AdvancedSplitContainerControl()
+    {
+      // Both panels start without borders, matching the AdvancedPanel default.
+      this.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+      this.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+    }
+
+    #endregion
+
+    #region Members
+
+    /// <summary>
+    /// Only forwards to the base property, so both declarations read and write the same value.
+    /// </summary>
+    public new FixedPanelSplit FixedPanel
+    {
+      get { return base.FixedPanel; }
+      set { base.FixedPanel = value; }
+    }
+
+    #endregion
+  }
+}

@@ -1,0 +1,6 @@
+using FrameworkBase.Business.Attributes;
+
+[DefaultNamespace("InstallFramework")]
+internal sealed class AssemblyInfo
+{
+}

@@ -1,0 +1,21 @@
+using Configuration;
+using FormsFramework.Windows.Forms.Wizards;
+using FrameworkBase;
+using FrameworkBase.Log;
+using FrameworkBase.Utils;
+
+namespace InstallFramework.Business
+{
+	/// <summary>
+	/// Abstract base for install wizard states; adds nothing beyond WizardStateBO.
+	/// </summary>
+	public abstract class InstallBO : WizardStateBO
+	{
+		#region Constructors
+
+		protected InstallBO() : base()
+		{ }
+
+		#endregion
+	}
+}

@@ -1,0 +1,10 @@
+namespace BATDesktopLicenser.Proxy.Parameters
+{
+    [System.Serializable]
+    public class ParameterBase : FrameworkBase.Utils.Security.SecurityParameterBase
+    {
+        public ParameterBase()
+            : base()
+        { }
+    }
+}

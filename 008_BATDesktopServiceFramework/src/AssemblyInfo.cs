@@ -1,0 +1,8 @@
+using FrameworkBase.Business.Attributes;
+using FrameworkBase.Utils.Attributes;
+
+[DefaultNamespace(@"BATDesktopServiceFramework")]
+[DoNotObfuscate]
+internal sealed class AssemblyInfo
+{
+}

@@ -1,0 +1,18 @@
+using System;
+using FrameworkBase.Business;
+using FrameworkBase.Service;
+
+namespace BATDesktopServiceFramework.Web.Services.WebMethodParameters
+{
+    public class EmailCheckParameter : ParameterBase
+    {
+        public EmailCheckParameter() : base() { }
+        
+        public String Email
+        { 
+            get { return base.PropertyGet<String>("EMAIL", String.Empty); }
+            set { base.PropertySet<String>("EMAIL", value); }
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+using FrameworkBase.Service;
+using FrameworkBase.Utils;
+using FrameworkBase.Utils.Security;
+
+namespace BATDesktopServiceFramework.Web.Services.WebMethodResults
+{
+    public class ErrorLogResult : WebMethodResult
+    {
+        public ErrorLogResult() : base() { }
+        
+    }
+}

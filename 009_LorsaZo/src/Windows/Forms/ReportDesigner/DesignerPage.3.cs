@@ -1,0 +1,209 @@
+using FormsFramework.ContextMenu;
+using FormsFramework.Data;
+
+#if (NET2)
+using FormsFramework.Utils;
+#endif
+
+using FormsFramework.Windows.Forms.Data;
+using LorsaZo.Windows.Resources;
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using LorsaZo.Windows.Forms.ReportDesigner;
+using LorsaZo.Windows.Forms.ReportDesigner.Interface;
+using LorsaZo.Windows.Forms.ReportDesigner.Tools;
+using DevExpress.XtraGrid;
+using FormsFramework.Common.Actions;
+using FormsFramework.Common.CommandLine;
+using FormsFramework.Windows.Forms;
+using FormsFramework.Windows.Forms.Editors;
+using OlapFormsFramework.Windows.Olap;
+using OlapFormsFramework.Windows.Forms;
+using OlapFormsFramework.Windows.Forms.Grid;
+using OlapFormsFramework.Windows.Forms.Grid.FilterRules;
+using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
+using OlapFormsFramework.Windows.Forms.Grid.Range;
+using OlapFormsFramework.Windows.Forms.Grid.Range.Editor;
+using OlapFormsFramework.Windows.Forms.Metadata;
+using OlapFramework.Data;
+using OlapFramework.Definitions;
+using OlapFramework.Olap.Metadata;
+using OlapFramework.Olap;
+using OlapFramework;
+using OlapFramework.Olap.DataTables;
+using FrameworkBase.Data.Descriptions;
+using FrameworkBase.Utils;
+using FrameworkBase.Common.Errors;
+using FrameworkBase.Common.CommandLine;
+using FrameworkBase.Common.Actions;
+using LorsaZo.BSC.Attributes;
+using LorsaZo.Export.Tools;
+using LorsaZo.BSC.Structures;
+using LorsaZo.Windows.Forms.ReportDesigner.Export;
+using LorsaZo.Windows.Export.Tools;
+using LorsaZo.Data;
+using LorsaZo.Data.Reports;
+using LorsaZo.Data.Structures;
+using LorsaZo.Windows.Forms.ReportDesigner.DesignTypes;
+using LorsaZo.Windows.Forms.ReportDesigner.DataAttributes;
+using LorsaZo.Windows.Data;
+using LorsaZo.Windows.Export.Settings;
+using LorsaZo.Export.Common;
+using LorsaZo.Windows.Forms.Highlight;
+using LorsaZo.Windows.Forms.RowShadingRules;
+
+namespace LorsaZo.Windows.Forms.ReportDesigner
+{
+    public partial class DesignerPage : ReportPageBase
+    {
+        private void DataUpdateAfterFilterSortRemove(OlapDragableControl item, bool isCopyOrPaste)
+        {
+            OlapMeasureObjectBase result = (OlapMeasureObjectBase)item.Item;
+            string hierarchy = result.Hierarchy;
+            bool isRemoved = false;
+            StringBuilder removedItems = new StringBuilder();
+            string measureName = isCopyOrPaste
+                                     ? StringGet("DesignerPage_MSG_FilterSortRule_Columns")
+                                     : StringGet("DesignerPage_MSG_FilterSortRule_Rows");
+            OlapDragableContainer container = isCopyOrPaste ? this.efu.Columns : this.efu.Rows;
+            
+            foreach (SortingFilterDragableControl ctrl in container.ItemControls)
+            {
+                if (ctrl.XmlConfiguration != null && IsFilterSortRuleExists(ctrl.XmlConfiguration, hierarchy))
+                {
+                    isRemoved = true;
+                    removedItems.AppendLine(ctrl.Text);
+                }
+                    
+            }
+            if (isRemoved)
+            {
+                AdvancedMessageBox.Show(
+                    this,
+                    new string[]
+                        {
+                            StringGet(
+                                "DesignerPage_MSG_FilterSortRuleHierarchy"),
+                            removedItems.ToString(),
+                            StringGet(
+                                "DesignerPage_MSG_FilterSortRuleMeasure_Remove",
+                                measureName),
+                        },
+                    null, MessageBoxButtons.OK,
+                    MessageBoxIcon.Asterisk);
+
+                foreach (OlapDragableXmlControl ctrl in container.ItemControls)
+                {
+                    if (ctrl.XmlConfiguration != null)
+                        FilterDescriptionRemove(ctrl.XmlConfiguration, hierarchy);
+                }
+            }
+        }
+
+        #region Highlight and Filter Rules 
+
+        private void HighlightRulesClick(OlapDataItem item)
+        {
+            this.HighlightRemove(item);
+            HighlightRuleClass rule = new HighlightRuleClass();
+            rule.Name = StringGet("DesignerPage_Highlight_Name", item.MeasureCaption);
+            rule.MeasureID = item.MeasureID;
+            rule.Measures = new List<string>(new string[] { item.MeasureID });
+
+            List<HighlightRuleClass> list = new List<HighlightRuleClass>();
+
+            list.Add(rule);
+
+            this.HighlightRulesShow(list);
+        }
+
+        private void HighlightRulesShow(List<HighlightRuleClass> list)
+        {
+
+            XmlDocument doc = new XmlDocument();
+            XmlNode root = doc.CreateElement("root");
+            doc.AppendChild(root);
+
+            List<XmlNode> highlights = new List<XmlNode>();
+
+            if(this.efv.Panel.HighlightRules != null)
+            foreach (HighlightRuleClass rule in this.efv.Panel.HighlightRules)
+            {
+                highlights.Add(rule.Save(XmlUtils.ChildNodeAdd(root, "Highlight")));
+
+                list.Add((HighlightRuleClass)rule.Clone());
+            }
+
+            using (HighlightRulesForm form = new HighlightRulesForm(Measures, list, efv.LastData == null ? null : efv.LastData.Grid, this.efv.Panel.DataFormatRules, this.efe))
+            {
+                if (form.ShowDialog(this) == DialogResult.OK && !this.efe)
+                {
+                    bool isChanged = false;
+                    this.efv.Panel.HighlightRules = form.HighlightRulesGet();
+
+                    foreach (HighlightRuleClass rule in this.efv.Panel.HighlightRules)
+                    {
+                        isChanged = true;
+
+                        foreach (XmlNode node in highlights)
+                        {
+                            if (XmlUtils.NodeCompare(node, rule.Save(XmlUtils.ChildNodeAdd(root, "Highlight"))))
+                            {
+                                isChanged = false;
+                                break;
+                            }
+                        }
+
+                        if (isChanged)
+                            break;
+                    }
+
+                    if (isChanged)
+                    {
+                        ICollection ctrls = this.efm.ItemControls;
+
+                        foreach (HighlightRuleClass rule in this.efv.Panel.HighlightRules)
+                        {
+                            foreach (MeasuresDragableControl ctrl in ctrls)
+                            {
+                                if (rule.Measures.Contains(ctrl.Item.ID) && rule.MeasureID != ctrl.Item.ID)
+                                {
+                                    this.DataUpdate();
+                                    return;
+                                }
+                            }
+                        }
+                    }
+
+                    this.efv.Panel.Redraw(false);
+                    ((IUpdatable)this).UpdateDone(false);
+                }
+            }
+        }
+
+        private void HighlightRemove(OlapDataItem item)
+        {
+            bool needToRemove = false;
+            foreach (HighlightRuleClass filter in this.efv.Panel.HighlightRules)
+            {
+                if (filter.Measures != null && filter.Measures.Contains(item.MeasureID))
+                {
+                    needToRemove = true;
+                    break;
+                }
+            }
+
+            if (needToRemove && AdvancedMessageBox.Show(this, StringGet("DesignerPage_HighlightRemove_Question"), null,
+                        MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                ((FormsFramework.Common.Actions.IActionListener)this).ActionPerform("HighlightRemove", item);
+            }
+        }
+
+        #endregion
+    }
+}

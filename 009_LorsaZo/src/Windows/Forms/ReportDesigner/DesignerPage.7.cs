@@ -1,0 +1,424 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration;
+using System.Drawing;
+using System.Globalization;
+using System.IO.Compression;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using LorsaZo;
+using LorsaZo.Utils;
+using FormsFramework.Utils;
+using FormsFramework.Windows.Forms.Controls.TreeViews;
+using FormsFramework.Windows.Forms.FontAwesome;
+using FrameworkBase.Utils;
+using OlapFormsFramework.Common;
+using OlapFormsFramework.UserSettings;
+using OlapFormsFramework.Utils.Utils;
+
+using FormsFramework.Windows.Forms;
+using FormsFramework.Windows.Forms.Controls;
+using FormsFramework.Windows.Forms.Editors;
+using OlapFormsFramework.Windows.Forms;
+using OlapFormsFramework.Windows.Forms.Grid;
+using OlapFormsFramework.Windows.Forms.MDXEditor;
+using OlapFormsFramework.Windows.Forms.PropertyGrid;
+using OlapFormsFramework.Windows.Forms.PropertyGrid.PropertyUtils;
+using LorsaZo.Res;
+using OlapFramework.Data;
+using OlapFramework.Olap;
+using OlapFramework.Olap.Metadata;
+using OlapFramework.Olap.MDX;
+using OlapFramework.Olap.Query;
+using OlapFramework.Serialization;
+using OlapFramework.Utils;
+using ST = FormsFramework.Windows.Forms.StylesXml;
+using OlapFormsFramework.Windows.Forms.TabularFormatEdit;
+
+
+namespace LorsaZo.Windows.Forms.ReportDesigner
+{
+    public partial class DesignerPage : ReportPageBase
+    {
+        /// <summary>
+        /// Экспортирует сводную таблицу в EXCEL.
+        /// </summary>
+        /// <param name="worker">поток выполнения сборки отчета</param>
+        /// <param name="e">Аргументы потока выполнения сборки отчета</param>
+        private void ThreadExportToExcel2007(BackgroundWorkerEx worker, DoWorkEventArgs e)
+        {
+            // The worker argument must be the target file path as a string.
+            string path = (string)e.Argument;
+
+            Dictionary<string, OlapMeasureObjectBase> measures = new Dictionary<string, OlapMeasureObjectBase>();
+            foreach (MeasuresDragableControl measure in efm.ItemControls)
+            {
+                OlapMeasureObjectBase measureObject = (OlapMeasureObjectBase)measure.Item;
+                // Dictionary.Add throws on a repeated ID, so every measure control must carry a
+                // distinct measure ID.
+                measures.Add(measureObject.ID, measureObject);
+            }
+            ExportHierarchyCaptions exportHierarchyCaptions = new ExportHierarchyCaptions();
+
+            ehe(exportHierarchyCaptions.Context, efl.ItemControls, true);
+            ehe(exportHierarchyCaptions.Columns, efq.Columns.ItemControls, false);
+            ehe(exportHierarchyCaptions.Rows, efq.Rows.ItemControls, false);
+            if (egf != null)
+            {
+                exportHierarchyCaptions.Context.Add(StringGet("DesignerPage_PageDescription_Measures"), egf.Caption);
+            }
+
+            // The using block disposes the exporter even when Export throws.
+            using (OpenXmlExcelExporter exporter = new OpenXmlExcelExporter(path, efv.ExportDataGet(), (string)Tag, Text, MideLia.ActiveUserName, measures, exportHierarchyCaptions))
+            {
+                exporter.Export();
+            }
+        }
+
+
+        private static bool IsOnlyDimensionAllowsBuildAndExport(ICollection cntrls)
+        {
+            // Returns true at the first row, column or set control whose dimension is of type
+            // Measure. An empty collection gives false.
+            foreach (OlapDragableControl ctrl in cntrls)
+            {
+                if (ctrl is RowsColumnsDragableControl || ctrl is SetDragableControl)
+                {
+                    OlapDimensionObjectBase dimension = (OlapDimensionObjectBase)ControlHierarchyGet(ctrl).ParentObject;
+                    if (dimension != null && dimension.DimensionType == OlapDimensionTypeEnum.Measure)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Извлекает иерархию значений из набора узлов.
+        /// </summary>
+        private static OlapHierarchyObjectBase ValueHierarchyExtract(ICollection cntrls, out bool measureExists, out bool multiMeasure)
+        {
+            OlapHierarchyObjectBase result = null;
+            measureExists = false;
+
+            multiMeasure = false;
+            // i counts every row, column or set control, but a measures control only from the
+            // second one on. One set control and one measures control give i = 1; a second
+            // measures control makes i = 2, and the result is null.
+            int i = 0;
+
+            foreach (OlapDragableControl cntrl in cntrls)
+            {
+                if (cntrl is RowsColumnsDragableControl || cntrl is SetDragableControl)
+                {
+                    OlapHierarchyObjectBase hierarchy = ControlHierarchyGet(cntrl);
+                    OlapDimensionObjectBase dimension = (OlapDimensionObjectBase)hierarchy.ParentObject;
+                    if (dimension != null && dimension.DimensionType == OlapDimensionTypeEnum.Measure)
+                    {
+                        result = hierarchy;
+                    }
+                    // Set for any row, column or set control, whether or not its dimension is of
+                    // type Measure.
+                    measureExists = true;
+                    i++;
+                }
+                else if (cntrl is MeasuresDragableControl)
+                {
+                    if (multiMeasure)
+                    {
+                        i++;
+                    }
+                    multiMeasure = true;
+                }
+            }
+
+            // A hierarchy is returned only when exactly one item was counted and that item's
+            // dimension is of type Measure.
+            if (i == 1 && result != null)
+                return result;
+            return null;
+        }
+
+        /// <summary>
+        /// Записывает значение в ячейку куба запросом UPDATE CUBE.
+        /// </summary>
+        /// <param name="toolTip">тултип</param>
+        /// <param name="value">значение</param>
+        private bool DefineCellValue(ToolTipItem toolTip, object value)
+        {
+            bool result = false;
+            // Processes pending window messages so the page repaints before the wait cursor is set
+            // and the blocking update starts.
+            Application.DoEvents();
+            Cursor previousCursor = Cursor.Current;
+            Cursor.Current = Cursors.WaitCursor;
+            try
+            {
+                DoWorkEventHandlerEx checkWorker = null;
+                
+                MDXBuilder builder = new MDXBuilder(Configuration.XmlDocument.DocumentElement.OuterXml, Measures.ConnectionInfo.ServerVersion);
+                builder.KeyRangeInfos = KeyRangeInfos;
+                string tupleFromCalculations = builder.TupleForUpdateCubeGet();
+                // Writing back through calculated members is refused with a warning before any
+                // statement is built.
+                if (CalculatedMembersExists(tupleFromCalculations))
+                {
+                    AdvancedMessageBox.Show(this, ResourceUtils.StringGet(ReportPageBase_Drillthrough_CalculatedMember, ResourceAssembly), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return false;
+                }
+                
+                List<string> names = new List<string>();
+                List<string> nameHierarchies = new List<string>();
+
+                foreach (OlapDataTree tree in new OlapDataTree[] {toolTip.ItemTreeLeft, toolTip.ItemTreeTop})
+                {
+                    if (tree.Visible)
+                    {
+                        // Walks from the leaf up to the node below the root. A hierarchy met again
+                        // keeps the name found first, which is the deepest node. The left tree is
+                        // read before the top tree.
+                        for (OlapDataTree node = tree; node.Parent != null; node = node.Parent)
+                        {
+                            if (node.IsRegularNode && !nameHierarchies.Contains(node.NameHierchy))
+                            {
+                                // Inserting at the front puts ancestors before descendants and
+                                // puts top-tree names before left-tree names. For example, left
+                                // Month under Year plus top Product gives (Product, Month).
+                                names.Insert(0, node.Name);
+                                nameHierarchies.Insert(0, node.NameHierchy);
+                            }
+                        }
+                    }
+                }
+
+                StringBuilder sb = new StringBuilder();
+                sb.AppendFormat("UPDATE CUBE {0} ", builder.CubeWithBrackets);
+                sb.AppendLine("SET");
+                if (names.Count > 0)
+                {
+                    sb.Append("(");
+                    sb.Append(string.Join(",", names.ToArray()));
+                }
+
+                if (!string.IsNullOrEmpty(tupleFromCalculations))
+                {
+                    sb.AppendFormat("{0}{1})", names.Count > 0 ? "," : "(", tupleFromCalculations);
+                }
+                else
+                {
+                    sb.Append(")");
+                }
+
+                // Invariant culture keeps the decimal separator a dot whatever the user's locale,
+                // so 1234.5 is written as 1234.5 and not 1234,5. USE_EQUAL_ALLOCATION spreads the
+                // value evenly over the leaf cells under the tuple.
+                sb.AppendFormat("={0} USE_EQUAL_ALLOCATION", Convert.ToString(value, CultureInfo.InvariantCulture));
+                updateCubeAction = new UpdateCubeAction(Measures.ConnectionInfo, Measures.Database) { UpdateCubeQuery = sb.ToString() };
+
+                // When the update run does not complete, a second run is started with the
+                // cancel-request message before failure is reported.
+                if (!ThreadExecute(new DoWorkEventHandlerEx(ThreadExecuteDoWork), null, true))
+                {
+                    string message = StringGet("DesignerPage_MSG_CancelRequest");
+                    if (checkWorker == null)
+                        checkWorker = new DoWorkEventHandlerEx(ThreadWaitExecuteDoWork);
+                    ThreadExecute(message, checkWorker, null, false);
+                    return false;
+                }
+                result = true;
+            }
+
+            catch (Exception exc)
+            {
+                // Only the innermost exception is shown, because wrapped exceptions hide the
+                // server's message.
+                AdvancedMessageBox.Show(this, new string[] {StringGet("DesignerPage_MSG_UpdateCubeError"),
+                        ExceptionUtils.ToStringConditional(ExceptionUtils.InnermostFind(exc))}, null, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
+            finally
+            {
+                // Restores the cursor on every exit, including the early returns.
+                Cursor.Current = previousCursor;
+            }
+            
+            return result;
+        }
+        
+        /// <summary>
+        /// Будем ли мы применять старый тип отчета (графики) или полнофункциональный
+        /// </summary>
+        /// <returns></returns>
+        private bool IsChartOrOldAlgorithmUsed()
+        {
+            // All three conditions are required. VisualizationMode 3 gives 3 & 2 = 2, so the
+            // result is true; mode 1 gives 0, so it is false.
+            return MideLia.ChartsAllowed && CustomSettings.ChartingEnabled && (((int)efv.VisualizationMode & 2) == 2);
+        }
+
+        private static bool IsChildrenCount()
+        {
+            return MideLia.IsChildrenCount;
+        }
+
+        private void MDXViewChanged(object sender, EventArgs e)
+        {
+            EventTestMDXPropertyChangedRaise(TestMDXProperty.tmpConfigurationModified);
+        }
+
+        #region Methods - InitializeComponent
+
+        private void InitializeComponent()
+        {
+            this.ees = new FormsFramework.Windows.Forms.AdvancedTabControl();
+            this.eet = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            AdvancedPanel advancedPanel1 = new AdvancedPanel();
+            AdvancedButton advancedButton1 = new AdvancedButton();
+            this.eey = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+            this.eeu = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.eez = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+            this.eev = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.efa = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+            this.eew = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.efb = new OlapFormsFramework.Windows.Forms.MDXEditor.MDXEditor();
+            this.eex = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            ((System.ComponentModel.ISupportInitialize)(this.ees)).BeginInit();
+            this.ees.SuspendLayout();
+            this.eet.SuspendLayout();
+            advancedPanel1.SuspendLayout();
+            this.eeu.SuspendLayout();
+            this.eev.SuspendLayout();
+            this.eew.SuspendLayout();
+            this.eex.SuspendLayout();
+            this.ees.Controls.Add(this.eet);
+            this.ees.Controls.Add(this.eeu);
+            this.ees.Controls.Add(this.eev);
+            this.ees.Controls.Add(this.eew);
+            this.ees.Controls.Add(this.eex);
+            // 
+            // ees
+            // 
+            this.ees.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.ees.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.ees.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.ees.Location = new System.Drawing.Point(154, 88);
+            this.ees.Name = "advancedTabControl1";
+            this.ees.SelectedTabPage = this.eex;
+            this.ees.ShowTabHeader = FormsFramework.TabHeaderShow.TabsDefault;
+            this.ees.Size = new System.Drawing.Size(489, 354);
+            this.ees.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
+            this.eet,
+            this.eeu,
+            this.eev,
+            this.eew,
+            this.eex});
+            this.ees.Text = "TestMDX";
+            this.ees.Visible = true;
+            // 
+            // eet
+            // 
+            this.eet.Controls.Add(this.eey);
+            this.eet.Controls.Add(advancedPanel1);
+            this.eet.Name = "xtraTabPage1";
+            this.eet.Size = new System.Drawing.Size(485, 328);
+            this.eet.ResourceID = "Common_TestMDXPage1_Text";
+            // 
+            // advancedButton1
+            // 
+            advancedButton1.Location = new System.Drawing.Point(12, 0);
+            advancedButton1.Size = new System.Drawing.Size(100, 25);
+            advancedButton1.Text = "Apply";
+            advancedButton1.Click += delegate
+            {
+                SettingsLoad(eey.Text);
+            };
+            // 
+            // advancedPanel1
+            // 
+            advancedPanel1.Dock = DockStyle.Bottom;
+            advancedPanel1.Size = new Size(485, 25);
+            advancedPanel1.Controls.Add(advancedButton1);
+            // 
+            // eey
+            // 
+            this.eey.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.eey.Location = new System.Drawing.Point(0, 0);
+            this.eey.Name = "_memoModified";
+            this.eey.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+            this.eey.Size = new System.Drawing.Size(485, 328);
+            // 
+            // eeu
+            // 
+            this.eeu.Controls.Add(this.eez);
+            this.eeu.Name = "xtraTabPage2";
+            this.eeu.Size = new System.Drawing.Size(485, 328);
+            this.eeu.ResourceID = "Common_TestMDXPage2_Text";
+            // 
+            // eez
+            // 
+            this.eez.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.eez.Location = new System.Drawing.Point(0, 0);
+            this.eez.Name = "_memoSaved";
+            this.eez.ReadOnly = true;
+            this.eez.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+            this.eez.Size = new System.Drawing.Size(485, 328);
+            // 
+            // eev
+            // 
+            this.eev.Controls.Add(this.efa);
+            this.eev.Name = "xtraTabPage3";
+            this.eev.Size = new System.Drawing.Size(485, 328);
+            this.eev.ResourceID = "Common_TestMDXPage3_Text";
+            // 
+            // efa
+            // 
+            this.efa.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.efa.Location = new System.Drawing.Point(0, 0);
+            this.efa.Name = "_memoExecuted";
+            this.efa.ReadOnly = true;
+            this.efa.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+            this.efa.Size = new System.Drawing.Size(485, 328);
+            // 
+            // eew
+            // 
+            this.eew.Controls.Add(this.efb);
+            this.eew.Name = "xtraTabPage4";
+            this.eew.Size = new System.Drawing.Size(485, 328);
+            this.eew.ResourceID = "Common_TestMDXPage4_Text";
+            // 
+            // efb
+            // 
+            this.efb.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.efb.Location = new System.Drawing.Point(0, 0);
+            this.efb.Name = "_richMDX";
+            this.efb.ReadOnly = true;
+            this.efb.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.ForcedBoth;
+            this.efb.Size = new System.Drawing.Size(485, 328);
+            // 
+            // eex
+            // 
+            this.eex.Controls.Add(this.efv);
+            this.eex.Name = "xtraTabPage5";
+            this.eex.Size = new System.Drawing.Size(485, 328);
+            this.eex.ResourceID = "DesignerPage_xtraTabPage5_Text";
+            // 
+            // DesignerPage
+            // 
+            this.Controls.Add(this.ees);
+            ((System.ComponentModel.ISupportInitialize)(this.ees)).EndInit();
+            this.ees.ResumeLayout(false);
+            this.eet.ResumeLayout(false);
+            advancedPanel1.ResumeLayout(false);
+            this.eeu.ResumeLayout(false);
+            this.eev.ResumeLayout(false);
+            this.eew.ResumeLayout(false);
+            this.eex.ResumeLayout(false);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,527 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using System.Web.UI;
+using System.Windows.Forms;
+using System.Xml;
+using DevExpress.Utils;
+using DevExpress.XtraBars;
+using DevExpress.XtraTab;
+using DevExpress.XtraTab.ViewInfo;
+using LorsaZo.Business.Settings;
+using LorsaZo.Data;
+using LorsaZo.Olap.Designer;
+using LorsaZo.Windows.Forms.Description;
+using LorsaZo.Windows.Printing;
+using FormsFramework.Common;
+using FormsFramework.Windows.Forms;
+using FrameworkBase;
+using FrameworkBase.Utils;
+using OlapFormsFramework;
+using OlapFormsFramework.Common;
+using OlapFormsFramework.Windows.Forms;
+using OlapFormsFramework.Windows.Forms.Grid;
+using OlapFormsFramework.Windows.Forms.Grid.Printing;
+using OlapFramework.Data;
+using OlapFramework.Olap;
+using OlapFramework.Olap.Metadata;
+using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
+using OlapFormsFramework.Windows.Forms.Grid.OlapGridProperties;
+using FormsFramework.Resources;
+using OlapFormsFramework.Resources;
+
+namespace LorsaZo.Windows.Forms.ReportDesigner
+{
+	/// <summary>
+	/// Представление страницы конструктора.
+	/// </summary>
+	public partial class DesignerPage : ReportPageBase
+	{
+		/// <summary>
+		/// Выполнение операции drill by
+		/// </summary>
+		/// <param name="aState">состояние выполнения операции drill by</param>
+		protected override void DrillByPerform(object aState)
+		{
+			XmlNode aContext = null;
+
+			// aState is either a Pair of tooltip and item or a Triplet of data tree, item and
+			// column flag. Any other type fails the Triplet cast in the else branch.
+			if (aState is Pair)
+			{
+				ToolTipItem aToolTip = (ToolTipItem)((Pair)aState).First;
+				OlapLevelObjectBase aItem = (OlapLevelObjectBase)((Pair)aState).Second;
+				bool existsAxisO = false, existsAxisP = false, existsAxisMeasures = false, existsAxisPage = false;
+
+					aContext = DrillByContextPrepare(efl, aItem);
+
+					SelectionStyleProcess(aItem, aToolTip.ItemTreeTop, efq.Columns, ref existsAxisO, ref existsAxisMeasures);
+					SelectionStyleProcess(aItem, aToolTip.ItemTreeLeft, efq.Rows, ref existsAxisP, ref existsAxisPage);
+
+					RowsColumnsDragableControl ei = RowsColumnsDragableControlCreate(aItem);
+
+					// A style found on the top tree wins over one on the left tree. Context
+					// configuration applies only when neither tree had one.
+					if (existsAxisO)
+						ei.XmlConfiguration = DrillByStyleUpdate(aItem, aToolTip.ItemTreeTop, ei.XmlConfiguration);
+					else if (existsAxisP)
+						ei.XmlConfiguration = DrillByStyleUpdate(aItem, aToolTip.ItemTreeLeft, ei.XmlConfiguration);
+					else if (aContext != null)
+		            	ei.XmlConfiguration = ReportPageDrillByConfigurator.ContextPrepare(
+		            		aItem, aContext, ConfigInformationGet(), FirstMeasure, CalculatedMembersMDXInfo, true);
+
+					// When the left tree reports existsAxisPage, the item goes to columns instead
+					// of rows.
+					if (!existsAxisPage)
+						efq.Rows.DragableControlAdd(ei, false);
+					else
+						efq.Columns.DragableControlAdd(ei, false);
+
+					if (!existsAxisMeasures && !existsAxisPage)
+						foreach (MeasuresDragableControl el in efm.ItemControls)
+						{
+							// The break means only the first measure control is added to columns.
+							efq.Columns.DragableControlAdd(MeasuresDragableControlCreate(el), false);
+							break;
+						}
+			}
+			else
+			{
+				Triplet<OlapDataTree, object, bool> aCrossData = (Triplet<OlapDataTree, object, bool>)aState;
+				OlapDataTree aDataTree = aCrossData.First;
+				OlapLevelObjectBase aItem = (OlapLevelObjectBase)aCrossData.Second;
+				bool useO = aCrossData.Third;
+
+				bool existsAxisP = false, existsAxisPage = false;
+
+				OlapDragableContainer parent = useO ? efq.Columns : efq.Rows;
+				OlapDragableContainer another = useO ? efq.Rows : efq.Columns;
+
+
+				aContext = DrillByContextPrepare(efl, aItem);
+
+				SelectionStyleProcess(aItem, aDataTree, parent, ref existsAxisP, ref existsAxisPage);
+
+				RowsColumnsDragableControl ei = RowsColumnsDragableControlCreate(aItem);
+
+				if (existsAxisP)
+					ei.XmlConfiguration = DrillByStyleUpdate(aItem, aDataTree, ei.XmlConfiguration);
+				else if (aContext != null)
+					ei.XmlConfiguration = ReportPageDrillByConfigurator.ContextPrepare(
+						aItem, aContext, ConfigInformationGet(), FirstMeasure, CalculatedMembersMDXInfo, true);
+				else
+				{
+					// Only the first control of the same hierarchy is removed from the other axis.
+					// The break leaves the loop at once so enumeration does not go on over the
+					// changed collection.
+					foreach (OlapDragableControl eh in another.ItemControls)
+	                    if (eh.Item is OlapLevelObjectBase && ((OlapLevelObjectBase) eh.Item).Hierarchy == aItem.Hierarchy)
+						    {
+							     another.DragableControlRemove(eh, false);
+							    break;
+						    }
+				}
+				// Drilling a measure keeps only that measure in efm and strips measures from the
+				// target axis. existsAxisPage is reset so the other axis gets a measure again
+				// below.
+				if (aDataTree.NameHierchy == "[Measures]")
+				{
+					foreach (OlapDragableControl eg in efm.ItemControls)
+						if (eg.Item.ID != aDataTree.Name)
+							efm.DragableControlRemove(eg, false);
+
+					foreach (OlapDragableControl ef in parent.ItemControls)
+						if (ef.Item is OlapMeasureObjectBase)
+							parent.DragableControlRemove(ef, false);
+
+					existsAxisPage = false;
+				}
+
+				// Index 0 puts the drilled item ahead of everything already on the axis.
+				parent.DragableControlInsert(ei, 0, false);
+
+				// Measures are placed only when the other axis is empty. They are moved from this
+				// axis if it holds them, otherwise the first efm measure is copied.
+				if (another.ItemControls.Count == 0)
+				{
+					if (existsAxisPage)
+						foreach (OlapDragableControl ed in parent.ItemControls)
+							if (ed.Item is OlapMeasureObjectBase)
+							{
+								parent.DragableControlRemove(ed, false);
+								another.DragableControlAdd(ed, false);
+							}
+
+					if (!existsAxisPage)
+						foreach (MeasuresDragableControl ec in efm.ItemControls)
+						{
+							another.DragableControlAdd(MeasuresDragableControlCreate(ec), false);
+							break;
+						}
+				}
+			}
+			ChartWisdom();
+			EventChangedConfiguration(false);
+		}
+
+		protected override RowsColumnsDragableControl RowsColumnsDragableControlCreate(OlapMetadataObjectBase aItem)
+        {
+            XmlElement aDocumentElement = Configuration.XmlDocument.DocumentElement;
+            var res = new RowsColumnsDragableControl(aItem, aDocumentElement, CalculatedMembers, Measures, Dimensions,
+                Properties, true);
+            // Closing, dragging and slicing follow CanChangeStructure.
+            res.CanClose = res.CanDrag = res.CanUseSlice = CanChangeStructure;
+            return res;
+        }
+
+        /// <summary>
+        /// Прописывает в описание отчета информацию о странице.
+        /// </summary>
+        internal static PageDescription DescriptionPageDataPrepare(ReportPageSettings aSettingsPage,
+		                                                           IDictionary<DragableControlType,
+		                                                           OlapDragableContainer> aDictionary,
+			DesignerMeasureCollection aMeasures)
+		{
+			PageDescription al = new PageDescription();
+
+			// Columns feed the OY segment and rows the OX segment. Each call reports whether its
+			// axis had items.
+			bool existsAxisY = DescriptionPartPrepare(al, DescriptionSegmentName.dsnOY, aDictionary[DragableControlType.FormContextColumn].ItemControls);
+			bool existsAxisX = DescriptionPartPrepare(al, DescriptionSegmentName.dsnOX, aDictionary[DragableControlType.FormContextRow].ItemControls);
+
+			#region ExistsAxisX
+            DescriptionSegment me = new DescriptionSegment(DescriptionSegmentName.dsnContext);
+
+			foreach (OlapDragableControl ei in aDictionary[DragableControlType.FormContext].ItemControls)
+				me.Items.Add(PageDescriptionItemGet(ei, true));
+
+			// Measures are listed in the context segment only when both axes are empty. Otherwise
+			// they already show through the axes.
+			if (!existsAxisY && !existsAxisX)
+				foreach (OlapDragableControl ei in aDictionary[DragableControlType.FormContextMeasure].ItemControls)
+					if (ei.Item is OlapMeasureObjectBase)
+						me.Items.Add(new SegmentItem("DesignerPage_PageDescription_Measures",
+						                             ei.Item.Caption,
+						                             LocalizableType.ltName));
+
+			// Empty segments are left out of the description. The highlight segment is added
+			// whenever there is at least one rule.
+			if (me.Items.Count > 0)
+				al.Segments.Add(me);
+			
+			#endregion
+
+            DescriptionPartPrepare(al, DescriptionSegmentName.dsnFilterColumns,
+                aDictionary[DragableControlType.FormFilterColumns].ItemControls);
+            DescriptionPartPrepare(al, DescriptionSegmentName.dsnFilterRows,
+                aDictionary[DragableControlType.FormFilterRow].ItemControls);
+
+		    DescriptionPartPrepare(al, DescriptionSegmentName.dsnSortingColumns,
+                aDictionary[DragableControlType.FormSortingColumns].ItemControls);
+            DescriptionPartPrepare(al, DescriptionSegmentName.dsnSortingRows,
+                aDictionary[DragableControlType.FormSortingRows].ItemControls);
+			
+			#region Highlights
+			// Every key read from aDictionary must be present, otherwise the indexer throws
+			// KeyNotFoundException.
+			if (aSettingsPage.HighlightRules.Count > 0)
+			{
+				me = new DescriptionSegment(DescriptionSegmentName.dsnHiglights);
+
+				foreach (HighlightRuleClass el in aSettingsPage.HighlightRules)
+				{
+					Boolean multy = false;
+					StringBuilder st = new StringBuilder();
+
+					if (el.Measures.Count == 1)
+						foreach (String aID in el.Measures)
+							if (aID != el.MeasureID)
+								multy = true;
+
+					// More than one measure, or a single measure differing from the rule's own
+					// MeasureID, switches to the list format. For example, Measures = {"A"} with
+					// MeasureID "B" gives multy = true and a list reading "caption of A".
+					if (el.Measures.Count > 1 || multy == true)
+					{
+						multy = true;
+
+						foreach (String aID in el.Measures)
+						{
+							if (st.Length > 0)
+								st.Append(", ");
+							
+							st.Append(aMeasures[aID].Caption);
+						}
+					}
+
+					ComplexValue cv = new ComplexValue(multy ?
+						"DesignerPage_PageDescription_HighlightFormat_Measures" :
+						"DesignerPage_PageDescription_HighlightFormat_SomeMeasure");
+
+					// Only the resource key goes in with true. The captions and the joined list go
+					// in with false, and the list is appended only in the list format.
+					cv.Params.Add(new Pair<string, bool>(aMeasures[el.MeasureID].Caption, false));
+					cv.Params.Add(new Pair<string, bool>(
+						el.IsHighlight ? "DesignerPage_PageDescription_Exception" : "DesignerPage_PageDescription_Gradient", true));
+
+					if (multy == true)
+						cv.Params.Add(new Pair<string, bool>(st.ToString(), false));
+
+					me.Items.Add(new SegmentItem(el.Name, cv));
+				}
+
+				al.Segments.Add(me);
+			}
+			#endregion
+
+			#region Other Params
+			me = new DescriptionSegment(DescriptionSegmentName.dsnOtherParameters);
+
+			if (aSettingsPage.EmptyColumnsHide)
+				me.Items.Add(new SegmentItem("DesignerPage_PageDescription_EmptyColumns",
+				                             "DesignerPage_PageDescription_EmptyValue",
+				                             LocalizableType.ltBoth));
+
+			if (aSettingsPage.EmptyRowsHide)
+				me.Items.Add(new SegmentItem("DesignerPage_PageDescription_EmptyRows",
+				                             "DesignerPage_PageDescription_EmptyValue",
+				                             LocalizableType.ltBoth));
+
+			if (aSettingsPage.VisualTotals)
+				me.Items.Add(new SegmentItem("DesignerPage_PageDescription_VisualTotals",
+				                             "DesignerPage_PageDescription_VisualTotals_Show",
+				                             LocalizableType.ltBoth));
+
+			if (me.Items.Count > 0)
+				al.Segments.Add(me);
+			#endregion
+
+			return al;
+		}
+
+		/// <summary>
+		/// Возвращает заголовок выбранной меры.
+		/// </summary>
+		/// <returns>Заголовок меры или пустая строка</returns>
+		internal String DescriptionSelectedMeasureGet()
+		{
+			// Gives an empty string where OLAPFirstMeasureID_GET gives null for the same state.
+			if (egf == null)
+				return string.Empty;
+
+			return egf.Caption;
+		}
+
+		internal String OLAPFirstMeasureID_GET()
+        {
+			if (egf == null)
+				return null;
+
+			return egf.ID;
+        }
+
+		/// <summary>
+		/// Подписка на запрос действий таблицы и диаграммы.
+		/// </summary>
+		/// <param name="aValue">Обработчик</param>
+		protected override void EventActionsRequiredAdd(EventHandlerActionsRequired aValue)
+		{
+			// The same handler goes to both table and chart, and the remove method must detach
+			// from both.
+			efv.Panel.EventActionsRequired += aValue;
+			efv.Chart.EventActionsRequired += aValue;
+		}
+
+		protected override void EventActionsRequiredRemove(EventHandlerActionsRequired aValue)
+		{
+			efv.Panel.EventActionsRequired -= aValue;
+			efv.Chart.EventActionsRequired -= aValue;
+		}
+
+		/// <summary>
+		/// Обновление языковых ресурсов.
+		/// </summary>
+		protected override void LanguageUpdate()
+		{
+			base.LanguageUpdate();
+			ToolTipUpdate();
+            EditStackToolTipUpdate();
+			ItemsCaptionUpdate(false);
+
+		    // Runs after the captions are updated so the configuration change picks up the new
+		    // language.
+		    EventChangedConfigurationHandler(this, null);
+		}
+
+		/// <summary>
+		/// Обработчик изменения формы.
+		/// </summary>
+		/// <param name="aSender">Источник события</param>
+		/// <param name="aEventArgs">Аргументы</param>
+		protected override void OnEventChangedConfiguration(Object aSender, EventArgs aEventArgs)
+		{
+			// The page's own handling runs before the base notification.
+			EventChangedConfiguration(IsUpdateRequired());
+			base.OnEventChangedConfiguration(aSender, aEventArgs);
+		}
+
+		protected override void OptionsLoad()
+		{
+			DesignerPageOptions aOptions = (DesignerPageOptions)ReportPage.Options;
+
+			IsAutoUpdate = aOptions.AutoUpdate;
+			efv.Panel.Scale = aOptions.Scale;
+
+			// Each assignment sets visibility and the action's selected state together. Every
+			// panel is hidden when CanChangeStructure is false.
+			Actions.Selected("Items", efk.Visible = CanChangeStructure && aOptions.ShowContext);
+			Actions.Selected("Parameters", efw.Visible = CanChangeStructure && aOptions.ShowMeasures);
+			Actions.Selected("ChartProperties", CanChangeStructure && aOptions.ShowChartProperties);
+
+			Actions.Selected("RowsColumns", efp.PageVisible = CanChangeStructure && aOptions.ShowRowsColumns);
+			Actions.Selected("Filter", efr.PageVisible = CanChangeStructure && aOptions.ShowFilters);
+			Actions.Selected("Sorting", eft.PageVisible = CanChangeStructure && aOptions.ShowSorting);
+
+			// Applied once after all visibility flags are set.
+			PanelsVisibleApply();
+		}
+		
+		protected override void PanelsVisibleUpdate()
+		{
+			PanelsVisibleApply();
+		}
+
+		/// <summary>
+		/// Идентификатор первой меры.
+		/// </summary>
+		protected override string FirstMeasure
+		{
+			get
+			{
+				IList aItems = efm.Items;
+
+				// Null when there are no measures. The first item must be an
+				// OlapMetadataObjectBase.
+				if (aItems.Count <= 0)
+					return null;
+
+				return ((OlapMetadataObjectBase)aItems[0]).ID;
+			}
+		}
+
+		protected override Boolean IsAutoUpdate
+		{
+			get { return Actions[ACTION_DATA_AUTO].Selected; }
+			set
+			{
+				Actions.Selected(ACTION_DATA_AUTO, value);
+
+				// The value is persisted to the page options. Glyph index 0 marks auto update on,
+				// 1 off.
+				ReportPage.Options.AutoUpdate = value;
+				eea.Glyph = edy.Glyph = eel[value ? 0 : 1];
+
+				EventOptionsChangedRaise();
+			}
+		}
+
+		/// <summary>
+		/// Проверка наличия элементов контекста.
+		/// </summary>
+		protected override Boolean IsContext
+		{
+			get
+			{
+				return efl.ItemControls.Count > 0;
+			}
+		}
+
+		/// <summary>
+		/// Сравнение настроек без учета времени сервера.
+		/// </summary>
+		protected override Boolean SettingsCompare(String aSettings1, String aSettings2)
+		{
+			if (aSettings1 == null && aSettings2 == null)
+				return true;
+
+			if (aSettings1 == null || aSettings2 == null)
+				return false;
+
+			// At most the first two matches of egi are removed from each string before comparing.
+			// Further matches stay and still count as differences.
+			return DesignerPage.egi.Replace(aSettings1, String.Empty, 2) ==
+				DesignerPage.egi.Replace(aSettings2, String.Empty, 2);
+		}
+
+		protected override void TestMDXPrepare()
+		{
+			// Subscribes only when the TestMDX switch is on.
+			if (!MideLia.TestMDX)
+				return;
+
+			EventGridPropertyChanged += new EventHandler<EventArgsOlapGridProperties>(TestMDXGridPropertyChanged);
+		}
+
+		protected internal override Boolean PrintDataGet(out PrintData aPrintData, object aArgument)
+		{
+			switch (OlapVisualizer.VisualizationMode)
+			{
+					case OlapVisualizationMode.vmTable:
+					aPrintData = OlapVisualizer.Panel.PrintData;
+					break;
+					case OlapVisualizationMode.vmChart:
+					aPrintData = OlapVisualizer.Chart.PrintData;
+					break;
+					case OlapVisualizationMode.vmChartAndTable:
+					// A DesignerPagePrintObject argument picks the target without a dialog. The
+					// break exits the outer switch so the chooser is not shown.
+					if (aArgument is DesignerPagePrintChooseForm.DesignerPagePrintObject)
+					{
+						switch (((DesignerPagePrintChooseForm.DesignerPagePrintObject)aArgument))
+						{
+							case DesignerPagePrintChooseForm.DesignerPagePrintObject.dppoChart:
+								aPrintData = OlapVisualizer.Chart.PrintData;
+								break;
+							case DesignerPagePrintChooseForm.DesignerPagePrintObject.dppoTable:
+								aPrintData = OlapVisualizer.Panel.PrintData;
+								break;
+							default:
+								aPrintData = null;
+								return false;
+						}
+						break;
+					}
+						using (DesignerPagePrintChooseForm aChooser = new DesignerPagePrintChooseForm())
+					{
+						// Cancelling the chooser returns false with null print data.
+						if (aChooser.ShowDialog(this) == DialogResult.OK)
+						{
+							switch (aChooser.PrintObject)
+							{
+								case DesignerPagePrintChooseForm.DesignerPagePrintObject.dppoChart:
+									aPrintData = OlapVisualizer.Chart.PrintData;
+									break;
+								case DesignerPagePrintChooseForm.DesignerPagePrintObject.dppoTable:
+									aPrintData = OlapVisualizer.Panel.PrintData;
+									break;
+								default:
+									aPrintData = null;
+									return false;
+							}
+						}
+						else
+						{
+							aPrintData = null;
+							return false;
+						}
+					}
+						break;
+					default:
+						aPrintData = null;
+						return false;
+			}
+			return true;
+		}
+	}
+}

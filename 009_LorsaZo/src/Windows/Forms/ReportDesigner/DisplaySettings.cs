@@ -1,0 +1,46 @@
+#region
+
+using System;
+using System.Data.SqlClient;
+using System.Drawing.Design;
+using System.IO.Compression;
+using System.Windows.Forms;
+using DevExpress.Data;
+using DevExpress.XtraCharts;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+using FormsFramework.Common;
+using FormsFramework.Windows.Forms;
+using FrameworkBase.DataModel;
+using FrameworkBase.Utils;
+using OlapFramework;
+using OlapFormsFramework.Windows.Forms;
+using AddSubtotalForm=FormsFramework.Windows.Forms.AddSubtotalForm;
+using AdvancedForm=FormsFramework.Windows.Forms.AdvancedForm;
+using IDimensionLevel=OlapFramework.IDimensionLevel;
+
+#endregion
+
+namespace LorsaZo.Windows.Forms.ReportDesigner
+{
+    /// <summary>
+    /// Holds the drill-through row limit.
+    /// </summary>
+    public class DisplaySettings : Interface.IDisplaySettings
+    {
+        private Int32 _drillThroughMaxRows;
+
+        public DisplaySettings()
+        {
+        }
+
+        public Int32 DrillThroughMaxRows
+        {
+            // No range check is made, so zero or negative values are stored as given. The value is
+            // 0 until it is set.
+            set { this._drillThroughMaxRows = value; }
+            get { return this._drillThroughMaxRows; }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using OlapFramework.Olap;
+using OlapFramework.Olap.LocalCubes.InitStructs;
+
+namespace OlapFormsFramework.Modules.Wizards.LCGeneration
+{
+    /// <summary>
+    /// All fields are private, and assignment copies the struct while its reference fields stay
+    /// shared.
+    /// </summary>
+    public struct InitParams
+    {
+        private ASAccessInfo FAccessInfo;
+        private CubeStructure FCubeStructure;
+        private string FFirstText;
+        private string FSecondText;
+        private CubeRestrictions FRestrictions;
+        private string FThirdText;
+        private ASServerVersion FServerVersion;
+    }
+
+    /// <summary>
+    /// Chooses between validating and generating.
+    /// </summary>
+    public enum LCActionChoise
+    {
+        acValidate = 0,
+        acGenerate = 1
+    }
+
+    public enum ModelSourceChoise
+    {
+        mscNew = 0,
+        mscFile = 1
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+using FrameworkBase;
+using FrameworkBase.Business;
+using FrameworkBase.Business.DataPortal;
+using FrameworkBase.Business.Attributes;
+
+namespace OlapFramework.Business
+{
+  [Serializable, DataPortal("Statistics")]
+  public class MDXStatisticsCollectionClass : FrameworkBase.Business.DataPortableBusinessCollection
+  {
+    public MDXStatisticsCollectionClass() : base(typeof(MDXStatisticsClass)) 
+    {
+      // Parameters are cleared so the select procedure is called without any.
+      Params.Clear();
+      base.SelectSP = "sprMDXStatistics_SelectAll";
+    }
+  }
+}

@@ -1,0 +1,24 @@
+using System;
+
+using FrameworkBase;
+using FrameworkBase.Business;
+using FrameworkBase.Business.DataPortal;
+using FrameworkBase.Business.Attributes;
+
+namespace OlapFramework.Business
+{
+  [Serializable, DataPortal("Statistics")]
+  public class MDXStatisticsDetailsClass : FrameworkBase.Business.DataPortableBusinessCollection
+  {
+    public MDXStatisticsDetailsClass() : base(typeof(MDXStatisticsDetailClass)) 
+    {
+    }
+
+    public MDXStatisticsDetailsClass(int aParentID) : base(typeof(MDXStatisticsDetailClass)) 
+    {
+      Params.Clear();
+      Params.Add(new FrameworkBase.Business.DBParameter("@std_stID", aParentID));
+      base.SelectSP = "sprMDXStatisticsDetails_SelectAll";
+    }
+  }
+}

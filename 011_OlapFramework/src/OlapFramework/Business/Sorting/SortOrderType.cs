@@ -1,0 +1,21 @@
+namespace OlapFramework.Business.Sorting {
+	/// <summary>
+	/// Available orders in 'Sorting Options' Editor.
+	/// </summary>
+	public enum SortOrderType { 
+		/// <summary>
+		/// Sorts on over properties.
+		/// </summary>
+		sotProperty,
+
+		/// <summary>
+		/// Sorts on over measures.
+		/// </summary>
+		sotMeasure,
+
+		/// <summary>
+		/// Sorts on over custom expression.
+		/// </summary>
+		sotMDX,
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Attributes
+{
+	/// <summary>
+	/// A marker attribute with no values, so only its presence counts.
+	/// </summary>
+	public class XmlSaveAttribute : Attribute
+	{
+		public XmlSaveAttribute()
+		{
+		}
+	}
+}

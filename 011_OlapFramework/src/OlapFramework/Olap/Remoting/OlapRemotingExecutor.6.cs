@@ -1,0 +1,584 @@
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+using System.Data;
+using System.Diagnostics;
+using System.Threading;
+using FrameworkBase;
+using FrameworkBase.Exceptions;
+using FrameworkBase.Log;
+using OlapFramework.AdomdClient;
+using OlapFramework.Olap.DataPortal;
+using OlapFramework.Olap.DataPortal.Parameters;
+using OlapFramework.Olap.Security;
+
+
+namespace OlapFramework.Olap.Remoting
+{ 
+  public partial class OlapRemotingExecutor:System.MarshalByRefObject,System.IDisposable
+  {
+
+    private CollectionInfo CubesGetExecute(OlapDataPortalParameterSecurityCubes aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdc);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdc(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadCubesGet'.",threadParameter.Exception);
+      }
+      return(aParameter.CollectionInfo);
+    }
+
+    public CollectionInfo DatabasesGet(OlapDataPortalParameterSecurityDatabases aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      CollectionInfo Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=DatabasesGetExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private CollectionInfo DatabasesGetExecute(OlapDataPortalParameterSecurityDatabases aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdd);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdd(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadCubesGet'.",threadParameter.Exception);
+      }
+      return(aParameter.CollectionInfo);
+    }
+
+    public CollectionInfo DimensionsGet(OlapDataPortalParameterSecurityDimensions aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      CollectionInfo Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=DimensionsGetExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private CollectionInfo DimensionsGetExecute(OlapDataPortalParameterSecurityDimensions aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bde);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bde(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadDimensionsGet'.",threadParameter.Exception);
+      }
+      return(aParameter.CollectionInfo);
+    }
+
+    public CollectionInfo HierarchiesGet(OlapDataPortalParameterSecurityHierarchies aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      CollectionInfo Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=HierarchiesGetExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private CollectionInfo HierarchiesGetExecute(OlapDataPortalParameterSecurityHierarchies aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdf);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdf(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadHierarchiesGet'.",threadParameter.Exception);
+      }
+      return(aParameter.CollectionInfo);
+    }
+
+    public string[] LevelsGet(OlapDataPortalParameterSecurityLevels aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      string[] Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=LevelsGet(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    public string[] LevelsGet(OlapDataPortalParameterSecurityLevels aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdg);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdg(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadLevelsGet'.",threadParameter.Exception);
+      }
+      return(aParameter.Levels);
+    }
+
+    public ArrayList RoleInfoDelete(OlapDataPortalParameterSecurityRoles aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      ArrayList Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=RoleInfoDeleteExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private ArrayList RoleInfoDeleteExecute(OlapDataPortalParameterSecurityRoles aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdh);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdh(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadRoleInfoDelete'.",threadParameter.Exception);
+      }
+      return(aParameter.InfoForConnectionRemoval);
+    }
+
+    public RoleInfo RoleInfoGet(OlapDataPortalParameterSecurityRoleInfo aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      RoleInfo Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=RoleInfoGetExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private RoleInfo RoleInfoGetExecute(OlapDataPortalParameterSecurityRoleInfo aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdi);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdi(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadRoleInfoGet'.",threadParameter.Exception);
+      }
+      return(aParameter.RoleInfo);
+    }
+
+    public ArrayList RoleInfoSet(OlapDataPortalParameterSecurityRoleInfo aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      ArrayList Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=RoleInfoSetExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private ArrayList RoleInfoSetExecute(OlapDataPortalParameterSecurityRoleInfo aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdj);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdj(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadRoleInfoSet'.",threadParameter.Exception);
+      }
+      return(aParameter.InfoForConnectionRemoval);
+    }
+
+    public string[] RoleNamesForDeleteGet(OlapDataPortalParameterSecurityRoles aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      string[] Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=RoleNamesForDeleteGetExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private string[] RoleNamesForDeleteGetExecute(OlapDataPortalParameterSecurityRoles aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdk);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdk(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadRoleNamesForDeleteGet'.",threadParameter.Exception);
+      }
+      return(aParameter.RoleNames);
+    }
+
+    public RolesBackupInfo RolesBackupGet(OlapDataPortalParameterSecurityRolesBackup aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      RolesBackupInfo Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=RolesBackupGetExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private RolesBackupInfo RolesBackupGetExecute(OlapDataPortalParameterSecurityRolesBackup aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdl);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdl(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadRolesBackupGet'.",threadParameter.Exception);
+      }
+      return(aParameter.BackupInfo);
+    }
+
+    public RolesRestoreInfo RolesBackupRestore(OlapDataPortalParameterSecurityRolesBackup aParameter,out ExceptionRemote aExceptionRemote)
+    {
+      RolesRestoreInfo Result=null;
+      aExceptionRemote=null;
+      try
+      {
+        bbr();
+        Result=RolesBackupRestoreExecute(aParameter);
+      }
+      catch(Exception e)
+      {
+        aExceptionRemote=new ExceptionRemote(e);
+      }
+      finally
+      {
+        bbs();
+      }
+      return(Result);
+    }
+
+    private RolesRestoreInfo RolesBackupRestoreExecute(OlapDataPortalParameterSecurityRolesBackup aParameter)
+    {
+      ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
+      if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
+      {
+        Thread thread = new Thread(this.bdm);
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start(threadParameter);
+        thread.Join();
+      }
+      else
+      {
+        bdm(threadParameter);
+      }
+      if(threadParameter.Exception!=null)
+      {
+        throw new OlapFramework.Exceptions.ExceptionOlapDataPortalExecutor("Error in the thread 'ThreadRoleInfoSet'.",threadParameter.Exception);
+      }
+      return(aParameter.RestoreInfo);
+    }
+
+    public bool SecurityTest(OlapDataPortalParameterSecurityTest aParameter,out ExceptionRemote aException)
+    {
+      aException=null;
+      try
+      {
+        OlapDataPortalParameterSecurityTest parameter = aParameter;
+        bcy(parameter);
+        aParameter.Success=true;
+      }
+      catch(Exception e)
+      {
+        aException=new ExceptionRemote(e);
+        aParameter.Success=false;
+      }
+      return(aParameter.Success);
+    }
+
+    private static OlapDataPortalResultTable ActionsGet(OlapDataPortalParameterMetadata aParameter,AdomdConnection aConnection)
+    {
+      bool isFlagged=false;
+      OlapDataPortalResultTable Result = bfc(isFlagged,new string[] { "ACTION_NAME","ACTION_CAPTION","ACTION_TYPE","CONTENT","DESCRIPTION" });
+      string cube = (string)aParameter.Parameters["Cube"];
+      string coordinate = (string)aParameter.Parameters["Coordinate"];
+      int coordinateType = (int)aParameter.Parameters["CoordinateType"];
+      int actionType = (int)aParameter.Parameters["ActionType"];
+      ArrayList rows = new ArrayList();
+      foreach (DataRow row in ActionRowsGet(aConnection, cube, coordinate, coordinateType, actionType))
+      {
+        string actionName = (string)row["ACTION_NAME"];
+        string actionCaption = (string)row["ACTION_CAPTION"];
+        if(string.IsNullOrEmpty(actionCaption))
+        {
+          actionCaption=actionName;
+        }
+        int rowActionType = (int)row["ACTION_TYPE"];
+        string content = (string)row["CONTENT"];
+        string description = (string)row["DESCRIPTION"];
+        rows.Add(new object[] { actionName, actionCaption, rowActionType, content, description });
+      }
+      Result.DataSet(rows);
+      return Result;
+    }
+
+    private static DataRowCollection ActionRowsGet(AdomdConnection aConnection, string aCube, string aCoordinate, int aCoordinateType, int aActionType)
+    {
+      ListDictionary restrictions = new ListDictionary();
+      string key = "CUBE_NAME";
+      string value = aCube;
+      restrictions.Add(key,value);
+      AdomdConnection connection = aConnection;
+      CubeSourceRestrictionIfApplicableAdd(connection,restrictions);
+      restrictions.Add("COORDINATE",aCoordinate);
+      restrictions.Add("COORDINATE_TYPE",aCoordinateType.ToString());
+      restrictions.Add("ACTION_TYPE",aActionType.ToString());
+      string schema = "";
+      DataRowCollection Result = bfi(aConnection, schema, restrictions);
+      return(Result);
+    }
+
+    private static object ColumnValueGet(DataRow aRow,string aColumnName)
+    {
+      DataColumnCollection columns = aRow.Table.Columns;
+      string columnName = (string)aColumnName;
+      if(columns.Contains(columnName))
+      {
+        DataRow row = aRow;
+        object Result = row[aColumnName];
+        return(Result);
+      }
+      return(null);
+    }
+
+    private static bool CubeIsWriteEnabled(AdomdConnection aConnection,string aCube)
+    {
+      ListDictionary restrictions = new ListDictionary();
+      string key = "CUBE_NAME";
+      string value = aCube;
+      restrictions.Add(key,value);
+      AdomdConnection connection = aConnection;
+      DataRowCollection rows = bfi(connection, "", restrictions);
+      object writeEnabled = rows[0]["IS_WRITE_ENABLED"];
+      if(writeEnabled!=System.DBNull.Value)
+      {
+        bool isWriteEnabled = (bool) writeEnabled;
+        return(isWriteEnabled);
+      }
+      return(false);
+    }
+
+    private static OlapDataPortalResultTable CubesMetadataGet(OlapDataPortalParameterMetadata aParameter, AdomdConnection aConnection)
+    {
+      bool isFlagged=false;
+      OlapDataPortalResultTable Result = bfc(isFlagged,new string[] { "CUBE_NAME","CUBE_IS_PERSPECTIVE","CUBE_CHILDREN_COUNT_NOTXMLA","LAST_DATA_UPDATE","DESCRIPTION" });
+      ArrayList rows = new ArrayList();
+      ListDictionary restrictions = new ListDictionary();
+      ASServerVersion serverVersion = aParameter.ConnectionInfo.ServerVersion;
+      if(serverVersion==ASServerVersion.as2005)
+      {
+        restrictions.Add("CUBE_SOURCE",(ushort)1);
+      }
+      string schema = "";
+      AdomdConnection connection = aConnection;
+      DataRowCollection cubeRows = bfi(connection, schema, restrictions);
+      foreach (DataRow row in cubeRows)
+      {
+        bool isPerspective = serverVersion==ASServerVersion.as2005;
+        if(isPerspective)
+        {
+          object baseCubeName = ColumnValueGet(row, "BASE_CUBE_NAME");
+          isPerspective = baseCubeName!=System.DBNull.Value && baseCubeName!=null && !string.IsNullOrEmpty(Convert.ToString(baseCubeName));
+        }
+        string cubeName = (string)row["CUBE_NAME"];
+        object lastDataUpdateValue = row["LAST_DATA_UPDATE"];
+        DateTime lastDataUpdate = lastDataUpdateValue==null || lastDataUpdateValue==System.DBNull.Value ? FrameworkBase.FrameworkBaseDefs.BC_DATETIME_PROPERTY_VALUE_NULL : (DateTime) lastDataUpdateValue;
+        string description = row["DESCRIPTION"] as string;
+        int childrenCount = beh(aConnection, cubeName).Count;
+        rows.Add(new object[] { cubeName,isPerspective,childrenCount,lastDataUpdate,description });
+      }
+      Result.DataSet(rows);
+      return Result;
+    }
+
+    private static void CubeSourceRestrictionIfApplicableAdd(AdomdConnection aConnection, ListDictionary aRestrictions)
+    {
+      if(aConnection.IsPostYukonProvider())
+      {
+        aRestrictions.Add("CUBE_SOURCE",3);
+        Tracer.Write(TraceLevel.Verbose,"CubeSourceRestrictionIfApplicableAdd","CUBE_SOURCE=3");
+      }
+      return;
+    }
+  }
+}
