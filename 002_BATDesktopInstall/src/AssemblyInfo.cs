@@ -1,4 +1,3 @@
-using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 
 [FrameworkBase.Business.Attributes.DefaultNamespace("BATDesktopInstall")]

@@ -8,8 +8,6 @@ using System.IO.IsolatedStorage;
 using System.Windows.Forms;
 using InstallFramework.Common;
 using InstallFramework.Common.EventArguments;
-using FrameworkBase.Utils;
-using FrameworkBase;
 
 namespace InstallFramework
 {

@@ -7,7 +7,6 @@ using LorsaZo.Business;
 using LorsaZo.Windows.Forms;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
-using FormsFramework.Windows.Forms.Helpers;
 using FrameworkBase.Exceptions;
 
 public sealed class CubeInfoAliasStep : ConnectWizardPage

@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using FormsFramework.Common.ComponentModel;
 using FormsFramework.Windows.Forms;
 
-using FrameworkBase.Collections;
 using FormsFramework.Windows.Forms.DMC;
 using FrameworkBase.Utils;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 
-using FormsFramework.Common.ComponentModel;
 using FormsFramework.Windows.Forms;
 
 using FrameworkBase.Collections;

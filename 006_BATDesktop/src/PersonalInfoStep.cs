@@ -4,11 +4,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using LorsaZo;
 using LorsaZo.Business;
-using LorsaZo.Business.ConnectionString;
 using LorsaZo.Windows.Forms;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
-using FormsFramework.Windows.Forms.Helpers;
 using BATDesktop.Business;
 
 public sealed class PersonalInfoStep : EmailCheckPage

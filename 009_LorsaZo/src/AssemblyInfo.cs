@@ -1,4 +1,3 @@
-using FrameworkBase.Utils;
 using FrameworkBase.Utils.Attributes;
 using FrameworkBase.Business.Attributes;
 

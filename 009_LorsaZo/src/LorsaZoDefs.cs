@@ -7,7 +7,6 @@ using System.Drawing;
 
 using FrameworkBase.Utils;
 using FrameworkBase.AppSettings;
-using FrameworkBase.Security.Cryptography;
 
 using FormsFramework.Utils;
 

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using OlapFormsFramework.Windows.Forms.AdvancedMDXEditor.Metadata;
-using FrameworkBase;
 
 namespace OlapFormsFramework
 {

@@ -1,13 +1,7 @@
 using InstallFramework;
-using FormsFramework.Windows.Forms.Wizard;
 using System.Windows.Forms;
 using System.Resources;
 using BATClientSetupWizard.Wizard;
-using DevExpress.Skins;
-using DevExpress.LookAndFeel;
-using DevExpress.UserSkins;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.Utils;
 
 namespace BATClientSetupWizard
 {

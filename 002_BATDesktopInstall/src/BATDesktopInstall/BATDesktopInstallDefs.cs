@@ -1,13 +1,8 @@
 using System.Resources;
 using System.Windows.Forms;
 
-using FormsFramework.Windows.Utils;
 using FormsFramework.Windows.Forms;
-using LorsaZo.Model;
 using LorsaZo.Utils;
-using BATDesktopService.WebApi;
-using BATDesktopServiceFramework.Windows.Forms;
-using FormsFramework.Services;
 using InstallFramework.Utils;
 
 

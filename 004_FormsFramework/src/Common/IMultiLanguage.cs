@@ -1,7 +1,6 @@
 namespace FormsFramework.Common
 {
 	using System.Reflection;
-	using ShareBusinessObjects;
 
   /// <summary>
   /// Представляет базовый интерфейс для "многоязычных" объектов предметной модели.

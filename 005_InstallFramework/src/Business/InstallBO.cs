@@ -1,8 +1,4 @@
-using Configuration;
 using FormsFramework.Windows.Forms.Wizards;
-using FrameworkBase;
-using FrameworkBase.Log;
-using FrameworkBase.Utils;
 
 namespace InstallFramework.Business
 {

@@ -1,8 +1,6 @@
 using InstallFramework.Common.InstallInfo;
-using Configuration;
 using InstallFramework.Windows.Forms;
 using System.Data.SqlClient;
-using FrameworkBase;
 using FrameworkBase.Utils;
 using System.Security.Principal;
 using System.Windows.Forms;

@@ -7,9 +7,6 @@ using ZipLib.Zip;
 using ZipLib.Checksums;
 using FrameworkBase.Utils;
 using FrameworkBase.Log;
-using FrameworkBase;
-using FrameworkBase.Exceptions;
-using FrameworkBase.ResourceAccess;
 using InstallFramework.Exceptions;
 
 namespace InstallFramework.Utils

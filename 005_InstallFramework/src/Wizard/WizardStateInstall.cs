@@ -1,10 +1,8 @@
 using System;
 using FrameworkBase.Utils;
-using FrameworkBase.Log;
 using InstallFramework.Common;
 using FrameworkBase;
 using FrameworkBase.Exceptions;
-using InstallFramework.Common.Actions;
 using FormsFramework.Windows.Forms.Wizards;
 
 namespace InstallFramework.Wizard

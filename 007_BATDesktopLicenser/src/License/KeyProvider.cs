@@ -4,7 +4,6 @@ using CryptoFramework.Crypto;
 using CryptoFramework.Crypto.Encodings;
 using CryptoFramework.Crypto.Engines;
 using CryptoFramework.Crypto.Parameters;
-using CryptoFramework.Math;
 
 namespace BATDesktopLicenser.License
 {

@@ -7,12 +7,8 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
-using FrameworkBase.Utils.Security;
 using System.Xml.Serialization;
 using System.Drawing;
-using FrameworkBase.Xml.Serialization;
-using FrameworkBase.Xml.Serialization.Fast;
-using FrameworkBase.Utils.Attributes;
 
 namespace BATDesktopServiceFramework.Proxy
 {

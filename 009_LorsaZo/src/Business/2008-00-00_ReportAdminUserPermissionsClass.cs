@@ -2,7 +2,6 @@ using System;
 using System.Security.Permissions;
 
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Business.DataPortal;
 
 namespace LorsaZo.Business
 {

@@ -4,14 +4,6 @@ using System.Reflection;
 using FrameworkBase.Utils;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Business.ServiceUtils;
-using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Business.DataPortal.DataPortalObjects;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update.DataComponents;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update.FieldsManagers;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update.FieldsManagers.Actions;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update.SqlGenerators;
 
 namespace LorsaZo.Business
 {

@@ -1,7 +1,6 @@
 using System;
 
 using FrameworkBase.Business;
-using FrameworkBase.Utils;
 
 namespace LorsaZo.Business
 {

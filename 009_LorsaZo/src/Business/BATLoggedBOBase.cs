@@ -3,12 +3,6 @@ using System;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Business.DataPortal.DataPortalObjects;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update.DataComponents;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update.FieldsManagers;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update.FieldsManagers.Actions;
-using FrameworkBase.Business.DataPortal.DataPortalObjects.Update.SqlGenerators;
 
 using LorsaZo.Windows.Forms;
 

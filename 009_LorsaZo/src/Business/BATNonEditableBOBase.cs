@@ -1,6 +1,5 @@
 using System;
 using FrameworkBase.Business;
-using FrameworkBase.Business.ServiceUtils;
 using System.ComponentModel;
 
 namespace LorsaZo.Business

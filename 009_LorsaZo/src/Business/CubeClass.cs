@@ -4,8 +4,6 @@ using FrameworkBase.Business.Attributes;
 using System.Text;
 using LorsaZo.Business.Interface;
 using OlapFramework.Olap;
-using LorsaZo.Business.Validation;
-using LorsaZo.Business.Helper;
 using OlapFramework.Olap.MDX;
 
 namespace LorsaZo.Business

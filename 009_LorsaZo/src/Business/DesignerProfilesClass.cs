@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FrameworkBase.Business;
-using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Utils;
 
 namespace LorsaZo.Business
 {

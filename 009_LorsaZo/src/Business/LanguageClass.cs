@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
 
 namespace LorsaZo.Business

@@ -2,7 +2,6 @@ using System;
 using System.Configuration;
 using System.Globalization;
 using System.IO;
-using FrameworkBase.Business;
 using System.Reflection;
 
 namespace LorsaZo.Business

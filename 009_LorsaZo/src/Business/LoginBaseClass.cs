@@ -15,8 +15,6 @@ using FrameworkBase.Business;
 using System.Security.Principal;
 using FrameworkBase;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Collections;
-using FrameworkBase.DataAccess;
 
 using System.Runtime.CompilerServices;
 #endregion

@@ -1,7 +1,5 @@
 using System;
-using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.DataAccess;
 using FrameworkBase.Utils;
 
 using LorsaZo.Utils;

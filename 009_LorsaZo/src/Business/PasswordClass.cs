@@ -1,6 +1,4 @@
 using System;
-using FrameworkBase;
-using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 
 namespace LorsaZo.Business

@@ -8,7 +8,6 @@ using System.Runtime.Serialization;
 using FrameworkBase;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Business.DataPortal;
 
 
 namespace LorsaZo.Business

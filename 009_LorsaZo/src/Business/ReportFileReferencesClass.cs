@@ -1,4 +1,3 @@
-using FrameworkBase;
 using FrameworkBase.Business;
 
 namespace LorsaZo.Business

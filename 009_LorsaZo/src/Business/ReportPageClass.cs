@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using LorsaZo.Business;
-using LorsaZo.Business.Factories;
 using LorsaZo.Business.Filters;
 using LorsaZo.Business.Interface;
 using LorsaZo.Business.Settings;

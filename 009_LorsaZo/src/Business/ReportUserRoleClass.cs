@@ -1,8 +1,6 @@
 using System;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Utils;
-using FrameworkBase;
 using LorsaZo.Business;
 using LorsaZo.Business.Filters;
 

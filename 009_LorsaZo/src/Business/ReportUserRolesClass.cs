@@ -1,8 +1,6 @@
 using System;
 using LorsaZo.Business.Filters;
 using FrameworkBase.Business;
-using FrameworkBase;
-using FrameworkBase.Utils;
 
 namespace LorsaZo.Business
 {

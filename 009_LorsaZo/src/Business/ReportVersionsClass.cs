@@ -1,7 +1,5 @@
 using System;
 using FrameworkBase.Business;
-using FrameworkBase.Utils;
-using FrameworkBase;
 
 namespace LorsaZo.Business
 {

@@ -1,7 +1,6 @@
 namespace LorsaZo.Business
 {
 	using System;
-	using FrameworkBase.Business;
 	using FrameworkBase.Business.Attributes;
 
 	/// <summary>

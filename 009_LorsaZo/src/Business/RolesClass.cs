@@ -2,7 +2,6 @@ namespace LorsaZo.Business
 {
 	using System;
 	using LorsaZo.Business.PreFetchActions;
-	using FrameworkBase.Business;
 
 	/// <summary>
 	/// Roles Class

@@ -1,6 +1,5 @@
 using System;
 
-using FrameworkBase.Collections;
 using FrameworkBase.Business.Attributes;
 
 namespace LorsaZo.Business {

@@ -1,8 +1,5 @@
 using System;
 
-using FrameworkBase.Collections;
-using FrameworkBase.Business.Attributes;
-using FrameworkBase.Utils;
 using LorsaZo.Business.Filters;
 
 namespace LorsaZo.Business {

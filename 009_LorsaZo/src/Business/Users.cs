@@ -6,17 +6,12 @@ using System.Runtime.Serialization;
 using LorsaZo.Business.XML;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Business.EventArgs;
 using FrameworkBase.Collections;
 using FrameworkBase.Utils;
-using FrameworkBase.Settings;
-using FrameworkBase.AppSettings;
 using FrameworkBase;
 using LorsaZo.AppSettings;
 using System.Web;
-using LorsaZo.Res;
 using System.Reflection;
-using FrameworkBase.Cache;
 
 #region Users
 namespace LorsaZo.Business

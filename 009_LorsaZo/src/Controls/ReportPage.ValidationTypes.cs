@@ -1,4 +1,3 @@
-using LorsaZo.Res;
 using System.Reflection;
 using LorsaZo.Windows.Forms.Validation;
 using FrameworkBase.Utils;

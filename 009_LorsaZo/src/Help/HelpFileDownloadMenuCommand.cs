@@ -2,7 +2,6 @@ using LorsaZo.Log;
 using LorsaZo.Windows.Forms;
 using FormsFramework.Common.Help;
 using FormsFramework.Utils;
-using FrameworkBase;
 using FrameworkBase.Help;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
@@ -15,7 +14,6 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using System.Windows.Forms;
-using FrameworkBase.Exceptions;
 using OlapFramework.Utils.Download;
 
 namespace LorsaZo.Help

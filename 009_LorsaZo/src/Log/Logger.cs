@@ -8,7 +8,6 @@ using FrameworkBase.Log;
 using System.Collections;
 using System.Globalization;
 using LorsaZo.Windows.Forms;
-using FrameworkBase.Utils;
 
 #endregion
 

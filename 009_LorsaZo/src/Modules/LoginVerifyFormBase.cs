@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using FrameworkBase.Business;
 using FrameworkBase.Utils;
-using FormsFramework.EventHandlerBase;
 using FrameworkBase.Business.DataPortal;
 using FormsFramework.Common.EventArguments;
 using FormsFramework.Windows.Forms;

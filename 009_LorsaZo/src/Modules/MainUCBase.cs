@@ -14,7 +14,6 @@ using FormsFramework.Common.Actions;
 using FormsFramework.Common.Module;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Utils.Hooks;
-using BATReportFramework.Modules;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;

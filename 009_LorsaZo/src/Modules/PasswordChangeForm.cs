@@ -5,9 +5,6 @@ namespace LorsaZo.Modules
 	using FormsFramework.Windows.Forms;
 	using FormsFramework.Windows.Forms.DMC;
 	using FormsFramework.Common.EventArguments;
-	using FormsFramework.Properties;
-	using FrameworkBase;
-	using FrameworkBase.Business;
 	using LorsaZo.Business;
 
 

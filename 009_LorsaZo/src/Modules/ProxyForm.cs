@@ -11,7 +11,6 @@ namespace LorsaZo.Modules
 	using FormsFramework.Common.EventArguments;
 	using FormsFramework.Windows.Forms;
 	using FormsFramework.Windows.Forms.DMC;
-	using FormsFramework.Properties;
 	using FrameworkBase.Business;
 	using FrameworkBase;
 	using FrameworkBase.Log;

@@ -9,8 +9,6 @@ namespace LorsaZo.Modules
 	using FormsFramework.Windows.Forms.Editors;
 	using FormsFramework.Common.EventArguments;
 	using FormsFramework;
-	using FormsFramework.Properties;
-	using FrameworkBase.Business;
 	using LorsaZo.Business;
 
 

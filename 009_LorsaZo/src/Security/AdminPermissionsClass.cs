@@ -1,6 +1,4 @@
 using LorsaZo.Business;
-using FrameworkBase.Business.Attributes;
-using FrameworkBase.Utils;
 
 namespace LorsaZo.Security
 {

@@ -1,8 +1,4 @@
 using System.Windows.Forms;
-using FrameworkBase.Exceptions;
-using FrameworkBase.Business.Errors;
-using FrameworkBase.Help;
-using FrameworkBase.Utils;
 
 namespace LorsaZo.Service
 {

@@ -5,7 +5,6 @@ using OlapFramework.Utils.Download;
 using FrameworkBase.Utils.Archivers;
 using OlapFramework.Olap;
 using FrameworkBase.Utils;
-using FrameworkBase.Log.Records;
 using OlapFramework;
 using System.Net;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration;

@@ -11,7 +11,6 @@ using AppSetting = LorsaZo.AppSettings;
 using FrameworkBase.Log;
 using LorsaZo.Log;
 using System.IO;
-using FrameworkBase.Exceptions;
 using OlapFramework.Utils.Download;
 using FrameworkBase.Utils.Archivers;
 using LorsaZo.Business;

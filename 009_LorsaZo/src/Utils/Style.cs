@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FrameworkBase;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using System.Drawing;
 

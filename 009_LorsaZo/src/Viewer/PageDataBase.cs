@@ -1,6 +1,5 @@
 using LorsaZo.Olap.Designer;
 using LorsaZo.Windows.Forms.Description;
-using DevExpress.XtraEditors;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using OlapFormsFramework.Windows.Forms.Grid.Scatter;

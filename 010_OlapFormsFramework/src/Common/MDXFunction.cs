@@ -1,5 +1,3 @@
-using FrameworkBase;
-using FrameworkBase.Text.MDX;
 
 namespace OlapFormsFramework.Common
 {

@@ -12,7 +12,6 @@ namespace BATClientSetupWizard.Wizard
 
     using BATClientSetupWizard.Wizard.State;
     using LorsaZo.AppSettings;
-    using FrameworkBase;
     using FrameworkBase.Log;
     using FrameworkBase.Utils;
     using global::Install.Utils;

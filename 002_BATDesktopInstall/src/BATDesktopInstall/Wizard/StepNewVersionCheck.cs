@@ -11,20 +11,15 @@ using LorsaZo.Windows.Forms;
 using BATDesktop;
 using BATDesktopServiceFramework;
 using BATDesktopServiceFramework.Utils;
-using CryptoFramework;
 using FormsFramework.Windows.Forms;
-using DevExpress.Utils;
-using FrameworkBase.Base;
 using FormsFramework;
 using FrameworkBase.Utils;
-using FrameworkBase.Utils.Serialization;
 using FrameworkBase.Utils.ConsoleUtils;
 using FrameworkBase.Utils.Archivers;
 using OlapFramework.Utils.Download;
 
 using LorsaZo;
 using BATDesktopServiceFramework.Proxy;
-using ClientSetupWizard;
 
 namespace BATDesktopInstall.Wizard
 {

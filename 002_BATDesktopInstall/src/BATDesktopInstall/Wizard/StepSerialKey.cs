@@ -7,11 +7,7 @@ using DevExpress.XtraEditors.Controls;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
 
-using LorsaZo.WebApi;
 using LorsaZo.Utils;
-using BATDesktopService.WebApi;
-using BATDesktopServiceFramework.Windows.Forms;
-using BATDesktopInstall.Utils;
 using FrameworkBase.Utils;
 using InstallFramework.Utils;
 

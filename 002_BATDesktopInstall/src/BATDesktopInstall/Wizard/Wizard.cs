@@ -1,19 +1,10 @@
 using System.Resources;
 using System.Windows.Forms;
-using DevExpress.Utils;
-using DevExpress.XtraEditors;
-using FrameworkBase;
-using FrameworkBase.Utils;
-using CryptoFramework;
 using FormsFramework.Windows.Forms;
 using InstallFramework.Utils;
 
 using LorsaZo;
 using LorsaZo.Utils;
-using LorsaZo.WebApi;
-using BATDesktopServiceFramework.Windows.Forms;
-using BATDesktopInstall.Utils;
-using BATDesktopService.WebApi;
 
 
 namespace BATDesktopInstall.Wizard

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using DevExpress.XtraTab;
 using FormsFramework.Windows.Forms;
-using DevExpress.XtraBars;
-using DevExpress.XtraEditors;
 
 namespace FormsFramework.Common.Actions
 {

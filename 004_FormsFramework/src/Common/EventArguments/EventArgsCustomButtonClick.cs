@@ -1,5 +1,4 @@
 using System;
-using DevExpress.XtraBars;
 
 namespace FormsFramework.Common.EventArguments
 {

@@ -1,4 +1,3 @@
-using DevExpress.XtraBars;
 using FormsFramework.Windows.Forms;
 
 namespace FormsFramework.Common.Module {

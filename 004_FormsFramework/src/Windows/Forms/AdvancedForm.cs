@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
 using FormsFramework.Common;
 using FormsFramework.Utils;
 using FrameworkBase;

@@ -2,11 +2,9 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using DevExpress.Utils;
 using DevExpress.XtraEditors;
 
 using FormsFramework.Common;
-using FrameworkBase.Utils;
 
 namespace FormsFramework.Windows.Forms
 {

@@ -3,12 +3,9 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using System.ComponentModel;
-using FrameworkBase;
 using FrameworkBase.Business;
 using FrameworkBase.Utils;
-using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 using FormsFramework.Windows.Forms.Editors;
 using FormsFramework.Windows.Forms.RepositoryItems;
 

@@ -4,9 +4,7 @@ namespace FormsFramework.Windows.Forms
   using System.Windows.Forms;
   using System.Drawing.Design;
   using System.Drawing.Text;
-  using DevExpress.XtraEditors.ViewInfo;
   using FormsFramework.Common;
-  using DevExpress.XtraEditors.Registrator;
 
   [ToolboxItem(true)]
   public class AdvancedPanel : DevExpress.XtraEditors.PanelControl

@@ -1,8 +1,6 @@
 namespace FormsFramework.Windows.Forms
 {
   using System.Windows.Forms;
-  using DevExpress.Utils;
-  using DevExpress.XtraEditors.Registrator;
   using FormsFramework.Common;
   using DevExpress.XtraEditors;
 

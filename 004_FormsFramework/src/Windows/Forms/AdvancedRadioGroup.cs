@@ -2,13 +2,7 @@ namespace FormsFramework.Windows.Forms
 {
   using System.Drawing.Drawing2D;
   using System.Windows.Forms;
-  using DevExpress.Utils;
   using DevExpress.XtraEditors;
-  using DevExpress.Data;
-  using DevExpress.Data.Access;
-  using DevExpress.Data.Browsing;
-  using DevExpress.Data.Controls;
-  using DevExpress.Data.Native;
   using DevExpress.XtraEditors.Registrator;
   using DevExpress.XtraEditors.ViewInfo;
   using FormsFramework.Common;

@@ -6,8 +6,6 @@ namespace FormsFramework.Windows.Forms
   using System.Drawing.Text;
   using FormsFramework.Common;
   using DevExpress.XtraEditors;
-  using DevExpress.XtraEditors.ViewInfo;
-  using DevExpress.XtraEditors.Registrator;
 
   [ToolboxItem(true)]
   public class AdvancedSplitContainerControl : DevExpress.XtraEditors.SplitContainerControl

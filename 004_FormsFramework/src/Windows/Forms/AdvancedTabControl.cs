@@ -5,13 +5,9 @@ namespace FormsFramework.Windows.Forms
   using System.Windows.Forms;
   using System.Drawing;
   using System.Reflection;
-  using DevExpress.Utils;
   using DevExpress.XtraTab;
-  using DevExpress.XtraTab.ViewInfo;
   using DevExpress.XtraBars;
-  using DevExpress.XtraTab.Buttons;
 
-  using FrameworkBase.Utils;
 
   using FormsFramework.Common;
 

@@ -8,7 +8,6 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 
 using FormsFramework.Common;
-using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
 
 namespace FormsFramework.Windows.Forms

@@ -6,7 +6,6 @@ namespace FormsFramework.Windows.Forms
     using System.Drawing;
     using System.Windows.Forms;
     using DevExpress.XtraEditors;
-    using DevExpress.XtraEditors.Controls;
 
     public class OrderedSelectionFromListUC : AdvancedUserControl
     {

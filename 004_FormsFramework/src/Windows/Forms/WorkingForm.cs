@@ -7,11 +7,9 @@ using System.Windows.Forms;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
 using FormsFramework.Windows.Forms.Editors;
-using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors;
 using System.ComponentModel;
 using System.Drawing;
-using DevExpress.XtraEditors.Controls;
 
 namespace FormsFramework.Windows.Forms
 {

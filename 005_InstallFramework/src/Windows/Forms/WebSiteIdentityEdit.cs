@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Reflection;
 
-using FrameworkBase.Log;
-using FrameworkBase.Utils;
 using FormsFramework;
 using FormsFramework.Common.EventArguments;
 using FormsFramework.Windows.Forms;

@@ -5,7 +5,6 @@ using BATDesktopLicenser;
 using LorsaZo;
 using LorsaZo.Business.XML;
 using FrameworkBase.Exceptions;
-using FrameworkBase.Utils.Attributes;
 
 namespace BATDesktop.Business
 {

@@ -1,5 +1,4 @@
 using System;
-using FrameworkBase.Utils.Security;
 
 namespace BATDesktopLicenser.Proxy.Results {
     [Serializable]

@@ -1,7 +1,6 @@
 using System;
 using System.Net.Mail;
 using FrameworkBase.Log;
-using FrameworkBase.Utils;
 using BATDesktopServiceFramework.Utils;
 using System.IO;
 

@@ -1,5 +1,4 @@
 using FrameworkBase.AppSettings;
-using FrameworkBase.Business;
 
 namespace LorsaZo.AppSettings.Providers
 {

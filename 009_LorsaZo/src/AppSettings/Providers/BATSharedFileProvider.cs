@@ -1,7 +1,4 @@
-using FrameworkBase;
 using FrameworkBase.AppSettings;
-using FrameworkBase.AppSettings.Providers;
-using FrameworkBase.Utils;
 
 namespace LorsaZo.AppSettings.Providers
 {

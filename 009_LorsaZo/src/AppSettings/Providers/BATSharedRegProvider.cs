@@ -1,6 +1,5 @@
 using System;
 
-using FrameworkBase;
 using FrameworkBase.AppSettings;
 
 namespace LorsaZo.AppSettings.Providers

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using FrameworkBase.Business;
 using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 
 namespace LorsaZo.Business.Filters

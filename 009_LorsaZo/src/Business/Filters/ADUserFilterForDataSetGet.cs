@@ -5,8 +5,6 @@ using System.Data;
 
 using FrameworkBase.Business;
 using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Collections;
-using FrameworkBase.DataAccess;
 using FrameworkBase.Utils;
 
 

@@ -2,8 +2,6 @@ using System;
 
 using FrameworkBase.Business;
 using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Collections;
-using FrameworkBase.DataAccess;
 using FrameworkBase.Utils;
 
 

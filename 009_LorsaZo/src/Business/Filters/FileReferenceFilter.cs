@@ -3,7 +3,6 @@ using System.IO;
 
 using FrameworkBase.Business;
 using FrameworkBase.Business.DataPortal;
-using FrameworkBase.DataAccess;
 using FrameworkBase.Utils;
 
 using OlapFramework.Utils.Download;

@@ -1,6 +1,4 @@
 using System;
-using FrameworkBase;
-using FrameworkBase.Utils;
 using FrameworkBase.Business.Attributes;
 
 namespace LorsaZo.Business.MemberShip

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FrameworkBase;
 using FrameworkBase.Business;
 using FrameworkBase.Business.DataPortal;
 using FrameworkBase.Utils;

@@ -9,8 +9,6 @@ using OlapFramework.Business;
 using OlapFramework.Business.Filter;
 using OlapFramework.Business.Sorting;
 using OlapFramework.Olap.LocalCubes.InitStructs;
-using OlapFramework.Settings;
-using OlapFramework.Settings.Reports;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using XmlUtils = FrameworkBase.Utils.XmlUtils;
 

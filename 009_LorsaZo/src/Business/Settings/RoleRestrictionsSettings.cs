@@ -10,8 +10,6 @@ using System.Xml.Schema;
 using LorsaZo.Log;
 using LorsaZo.Windows.Forms;
 using LorsaZo.Windows.Forms.ReportDesigner;
-using FrameworkBase;
-using FrameworkBase.Business.Settings;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
 

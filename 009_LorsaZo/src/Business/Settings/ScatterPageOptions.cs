@@ -1,10 +1,5 @@
 using System.ComponentModel;
-using FrameworkBase;
 using FrameworkBase.Business.Settings;
-using FrameworkBase.Controls;
-using FrameworkBase.Log;
-using FrameworkBase.Utils;
-using FrameworkBase.Windows.Forms;
 
 namespace LorsaZo.Business.Settings
 {

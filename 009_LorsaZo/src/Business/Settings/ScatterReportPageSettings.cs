@@ -9,9 +9,6 @@ using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using OlapFramework.Data;
 using OlapFramework.Olap.LocalCubes.InitStructs;
 using OlapFramework;
-using OlapFramework.Olap.Queries;
-using OlapFramework.Data.Exports;
-using OlapFramework.Data.Exports.Settings;
 
 namespace LorsaZo.Business.Settings {
 	/// <summary>

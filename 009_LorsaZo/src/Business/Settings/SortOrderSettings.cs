@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using FrameworkBase.Instances;
 using FrameworkBase.Utils;
 
 namespace LorsaZo.Business.Settings

@@ -1,10 +1,7 @@
 using System;
 using LorsaZo.Business.Interface;
 using FrameworkBase.Business;
-using FrameworkBase.Utils;
 using FrameworkBase.Business.Attributes;
-using LorsaZo.Interface;
-using FrameworkBase;
 
 namespace LorsaZo.Business.XML
 {

@@ -1,8 +1,6 @@
 using System;
-using LorsaZo.Interface;
 using FrameworkBase;
 using FrameworkBase.Business;
-using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 using FrameworkBase.Business.EventArgs;
 using LorsaZo.Business.Interface;

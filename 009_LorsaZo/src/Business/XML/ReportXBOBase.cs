@@ -5,7 +5,6 @@ using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 using OlapFramework;
 using OlapFramework.Olap.Metadata;
-using PdfLib;
 
 using TextResources = LorsaZo.Res.Properties.Resources;
 

@@ -4,7 +4,6 @@ namespace LorsaZo.Olap.Basic
 	using OlapFramework;
 	using OlapFramework.Olap;
 	using OlapFramework.Olap.Metadata;
-	using FrameworkBase.Collections;
 
 	/// <summary>
 	/// Kolekce množin dat základní implementace.

@@ -1,7 +1,6 @@
 using System.Xml;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
-using OlapFramework.Olap.XmlaDesigner;
 
 
 namespace LorsaZo.Olap.Designer

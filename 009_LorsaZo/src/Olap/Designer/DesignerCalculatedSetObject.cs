@@ -2,7 +2,6 @@ using System.Xml;
 using OlapFramework;
 using OlapFramework.Olap;
 using OlapFramework.Business.CalculatedMembers;
-using OlapFramework.Business.Queries;
 
 namespace LorsaZo.Olap.Designer
 {

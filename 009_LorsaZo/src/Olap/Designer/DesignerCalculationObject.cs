@@ -2,7 +2,6 @@ using System.Xml;
 using OlapFramework;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
-using OlapFramework.Business.Queries; 
 
 using OlapFramework.Business.CalculatedMembers;
 

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using FrameworkBase;
-using IO;
-using DBConnection;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 

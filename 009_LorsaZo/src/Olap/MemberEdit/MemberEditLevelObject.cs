@@ -1,6 +1,3 @@
-using FrameworkBase;
-using IO;
-using DBConnection;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using System.Xml;

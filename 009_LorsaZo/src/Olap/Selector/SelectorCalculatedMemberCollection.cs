@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FrameworkBase;
-using FrameworkBase.Collections;
-using FrameworkBase.Utils;
 using OlapFramework;
 using OlapFramework.Olap;
 using OlapFramework.Olap.DataPortal;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using FrameworkBase;
 using OlapFramework;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap;

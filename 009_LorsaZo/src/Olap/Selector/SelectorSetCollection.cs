@@ -1,4 +1,3 @@
-using FrameworkBase.Business;
 
 using OlapFramework;
 using OlapFramework.Olap;

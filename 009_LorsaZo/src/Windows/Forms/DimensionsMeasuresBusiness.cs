@@ -8,10 +8,8 @@ using OlapFramework.Business.CalculatedMembers;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.MDX;
-using LorsaZo.Name.Derivative;
 using LorsaZo.Olap.Designer;
 using LorsaZo.Olap.Selector;
-using Business.Info.Base;
 using LorsaZo.Business;
 using LorsaZo.Business.Interface;
 

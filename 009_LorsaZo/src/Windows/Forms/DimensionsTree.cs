@@ -2,23 +2,18 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraBars;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.StyleFormatConditions;
-using DevExpress.Data.Filtering;
 
 using DevExpress.Utils;
 
-using LorsaZo.Globalization;
 using LorsaZo.Olap.Selector;
 
 using FrameworkBase.Utils;
 
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
-using OlapFormsFramework.Windows.Forms.Grids.Base;
 
 using FormsFramework.Windows.Forms;
 

@@ -2,12 +2,7 @@ using System.Windows.Forms;
 using System.Web.UI;
 
 using DevExpress.XtraEditors;
-using DevExpress.Utils;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
 
-using LorsaZo.Globalization;
 using FrameworkBase.Utils;
 using OlapFramework.Olap.Metadata;
 

@@ -5,7 +5,6 @@ using FormsFramework.Windows.Forms.Wizards;
 
 using OlapFormsFramework.Modules.Wizards.LCGeneration;
 
-using FrameworkBase.Business;
 using FrameworkBase.Utils;
 using OlapFormsFramework.Modules.Wizards.LCGeneration.Steps;
 

@@ -6,8 +6,6 @@ using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Registrator;
-using DevExpress.XtraEditors.Repository;
 using FormsFramework;
 using FormsFramework.Utils;
 using FormsFramework.Windows.Forms;

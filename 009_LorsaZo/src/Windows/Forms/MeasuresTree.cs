@@ -1,16 +1,11 @@
 using System.Windows.Forms;
 using FrameworkBase.Utils;
-using DevExpress.Data;
 using DevExpress.XtraBars;
 using DevExpress.Utils;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using FormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Editors;
-using FrameworkBase.Collections;
 using OlapFramework.Olap.Metadata;
 using System.ComponentModel;
 using LorsaZo.Olap.Designer;

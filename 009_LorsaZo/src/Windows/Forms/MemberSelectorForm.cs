@@ -13,9 +13,7 @@ using FormsFramework.Windows.Forms.DMC;
 
 using FrameworkBase;
 using FrameworkBase.Utils;
-using OlapFramework.Olap.Elements;
 using OlapFramework.Olap.Metadata;
-using OlapFramework.Olap.Query;
 
 using LorsaZo.Log;
 using LorsaZo.EventArguments;

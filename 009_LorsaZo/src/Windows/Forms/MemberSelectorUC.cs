@@ -10,8 +10,6 @@ using System.Collections;
 using DevExpress.XtraTab;
 using DevExpress.XtraEditors.Controls;
 
-using FrameworkBase;
-using FrameworkBase.Forms;
 using FrameworkBase.Collections;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
@@ -19,7 +17,6 @@ using FrameworkBase.Utils;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Business.Filter;
-using OlapFramework.Business.FilterStep;
 using OlapFramework.Business.Sorting;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.MDX.Configuration;
@@ -29,9 +26,7 @@ using FormsFramework;
 using FormsFramework.Windows.Forms;
 using LorsaZo.Olap;
 using LorsaZo.Olap.Designer;
-using LorsaZo.Olap.Connector.Database;
 using LorsaZo.Olap.Selector;
-using LorsaZo.Defaults;
 using LorsaZo.EventArguments;
 using LorsaZo.Windows.Forms;
 

@@ -3,16 +3,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using LorsaZo.Windows.Forms.Help;
 
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.MDXEditor;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FormsFramework.Common.EventArguments;
-using FormsFramework.Common.DMC;
 using FrameworkBase.Utils;
-using FrameworkBase.Exceptions.Security;
 
 namespace LorsaZo.Windows.Forms
 {

@@ -7,10 +7,8 @@ namespace OlapFormsFramework.Windows.Forms
   using System.Xml;
   using System.Windows.Forms;
   using System.ComponentModel;
-  using DevExpress.XtraBars;
   using DevExpress.XtraEditors;
   using DevExpress.XtraEditors.Controls;
-  using DevExpress.XtraEditors.Repository;
   using FormsFramework.Common;
   using FormsFramework.Windows.Forms;
   using FormsFramework.Windows.Forms.Editors;

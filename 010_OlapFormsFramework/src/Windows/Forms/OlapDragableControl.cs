@@ -12,8 +12,6 @@ namespace OlapFormsFramework.Windows.Forms
 
     using DevExpress.XtraEditors;
     using DevExpress.XtraEditors.Controls;
-    using DevExpress.XtraEditors.Repository;
-    using DevExpress.XtraEditors.ViewInfo;
 
     using FormsFramework.Common;
     using FormsFramework.Windows.Forms;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
 using OlapFramework.Olap.Metadata;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Editors;

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.ComponentModel.Design;
 using System.Runtime.InteropServices;
-using Microsoft.AnalysisServices.XmlaSerialization;
 
 namespace Microsoft.AnalysisServices
 {

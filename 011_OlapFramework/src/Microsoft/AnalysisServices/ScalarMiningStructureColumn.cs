@@ -1,6 +1,5 @@
 namespace Microsoft.AnalysisServices
 {
-    using Microsoft.AnalysisServices.SystemCore;
     using System;
     using System.Collections.Generic;
     using System.Collections.Specialized;

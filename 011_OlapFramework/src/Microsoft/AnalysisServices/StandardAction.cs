@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using Microsoft.AnalysisServices.Design;
 using System.Drawing.Design;
 
 namespace Microsoft.AnalysisServices {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
-using Microsoft.AnalysisServices.Design;
 
 
 namespace Microsoft.AnalysisServices {

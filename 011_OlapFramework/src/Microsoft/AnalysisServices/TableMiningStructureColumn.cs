@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Data;
 using System.Runtime.InteropServices;
-using Microsoft.AnalysisServices.Design;
 
 namespace Microsoft.AnalysisServices {
     /// <summary>

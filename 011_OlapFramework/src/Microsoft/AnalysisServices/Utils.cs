@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Xml.Serialization;
 using System.Security.Permissions;
 using System.Collections;
-using Microsoft.AnalysisServices.Design;
 
 
 namespace Microsoft.AnalysisServices {

@@ -1,8 +1,6 @@
 using System;
 
-using FrameworkBase;
 using FrameworkBase.Business;
-using FrameworkBase.Business.DataPortal;
 using FrameworkBase.Business.Attributes;
 
 namespace OlapFramework.Business

@@ -12,7 +12,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Globalization;
 
-using FrameworkBase.Data;
 using FrameworkBase.Exceptions;
 
 using OlapFramework.Common;

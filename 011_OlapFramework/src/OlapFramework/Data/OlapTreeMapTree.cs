@@ -1,6 +1,5 @@
 namespace OlapFramework.Data
 {
-    using FrameworkBase;
     using FrameworkBase.Exceptions;
     using System;
     using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using OlapFramework.Olap;
-using FrameworkBase.Exceptions;
 
 namespace OlapFramework.Exceptions {
 	/// <summary>

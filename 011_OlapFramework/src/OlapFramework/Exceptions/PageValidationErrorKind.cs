@@ -1,4 +1,3 @@
-using FrameworkBase.Exceptions;
 
 namespace OlapFramework.Exceptions {
 	/// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 
 using FrameworkBase.Data;
-using FrameworkBase.Utils;
 
 namespace OlapFramework.Olap
 {

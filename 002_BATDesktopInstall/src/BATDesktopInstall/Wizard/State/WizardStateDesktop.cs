@@ -1,8 +1,6 @@
 using System;
 using BATClientSetupWizard.Wizard;
 using System.Windows.Forms;
-using FormsFramework.Business.Editing;
-using FormsFramework.Business.Validating;
 using BATClientSetupWizard.Wizard.State;
 using InstallFramework;
 

@@ -11,7 +11,6 @@ using FormsFramework.Windows.Forms;
 using DevExpress.XtraGrid.Filter;
 using DevExpress.Utils;
 using DevExpress.Data;
-using DevExpress.XtraGrid.Views.Base;
 using FormsFramework.Common;
 using FrameworkBase.Business;
 using FrameworkBase.Exceptions;

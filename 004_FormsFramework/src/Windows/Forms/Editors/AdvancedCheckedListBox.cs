@@ -3,9 +3,7 @@ using System.Collections;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.ListControls;
-using DevExpress.XtraEditors.Registrator;
 using FrameworkBase.Collections;
-using FrameworkBase.Business;
 
 namespace FormsFramework.Windows.Forms.Editors
 {

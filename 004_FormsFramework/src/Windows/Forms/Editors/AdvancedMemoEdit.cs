@@ -1,6 +1,4 @@
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Registrator;
-using DevExpress.Utils;
 using FormsFramework.Windows.Forms.RepositoryItems;
 
 namespace FormsFramework.Windows.Forms.Editors

@@ -1,6 +1,5 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Registrator;
-using DevExpress.Utils;
 using FormsFramework.Windows.Forms.RepositoryItems;
 using System.ComponentModel;
 

@@ -1,7 +1,5 @@
 namespace FormsFramework.Windows.Forms.Wizards
 {
-    using FrameworkBase.Collections;
-    using FrameworkBase.Utils;
 
     public abstract class WizardStateBase
     {

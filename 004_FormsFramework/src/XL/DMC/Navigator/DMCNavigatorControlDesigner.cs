@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using DevExpress.XtraEditors.Controls;
 using System.Windows.Forms.Design;
 
 namespace FormsFramework.XL.DMC.Navigator

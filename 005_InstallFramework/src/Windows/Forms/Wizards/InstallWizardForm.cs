@@ -5,10 +5,6 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Wizards;
-using FrameworkBase;
-using FrameworkBase.Exceptions;
-using FrameworkBase.Serialization;
-using FrameworkBase.Utils;
 using InstallFramework.Common;
 
 namespace InstallFramework.Windows.Forms.Wizards

@@ -11,12 +11,10 @@ using LorsaZo;
 using LorsaZo.Windows.Forms;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
-using FrameworkBase;
 using FrameworkBase.Utils;
 using FrameworkBase.Utils.Archivers;
 using DevExpress.XtraEditors.Controls;
 using FrameworkBase.Log;
-using FrameworkBase.Mail;
 using FrameworkBase.Mail.MAPI;
 using ZipLib.Zip;
 

@@ -1,7 +1,5 @@
 namespace BATDesktop.Windows.Forms
 {
-	using FormsFramework.Patterns.Tabs;
-	using FormsFramework.Patterns.TabPages;
 	using FormsFramework.Windows.Forms;
 
 	#region
@@ -11,7 +9,6 @@ namespace BATDesktop.Windows.Forms
 	using System.Threading;
 	using System.Windows.Forms;
 	using LorsaZo;
-	using LorsaZo.Business.XmlDef;
 	using LorsaZo.Windows.Forms;
 	using FrameworkBase.Utils;
 	using BATDesktop.Business;

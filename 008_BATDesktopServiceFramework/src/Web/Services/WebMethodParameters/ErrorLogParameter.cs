@@ -1,6 +1,4 @@
 using System;
-using FrameworkBase.Business;
-using FrameworkBase.Service;
 using System.Collections.Generic;
 using FrameworkBase.Utils;
 using System.Drawing.Imaging;

@@ -1,6 +1,4 @@
 using System;
-using FrameworkBase.Business;
-using FrameworkBase.Service;
 
 namespace BATDesktopServiceFramework.Web.Services.WebMethodParameters
 {

@@ -1,5 +1,3 @@
-using FrameworkBase.Service;
-using FrameworkBase.Utils;
 using FrameworkBase.Utils.Security;
 
 namespace BATDesktopServiceFramework.Web.Services.WebMethodResults

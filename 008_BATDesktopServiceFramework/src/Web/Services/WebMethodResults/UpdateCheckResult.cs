@@ -1,5 +1,4 @@
 using System;
-using FrameworkBase.Service;
 using FrameworkBase.Utils.Security;
 
 namespace BATDesktopServiceFramework.Web.Services.WebMethodResults

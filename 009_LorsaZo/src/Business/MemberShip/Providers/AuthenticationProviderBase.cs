@@ -1,7 +1,4 @@
 using LorsaZo.Business.MemberShip.Interfaces;
-using FrameworkBase;
-using FrameworkBase.Business;
-using FrameworkBase.Data;
 
 namespace LorsaZo.Business.MemberShip.Providers
 {

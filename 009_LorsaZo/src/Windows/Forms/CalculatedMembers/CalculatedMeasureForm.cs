@@ -4,11 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FormsFramework.Common.EventArguments;
-using OlapFramework.Business.MultiDimensional;
-using OlapFramework.Business.DynamicMembers;
 using OlapFramework.Business.CalculatedMembers;
-using OlapFramework.Windows.Forms.DataModelBrowser;
-using OlapFramework.Windows.Forms.Tools;
 
 namespace LorsaZo.Windows.Forms.CalculatedMembers
 {

@@ -10,7 +10,6 @@ using FormsFramework.Common.EventArguments;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FormsFramework.Windows.Forms.Editors;
-using FrameworkBase.Collections;
 using OlapFramework;
 using OlapFramework.Business;
 using OlapFramework.Business.CalculatedMembers;

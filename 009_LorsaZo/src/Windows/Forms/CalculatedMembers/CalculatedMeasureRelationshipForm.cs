@@ -2,11 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using DevExpress.XtraEditors.Repository;
 
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
-using FrameworkBase.Collections;
 using FormsFramework;
 using FormsFramework.Common;
 using FormsFramework.Common.EventArguments;

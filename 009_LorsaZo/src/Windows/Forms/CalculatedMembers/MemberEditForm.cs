@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
 using FormsFramework;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;

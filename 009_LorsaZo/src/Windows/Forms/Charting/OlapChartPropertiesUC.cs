@@ -8,7 +8,6 @@ using FormsFramework.Common;
 using DevExpress.XtraBars.Ribbon;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
 using LorsaZo.EventArguments;
-using DevExpress.XtraEditors.Repository;
 using System.Drawing;
 using DevExpress.Utils;
 using FormsFramework.Windows.Forms;

@@ -2,7 +2,6 @@ namespace LorsaZo.Windows.Forms.Description {
     using System.Collections.Generic;
     using System.Text;
     using System.Xml;
-    using FrameworkBase.Utils;
     using OlapFramework.Olap;
 
     public class PageDescription {

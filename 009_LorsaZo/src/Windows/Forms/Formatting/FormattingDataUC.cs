@@ -1,6 +1,5 @@
 using System;
 using LorsaZo.Business;
-using DevExpress.XtraEditors.Controls;
 using FrameworkBase;
 using FormsFramework;
 using FormsFramework.Common.EventArguments;
@@ -12,7 +11,6 @@ using System.Collections.Generic;
 using FormsFramework.Common.Actions;
 using FrameworkBase.Business;
 using FrameworkBase.Collections;
-using FrameworkBase.Utils;
 using OlapFormsFramework.Windows.Forms;
 using OlapFramework.Olap.Metadata;
 using OlapFormsFramework.Windows.Forms.Editors;

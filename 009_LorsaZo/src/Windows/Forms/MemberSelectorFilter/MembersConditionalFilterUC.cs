@@ -13,7 +13,6 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
 using System.Xml.Xsl;
 
 namespace LorsaZo.Windows.Forms.MemberSelectorFilter

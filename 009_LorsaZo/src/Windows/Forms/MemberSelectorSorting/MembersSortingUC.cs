@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Xml;
 using FormsFramework.Utils;
 using OlapFramework.Business.Filter;
-using FrameworkBase.Collections;
 using FormsFramework.Windows.Forms.Editors;
 using LorsaZo.Olap.Designer;
 using DevExpress.XtraEditors;

@@ -15,7 +15,6 @@ namespace LorsaZo.Windows.Forms.Printing
   using FormsFramework.Windows.Forms.Editors;
   using FormsFramework.Windows.Forms.DMC;
 
-  using FrameworkBase;
   using FrameworkBase.Utils;
   using FrameworkBase.Log;
 

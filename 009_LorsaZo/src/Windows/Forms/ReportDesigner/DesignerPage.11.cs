@@ -14,12 +14,10 @@ using System.Text;
 using System.Threading;
 using System.Web.UI; // For Pair class
 using DevExpress.XtraBars;
-using DevExpress.XtraEditors.Repository;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
 using FormsFramework.Common.Actions;
-using FormsFramework.Common.Themes.Actions;
 using FormsFramework.Windows.Forms;
 using OlapFramework;
 using OlapFramework.AdomdClient;

@@ -1,12 +1,8 @@
-using FormsFramework.ContextMenu;
-using FormsFramework.Data;
 
 #if (NET2)
 using FormsFramework.Utils;
 #endif
 
-using FormsFramework.Windows.Forms.Data;
-using LorsaZo.Windows.Resources;
 using System;
 using System.Collections.Generic;
 using System.Collections;
@@ -15,46 +11,18 @@ using System.Windows.Forms;
 using System.Xml;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;
-using LorsaZo.Windows.Forms.ReportDesigner.Tools;
-using DevExpress.XtraGrid;
 using FormsFramework.Common.Actions;
-using FormsFramework.Common.CommandLine;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
-using OlapFormsFramework.Windows.Olap;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
-using OlapFormsFramework.Windows.Forms.Grid.FilterRules;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
-using OlapFormsFramework.Windows.Forms.Grid.Range;
-using OlapFormsFramework.Windows.Forms.Grid.Range.Editor;
-using OlapFormsFramework.Windows.Forms.Metadata;
 using OlapFramework.Data;
-using OlapFramework.Definitions;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap;
 using OlapFramework;
-using OlapFramework.Olap.DataTables;
-using FrameworkBase.Data.Descriptions;
 using FrameworkBase.Utils;
-using FrameworkBase.Common.Errors;
-using FrameworkBase.Common.CommandLine;
-using FrameworkBase.Common.Actions;
-using LorsaZo.BSC.Attributes;
-using LorsaZo.Export.Tools;
-using LorsaZo.BSC.Structures;
-using LorsaZo.Windows.Forms.ReportDesigner.Export;
-using LorsaZo.Windows.Export.Tools;
-using LorsaZo.Data;
-using LorsaZo.Data.Reports;
-using LorsaZo.Data.Structures;
-using LorsaZo.Windows.Forms.ReportDesigner.DesignTypes;
-using LorsaZo.Windows.Forms.ReportDesigner.DataAttributes;
-using LorsaZo.Windows.Data;
-using LorsaZo.Windows.Export.Settings;
-using LorsaZo.Export.Common;
 using LorsaZo.Windows.Forms.Highlight;
-using LorsaZo.Windows.Forms.RowShadingRules;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {

@@ -9,44 +9,25 @@ using System.Xml;
 using System.Xml.XPath;
 
 using DevExpress.XtraBars;
-using DevExpress.XtraBars.Docking;
 using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraBars.Repository;
-using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.Controls;
 using DevExpress.Utils;
 using DevExpress.XtraCharts;
 
 using FrameworkBase.Utils;
 using FrameworkBase.Collections;
-using FrameworkBase.Windows.Forms;
-using FrameworkBase.Base.Asynchronous;
 
 using FormsFramework.Common.Actions;
 using FormsFramework.Windows.Forms;
-using FormsFramework.Windows.Forms.Helpers;
-using FormsFramework.Windows.Forms.Docking;
 using FormsFramework.Windows.Forms.DMC;
-using FormsFramework.Wizards;
-using FormsFramework.Charting;
 
-using OlapFramework.Common.Security;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
-using OlapFramework.Olap.Core.OlapUtilities;
-using OlapFramework.Olap.Pass;
 using OlapFramework.Data;
-using OlapFramework.Data.ADONet;
-using OlapFramework.Olap.Expressions.ExpressionHandling;
 using OlapFramework.Common;
-using OlapFramework.CloudConnect.Proxy;
 
 using Application       =   System.Windows.Forms.Application;
 using Font              =   System.Drawing.Font;
@@ -64,11 +45,9 @@ using TBControl         =   DevExpress.XtraTreeList.TreeList;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
-using OlapFormsFramework.Windows.Forms.Grid.Layout;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using GridStateHolder   =   OlapFormsFramework.Windows.Forms.Grid.OlapVisualizer.GridStateHolder;
-using LorsaZo.Windows.Forms.ReportDesigner.Configuration;
 
 
 

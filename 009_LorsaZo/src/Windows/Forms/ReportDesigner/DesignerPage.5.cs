@@ -8,113 +8,35 @@ using System.Text;
 using System.Xml;
 using System.Web.UI;
 
-using FrameworkBase.Common;
-using FrameworkBase.Common.EventArguments;
-using FrameworkBase.Data;
-using FrameworkBase.Data.Engine;
-using FrameworkBase.Data.DMC.QueryManager;
-using FrameworkBase.Data.IS;
-using FrameworkBase.Info;
-using FrameworkBase.Csv;
 using FrameworkBase.Log;
-using FrameworkBase.Midgard.Project;
-using FrameworkBase.Common.QueryManager;
 
 using FormsFramework;
-using FormsFramework.Builder;
 using FormsFramework.Common;
 using FormsFramework.Common.Actions;
 using FormsFramework.Windows;
-using FormsFramework.Windows.Dialog;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
-using FormsFramework.Windows.Forms.Helper;
-using FormsFramework.Windows.Forms.Controls;
 
-using OlapFramework.Model.Parameters;
 using OlapFramework.Data;
-using OlapFramework.Info;
 using OlapFramework.Common;
-using OlapFramework.Configuration;
 using OlapFramework.Olap;
-using OlapFramework.Olap.Configuration;
 using OlapFramework.Olap.Metadata;
-using OlapFramework.Query;
-using OlapFramework.Query.Exceptions;
-using OlapFramework.Query.QueryManager;
-using OlapFramework.Query.Tree;
 using OlapFramework.Utils;
-using OlapFramework.Interpretation;
 using OlapFormsFramework;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Common.EventArguments;
-using OlapFormsFramework.DMC.ActionPanels;
-using OlapFormsFramework.Dialog;
 using OlapFormsFramework.Windows;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
-using OlapFormsFramework.Windows.Forms.Grid.Exporters.WordProcessing.OpenXml;
-using OlapFormsFramework.Windows.Forms.Helper;
-using OlapFormsFramework.Windows.Forms.Lso;
 
-using Datas;
 
-using Brivelix.ShareUtils;
 
-using FormsFramework.Windows.Helper;
 
-using LorsaZo.Common.Actions;
-using LorsaZo.Common.EventArguments;
-using LorsaZo.Date;
-using LorsaZo.EDI;
-using LorsaZo.EDI.Csv;
-using LorsaZo.Email;
-using LorsaZo.Formatter;
-using LorsaZo.Info;
 using LorsaZo.Log;
-using LorsaZo.Query.QueryManager;
-using LorsaZo.Windows.Forms.ReportDesigner.Highlighting;
-using LorsaZo.Windows.Forms.ReportDesigner.Interface;
-using LorsaZo.Windows.Forms.ReportDesigner.Interface.Edi;
-using LorsaZo.Windows.Forms.ReportDesigner.Interface.ER;
-using LorsaZo.Windows.Forms.ReportDesigner.Interface.Exceptions;
-using LorsaZo.Windows.Forms.ReportDesigner.Interface.GlobalCubePossibilityValues;
-using LorsaZo.Windows.Forms.ReportDesigner.Interface.Ir;
-using LorsaZo.Windows.Forms.ReportDesigner.Interface.MultiCube;
-using LorsaZo.Windows.Forms.ReportDesigner.SetProperties;
 
-using EVVORIA.translation.portable;
-using EVVORIA.translation.olap;
-using EVVORIA.bat;
-using EVVORIA.bat.reporting.professional;
-using EVVORIA.common.CubeDistance;
-using EVVORIA.common.wordgenerator;
-using EVVORIA.users;
 
-using AODL.Document.Content;
-using AODL.Document.Content.Tables;
-using AODL.Document.Header;
-using AODL.Document.Content.Bookmarks;
-using AODL.Document.Content.TextHyperlink;
-using AODL.Document.Content.Text;
-using AODL.Document.Content.Frames;
-using AODL.Document.Content.OfficeForms;
-using AODL.Document.SettingsDocument;
-using AODL.Document.Styles;
-using AODL.Document.Content.Office;
-using AODL.Document.Content.List;
-using AODL.Document.Content.Notes;
-using AODL.Document.Content.Table;
-using AODL.Document.Content.Variables;
-using AODL.Document.Content.Fields;
-using AODL.Document.TextDocuments;
-using AODL.Document.Spreadsheet;
-using AODL.Document.AODLExceptions;
 
-using DocumentFormat.OpenXml;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Wordprocessing;
 
 
 namespace LorsaZo.Windows.Forms.ReportDesigner {

@@ -12,31 +12,20 @@ using System.Xml;
 using LorsaZo;
 using LorsaZo.Utils;
 using FormsFramework.Utils;
-using FormsFramework.Windows.Forms.Controls.TreeViews;
-using FormsFramework.Windows.Forms.FontAwesome;
 using FrameworkBase.Utils;
 using OlapFormsFramework.Common;
-using OlapFormsFramework.UserSettings;
-using OlapFormsFramework.Utils.Utils;
 
 using FormsFramework.Windows.Forms;
-using FormsFramework.Windows.Forms.Controls;
 using FormsFramework.Windows.Forms.Editors;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.MDXEditor;
-using OlapFormsFramework.Windows.Forms.PropertyGrid;
-using OlapFormsFramework.Windows.Forms.PropertyGrid.PropertyUtils;
-using LorsaZo.Res;
 using OlapFramework.Data;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.MDX;
-using OlapFramework.Olap.Query;
-using OlapFramework.Serialization;
 using OlapFramework.Utils;
 using ST = FormsFramework.Windows.Forms.StylesXml;
-using OlapFormsFramework.Windows.Forms.TabularFormatEdit;
 
 
 namespace LorsaZo.Windows.Forms.ReportDesigner

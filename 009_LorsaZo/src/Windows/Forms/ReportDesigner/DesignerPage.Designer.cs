@@ -18,7 +18,6 @@ using LorsaZo.Windows.Forms.Charting;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;
 using LorsaZo.EventArguments;
 using FormsFramework.Common.EventArguments;
-using OlapFormsFramework.Windows.Forms.Export;
 using OlapFramework;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner

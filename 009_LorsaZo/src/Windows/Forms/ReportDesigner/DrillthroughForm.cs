@@ -6,20 +6,16 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.BandedGrid;
-using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using FormsFramework;
 using FormsFramework.Common;
 using FormsFramework.Common.EventArguments;
-using FormsFramework.Resources;
 using FormsFramework.Utils;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FrameworkBase.Utils;
 using OlapFormsFramework.Windows.Forms.MDXEditor;
-using LorsaZo.Resources;
 using LorsaZo.Utils;
 
 // DrillthroughForm.cs - Enthält die Klasse DrillthroughForm (als Teil von LorsaZo.Windows.Forms.Reportdesigner)

@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Threading;
 
 using LorsaZo;
-using LorsaZo.Res;
 
 using FormsFramework;
 using FormsFramework.Windows.Forms;

@@ -10,8 +10,6 @@ using FormsFramework.Common.EventArguments;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 
-using FrameworkBase;
-using FrameworkBase.AssemblyHelp;
 using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Xml;
 using FrameworkBase.Collections;
 using FrameworkBase.Exceptions;
-using FrameworkBase.Localizer;
 using FrameworkBase.Utils;
 using OlapFramework.Data;
 using OlapFramework.Olap;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.MDX.Configuration;
-using OlapFramework.Olap.MDX.Filtering;
 using OlapFramework.Olap.Metadata;
 using LorsaZo.Olap.Selector;
 

@@ -1,7 +1,6 @@
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
     using LorsaZo.Olap.Selector;
-    using FrameworkBase;
     using FrameworkBase.Utils;
     using OlapFramework.Data;
     using OlapFramework.Olap;

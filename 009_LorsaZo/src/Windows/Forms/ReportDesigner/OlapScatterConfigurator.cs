@@ -2,11 +2,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 {
     using LorsaZo.Olap.Selector;
     using LorsaZo.Windows.Forms;
-    using FrameworkBase;
-    using FrameworkBase.Utils;
     using OlapFramework.Data;
     using OlapFramework.Olap.Metadata;
-    using OlapFramework.Olap.Metadata.OlapInterfaces;
     using OlapFramework.Olap.MDX;
 
     /// <summary>

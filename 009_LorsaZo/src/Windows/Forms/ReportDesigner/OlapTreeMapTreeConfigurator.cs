@@ -2,8 +2,6 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 {
     using LorsaZo.Olap.Selector;
     using LorsaZo.Windows.Forms;
-    using FrameworkBase;
-    using FrameworkBase.Utils;
     using OlapFramework.Data;
     using OlapFramework.Olap.Metadata;
     using System;

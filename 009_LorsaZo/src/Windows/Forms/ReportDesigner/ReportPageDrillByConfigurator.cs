@@ -1,7 +1,5 @@
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
-    using LorsaZo.Business.Interface;
-    using LorsaZo.Business.Types;
     using LorsaZo.Exceptions;
     using FrameworkBase.Utils;
     using OlapFramework;

@@ -12,24 +12,16 @@ using FormsFramework.Common.Actions;
 
 using OlapFramework;
 using OlapFramework.Data;
-using OlapFramework.GridManager;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
 using OlapFramework.Olap.Metadata;
 
 using OlapFormsFramework;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Common.EventArguments;
-using OlapFormsFramework.Olap.Metadata.Controls;
 using OlapFormsFramework.Windows.Forms;
 
-using LorsaZo.Xml.Base;
 using LorsaZo.Windows.Forms;
-using LorsaZo.Windows.Forms.Grid;
 using LorsaZo.Windows.Forms.Scatter;
-using LorsaZo.Windows.Forms.ReportDesigner.Interface;
-using LorsaZo.Windows.Forms.Grid.HighlightRules;
-using LorsaZo.Windows.Forms.Grid.Widgets;
-using LorsaZo.Windows.Serialization;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {

@@ -26,7 +26,6 @@ using OlapFramework.Olap.MDX.TreeMap;
 using OlapFramework.Olap.MDX.TreeMap.Configuration;
 
 using OlapFormsFramework.Windows.Forms;
-using OlapFormsFramework.Windows.Forms.OlapExplorer;
 
 using FormsFramework;
 using FormsFramework.Windows.Forms;
@@ -36,7 +35,6 @@ using OlapFramework.Utils.Download;
 
 using FrameworkBase.Utils;
 using FrameworkBase.Log;
-using DevExpress.XtraTab;
 using FormsFramework.Windows.Forms.Editors;
 using OlapFormsFramework.Windows.Forms.MDXEditor;
 using FormsFramework.Common.Actions;

@@ -20,7 +20,6 @@ using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Scatter;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 
-using FrameworkBase;
 using LorsaZo;
 using LorsaZo.Windows.Forms.Description;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;

@@ -17,14 +17,10 @@ using FormsFramework.Windows.Forms;
 
 using FrameworkBase.Log;
 using FrameworkBase.Exceptions;
-using FrameworkBase.Log.Exceptions;
 using FrameworkBase.Utils;
 
-using OlapFormsFramework.Common.Controls;
-using OlapFormsFramework.Olap.Excel;
 
 using OlapFramework.Common.AbortableThreadPools;
-using OlapFramework.Data.FormattingRule;
 using OlapFramework.Olap;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Exceptions;
@@ -35,8 +31,6 @@ using OlapFramework.AdomdClient;
 
 using ZipLib.Zip;
 
-using AxiomCoders.PdfLib;
-using Printer = AxiomCoders.PdfLib.Printer;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {

@@ -8,31 +8,22 @@ using System.Drawing;
 using System.Xml;
 using System.IO;
 using System.Text;
-using DevExpress.XtraBars;
 
-using FrameworkBase;
-using FrameworkBase.Managements;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
-using FormsFramework.Common.Utils;
 using FormsFramework.Common.Actions;
 
 using OlapFramework.Olap.Metadata;
-using OlapFramework.Service;
 using OlapFramework.Data;
 
-using OlapFormsFramework.Common.Data;
 using OlapFormsFramework.Windows.Forms;
-using OlapFormsFramework.Common.Data.ViewSettings;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.TreeMap;
 
 using LorsaZo.Service;
-using LorsaZo.Service.Data;
 using LorsaZo.Business.Settings;
 using LorsaZo.Olap.Designer;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;
-using LorsaZo.Olap.Designer.TreeMap;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {

@@ -14,13 +14,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     using System.Web.UI;
     using System.Windows.Forms;
     using System.Xml;
-    using FrameworkBase.Components.Exceptions;
     using FrameworkBase.Exceptions;
-    using FrameworkBase.Files;
     using FrameworkBase.Log;
     using FrameworkBase.Utils;
     using FormsFramework.Common.Actions;
-    using FormsFramework.Components.Configuration;
     using FormsFramework.Windows.Forms;
     using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
     using OlapFramework;

@@ -7,7 +7,6 @@ using LorsaZo.EventArguments;
 
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
 
 using OlapFramework.Data;
 

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Xml;
 
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Base;
 using DevExpress.Utils;
 
 using OlapFramework;
@@ -16,13 +15,11 @@ using OlapFramework.Utils;
 
 using OlapFormsFramework;
 using OlapFormsFramework.Common;
-using OlapFormsFramework.Data;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using OlapFormsFramework.Windows.Forms.Grid.Scatter;
-using OlapFormsFramework.Windows.Forms.Grid.Style;
 using OlapFormsFramework.Utils;
 
 using LorsaZo.Windows.Forms.Highlight;
@@ -30,7 +27,6 @@ using LorsaZo.Windows.Forms.Highlight;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
 
-using FrameworkBase;
 using FrameworkBase.Utils;
 
 using LorsaZo.Olap.Designer;

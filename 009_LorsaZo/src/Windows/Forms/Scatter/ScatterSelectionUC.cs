@@ -3,25 +3,15 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using LorsaZo.Windows.Forms.Grid.Scatter;
-using FormsFramework.Windows.Forms.Events;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
 using OlapFormsFramework;
 using OlapFormsFramework.Common;
-using FormsFramework.Windows.Forms.Grid;
 using DevExpress.XtraEditors;
 using OlapFramework.Data;
 using OlapFormsFramework.Windows.Forms.Grid.Scatter;
-using OlapFramework.Interfaces;
-using FormsFramework.Windows.Forms.Svg;
-using FormsFramework.Windows.Forms.Misc;
 using FrameworkBase.Utils;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.Utils;
-using DevExpress.XtraEditors.Drawing;
-using FormsFramework.Windows.Forms.Controls;
-using DevExpress.XtraCharts;
 
 namespace LorsaZo.Windows.Forms.Scatter
 {

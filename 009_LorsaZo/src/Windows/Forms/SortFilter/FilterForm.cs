@@ -11,10 +11,8 @@ using System.Xml;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTab;
 
-using FrameworkBase;
 using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 

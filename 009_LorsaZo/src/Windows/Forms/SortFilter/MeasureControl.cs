@@ -6,7 +6,6 @@ namespace LorsaZo.Windows.Forms.SortFilter
 	using DevExpress.XtraEditors;
 	using DevExpress.XtraEditors.Controls;
 	using DevExpress.XtraTreeList;
-	using DevExpress.XtraTreeList.Nodes;
 
 	using FrameworkBase.Utils;
 	using FormsFramework.Windows.Forms;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using FormsFramework;
 using FormsFramework.Common.EventArguments;
 using DevExpress.XtraEditors;
-using FrameworkBase;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using OlapFormsFramework.Windows.Forms;

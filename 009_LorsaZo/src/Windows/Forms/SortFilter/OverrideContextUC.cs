@@ -12,12 +12,10 @@ using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 
 using FrameworkBase.Utils;
-using FrameworkBase.DataAccess;
 
 using LorsaZo.Windows.Forms.ReportDesigner;
 using OlapFramework.Olap.Metadata;
 using OlapFormsFramework.Windows.Forms;
-using OlapFormsFramework.Windows.Forms.ReportDesigner;
 using LorsaZo.Olap.Designer;
 using LorsaZo.Olap.MemberEdit;
 

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 
-using DevExpress.Data.Filtering;
 
 using DevExpress.XtraEditors;
 
@@ -16,11 +15,9 @@ using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 
 using LorsaZo.Windows.Forms.ReportDesigner;
-using LorsaZo.Olap.Services.Forms;
 using OlapFramework.Data;
 using OlapFramework.Olap.Metadata;
 using OlapFormsFramework.Windows.Forms;
-using OlapFormsFramework.Windows.Forms.ReportDesigner;
 
 namespace LorsaZo.Windows.Forms.SortFilter
 {

@@ -7,15 +7,11 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using FormsFramework.Utils;
 using OlapFormsFramework.Common;
-using OlapFramework.Repositories;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Handler;
 using DevExpress.XtraTreeList.Nodes;
-using OlapFormsFramework.Windows.Forms.Functions;
 using FormsFramework.Windows.Forms;
-using FrameworkBase;
 using FrameworkBase.Log;
 
 namespace OlapFormsFramework.Windows.Forms.AdvancedMDXEditor

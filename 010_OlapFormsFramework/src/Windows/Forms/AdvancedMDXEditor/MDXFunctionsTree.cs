@@ -9,12 +9,9 @@ namespace OlapFormsFramework.Windows.Forms.AdvancedMDXEditor {
   using DevExpress.Utils;
   using DevExpress.XtraTreeList;
   using DevExpress.XtraTreeList.Columns;
-  using DevExpress.XtraTreeList.Handler;
   using DevExpress.XtraTreeList.Nodes;
-  using DevExpress.XtraTreeList.ViewInfo;
   using FormsFramework.Utils;
   using FormsFramework.Windows.Forms;
-  using FrameworkBase;
   using FrameworkBase.Exceptions;
   using FrameworkBase.Log;
   using OlapFormsFramework.Common;

@@ -5,7 +5,6 @@ using DevExpress.XtraEditors;
 using System.Windows.Forms;
 using OlapFramework.Olap.Metadata;
 using System.ComponentModel;
-using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
 
 namespace OlapFormsFramework.Windows.Forms.Editors

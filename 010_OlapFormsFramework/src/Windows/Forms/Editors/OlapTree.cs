@@ -19,7 +19,6 @@ using FormsFramework.Common.Actions;
 using FormsFramework.Common.EventArguments;
 using FormsFramework.Utils;
 using FormsFramework.Windows.Forms;
-using FrameworkBase;
 using FrameworkBase.Collections;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Log;

@@ -1,4 +1,3 @@
-using FrameworkBase;
 using FrameworkBase.Business;
 using System;
 namespace OlapFramework.Business.Filter

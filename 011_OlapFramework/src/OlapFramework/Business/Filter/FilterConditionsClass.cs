@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using FrameworkBase.Business.Attributes;
 
 namespace OlapFramework.Business.Filter
 {

@@ -1,6 +1,5 @@
 using System;
 
-using FrameworkBase;
 using FrameworkBase.Collections;
 using FrameworkBase.Exceptions;
 

@@ -3,9 +3,6 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 
-using FrameworkBase;
-using FrameworkBase.Exceptions;
-using FrameworkBase.Utils;
 
 using OlapFramework.Olap.Attributes;
 

@@ -1,7 +1,6 @@
 using System;
 
 using FrameworkBase;
-using FrameworkBase.Exceptions;
 
 using OlapFramework.Olap.Attributes;
 

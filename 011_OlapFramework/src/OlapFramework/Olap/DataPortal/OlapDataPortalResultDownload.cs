@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using FrameworkBase;
 using FrameworkBase.Data;
-using FrameworkBase.Exceptions;
 
 using OlapFramework.Olap.MDX;
 

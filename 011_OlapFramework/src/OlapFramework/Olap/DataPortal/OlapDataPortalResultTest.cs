@@ -1,5 +1,4 @@
 using System;
-using FrameworkBase;
 using FrameworkBase.Data;
 
 namespace OlapFramework.Olap.DataPortal

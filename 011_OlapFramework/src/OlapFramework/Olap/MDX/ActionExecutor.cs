@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Net;
 using System.Threading;
-using FrameworkBase;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
 using OlapFramework.Common.AbortableThreadPools;

@@ -2,18 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Olap;
 using FrameworkBase.Utils;
-using FrameworkBase;
 using System.Reflection;
 using System.Web.UI.WebControls;
-using FrameworkBase.Collections;
-using OlapFramework.XMLA;
-using OlapFramework.Olap.CellSetFormat;
 using OlapFramework.Business;
 using OlapFramework.Business.Filter;
 using OlapFramework.Olap.MDX.Configuration;
-using OlapFramework.Olap.MDX.Aliased;
 using OlapFramework.Business.Sorting;
 
 namespace OlapFramework.Olap.MDX

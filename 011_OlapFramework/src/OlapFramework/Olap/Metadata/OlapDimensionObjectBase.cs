@@ -1,15 +1,12 @@
 using System;
 using System.Xml;
 
-using FrameworkBase;
-using FrameworkBase.Collections;
 
 using OlapFramework.Olap;
 using OlapFramework.Olap.Attributes;
 using OlapFramework.Olap.DataPortal;
 using OlapFramework.Olap.DataPortal.Parameters;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
-using OlapFramework.Utility;
 
 namespace OlapFramework.Olap.Metadata
 {

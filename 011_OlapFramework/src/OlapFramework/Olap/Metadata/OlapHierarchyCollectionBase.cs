@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using OlapFramework.Olap.DataPortal;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
-using FrameworkBase;
 using FrameworkBase.Collections;
 using System.Xml;
 using OlapFramework.Olap.DataPortal.Parameters;
 using OlapFramework.Olap;
-using OlapFramework.Utility;
 
 namespace OlapFramework.Olap.Metadata
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
 using OlapFramework.Olap.Attributes;
-using FrameworkBase;
 using System.Xml;
 using System.Text.RegularExpressions;
-using OlapFramework.Utility;
 
 namespace OlapFramework.Olap.Metadata
 {

@@ -4,7 +4,6 @@ using System.Text;
 using System.Xml;
 using System.IO;
 using ZipLib.Zip;
-using ZipLib.Zip.Compression.Streams;
 using OlapFramework.Olap.DataPortal.Parameters;
 using OlapFramework.Olap.DataPortal;
 using OlapFramework.Data;

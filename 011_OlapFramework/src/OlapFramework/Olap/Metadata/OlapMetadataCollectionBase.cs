@@ -10,12 +10,10 @@ using System.Runtime.Remoting;
 
 using FrameworkBase;
 using FrameworkBase.Collections;
-using FrameworkBase.Utils;
 using OlapFramework.Exceptions;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Attributes;
 using OlapFramework.Olap.DataPortal;
-using OlapFramework.Olap.DataPortal.Executor;
 using OlapFramework.Olap.DataPortal.Parameters;
 
 namespace OlapFramework.Olap.Metadata

@@ -4,14 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Xml;
-using FrameworkBase.SchedulerInterfaces;
 using FrameworkBase.Utils;
 using OlapFramework.Olap.Attributes;
 using OlapFramework.Olap.DataPortal;
-using OlapFramework.Olap.DataPortal.Olap;
 using OlapFramework.Olap.DataPortal.Parameters;
-using OlapFramework.Olap.DataPortal.Native;
-using OlapFramework.Olap.DataPortal.ADOMD;
 
 namespace OlapFramework.Olap.Metadata
 {

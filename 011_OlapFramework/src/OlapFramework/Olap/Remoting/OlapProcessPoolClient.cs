@@ -3,9 +3,6 @@ namespace OlapFramework.Olap.Remoting {
   using System.Diagnostics;
   using System.Runtime.Remoting.Channels;
 
-  using FrameworkBase;
-  using FrameworkBase.Exceptions;
-  using FrameworkBase.Config;  
 
   /// <summary>
   /// Single process-wide client, created on first access to Instance. Its settings come from the

@@ -1,7 +1,6 @@
 namespace OlapFramework.Olap.Remoting {
   using System.Configuration;
 
-  using FrameworkBase;
   using FrameworkBase.Config;
 
   /// <summary>

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 
 using AMO = Microsoft.AnalysisServices;
 
-using FrameworkBase;
 
-using OlapFramework.Logging;
 using OlapFramework.Exceptions;
 using OlapFramework.Olap.Security;
 using OlapFramework.Olap.DataPortal;

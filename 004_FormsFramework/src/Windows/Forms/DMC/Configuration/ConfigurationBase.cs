@@ -5,12 +5,9 @@ using System.Xml;
 using System.Collections;
 using System.Reflection;
 
-using FrameworkBase;
 using FrameworkBase.Collections;
-using FrameworkBase.Types;
 using FrameworkBase.Utils;
 
-using FormsFramework.Windows.Utils;
 
 using FormsFramework.Windows.Forms.DMC.Configuration.Description;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Xml;
-using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 using FormsFramework.Windows.Forms.DMC.Configuration.Description;
 

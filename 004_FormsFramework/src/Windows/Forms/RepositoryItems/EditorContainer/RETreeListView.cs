@@ -7,17 +7,9 @@ using FormsFramework.Common.Actions;
 using FormsFramework.Windows.Forms.DMC.Configuration;
 using FormsFramework.Windows.Forms.DMC.Configuration.Description;
 using DevExpress.Utils;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.ViewInfo;
-using DevExpress.XtraEditors.Drawing;
-using DevExpress.Accessibility;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.Utils.Paint;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.ViewInfo;
 using FrameworkBase.Business;
 
 namespace FormsFramework.Windows.Forms.RepositoryItems.EditorContainer

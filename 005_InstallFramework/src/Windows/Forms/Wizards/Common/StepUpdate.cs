@@ -8,7 +8,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
-using FrameworkBase;
 using FrameworkBase.Utils;
 using FormsFramework.Windows.Forms.Wizards;
 using InstallFramework.Common;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using FormsFramework;
 using FormsFramework.Windows.Forms;
-using FormsFramework.Windows.Forms.Skins.Controls;
 using FormsFramework.Windows.Forms.Wizards;
 
 namespace InstallFramework.Windows.Forms.Wizards.Common

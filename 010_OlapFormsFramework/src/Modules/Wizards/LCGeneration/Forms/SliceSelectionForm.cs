@@ -11,7 +11,6 @@ using OlapFramework.Olap;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Interfaces;
 using FormsFramework.Windows.Forms.DMC;
-using FormsFramework.Windows.Forms.DMC.Container;
 
 namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms
 {

@@ -1,7 +1,6 @@
 using System;
 using FormsFramework.Windows.Forms.Wizards;
 using OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree;
-using FormsFramework.EventArguments;
 using FormsFramework.Windows.Forms.DMC;
 using System.Reflection;
 using FormsFramework;

@@ -7,7 +7,6 @@ using FormsFramework.Windows.Forms.Editors;
 using FrameworkBase.Utils;
 using FrameworkBase.Utils.Archivers;
 using OlapFramework.Utils.Download;
-using OlapFormsFramework.Modules.Wizards.LCGeneration.Wizard;
 using OlapFramework;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Actions;

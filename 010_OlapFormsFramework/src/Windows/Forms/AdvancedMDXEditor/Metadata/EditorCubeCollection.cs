@@ -1,6 +1,4 @@
 using System;
-using FrameworkBase.ExProperty;
-using FrameworkBase.Data;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 

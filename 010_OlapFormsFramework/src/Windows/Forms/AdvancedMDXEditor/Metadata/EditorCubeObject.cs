@@ -1,10 +1,6 @@
-using FrameworkBase.ChangeTracking;
-using FrameworkBase.ExProperty;
-using FrameworkBase.Data;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.Attributes;
 using OlapFramework.Olap;
-using FrameworkBase.Collections;
 
 namespace OlapFormsFramework.Windows.Forms.AdvancedMDXEditor.Metadata
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using DevExpress.XtraEditors;
 
-using FrameworkBase;
 using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 using FormsFramework;

@@ -2,22 +2,17 @@ using System;
 using FormsFramework.Common;
 using FormsFramework.Common.Actions;
 using FormsFramework.Windows.Forms;
-using FormsFramework.Windows.Forms.Controls;
 using OlapFormsFramework.Common;
-using OlapFormsFramework.Common.Collections;
 using OlapFormsFramework.Common.EventArguments;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
-using OlapFormsFramework.Windows.Forms.Grid.MultiDimensional;
 using DevExpress.XtraBars;
 using DevExpress.XtraCharts;
-using DevExpress.XtraEditors;
 using DevExpress.XtraBars.Ribbon;
 using OlapFormsFramework.Windows.Forms.Grid.Printing;
 using System.ComponentModel;
 using OlapFramework;
 using OlapFramework.Data;
 using OlapFramework.Common;
-using OlapFramework.Structures.OlapStructure;
 
 namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Threading;
 
-using DevExpress.XtraEditors;
 
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;

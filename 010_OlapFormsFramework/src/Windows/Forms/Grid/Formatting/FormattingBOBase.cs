@@ -1,13 +1,8 @@
 using System;
 using System.ComponentModel;
 
-using FrameworkBase;
-using FrameworkBase.CommonDefs;
 using FrameworkBase.Business;
-using FrameworkBase.Business.Attributes;
-using FrameworkBase.Business.Security;
 
-using FrameworkBase.Data.Expressions;
 using System.Xml;
 
 namespace OlapFormsFramework.Windows.Forms.Grid.Formatting

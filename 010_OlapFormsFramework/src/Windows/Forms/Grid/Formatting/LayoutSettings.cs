@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 
 using System.Xml;

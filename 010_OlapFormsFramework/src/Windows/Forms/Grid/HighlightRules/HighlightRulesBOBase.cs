@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using FrameworkBase.Business;
-using FrameworkBase.Business.Attributes;
 
 namespace OlapFormsFramework.Windows.Forms.Grid.HighlightRules
 {

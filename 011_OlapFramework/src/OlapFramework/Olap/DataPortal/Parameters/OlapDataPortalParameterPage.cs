@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
-using FrameworkBase.Data;
 using OlapFramework.Olap.MDX;
 using System.Collections.Generic;
 

@@ -1,9 +1,7 @@
 using System;
-using FrameworkBase.Data;
 using OlapFramework.Olap;
 using OlapFramework.Olap.DataPortal.Results;
 using OlapFramework.Olap.Security;
-using FrameworkBase.Business;
 
 namespace OlapFramework.Olap.DataPortal.Parameters {
 	/// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using FrameworkBase;
 
 namespace OlapFramework.Olap.LocalCubes.InitStructs
 {

@@ -2,12 +2,8 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using FrameworkBase.Common;
 using FrameworkBase.Utils;
 using OlapFramework.Olap.MDX.TreeMap.Configuration;
-using OlapFramework.Olap.OlapBase;
-using OlapFramework.Olap.OlapBase.Configuration;
-using OlapFramework.Projects.Schema.RadarScreenProject;
 using OlapFramework.Business.Filter;
 using OlapFramework.Olap.MDX.Configuration;
 

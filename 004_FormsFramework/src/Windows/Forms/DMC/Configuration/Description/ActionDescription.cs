@@ -3,12 +3,8 @@ using System.Resources;
 using System.Windows.Forms;
 using System.Xml;
 
-using FrameworkBase;
-using FrameworkBase.Collections;
-using FrameworkBase.Types;
 using FrameworkBase.Utils;
 
-using FormsFramework.Windows.Utils;
 using FormsFramework.Windows.Forms.DMC.Configuration;
 
 namespace FormsFramework.Windows.Forms.DMC.Configuration.Description

@@ -4,12 +4,9 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Collections;
 
-using FrameworkBase;
 using FrameworkBase.Collections;
-using FrameworkBase.Types;
 using FrameworkBase.Utils;
 
-using FormsFramework.Windows.Utils;
 
 namespace FormsFramework.Windows.Forms.DMC.Configuration.Description
   {

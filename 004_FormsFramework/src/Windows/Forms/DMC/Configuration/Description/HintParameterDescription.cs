@@ -1,5 +1,4 @@
 using System.Xml;
-using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 
 

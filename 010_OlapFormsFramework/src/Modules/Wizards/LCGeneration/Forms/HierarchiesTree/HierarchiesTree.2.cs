@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using FormsFramework.Windows.Forms.TreeViewAdv.Tree;
-using DevExpress.Utils;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;

@@ -9,7 +9,6 @@ using OlapFramework.Olap;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Interfaces;
-using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source.Interfaces;
 
 namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using DevExpress.XtraTreeList.Nodes;
 
 namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.SliceTree
 {

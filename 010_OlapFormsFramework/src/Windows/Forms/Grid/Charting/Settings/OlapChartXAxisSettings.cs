@@ -3,7 +3,6 @@ using System.Xml;
 using System.Drawing;
 
 using FrameworkBase.Utils;
-using FrameworkBase.Log;
 
 namespace OlapFormsFramework.Windows.Forms.Grid.Charting.Settings
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
-using OlapFramework.Internal;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Attributes;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
 using Microsoft.AnalysisServices;

@@ -2,9 +2,7 @@ using System;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Interfaces;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Attributes;
-using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source.Interfaces;
 using OlapFramework.Olap.LocalCubes.Generation.Validation;
-using OlapFramework.Olap.LocalCubes.Generation.Validation.Cases;
 
 namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 {

@@ -8,7 +8,6 @@ using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source.Actions;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Xml;
 using OlapFramework.Olap.LocalCubes.InitStructs;
-using FBCore.Configuration;
 
 namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Source
 {

@@ -4,7 +4,6 @@ using OlapFramework.Olap.LocalCubes.Generation.Configuration.Attributes;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source.Actions;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Xml;
-using FBCore.Configuration;
 
 namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Source
 {

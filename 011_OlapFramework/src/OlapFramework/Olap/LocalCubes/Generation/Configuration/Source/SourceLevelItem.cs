@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Microsoft.AnalysisServices;
 
-using FrameworkBase.Reflection;
 
 
 using OlapFramework.Olap.LocalCubes;

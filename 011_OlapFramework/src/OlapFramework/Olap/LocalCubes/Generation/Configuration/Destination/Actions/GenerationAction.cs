@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using FrameworkBase.Utils;
 using FrameworkBase.Utils.Archivers;
-using FrameworkBase.Utils.OtherUtils;
 using OlapFramework.Olap.DataPortal;
 using OlapFramework.Olap.LocalCubes.Generation.Validation;
 using OlapFramework.Utils.Download;
