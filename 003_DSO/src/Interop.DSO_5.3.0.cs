@@ -357,7 +357,7 @@ namespace DSO
 	[TypeLibType(4304)]
 	[Guid("e8ac580f-7127-11d2-8a35-00c04fb9898d")]
 	[ComImport]
-	public interface _Role
+	public partial interface _Role
 	{
 		[DispId(1610809353)]
 		[MethodImpl(MethodImplOptions.InternalCall)]

@@ -77,7 +77,7 @@ namespace FormsFramework.Utils {
                 Win32Utils.BitBlt(LDC, 
                     aDestinationPoint.X, aDestinationPoint.Y, aBitmapPart.Width, aBitmapPart.Height, 
                     this._BitmapDC,
-                    aBitmapPart.X, aBitmapPart.Y, Win32Utils.RasterOperation.SourceCopy);
+                    aBitmapPart.X, aBitmapPart.Y, Win32Utils.RasterOperation.SRCCOPY);
             }
             finally {
                 aDestination.ReleaseHdc(LDC);

@@ -15,7 +15,7 @@ using System.Text;
 using System.Reflection;
 using Microsoft.Win32;
 
-using CryptoFramework;
+using Org.BouncyCastle;
 using BATDesktopLicenser.License;
 using BATDesktopLicenser.License.Helpers;
 using BATDesktopLicenser.Exceptions;

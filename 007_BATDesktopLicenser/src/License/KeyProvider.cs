@@ -1,9 +1,9 @@
 using System.Text.RegularExpressions;
 using BATDesktopLicenser.Exceptions;
-using CryptoFramework.Crypto;
-using CryptoFramework.Crypto.Encodings;
-using CryptoFramework.Crypto.Engines;
-using CryptoFramework.Crypto.Parameters;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Encodings;
+using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Parameters;
 
 namespace BATDesktopLicenser.License
 {

@@ -7,7 +7,7 @@ using BATDesktopLicenser.Exceptions;
 using BATDesktopLicenser.License.Helpers;
 using BATDesktopLicenser.Proxy;
 using BATDesktopLicenser.Utils;
-using CryptoFramework.Crypto.Parameters;
+using Org.BouncyCastle.Crypto.Parameters;
 using FrameworkBase.Utils;
 
 namespace BATDesktopLicenser.License
@@ -38,7 +38,7 @@ namespace BATDesktopLicenser.License
 
     private readonly KeyProvider mKeyProvider;
 
-    protected abstract CryptoFramework.Crypto.Parameters.RsaKeyParameters DecryptingKey { get; }
+    protected abstract Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters DecryptingKey { get; }
 
     /// <summary>
     /// licenser id
@@ -310,7 +310,7 @@ namespace BATDesktopLicenser.License
       try
       {
         File.Delete(LicenseFilePath);
-        LicenseManager.CreateLicense(LicenseRegPath, LicenseType).Dispose();
+        ((IDisposable)LicenseManager.CreateLicense(LicenseRegPath, LicenseType)).Dispose();
       }
       catch
       {

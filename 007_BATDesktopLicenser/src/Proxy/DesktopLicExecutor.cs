@@ -10,7 +10,7 @@ namespace BATDesktopLicenser.Proxy
 
         private DesktopLicWebProxy getWebProxy()
         {
-            if (proxy == null) { proxy = new DesktopLicWebProxy(); proxy.Url = "http://service.vendor.example/Service/DesktopLicWebService.asmx"; proxy.Timeout = 60000; }
+            if (proxy == null) { proxy = new DesktopLicWebProxy(); proxy.Url = System.Configuration.ConfigurationManager.AppSettings["DesktopLicWebServiceUrl"] ?? "http://service.vendor.example/Service/DesktopLicWebService.asmx"; proxy.Timeout = 60000; }
             return proxy;
         }
 

@@ -5,6 +5,7 @@ using System.Web.Services.Protocols;
 using System.Web.Services.Description;
 using System.Web.Services;
 using System.Xml.Serialization;
+using FrameworkBase.Utils.Security;
 using FrameworkBase.Exceptions;
 using BATDesktopLicenser.Exceptions;
 using BATDesktopLicenser.Proxy.Parameters;

@@ -35,7 +35,7 @@ namespace BATDesktopLicenser.Utils {
         public UdpWatcher( Int32 aPort, Int32 aIdentifier, Int32 aMaxCount, CopiesOverflowAction aCopiesOverflowAction ) {
             this.listenerPort = aPort;
 
-            this.broadcastThread = new Thread( delegate {
+            this.broadcastThread = new Thread( delegate() {
                 Boolean running = true;
                 while( running ) {
                     try {

@@ -7,6 +7,7 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
+using FrameworkBase.Utils.Security;
 using System.Xml.Serialization;
 using System.Drawing;
 
@@ -28,7 +29,7 @@ namespace BATDesktopServiceFramework.Proxy
 				if (_Proxy == null)
 				{
 					_Proxy = new DesktopWebSeviceProxy();
-					_Proxy.Url = BATDesktopServiceFrameworkDefs.URL_DESKTOP_SITE;
+					_Proxy.Url = System.Configuration.ConfigurationManager.AppSettings[@"DesktopWebServiceUrl"] ?? BATDesktopServiceFrameworkDefs.URL_DESKTOP_SITE;
                     // The timeout is in milliseconds, so 60000 gives each request 60 seconds.
                     _Proxy.Timeout = 60000;
 				}
@@ -143,7 +144,7 @@ namespace BATDesktopServiceFramework.Proxy
         }
 
         /// <summary>
-        /// A server-side failure comes back as Status.Failue in the result, not as a SOAP fault. It
+        /// A server-side failure comes back as Status.sError in the result, not as a SOAP fault. It
         /// is turned into an ExceptionFramework, with the full server text as the inner exception.
         /// </summary>
         public void ErrorLog(string aUserName, string aUserEmail, string aUserPhone, string aUserMessage, List<Bitmap> aScreenShots, List<ZipAttachment> aZipAttachments)
@@ -159,7 +160,7 @@ namespace BATDesktopServiceFramework.Proxy
             ErrorLogResult aResult;
             ErrorLog(aParameter, out aResult);
             
-            if (aResult.Status == Status.Failue)
+            if (aResult.Status == Status.sError)
             {
                 throw new ExceptionFramework(aResult.ExceptionMessage, new ExceptionFramework(aResult.ExceptionFullText));
             }
@@ -177,7 +178,7 @@ namespace BATDesktopServiceFramework.Proxy
             // with a false Result; a service failure throws instead.
             aErrorMesaage = aResult.ErrorMessage;
 
-            if (aResult.Status == Status.Failue)
+            if (aResult.Status == Status.sError)
             {
                 throw new ExceptionFramework(aResult.ExceptionMessage, new ExceptionFramework(aResult.ExceptionFullText));
             }
@@ -197,7 +198,7 @@ namespace BATDesktopServiceFramework.Proxy
 
             UpdateCheck(aParameter, out aResult);
 
-            if (aResult.Status == Status.Failue)
+            if (aResult.Status == Status.sError)
             {
                 throw new ExceptionFramework(aResult.ExceptionMessage, new ExceptionFramework(aResult.ExceptionFullText));
             }

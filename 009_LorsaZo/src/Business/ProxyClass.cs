@@ -108,7 +108,7 @@ namespace LorsaZo.Business
 		/// The port is kept as text of one to five digits. "8080" passes, while "" and "80a" fail.
 		/// MaxLength 5 matches the regex's upper bound.
 		/// </summary>
-		[ValidationInfo(ValadationType.Regex, @"^\d{1,5}$")]
+		[ValidationInfo(ValadationType.RegEx, @"^\d{1,5}$")]
 		[AllowNull(false)]
 		[MaxLength(5)]
 		public string Port

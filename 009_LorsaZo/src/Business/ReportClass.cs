@@ -175,7 +175,7 @@ namespace LorsaZo.Business
 			set { _AllowView = value; }
 		}
 		[AllowNull(false)]
-		[Updatable(UpdateType.Create)]
+		[Updatable(UpdateType.Insert)]
 		[DBField("CanAdminUserEdit")]
 		[DBFieldType(DbType.Boolean)]
 		public bool CanAdminUserEdit
@@ -185,7 +185,7 @@ namespace LorsaZo.Business
 		}
 		[DBField("rptID")]
 		[AllowNull(false)]
-		[Updatable(UpdateType.Create)]
+		[Updatable(UpdateType.Insert)]
 		public int CubeID
 		{
 			get { return _CubeID; }
@@ -224,7 +224,7 @@ namespace LorsaZo.Business
 		[AllowNull(false)]
 		[DBField("rptOwnerName")]
 		[MaxLength(255)]
-		[Updatable(UpdateType.Create)]
+		[Updatable(UpdateType.Insert)]
 		public string OwnerName
 		{
 			get { return _OwnerName; }

@@ -186,7 +186,7 @@ namespace LorsaZo.Business
 
         [DBFieldAttribute("userFC")]
         [MaxLength(-1)]
-        [Updatable(UpdateType.Never)]
+        [Updatable(UpdateType.None)]
         public string UserCreatedNameFull
         {
             get { return _UserCreatedNameFull; }

@@ -252,8 +252,8 @@ namespace LorsaZo.Modules
 
       try
       {
-        using (MemoryMappedFile lMMF = MemoryMappedFile.Open(MapAccess.fmFileMapRead, "BATRunAsReportUser"))
-        using (Stream lStream = lMMF.MapView(MapAccess.fmFileMapRead, 0, 1024))
+        using (MemoryMappedFile lMMF = MemoryMappedFile.Open(MapAccess.Read, "BATRunAsReportUser"))
+        using (Stream lStream = lMMF.MapView(MapAccess.Read, 0, 1024))
         using (BinaryReader lReader = new BinaryReader(lStream, Encoding.Unicode))
           lProcessId = lReader.ReadInt32();
       }

@@ -130,7 +130,7 @@ namespace LorsaZo.Utils
                 }
                 catch (Exception vException)
                 {
-                    AlviRen.Instance.Write(new LogRecord("ReportsUtils.FileReferenceShow.Worker", LogLevel.Warn, vException.Message, vException));
+                    AlviRen.Instance.Write(new LogRecord("ReportsUtils.FileReferenceShow.Worker", LogLevel.Warning, vException.Message, vException));
                 }
             }
         } // ReportsUtils.FileReferenceShowWorkerFramework
@@ -194,7 +194,7 @@ namespace LorsaZo.Utils
                     if (!vResultTT.Second)
                     {
                         String vStrException = ResourceUtils.StringGet("ReportsUtils_FileReference_NoMove", typeof(LorsaZo.LorsaZoDefs).Assembly);
-                        AlviRen.Instance.Write(new LogRecord("ReportsUtils.FileReferenceShow", LogLevel.Warn, vStrException, vResultTT.Third));
+                        AlviRen.Instance.Write(new LogRecord("ReportsUtils.FileReferenceShow", LogLevel.Warning, vStrException, vResultTT.Third));
                         AdvancedMessageBox.Show(aOwner, vStrException, null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                     Process.Start(vResultTT.First);

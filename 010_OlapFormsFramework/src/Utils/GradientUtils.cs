@@ -658,7 +658,7 @@ namespace OlapFormsFramework.Utils
                         H = Math.Max(Math.Min(H, 255), 0);
                     return GradientUtils.HSB2RGB((byte)Math.Round(H));
                 default:
-                    throw new ExceptionFramework("GradientType not implemented", ExceptionKind.feNotField);
+                    throw new ExceptionFramework("GradientType not implemented", ExceptionKind.NotSupported);
             }
         }
 

@@ -126,7 +126,7 @@ namespace LorsaZo.Business.XML
 			{
 				lExceptionOlapDataPortalExecutor =
 					ExceptionUtils.InnerFindLast(lException, typeof(ExceptionOlapDataPortalExecutor)) as ExceptionOlapDataPortalExecutor;
-				if (lExceptionOlapDataPortalExecutor == null || lExceptionOlapDataPortalExecutor.Kind != ExceptionKind.ekUser)
+				if (lExceptionOlapDataPortalExecutor == null || lExceptionOlapDataPortalExecutor.Kind != ExceptionKind.User)
 					throw new ExceptionFramework
 						(
 						"Exception occured during fetch operation on change",
@@ -169,7 +169,7 @@ namespace LorsaZo.Business.XML
 			{
 				lExceptionOlapDataPortalExecutor =
 					ExceptionUtils.InnerFindLast(lException, typeof(ExceptionOlapDataPortalExecutor)) as ExceptionOlapDataPortalExecutor;
-				if (lExceptionOlapDataPortalExecutor == null || lExceptionOlapDataPortalExecutor.Kind != ExceptionKind.ekUser)
+				if (lExceptionOlapDataPortalExecutor == null || lExceptionOlapDataPortalExecutor.Kind != ExceptionKind.User)
 					throw new ExceptionFramework
 						(
 						"Exception occured during fetch operation on change",
@@ -221,7 +221,7 @@ namespace LorsaZo.Business.XML
 					// user-kind one leaves whatever was added so far.
 					lExceptionOlapDataPortalExecutor =
 						ExceptionUtils.InnerFindLast(lException, typeof(ExceptionOlapDataPortalExecutor)) as ExceptionOlapDataPortalExecutor;
-					if (lExceptionOlapDataPortalExecutor == null || lExceptionOlapDataPortalExecutor.Kind != ExceptionKind.ekUser)
+					if (lExceptionOlapDataPortalExecutor == null || lExceptionOlapDataPortalExecutor.Kind != ExceptionKind.User)
 						throw new ExceptionFramework
 							(
 							"Exception occured during fetch operation on change",

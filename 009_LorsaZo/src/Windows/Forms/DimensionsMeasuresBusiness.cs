@@ -229,7 +229,7 @@ namespace LorsaZo.Windows.Forms
       // DataInit checks the hierarchy with HierarchyIDGet first, so a set on a hierarchy removed
       // by the dimension restrictions is skipped rather than throwing.
       if (set.HierarchyObject == null)
-        throw new ExceptionFramework("SetNewGet() - set.HierarchyObject == null", ExceptionKind.ctDataAccess);
+        throw new ExceptionFramework("SetNewGet() - set.HierarchyObject == null", ExceptionKind.Error);
       set.DisplayFolder = "CalculatedSets"; 
       set.SetType = aIsCustom ? OlapSetType.CalculatedCustom : aCubeID == int.MinValue ? OlapSetType.CalculatedShared : OlapSetType.CalculatedCube; 
       return set;

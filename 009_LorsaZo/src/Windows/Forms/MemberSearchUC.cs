@@ -726,7 +726,7 @@ namespace LorsaZo.Windows.Forms
             new LogRecord
             (
               "MemberSelectorForm.SearchPerform()",
-              LogLevel.Warn,
+              LogLevel.Warning,
               "BackgroundWorkerEx.Join() failed.",
               ex
             )

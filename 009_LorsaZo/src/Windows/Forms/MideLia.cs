@@ -215,7 +215,7 @@ namespace LorsaZo.Windows.Forms
             if (aEventArgs.Error != null)
             {
                 LogRecord logRecord = new LogRecord("MideLia.UserPingWorker_EventWorkCompleted",
-                    LogLevel.llError, "Exceptions occured while pinging server", aEventArgs.Error);
+                    LogLevel.Error, "Exceptions occured while pinging server", aEventArgs.Error);
                 AlviRen.Instance.Write(logRecord);
             }
         }
@@ -300,7 +300,7 @@ namespace LorsaZo.Windows.Forms
                     {
                         String report = WebUtils.WebExceptionStatusToString(webException);
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (web exception)",
-                            LogLevel.llWarning, "Web exception: " + report, aException);
+                            LogLevel.Warning, "Web exception: " + report, aException);
 
                         // The caller's flag sends the record to the local file; otherwise it goes
                         // through the regular logger.
@@ -318,7 +318,7 @@ namespace LorsaZo.Windows.Forms
                     if (socketException != null)
                     {
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (socket exception)",
-                            LogLevel.llWarning, "Socket exception: " + socketException.Message, aException);
+                            LogLevel.Warning, "Socket exception: " + socketException.Message, aException);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -338,7 +338,7 @@ namespace LorsaZo.Windows.Forms
                         if (!KnownSqlExceptionProcess(sqlException))
                         {
                             LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (sql exception)",
-                                LogLevel.llError, "Sql exception: " + sqlException.Message, aException);
+                                LogLevel.Error, "Sql exception: " + sqlException.Message, aException);
 
                             if (aWriteLogToFile)
                                 AlviRen.Instance.LocalWrite(logRecord);
@@ -357,7 +357,7 @@ namespace LorsaZo.Windows.Forms
                     if (comException != null)
                     {
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (com exception)",
-                            LogLevel.llError, "Com exception: " + comException.Message, aException);
+                            LogLevel.Error, "Com exception: " + comException.Message, aException);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -374,7 +374,7 @@ namespace LorsaZo.Windows.Forms
                     if (exceptionAMODSO != null)
                     {
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (analysis server exception)",
-                            LogLevel.llError, "Analysis server exception: " + exceptionAMODSO.Message, aException);
+                            LogLevel.Error, "Analysis server exception: " + exceptionAMODSO.Message, aException);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -395,12 +395,12 @@ namespace LorsaZo.Windows.Forms
                                 ExceptionUtils.InnerFindLast(exception1,
                                     FrameworkBaseDefs.TYPE_ConfigurationErrorsException);
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (config exception)",
-                            LogLevel.llCritical, "cofig exception: " + exceptionQ.Message, aException);
+                            LogLevel.Fatal, "cofig exception: " + exceptionQ.Message, aException);
 
                         // The record is written to the local file when the caller asks for it or
                         // when the log section of the configuration is not valid. Errors in the
                         // shared user file always go through the regular Write, even then.
-                        if ((aWriteLogToFile || !ConfigUtils.IsLogSectionValid) && exception1.ConfigKind != ConfigKind.ckSharedUserFile)
+                        if ((aWriteLogToFile || !ConfigUtils.IsLogSectionValid) && exception1.ConfigKind != ConfigKind.SharedUserFile)
                             AlviRen.Instance.LocalWrite(logRecord);
                         else
                             AlviRen.Instance.Write(logRecord);
@@ -421,7 +421,7 @@ namespace LorsaZo.Windows.Forms
                         // This record has no exception attached, only the message and the value of
                         // _Server. It is logged at emergency level.
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (activation exception)",
-                            LogLevel.llEmergency, string.Format("Activation exception: {0}(On server - {1})",
+                            LogLevel.Stop, string.Format("Activation exception: {0}(On server - {1})",
                             exceptionA.Message, _Server), null);
                         
                         if (aWriteLogToFile)
@@ -440,7 +440,7 @@ namespace LorsaZo.Windows.Forms
                     if (exceptionRe != null)
                     {
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (remoting exception)",
-                            LogLevel.llError, exceptionRe.Message, aException);
+                            LogLevel.Error, exceptionRe.Message, aException);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -457,7 +457,7 @@ namespace LorsaZo.Windows.Forms
                     if (exceptionSE != null)
                     {
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (sqlExecuter exception)",
-                            LogLevel.llError, exceptionSE.Message, aException);
+                            LogLevel.Error, exceptionSE.Message, aException);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -503,7 +503,7 @@ namespace LorsaZo.Windows.Forms
                             // unlike most branches. It is logged at notice level because it is a
                             // printing failure.
                             LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (Win32Exception - Print)",
-                                LogLevel.llNotice,
+                                LogLevel.Message,
                                 String.Format("Message: {0} NativeErrorCode: {1}", winE.Message, winE.NativeErrorCode),
                                 winE.InnerException, ActiveUserInfo, screenShots);
 
@@ -525,7 +525,7 @@ namespace LorsaZo.Windows.Forms
                     if (soapE != null)
                     {
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (soap exception)",
-                            LogLevel.llError, soapE.Message, aException);
+                            LogLevel.Error, soapE.Message, aException);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -553,7 +553,7 @@ namespace LorsaZo.Windows.Forms
                         }
 
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (print exception)",
-                            LogLevel.llNotice, printE.Message, printE.BaseException, ActiveUserInfo, screenShots);
+                            LogLevel.Message, printE.Message, printE.BaseException, ActiveUserInfo, screenShots);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -582,7 +582,7 @@ namespace LorsaZo.Windows.Forms
                         }
 
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (invalid printer exception)",
-                            LogLevel.llWarning, invalidPrinterE.Message, aException, ActiveUserInfo, screenShots);
+                            LogLevel.Warning, invalidPrinterE.Message, aException, ActiveUserInfo, screenShots);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -617,7 +617,7 @@ namespace LorsaZo.Windows.Forms
                     LogRecord logRecord = new LogRecord("MideLia.ExceptionShow " + (eQo != null ?
                         "ExceptionASReturnedErrorsInMDDataSet" :
                             ("(Adomd" + (eQUOM != null ? "Error" : "Unknown") + "ResponseException")) +
-                        " exception)", LogLevel.llError, report, aException);
+                        " exception)", LogLevel.Error, report, aException);
                     // This record always goes through Write and ignores aWriteLogToFile.
                     AlviRen.Instance.Write(logRecord);
 
@@ -673,7 +673,7 @@ namespace LorsaZo.Windows.Forms
                         // The first record above was only handed to a custom handler. This one
                         // replaces it with alert level, the user info and any screenshots.
                         logRecord = new LogRecord("MideLia.ExceptionShow (unhandled exception)",
-                            LogLevel.llAlert, aException.Message, aException, ActiveUserInfo, screenShots);
+                            LogLevel.Fatal, aException.Message, aException, ActiveUserInfo, screenShots);
 
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -946,7 +946,7 @@ namespace LorsaZo.Windows.Forms
             {
                 string errMessage = String.Format("Failed to log out user '{0}'", _ActiveUser.Login);
                 LogRecord logRecord = new LogRecord("MideLia.UserLogout",
-                    KnownExceptionCheck(ex, out aErrorMessage) ? LogLevel.llError : LogLevel.llAlert, errMessage, ex);
+                    KnownExceptionCheck(ex, out aErrorMessage) ? LogLevel.Error : LogLevel.Fatal, errMessage, ex);
                 AlviRen.Instance.Write(logRecord);
                 return false;
             }

@@ -109,7 +109,7 @@ namespace OlapFormsFramework.Windows.Forms
 
             try
             {
-               Win32Utils.BitBlt(p, gradientRect.Left, gradientRect.Top, gradientRect.Width, gradientRect.Height, bufferDC, 0, 0, Win32Utils.RasterOperation.SourceCopy);
+               Win32Utils.BitBlt(p, gradientRect.Left, gradientRect.Top, gradientRect.Width, gradientRect.Height, bufferDC, 0, 0, Win32Utils.RasterOperation.SRCCOPY);
             }
             finally
             {

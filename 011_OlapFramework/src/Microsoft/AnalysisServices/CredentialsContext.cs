@@ -7,14 +7,14 @@ namespace Microsoft.AnalysisServices {
         public long TimeStamp;
         public CredentialsContext(string package, CredentialUse intent) {
             Handle.Reset();
-            int errorCode =  UnsafeNclNativeMethods.NativeSspi.AcquireCredentialsHandle(null/*principal*/, package, (int)intent, /*LUID*/IntPtr.Zero, /*AuthIdentity*/IntPtr.Zero, /*Reserved*/IntPtr.Zero, /*Reserved*/IntPtr.Zero, ref Handle, ref TimeStamp);
+            int errorCode =  UnsafeNclNativeMethods.SafeNativeMethods.AcquireCredentialsHandleW(null/*principal*/, package, (int)intent, /*LUID*/IntPtr.Zero, /*AuthIdentity*/IntPtr.Zero, /*Reserved*/IntPtr.Zero, /*Reserved*/IntPtr.Zero, ref Handle, ref TimeStamp);
             if (errorCode != 0) {
                 throw new Win32Exception(errorCode);
             }
         }
         public void Close() {
             if (Handle.Initialized) {
-                int errorCode = Microsoft.AnalysisServices.UnsafeNclNativeMethods.NativeSspi.FreeCredentialsHandle(ref Handle);
+                int errorCode = Microsoft.AnalysisServices.UnsafeNclNativeMethods.SafeNativeMethods.FreeCredentialsHandle(ref Handle);
                 if (errorCode != 0) {
                     throw new Win32Exception(errorCode);
                 }

@@ -299,7 +299,7 @@ namespace Microsoft.AnalysisServices
             get
             {
                 Cube cube = this.ParentCubeOrNull;
-                if (cube != null && cube.internalState == IntPtr.Zero)
+                if (cube != null && cube.internalState == MajorObjectState.Ready)
                 {
                     DimensionAttribute attr = this.AttributeOrNull;
                     if (attr != null && !attr.AttributeHierarchyEnabled)
@@ -317,7 +317,7 @@ namespace Microsoft.AnalysisServices
                 if (value)
                 {
                     Cube cube = this.ParentCubeOrNull;
-                    if (cube != null && cube.internalState == IntPtr.Zero)
+                    if (cube != null && cube.internalState == MajorObjectState.Ready)
                     {
                         DimensionAttribute attr = this.AttributeOrNull;
                         if (attr != null && !attr.AttributeHierarchyEnabled)

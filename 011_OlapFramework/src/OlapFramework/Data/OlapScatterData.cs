@@ -121,7 +121,7 @@ namespace OlapFramework.Data
         {
             if ((aData == null) || ((aData.ItemsCount != this._itemsCount) || (aData.PagesCount != this._pagesCount)))
             {
-                throw new ExceptionFramework("Illegal object to assign from.", ExceptionKind.ekCriticalError);
+                throw new ExceptionFramework("Illegal object to assign from.", ExceptionKind.Critical);
             }
             this._itemsMemberItems = aData._itemsMemberItems;
             this._massMax = aData._massMax;

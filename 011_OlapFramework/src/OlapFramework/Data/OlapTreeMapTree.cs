@@ -39,7 +39,7 @@ namespace OlapFramework.Data
             this._VerticeHeight = 0;
             if (aMeasures.Count != aFormattedMeasures.Count)
             {
-                throw new ExceptionFramework("Count of measures and formatted measures must be equal", ExceptionKind.ekInternal);
+                throw new ExceptionFramework("Count of measures and formatted measures must be equal", ExceptionKind.Internal);
             }
             this._FormattedMeasures = aFormattedMeasures;
             this._MeasuresFlags = aMeasuresFlags;

@@ -150,9 +150,9 @@ namespace FormsFramework.Windows.Forms.RepositoryItems
                     if (aPropertyInfo.PropertyType == FrameworkBaseDefs.TYPE_THREESTATE)
                     {
                         tempCheckEdit.AllowGrayed = true;
-                        tempCheckEdit.ValueChecked = ThreeState.True;
-                        tempCheckEdit.ValueUnchecked = ThreeState.False;
-                        tempCheckEdit.ValueGrayed = ThreeState.Unknown;
+                        tempCheckEdit.ValueChecked = ThreeState.tsTrue;
+                        tempCheckEdit.ValueUnchecked = ThreeState.tsFalse;
+                        tempCheckEdit.ValueGrayed = ThreeState.tsNull;
                     }
                     else
                         if (aPropertyInfo.PropertyType.IsEnum)

@@ -1705,7 +1705,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       }
       else
       {
-        throw new ExceptionFramework("SetDragableControlAdded - aLevels.Count == 0", ExceptionKind.exFramework);
+        throw new ExceptionFramework("SetDragableControlAdded - aLevels.Count == 0", ExceptionKind.Framework);
       }
     }
 
@@ -1789,7 +1789,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
           }
           else
           {
-            throw new ExceptionFramework("Set must be calculated set.", ExceptionKind.exFramework);
+            throw new ExceptionFramework("Set must be calculated set.", ExceptionKind.Framework);
           }
           break;
       }
@@ -1846,7 +1846,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
           }
           else
           {
-            throw new ExceptionFramework("Set must be calculated set.", ExceptionKind.exFramework);
+            throw new ExceptionFramework("Set must be calculated set.", ExceptionKind.Framework);
           }
           break;
       }

@@ -792,7 +792,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 				lString.Append(Horizontal.ToString());
 				lString.AppendLine("\"");
 
-				throw new ExceptionFramework(lString.ToString(), lException, ExceptionKind.ekError);
+				throw new ExceptionFramework(lString.ToString(), lException, ExceptionKind.Error);
 				}
 			}
 		#endregion
@@ -1102,7 +1102,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 															GridProperties.ColSizes.Count,
 															aData.ChildrenCount,
 															(aData.Children == null) ? 0 : aData.Children.Count,
-															aStartPoint, aMaxLevel, aScale), lException, ExceptionKind.ekError);
+															aStartPoint, aMaxLevel, aScale), lException, ExceptionKind.Error);
 				}
 			}
 		#endregion
@@ -1410,7 +1410,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 														(lSkin != null) ? "{Name=\"" + lSkin.Name + "\"}" : "{null}",
 														BackColor),
 														lException,
-														ExceptionKind.ekError);
+														ExceptionKind.Error);
 				}
 			}
 		#endregion

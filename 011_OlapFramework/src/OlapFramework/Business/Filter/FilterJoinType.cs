@@ -15,5 +15,9 @@ namespace OlapFramework.Business.Filter {
 		/// Except.
 		/// </summary>
 		fjtExcept,
+		/// <summary>
+		/// Applies the filters one after another.
+		/// </summary>
+		fjtAfter,
 	}
 }

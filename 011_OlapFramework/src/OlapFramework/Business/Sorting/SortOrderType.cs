@@ -1,3 +1,5 @@
+// SortOrderType is declared in SortOrderClass.cs (with its StringValue captions); this copy stays out of the build.
+#if SORT_ORDER_TYPE_DUPLICATE
 namespace OlapFramework.Business.Sorting {
 	/// <summary>
 	/// Available orders in 'Sorting Options' Editor.
@@ -19,3 +21,4 @@ namespace OlapFramework.Business.Sorting {
 		sotMDX,
 	}
 }
+#endif

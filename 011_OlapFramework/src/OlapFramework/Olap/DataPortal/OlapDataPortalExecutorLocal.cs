@@ -42,7 +42,7 @@ namespace OlapFramework.Olap.DataPortal
 			// The ticket check sits outside the try. A failed check throws
 			// ExceptionAuthenticateRequest straight to the caller instead of packing it into the
 			// result, and the renewal in finally does not run.
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -85,7 +85,7 @@ namespace OlapFramework.Olap.DataPortal
 				{
 				// Renewal is gated by the same yu() test as the check. It runs whether the action
 				// succeeded or its exception was packed into the result.
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -99,7 +99,7 @@ namespace OlapFramework.Olap.DataPortal
 			(ref DataPortalTicket dataPortalTicket, OlapDataPortalBase dataPortalObject,
 			OlapDataPortalParameterAction parameterAction)
 			{
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -134,7 +134,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -151,7 +151,7 @@ namespace OlapFramework.Olap.DataPortal
 			// requestInfo stays null if OlapRequestInfo construction fails, so the catch may
 			// return a null RequestInfo.
 			OlapRequestInfo requestInfo=null;
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -187,7 +187,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -201,7 +201,7 @@ namespace OlapFramework.Olap.DataPortal
 			(ref DataPortalTicket dataPortalTicket, OlapDataPortalBase dataPortalObject,
 			OlapDataPortalParameterAction parameterAction)
 			{
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -240,7 +240,7 @@ namespace OlapFramework.Olap.DataPortal
 				// when ActionExecuteEnd threw.
 				if(executor!=null)
 					OlapProcessPoolClient.Instance.OlapProcessPool.RemotingExecutorReturn(executor);
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -255,9 +255,9 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
-				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.yv(), dataPortalObject.TicketKey))
+				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.TicketTimeout, dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
 				}
 			// The executor is returned to the pool only after a successful call. The finally block
@@ -278,7 +278,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -293,9 +293,9 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterDrillthrough parameterDrillthrough, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
-				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.yv(), dataPortalObject.TicketKey))
+				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.TicketTimeout, dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
 				}
 			try
@@ -314,7 +314,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -329,9 +329,9 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterMDX parameterMDX, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
-				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.yv(), dataPortalObject.TicketKey))
+				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.TicketTimeout, dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
 				}
 			try
@@ -350,7 +350,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -365,7 +365,7 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterMetadata parameterMetadata, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				// Unlike the other query methods, this one passes 0 as the first ValidCheck
 				// argument instead of yv().
@@ -400,7 +400,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -417,9 +417,9 @@ namespace OlapFramework.Olap.DataPortal
 			FrameworkBase.Log.Tracer.EnterMethod("OlapDataPortalExecutorLocal.Test");
 
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
-				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.yv(), dataPortalObject.TicketKey))
+				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.TicketTimeout, dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
 				}
 			exceptionRemote=null;
@@ -512,7 +512,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -527,9 +527,9 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterUpdateCube parameterUpdateCube, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
-				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.yv(), dataPortalObject.TicketKey))
+				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.TicketTimeout, dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
 				}
 			try
@@ -548,7 +548,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -585,7 +585,7 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalBase dataPortalObject, string executorID, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -602,7 +602,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -616,7 +616,7 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalBase dataPortalObject, string executorID, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -629,7 +629,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -644,9 +644,9 @@ namespace OlapFramework.Olap.DataPortal
 			ref OlapRequestInfo requestInfo, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
-				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.yv(), dataPortalObject.TicketKey))
+				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(dataPortalObject.TicketTimeout, dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
 				}
 			exceptionRemote=null;
@@ -679,7 +679,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -716,7 +716,7 @@ namespace OlapFramework.Olap.DataPortal
 			bool statisticsSave, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -778,7 +778,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -826,7 +826,7 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterCubeCheck parameterCubesCheck, out bool isLocalCube, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -851,7 +851,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -866,7 +866,7 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterCubesCheck parameterCubesCheck, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -887,7 +887,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -902,7 +902,7 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterSecurityCubes parameterCubesGet, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -923,7 +923,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -938,7 +938,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -959,7 +959,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -974,7 +974,7 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterSecurityDimensions parameterDimensionsGet, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -995,7 +995,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1010,7 +1010,7 @@ namespace OlapFramework.Olap.DataPortal
 			OlapDataPortalParameterSecurityHierarchies parameterHierarchiesGet, out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1031,7 +1031,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1046,7 +1046,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1067,7 +1067,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1082,7 +1082,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1129,7 +1129,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1144,7 +1144,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1165,7 +1165,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1180,7 +1180,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1212,7 +1212,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1227,7 +1227,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1250,7 +1250,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1265,7 +1265,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1301,7 +1301,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1316,7 +1316,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1337,7 +1337,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1352,7 +1352,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1391,7 +1391,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
@@ -1406,7 +1406,7 @@ namespace OlapFramework.Olap.DataPortal
 			out ExceptionRemote exceptionRemote)
 			{
 			//Check the ticket
-			if(dataPortalObject.yu())
+			if(dataPortalObject.TicketUse)
 				{
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
@@ -1427,7 +1427,33 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				if(dataPortalObject.yu())
+				if(dataPortalObject.TicketUse)
+					{
+					dataPortalTicket.Renew(dataPortalObject.TicketKey);
+					}
+				}
+			}
+		#endregion
+
+		#region ProcessesForConnectionClose
+
+		void IOlapSecurityExecutor.ProcessesForConnectionClose(ref DataPortalTicket dataPortalTicket,
+			OlapDataPortalBase dataPortalObject, OlapDataPortalParameterBase parameterBase, out ExceptionRemote exceptionRemote)
+			{
+			//Check the ticket
+			if(dataPortalObject.TicketUse)
+				{
+				if(dataPortalTicket==null || !dataPortalTicket.ValidCheckWithoutTimeout(dataPortalObject.TicketKey))
+					throw new ExceptionAuthenticateRequest();
+				}
+			exceptionRemote=null;
+			try
+				{
+				OlapProcessPoolClient.Instance.OlapProcessPool.ProcessesForConnectionClose(parameterBase);
+				}
+			finally
+				{
+				if(dataPortalObject.TicketUse)
 					{
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}

@@ -1098,19 +1098,19 @@ namespace OlapFramework.Olap.MDX
 		/// <summary>
 		/// AND maps to Intersect, OR to Union and EXCEPT to Except.
 		/// </summary>
-		private static string JoinMDXGet(string aLeft, string aRight, FiltersJoinType aJoinType)
+		private static string JoinMDXGet(string aLeft, string aRight, FilterJoinType aJoinType)
 		{
 			StringBuilder lStringBuilder = new StringBuilder();
 			
 			switch (aJoinType)
 			{
-				case FiltersJoinType.fjtAnd:
+				case FilterJoinType.fjtAnd:
 					lStringBuilder.Append("Intersect(");
 					break;
-				case FiltersJoinType.fjtOr:
+				case FilterJoinType.fjtOr:
 					lStringBuilder.Append("Union(");
 					break;
-				case FiltersJoinType.fjtExcept:
+				case FilterJoinType.fjtExcept:
 					lStringBuilder.Append("Except(");
 					break;
 			}
@@ -1271,7 +1271,7 @@ namespace OlapFramework.Olap.MDX
 				return aInSetMDX;
 			}
 
-			if (aAxisFilters.Count == 1 || aAxisFilters.JoinType == FiltersJoinType.fjtAnd)
+			if (aAxisFilters.Count == 1 || aAxisFilters.JoinType == FilterJoinType.fjtAnd)
 			{
 				int lIndex = 0;
 				foreach (AxisFilterConfiguration lFilterConfig in aAxisFilters)

@@ -279,7 +279,7 @@ namespace OlapFramework.Olap.MDX
 
       switch (aType)
       {
-          case SetMDXType.smtCollapse:
+          case SetMDXType.stCollapse:
 
               collapsePair = (Pair<string, string>) aState;
 
@@ -294,7 +294,7 @@ namespace OlapFramework.Olap.MDX
               b.Append(", AFTER))");
               break;
 
-          case SetMDXType.smtHideItem:
+          case SetMDXType.stHideItem:
 
               b.Append("Except(");
               b.Append(setToFilter);
@@ -303,7 +303,7 @@ namespace OlapFramework.Olap.MDX
               b.Append(")");       
               break;
 
-          case SetMDXType.smtHideSiblings:
+          case SetMDXType.stHideSiblings:
 
               // Siblings include the member itself, so it is added back after all of them are
               // removed.
@@ -317,7 +317,7 @@ namespace OlapFramework.Olap.MDX
               b.Append("}");
               break;
 
-          case SetMDXType.smtShowSiblings:
+          case SetMDXType.stShowSiblings:
 
               // Distinct drops the members the set already held.
               b.Append("Distinct({");
@@ -327,7 +327,7 @@ namespace OlapFramework.Olap.MDX
               b.Append(".Siblings})");
               break;
 
-          case SetMDXType.smtShowAllChildren:
+          case SetMDXType.stShowAllChildren:
 
               b.Append("Distinct({");
               b.Append(setToFilter);

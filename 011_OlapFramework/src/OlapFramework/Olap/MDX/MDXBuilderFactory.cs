@@ -20,7 +20,7 @@ namespace OlapFramework.Olap.MDX
 				case PageType.ptTreeMap:
 				// Tree map and scatter pages share one builder.
 				case PageType.ptScatter: return new MDX.TreeMap.TreeMapMDXBuilder(aPageConfigXML, aCalculations, aSubSelect, aServerVersion);
-				default: throw new ExceptionFramework("PageType not specified in XML or specified PageType not implemented in code", ExceptionKind.ekValueError);
+				default: throw new ExceptionFramework("PageType not specified in XML or specified PageType not implemented in code", ExceptionKind.InvalidArgument);
 			}
 		}
 	}

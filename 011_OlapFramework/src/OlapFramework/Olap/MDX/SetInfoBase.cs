@@ -665,7 +665,7 @@ namespace OlapFramework.Olap.MDX
 					return "BottomSum";
 			}
 			// Any condition without a mapped MDX function ends here with a logic error.
-			throw new ExceptionFramework("Filter " + aFunction + " is not supported.", ExceptionKind.errLogic);
+			throw new ExceptionFramework("Filter " + aFunction + " is not supported.", ExceptionKind.Coding);
 		}
 		protected static bool IsHierarchizedSet(string aSet)
 		{

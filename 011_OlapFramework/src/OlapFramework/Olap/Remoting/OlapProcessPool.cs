@@ -7,6 +7,7 @@ using System.Diagnostics;
 using FrameworkBase.Log;
 using FrameworkBase.Exceptions;
 using System.Runtime.InteropServices;
+using OlapFramework.Olap.Server;
 
 namespace OlapFramework.Olap.Remoting
 {
@@ -85,7 +86,7 @@ namespace OlapFramework.Olap.Remoting
 		/// </summary>
 		private const int _cleanseIntervalItemsTable = 43200;
 
-		private Dictionary<ConnectionString, List<OlapExecutorEntity>> _connectionGroups = new Dictionary<ConnectionString, List<OlapExecutorEntity>>();
+		private Dictionary<ConnectionString, List<OlapProcessPoolItem>> _connectionGroups = new Dictionary<ConnectionString, List<OlapProcessPoolItem>>();
 		private int _busyComplexCount = 0;
 		private int _busyComplexMaxCount;
 		private int _busyWaitTime;
@@ -147,9 +148,9 @@ namespace OlapFramework.Olap.Remoting
 			// _syncRoot is static, so this lock also serialises every other pool instance.
 			lock (_syncRoot)
 			{
-				foreach (List<OlapExecutorEntity> aGroup in _connectionGroups.Values)
-					foreach (OlapExecutorEntity aItem in aGroup)
-						aItem.CloseConnection(true);
+				foreach (List<OlapProcessPoolItem> aGroup in _connectionGroups.Values)
+					foreach (OlapProcessPoolItem aItem in aGroup)
+						aItem.Dispose();
 			}
 		}
 
@@ -258,15 +259,15 @@ namespace OlapFramework.Olap.Remoting
                     {
                         if (_connectionGroups.ContainsKey(aEntry))
                         {
-                            List<OlapExecutorEntity> aExecutors = _connectionGroups[aEntry];
+                            List<OlapProcessPoolItem> aExecutors = _connectionGroups[aEntry];
                             // Iterating backwards keeps RemoveAt from shifting items that have not
                             // been visited yet.
                             for (int i = aExecutors.Count - 1; i >= 0; i--)
                             {
-                                OlapExecutorEntity aExecutor = aExecutors[i];
+                                OlapProcessPoolItem aExecutor = aExecutors[i];
                                 if (aExecutor.StateGet() != ExecutorEntityState.Free)
                                 {
-                                    aExecutor.CloseConnection();
+                                    aExecutor.MarkAsErrorous();
                                     continue;
                                 }
                                 aExecutor.Dispose();
@@ -302,9 +303,9 @@ namespace OlapFramework.Olap.Remoting
 				{
 					aGuid = Guid.Empty;
 
-					aRequestInfo.TimeStampChange(true);
+					aRequestInfo.ServerBusySet(true);
 
-					aRequestInfo.SleepTimeSet(_busyWaitTime);
+					aRequestInfo.BusyWaitTimeSet(_busyWaitTime);
 
 					return null;
 				}
@@ -312,13 +313,13 @@ namespace OlapFramework.Olap.Remoting
 				ConnectionString aConnectionString = ConnectionStringGet(aParameter);
 				String aProviderName = OleDbProvider.ProviderNameGet(aParameter.ConnectionInfo.ServerVersion);
 
-				List<OlapExecutorEntity> aExecutorGroup = _connectionGroups.ContainsKey(aConnectionString) ? _connectionGroups[aConnectionString] : null;
+				List<OlapProcessPoolItem> aExecutorGroup = _connectionGroups.ContainsKey(aConnectionString) ? _connectionGroups[aConnectionString] : null;
 
-				OlapExecutorEntity aExecutor = null;
+				OlapProcessPoolItem aExecutor = null;
 
 				if (aExecutorGroup == null)
 				{
-					aExecutorGroup = new List<OlapExecutorEntity>();
+					aExecutorGroup = new List<OlapProcessPoolItem>();
 					_connectionGroups.Add(aConnectionString, aExecutorGroup);
 
 					Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : Connection string added", aConnectionString.DataSource);
@@ -326,7 +327,7 @@ namespace OlapFramework.Olap.Remoting
 				else
 					for (int i = aExecutorGroup.Count - 1; i >= 0; i--)
 					{
-						OlapExecutorEntity aItem = aExecutorGroup[i];
+						OlapProcessPoolItem aItem = aExecutorGroup[i];
 
 						if (aItem.StateGet() == ExecutorEntityState.Free)
 						{
@@ -342,7 +343,7 @@ namespace OlapFramework.Olap.Remoting
 							}
 							catch (ArgumentException)
 							{
-								Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : before remove", aExecutor.GuidGet().ToString());
+								Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : before remove", aExecutor.Id.ToString());
 								aExecutor.Dispose();
 								aExecutorGroup.RemoveAt(i);
 								aExecutor = null;
@@ -351,9 +352,9 @@ namespace OlapFramework.Olap.Remoting
 
 							// A live worker built for a different server version is also discarded
 							// and the scan continues with older entries.
-							if ((aExecutor != null) && (aExecutor.ConnectionInfoGet().ServerVersion != aParameter.ConnectionInfo.ServerVersion))
+							if ((aExecutor != null) && (aExecutor.OlapConnectionInfo.ServerVersion != aParameter.ConnectionInfo.ServerVersion))
 							{
-								Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : before remove", aExecutor.GuidGet().ToString());
+								Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : before remove", aExecutor.Id.ToString());
 								aExecutor.Dispose();
 								aExecutorGroup.RemoveAt(i);
 								aExecutor = null;
@@ -371,12 +372,12 @@ namespace OlapFramework.Olap.Remoting
 					// Security executors are built without a provider name; all others get the one
 					// chosen from the server version.
 					aExecutor = aParameter.IsSecurity ?
-						new OlapExecutorEntity(aParameter.ConnectionInfo, aConnectionString, _timeoutDrillthrough, _timeoutIdle, _timeoutWorking, _cleanseIntervalWorkOrIdle, _UseRemoting) :
-						new OlapExecutorEntity(aParameter.ConnectionInfo, aConnectionString, aProviderName, _timeoutDrillthrough, _timeoutIdle, _timeoutWorking, _cleanseIntervalWorkOrIdle, _UseRemoting);
+						new OlapProcessPoolItem(aParameter.ConnectionInfo, aConnectionString, _timeoutDrillthrough, _timeoutIdle, _timeoutWorking, _cleanseIntervalWorkOrIdle, _UseRemoting) :
+						new OlapProcessPoolItem(aParameter.ConnectionInfo, aConnectionString, aProviderName, _timeoutDrillthrough, _timeoutIdle, _timeoutWorking, _cleanseIntervalWorkOrIdle, _UseRemoting);
 
 					aGuid = Guid.NewGuid();
 
-					aExecutor.GuidSet(aGuid);
+					aExecutor.Id = aGuid;
 					Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : creating new Executor", aGuid.ToString());
 
 					// Only newly created executors are entered in the history table as alive.
@@ -387,19 +388,19 @@ namespace OlapFramework.Olap.Remoting
 				else if (aParameter.ResetExecutor)
 				{
 					Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : before reseting new Executor");
-					aExecutor.ExecutorGet().Reset();
+					aExecutor.Executor.Reset();
 					Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : after reseting new Executor");
 				}
 
 				if (aParameter.KillExecutor)
-					aExecutor.CloseConnection();
+					aExecutor.MarkAsErrorous();
 
-				aExecutor.SequenceNumberLastActionSet(DateTime.Now);
-				aGuid = aExecutor.GuidGet();
+				aExecutor.UsingDateMake();
+				aGuid = aExecutor.Id;
 
 				Ping(aGuid);
 
-				aRequestInfo.SetSleepTime(_pingInterval);
+				aRequestInfo.PingIntervalSet(_pingInterval);
 
 				// Only complex requests count toward _busyComplexMaxCount. Every other request
 				// kind marks the executor as Security.
@@ -411,11 +412,11 @@ namespace OlapFramework.Olap.Remoting
 				else
 					aExecutor.StateSet(ExecutorEntityState.Security);
 
-				aRequestInfo.TimeStampChange(false);
+				aRequestInfo.ServerBusySet(false);
 
 				Tracer.ExitMethod("OlapProcessPool.RemotingExecutorGet(3)");
 
-				return aExecutor.ExecutorGet();
+				return aExecutor.Executor;
 			}
 		}
 

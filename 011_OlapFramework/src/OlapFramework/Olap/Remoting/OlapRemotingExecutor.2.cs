@@ -16,18 +16,15 @@ namespace OlapFramework.Olap.Remoting
 	using OlapFramework.Utils;
 	using OlapFramework.Business;
 	using OlapFramework.Exceptions;
-	using OlapFramework.Observing;
 	using OlapFramework.AdomdClient;
 	using OlapFramework.Olap.MDX;
 	using OlapFramework.Olap.MDX.TreeMap;
-	using OlapFramework.Utils.Numerics;
 	using OlapFramework.AdomdClient.Xmla;
 	using OlapFramework.Olap.DataPortal;
 	using OlapFramework.Olap.DataPortal.Parameters;
 	
 	using FrameworkBase.Log;
 	using FrameworkBase.Utils;
-	using FrameworkBase.Strings;
 	using FrameworkBase.Exceptions;
 	
 	using Dsoo = DSO;
@@ -317,7 +314,7 @@ namespace OlapFramework.Olap.Remoting
 			{
 				Tracer.Write(TraceLevel.Info, "OlapRemotingExecutor.Queue : Entering");
 
-				AssertDisposed();
+				CheckConnectionError();
 
 				Tracer.Write(TraceLevel.Info, "OlapRemotingExecutor.Queue : Before QueuePrivate");
 				QueuePrivate(aParameter);
@@ -326,7 +323,7 @@ namespace OlapFramework.Olap.Remoting
 			finally
 			{
 				// Runs whether or not queueing succeeded or AssertDisposed threw.
-				CallCompleted();
+				MarkUnused();
 				Tracer.Write(TraceLevel.Info, "OlapRemotingExecutor.Queue : Exiting");
 			}
 		}
@@ -350,10 +347,10 @@ namespace OlapFramework.Olap.Remoting
 			                                     aParameter.Cube);
 
 			// Start a parameter page load to avoid blocking the Framework
-			ThreadDelegate aThreadDelegate = new ThreadDelegate(QueuePrivateAsynchronous);
+			ExecutePrivate aThreadDelegate = new ExecutePrivate(QueuePrivateAsynchronous);
 			// Returns at once; the query runs on a thread-pool thread. The delegate itself is
 			// passed as the async state for the callback.
-			aThreadDelegate.BeginInvoke(aParameter, new AsyncCallback(CallbackForAsynchronousInvocation), aThreadDelegate);
+			aThreadDelegate.BeginInvoke(aParameter, new AsyncCallback(_ThreadCallback), aThreadDelegate);
 
 			Tracer.Write(TraceLevel.Info, "OlapRemotingExecutor.QueuePrivate : Exiting");
 		}
@@ -363,7 +360,7 @@ namespace OlapFramework.Olap.Remoting
 			Tracer.Write(TraceLevel.Info, "OlapRemotingExecutor.ResultGet : Entering");
 			try
 			{
-				AssertDisposed();
+				CheckConnectionError();
 
 				Tracer.Write(TraceLevel.Info, "OlapRemotingExecutor.ResultGet : Before ResultGetPrivate");
 				ResultGetPrivate(out aStatistics, out aResult, out aException);
@@ -371,7 +368,7 @@ namespace OlapFramework.Olap.Remoting
 			}
 			finally
 			{
-				CallCompleted();
+				MarkUnused();
 			}
 			Tracer.Write(TraceLevel.Info, "OlapRemotingExecutor.ResultGet : Exiting");
 		}
@@ -402,7 +399,7 @@ namespace OlapFramework.Olap.Remoting
 			}
 			else
 			{
-				aResult = aOlapDataPortalResult.ZippedFileToDownload();
+				aResult = aOlapDataPortalResult.Result;
 
 				Tracer.Write(TraceLevel.Info, "OlapRemotingExecutor.ResultGetPrivate : Result");
 

@@ -46,7 +46,7 @@ namespace OlapFramework.Olap.Remoting
                 // store is not kept.
                 if (!string.IsNullOrEmpty(parameter.Database))
                 {
-                    this.GetMDStoreFromServer(parameter.Database);
+                    this.GetDsoDatabase(parameter.Database);
                 }
             }
             else
@@ -74,19 +74,19 @@ namespace OlapFramework.Olap.Remoting
 
                 if (!string.IsNullOrEmpty(parameter.Database))
                 {
-                    this.GetDatabaseFromServer(parameter.Database);
+                    this.GetDatabase(parameter.Database);
                 }
 
                 // The data test exists only on this branch, so for as2000 IsDataTest has no
                 // effect.
                 if (parameter.IsDataTest)
                 {
-                    if (!this.ExistsCube(parameter.Cube, parameter.Database))
+                    if (!this.IsCubeInDatabaseExists(parameter.Cube, parameter.Database))
                     {
                         // A missing cube that turns out to be a perspective fails only when
                         // IsNotPerspective is set. Otherwise the test goes on and queries the
                         // perspective by name.
-                        if (this.IsPerspective(parameter.Cube, parameter.Database))
+                        if (this.IsPerspectiveExist(parameter.Cube, parameter.Database))
                         {
                             if (parameter.IsNotPerspective)
                             {
@@ -188,7 +188,7 @@ namespace OlapFramework.Olap.Remoting
 
                             foreach (string cube in (IEnumerable)entry.Value)
                             {
-                                if (this.ExistsCube(cube, database))
+                                if (this.IsCubeInDatabaseExists(cube, database))
                                 {
                                     if (!cInfo.Items.Contains(database))
                                     {
@@ -210,7 +210,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception ex)
             {
-                threadParameter.Exception = this.WrapException(ex);
+                threadParameter.Exception = RealTypeForException(ex);
             }
             finally
             {
@@ -256,9 +256,9 @@ namespace OlapFramework.Olap.Remoting
 
                         // Success receives the existence result. IsPerspective is evaluated only
                         // when the cube is missing; otherwise it keeps the value it came in with.
-                        if (!(realParam.Success = this.ExistsCube(realParam.Cube, realParam.Database)))
+                        if (!(realParam.Success = this.IsCubeInDatabaseExists(realParam.Cube, realParam.Database)))
                         {
-                            realParam.IsPerspective = this.IsPerspective(realParam.Cube, realParam.Database);
+                            realParam.IsPerspective = this.IsPerspectiveExist(realParam.Cube, realParam.Database);
                         }
 
                         break;
@@ -266,7 +266,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception ex)
             {
-                threadParameter.Exception = this.WrapException(ex);
+                threadParameter.Exception = RealTypeForException(ex);
             }
             finally
             {
@@ -300,7 +300,7 @@ namespace OlapFramework.Olap.Remoting
                             this._dsoServer.Connect(realParam.ConnectionInfo.ServerInfo.Server);
                         }
 
-                        DSO.MDStore db = this.GetMDStoreFromServer(realParam.Database);
+                        DSO.MDStore db = this.GetDsoDatabase(realParam.Database);
 
                         foreach (DSO.MDStore mdStore in db.MDStores)
                         {
@@ -327,14 +327,14 @@ namespace OlapFramework.Olap.Remoting
 
                                     // Each dimension is released as soon as it has been checked,
                                     // rather than when enumeration ends.
-                                    this.ReleaseOlapObjects(new object[] { dim });
+                                    ReleaseSafe(new object[] { dim });
                                 }
                             }
 
-                            this.ReleaseOlapObjects(new object[] { mdStore });
+                            ReleaseSafe(new object[] { mdStore });
                         }
 
-                        this.ReleaseOlapObjects(new object[] { db });
+                        ReleaseSafe(new object[] { db });
 
                         realParam.CollectionInfo = cInfo;
                         break;
@@ -344,7 +344,7 @@ namespace OlapFramework.Olap.Remoting
                             this._amoServer.Connect(realParam.ConnectionInfo.ServerInfo.Server);
                         }
 
-                        AMO.Database amoDb = this.GetDatabaseFromServer(realParam.Database);
+                        AMO.Database amoDb = this.GetDatabase(realParam.Database);
 
                         foreach (AMO.Cube cube in amoDb.Cubes)
                         {
@@ -377,7 +377,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception ex)
             {
-                threadParameter.Exception = this.WrapException(ex);
+                threadParameter.Exception = RealTypeForException(ex);
             }
             finally
             {
@@ -398,7 +398,7 @@ namespace OlapFramework.Olap.Remoting
 
             try
             {
-                database = this.GetMDStoreFromServer(databaseName);
+                database = this.GetDsoDatabase(databaseName);
                 mdStore = (DSO.MDStore)database.MDStores.Item(cubeName);
                 return mdStore != null;
             }
@@ -414,7 +414,7 @@ namespace OlapFramework.Olap.Remoting
             finally
             {
                 // Runs whether or not the lookup succeeded; mdStore is still null when Item threw.
-                this.ReleaseOlapObjects(new object[] { mdStore, database });
+                ReleaseSafe(new object[] { mdStore, database });
             }
         }
 
@@ -451,7 +451,7 @@ namespace OlapFramework.Olap.Remoting
                             cInfo.Items.Add(name, name);
 
                             // Each database store is released right after its name is read.
-                            this.ReleaseOlapObjects(new object[] { db });
+                            ReleaseSafe(new object[] { db });
                         }
 
                         realParam.CollectionInfo = cInfo;
@@ -474,7 +474,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception ex)
             {
-                threadParameter.Exception = this.WrapException(ex);
+                threadParameter.Exception = RealTypeForException(ex);
             }
             finally
             {
@@ -510,13 +510,13 @@ namespace OlapFramework.Olap.Remoting
                             this._dsoServer.Connect(realParam.ConnectionInfo.ServerInfo.Server);
                         }
 
-                        DSO.MDStore mdStore = this.GetMDStoreFromServer(realParam.Database);
+                        DSO.MDStore mdStore = this.GetDsoDatabase(realParam.Database);
 
                         if (realParam.Cube != null)
                         {
                             // With a cube, dimensions come from that cube's store instead of the
                             // database's.
-                            mdStore = this.GetMDStoreFromDatabase(realParam.Cube, mdStore);
+                            mdStore = this.GetCube(realParam.Cube, mdStore);
                         }
 
                         SecurityDimensionKind kind = realParam.SecurityDimensionKind;
@@ -535,10 +535,10 @@ namespace OlapFramework.Olap.Remoting
                                 cInfo.Items.Add(name, items);
                             }
 
-                            this.ReleaseOlapObjects(new object[] { dim });
+                            ReleaseSafe(new object[] { dim });
                         }
 
-                        this.ReleaseOlapObjects(new object[] { mdStore });
+                        ReleaseSafe(new object[] { mdStore });
                         realParam.CollectionInfo = cInfo;
 
                         break;
@@ -556,11 +556,11 @@ namespace OlapFramework.Olap.Remoting
                                 this._amoServer.Connect(realParam.ConnectionInfo.ServerInfo.Server);
                             }
 
-                            AMO.Database amoDb = this.GetDatabaseFromServer(realParam.Database);
+                            AMO.Database amoDb = this.GetDatabase(realParam.Database);
 
                             if (realParam.Cube != null)
                             {
-                                AMO.Cube amoCube = this.GetCubeFromDatabase(realParam.Cube, amoDb);
+                                AMO.Cube amoCube = this.GetCube(realParam.Cube, amoDb);
 
                                 foreach (AMO.CubeDimension dim in amoCube.Dimensions)
                                 {
@@ -589,7 +589,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception ex)
             {
-                threadParameter.Exception = this.WrapException(ex);
+                threadParameter.Exception = RealTypeForException(ex);
             }
             finally
             {
@@ -626,12 +626,12 @@ namespace OlapFramework.Olap.Remoting
                             this._amoServer.Connect(realParam.ConnectionInfo.ServerInfo.Server);
                         }
 
-                        AMO.Database amoDb = this.GetDatabaseFromServer(realParam.Database);
+                        AMO.Database amoDb = this.GetDatabase(realParam.Database);
                         AMO.Cube amoCube = null;
 
                         if (realParam.Cube != null)
                         {
-                            amoCube = this.GetCubeFromDatabase(realParam.Cube, amoDb);
+                            amoCube = this.GetCube(realParam.Cube, amoDb);
                         }
 
                         // With a cube, the name is looked up among that cube's dimensions and then
@@ -655,7 +655,7 @@ namespace OlapFramework.Olap.Remoting
                         {
                             foreach (AMO.DimensionAttribute attr in amoDim.Attributes)
                             {
-                                if (this.GetAttributeHierarchyVisible(amoDim, attr))
+                                if (IsEditableAttribute(amoDim, attr))
                                 {
                                     string name = attr.Name;
                                     cInfo.Items.Add(name, name);
@@ -669,7 +669,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception ex)
             {
-                threadParameter.Exception = this.WrapException(ex);
+                threadParameter.Exception = RealTypeForException(ex);
             }
             finally
             {
@@ -701,17 +701,17 @@ namespace OlapFramework.Olap.Remoting
                             this._dsoServer.Connect(realParam.ConnectionInfo.ServerInfo.Server);
                         }
 
-                        DSO.MDStore db = this.GetMDStoreFromServer(realParam.Database);
-                        DSO.Dimension dimension = this.GetDimensionFromDatabase(realParam.Dimension, db);
+                        DSO.MDStore db = this.GetDsoDatabase(realParam.Database);
+                        DSO.Dimension dimension = this.GetDimension(realParam.Dimension, db);
 
                         foreach (DSO.Level lvl in dimension.Levels)
                         {
                             arChannel.Add(lvl.Name);
 
-                            this.ReleaseOlapObjects(new object[] { lvl });
+                            ReleaseSafe(new object[] { lvl });
                         }
 
-                        this.ReleaseOlapObjects(new object[] { dimension, db });
+                        ReleaseSafe(new object[] { dimension, db });
                         break;
                     case ASServerVersion.as2005:
                         // The level is the last dot-separated part of the hierarchy name with
@@ -728,7 +728,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception ex)
             {
-                threadParameter.Exception = this.WrapException(ex);
+                threadParameter.Exception = RealTypeForException(ex);
             }
             finally
             {
@@ -762,12 +762,12 @@ namespace OlapFramework.Olap.Remoting
                             this._dsoServer.Connect(realParam.ConnectionInfo.ServerInfo.Server);
                         }
 
-                        DSO.MDStore asDb = this.GetMDStoreFromServer(realParam.Database);
+                        DSO.MDStore asDb = this.GetDsoDatabase(realParam.Database);
                         DSO.MDStore asTgt = null;
 
                         if (!string.IsNullOrEmpty(realParam.Cube))
                         {
-                            asTgt = this.GetMDStoreFromDatabase(realParam.Cube, asDb);
+                            asTgt = this.GetCube(realParam.Cube, asDb);
                         }
 
                         foreach (string role in realParam.RoleNames)
@@ -815,7 +815,7 @@ namespace OlapFramework.Olap.Remoting
                         }
 
                         asDb.Update();
-                        this.ReleaseOlapObjects(new object[] { asTgt, asDb });
+                        ReleaseSafe(new object[] { asTgt, asDb });
                         break;
                     case ASServerVersion.as2005:
                         if (!this._amoServer.Connected)
@@ -823,12 +823,12 @@ namespace OlapFramework.Olap.Remoting
                             this._amoServer.Connect(realParam.ConnectionInfo.ServerInfo.Server);
                         }
 
-                        AMO.Database amoDb = this.GetDatabaseFromServer(realParam.Database);
+                        AMO.Database amoDb = this.GetDatabase(realParam.Database);
                         AMO.Cube amoCube = null;
 
                         if (realParam.Cube != null)
                         {
-                            amoCube = this.GetCubeFromDatabase(realParam.Cube, amoDb);
+                            amoCube = this.GetCube(realParam.Cube, amoDb);
                         }
 
                         foreach (string role in realParam.RoleNames)
@@ -871,7 +871,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception ex)
             {
-                threadParameter.Exception = this.WrapException(ex);
+                threadParameter.Exception = RealTypeForException(ex);
             }
             finally
             {

@@ -30,8 +30,8 @@ namespace OlapFramework.Olap.Remoting
                             {
                                 this._dsoServer.Connect(parameter.ConnectionInfo.ServerInfo.Server);
                             }
-                            DSO.MDStore dsoDatabase = GetDSODatabase(parameter.Database);
-                            DSO.MDStore dsoCube = GetDSOCube(parameter.Cube, dsoDatabase);
+                            DSO.MDStore dsoDatabase = GetDsoDatabase(parameter.Database);
+                            DSO.MDStore dsoCube = GetCube(parameter.Cube, dsoDatabase);
                             DSO.Role role = dsoCube.Roles.Item(parameter.RoleName) as DSO.Role;
                             if (role != null && role.IsValid)
                             {
@@ -47,17 +47,17 @@ namespace OlapFramework.Olap.Remoting
                                     bool visualTotalsDisabled;
                                     // VisualTotals collects the dimensions whose restriction does
                                     // not disable visual totals.
-                                    ri.Restrictions[dimensionName] = GetRestrictions(permission, out visualTotalsDisabled);
+                                    ri.Restrictions[dimensionName] = MemberSecurityToAllowedSetsValues(permission, out visualTotalsDisabled);
                                     if (!visualTotalsDisabled)
                                     {
                                         ri.VisualTotals.Add(dimensionName);
                                     }
-                                    GetDSOResources(new object[] { dimension });
+                                    ReleaseSafe(new object[] { dimension });
                                 }
                             }
                             // Runs also when the role is missing or invalid. In that case
                             // parameter.RoleInfo is set to null.
-                            GetDSOResources(new object[] { role, dsoCube, dsoDatabase });
+                            ReleaseSafe(new object[] { role, dsoCube, dsoDatabase });
                             parameter.RoleInfo = ri;
                         }
                         break;
@@ -65,8 +65,8 @@ namespace OlapFramework.Olap.Remoting
                         {
                             if (!_amoServer.Connected)
                                 _amoServer.Connect(parameter.ConnectionInfo.ServerInfo.Server);
-                            Database amoDatabase = GetAMODatabase(parameter.Database);
-                            Microsoft.AnalysisServices.Cube currentCube = GetAMOCube(parameter.Cube, amoDatabase);
+                            Database amoDatabase = GetDatabase(parameter.Database);
+                            Microsoft.AnalysisServices.Cube currentCube = GetCube(parameter.Cube, amoDatabase);
                             Role role = amoDatabase.Roles.FindByName(parameter.RoleName);
                             if (null != role)
                             {
@@ -101,7 +101,7 @@ namespace OlapFramework.Olap.Remoting
                                                 // [A].&[2]", the inverse of the join when granting.
                                                 // A null AllowedSet is stored as a null entry,
                                                 // meaning unrestricted.
-                                                ri.Restrictions.Add(fq, (null != aq) ? SplitMembers(aq.TrimEnd('}').TrimStart('{')) : null);
+                                                ri.Restrictions.Add(fq, (null != aq) ? AllowedSetsValuesToStrings(aq.TrimEnd('}').TrimStart('{')) : null);
                                                 // Any value other than "0" counts as visual totals
                                                 // on, including null.
                                                 if (null != ap && "0" != ap.VisualTotals)
@@ -132,7 +132,7 @@ namespace OlapFramework.Olap.Remoting
             {
                 // Errors cannot propagate off the worker thread. They are stored for the waiting
                 // caller to read once Event is set.
-                threadParameter.Exception = HandleEventException(exc);
+                threadParameter.Exception = RealTypeForException(exc);
             }
             finally
             {
@@ -165,8 +165,8 @@ namespace OlapFramework.Olap.Remoting
                             // Recorded before anything is created, so the entry exists even if a
                             // later step throws.
                             parameter.InfoForConnectionRemoval.Add(new string[] { roleName, parameter.ConnectionInfo.ServerInfo.Server, parameter.Database });
-                            DSO.MDStore dsoDatabase = GetDSODatabase(parameter.Database);
-                            DSO.MDStore dsoCube = GetDSOCube(parameter.Cube, dsoDatabase);
+                            DSO.MDStore dsoDatabase = GetDsoDatabase(parameter.Database);
+                            DSO.MDStore dsoCube = GetCube(parameter.Cube, dsoDatabase);
                             DSO.Role role = dsoDatabase.Roles.Item(roleName) as DSO.Role;
                             if (null == role)
                             {
@@ -177,7 +177,7 @@ namespace OlapFramework.Olap.Remoting
                                 role.UsersList = WindowsIdentity.GetCurrent().Name;
                                 role.Update();
                             }
-                            GetDSOResources(new object[] { role });
+                            ReleaseSafe(new object[] { role });
                             // When ExistingAppend is false, the short-circuit skips the
                             // assignment, so the cube role is always rebuilt from scratch. When it
                             // is true, role is rebound to the cube-level role and is rebuilt only
@@ -205,7 +205,7 @@ namespace OlapFramework.Olap.Remoting
                                 // is used whole.
                                 int separatorIndex = key.IndexOf('^');
                                 string dimensionName = (separatorIndex < 0) ? key : key.Substring(separatorIndex + 1);//dimension without "^T", "^H" extensions
-                                role.SetPermissions("Dimension:" + key, GetRestrictions((string[])item.Value, parameter.RoleInfo.VisualTotals.Contains(key), dimensionName));
+                                role.SetPermissions("Dimension:" + key, AllowedSetsValuesToMemberSecurity((string[])item.Value, parameter.RoleInfo.VisualTotals.Contains(key), dimensionName));
                             }
                             if (parameter.RoleInfo.WriteBackEnabled)
                             {
@@ -213,7 +213,7 @@ namespace OlapFramework.Olap.Remoting
                             }
                             // One Update commits all cube-role permissions set above.
                             dsoCube.Update();
-                            GetDSOResources(new object[] { role, dsoCube, dsoDatabase });
+                            ReleaseSafe(new object[] { role, dsoCube, dsoDatabase });
                         }
                         break;
                     case ASServerVersion.as2005:
@@ -221,8 +221,8 @@ namespace OlapFramework.Olap.Remoting
                             if (!_amoServer.Connected)
                                 _amoServer.Connect(parameter.ConnectionInfo.ServerInfo.Server);
                             parameter.InfoForConnectionRemoval.Add(new string[] { roleName, parameter.ConnectionInfo.ServerInfo.Server, parameter.Database });
-                            Database amoDatabase = GetAMODatabase(parameter.Database);
-                            Microsoft.AnalysisServices.Cube currentCube = GetAMOCube(parameter.Cube, amoDatabase);
+                            Database amoDatabase = GetDatabase(parameter.Database);
+                            Microsoft.AnalysisServices.Cube currentCube = GetCube(parameter.Cube, amoDatabase);
                             Role role = amoDatabase.Roles.FindByName(roleName);
                             if (null == role)
                             {
@@ -336,7 +336,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception exc)
             {
-                threadParameter.Exception = HandleEventException(exc);
+                threadParameter.Exception = RealTypeForException(exc);
             }
             finally
             {
@@ -363,7 +363,7 @@ namespace OlapFramework.Olap.Remoting
                             {
                                 this._dsoServer.Connect(parameter.ConnectionInfo.ServerInfo.Server);
                             }
-                            DSO.MDStore dsoDatabase = GetDSODatabase(parameter.Database);
+                            DSO.MDStore dsoDatabase = GetDsoDatabase(parameter.Database);
                             // DSO roles are defined per cube, so one name can occur in several
                             // stores. The Contains check keeps each name once. AMO roles below are
                             // database-wide, so no such check is needed.
@@ -393,19 +393,19 @@ namespace OlapFramework.Olap.Remoting
                                             roleNames.Add(name);
                                         }
                                     }
-                                    GetDSOResources(new object[] { role });
+                                    ReleaseSafe(new object[] { role });
                                 }
-                                GetDSOResources(new object[] { store });
+                                ReleaseSafe(new object[] { store });
                             }
                             parameter.RoleNames = (string[])roleNames.ToArray(typeof(string));
-                            GetDSOResources(new object[] { dsoDatabase });
+                            ReleaseSafe(new object[] { dsoDatabase });
                         }
                         break;
                     case ASServerVersion.as2005:
                         {
                             if (!_amoServer.Connected)
                                 _amoServer.Connect(parameter.ConnectionInfo.ServerInfo.Server);
-                            Database amoDatabase = GetAMODatabase(parameter.Database);
+                            Database amoDatabase = GetDatabase(parameter.Database);
                             foreach (Role role in amoDatabase.Roles)
                             {
                                 string name = role.Name;
@@ -435,7 +435,7 @@ namespace OlapFramework.Olap.Remoting
             }
             catch (Exception exc)
             {
-                threadParameter.Exception = HandleEventException(exc);
+                threadParameter.Exception = RealTypeForException(exc);
             }
             finally
             {

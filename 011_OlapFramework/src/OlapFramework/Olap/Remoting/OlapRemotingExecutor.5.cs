@@ -46,7 +46,7 @@ namespace OlapFramework.Olap.Remoting
                             {
                                 _dsoServer.Connect(parameter.ConnectionInfo.ServerInfo.Server);
                             }
-                            DSO.MDStore dsoDatabase = this.DSODatabaseGet(parameter.Database);
+                            DSO.MDStore dsoDatabase = this.GetDsoDatabase(parameter.Database);
                             System.Collections.Generic.List<string> dsoRemovedRoles = new System.Collections.Generic.List<string>();
 
                             // Clean removes every prefixed role before restoring. Append deletes
@@ -73,7 +73,7 @@ namespace OlapFramework.Olap.Remoting
                                                             // after a removal that throws.
                                                             cubeChanged = true;
                                                             ((DSO._OlapCollection)((DSO._MDStore)dsoCube).Roles).Remove(roleName);
-                                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.1", string.Format("Deleting role '{0}' on cube '{1}'", roleName, ((DSO._MDStore)dsoCube).Name)));
+                                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.1", string.Format("Deleting role '{0}' on cube '{1}'", roleName, ((DSO._MDStore)dsoCube).Name)));
                                                             // A role can sit on several cubes and on the
                                                             // database. The list keeps one entry per name, so
                                                             // each role is queued for connection removal only
@@ -85,27 +85,27 @@ namespace OlapFramework.Olap.Remoting
                                                         }
                                                         catch (System.Exception ex)
                                                         {
-                                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.1", string.Format("Deleting role '{0}' on cube '{1}'", roleName, ((DSO._MDStore)dsoCube).Name), ex));
+                                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.1", string.Format("Deleting role '{0}' on cube '{1}'", roleName, ((DSO._MDStore)dsoCube).Name), ex));
                                                             parameter.RestoreInfo.HasErrors = true;
                                                         }
                                                     }
                                                     // Every enumerated role is released, matched or not.
-                                                    this.ObjectRelease(dsoRole);
+                                                    ReleaseSafe(dsoRole);
                                                 }
                                                 // Update runs only when a role was removed, so
                                                 // untouched cubes are not saved.
                                                 if (cubeChanged)
                                                 {
                                                     ((DSO._MDStore)dsoCube).Update();
-                                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.2", string.Format("Updating cube '{0}'", ((DSO._MDStore)dsoCube).Name)));
+                                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.2", string.Format("Updating cube '{0}'", ((DSO._MDStore)dsoCube).Name)));
                                                 }
                                             }
                                             catch (System.Exception ex)
                                             {
-                                                parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.2", string.Format("Deleting roles on cube '{0}'", ((DSO._MDStore)dsoCube).Name), ex));
+                                                parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.2", string.Format("Deleting roles on cube '{0}'", ((DSO._MDStore)dsoCube).Name), ex));
                                                 parameter.RestoreInfo.HasErrors = true;
                                             }
-                                            this.ObjectRelease(dsoCube);
+                                            ReleaseSafe(dsoCube);
                                         }
 
                                         // Database-level roles are removed only after the
@@ -120,7 +120,7 @@ namespace OlapFramework.Olap.Remoting
                                                 {
                                                     databaseChanged = true;
                                                     ((DSO._OlapCollection)((DSO._MDStore)dsoDatabase).Roles).Remove(roleName);
-                                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.3", string.Format("Deleting role '{0}' from database", roleName)));
+                                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.3", string.Format("Deleting role '{0}' from database", roleName)));
                                                     if (!dsoRemovedRoles.Contains(roleName))
                                                     {
                                                         dsoRemovedRoles.Add(roleName);
@@ -128,21 +128,21 @@ namespace OlapFramework.Olap.Remoting
                                                 }
                                                 catch (System.Exception ex)
                                                 {
-                                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.3", string.Format("Deleting role '{0}' from database", roleName), ex));
+                                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.3", string.Format("Deleting role '{0}' from database", roleName), ex));
                                                     parameter.RestoreInfo.HasErrors = true;
                                                 }
                                             }
-                                            this.ObjectRelease(dsoRole);
+                                            ReleaseSafe(dsoRole);
                                         }
                                         if (databaseChanged)
                                         {
                                             ((DSO._MDStore)dsoDatabase).Update();
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.4", "Updating database"));
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.4", "Updating database"));
                                         }
                                     }
                                     catch (System.Exception ex)
                                     {
-                                        parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.4", "Deleting roles from database", ex));
+                                        parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.4", "Deleting roles from database", ex));
                                         parameter.RestoreInfo.HasErrors = true;
                                     }
                                     break;
@@ -161,14 +161,14 @@ namespace OlapFramework.Olap.Remoting
                                                 {
                                                     parameter.BackupInfo.RoleInfoByRoleRemove(roleName);
                                                 }
-                                                this.ObjectRelease(dsoRole);
+                                                ReleaseSafe(dsoRole);
                                             }
-                                            this.ObjectRelease(dsoCube);
+                                            ReleaseSafe(dsoCube);
                                         }
                                     }
                                     catch (System.Exception ex)
                                     {
-                                        parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.5", "Getting information about roles on cubes", ex));
+                                        parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.5", "Getting information about roles on cubes", ex));
                                         parameter.RestoreInfo.HasErrors = true;
                                     }
                                     break;
@@ -188,39 +188,39 @@ namespace OlapFramework.Olap.Remoting
                                                     if (((DSO._OlapCollection)((DSO._MDStore)dsoCube).Roles).Find(roleName))
                                                     {
                                                         ((DSO._OlapCollection)((DSO._MDStore)dsoCube).Roles).Remove(roleName);
-                                                        parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.6", string.Format("Deleting role '{0}' on cube '{1}'", roleName, ((DSO._MDStore)dsoCube).Name)));
+                                                        parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.6", string.Format("Deleting role '{0}' on cube '{1}'", roleName, ((DSO._MDStore)dsoCube).Name)));
                                                         if (!dsoRemovedRoles.Contains(roleName))
                                                         {
                                                             dsoRemovedRoles.Add(roleName);
                                                         }
                                                         ((DSO._MDStore)dsoCube).Update();
-                                                        parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.7", string.Format("Updating cube '{0}'", ((DSO._MDStore)dsoCube).Name)));
+                                                        parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.7", string.Format("Updating cube '{0}'", ((DSO._MDStore)dsoCube).Name)));
                                                     }
                                                 }
                                                 catch (System.Exception ex)
                                                 {
-                                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.67", string.Format("Deleting role '{0}' on cube '{1}'", roleName, dsoCube), ex));
+                                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.67", string.Format("Deleting role '{0}' on cube '{1}'", roleName, dsoCube), ex));
                                                     parameter.RestoreInfo.HasErrors = true;
                                                 }
-                                                this.ObjectRelease(dsoCube);
+                                                ReleaseSafe(dsoCube);
                                             }
                                             // Runs even when some cube removals failed, because
                                             // each cube has its own catch.
                                             if (((DSO._OlapCollection)((DSO._MDStore)dsoDatabase).Roles).Find(roleName))
                                             {
                                                 ((DSO._OlapCollection)((DSO._MDStore)dsoDatabase).Roles).Remove(roleName);
-                                                parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.8", string.Format("Deleting role '{0}' from database", roleName)));
+                                                parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.8", string.Format("Deleting role '{0}' from database", roleName)));
                                                 if (!dsoRemovedRoles.Contains(roleName))
                                                 {
                                                     dsoRemovedRoles.Add(roleName);
                                                 }
                                                 ((DSO._MDStore)dsoDatabase).Update();
-                                                parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.8", "Updating database"));
+                                                parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.8", "Updating database"));
                                             }
                                         }
                                         catch (System.Exception ex)
                                         {
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.8", string.Format("Deleting role '{0}' from database", roleName), ex));
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.8", string.Format("Deleting role '{0}' from database", roleName), ex));
                                             parameter.RestoreInfo.HasErrors = true;
                                         }
                                     }
@@ -244,12 +244,12 @@ namespace OlapFramework.Olap.Remoting
                                     DSO.Role dsoRole = (DSO.Role)((DSO._OlapCollection)((DSO._MDStore)dsoDatabase).Roles).AddNew(roleName, DSO.SubClassTypes.sbclsRegular);
                                     ((DSO._Role)dsoRole).UsersList = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
                                     ((DSO._Role)dsoRole).Update();
-                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.9", string.Format("Creating role '{0}' in database", roleName)));
-                                    this.ObjectRelease(dsoRole);
+                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.9", string.Format("Creating role '{0}' in database", roleName)));
+                                    ReleaseSafe(dsoRole);
                                 }
                                 catch (System.Exception ex)
                                 {
-                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.9", string.Format("Creating role '{0}' in database", roleName), ex));
+                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.9", string.Format("Creating role '{0}' in database", roleName), ex));
                                     parameter.RestoreInfo.HasErrors = true;
                                 }
                             }
@@ -267,7 +267,7 @@ namespace OlapFramework.Olap.Remoting
                                         try
                                         {
                                             DSO.Role dsoCubeRole = (DSO.Role)((DSO._OlapCollection)((DSO._Cube)dsoCube).Roles).AddNew(roleInfo.Name, DSO.SubClassTypes.sbclsRegular);
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.10", string.Format("Creating role '{0}' on cube '{1}'", roleInfo.Name, cubeName)));
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.10", string.Format("Creating role '{0}' on cube '{1}'", roleInfo.Name, cubeName)));
                                             ((DSO._Role)dsoCubeRole).SetPermissions("Access", roleInfo.WriteBackEnabled ? "RW" : "R");
                                             ((DSO._Role)dsoCubeRole).SetPermissions("AllowDrillThrough", roleInfo.DrillthroughEnabled.ToString());
                                             ((DSO._Role)dsoCubeRole).SetPermissions("EnforcementLocation", "Server");
@@ -292,40 +292,40 @@ namespace OlapFramework.Olap.Remoting
                                                     // That case is logged with no exception and marks
                                                     // HasErrors; the remaining restrictions are still
                                                     // applied.
-                                                    if (!((DSO._Role)dsoCubeRole).SetPermissions("Dimension:" + restrictionKey, this.DimensionPermissionBuild((string[])restriction.Value, roleInfo.VisualTotals.Contains(restrictionKey), dimensionName)))
+                                                    if (!((DSO._Role)dsoCubeRole).SetPermissions("Dimension:" + restrictionKey, AllowedSetsValuesToMemberSecurity((string[])restriction.Value, roleInfo.VisualTotals.Contains(restrictionKey), dimensionName)))
                                                     {
-                                                        parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.10-1", string.Format("Setting permisions on dimension {0} on cube {1} for role {2}", dimensionName, cubeName, ((DSO._Role)dsoCubeRole).Name), null));
+                                                        parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.10-1", string.Format("Setting permisions on dimension {0} on cube {1} for role {2}", dimensionName, cubeName, ((DSO._Role)dsoCubeRole).Name), null));
                                                         parameter.RestoreInfo.HasErrors = true;
                                                     }
                                                 }
                                                 catch (System.Exception ex)
                                                 {
-                                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.10-1", string.Format("Setting permisions on dimension {0} on cube {1} for role {2}", dimensionName, cubeName, ((DSO._Role)dsoCubeRole).Name), ex));
+                                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.10-1", string.Format("Setting permisions on dimension {0} on cube {1} for role {2}", dimensionName, cubeName, ((DSO._Role)dsoCubeRole).Name), ex));
                                                     parameter.RestoreInfo.HasErrors = true;
                                                 }
                                             }
                                             ((DSO._Cube)dsoCube).Update();
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.10", string.Format("Updating cube '{0}'", cubeName)));
-                                            this.ObjectRelease(dsoCubeRole);
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.10", string.Format("Updating cube '{0}'", cubeName)));
+                                            ReleaseSafe(dsoCubeRole);
                                         }
                                         catch (System.Exception ex)
                                         {
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.9-10", string.Format("Creating role '{0}' on cube '{1}' or updating cube", roleInfo.Name, cubeName), ex));
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.9-10", string.Format("Creating role '{0}' on cube '{1}' or updating cube", roleInfo.Name, cubeName), ex));
                                             parameter.RestoreInfo.HasErrors = true;
                                         }
                                     }
                                     // Each cube is released after all its roles are created.
-                                    this.ObjectRelease(dsoCube);
+                                    ReleaseSafe(dsoCube);
                                 }
                             }
                             catch (System.Exception ex)
                             {
-                                parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.11", "Creating roles on cubes", ex));
+                                parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.11", "Creating roles on cubes", ex));
                                 parameter.RestoreInfo.HasErrors = true;
                             }
                             // The database object is released only after both the removal and the
                             // creation steps are done.
-                            this.ObjectRelease(dsoDatabase);
+                            ReleaseSafe(dsoDatabase);
                             break;
 
                         case ASServerVersion.as2005:
@@ -335,7 +335,7 @@ namespace OlapFramework.Olap.Remoting
                             {
                                 _amoServer.Connect(parameter.ConnectionInfo.ServerInfo.Server);
                             }
-                            Microsoft.AnalysisServices.Database amoDatabase = this.AMODatabaseGet(parameter.Database);
+                            Microsoft.AnalysisServices.Database amoDatabase = this.GetDatabase(parameter.Database);
                             System.Collections.Generic.List<string> amoRemovedRoles = new System.Collections.Generic.List<string>();
 
                             switch (parameter.RestoreKind)
@@ -362,12 +362,12 @@ namespace OlapFramework.Olap.Remoting
                                                         if (cubePermission != null)
                                                         {
                                                             cubePermission.Drop(Microsoft.AnalysisServices.DropOptions.AlterOrDeleteDependents);
-                                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.12", string.Format("Deleting role '{0}' on cube '{1}'", amoRole.Name, amoCube.Name)));
+                                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.12", string.Format("Deleting role '{0}' on cube '{1}'", amoRole.Name, amoCube.Name)));
                                                         }
                                                     }
                                                     catch (System.Exception ex)
                                                     {
-                                                        parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.12", string.Format("Deleting role '{0}' on cube '{1}'", amoRole.Name, amoCube.Name), ex));
+                                                        parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.12", string.Format("Deleting role '{0}' on cube '{1}'", amoRole.Name, amoCube.Name), ex));
                                                         parameter.RestoreInfo.HasErrors = true;
                                                     }
                                                 }
@@ -378,12 +378,12 @@ namespace OlapFramework.Olap.Remoting
                                                     amoRemovedRoles.Add(amoRole.Name);
                                                 }
                                                 amoRole.Drop(Microsoft.AnalysisServices.DropOptions.AlterOrDeleteDependents);
-                                                parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.13", string.Format("Deleting role '{0}' from database", amoRole.Name)));
+                                                parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.13", string.Format("Deleting role '{0}' from database", amoRole.Name)));
                                             }
                                         }
                                         catch (System.Exception ex)
                                         {
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.13", string.Format("Deleting role '{0}' from database", amoRole.Name), ex));
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.13", string.Format("Deleting role '{0}' from database", amoRole.Name), ex));
                                             parameter.RestoreInfo.HasErrors = true;
                                         }
                                     }
@@ -412,7 +412,7 @@ namespace OlapFramework.Olap.Remoting
                                     }
                                     catch (System.Exception ex)
                                     {
-                                        parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.14", "Getting information about roles on cubes", ex));
+                                        parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.14", "Getting information about roles on cubes", ex));
                                         parameter.RestoreInfo.HasErrors = true;
                                     }
                                     break;
@@ -432,12 +432,12 @@ namespace OlapFramework.Olap.Remoting
                                                         if (cubePermission != null)
                                                         {
                                                             cubePermission.Drop(Microsoft.AnalysisServices.DropOptions.AlterOrDeleteDependents);
-                                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.15", string.Format("Deleting role '{0}' on cube '{1}'", amoRole.Name, amoCube.Name)));
+                                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.15", string.Format("Deleting role '{0}' on cube '{1}'", amoRole.Name, amoCube.Name)));
                                                         }
                                                     }
                                                     catch (System.Exception ex)
                                                     {
-                                                        parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.15", string.Format("Deleting role '{0}' on cube '{1}'", amoRole.Name, amoCube.Name), ex));
+                                                        parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.15", string.Format("Deleting role '{0}' on cube '{1}'", amoRole.Name, amoCube.Name), ex));
                                                         parameter.RestoreInfo.HasErrors = true;
                                                     }
                                                 }
@@ -446,12 +446,12 @@ namespace OlapFramework.Olap.Remoting
                                                     amoRemovedRoles.Add(amoRole.Name);
                                                 }
                                                 amoRole.Drop(Microsoft.AnalysisServices.DropOptions.AlterOrDeleteDependents);
-                                                parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.16", string.Format("Deleting role '{0}' from database", amoRole.Name)));
+                                                parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.16", string.Format("Deleting role '{0}' from database", amoRole.Name)));
                                             }
                                         }
                                         catch (System.Exception ex)
                                         {
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.16", string.Format("Deleting role '{0}' from database", roleName), ex));
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.16", string.Format("Deleting role '{0}' from database", roleName), ex));
                                             parameter.RestoreInfo.HasErrors = true;
                                         }
                                     }
@@ -489,11 +489,11 @@ namespace OlapFramework.Olap.Remoting
                                     }
                                     databasePermission.Read = Microsoft.AnalysisServices.ReadAccess.Allowed;
                                     databasePermission.Update();
-                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.17", string.Format("Creating role '{0}' in database", roleName)));
+                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.17", string.Format("Creating role '{0}' in database", roleName)));
                                 }
                                 catch (System.Exception ex)
                                 {
-                                    parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.17", string.Format("Creating role '{0}' in database", roleName), ex));
+                                    parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.17", string.Format("Creating role '{0}' in database", roleName), ex));
                                     parameter.RestoreInfo.HasErrors = true;
                                 }
                             }
@@ -580,11 +580,11 @@ namespace OlapFramework.Olap.Remoting
                                             // One Update saves the cube permission together with
                                             // its dimension, attribute and cell permissions.
                                             cubePermission.Update();
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogInfoCreate("ThreadRolesBackupRestore.17", string.Format("Creating role '{0}' on cube '{1}'", roleInfo.Name, amoCube.Name)));
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.17", string.Format("Creating role '{0}' on cube '{1}'", roleInfo.Name, amoCube.Name)));
                                         }
                                         catch (System.Exception ex)
                                         {
-                                            parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.17", string.Format("Creating role '{0}' on cube '{1}'", roleInfo.Name, amoCube.Name), ex));
+                                            parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.17", string.Format("Creating role '{0}' on cube '{1}'", roleInfo.Name, amoCube.Name), ex));
                                             parameter.RestoreInfo.HasErrors = true;
                                         }
                                     }
@@ -592,7 +592,7 @@ namespace OlapFramework.Olap.Remoting
                             }
                             catch (System.Exception ex)
                             {
-                                parameter.RestoreInfo.RestoreLog.Add(this.RestoreLogErrorCreate("ThreadRolesBackupRestore.catch.17", "Creating roles on cubes", ex));
+                                parameter.RestoreInfo.RestoreLog.Add(CreateLogRecord("ThreadRolesBackupRestore.catch.17", "Creating roles on cubes", ex));
                                 parameter.RestoreInfo.HasErrors = true;
                             }
                             break;
@@ -603,7 +603,7 @@ namespace OlapFramework.Olap.Remoting
                     // Only errors outside the per-step catches arrive here, such as a failed
                     // connect or database lookup. They are stored in remotable form for the
                     // waiting caller; step errors go to RestoreLog and HasErrors instead.
-                    threadParameter.Exception = this.ExceptionRemotableGet(ex);
+                    threadParameter.Exception = RealTypeForException(ex);
                 }
             }
             finally
@@ -629,7 +629,7 @@ namespace OlapFramework.Olap.Remoting
             try
             {
                 // Paired with the End call in finally, so End runs even when the check throws.
-                this.ObjectInvokeWithParameterStartStaThread();
+                this.MarkUsed();
                 result = CubeExistCheckStaPrepare(aParameter);
             }
             catch (System.Exception ex)
@@ -638,7 +638,7 @@ namespace OlapFramework.Olap.Remoting
             }
             finally
             {
-                this.ObjectInvokeWithParameterEndStaThread();
+                this.MarkUnused();
             }
 
             return new bool[] {result,aParameter.IsPerspective};
@@ -658,7 +658,7 @@ namespace OlapFramework.Olap.Remoting
             if (aParameter.ConnectionInfo.ServerInfo.ServerVersion == ASServerVersion.as2000)
             {
                 // Thread class
-                Thread thread = new Thread(new System.Threading.ParameterizedThreadStart(ThreadCubeExistCheck));
+                Thread thread = new Thread(new System.Threading.ParameterizedThreadStart(PerformCubeCheck));
                 thread.SetApartmentState(System.Threading.ApartmentState.STA);
                 // Start thread
                 thread.Start(threadParameter);
@@ -667,7 +667,7 @@ namespace OlapFramework.Olap.Remoting
             }
             else
             {
-                ThreadCubeExistCheck(threadParameter);
+                PerformCubeCheck(threadParameter);
             }
             // Checking for exception
             if (threadParameter.Exception != null)
@@ -691,7 +691,7 @@ namespace OlapFramework.Olap.Remoting
 
             try
             {
-                this.ObjectInvokeWithParameterStartStaThread();
+                this.MarkUsed();
                 result = this.CubesExistCheckStaPrepare(aParameter);
             }
             catch (System.Exception ex)
@@ -700,7 +700,7 @@ namespace OlapFramework.Olap.Remoting
             }
             finally
             {
-                this.ObjectInvokeWithParameterEndStaThread();
+                this.MarkUnused();
             }
 
             return result;
@@ -717,7 +717,7 @@ namespace OlapFramework.Olap.Remoting
             if (aParameter.ConnectionInfo.ServerInfo.ServerVersion == ASServerVersion.as2000)
             {
                 // Thread class
-                Thread thread = new Thread(new System.Threading.ParameterizedThreadStart(ThreadCubesExistCheck));
+                Thread thread = new Thread(new System.Threading.ParameterizedThreadStart(PerformCubesCheck));
                 thread.SetApartmentState(System.Threading.ApartmentState.STA);
                 // Start thread
                 thread.Start(threadParameter);
@@ -726,7 +726,7 @@ namespace OlapFramework.Olap.Remoting
             }
             else
             {
-                ThreadCubeExistCheck(threadParameter);
+                PerformCubeCheck(threadParameter);
             }
             // Checking for exception
             if (threadParameter.Exception != null)
@@ -751,8 +751,8 @@ namespace OlapFramework.Olap.Remoting
             try
             {
                 // Paired with the End call in finally.
-                this.ObjectInvokeWithParameterStartStaThread();
-                result = this.CubesGetStaPrepare(aParameter);
+                this.MarkUsed();
+                result = this.CubesGetExecute(aParameter);
             }
             catch (System.Exception ex)
             {
@@ -760,7 +760,7 @@ namespace OlapFramework.Olap.Remoting
             }
             finally
             {
-                this.ObjectInvokeWithParameterEndStaThread();
+                this.MarkUnused();
             }
 
             return result;

@@ -23,14 +23,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdc);
+        Thread thread = new Thread(this.PerformCredentialsCubes);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdc(threadParameter);
+        PerformCredentialsCubes(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -45,7 +45,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=DatabasesGetExecute(aParameter);
       }
       catch(Exception e)
@@ -54,7 +54,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -64,14 +64,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdd);
+        Thread thread = new Thread(this.PerformCredentialsDatabases);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdd(threadParameter);
+        PerformCredentialsDatabases(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -86,7 +86,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=DimensionsGetExecute(aParameter);
       }
       catch(Exception e)
@@ -95,7 +95,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -105,14 +105,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bde);
+        Thread thread = new Thread(this.PerformCredentialsDimensions);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bde(threadParameter);
+        PerformCredentialsDimensions(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -127,7 +127,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=HierarchiesGetExecute(aParameter);
       }
       catch(Exception e)
@@ -136,7 +136,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -146,14 +146,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdf);
+        Thread thread = new Thread(this.PerformCredentialsHierarchies);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdf(threadParameter);
+        PerformCredentialsHierarchies(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -168,7 +168,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=LevelsGet(aParameter);
       }
       catch(Exception e)
@@ -177,7 +177,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -187,14 +187,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdg);
+        Thread thread = new Thread(this.PerformCredentialsLevels);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdg(threadParameter);
+        PerformCredentialsLevels(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -209,7 +209,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=RoleInfoDeleteExecute(aParameter);
       }
       catch(Exception e)
@@ -218,7 +218,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -228,14 +228,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdh);
+        Thread thread = new Thread(this.PerformDropRoles);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdh(threadParameter);
+        PerformDropRoles(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -250,7 +250,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=RoleInfoGetExecute(aParameter);
       }
       catch(Exception e)
@@ -259,7 +259,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -269,14 +269,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdi);
+        Thread thread = new Thread(this.GetRoleInfoProcessThread);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdi(threadParameter);
+        GetRoleInfoProcessThread(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -291,7 +291,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=RoleInfoSetExecute(aParameter);
       }
       catch(Exception e)
@@ -300,7 +300,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -310,14 +310,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdj);
+        Thread thread = new Thread(this.GrantPermissionProcessThread);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdj(threadParameter);
+        GrantPermissionProcessThread(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -332,7 +332,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=RoleNamesForDeleteGetExecute(aParameter);
       }
       catch(Exception e)
@@ -341,7 +341,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -351,14 +351,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdk);
+        Thread thread = new Thread(this.GetRoleListProcessThread);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdk(threadParameter);
+        GetRoleListProcessThread(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -373,7 +373,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=RolesBackupGetExecute(aParameter);
       }
       catch(Exception e)
@@ -382,7 +382,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -392,14 +392,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdl);
+        Thread thread = new Thread(this.ThreadRolesBackupGet);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdl(threadParameter);
+        ThreadRolesBackupGet(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -414,7 +414,7 @@ namespace OlapFramework.Olap.Remoting
       aExceptionRemote=null;
       try
       {
-        bbr();
+        MarkUsed();
         Result=RolesBackupRestoreExecute(aParameter);
       }
       catch(Exception e)
@@ -423,7 +423,7 @@ namespace OlapFramework.Olap.Remoting
       }
       finally
       {
-        bbs();
+        MarkUnused();
       }
       return(Result);
     }
@@ -433,14 +433,14 @@ namespace OlapFramework.Olap.Remoting
       ThreadParameterSecurity threadParameter = new ThreadParameterSecurity(aParameter);
       if(aParameter.ConnectionInfo.ServerInfo.ServerVersion==ASServerVersion.as2000)
       {
-        Thread thread = new Thread(this.bdm);
+        Thread thread = new Thread(this.ThreadRolesBackupRestore);
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start(threadParameter);
         thread.Join();
       }
       else
       {
-        bdm(threadParameter);
+        ThreadRolesBackupRestore(threadParameter);
       }
       if(threadParameter.Exception!=null)
       {
@@ -455,7 +455,7 @@ namespace OlapFramework.Olap.Remoting
       try
       {
         OlapDataPortalParameterSecurityTest parameter = aParameter;
-        bcy(parameter);
+        PerformConnectionTest(parameter);
         aParameter.Success=true;
       }
       catch(Exception e)
@@ -466,10 +466,10 @@ namespace OlapFramework.Olap.Remoting
       return(aParameter.Success);
     }
 
-    private static OlapDataPortalResultTable ActionsGet(OlapDataPortalParameterMetadata aParameter,AdomdConnection aConnection)
+    private static OlapDataPortalResultTable MetadataDiscoverActionsPrivate(OlapDataPortalParameterMetadata aParameter,AdomdConnection aConnection)
     {
       bool isFlagged=false;
-      OlapDataPortalResultTable Result = bfc(isFlagged,new string[] { "ACTION_NAME","ACTION_CAPTION","ACTION_TYPE","CONTENT","DESCRIPTION" });
+      OlapDataPortalResultTable Result = SetDefaultResultTable(isFlagged,new string[] { "ACTION_NAME","ACTION_CAPTION","ACTION_TYPE","CONTENT","DESCRIPTION" });
       string cube = (string)aParameter.Parameters["Cube"];
       string coordinate = (string)aParameter.Parameters["Coordinate"];
       int coordinateType = (int)aParameter.Parameters["CoordinateType"];
@@ -503,8 +503,8 @@ namespace OlapFramework.Olap.Remoting
       restrictions.Add("COORDINATE",aCoordinate);
       restrictions.Add("COORDINATE_TYPE",aCoordinateType.ToString());
       restrictions.Add("ACTION_TYPE",aActionType.ToString());
-      string schema = "";
-      DataRowCollection Result = bfi(aConnection, schema, restrictions);
+      string schema = OlapFrameworkDefs.MDSCHEMA_ACTIONS;
+      DataRowCollection Result = GetSchemaRows(aConnection, schema, restrictions);
       return(Result);
     }
 
@@ -528,7 +528,7 @@ namespace OlapFramework.Olap.Remoting
       string value = aCube;
       restrictions.Add(key,value);
       AdomdConnection connection = aConnection;
-      DataRowCollection rows = bfi(connection, "", restrictions);
+      DataRowCollection rows = GetSchemaRows(connection, OlapFrameworkDefs.MDSCHEMA_CUBES, restrictions);
       object writeEnabled = rows[0]["IS_WRITE_ENABLED"];
       if(writeEnabled!=System.DBNull.Value)
       {
@@ -538,10 +538,10 @@ namespace OlapFramework.Olap.Remoting
       return(false);
     }
 
-    private static OlapDataPortalResultTable CubesMetadataGet(OlapDataPortalParameterMetadata aParameter, AdomdConnection aConnection)
+    private static OlapDataPortalResultTable MetadataDiscoverCubesPrivate(OlapDataPortalParameterMetadata aParameter, AdomdConnection aConnection)
     {
       bool isFlagged=false;
-      OlapDataPortalResultTable Result = bfc(isFlagged,new string[] { "CUBE_NAME","CUBE_IS_PERSPECTIVE","CUBE_CHILDREN_COUNT_NOTXMLA","LAST_DATA_UPDATE","DESCRIPTION" });
+      OlapDataPortalResultTable Result = SetDefaultResultTable(isFlagged,new string[] { "CUBE_NAME","CUBE_IS_PERSPECTIVE","CUBE_CHILDREN_COUNT_NOTXMLA","LAST_DATA_UPDATE","DESCRIPTION" });
       ArrayList rows = new ArrayList();
       ListDictionary restrictions = new ListDictionary();
       ASServerVersion serverVersion = aParameter.ConnectionInfo.ServerVersion;
@@ -549,9 +549,9 @@ namespace OlapFramework.Olap.Remoting
       {
         restrictions.Add("CUBE_SOURCE",(ushort)1);
       }
-      string schema = "";
+      string schema = OlapFrameworkDefs.MDSCHEMA_CUBES;
       AdomdConnection connection = aConnection;
-      DataRowCollection cubeRows = bfi(connection, schema, restrictions);
+      DataRowCollection cubeRows = GetSchemaRows(connection, schema, restrictions);
       foreach (DataRow row in cubeRows)
       {
         bool isPerspective = serverVersion==ASServerVersion.as2005;
@@ -564,7 +564,7 @@ namespace OlapFramework.Olap.Remoting
         object lastDataUpdateValue = row["LAST_DATA_UPDATE"];
         DateTime lastDataUpdate = lastDataUpdateValue==null || lastDataUpdateValue==System.DBNull.Value ? FrameworkBase.FrameworkBaseDefs.BC_DATETIME_PROPERTY_VALUE_NULL : (DateTime) lastDataUpdateValue;
         string description = row["DESCRIPTION"] as string;
-        int childrenCount = beh(aConnection, cubeName).Count;
+        int childrenCount = GetDimensionsNonGeneric(aConnection, cubeName).Count;
         rows.Add(new object[] { cubeName,isPerspective,childrenCount,lastDataUpdate,description });
       }
       Result.DataSet(rows);

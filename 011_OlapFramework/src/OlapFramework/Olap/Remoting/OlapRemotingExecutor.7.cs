@@ -17,11 +17,11 @@ namespace OlapFramework.Olap.Remoting
 {
     public partial class OlapRemotingExecutor : MarshalByRefObject, IDisposable
     {
-        private static OlapDataPortalResultTable ExecuteDatabasesAction(AdomdConnection connection,
+        private static OlapDataPortalResultTable MetadataDiscoverDatabasesPrivate(AdomdConnection connection,
             List<string> names)
         {
             OlapDataPortalResultTable result =
-                CreateResultTable(false, new string[] {"CATALOG_NAME"});
+                SetDefaultResultTable(false, new string[] {"CATALOG_NAME"});
             bool all_databases = names.Contains("*");
 
             ArrayList values = new ArrayList();
@@ -39,10 +39,10 @@ namespace OlapFramework.Olap.Remoting
             result.DataSet(values);
             return result;
         }
-        private static OlapDataPortalResultTable ExecuteDimensionsAction(OlapDataPortalParameterMetadata parameters,
+        private static OlapDataPortalResultTable MetadataDiscoverDimensionsPrivate(OlapDataPortalParameterMetadata parameters,
             AdomdConnection connection)
         {
-            OlapDataPortalResultTable result = CreateResultTable(false, new string[]
+            OlapDataPortalResultTable result = SetDefaultResultTable(false, new string[]
             {
                 "DIMENSION_UNIQUE_NAME",
                 "DIMENSION_CAPTION",
@@ -59,7 +59,7 @@ namespace OlapFramework.Olap.Remoting
             {
                 int dimension_type = Convert.ToInt32((short)row["DIMENSION_TYPE"]);
                 if ((skip_measures == null || !(bool)skip_measures ||
-                    dimension_type != (int)OlapDimensionType.odtMeasure))
+                    dimension_type != (int)OlapDimensionTypeEnum.Measure))
                 {
                     string uname = (string)row["DIMENSION_UNIQUE_NAME"];
                     string name = (string)row["DIMENSION_CAPTION"];
@@ -80,14 +80,14 @@ namespace OlapFramework.Olap.Remoting
             const string key = "CUBE_NAME";
             string value = cubeName;
             restrictions.Add(key, value);
-            AddCatalogRestriction(connection, restrictions);
+            CubeSourceRestrictionIfApplicableAdd(connection, restrictions);
 
-            return GetSchemaRows(connection, "", restrictions);
+            return GetSchemaRows(connection, OlapFrameworkDefs.MDSCHEMA_DIMENSIONS, restrictions);
         }
-        private static OlapDataPortalResultTable ExecuteHierarchiesAction(OlapDataPortalParameterMetadata parameters,
+        private static OlapDataPortalResultTable MetadataDiscoverHierarchiesPrivate(OlapDataPortalParameterMetadata parameters,
             AdomdConnection connection)
         {
-            OlapDataPortalResultTable result = CreateResultTable(false, new string[]
+            OlapDataPortalResultTable result = SetDefaultResultTable(false, new string[]
             {
                 "HIERARCHY_UNIQUE_NAME",
                 "HIERARCHY_CAPTION",
@@ -112,7 +112,7 @@ namespace OlapFramework.Olap.Remoting
                 OlapHierarchyType type = OlapHierarchyType.ohtRegularHierarchy;
                 if (parameters.ConnectionInfo.ServerVersion == ASServerVersion.as2005)
                 {
-                    object hierarchy_origin = GetColumnValue(row, "HIERARCHY_ORIGIN");
+                    object hierarchy_origin = ColumnValueGet(row, "HIERARCHY_ORIGIN");
                     if (hierarchy_origin != null)
                     {
                         switch ((HierarchyOrigin)hierarchy_origin)
@@ -147,13 +147,13 @@ namespace OlapFramework.Olap.Remoting
             const string key = "CUBE_NAME";
             string value = cubeName;
             restrictions.Add(key, value);
-            AddCatalogRestriction(connection, restrictions);
+            CubeSourceRestrictionIfApplicableAdd(connection, restrictions);
             if (!string.IsNullOrEmpty(dimensionUniqueName))
             {
                 restrictions.Add("DIMENSION_UNIQUE_NAME", dimensionUniqueName);
             }
 
-            return GetSchemaRows(connection, "", restrictions);
+            return GetSchemaRows(connection, OlapFrameworkDefs.MDSCHEMA_HIERARCHIES, restrictions);
         }
         private static OlapMeasureValueType GetOlapMeasureValueType(ushort value)
         {
@@ -260,9 +260,9 @@ namespace OlapFramework.Olap.Remoting
             const string key = "CUBE_NAME";
             string value = cubeName;
             restrictions.Add(key, value);
-            AddCatalogRestriction(connection, restrictions);
+            CubeSourceRestrictionIfApplicableAdd(connection, restrictions);
 
-            return GetSchemaRows(connection, "", restrictions);
+            return GetSchemaRows(connection, OlapFrameworkDefs.MDSCHEMA_KPIS, restrictions);
         }
         private static string GetStandardMemberName(AdomdConnection connection, string cubeName, string dimensionUname)
         {
@@ -281,10 +281,10 @@ namespace OlapFramework.Olap.Remoting
             }
             return max_uname;
         }
-        private static OlapDataPortalResultTable ExecuteLevelsAction(OlapDataPortalParameterMetadata parameters,
+        private static OlapDataPortalResultTable MetadataDiscoverLevelsPrivate(OlapDataPortalParameterMetadata parameters,
             AdomdConnection connection)
         {
-            OlapDataPortalResultTable result = CreateResultTable(false, new string[]
+            OlapDataPortalResultTable result = SetDefaultResultTable(false, new string[]
             {
                 "LEVEL_UNIQUE_NAME",
                 "LEVEL_CAPTION",
@@ -341,7 +341,7 @@ namespace OlapFramework.Olap.Remoting
             string value = cubeName;
             restrictions.Add(key, value);
             Tracer.Write(TraceLevel.Verbose, methodName, "CUBE_NAME=" + cubeName);
-            AddCatalogRestriction(connection, restrictions);
+            CubeSourceRestrictionIfApplicableAdd(connection, restrictions);
             if (!string.IsNullOrEmpty(hierarchyUniqueName))
             {
                 Tracer.Write(TraceLevel.Verbose, methodName, "HIERARCHY_UNIQUE_NAME=" + hierarchyUniqueName);
@@ -355,7 +355,7 @@ namespace OlapFramework.Olap.Remoting
             if(onlyVisible)
                 restrictions.Add("LEVEL_VISIBILITY", 3);
             Tracer.Write(TraceLevel.Verbose, methodName, "executing MDSCHEMA_LEVELS");
-            return GetSchemaRows(connection, "", restrictions);
+            return GetSchemaRows(connection, OlapFrameworkDefs.MDSCHEMA_LEVELS, restrictions);
         }
         private static void SetValueToMeasuresList(ArrayList measures, int mergeFromRowNum,
             string uname, string name,
@@ -393,11 +393,11 @@ namespace OlapFramework.Olap.Remoting
             }
             measures.Insert(i, new object[] { uname, name, type, folder, null, measureValueType, measureValueTypeStr, description, isWriteEnabled});
         }
-        private static OlapDataPortalResultTable ExecuteMeasuresAction(OlapDataPortalParameterMetadata parameters,
+        private static OlapDataPortalResultTable MetadataDiscoverMeasuresPrivate(OlapDataPortalParameterMetadata parameters,
             AdomdConnection connection)
         {
             OlapDataPortalResultTable result =
-                CreateResultTable(false, new string[] { "MEASURE_UNIQUE_NAME", "MEASURE_CAPTION",
+                SetDefaultResultTable(false, new string[] { "MEASURE_UNIQUE_NAME", "MEASURE_CAPTION",
                     "MEASURE_AGGREGATOR", "MEASURE_DISPLAY_FOLDER", "MEASURE_GRAPHIC", "DATA_TYPE",
                     "DEFAULT_FORMAT_STRING", "DESCRIPTION", "MEASURE_IS_WRITE_ENABLED"});
 
@@ -512,7 +512,7 @@ namespace OlapFramework.Olap.Remoting
                     	}
                     }
                     else
-                    	isWriteEnabled = IsCubeWritebackEnabled(connection, cube_name);
+                    	isWriteEnabled = CubeIsWriteEnabled(connection, cube_name);
 
                     SetValueToMeasuresList(values, mergeFromRowNum, uname, name, type, folder, measure_valuetype,
                         default_format_string, description, isWriteEnabled && type!=OlapMeasureType.mtCalculated);
@@ -540,9 +540,9 @@ namespace OlapFramework.Olap.Remoting
             const string key = "CUBE_NAME";
             string value = cubeName;
             restrictions.Add(key, value);
-            AddCatalogRestriction(connection, restrictions);
+            CubeSourceRestrictionIfApplicableAdd(connection, restrictions);
 
-            return GetSchemaRows(connection, "", restrictions);
+            return GetSchemaRows(connection, OlapFrameworkDefs.MDSCHEMA_MEASURES, restrictions);
         }
         private static DataRowCollection GetMeasureGroupsNonGeneric(AdomdConnection connection, string cubeName)
         {
@@ -551,7 +551,7 @@ namespace OlapFramework.Olap.Remoting
             string value = cubeName;
             restrictions.Add(key, value);
 
-            return GetSchemaRows(connection, "", restrictions);
+            return GetSchemaRows(connection, OlapFrameworkDefs.MDSCHEMA_MEASUREGROUPS, restrictions);
         }
     }
 }

@@ -94,7 +94,7 @@ namespace OlapFramework.Olap.Remoting
 				{
 					// Runs on both success and failure, after the private call's own cleanup has
 					// finished.
-					GoFinish();
+					MarkUnused();
 				}
 
 				break;
@@ -137,7 +137,7 @@ namespace OlapFramework.Olap.Remoting
 				}
 				finally
 				{
-					GoFinish();
+					MarkUnused();
 				}
 
 				break;
@@ -178,7 +178,7 @@ namespace OlapFramework.Olap.Remoting
 				}
 				finally
 				{
-					GoFinish();
+					MarkUnused();
 				}
 
 				break;
@@ -282,7 +282,7 @@ namespace OlapFramework.Olap.Remoting
 				}
 				finally
 				{
-					GoFinish();
+					MarkUnused();
 				}
 
 				break;
@@ -388,7 +388,7 @@ namespace OlapFramework.Olap.Remoting
 				}
 				finally
 				{
-					GoFinish();
+					MarkUnused();
 				}
 
 				break;
@@ -441,7 +441,7 @@ namespace OlapFramework.Olap.Remoting
 
 					#region Finish remoting, drop connection if needed
 
-					GoFinish();
+					MarkUnused();
 
 					#endregion
 				}

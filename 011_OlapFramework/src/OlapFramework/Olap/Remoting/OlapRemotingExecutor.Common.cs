@@ -33,7 +33,7 @@ namespace OlapFramework.Olap.Remoting
 		/// <param name="parameters">Parameters for request.</param>
 		/// <param name="connectionAdoMd">Simple adomd connection.</param>
 		/// <returns>Result of request.</returns>
-		private OlapDataPortalResultTable DoMembersFetch(OlapDataPortalParameterMetadata parameters,
+		private OlapDataPortalResultTable MetadataDiscoverMembersPrivate(OlapDataPortalParameterMetadata parameters,
 			AdomdConnection connectionAdoMd)
 		{
 			OlapDataPortalResultTable rval = new OlapDataPortalResultTable();
@@ -64,7 +64,7 @@ namespace OlapFramework.Olap.Remoting
 				{
 					showHidden = (bool)parameters.Parameters["ShowHidden"];
 				}
-				DataRowCollection levelRows = GetLevels(connectionAdoMd, cube, dimension, hierarchy, showHidden);
+				DataRowCollection levelRows = GetLevelsNonGeneric(connectionAdoMd, cube, dimension, hierarchy, showHidden);
 				Tracer.Write(TraceLevel.Verbose, "MembersFetch", "levelRows.Count=" + levelRows.Count);
 
 				if (levelRows.Count == 0) return rval;
@@ -94,7 +94,7 @@ namespace OlapFramework.Olap.Remoting
 
 					using (StreamWriter writer = new StreamWriter(zipStream, Encoding.UTF8))
 					{
-						WriteQueryResult(connectionAdoMd, sMDX, writer, database, cube);
+						MDXRun(connectionAdoMd, sMDX, writer, database, cube);
 					}
 				}
 
@@ -196,7 +196,7 @@ namespace OlapFramework.Olap.Remoting
 		/// <param name="parameters">Parameters for request.</param>
 		/// <param name="connectionAdoMd">Simple adomd connection.</param>
 		/// <returns>Result of request.</returns>
-		private static OlapDataPortalResultTable DoPropertiesGet(OlapDataPortalParameterMetadata parameters,
+		private static OlapDataPortalResultTable MetadataDiscoverPropertiesPrivate(OlapDataPortalParameterMetadata parameters,
 			AdomdConnection connectionAdoMd)
 		{
 			OlapDataPortalResultTable rval =
@@ -215,7 +215,7 @@ namespace OlapFramework.Olap.Remoting
 				string propName = (string)row["PROPERTY_NAME"];
 				string propCaption = (string)row["PROPERTY_CAPTION"];
 				OlapPropertyType propType = (OlapPropertyType)(short)row["PROPERTY_TYPE"];
-				OlapPropertyValueType propDataType = ConvertPropertyValueType((ushort)row["DATA_TYPE"]);
+				OlapPropertyValueType propDataType = GetOlapPropertyValueType((ushort)row["DATA_TYPE"]);
 				string propDimUname = (string)row["DIMENSION_UNIQUE_NAME"];
 				string propHierUname = (string)row["HIERARCHY_UNIQUE_NAME"];
 				string propLevUname = (string)row["LEVEL_UNIQUE_NAME"];
@@ -241,7 +241,7 @@ namespace OlapFramework.Olap.Remoting
 		{
 			ListDictionary dic = new ListDictionary();
 			dic.Add("CUBE_NAME", cube);
-			AddMandatoryRestrictions(conn, dic);
+			CubeSourceRestrictionIfApplicableAdd(conn, dic);
 
 			if (!string.IsNullOrEmpty(level))
 			{
@@ -256,7 +256,7 @@ namespace OlapFramework.Olap.Remoting
 				dic.Add("DIMENSION_UNIQUE_NAME", dimension);
 			}
 
-			return GetSchemaRows(conn, "", dic);
+			return GetSchemaRows(conn, OlapFrameworkDefs.MDSCHEMA_PROPERTIES, dic);
 		}
 
 		private static OlapDataPortalResultTable SetDefaultResultTable(bool isRecordset, string[] cols)
@@ -315,7 +315,7 @@ namespace OlapFramework.Olap.Remoting
 		/// <param name="parameters">Parameters.</param>
 		/// <param name="connectionAdoMd">Adomd connection.</param>
 		/// <returns>Result.</returns>
-		private static OlapDataPortalResultTable DoNamedSetsGet(OlapDataPortalParameterMetadata parameters,
+		private static OlapDataPortalResultTable MetadataDiscoverSetsPrivate(OlapDataPortalParameterMetadata parameters,
 			AdomdConnection connectionAdoMd)
 		{
 			OlapDataPortalResultTable rval = SetDefaultResultTable(false, new string[] { "SET_NAME", "SET_CAPTION", "SCOPE",
@@ -358,8 +358,8 @@ namespace OlapFramework.Olap.Remoting
 		{
 			ListDictionary sets = new ListDictionary();
 			sets.Add("CUBE_NAME", cube);
-			AddMandatoryRestrictions(conn, sets);
-			return GetSchemaRows(conn, "", sets);
+			CubeSourceRestrictionIfApplicableAdd(conn, sets);
+			return GetSchemaRows(conn, OlapFrameworkDefs.MDSCHEMA_SETS, sets);
 		}
 
 		/// <summary>
@@ -389,11 +389,11 @@ namespace OlapFramework.Olap.Remoting
 		/// </summary>
 		/// <param name="parameters">Input parameters.</param>
 		/// <returns>Candidates.</returns>
-		private OlapDataPortalResultAncestors DoAncestors(OlapDataPortalParameterAncestors parameters)
+		private OlapDataPortalResultAncestors AncestorsGetPrivate(OlapDataPortalParameterAncestors parameters)
 		{
 			try
 			{
-				PrepareAdomdConnection(parameters);
+				ReconnectMD(parameters);
 
 				//find candidates
 				ArrayList candidates = new ArrayList(parameters.MemberInfoCollection.Count);
@@ -554,11 +554,11 @@ namespace OlapFramework.Olap.Remoting
 		/// OLE DB connection object must be open.</summary>
 		/// <param name="parameters">Holds all parameters</param>
 		/// <returns>Datarows (ArrayList)</returns>
-		private OlapDataPortalResultTable DoDrillthrough(OlapDataPortalParameterDrillthrough parameters)
+		private OlapDataPortalResultTable DrillthroughRemoteDatabasePrivate(OlapDataPortalParameterDrillthrough parameters)
 		{
 			OlapDataPortalResultTable rid = null;
 
-			PrepareOleDbConnection(parameters);
+			ReconnectOleDbAndAdomd(parameters);
 
 			using (OleDbCommand drillCmd = new OleDbCommand())
 			{

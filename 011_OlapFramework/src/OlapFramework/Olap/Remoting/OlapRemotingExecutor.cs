@@ -14,28 +14,20 @@ using System.Threading;
 using System.Web;
 using System.Xml;
 using DSO;
-using FrameworkBase.Brokers;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Log;
-using FrameworkBase.Query;
-using FrameworkBase.Security;
 using FrameworkBase.Utils;
 using Microsoft.AnalysisServices;
 using OlapFramework.AdomdClient;
 using OlapFramework.Business;
-using OlapFramework.Business.RoutingClient;
 using OlapFramework.Data;
 using OlapFramework.Exceptions;
 using OlapFramework.Olap.DataPortal;
-using OlapFramework.Olap.DataPortal.Actions;
 using OlapFramework.Olap.DataPortal.Parameters;
 using OlapFramework.Olap.DataPortal.Results;
-using OlapFramework.Olap.DataPortal.TestPages;
-using OlapFramework.Olap.DataPortal.TestPages.OlapDataPortalPageTestExpressions;
 using OlapFramework.Olap.LocalCubes.Generation;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration;
 using OlapFramework.Olap.MDX;
-using OlapFramework.Olap.MDX.Subtotal;
 using OlapFramework.Olap.MDX.TreeMap;
 using Connection=OlapFramework.AdomdClient.AdomdConnection;
 
@@ -56,7 +48,7 @@ namespace OlapFramework.Olap.Remoting
     private ConnectionString _connectionString;
     private Dictionary<string, KeyRangeInfo> _keyRangeInfos;
     private readonly ManualResetEvent _eventFinish = new ManualResetEvent(false);
-    private ExecutionResult _threadResult;
+    private ThreadResultDownload _threadResult;
     private OlapDataPortalParameterPage _parameter;
     private MDXStatisticsClass _statistics;
     private bool _connectionCloseOnQueryEnd;
@@ -566,9 +558,9 @@ namespace OlapFramework.Olap.Remoting
 
     private void _ThreadCallback(IAsyncResult aResult)
     {
-      ExecutionDelegate executionDelegate = null;
+      ExecutePrivate executionDelegate = null;
 
-      executionDelegate = (ExecutionDelegate)aResult.AsyncState;
+      executionDelegate = (ExecutePrivate)aResult.AsyncState;
       // The result is stored before the event is set, so a thread woken by _eventFinish already
       // sees it.
       _threadResult = executionDelegate.EndInvoke(aResult);
@@ -716,7 +708,7 @@ namespace OlapFramework.Olap.Remoting
             // and execution continues.
             if (string.IsNullOrEmpty(exception.Message))
             {
-              OlapDataPortalResultTest result = ProcessOlapDataPortalPageTestQuery(aCommandKey, aCube, false);
+              OlapDataPortalResultTest result = TestPerform(aCommandKey, aCube, false);
               line = 4;
               if (!result.Success)
               {
@@ -768,15 +760,15 @@ namespace OlapFramework.Olap.Remoting
       MDXBuilderBase builderBase = MDXBuilderFactory.MDXBuilderCreate(aProvider, aCalculations, aStatMode, aConnectionInfo.ServerVersion);
       if (builderBase is MDXBuilder)
       {
-        MDXCuboidFill((MDXBuilder)builderBase, aWriter, aConnection, aQueryID, aDeveloper);
+        PageRun((MDXBuilder)builderBase, aWriter, aConnection, aQueryID, aDeveloper);
         return;
       }
       if (builderBase is TreeMapMDXBuilder)
       {
-        MDXTreeMapFill((TreeMapMDXBuilder)builderBase, aWriter, aConnection, aQueryID);
+        PageRun((TreeMapMDXBuilder)builderBase, aWriter, aConnection, aQueryID);
         return;
       }
-      throw new ExceptionFramework("PageType not implemented.", ExceptionKind.ekError);
+      throw new ExceptionFramework("PageType not implemented.", ExceptionKind.Error);
     }
   }
 }

@@ -37,6 +37,8 @@ namespace OlapFramework.Olap.Server
         int _ProcessId;
         OlapRemotingExecutorPerfomanceState _OlapRemotingExecutorPerfomanceState;
         bool? _CheckHighLoad;
+        ExecutorEntityState _State;
+        DateTime _StateDate = DateTime.Now;
         #endregion
 
         #region Constructors
@@ -379,6 +381,22 @@ namespace OlapFramework.Olap.Server
         {
             var dateTimeNow = DateTime.Now;
             return (dateTimeNow - this._UsingDate).TotalSeconds;
+        }
+
+        public ExecutorEntityState StateGet() { return _State; }
+
+        /// <summary>
+        /// Also restarts the time StateTimeSec counts, so a Busy executor's working time starts at checkout.
+        /// </summary>
+        public void StateSet(ExecutorEntityState state)
+        {
+            this._State = state;
+            this._StateDate = DateTime.Now;
+        }
+
+        public double StateTimeSec()
+        {
+            return (DateTime.Now - this._StateDate).TotalSeconds;
         }
 
         public OlapRemotingExecutorPerfomanceState PerfomanceState { get { return _OlapRemotingExecutorPerfomanceState; } set { _OlapRemotingExecutorPerfomanceState = value; } }

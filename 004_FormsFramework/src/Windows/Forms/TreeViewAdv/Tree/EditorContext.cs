@@ -13,5 +13,11 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
     private FormsFramework.Windows.Forms.TreeViewAdv.Tree.NodeControls.NodeControl owner;
     private System.Drawing.Rectangle bounds;
     private DrawContext drawContext;
+
+    public TreeNodeAdv CurrentNode { get { return currentNode; } set { currentNode = value; } }
+    public System.Windows.Forms.Control Editor { get { return editor; } set { editor = value; } }
+    public FormsFramework.Windows.Forms.TreeViewAdv.Tree.NodeControls.NodeControl Owner { get { return owner; } set { owner = value; } }
+    public System.Drawing.Rectangle Bounds { get { return bounds; } set { bounds = value; } }
+    public DrawContext DrawContext { get { return drawContext; } set { drawContext = value; } }
   }
 }

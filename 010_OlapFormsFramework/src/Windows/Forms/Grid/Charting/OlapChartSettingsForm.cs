@@ -973,7 +973,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         lOCSC = OlapChartSettingsChanged.ocscXAxisOrientation;
       }
       else
-        throw new ExceptionFramework("Unknown control triggered an event handler.", ExceptionKind.exException);
+        throw new ExceptionFramework("Unknown control triggered an event handler.", ExceptionKind.Error);
       doEmitSettingsChanged(lOCSC);
     }
 

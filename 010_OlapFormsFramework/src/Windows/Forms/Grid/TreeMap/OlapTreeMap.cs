@@ -1771,7 +1771,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 			} // try
 			catch (Exception ex)
 			{
-				throw new ExceptionFramework(string.Format("OnMouseUp exception, line = {0}", line), ex, ExceptionKind.ekError);
+				throw new ExceptionFramework(string.Format("OnMouseUp exception, line = {0}", line), ex, ExceptionKind.Error);
 			} // catch ex
 		} // OnMouseUp
 

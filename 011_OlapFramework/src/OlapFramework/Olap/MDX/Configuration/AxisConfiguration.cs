@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using FrameworkBase.Utils;
+using OlapFramework.Business.Filter;
 namespace OlapFramework.Olap.MDX.Configuration
 {
     /// <summary>
@@ -186,7 +187,7 @@ namespace OlapFramework.Olap.MDX.Configuration
         /// is called.
         /// </summary>
         private readonly System.Collections.Generic.IList<AxisFilterConfiguration> FFilters = new System.Collections.Generic.List<AxisFilterConfiguration>();
-        private FiltersJoinType FJoinType;
+        private FilterJoinType FJoinType;
         #endregion Fields
 
         public AxisFiltersConfiguration(XmlNode aXmlNode)
@@ -195,8 +196,8 @@ namespace OlapFramework.Olap.MDX.Configuration
 
         protected override void Load(XmlNode aXmlNode)
         {
-            FJoinType = (FiltersJoinType)
-              XmlUtils.AttributeEnumGet(aXmlNode, "JoinType", typeof(FiltersJoinType), FiltersJoinType.fjtAfter);
+            FJoinType = (FilterJoinType)
+              XmlUtils.AttributeEnumGet(aXmlNode, "JoinType", typeof(FilterJoinType), FilterJoinType.fjtAfter);
             foreach (XmlNode lChildNode in aXmlNode)
                 if (!(lChildNode is XmlComment) && !(lChildNode is XmlWhitespace) && lChildNode.Name == "Filter")
                     FFilters.Add(new AxisFilterConfiguration(lChildNode));
@@ -206,7 +207,7 @@ namespace OlapFramework.Olap.MDX.Configuration
         /// </summary>
         public AxisFilterConfiguration this[int aIndex] { get { return FFilters[aIndex]; } set { FFilters[aIndex] = value; } }
         public int Count { get { return FFilters.Count; } }
-        public FiltersJoinType JoinType { get { return FJoinType; } }
+        public FilterJoinType JoinType { get { return FJoinType; } }
 
         #region IEnumerable Members
 

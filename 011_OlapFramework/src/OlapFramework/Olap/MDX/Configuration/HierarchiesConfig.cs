@@ -155,7 +155,7 @@ namespace OlapFramework.Olap.MDX.Configuration
         public List<string> LevelIDsGet()
         {
             if (_selectionKind != HierarchySelectionKindEnum.skTree)
-                throw new FrameworkBase.Exceptions.ExceptionFramework("This method may be used only for SelectionKind.skTree", FrameworkBase.Exceptions.ExceptionKind.fekComputation);
+                throw new FrameworkBase.Exceptions.ExceptionFramework("This method may be used only for SelectionKind.skTree", FrameworkBase.Exceptions.ExceptionKind.BadMethodCalling);
             
             List<string> _list;
             

@@ -1029,7 +1029,7 @@ namespace OlapFramework.Olap.MDX.TreeMap
 						vMember = vHierarchyInfo.AggregateMember;
 						if ((vHierarchyInfo.AggregateMemberElementsCount > 1) || (vHierarchyInfo.HierarchyConfiguration.Filter != null))
 						{
-							throw new ExceptionDrillthroughMDXBuilder("You cannot use selected action when several members are selected or filter is added in slice", ExceptionKind.ekWarning);
+							throw new ExceptionDrillthroughMDXBuilder("You cannot use selected action when several members are selected or filter is added in slice", ExceptionKind.Warning);
 						}
 					}
 					else if (vHierarchyInfo.HierarchyConfiguration.Filter != null)
@@ -1049,13 +1049,13 @@ namespace OlapFramework.Olap.MDX.TreeMap
 				{
 					if (aIsAction)
 					{
-						throw new ExceptionDrillthroughMDXBuilder("You cannot use selected action when there is a hierarchy with selection kind skMDX", ExceptionKind.ekWarning);
+						throw new ExceptionDrillthroughMDXBuilder("You cannot use selected action when there is a hierarchy with selection kind skMDX", ExceptionKind.Warning);
 					}
 					vMember = vHierarchyInfo.Set;
 				}
 				else
 				{
-					throw new ExceptionDrillthroughMDXBuilder("You cannot use selected action when there is a hierarchy with selection kind skMDX", ExceptionKind.ekWarning);
+					throw new ExceptionDrillthroughMDXBuilder("You cannot use selected action when there is a hierarchy with selection kind skMDX", ExceptionKind.Warning);
 				}
 				if (!string.IsNullOrEmpty(vMember))
 				{

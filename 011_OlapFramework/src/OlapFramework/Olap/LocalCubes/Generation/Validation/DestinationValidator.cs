@@ -100,7 +100,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation
         private bool _ChangeRequestedRaise(ChangeBase change, ValidationCaseResult state)
         {
             ChangeRequestResult result = this.ChangeRequestedRaise(change);
-            if (result.Status == ChangeRequestResultStatus.crsFailed)
+            if (result.Status == ChangeStatus.chFailed)
             {
                 state.Messages.Add(string.Format("'{0}' dimension validation failed.", item.Name));
                 state.Exception = result.Exception;
@@ -185,7 +185,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation
         private bool _ChangeRequestedRaise(ChangeBase change, ValidationCaseResult state)
         {
             ChangeRequestResult result = this.ChangeRequestedRaise(change);
-            if (result.Status == ChangeRequestResultStatus.crsFailed)
+            if (result.Status == ChangeStatus.chFailed)
             {
                 state.Messages.Add(string.Format("'{0}' measure validation failed", item.Name));
                 state.Exception = result.Exception;

@@ -1,10 +1,8 @@
 namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination {
     using System;
     using System.Data.OleDb;
-    using ExceptionHelper;
     using OlapFramework;
     using OlapFramework.Olap.LocalCubes.Generation.Configuration;
-    using OlapFramework.Olap.LocalCubes.Generation.Configuration.Interfaces;
     using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
     using OlapFramework.Olap.LocalCubes.Generation.Validation;
     using Microsoft.AnalysisServices;
@@ -17,7 +15,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination {
     /// </summary>
     [Serializable]
     [XmlTagName("DestinationAttribute")]
-    public class DestinationAttributeItem : DestinationObjectBase, IValidationElement, IDisposable, IDateRangeHierarchy, IDimensionHierarchy {
+    public class DestinationAttributeItem : DestinationObjectBase, IValidatable, IDisposable, IDateRangeHierarchy, IDimensionHierarchy {
         /// <summary>
         /// Built by Create and never serialized, so it is null until Create runs in the current
         /// session.
@@ -332,15 +330,15 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination {
         /// Only Slice members are validated, not Members. The attribute itself always reports
         /// success and becomes valid.
         /// </summary>
-        void IValidationElement.Validate(ValidationArgs vArgs) {
+        void IValidatable.Validate(ValidationArgs vArgs) {
             foreach (DestinationMemberItem member  in this.Slice) {
-                ((IValidationElement)(member)).Validate(vArgs);
+                ((IValidatable)(member)).Validate(vArgs);
             }
             vArgs.Report.ItemAdd(string.Format("Attribute {0} validated successfully.", this.Caption));
             this._IsValid = true;
         }
         
-        bool IValidationElement.IsValid() {
+        bool IValidatable.IsValid() {
             return this._IsValid;
         }
         

@@ -1,10 +1,8 @@
 namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination {
     using System;
     using System.Collections.Generic;
-    using ExceptionHelper;
     using OlapFramework;
     using OlapFramework.Olap.LocalCubes.Generation.Configuration;
-    using OlapFramework.Olap.LocalCubes.Generation.Configuration.Interfaces;
     using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
     using OlapFramework.Olap.LocalCubes.Generation.Validation;
     using OlapFramework.Olap.LocalCubes.Generation.Configuration.Attributes;
@@ -16,7 +14,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination {
     /// </summary>
     [Serializable()]
     [XmlTagName("DestinationCalculation")]
-    public class DestinationCalculationItem : DestinationObjectBase, IValidationElement, IDisposable, IMeasureObject {
+    public class DestinationCalculationItem : DestinationObjectBase, IValidatable, IDisposable, IMeasureObject {
         private SourceCalculationItem _Source;
         private bool _IsValid;
         public DestinationCalculationItem() : 
@@ -131,12 +129,12 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination {
         /// Calculations have nothing to check here, so validation always succeeds and records a
         /// success line.
         /// </summary>
-        void IValidationElement.Validate(ValidationArgs aArgs) {
+        void IValidatable.Validate(ValidationArgs aArgs) {
             this._IsValid = true;
             aArgs.Report.ItemAdd(string.Format("Calculated measure {0} validated successfully.", this.Caption));
         }
         
-        bool IValidationElement.IsValid() {
+        bool IValidatable.IsValid() {
             return this._IsValid;
         }
     }

@@ -11,7 +11,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 	[XmlTagName("DestinationCube")]
 	[Serializable] //to be operated under cross process remoting context
 	public class DestinationCubeItem
-		: DestinationObjectBase, IValidationReport, IDisposable
+		: DestinationObjectBase, IValidatable, IDisposable
 	{
 
 		#region Private members
@@ -311,15 +311,15 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 			return result;
 		}
 
-		#region IValidationReport Members
+		#region IValidatable Members
 
-		void IValidationReport.Validate(ValidationArgs aArgs)
+		void IValidatable.Validate(ValidationArgs aArgs)
 		{
 			foreach (var dimItem in this.Dimensions)
 			{
 				if (dimItem.ContainsSelectedAttributesAndHierarchies())
 				{
-					((IValidationReport)dimItem).Validate(aArgs);
+					((IValidatable)dimItem).Validate(aArgs);
 				}
 			}
 			foreach (DestinationMeasureGroupItem mgItem in MeasureGroups)
@@ -327,28 +327,28 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 				// Only measure groups with at least one selected measure are validated.
 				if (mgItem.IsOneMeasureSelected())
 				{
-					((IValidationReport)mgItem).Validate(aArgs);
+					((IValidatable)mgItem).Validate(aArgs);
 				}
 			}
 			foreach (var kpiItem in Kpis)
 			{
 				if (kpiItem.Selected)
 				{
-					((IValidationReport)kpiItem).Validate(aArgs);
+					((IValidatable)kpiItem).Validate(aArgs);
 				}
 			}
 			foreach (var calcItem in Calculations)
 			{
 				if (calcItem.Selected)
 				{
-					((IValidationReport)calcItem).Validate(aArgs);
+					((IValidatable)calcItem).Validate(aArgs);
 				}
 			}
 			foreach (var calcItem in CustomCalculations)
 			{
 				if (calcItem.Selected)
 				{
-					((IValidationReport)calcItem).Validate(aArgs);
+					((IValidatable)calcItem).Validate(aArgs);
 				}
 			}
 			// Reached only when no child validation threw. Only then is the cube reported and
@@ -359,7 +359,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
 		bool _IsValid;
 
-		bool IValidationReport.IsValid()
+		bool IValidatable.IsValid()
 		{
 			return _IsValid;
 		}

@@ -9,7 +9,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 	[XmlTagName("DestinationDatabase")]
 	[Serializable] //to be operated under cross process remoting context
 	public class DestinationDatabaseItem
-		: DestinationObjectBase, IValidationReport, IDisposable
+		: DestinationObjectBase, IValidatable, IDisposable
 	{
 		#region Private members
 		
@@ -173,13 +173,13 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 		#endregion
 		#region Validation related
 
-		#region IValidationReport Members
+		#region IValidatable Members
 
-		void IValidationReport.Validate(ValidationArgs aArgs)
+		void IValidatable.Validate(ValidationArgs aArgs)
 		{
 			foreach (DestinationCubeItem item in Items)
 			{
-				((IValidationReport)item).Validate(aArgs);
+				((IValidatable)item).Validate(aArgs);
 			}
 			// Set only after every cube has validated without throwing. No report line is added at
 			// this level.
@@ -187,7 +187,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 		}
 		bool _IsValid;
 
-		bool IValidationReport.IsValid()
+		bool IValidatable.IsValid()
 		{
 			return _IsValid;
 		}

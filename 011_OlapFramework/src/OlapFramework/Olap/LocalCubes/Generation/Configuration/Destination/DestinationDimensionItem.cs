@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using FrameworkBase.CollectionsBase;
 using Microsoft.AnalysisServices;
 using FrameworkBase;
 using FrameworkBase.Exceptions;
@@ -19,7 +18,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
     /// </summary>
     [Serializable]
     [XmlTagName("DestinationDimension")]
-    public class DestinationDimensionItem : DestinationObjectBase, IValidation, IDisposable
+    public class DestinationDimensionItem : DestinationObjectBase, IValidatable, IDisposable
     {
         private DestinationObjectsCollection<DestinationAttributeItem> _AttributeItems;
         /// <summary>
@@ -472,7 +471,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
             this._SourceDimension.Destination = null;
         }
 
-        void IValidation.Validate(ValidationArgs aArgs)
+        void IValidatable.Validate(ValidationArgs aArgs)
         {
             // Items are rebuilt on every validation, before the dimension and its children are
             // checked.
@@ -495,18 +494,18 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
             }
             foreach (DestinationAttributeItem attribute in this.AttributeItems)
             {
-                ((IValidation)attribute).Validate(aArgs);
+                ((IValidatable)attribute).Validate(aArgs);
             }
             foreach (DestinationHierarchyItem hierarchy in this.HierarchyItems)
             {
-                ((IValidation)hierarchy).Validate(aArgs);
+                ((IValidatable)hierarchy).Validate(aArgs);
             }
         }
 
         /// <summary>
         /// Reports the cached result, which stays false until a validation succeeds.
         /// </summary>
-        Boolean IValidation.ValidationSettingsGet()
+        Boolean IValidatable.IsValid()
         {
             return this._IsValid;
         }

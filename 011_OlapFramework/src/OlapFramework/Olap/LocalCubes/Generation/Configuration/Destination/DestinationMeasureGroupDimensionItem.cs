@@ -10,7 +10,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
     /// </summary>
     [XmlTagName("DestinationMeasureGroupDimension")]
     [Serializable]
-    public class DestinationMeasureGroupDimensionItem : DestinationObjectBase, IDestinationErrorValidation, IDisposable
+    public class DestinationMeasureGroupDimensionItem : DestinationObjectBase, IValidatable, IDisposable
     {
         /// <summary>
         /// The native AMO object is not serialized. After deserialization it stays null until
@@ -139,7 +139,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         /// <summary>
         /// See <b>IDestination.Validate</b>.
         /// </summary>
-        void IDestinationErrorValidation.Validate(ValidationArgs aArgs)
+        void IValidatable.Validate(ValidationArgs aArgs)
         {
             // Once an item validates successfully, later calls return at once and add no report
             // entry.
@@ -193,9 +193,9 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         /// <summary>
         /// See <b>IDestination.IsValid</b>.
         /// </summary>
-        bool IDestinationErrorValidation.IsValid
+        bool IValidatable.IsValid()
         {
-            get { return this._IsValid; }
+            return this._IsValid;
         }
 
         /// <summary>

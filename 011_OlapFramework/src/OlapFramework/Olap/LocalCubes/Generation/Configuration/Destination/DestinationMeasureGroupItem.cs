@@ -11,7 +11,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
     /// </summary>
     [XmlTagName("DestinationMeasureGroup")]
     [Serializable]
-    public class DestinationMeasureGroupItem : DestinationObjectBase, IDestinationErrorValidation, IDisposable
+    public class DestinationMeasureGroupItem : DestinationObjectBase, IValidatable, IDisposable
     {
         private DestinationObjectsCollection<DestinationMeasureGroupDimensionItem> _Dimensions;
 
@@ -360,7 +360,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         /// <summary>
         /// See <b>IDestination.Validate</b>.
         /// </summary>
-        void IDestinationErrorValidation.Validate(ValidationArgs aArgs)
+        void IValidatable.Validate(ValidationArgs aArgs)
         {
             // Dimensions are rebuilt before validation, and only selected children are validated.
             // The group's own success entry and _IsValid do not depend on child results.
@@ -370,7 +370,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
             {
                 if (destinationMeasureGroupDimensionIterator.Selected)
                 {
-                    ((IDestinationErrorValidation)destinationMeasureGroupDimensionIterator).Validate(aArgs);
+                    ((IValidatable)destinationMeasureGroupDimensionIterator).Validate(aArgs);
                 }
             }
             // This requires _Items to be non-null.
@@ -378,7 +378,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
             {
                 if (destinationMeasureItemIterator.Selected)
                 {
-                    ((IDestinationErrorValidation)destinationMeasureItemIterator).Validate(aArgs);
+                    ((IValidatable)destinationMeasureItemIterator).Validate(aArgs);
                 }
             }
             aArgs.Report.ItemAdd(string.Format("Measure group {0} validated successfully.", this.Caption));
@@ -388,9 +388,9 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         /// <summary>
         /// See <b>IDestination.IsValid</b>.
         /// </summary>
-        bool IDestinationErrorValidation.IsValid
+        bool IValidatable.IsValid()
         {
-            get { return this._IsValid; }
+            return this._IsValid;
         }
 
         /// <summary>

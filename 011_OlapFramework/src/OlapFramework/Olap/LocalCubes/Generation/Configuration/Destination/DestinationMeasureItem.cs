@@ -17,7 +17,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
   /// </summary>
   [Serializable]
   [XmlTagName("DestinationMeasure")]
-  public class DestinationMeasureItem : DestinationObjectBase, IValidatableParent, IDisposable, IMeasureObject
+  public class DestinationMeasureItem : DestinationObjectBase, IValidatable, IDisposable, IMeasureObject
   {
 
     #region Internal data
@@ -284,13 +284,13 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
     #endregion
 
-    #region IValidatableParent Members
+    #region IValidatable Members
 
     /// <summary>
     /// Runs validation only while no run has succeeded. After a success, later calls add no report
     /// item.
     /// </summary>
-    void IValidatableParent.Validate(ValidationArgs aParams)
+    void IValidatable.Validate(ValidationArgs aParams)
     {
       if (!_IsValid)
       {
@@ -319,7 +319,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
       }
     }
 
-    bool IValidatableParent.IsValid()
+    bool IValidatable.IsValid()
     {
       return this._IsValid;
     }

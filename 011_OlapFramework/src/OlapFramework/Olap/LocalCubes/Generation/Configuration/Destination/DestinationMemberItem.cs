@@ -11,7 +11,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
   /// </summary>
   [Serializable]
   [XmlTagName("DestinationMember")]
-  public class DestinationMemberItem : DestinationObjectBase, IValidatableParent, IDisposable
+  public class DestinationMemberItem : DestinationObjectBase, IValidatable, IDisposable
   {
 
     #region Internal data
@@ -103,7 +103,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
       }
 
       // Marked online only after every child has been added and announced.
-      _Items.ChildCreationState = DestinationObjectsCollectionState.docsOnline;
+      _Items.SetState(DestinationObjectsCollectionState.docsOnline);
 
     }
 
@@ -237,15 +237,15 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
     #endregion
 
-    #region IValidatableParent Members
+    #region IValidatable Members
 
-    void IValidatableParent.Validate(ValidationArgs aParams)
+    void IValidatable.Validate(ValidationArgs aParams)
     {
       // No checks: a member always counts as valid.
       _IsValid = true;
     }
 
-    bool IValidatableParent.IsValid()
+    bool IValidatable.IsValid()
     {
       return _IsValid;
     }

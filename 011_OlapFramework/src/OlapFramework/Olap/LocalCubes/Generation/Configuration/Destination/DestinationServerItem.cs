@@ -17,7 +17,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
     /// </summary>
     [Serializable]
     [XmlTagName("DestinationServer")]
-    public class DestinationServerItem : DestinationObjectBase, IValidatableParent, IDisposable
+    public class DestinationServerItem : DestinationObjectBase, IValidatable, IDisposable
     {
         #region Internal data
 
@@ -47,6 +47,8 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
         #endregion
 
+        bool _WritebackOnly = false;
+
         #endregion
 
         #region Constructor
@@ -63,6 +65,16 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         }
 
         #endregion
+
+        /// <summary>
+        /// A writeback-only destination is generated without validation.
+        /// </summary>
+        [XmlSave]
+        public bool WritebackOnly
+        {
+            get { return _WritebackOnly; }
+            set { _WritebackOnly = value; }
+        }
 
         #region Source
 
@@ -239,19 +251,19 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         }
         #endregion
 
-        #region IValidatableParent Members
+        #region IValidatable Members
 
-        void IValidatableParent.Validate(ValidationArgs aParams)
+        void IValidatable.Validate(ValidationArgs aParams)
         {
             // Only selected databases are validated. The server itself is always marked valid.
             foreach (DestinationDatabaseItem i in Items)
                 if (i.Selected)
-                    ((IValidatableParent) i).Validate(aParams);
+                    ((IValidatable) i).Validate(aParams);
 
             _IsValid = true;
         }
 
-        bool IValidatableParent.IsValid()
+        bool IValidatable.IsValid()
         {
             return _IsValid;
         }

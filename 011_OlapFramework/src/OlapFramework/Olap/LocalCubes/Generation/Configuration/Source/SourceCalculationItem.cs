@@ -59,7 +59,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Source
             this._MDX = aMDX;
         }
 
-        public SourceCalculationItem(string aCaption, string aMDX) : this(aCaption, aMDX, null)
+        public SourceCalculationItem(string aCaption, string aMDX) : this(aCaption, aMDX, (CalculationSettings)null)
         {
         }
 

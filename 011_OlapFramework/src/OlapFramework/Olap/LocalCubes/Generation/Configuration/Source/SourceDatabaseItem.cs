@@ -3,7 +3,6 @@ using Microsoft.AnalysisServices;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Attributes;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source.Actions;
-using OlapFramework.Olap.LocalCubes.Generation.Configuration.Xml;
 
 namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Source
 {

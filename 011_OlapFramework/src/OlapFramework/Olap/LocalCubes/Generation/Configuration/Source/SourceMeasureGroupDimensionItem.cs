@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using Microsoft.AnalysisServices;
 
 using FrameworkBase.Exceptions;
-using FrameworkBase.Reflection;
 
 
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source.Actions;

@@ -52,7 +52,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Act
 			if (!_LCServer.WritebackOnly)
 			{
 				var validationArgs = new ValidationArgs(null);
-			    _LCServer.Validation(validationArgs);
+			    ((IValidatable)_LCServer).Validate(validationArgs);
 			    _Report = validationArgs.Report;
                 // When validation fails, nothing is created, and Report holds the reasons.
                 if (!validationArgs.Report.Status) return;

@@ -1,0 +1,12 @@
+namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Interfaces
+{
+    /// <summary>
+    /// Kind of an IMeasureObject.
+    /// </summary>
+    public enum MeasureObjectType
+    {
+        mtMeasure,
+        mtCalculation,
+        mtKpi,
+    }
+}

@@ -1,0 +1,12 @@
+namespace OlapFramework.Olap.MDX.Configuration
+{
+	/// <summary>
+	/// How an axis is filtered.
+	/// </summary>
+	public enum AxisFilterKindEnum
+	{
+		afkVisual,
+		afkMDX,
+		afkHierarchies,
+	}
+}

@@ -1,0 +1,12 @@
+namespace OlapFramework.Olap.MDX.Configuration
+{
+	/// <summary>
+	/// How an axis is sorted.
+	/// </summary>
+	public enum AxisSortOrderKindEnum
+	{
+		asokVisual,
+		asokMDX,
+		asokHierarhy,
+	}
+}

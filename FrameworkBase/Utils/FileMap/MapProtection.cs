@@ -1,0 +1,11 @@
+namespace FrameworkBase.Utils.FileMap
+{
+  /// <summary>
+  /// Protection of a new mapping.
+  /// </summary>
+  public enum MapProtection
+  {
+    ReadOnly,
+    ReadWrite
+  }
+}

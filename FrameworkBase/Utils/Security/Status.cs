@@ -1,0 +1,11 @@
+namespace FrameworkBase.Utils.Security
+{
+  /// <summary>
+  /// Outcome of a web method.
+  /// </summary>
+  public enum Status
+  {
+    sSuccess,
+    sError
+  }
+}

@@ -1,0 +1,14 @@
+namespace FrameworkBase
+{
+	/// <summary>How web requests authenticate at the proxy.</summary>
+	public enum WebProxyAuthKind
+	{
+		None,
+		WithoutAuthentication,
+		Current,
+		Defined,
+		Basic,
+		BasePasswordAuth,
+		NTLM
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): ActionTargetType, what an action applies to.
+namespace Microsoft.AnalysisServices
+{
+    /// <summary>What an action applies to.</summary>
+    public enum ActionTargetType
+    {
+        Cube,
+        Cells,
+        Set,
+        Hierarchy,
+        Level,
+        DimensionMembers,
+        HierarchyMembers,
+        LevelMembers,
+        AttributeMembers,
+        None
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): ActionType, the kind of an action.
+namespace Microsoft.AnalysisServices
+{
+    /// <summary>The kind of an action.</summary>
+    public enum ActionType
+    {
+        Url,
+        Html,
+        Statement,
+        DataSet,
+        Rowset,
+        CommandLine,
+        Proprietary,
+        Report,
+        DrillThrough
+    }
+}

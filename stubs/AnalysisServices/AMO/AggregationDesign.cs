@@ -1,0 +1,145 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): AggregationDesign, an aggregation design of a measure group.
+namespace Microsoft.AnalysisServices
+{
+    using System;
+    using System.Collections;
+    using System.ComponentModel;
+    using System.Xml;
+    using System.Xml.Serialization;
+
+    /// <summary>An aggregation design of a measure group.</summary>
+    public sealed class AggregationDesign : MajorObject, IMajorObject, ICloneable
+    {
+        #region Fields
+        internal AggregationCollection aggregations = new AggregationCollection(this);
+        internal AggregationDesignDimensionCollection dimensions = new AggregationDesignDimensionCollection(this);
+        internal long estimatedRows = 0;
+        internal double estimatedPerformanceGain = 0;
+        #endregion
+
+        /// <summary>Creates an object without ID and name.</summary>
+        public AggregationDesign()
+        {
+        }
+
+        /// <summary>Creates an object with the name and the ID.</summary>
+        public AggregationDesign(string name, string id) : base(name, id)
+        {
+        }
+
+        #region Properties
+        /// <summary>The owner.</summary>
+        [Browsable(false), XmlIgnore]
+        public new MeasureGroup Parent
+        {
+            get { return (MeasureGroup)base.Parent; }
+        }
+        /// <summary>The database the object lives in.</summary>
+        [Browsable(false), XmlIgnore]
+        public Database ParentDatabase
+        {
+            get { return AncestorGet<Database>(); }
+        }
+
+        /// <summary>The server the object lives on.</summary>
+        [Browsable(false), XmlIgnore]
+        public Server ParentServer
+        {
+            get { return AncestorGet<Server>(); }
+        }
+        /// <summary>The aggregations.</summary>
+        public AggregationCollection Aggregations
+        {
+            get { return aggregations; }
+        }
+
+        /// <summary>The dimensions.</summary>
+        public AggregationDesignDimensionCollection Dimensions
+        {
+            get { return dimensions; }
+        }
+
+        /// <summary>The estimated rows.</summary>
+        public long EstimatedRows
+        {
+            get { return estimatedRows; } set { estimatedRows = value; }
+        }
+
+        /// <summary>The estimated performance gain.</summary>
+        public double EstimatedPerformanceGain
+        {
+            get { return estimatedPerformanceGain; } set { estimatedPerformanceGain = value; }
+        }
+
+        #endregion
+
+        #region Copy
+        /// <summary>Makes a copy without an owner.</summary>
+        public AggregationDesign Clone()
+        {
+            return CopyTo(new AggregationDesign());
+        }
+
+        /// <summary>Copies the object, with its body, to the destination.</summary>
+        public AggregationDesign CopyTo(AggregationDesign obj)
+        {
+            CopyTo(obj, true);
+            return obj;
+        }
+
+        protected internal override MajorObject Clone(bool forceBodyLoading)
+        {
+            MajorObject obj = new AggregationDesign();
+            CopyTo(obj, forceBodyLoading);
+            return obj;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+        #endregion
+
+        #region IMajorObject
+        void IMajorObject.CreateBody()
+        {
+            body = new MajorObjectBody(this);
+        }
+
+        bool IMajorObject.DependsOn(IMajorObject obj)
+        {
+            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
+        }
+
+        void IMajorObject.WriteRef(XmlWriter writer)
+        {
+            RefWrite(writer, "AggregationDesignID");
+        }
+
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(AggregationDesign); }
+        }
+
+        ObjectReference IMajorObject.ObjectReference
+        {
+            get { return ReferenceGet("AggregationDesignID"); }
+        }
+
+        Database IMajorObject.ParentDatabase
+        {
+            get { return ParentDatabase; }
+        }
+
+        Server IMajorObject.ParentServer
+        {
+            get { return ParentServer; }
+        }
+
+        string IMajorObject.Path
+        {
+            get { return PathGet("AggregationDesignID"); }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,124 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): ClrAssembly, a .NET assembly kept in a database or on a server.
+namespace Microsoft.AnalysisServices
+{
+    using System;
+    using System.Collections;
+    using System.ComponentModel;
+    using System.Xml;
+    using System.Xml.Serialization;
+
+    /// <summary>A .NET assembly kept in a database or on a server.</summary>
+    public sealed class ClrAssembly : Assembly, IMajorObject, ICloneable
+    {
+        /// <summary>Creates an object without ID and name.</summary>
+        public ClrAssembly()
+        {
+        }
+
+        /// <summary>Creates an object with the name and the ID.</summary>
+        public ClrAssembly(string name, string id) : base(name, id)
+        {
+        }
+
+        #region Properties
+        /// <summary>The database the object lives in.</summary>
+        [Browsable(false), XmlIgnore]
+        public Database ParentDatabase
+        {
+            get { return AncestorGet<Database>(); }
+        }
+
+        /// <summary>The server the object lives on.</summary>
+        [Browsable(false), XmlIgnore]
+        public Server ParentServer
+        {
+            get { return AncestorGet<Server>(); }
+        }
+        private ClrAssemblyBody Body
+        {
+            get { return (ClrAssemblyBody)base.Body; }
+        }
+
+        /// <summary>The files.</summary>
+        public ClrAssemblyFileCollection Files
+        {
+            get { return Body.files; }
+        }
+
+        /// <summary>The permission set.</summary>
+        public PermissionSet PermissionSet
+        {
+            get { return Body.permissionSet; } set { Body.permissionSet = value; }
+        }
+        #endregion
+
+        #region Copy
+        /// <summary>Makes a copy without an owner.</summary>
+        public ClrAssembly Clone()
+        {
+            return CopyTo(new ClrAssembly());
+        }
+
+        /// <summary>Copies the object, with its body, to the destination.</summary>
+        public ClrAssembly CopyTo(ClrAssembly obj)
+        {
+            CopyTo(obj, true);
+            return obj;
+        }
+
+        protected internal override MajorObject Clone(bool forceBodyLoading)
+        {
+            MajorObject obj = new ClrAssembly();
+            CopyTo(obj, forceBodyLoading);
+            return obj;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+        #endregion
+
+        #region IMajorObject
+        void IMajorObject.CreateBody()
+        {
+            body = new ClrAssemblyBody(this);
+        }
+
+        bool IMajorObject.DependsOn(IMajorObject obj)
+        {
+            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
+        }
+
+        void IMajorObject.WriteRef(XmlWriter writer)
+        {
+            RefWrite(writer, "AssemblyID");
+        }
+
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(ClrAssembly); }
+        }
+
+        ObjectReference IMajorObject.ObjectReference
+        {
+            get { return ReferenceGet("AssemblyID"); }
+        }
+
+        Database IMajorObject.ParentDatabase
+        {
+            get { return ParentDatabase; }
+        }
+
+        Server IMajorObject.ParentServer
+        {
+            get { return ParentServer; }
+        }
+
+        string IMajorObject.Path
+        {
+            get { return PathGet("AssemblyID"); }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,114 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): DataSourcePermission, the permission of a role on a data source.
+namespace Microsoft.AnalysisServices
+{
+    using System;
+    using System.Collections;
+    using System.ComponentModel;
+    using System.Xml;
+    using System.Xml.Serialization;
+
+    /// <summary>The permission of a role on a data source.</summary>
+    public sealed class DataSourcePermission : Permission, IMajorObject, ICloneable
+    {
+        /// <summary>Creates a permission without role.</summary>
+        public DataSourcePermission()
+        {
+        }
+
+        /// <summary>Creates the permission of the role, with the name and the ID.</summary>
+        public DataSourcePermission(string roleId, string name, string id) : base(roleId, name, id)
+        {
+        }
+
+        #region Properties
+        /// <summary>The owner.</summary>
+        [Browsable(false), XmlIgnore]
+        public new DataSource Parent
+        {
+            get { return (DataSource)base.Parent; }
+        }
+        /// <summary>The database the object lives in.</summary>
+        [Browsable(false), XmlIgnore]
+        public Database ParentDatabase
+        {
+            get { return AncestorGet<Database>(); }
+        }
+
+        /// <summary>The server the object lives on.</summary>
+        [Browsable(false), XmlIgnore]
+        public Server ParentServer
+        {
+            get { return AncestorGet<Server>(); }
+        }
+        #endregion
+
+        #region Copy
+        /// <summary>Makes a copy without an owner.</summary>
+        public DataSourcePermission Clone()
+        {
+            return CopyTo(new DataSourcePermission());
+        }
+
+        /// <summary>Copies the object, with its body, to the destination.</summary>
+        public DataSourcePermission CopyTo(DataSourcePermission obj)
+        {
+            CopyTo(obj, true);
+            return obj;
+        }
+
+        protected internal override MajorObject Clone(bool forceBodyLoading)
+        {
+            MajorObject obj = new DataSourcePermission();
+            CopyTo(obj, forceBodyLoading);
+            return obj;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+        #endregion
+
+        #region IMajorObject
+        void IMajorObject.CreateBody()
+        {
+            body = new DataSourcePermissionBody(this);
+        }
+
+        bool IMajorObject.DependsOn(IMajorObject obj)
+        {
+            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
+        }
+
+        void IMajorObject.WriteRef(XmlWriter writer)
+        {
+            RefWrite(writer, "DataSourcePermissionID");
+        }
+
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(DataSourcePermission); }
+        }
+
+        ObjectReference IMajorObject.ObjectReference
+        {
+            get { return ReferenceGet("DataSourcePermissionID"); }
+        }
+
+        Database IMajorObject.ParentDatabase
+        {
+            get { return ParentDatabase; }
+        }
+
+        Server IMajorObject.ParentServer
+        {
+            get { return ParentServer; }
+        }
+
+        string IMajorObject.Path
+        {
+            get { return PathGet("DataSourcePermissionID"); }
+        }
+        #endregion
+    }
+}

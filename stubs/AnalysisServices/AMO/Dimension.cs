@@ -1,0 +1,254 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): Dimension, a dimension of a database.
+namespace Microsoft.AnalysisServices
+{
+    using System;
+    using System.Collections;
+    using System.ComponentModel;
+    using System.Xml;
+    using System.Xml.Serialization;
+
+    /// <summary>A dimension of a database.</summary>
+    public sealed class Dimension : ProcessableMajorObject, IMajorObject, ICloneable
+    {
+        #region Fields
+        internal DimensionAttributeCollection attributes = new DimensionAttributeCollection(this);
+        internal HierarchyCollection hierarchies = new HierarchyCollection(this);
+        internal TranslationCollection translations = new TranslationCollection(this);
+        internal DimensionPermissionCollection dimensionPermissions = new DimensionPermissionCollection(this);
+        internal DimensionType type = DimensionType.Regular;
+        internal Binding source;
+        internal string dataSourceViewID;
+        internal UnknownMemberBehavior unknownMember = UnknownMemberBehavior.None;
+        internal string unknownMemberName;
+        internal int language = 0;
+        internal string collation;
+        internal ErrorConfiguration errorConfiguration;
+        internal string miningModelID;
+        #endregion
+
+        /// <summary>Creates an object without ID and name.</summary>
+        public Dimension()
+        {
+        }
+
+        /// <summary>Creates an object with the name; the ID is the name.</summary>
+        public Dimension(string name) : base(name)
+        {
+        }
+
+        /// <summary>Creates an object with the name and the ID.</summary>
+        public Dimension(string name, string id) : base(name, id)
+        {
+        }
+
+        #region Properties
+        /// <summary>The owner.</summary>
+        [Browsable(false), XmlIgnore]
+        public new Database Parent
+        {
+            get { return (Database)base.Parent; }
+        }
+        /// <summary>The database the object lives in.</summary>
+        [Browsable(false), XmlIgnore]
+        public Database ParentDatabase
+        {
+            get { return AncestorGet<Database>(); }
+        }
+
+        /// <summary>The server the object lives on.</summary>
+        [Browsable(false), XmlIgnore]
+        public Server ParentServer
+        {
+            get { return AncestorGet<Server>(); }
+        }
+        /// <summary>The attributes.</summary>
+        public DimensionAttributeCollection Attributes
+        {
+            get { return attributes; }
+        }
+
+        /// <summary>The hierarchies.</summary>
+        public HierarchyCollection Hierarchies
+        {
+            get { return hierarchies; }
+        }
+
+        /// <summary>The translations.</summary>
+        public TranslationCollection Translations
+        {
+            get { return translations; }
+        }
+
+        /// <summary>The dimension permissions.</summary>
+        public DimensionPermissionCollection DimensionPermissions
+        {
+            get { return dimensionPermissions; }
+        }
+
+        /// <summary>The type.</summary>
+        public DimensionType Type
+        {
+            get { return type; } set { type = value; }
+        }
+
+        /// <summary>The source.</summary>
+        public Binding Source
+        {
+            get { return source; } set { source = value; }
+        }
+
+        /// <summary>The data source view i d.</summary>
+        public string DataSourceViewID
+        {
+            get { return dataSourceViewID; } set { dataSourceViewID = value; }
+        }
+
+        /// <summary>The unknown member.</summary>
+        public UnknownMemberBehavior UnknownMember
+        {
+            get { return unknownMember; } set { unknownMember = value; }
+        }
+
+        /// <summary>The unknown member name.</summary>
+        public string UnknownMemberName
+        {
+            get { return unknownMemberName; } set { unknownMemberName = value; }
+        }
+
+        /// <summary>The language.</summary>
+        public int Language
+        {
+            get { return language; } set { language = value; }
+        }
+
+        /// <summary>The collation.</summary>
+        public string Collation
+        {
+            get { return collation; } set { collation = value; }
+        }
+
+        /// <summary>The error configuration.</summary>
+        public ErrorConfiguration ErrorConfiguration
+        {
+            get { return errorConfiguration; } set { errorConfiguration = value; }
+        }
+
+        /// <summary>The mining model i d.</summary>
+        public string MiningModelID
+        {
+            get { return miningModelID; } set { miningModelID = value; }
+        }
+
+        /// <summary>The data source view the dimension reads, or null.</summary>
+        [Browsable(false), XmlIgnore]
+        public DataSourceView DataSourceView
+        {
+            get { Database database = ParentDatabase; return database == null || dataSourceViewID == null ? null : database.DataSourceViews.Find(dataSourceViewID); }
+        }
+
+        /// <summary>The attribute whose usage is Key, or null.</summary>
+        [Browsable(false), XmlIgnore]
+        public DimensionAttribute KeyAttribute
+        {
+            get
+            {
+                foreach (DimensionAttribute attribute in attributes)
+                {
+                    if (attribute.Usage == AttributeUsage.Key)
+                    {
+                        return attribute;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>Tells whether an attribute has the usage Parent.</summary>
+        [Browsable(false), XmlIgnore]
+        public bool IsParentChild
+        {
+            get
+            {
+                foreach (DimensionAttribute attribute in attributes)
+                {
+                    if (attribute.Usage == AttributeUsage.Parent)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        #endregion
+
+        #region Copy
+        /// <summary>Makes a copy without an owner.</summary>
+        public Dimension Clone()
+        {
+            return CopyTo(new Dimension());
+        }
+
+        /// <summary>Copies the object, with its body, to the destination.</summary>
+        public Dimension CopyTo(Dimension obj)
+        {
+            CopyTo(obj, true);
+            return obj;
+        }
+
+        protected internal override MajorObject Clone(bool forceBodyLoading)
+        {
+            MajorObject obj = new Dimension();
+            CopyTo(obj, forceBodyLoading);
+            return obj;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+        #endregion
+
+        #region IMajorObject
+        void IMajorObject.CreateBody()
+        {
+            body = new ProcessableMajorObjectBody(this);
+        }
+
+        bool IMajorObject.DependsOn(IMajorObject obj)
+        {
+            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
+        }
+
+        void IMajorObject.WriteRef(XmlWriter writer)
+        {
+            RefWrite(writer, "DimensionID");
+        }
+
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(Dimension); }
+        }
+
+        ObjectReference IMajorObject.ObjectReference
+        {
+            get { return ReferenceGet("DimensionID"); }
+        }
+
+        Database IMajorObject.ParentDatabase
+        {
+            get { return ParentDatabase; }
+        }
+
+        Server IMajorObject.ParentServer
+        {
+            get { return ParentServer; }
+        }
+
+        string IMajorObject.Path
+        {
+            get { return PathGet("DimensionID"); }
+        }
+        #endregion
+    }
+}

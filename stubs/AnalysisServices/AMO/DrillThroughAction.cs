@@ -1,0 +1,47 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): DrillThroughAction, an action that returns the fact rows behind a cell.
+namespace Microsoft.AnalysisServices
+{
+    using System;
+
+    /// <summary>An action that returns the fact rows behind a cell.</summary>
+    public sealed class DrillThroughAction : Action
+    {
+        #region Fields
+        private bool defaultAction;
+        private int maximumRows;
+        #endregion
+
+        /// <summary>Tells whether this is the cube's default drill-through.</summary>
+        public bool Default
+        {
+            get { return defaultAction; }
+            set { defaultAction = value; }
+        }
+
+        /// <summary>The most rows returned; 0 for no limit.</summary>
+        public int MaximumRows
+        {
+            get { return maximumRows; }
+            set { maximumRows = value; }
+        }
+
+        /// <summary>Creates an action without name.</summary>
+        public DrillThroughAction()
+        {
+        }
+
+        /// <summary>Creates the action with the name and the ID.</summary>
+        public DrillThroughAction(string name, string id) : base(name, id)
+        {
+        }
+
+        /// <summary>Makes a copy without an owner.</summary>
+        public override Action Clone()
+        {
+            DrillThroughAction copy = new DrillThroughAction();
+            CopyTo(copy);
+            copy.defaultAction = defaultAction; copy.maximumRows = maximumRows;
+            return copy;
+        }
+    }
+}

@@ -1,0 +1,49 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): MeasureGroupBinding, a binding to a measure group of another cube.
+namespace Microsoft.AnalysisServices
+{
+    /// <summary>A binding to a measure group of a cube.</summary>
+    public sealed class MeasureGroupBinding : Binding
+    {
+        #region Fields
+        private string cubeID;
+        private string measureGroupID;
+        private string dataSourceID;
+        #endregion
+
+        /// <summary>Creates an empty binding.</summary>
+        public MeasureGroupBinding()
+        {
+        }
+
+        /// <summary>The ID of the cube.</summary>
+        public string CubeID
+        {
+            get { return cubeID; }
+            set { cubeID = Utils.Trim(value); }
+        }
+
+        /// <summary>The ID of the measure group.</summary>
+        public string MeasureGroupID
+        {
+            get { return measureGroupID; }
+            set { measureGroupID = Utils.Trim(value); }
+        }
+
+        /// <summary>The ID of the data source the cube is read from.</summary>
+        public string DataSourceID
+        {
+            get { return dataSourceID; }
+            set { dataSourceID = Utils.Trim(value); }
+        }
+
+        /// <summary>Makes a copy without an owner.</summary>
+        public override Binding Clone()
+        {
+            MeasureGroupBinding copy = new MeasureGroupBinding();
+            copy.cubeID = cubeID;
+            copy.measureGroupID = measureGroupID;
+            copy.dataSourceID = dataSourceID;
+            return copy;
+        }
+    }
+}

@@ -1,0 +1,159 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): MiningModel, a mining model of a mining structure.
+namespace Microsoft.AnalysisServices
+{
+    using System;
+    using System.Collections;
+    using System.ComponentModel;
+    using System.Xml;
+    using System.Xml.Serialization;
+
+    /// <summary>A mining model of a mining structure.</summary>
+    public sealed class MiningModel : ProcessableMajorObject, IMajorObject, ICloneable
+    {
+        #region Fields
+        internal string algorithm;
+        internal AlgorithmParameterCollection algorithmParameters = new AlgorithmParameterCollection();
+        internal MiningModelColumnCollection columns = new MiningModelColumnCollection(this);
+        internal TranslationCollection translations = new TranslationCollection(this);
+        internal string filter;
+        internal bool allowDrillThrough = false;
+        #endregion
+
+        /// <summary>Creates an object without ID and name.</summary>
+        public MiningModel()
+        {
+        }
+
+        /// <summary>Creates an object with the name and the ID.</summary>
+        public MiningModel(string name, string id) : base(name, id)
+        {
+        }
+
+        #region Properties
+        /// <summary>The owner.</summary>
+        [Browsable(false), XmlIgnore]
+        public new MiningStructure Parent
+        {
+            get { return (MiningStructure)base.Parent; }
+        }
+        /// <summary>The database the object lives in.</summary>
+        [Browsable(false), XmlIgnore]
+        public Database ParentDatabase
+        {
+            get { return AncestorGet<Database>(); }
+        }
+
+        /// <summary>The server the object lives on.</summary>
+        [Browsable(false), XmlIgnore]
+        public Server ParentServer
+        {
+            get { return AncestorGet<Server>(); }
+        }
+        /// <summary>The algorithm.</summary>
+        public string Algorithm
+        {
+            get { return algorithm; } set { algorithm = value; }
+        }
+
+        /// <summary>The algorithm parameters.</summary>
+        public AlgorithmParameterCollection AlgorithmParameters
+        {
+            get { return algorithmParameters; }
+        }
+
+        /// <summary>The columns.</summary>
+        public MiningModelColumnCollection Columns
+        {
+            get { return columns; }
+        }
+
+        /// <summary>The translations.</summary>
+        public TranslationCollection Translations
+        {
+            get { return translations; }
+        }
+
+        /// <summary>The filter.</summary>
+        public string Filter
+        {
+            get { return filter; } set { filter = value; }
+        }
+
+        /// <summary>The allow drill through.</summary>
+        public bool AllowDrillThrough
+        {
+            get { return allowDrillThrough; } set { allowDrillThrough = value; }
+        }
+
+        #endregion
+
+        #region Copy
+        /// <summary>Makes a copy without an owner.</summary>
+        public MiningModel Clone()
+        {
+            return CopyTo(new MiningModel());
+        }
+
+        /// <summary>Copies the object, with its body, to the destination.</summary>
+        public MiningModel CopyTo(MiningModel obj)
+        {
+            CopyTo(obj, true);
+            return obj;
+        }
+
+        protected internal override MajorObject Clone(bool forceBodyLoading)
+        {
+            MajorObject obj = new MiningModel();
+            CopyTo(obj, forceBodyLoading);
+            return obj;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+        #endregion
+
+        #region IMajorObject
+        void IMajorObject.CreateBody()
+        {
+            body = new ProcessableMajorObjectBody(this);
+        }
+
+        bool IMajorObject.DependsOn(IMajorObject obj)
+        {
+            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
+        }
+
+        void IMajorObject.WriteRef(XmlWriter writer)
+        {
+            RefWrite(writer, "MiningModelID");
+        }
+
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(MiningModel); }
+        }
+
+        ObjectReference IMajorObject.ObjectReference
+        {
+            get { return ReferenceGet("MiningModelID"); }
+        }
+
+        Database IMajorObject.ParentDatabase
+        {
+            get { return ParentDatabase; }
+        }
+
+        Server IMajorObject.ParentServer
+        {
+            get { return ParentServer; }
+        }
+
+        string IMajorObject.Path
+        {
+            get { return PathGet("MiningModelID"); }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,196 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): MiningStructure, a mining structure of a database.
+namespace Microsoft.AnalysisServices
+{
+    using System;
+    using System.Collections;
+    using System.ComponentModel;
+    using System.Xml;
+    using System.Xml.Serialization;
+
+    /// <summary>A mining structure of a database.</summary>
+    public sealed class MiningStructure : ProcessableMajorObject, IMajorObject, ICloneable
+    {
+        /// <summary>Creates an object without ID and name.</summary>
+        public MiningStructure()
+        {
+        }
+
+        /// <summary>Creates an object with the name and the ID.</summary>
+        public MiningStructure(string name, string id) : base(name, id)
+        {
+        }
+
+        #region Properties
+        /// <summary>The owner.</summary>
+        [Browsable(false), XmlIgnore]
+        public new Database Parent
+        {
+            get { return (Database)base.Parent; }
+        }
+        /// <summary>The database the object lives in.</summary>
+        [Browsable(false), XmlIgnore]
+        public Database ParentDatabase
+        {
+            get { return AncestorGet<Database>(); }
+        }
+
+        /// <summary>The server the object lives on.</summary>
+        [Browsable(false), XmlIgnore]
+        public Server ParentServer
+        {
+            get { return AncestorGet<Server>(); }
+        }
+        private MiningStructureBody Body
+        {
+            get { return (MiningStructureBody)base.Body; }
+        }
+
+        /// <summary>The cache mode.</summary>
+        public MiningStructureCacheMode CacheMode
+        {
+            get { return Body.cacheMode; } set { Body.cacheMode = value; }
+        }
+
+        /// <summary>The collation.</summary>
+        public string Collation
+        {
+            get { return Body.collation; } set { Body.collation = value; }
+        }
+
+        /// <summary>The columns.</summary>
+        public MiningStructureColumnCollection Columns
+        {
+            get { return Body.columns; }
+        }
+
+        /// <summary>The error configuration.</summary>
+        public ErrorConfiguration ErrorConfiguration
+        {
+            get { return Body.errorConfiguration; } set { Body.errorConfiguration = value; }
+        }
+
+        /// <summary>The holdout actual size.</summary>
+        public long HoldoutActualSize
+        {
+            get { return Body.holdoutActualSize; } set { Body.holdoutActualSize = value; }
+        }
+
+        /// <summary>The holdout max cases.</summary>
+        public long HoldoutMaxCases
+        {
+            get { return Body.holdoutMaxCases; } set { Body.holdoutMaxCases = value; }
+        }
+
+        /// <summary>The holdout max percent.</summary>
+        public int HoldoutMaxPercent
+        {
+            get { return Body.holdoutMaxPercent; } set { Body.holdoutMaxPercent = value; }
+        }
+
+        /// <summary>The holdout seed.</summary>
+        public long HoldoutSeed
+        {
+            get { return Body.holdoutSeed; } set { Body.holdoutSeed = value; }
+        }
+
+        /// <summary>The language.</summary>
+        public int Language
+        {
+            get { return Body.language; } set { Body.language = value; }
+        }
+
+        /// <summary>The mining models.</summary>
+        public MiningModelCollection MiningModels
+        {
+            get { return Body.miningModels; }
+        }
+
+        /// <summary>The permissions.</summary>
+        public MiningStructurePermissionCollection Permissions
+        {
+            get { return Body.permissions; }
+        }
+
+        /// <summary>The source.</summary>
+        public Binding Source
+        {
+            get { return Body.source; } set { Body.source = value; }
+        }
+
+        /// <summary>The translations.</summary>
+        public TranslationCollection Translations
+        {
+            get { return Body.translations; }
+        }
+        #endregion
+
+        #region Copy
+        /// <summary>Makes a copy without an owner.</summary>
+        public MiningStructure Clone()
+        {
+            return CopyTo(new MiningStructure());
+        }
+
+        /// <summary>Copies the object, with its body, to the destination.</summary>
+        public MiningStructure CopyTo(MiningStructure obj)
+        {
+            CopyTo(obj, true);
+            return obj;
+        }
+
+        protected internal override MajorObject Clone(bool forceBodyLoading)
+        {
+            MajorObject obj = new MiningStructure();
+            CopyTo(obj, forceBodyLoading);
+            return obj;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+        #endregion
+
+        #region IMajorObject
+        void IMajorObject.CreateBody()
+        {
+            body = new MiningStructureBody(this);
+        }
+
+        bool IMajorObject.DependsOn(IMajorObject obj)
+        {
+            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
+        }
+
+        void IMajorObject.WriteRef(XmlWriter writer)
+        {
+            RefWrite(writer, "MiningStructureID");
+        }
+
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(MiningStructure); }
+        }
+
+        ObjectReference IMajorObject.ObjectReference
+        {
+            get { return ReferenceGet("MiningStructureID"); }
+        }
+
+        Database IMajorObject.ParentDatabase
+        {
+            get { return ParentDatabase; }
+        }
+
+        Server IMajorObject.ParentServer
+        {
+            get { return ParentServer; }
+        }
+
+        string IMajorObject.Path
+        {
+            get { return PathGet("MiningStructureID"); }
+        }
+        #endregion
+    }
+}

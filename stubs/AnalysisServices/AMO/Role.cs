@@ -1,0 +1,123 @@
+// Stand-in for the AMO core (Microsoft.AnalysisServices): Role, a role of a database or a server.
+namespace Microsoft.AnalysisServices
+{
+    using System;
+    using System.Collections;
+    using System.ComponentModel;
+    using System.Xml;
+    using System.Xml.Serialization;
+
+    /// <summary>A role of a database or a server.</summary>
+    public sealed class Role : MajorObject, IMajorObject, ICloneable
+    {
+        #region Fields
+        internal RoleMemberCollection members = new RoleMemberCollection();
+        #endregion
+
+        /// <summary>Creates an object without ID and name.</summary>
+        public Role()
+        {
+        }
+
+        /// <summary>Creates an object with the name; the ID is the name.</summary>
+        public Role(string name) : base(name)
+        {
+        }
+
+        /// <summary>Creates an object with the name and the ID.</summary>
+        public Role(string name, string id) : base(name, id)
+        {
+        }
+
+        #region Properties
+        /// <summary>The database the object lives in.</summary>
+        [Browsable(false), XmlIgnore]
+        public Database ParentDatabase
+        {
+            get { return AncestorGet<Database>(); }
+        }
+
+        /// <summary>The server the object lives on.</summary>
+        [Browsable(false), XmlIgnore]
+        public Server ParentServer
+        {
+            get { return AncestorGet<Server>(); }
+        }
+        /// <summary>The members.</summary>
+        public RoleMemberCollection Members
+        {
+            get { return members; }
+        }
+
+        #endregion
+
+        #region Copy
+        /// <summary>Makes a copy without an owner.</summary>
+        public Role Clone()
+        {
+            return CopyTo(new Role());
+        }
+
+        /// <summary>Copies the object, with its body, to the destination.</summary>
+        public Role CopyTo(Role obj)
+        {
+            CopyTo(obj, true);
+            return obj;
+        }
+
+        protected internal override MajorObject Clone(bool forceBodyLoading)
+        {
+            MajorObject obj = new Role();
+            CopyTo(obj, forceBodyLoading);
+            return obj;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+        #endregion
+
+        #region IMajorObject
+        void IMajorObject.CreateBody()
+        {
+            body = new MajorObjectBody(this);
+        }
+
+        bool IMajorObject.DependsOn(IMajorObject obj)
+        {
+            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
+        }
+
+        void IMajorObject.WriteRef(XmlWriter writer)
+        {
+            RefWrite(writer, "RoleID");
+        }
+
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(Role); }
+        }
+
+        ObjectReference IMajorObject.ObjectReference
+        {
+            get { return ReferenceGet("RoleID"); }
+        }
+
+        Database IMajorObject.ParentDatabase
+        {
+            get { return ParentDatabase; }
+        }
+
+        Server IMajorObject.ParentServer
+        {
+            get { return ParentServer; }
+        }
+
+        string IMajorObject.Path
+        {
+            get { return PathGet("RoleID"); }
+        }
+        #endregion
+    }
+}

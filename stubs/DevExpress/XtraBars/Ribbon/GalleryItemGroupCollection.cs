@@ -1,0 +1,14 @@
+// Stand-in for DevExpress.XtraBars.Ribbon.GalleryItemGroupCollection (DevExpress WinForms): the groups of a gallery.
+using System.Collections.ObjectModel;
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    public class GalleryItemGroupCollection : Collection<GalleryItemGroup>
+    {
+        public void AddRange(GalleryItemGroup[] aGroups)
+        {
+            foreach (GalleryItemGroup group in aGroups)
+                Add(group);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for DevExpress.XtraCharts.XYDiagramPaneBase (DevExpress WinForms): a pane of an XY diagram; panes share the height by Weight.
+namespace DevExpress.XtraCharts
+{
+    public class XYDiagramPaneBase
+    {
+        public XYDiagramPaneBase()
+        {
+            Weight = 1;
+        }
+
+        public string Name { get; set; }
+        public System.Drawing.Color BackColor { get; set; }
+        public double Weight { get; set; }
+    }
+}

@@ -1,0 +1,98 @@
+// Stand-in for DevExpress.XtraEditors.ButtonEdit (DevExpress WinForms): a TextEdit with the buttons of Properties.Buttons, built on System.Windows.Forms.Button.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+  public class ButtonEdit : TextEdit
+  {
+    private readonly List<Button> fButtonControls = new List<Button>();
+
+    public ButtonEdit() { PropertiesApply(); }
+
+    public event ButtonPressedEventHandler ButtonClick;
+    public event ButtonPressedEventHandler ButtonPressed;
+
+    public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
+
+    public override string EditorTypeName => "ButtonEdit";
+
+    protected virtual void OnButtonClick(ButtonPressedEventArgs aArgs)
+    {
+      Properties.RaiseButtonClick(aArgs);
+      ButtonClick?.Invoke(this, aArgs);
+    }
+
+    protected virtual void OnButtonPressed(ButtonPressedEventArgs aArgs)
+    {
+      Properties.RaiseButtonPressed(aArgs);
+      ButtonPressed?.Invoke(this, aArgs);
+    }
+
+    /// <summary>Presses a button as a click on it would.</summary>
+    public void PerformClick(EditorButton aButton)
+    {
+      ButtonPressedEventArgs lArgs = new ButtonPressedEventArgs(aButton);
+      OnButtonPressed(lArgs);
+      OnButtonClick(lArgs);
+    }
+
+    protected internal override void PropertiesApply()
+    {
+      base.PropertiesApply();
+      if (MaskBox == null || !(base.Properties is RepositoryItemButtonEdit)) return;
+      TextEditStyles lStyle = Properties.TextEditStyle;
+      MaskBox.ReadOnly = Properties.ReadOnly || lStyle == TextEditStyles.DisableTextEditor;
+      MaskBox.Visible = lStyle != TextEditStyles.HideTextEditor;
+      ButtonsBuild();
+    }
+
+    private void ButtonsBuild()
+    {
+      foreach (Button lControl in fButtonControls) { Controls.Remove(lControl); lControl.Dispose(); }
+      fButtonControls.Clear();
+      bool lFill = Properties.TextEditStyle == TextEditStyles.HideTextEditor;
+      foreach (EditorButton lButton in Properties.Buttons)
+      {
+        lButton.Changed -= EditorButtonChanged;
+        lButton.Changed += EditorButtonChanged;
+        if (!lButton.Visible) continue;
+        Button lControl = new Button
+        {
+          Dock = lButton.IsLeft ? DockStyle.Left : DockStyle.Right,
+          Width = lButton.Width > 0 ? lButton.Width : 18,
+          Text = lButton.Image != null ? string.Empty : lButton.Caption.Length > 0 ? lButton.Caption : ButtonTextGet(lButton),
+          Image = lButton.Image,
+          Enabled = lButton.Enabled && !Properties.ReadOnly,
+          Tag = lButton,
+          FlatStyle = FlatStyle.Flat,
+          TabStop = false,
+          Padding = Padding.Empty,
+          Margin = Padding.Empty
+        };
+        if (lFill && lButton.Caption.Length > 0) lControl.Width = TextRenderer.MeasureText(lButton.Caption, Font).Width + 10;
+        lControl.FlatAppearance.BorderSize = 0;
+        lControl.Click += (aSender, aArgs) => PerformClick((EditorButton)((Control)aSender).Tag);
+        fButtonControls.Add(lControl);
+        Controls.Add(lControl);
+      }
+      MaskBox.BringToFront();
+    }
+
+    /// <summary>The text of a button without caption or image.</summary>
+    protected virtual string ButtonTextGet(EditorButton aButton) => aButton.GlyphText;
+
+    private void EditorButtonChanged(object aSender, EventArgs aArgs) => PropertiesApply();
+
+    public override Size CalcBestSize()
+    {
+      Size lSize = base.CalcBestSize();
+      foreach (Button lControl in fButtonControls) lSize.Width += lControl.Width;
+      return lSize;
+    }
+  }
+}

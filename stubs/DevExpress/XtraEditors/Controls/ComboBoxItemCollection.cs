@@ -1,0 +1,9 @@
+// Stand-in for DevExpress.XtraEditors.Controls.ComboBoxItemCollection (DevExpress WinForms): the items of a ComboBoxEdit.
+using DevExpress.Utils;
+
+namespace DevExpress.XtraEditors.Controls
+{
+  public class ComboBoxItemCollection : DXCollection<object>
+  {
+  }
+}

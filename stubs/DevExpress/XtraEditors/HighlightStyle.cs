@@ -1,0 +1,5 @@
+// Stand-in for DevExpress.XtraEditors.HighlightStyle (DevExpress WinForms).
+namespace DevExpress.XtraEditors
+{
+  public enum HighlightStyle { Default, Standard, Skinned }
+}

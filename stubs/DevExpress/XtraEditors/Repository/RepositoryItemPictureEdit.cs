@@ -1,0 +1,15 @@
+// Stand-in for DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit (DevExpress WinForms): the settings of a PictureEdit.
+using DevExpress.XtraEditors.Controls;
+
+namespace DevExpress.XtraEditors.Repository
+{
+  public class RepositoryItemPictureEdit : RepositoryItem
+  {
+    private PictureSizeMode fSizeMode;
+
+    public bool ShowMenu { get; set; } = true;
+    public PictureSizeMode SizeMode { get => fSizeMode; set { fSizeMode = value; OnPropertiesChanged(); } }
+
+    public override string EditorTypeName => "PictureEdit";
+  }
+}

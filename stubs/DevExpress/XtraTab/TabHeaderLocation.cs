@@ -1,0 +1,5 @@
+// Stand-in for DevExpress.XtraTab.TabHeaderLocation (DevExpress WinForms).
+namespace DevExpress.XtraTab
+{
+  public enum TabHeaderLocation { Top, Bottom, Left, Right }
+}

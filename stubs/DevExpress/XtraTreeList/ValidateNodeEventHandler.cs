@@ -1,0 +1,5 @@
+// Stand-in for DevExpress.XtraTreeList.ValidateNodeEventHandler (DevExpress WinForms).
+namespace DevExpress.XtraTreeList
+{
+    public delegate void ValidateNodeEventHandler(object sender, ValidateNodeEventArgs e);
+}
