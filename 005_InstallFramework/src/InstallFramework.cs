@@ -252,6 +252,25 @@ namespace InstallFramework
     apWinNT = 2
   }
 
+  /// <summary>
+  /// Values of the metabase AppIsolated property of an application.
+  /// </summary>
+  public enum ADAppIsolated
+  {
+    /// Out of process, in its own pool.
+    aisHighIsolated = 1
+  }
+
+  /// <summary>
+  /// Bits of the metabase AccessFlags property of a virtual directory.
+  /// </summary>
+  [Flags]
+  public enum ADAccessFlags
+  {
+    afRead = 0x00000001,
+    afScript = 0x00000200
+  }
+
   public enum ADSchema
   {
     asApplicationPool = 0,

@@ -44,6 +44,9 @@ namespace InstallFramework
     /// or read.
     /// </summary>
     public const int MAPPING_OBJECT_SIZE = 2048;
+    public const int PAGE_ID_CANCEL = (int)WizardStepCommon.wsCancel;
+    public const int PAGE_ID_FINISH = (int)WizardStepCommon.wsFinish;
+    public const int PAGE_ID_SETUP = (int)WizardStepCommon.wsSetup;
     public const string PRJ_PATH_DBSCRIPTS = "DBScripts";
     public const string PRJ_PATH_INSTALL_ZIP = "InstallResources.Install.zip";
     /// <summary>

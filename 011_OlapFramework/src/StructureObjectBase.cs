@@ -192,10 +192,10 @@ OlapFramework.Olap.LocalCubes.Generation.Configuration.Source
                this._serverPersistence.Connect(this._ServerName);
 
             // Runs on every read of Server, so reading Server overwrites any ServerVersion loaded
-            // from settings. Major version 8 (for example "8.0.2039") maps to asvAS2000; every
-            // other major, such as "9.00.1399", maps to asvAS2005.
+            // from settings. Major version 8 (for example "8.0.2039") maps to as2000; every
+            // other major, such as "9.00.1399", maps to as2005.
             this._ServerVersion =
-               new Version(this._serverPersistence.Version).Major == 8 ? ASServerVersion.asvAS2000 : ASServerVersion.asvAS2005;
+               new Version(this._serverPersistence.Version).Major == 8 ? ASServerVersion.as2000 : ASServerVersion.as2005;
 
             return this._serverPersistence;
          }

@@ -10,6 +10,7 @@ using InstallFramework.Windows.Forms;
 
 using FrameworkBase;
 using FrameworkBase.Utils;
+using Log = FrameworkBase.Log;
 
 namespace InstallFramework.Utils
 {
@@ -96,7 +97,7 @@ namespace InstallFramework.Utils
         {
             try{
                 IISAuthFlags authflags = (IISAuthFlags)aSite.Properties[InstallFrameworkDefs.IISAttributes[IISAttribute.iaAuthFlags]].Value;
-                authflags = (IISAuthFlags)(aUseWinAuth ? ((int)authflags & 0xFFFFFFFE) | (int)IISAuthFlags.iafAuthNTLM : (int)authflags | (int)IISAuthFlags.iafBASIC);
+                authflags = (IISAuthFlags)(aUseWinAuth ? ((int)authflags & 0xFFFFFFFE) | (int)IISAuthFlags.iafAuthNTLM : (int)authflags | (int)IISAuthFlags.iafAuthBasic);
                 aSite.Properties[InstallFrameworkDefs.IISAttributes[IISAttribute.iaAuthFlags]].Value = authflags;
                 aSite.CommitChanges();
             }catch(Exception ex){

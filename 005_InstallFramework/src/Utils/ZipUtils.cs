@@ -3,8 +3,8 @@ using System.IO;
 using InstallFramework.Common;
 using InstallFramework.Common.EventArguments;
 using InstallFramework.Zip;
-using ZipLib.Zip;
-using ZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Checksum;
 using FrameworkBase.Utils;
 using FrameworkBase.Log;
 using InstallFramework.Exceptions;
@@ -34,9 +34,9 @@ namespace InstallFramework.Utils
     /// <param name="aFileName">Plana cesta vcetne nazvu souboru</param>
     private static void DirectoryTryCreate(String aFileName)
     {
-      // Only a backslash is searched for, so Decompress converts '/' first. A separator at index
+      // Only the directory separator is searched for, so Decompress converts '/' first. A separator at index
       // 0, or no separator at all, creates nothing.
-      int index = aFileName.LastIndexOf('\\');
+      int index = aFileName.LastIndexOf(Path.DirectorySeparatorChar);
       if (index > 0)
       {
         String directoryPath = aFileName.Substring(0, index);
@@ -129,7 +129,7 @@ namespace InstallFramework.Utils
         while ((zipEntry = zipStream.GetNextEntry()) != null)
         {
           // Spojime jmeno a relativni cestu najeden soubor
-          String fileName = Path.Combine(aDirectoryName, zipEntry.Name).Replace('/', '\\');
+          String fileName = Path.Combine(aDirectoryName, zipEntry.Name).Replace('/', Path.DirectorySeparatorChar);
 
           // Entry names are joined with the target and use '/', which is turned into '\' for
           // DirectoryTryCreate. An entry outside the target is always logged. It throws unless

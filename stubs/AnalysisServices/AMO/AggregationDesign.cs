@@ -11,20 +11,28 @@ namespace Microsoft.AnalysisServices
     public sealed class AggregationDesign : MajorObject, IMajorObject, ICloneable
     {
         #region Fields
-        internal AggregationCollection aggregations = new AggregationCollection(this);
-        internal AggregationDesignDimensionCollection dimensions = new AggregationDesignDimensionCollection(this);
+        internal AggregationCollection aggregations;
+        internal AggregationDesignDimensionCollection dimensions;
         internal long estimatedRows = 0;
         internal double estimatedPerformanceGain = 0;
         #endregion
 
+        private void Initialize()
+        {
+            aggregations = new AggregationCollection(this);
+            dimensions = new AggregationDesignDimensionCollection(this);
+        }
+
         /// <summary>Creates an object without ID and name.</summary>
         public AggregationDesign()
         {
+            Initialize();
         }
 
         /// <summary>Creates an object with the name and the ID.</summary>
         public AggregationDesign(string name, string id) : base(name, id)
         {
+            Initialize();
         }
 
         #region Properties
@@ -34,6 +42,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (MeasureGroup)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal MeasureGroup ParentOrNull
+        {
+            get { return (MeasureGroup)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal MeasureGroup ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(MeasureGroup));
+                }
+                return (MeasureGroup)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase

@@ -4,10 +4,10 @@ namespace Microsoft.AnalysisServices
     using System;
 
     /// <summary>The translations of a dimension attribute.</summary>
-    public sealed class AttributeTranslationCollection : ModelComponentCollection
+    public sealed class AttributeTranslationCollection : TranslationCollection
     {
         /// <summary>Creates the collection owned by the parent.</summary>
-        internal AttributeTranslationCollection(DimensionAttribute parent) : base(parent)
+        internal AttributeTranslationCollection(IModelComponent parent) : base(parent)
         {
         }
 
@@ -18,11 +18,9 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>Makes the translation for the language and adds it.</summary>
-        public AttributeTranslation Add(int language)
+        public new AttributeTranslation Add(int language)
         {
-            AttributeTranslation item = new AttributeTranslation(language);
-            base.Add(item);
-            return item;
+            return (AttributeTranslation)base.Add(language);
         }
 
         /// <summary>The translation at the index.</summary>
@@ -32,7 +30,7 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>The translation for the language, or null.</summary>
-        public AttributeTranslation FindByLanguage(int language)
+        public new AttributeTranslation FindByLanguage(int language)
         {
             return (AttributeTranslation)GetItem(language.ToString(System.Globalization.CultureInfo.InvariantCulture), false, null);
         }

@@ -2,9 +2,10 @@
 namespace Microsoft.AnalysisServices
 {
     using System;
+    using System.ComponentModel;
 
     /// <summary>The base of the bindings that say where an object reads its data.</summary>
-    public abstract class Binding : ICloneable
+    public abstract class Binding : Component, ICloneable
     {
         #region Fields
         internal IModelComponent owner;

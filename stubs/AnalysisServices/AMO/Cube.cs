@@ -32,6 +32,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (Database)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal Database ParentOrNull
+        {
+            get { return (Database)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal Database ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(Database));
+                }
+                return (Database)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase
@@ -187,6 +206,17 @@ namespace Microsoft.AnalysisServices
         {
             get { return Body.visible; } set { Body.visible = value; }
         }
+        /// <summary>The data source view the cube reads, or null.</summary>
+        [Browsable(false), XmlIgnore]
+        public DataSourceView DataSourceView
+        {
+            get
+            {
+                Database database = ParentOrNull;
+                return database == null || Source == null ? null : database.DataSourceViews.Find(Source.DataSourceViewID);
+            }
+        }
+
         #endregion
 
         #region Copy

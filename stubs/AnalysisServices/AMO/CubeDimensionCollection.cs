@@ -17,20 +17,6 @@ namespace Microsoft.AnalysisServices
             return base.Add(item);
         }
 
-        /// <summary>Makes an item with a new ID and the name, and adds it.</summary>
-        public CubeDimension Add(string name)
-        {
-            return Add(name, GetNewID(name));
-        }
-
-        /// <summary>Makes an item with the name and the ID, and adds it.</summary>
-        public CubeDimension Add(string name, string id)
-        {
-            CubeDimension item = new CubeDimension(name, id);
-            base.Add(item);
-            return item;
-        }
-
         /// <summary>Tells whether the item is in the collection.</summary>
         public bool Contains(CubeDimension item)
         {

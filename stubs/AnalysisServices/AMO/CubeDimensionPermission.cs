@@ -100,6 +100,20 @@ namespace Microsoft.AnalysisServices
             }
         }
 
+        /// <summary>The database dimension of the cube dimension; an exception when it is missing.</summary>
+        internal Dimension DimensionOrException
+        {
+            get
+            {
+                CubePermission permission = Parent;
+                if (permission == null || permission.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(Cube));
+                }
+                return permission.Parent.Dimensions[cubeDimensionID].DimensionOrException;
+            }
+        }
+
         /// <summary>Checks the attribute permissions.</summary>
         public override bool Validate(ValidationErrorCollection errors, bool includeDetailedErrors, ServerEdition serverEdition)
         {

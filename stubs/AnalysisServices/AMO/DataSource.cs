@@ -18,17 +18,24 @@ namespace Microsoft.AnalysisServices
         internal IsolationLevel isolation = IsolationLevel.ReadCommitted;
         internal int maxActiveConnections = 10;
         internal TimeSpan timeout = TimeSpan.Zero;
-        internal DataSourcePermissionCollection dataSourcePermissions = new DataSourcePermissionCollection(this);
+        internal DataSourcePermissionCollection dataSourcePermissions;
         #endregion
+
+        private void Initialize()
+        {
+            dataSourcePermissions = new DataSourcePermissionCollection(this);
+        }
 
         /// <summary>Creates an object without ID and name.</summary>
         protected DataSource()
         {
+            Initialize();
         }
 
         /// <summary>Creates an object with the name and the ID.</summary>
         protected DataSource(string name, string id) : base(name, id)
         {
+            Initialize();
         }
 
         #region Properties
@@ -38,6 +45,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (Database)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal Database ParentOrNull
+        {
+            get { return (Database)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal Database ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(Database));
+                }
+                return (Database)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase

@@ -27,6 +27,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (DataSource)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal DataSource ParentOrNull
+        {
+            get { return (DataSource)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal DataSource ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(DataSource));
+                }
+                return (DataSource)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase

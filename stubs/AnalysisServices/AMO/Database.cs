@@ -32,6 +32,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (Server)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal Server ParentOrNull
+        {
+            get { return (Server)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal Server ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(Server));
+                }
+                return (Server)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase

@@ -11,10 +11,10 @@ namespace Microsoft.AnalysisServices
     public sealed class Dimension : ProcessableMajorObject, IMajorObject, ICloneable
     {
         #region Fields
-        internal DimensionAttributeCollection attributes = new DimensionAttributeCollection(this);
-        internal HierarchyCollection hierarchies = new HierarchyCollection(this);
-        internal TranslationCollection translations = new TranslationCollection(this);
-        internal DimensionPermissionCollection dimensionPermissions = new DimensionPermissionCollection(this);
+        internal DimensionAttributeCollection attributes;
+        internal HierarchyCollection hierarchies;
+        internal TranslationCollection translations;
+        internal DimensionPermissionCollection dimensionPermissions;
         internal DimensionType type = DimensionType.Regular;
         internal Binding source;
         internal string dataSourceViewID;
@@ -26,19 +26,30 @@ namespace Microsoft.AnalysisServices
         internal string miningModelID;
         #endregion
 
+        private void Initialize()
+        {
+            attributes = new DimensionAttributeCollection(this);
+            hierarchies = new HierarchyCollection(this);
+            translations = new TranslationCollection(this);
+            dimensionPermissions = new DimensionPermissionCollection(this);
+        }
+
         /// <summary>Creates an object without ID and name.</summary>
         public Dimension()
         {
+            Initialize();
         }
 
         /// <summary>Creates an object with the name; the ID is the name.</summary>
         public Dimension(string name) : base(name)
         {
+            Initialize();
         }
 
         /// <summary>Creates an object with the name and the ID.</summary>
         public Dimension(string name, string id) : base(name, id)
         {
+            Initialize();
         }
 
         #region Properties
@@ -48,6 +59,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (Database)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal Database ParentOrNull
+        {
+            get { return (Database)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal Database ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(Database));
+                }
+                return (Database)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase
@@ -177,6 +207,28 @@ namespace Microsoft.AnalysisServices
                     }
                 }
                 return false;
+            }
+        }
+
+        /// <summary>The mining model a data-mining dimension is built on, or null.</summary>
+        internal MiningModel MiningModelOrNull
+        {
+            get
+            {
+                Database database = ParentOrNull;
+                if (database == null || miningModelID == null)
+                {
+                    return null;
+                }
+                foreach (MiningStructure structure in database.MiningStructures)
+                {
+                    MiningModel model = structure.MiningModels.Find(miningModelID);
+                    if (model != null)
+                    {
+                        return model;
+                    }
+                }
+                return null;
             }
         }
 

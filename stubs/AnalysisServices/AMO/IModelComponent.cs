@@ -13,6 +13,8 @@ namespace Microsoft.AnalysisServices
         ModelComponentCollection ParentCollection { get; }
         /// <summary>The name shown to the user.</summary>
         string FriendlyName { get; }
+        /// <summary>The friendly names from the top owner down to this object.</summary>
+        string FriendlyPath { get; }
         /// <summary>The key of this object in its collection.</summary>
         string KeyForCollection { get; }
         /// <summary>Checks the object, adding what is wrong to the collection.</summary>

@@ -7,7 +7,7 @@ namespace Microsoft.AnalysisServices
     using System.Xml.Serialization;
 
     /// <summary>
-    /// A major object: ID and name, a body of properties made on first use, and Update/Refresh/Drop,
+    /// A major object: ID and name, a body of properties made on first use, and Update and Drop,
     /// which go to the server the object belongs to.
     /// </summary>
     public abstract class MajorObject : NamedComponent
@@ -61,19 +61,6 @@ namespace Microsoft.AnalysisServices
             get { return internalState; }
         }
 
-        /// <summary>When the object was made on the server.</summary>
-        [Browsable(false), XmlIgnore]
-        public DateTime CreatedTimestamp
-        {
-            get { return Body.createdTimestamp; }
-        }
-
-        /// <summary>When the object's definition was last changed on the server.</summary>
-        [Browsable(false), XmlIgnore]
-        public DateTime LastSchemaUpdate
-        {
-            get { return Body.lastSchemaUpdate; }
-        }
         #endregion
 
         #region Methods
@@ -168,25 +155,7 @@ namespace Microsoft.AnalysisServices
         /// <summary>Sends the object's definition to the server.</summary>
         public void Update()
         {
-            Update(UpdateOptions.Default);
-        }
-
-        /// <summary>Sends the object's definition to the server, with or without its children.</summary>
-        public void Update(UpdateOptions options)
-        {
-            ServerOrException.ObjectUpdate(this, options);
-        }
-
-        /// <summary>Reads the object's definition again from the server.</summary>
-        public void Refresh()
-        {
-            ServerOrException.ObjectRefresh(this);
-        }
-
-        /// <summary>Drops the object on the server and removes it from its collection.</summary>
-        public void Drop()
-        {
-            Drop(DropOptions.Default);
+            ServerOrException.ObjectUpdate(this);
         }
 
         /// <summary>Drops the object on the server; the options say what happens to its dependents.</summary>

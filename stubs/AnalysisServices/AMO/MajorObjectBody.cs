@@ -1,15 +1,11 @@
 // Stand-in for the AMO core (Microsoft.AnalysisServices): MajorObjectBody, the holder of a major object's properties.
 namespace Microsoft.AnalysisServices
 {
-    using System;
-
     /// <summary>Holds the properties of a major object apart from its ID and name, so that they can be loaded later.</summary>
     internal class MajorObjectBody
     {
         #region Fields
         public MajorObject owner;
-        public DateTime createdTimestamp;
-        public DateTime lastSchemaUpdate;
         public TranslationCollection translations;
         #endregion
 

@@ -11,11 +11,11 @@ namespace Microsoft.AnalysisServices
     public sealed class MeasureGroup : ProcessableMajorObject, IMajorObject, ICloneable
     {
         #region Fields
-        internal MeasureCollection measures = new MeasureCollection(this);
-        internal MeasureGroupDimensionCollection dimensions = new MeasureGroupDimensionCollection(this);
-        internal PartitionCollection partitions = new PartitionCollection(this);
-        internal AggregationDesignCollection aggregationDesigns = new AggregationDesignCollection(this);
-        internal TranslationCollection translations = new TranslationCollection(this);
+        internal MeasureCollection measures;
+        internal MeasureGroupDimensionCollection dimensions;
+        internal PartitionCollection partitions;
+        internal AggregationDesignCollection aggregationDesigns;
+        internal TranslationCollection translations;
         internal MeasureGroupType type = MeasureGroupType.Regular;
         internal ErrorConfiguration errorConfiguration;
         internal StorageMode storageMode = StorageMode.Molap;
@@ -27,19 +27,31 @@ namespace Microsoft.AnalysisServices
         internal bool ignoreUnrelatedDimensions = true;
         #endregion
 
+        private void Initialize()
+        {
+            measures = new MeasureCollection(this);
+            dimensions = new MeasureGroupDimensionCollection(this);
+            partitions = new PartitionCollection(this);
+            aggregationDesigns = new AggregationDesignCollection(this);
+            translations = new TranslationCollection(this);
+        }
+
         /// <summary>Creates an object without ID and name.</summary>
         public MeasureGroup()
         {
+            Initialize();
         }
 
         /// <summary>Creates an object with the name; the ID is the name.</summary>
         public MeasureGroup(string name) : base(name)
         {
+            Initialize();
         }
 
         /// <summary>Creates an object with the name and the ID.</summary>
         public MeasureGroup(string name, string id) : base(name, id)
         {
+            Initialize();
         }
 
         #region Properties

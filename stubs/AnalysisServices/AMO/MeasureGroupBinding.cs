@@ -36,6 +36,37 @@ namespace Microsoft.AnalysisServices
             set { dataSourceID = Utils.Trim(value); }
         }
 
+        /// <summary>Adds an error for an unset or unknown data source, cube or measure group.</summary>
+        internal void Validate(ModelComponent obj, string propertyName, Database parentDatabase, ValidationErrorCollection errors, ServerEdition serverEdition)
+        {
+            if (dataSourceID == null)
+            {
+                errors.Add(obj, ValidationSR.BindingProperty_UnspecifiedReference(propertyName, SR.DataSource));
+            }
+            else if (dataSourceID != "." && parentDatabase != null && !parentDatabase.DataSources.Contains(dataSourceID))
+            {
+                errors.Add(obj, ValidationSR.BindingProperty_UnknownReference(propertyName, SR.DataSource, dataSourceID));
+            }
+            if (cubeID == null)
+            {
+                errors.Add(obj, ValidationSR.BindingProperty_UnspecifiedReference(propertyName, SR.Cube));
+                return;
+            }
+            Cube cube = dataSourceID == "." && parentDatabase != null ? parentDatabase.Cubes.Find(cubeID) : null;
+            if (dataSourceID == "." && parentDatabase != null && cube == null)
+            {
+                errors.Add(obj, ValidationSR.BindingProperty_UnknownReference(propertyName, SR.Cube, cubeID));
+            }
+            if (measureGroupID == null)
+            {
+                errors.Add(obj, ValidationSR.BindingProperty_UnspecifiedReference(propertyName, SR.MeasureGroup));
+            }
+            else if (cube != null && !cube.MeasureGroups.Contains(measureGroupID))
+            {
+                errors.Add(obj, ValidationSR.BindingProperty_UnknownReference(propertyName, SR.MeasureGroup, measureGroupID));
+            }
+        }
+
         /// <summary>Makes a copy without an owner.</summary>
         public override Binding Clone()
         {

@@ -13,20 +13,28 @@ namespace Microsoft.AnalysisServices
         #region Fields
         internal string algorithm;
         internal AlgorithmParameterCollection algorithmParameters = new AlgorithmParameterCollection();
-        internal MiningModelColumnCollection columns = new MiningModelColumnCollection(this);
-        internal TranslationCollection translations = new TranslationCollection(this);
+        internal MiningModelColumnCollection columns;
+        internal TranslationCollection translations;
         internal string filter;
         internal bool allowDrillThrough = false;
         #endregion
 
+        private void Initialize()
+        {
+            columns = new MiningModelColumnCollection(this);
+            translations = new TranslationCollection(this);
+        }
+
         /// <summary>Creates an object without ID and name.</summary>
         public MiningModel()
         {
+            Initialize();
         }
 
         /// <summary>Creates an object with the name and the ID.</summary>
         public MiningModel(string name, string id) : base(name, id)
         {
+            Initialize();
         }
 
         #region Properties
@@ -36,6 +44,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (MiningStructure)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal MiningStructure ParentOrNull
+        {
+            get { return (MiningStructure)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal MiningStructure ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(MiningStructure));
+                }
+                return (MiningStructure)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase
@@ -83,6 +110,43 @@ namespace Microsoft.AnalysisServices
         public bool AllowDrillThrough
         {
             get { return allowDrillThrough; } set { allowDrillThrough = value; }
+        }
+
+        /// <summary>The key column of the model, or null.</summary>
+        [Browsable(false), XmlIgnore]
+        public MiningModelColumn KeyColumn
+        {
+            get
+            {
+                foreach (MiningModelColumn column in columns)
+                {
+                    if (column.IsKey)
+                    {
+                        return column;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>The model column (nested ones included) built on the structure column, or null.</summary>
+        internal MiningModelColumn FindRelatedColumn(MiningStructureColumn structureColumn)
+        {
+            foreach (MiningModelColumn column in columns)
+            {
+                if (Utils.AreIDsEqual(column.SourceColumnID, structureColumn.ID))
+                {
+                    return column;
+                }
+                foreach (MiningModelColumn nested in column.Columns)
+                {
+                    if (Utils.AreIDsEqual(nested.SourceColumnID, structureColumn.ID))
+                    {
+                        return nested;
+                    }
+                }
+            }
+            return null;
         }
 
         #endregion

@@ -27,6 +27,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (Database)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal Database ParentOrNull
+        {
+            get { return (Database)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal Database ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(Database));
+                }
+                return (Database)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase
@@ -122,6 +141,55 @@ namespace Microsoft.AnalysisServices
         {
             get { return Body.translations; }
         }
+        /// <summary>The data source view the structure reads (when bound to one), or null.</summary>
+        [Browsable(false), XmlIgnore]
+        public DataSourceView DataSourceView
+        {
+            get
+            {
+                DataSourceViewBinding binding = Source as DataSourceViewBinding;
+                Database database = ParentOrNull;
+                return binding == null || database == null ? null : database.DataSourceViews.Find(binding.DataSourceViewID);
+            }
+        }
+
+        /// <summary>The schema of the data source view the structure reads, or null.</summary>
+        internal System.Data.DataSet SourceSchema
+        {
+            get { return DataSourceView == null ? null : DataSourceView.Schema; }
+        }
+
+        /// <summary>The cube dimension the structure reads (when bound to one), or null.</summary>
+        [Browsable(false), XmlIgnore]
+        public CubeDimension SourceCubeDimension
+        {
+            get { return Source is CubeDimensionBinding ? BindingResolver.GetCubeDimension(this, Source) : null; }
+        }
+
+        /// <summary>The cube the structure reads (when bound to a cube dimension), or null.</summary>
+        [Browsable(false), XmlIgnore]
+        public Cube SourceCube
+        {
+            get { return Source is CubeDimensionBinding ? BindingResolver.GetCube(this, Source) : null; }
+        }
+
+        /// <summary>The key column, or null.</summary>
+        internal ScalarMiningStructureColumn PrimaryKeyColumn
+        {
+            get
+            {
+                foreach (MiningStructureColumn column in Columns)
+                {
+                    ScalarMiningStructureColumn scalar = column as ScalarMiningStructureColumn;
+                    if (scalar != null && scalar.IsKey)
+                    {
+                        return scalar;
+                    }
+                }
+                return null;
+            }
+        }
+
         #endregion
 
         #region Copy

@@ -4,6 +4,7 @@ namespace Microsoft.AnalysisServices
     using System;
     using System.Collections;
     using System.ComponentModel;
+    using System.ComponentModel.Design;
     using System.Xml.Serialization;
 
     /// <summary>The base of every object of the model: parent, owning collection, annotations and validation.</summary>
@@ -54,6 +55,13 @@ namespace Microsoft.AnalysisServices
         /// <summary>The key of this object in its collection.</summary>
         protected internal abstract string KeyForCollection { get; }
 
+        /// <summary>The friendly names from the top owner down to this object.</summary>
+        [Browsable(false), XmlIgnore]
+        public string FriendlyPath
+        {
+            get { return Parent == null ? FriendlyName : SR.FriendlyPath(Parent.FriendlyPath, FriendlyName); }
+        }
+
         string IModelComponent.FriendlyName { get { return FriendlyName; } }
         string IModelComponent.KeyForCollection { get { return KeyForCollection; } }
 
@@ -90,6 +98,36 @@ namespace Microsoft.AnalysisServices
         public virtual Hashtable GetReferences(Hashtable references, bool forMajorChildrenAlso)
         {
             return references == null ? new Hashtable() : references;
+        }
+
+        /// <summary>Registers the object in the designer's container.</summary>
+        internal virtual void AddToContainer(IContainer container)
+        {
+            container.Add(this);
+        }
+
+        /// <summary>Takes the object out of the designer's container.</summary>
+        internal virtual void RemoveFromContainer(IContainer container)
+        {
+            container.Remove(this);
+        }
+
+        /// <summary>The design-time setting under the name and path, from the designer's dictionary service; the default without one.</summary>
+        internal object GetConfigurationValue(string name, string[] path, object defaultValue)
+        {
+            IDictionaryService service = Site == null ? null : (IDictionaryService)Site.GetService(typeof(IDictionaryService));
+            object value = service == null ? null : service.GetValue(name + "/" + string.Join("/", path));
+            return value == null ? defaultValue : value;
+        }
+
+        /// <summary>Keeps the design-time setting under the name and path in the designer's dictionary service, when there is one.</summary>
+        internal void SetConfigurationValue(string name, string[] path, object value)
+        {
+            IDictionaryService service = Site == null ? null : (IDictionaryService)Site.GetService(typeof(IDictionaryService));
+            if (service != null)
+            {
+                service.SetValue(name + "/" + string.Join("/", path), value);
+            }
         }
 
         /// <summary>Called before the object leaves its collection.</summary>

@@ -70,12 +70,24 @@ namespace Microsoft.AnalysisServices
         /// <summary>Adds the item at the end; returns its index.</summary>
         public int Add(ModelComponent item)
         {
-            Insert(items.Count, item);
+            return Add(item, true);
+        }
+
+        /// <summary>Adds the item at the end; with updateDependents the objects that follow it are brought in step.</summary>
+        public int Add(ModelComponent item, bool updateDependents)
+        {
+            Insert(items.Count, item, updateDependents);
             return items.Count - 1;
         }
 
         /// <summary>Inserts the item at the index.</summary>
         public void Insert(int index, ModelComponent item)
+        {
+            Insert(index, item, true);
+        }
+
+        /// <summary>Inserts the item at the index; with updateDependents the objects that follow it are brought in step.</summary>
+        public void Insert(int index, ModelComponent item, bool updateDependents)
         {
             string error;
             if (!CanAdd(item, out error))
@@ -84,7 +96,10 @@ namespace Microsoft.AnalysisServices
             }
             items.Insert(index, item);
             item.SetParentCollection(this);
-            item.AfterInsert(index);
+            if (updateDependents)
+            {
+                item.AfterInsert(index);
+            }
         }
 
         /// <summary>Removes all items.</summary>
@@ -97,7 +112,7 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>Tells whether the item is in the collection.</summary>
-        public bool Contains(ModelComponent item)
+        public bool Contains(IModelComponent item)
         {
             return items.Contains(item);
         }
@@ -109,7 +124,7 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>The index of the item, or -1.</summary>
-        public int IndexOf(ModelComponent item)
+        public int IndexOf(IModelComponent item)
         {
             return items.IndexOf(item);
         }
@@ -125,6 +140,12 @@ namespace Microsoft.AnalysisServices
                 }
             }
             return -1;
+        }
+
+        /// <summary>The item with the key, or null.</summary>
+        protected ModelComponent GetItem(string key)
+        {
+            return GetItem(key, false, null);
         }
 
         /// <summary>The item with the key; null or an exception when there is none.</summary>
@@ -143,7 +164,7 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>Moves the item to the index.</summary>
-        public void Move(ModelComponent item, int toIndex)
+        public void Move(IModelComponent item, int toIndex)
         {
             int fromIndex = items.IndexOf(item);
             if (fromIndex < 0)
@@ -174,22 +195,49 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>Removes the item; with cleanUp its references are cleared too.</summary>
-        public void Remove(ModelComponent item, bool cleanUp)
+        public void Remove(IModelComponent item, bool cleanUp)
+        {
+            Remove((ModelComponent)item, cleanUp, true);
+        }
+
+        /// <summary>Removes the item; without updateDependents the objects that follow it are left as they are.</summary>
+        public void Remove(ModelComponent item, bool cleanUp, bool updateDependents)
         {
             int index = items.IndexOf(item);
             if (index < 0)
             {
                 throw new ArgumentException(SR.Collections_RemoveInexistentObject(GetType().Name), "item");
             }
-            item.BeforeRemove(cleanUp);
+            if (updateDependents)
+            {
+                item.BeforeRemove(cleanUp);
+            }
             items.RemoveAt(index);
             item.SetParentCollection(null);
+        }
+
+        /// <summary>Removes the item with the key.</summary>
+        public void Remove(string key)
+        {
+            Remove(GetItem(key, true, null), true);
         }
 
         /// <summary>Removes the item with the key.</summary>
         public void Remove(string key, bool cleanUp)
         {
             Remove(GetItem(key, true, null), cleanUp);
+        }
+
+        /// <summary>Removes the item with the key; without updateDependents the objects that follow it are left as they are.</summary>
+        public void Remove(string key, bool cleanUp, bool updateDependents)
+        {
+            Remove(GetItem(key, true, null), cleanUp, updateDependents);
+        }
+
+        /// <summary>Removes the item at the index.</summary>
+        public void RemoveAt(int index, bool cleanUp)
+        {
+            Remove((ModelComponent)items[index], cleanUp);
         }
 
         /// <summary>Removes the item with cleanUp.</summary>

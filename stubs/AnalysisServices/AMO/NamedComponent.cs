@@ -19,6 +19,11 @@ namespace Microsoft.AnalysisServices
         {
         }
 
+        /// <summary>Creates an object with the name; the ID is the name.</summary>
+        protected NamedComponent(string name) : this(name, name)
+        {
+        }
+
         /// <summary>Creates an object with the name and the ID.</summary>
         protected NamedComponent(string name, string id)
         {

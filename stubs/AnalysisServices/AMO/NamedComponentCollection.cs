@@ -14,6 +14,12 @@ namespace Microsoft.AnalysisServices
         /// <summary>Tells whether the ID is free and well formed.</summary>
         public virtual bool IsValidID(string id, out string error)
         {
+            return IsValidID(id, ItemsType, out error);
+        }
+
+        /// <summary>Tells whether the ID is free and well formed for an item of the type.</summary>
+        protected bool IsValidID(string id, Type type, out string error)
+        {
             error = null;
             if (id == null || id.Trim().Length == 0)
             {
@@ -31,13 +37,17 @@ namespace Microsoft.AnalysisServices
         /// <summary>Tells whether the name is free and well formed.</summary>
         public virtual bool IsValidName(string name, out string error)
         {
-            error = null;
-            if (name == null || name.Trim().Length == 0)
+            return IsValidName(name, ItemsType, out error);
+        }
+
+        /// <summary>Tells whether the name is free and well formed for an item of the type.</summary>
+        protected bool IsValidName(string name, Type type, out string error)
+        {
+            if (!Utils.IsSyntacticallyValidName(name, type, out error))
             {
-                error = SR.Collections_KeyIsNull("Name", ItemsType.Name);
                 return false;
             }
-            if (BaseGetByName(name, false) != null)
+            if (ContainsName(name))
             {
                 error = SR.Collections_NameIsNotUnique(name, ItemsType.Name);
                 return false;
@@ -59,6 +69,18 @@ namespace Microsoft.AnalysisServices
                 return false;
             }
             return true;
+        }
+
+        /// <summary>Tells whether an item has the name (case does not count).</summary>
+        public bool ContainsName(string name)
+        {
+            return BaseGetByName(name, false) != null;
+        }
+
+        /// <summary>The item with the name, or null.</summary>
+        protected NamedComponent BaseGetByName(string name)
+        {
+            return BaseGetByName(name, false);
         }
 
         /// <summary>The item with the name; null or an exception when there is none.</summary>

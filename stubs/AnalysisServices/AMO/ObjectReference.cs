@@ -33,6 +33,21 @@ namespace Microsoft.AnalysisServices
         public string CubePermissionID { get { return this["CubePermissionID"]; } set { this["CubePermissionID"] = value; } }
         public string MiningStructurePermissionID { get { return this["MiningStructurePermissionID"]; } set { this["MiningStructurePermissionID"] = value; } }
 
+        /// <summary>The reference as an Object element holding the ID elements.</summary>
+        internal string Serialize()
+        {
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.OmitXmlDeclaration = true;
+            using (XmlWriter writer = XmlWriter.Create(text, settings))
+            {
+                writer.WriteStartElement("Object");
+                Write(writer);
+                writer.WriteEndElement();
+            }
+            return text.ToString();
+        }
+
         /// <summary>Writes the ID elements in their order.</summary>
         internal void Write(XmlWriter writer)
         {

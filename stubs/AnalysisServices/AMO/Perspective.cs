@@ -32,6 +32,25 @@ namespace Microsoft.AnalysisServices
         {
             get { return (Cube)base.Parent; }
         }
+        /// <summary>The owner, or null.</summary>
+        internal Cube ParentOrNull
+        {
+            get { return (Cube)base.Parent; }
+        }
+
+        /// <summary>The owner; an exception when there is none.</summary>
+        internal Cube ParentOrException
+        {
+            get
+            {
+                if (base.Parent == null)
+                {
+                    throw Utils.CreateParentMissingException(this, typeof(Cube));
+                }
+                return (Cube)base.Parent;
+            }
+        }
+
         /// <summary>The database the object lives in.</summary>
         [Browsable(false), XmlIgnore]
         public Database ParentDatabase

@@ -15,6 +15,12 @@ namespace Microsoft.AnalysisServices
         {
         }
 
+        /// <summary>Creates the notification for the query.</summary>
+        public QueryNotification(string query)
+        {
+            this.query = query;
+        }
+
         /// <summary>The query polled.</summary>
         public string Query
         {

@@ -31,6 +31,17 @@ namespace Microsoft.AnalysisServices
             set { intermediateGranularityAttributeID = Utils.Trim(value); }
         }
 
+        /// <summary>The cube attribute of the intermediate dimension the join uses, or null.</summary>
+        internal CubeAttribute IntermediateGranularityAttributeOrNull
+        {
+            get
+            {
+                Cube cube = ParentCubeOrNull;
+                CubeDimension dimension = cube == null ? null : cube.Dimensions.Find(intermediateCubeDimensionID);
+                return dimension == null ? null : dimension.Attributes.Find(intermediateGranularityAttributeID);
+            }
+        }
+
         /// <summary>Whether the join is stored.</summary>
         public ReferenceDimensionMaterialization Materialization
         {

@@ -4,7 +4,7 @@ namespace Microsoft.AnalysisServices
     using System;
 
     /// <summary>The translations of an object.</summary>
-    public sealed class TranslationCollection : ModelComponentCollection
+    public class TranslationCollection : ModelComponentCollection
     {
         /// <summary>Creates the collection owned by the parent.</summary>
         internal TranslationCollection(IModelComponent parent) : base(parent)
@@ -20,7 +20,7 @@ namespace Microsoft.AnalysisServices
         /// <summary>Makes the translation for the language and adds it.</summary>
         public Translation Add(int language)
         {
-            Translation item = new Translation(language);
+            Translation item = ItemsType == typeof(Translation) ? new Translation(language) : new AttributeTranslation(language);
             base.Add(item);
             return item;
         }

@@ -15,6 +15,8 @@ namespace OlapFramework.AdomdClient.Server
         internal short DimensionType;
         /// <summary>Position of the dimension's column in the fact rows; -1 for [Measures].</summary>
         internal int FactIndex = -1;
+        /// <summary>Position in the cube's hierarchies, the index of the hierarchy's member in a cell coordinate.</summary>
+        internal int Index;
         internal ServerMember AllMember;
         internal readonly List<ServerLevel> Levels = new List<ServerLevel>();
         internal readonly List<ServerMember> Members = new List<ServerMember>();
@@ -49,7 +51,7 @@ namespace OlapFramework.AdomdClient.Server
             member.Hierarchy = this;
             member.Parent = parent;
             member.Level = Levels[levelIndex];
-            member.UniqueName = IsMeasures ? UniqueName + ".[" + name + "]" : AllMember == null ? UniqueName + ".[" + name + "]" : UniqueName + ".&[" + key + "]";
+            member.UniqueName = IsMeasures || key == null ? UniqueName + ".[" + name + "]" : member.Level.UniqueName + ".&[" + key + "]";
             if (parent != null)
             {
                 parent.Children.Add(member);

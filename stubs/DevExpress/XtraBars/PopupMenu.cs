@@ -2,10 +2,11 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using DevExpress.Utils.Menu;
 
 namespace DevExpress.XtraBars
 {
-    public class PopupMenu : Component
+    public class PopupMenu : Component, IDXDropDownControl
     {
         private ContextMenuStrip mMenu;
 
@@ -74,6 +75,11 @@ namespace DevExpress.XtraBars
                 MenuFill();
             }
             mMenu.Show(aScreenPoint);
+        }
+
+        void IDXDropDownControl.Show(Control aOwner, Point aScreenPoint)
+        {
+            ShowPopup(aScreenPoint);
         }
 
         public virtual void HidePopup()

@@ -10,7 +10,7 @@ using DevExpress.XtraGrid.Views.Base;
 namespace DevExpress.XtraGrid
 {
     /// <summary>Shows its DataSource through its MainView in a DataGridView.</summary>
-    public class GridControl : EditorContainer
+    public class GridControl : EditorContainer, INavigatableControl
     {
         public const int InvalidRowHandle = int.MinValue;
         public const int NewItemRowHandle = int.MinValue + 1;

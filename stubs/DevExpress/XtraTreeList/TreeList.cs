@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils;
+using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Container;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList.Columns;
@@ -21,7 +22,7 @@ namespace DevExpress.XtraTreeList
     /// DataSource list (bound by KeyFieldName/ParentFieldName) or from an IVirtualTreeListData.
     /// The first visible column is the node text, further visible columns are drawn beside it.
     /// </summary>
-    public class TreeList : EditorContainer
+    public class TreeList : EditorContainer, INavigatableControl
     {
         /// <summary>A data source that gives children and cell values of its node objects.</summary>
         public interface IVirtualTreeListData
@@ -73,6 +74,7 @@ namespace DevExpress.XtraTreeList
         public event BeforeCollapseEventHandler BeforeCollapse;
         public event NodeEventHandler AfterCollapse;
         public event CellValueChangedEventHandler CellValueChanged;
+        public event CellValueChangedEventHandler CellValueChanging;
         public event CompareNodeValuesEventHandler CompareNodeValues;
         public event ValidateNodeEventHandler ValidateNode;
         public event InvalidNodeExceptionEventHandler InvalidNodeException;
@@ -288,6 +290,22 @@ namespace DevExpress.XtraTreeList
             if (point.X >= left - imageWidth) return new TreeListHitInfo(node, (treeNode.StateImageIndex >= 0 || stateWidth > 0) ? HitInfoType.StateImage : HitInfoType.SelectImage, null);
             if (point.X >= left - imageWidth - View.Indent && node.HasChildren) return new TreeListHitInfo(node, HitInfoType.Button, null);
             return new TreeListHitInfo(node, HitInfoType.RowIndent, null);
+        }
+
+        /// <summary>Shows an error of a column on the focused node, as its tooltip; a null column stands for the node.</summary>
+        public void SetColumnError(TreeListColumn aColumn, string aErrorText)
+        {
+            TreeListNode node = FocusedNode;
+            if (node == null) return;
+            string text = string.IsNullOrEmpty(aErrorText) ? string.Empty : ((aColumn == null) ? string.Empty : (aColumn.Caption ?? aColumn.FieldName) + ": ") + aErrorText;
+            node.TreeNode.ToolTipText = string.IsNullOrEmpty(node.TreeNode.ToolTipText) || string.IsNullOrEmpty(text) ? text : node.TreeNode.ToolTipText + Environment.NewLine + text;
+            View.ShowNodeToolTips = true;
+        }
+
+        public void ClearColumnErrors()
+        {
+            TreeListNode node = FocusedNode;
+            if (node != null) node.TreeNode.ToolTipText = string.Empty;
         }
 
         /// <summary>Lets a subclass choose the state image of a node; the index starts as the node's StateImageIndex.</summary>
@@ -684,6 +702,8 @@ namespace DevExpress.XtraTreeList
             if (node == null || aEventArgs.Label == null) return;
             TreeListColumn column = VisibleColumnsGet()[0];
             object oldValue = NodeValueGet(node, column);
+            CellValueChangedEventHandler changingHandler = CellValueChanging;
+            if (changingHandler != null) changingHandler(this, new CellValueChangedEventArgs(node, column, aEventArgs.Label));
             NodeValueSet(node, column, aEventArgs.Label);
             ValidateNodeEventArgs args = new ValidateNodeEventArgs(node);
             ValidateNodeEventHandler handler = ValidateNode;

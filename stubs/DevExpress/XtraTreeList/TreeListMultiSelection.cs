@@ -17,6 +17,12 @@ namespace DevExpress.XtraTreeList
             get { return (mTreeList.FocusedNode == null) ? 0 : 1; }
         }
 
+        /// <summary>Unselects the nodes, i.e. takes the focus off the focused one.</summary>
+        public void Clear()
+        {
+            mTreeList.FocusedNode = null;
+        }
+
         public TreeListNode this[int aIndex]
         {
             get { return (aIndex == 0) ? mTreeList.FocusedNode : null; }

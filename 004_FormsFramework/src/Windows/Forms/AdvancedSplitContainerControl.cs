@@ -28,8 +28,8 @@ namespace FormsFramework.Windows.Forms
     /// </summary>
     public new FixedPanelSplit FixedPanel
     {
-      get { return base.FixedPanel; }
-      set { base.FixedPanel = value; }
+      get { return (FixedPanelSplit)base.FixedPanel; }
+      set { base.FixedPanel = (DevExpress.XtraEditors.SplitFixedPanel)value; }
     }
 
     #endregion

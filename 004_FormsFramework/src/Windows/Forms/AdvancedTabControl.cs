@@ -204,11 +204,11 @@ namespace FormsFramework.Windows.Forms
     {
       get
       {
-        return base.ShowTabHeader;
+        return (TabHeaderShow)base.ShowTabHeader;
       }
       set
       {
-        base.ShowTabHeader = value;
+        base.ShowTabHeader = (DevExpress.Utils.DefaultBoolean)value;
       }
     }
 

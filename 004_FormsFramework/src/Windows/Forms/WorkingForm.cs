@@ -260,6 +260,39 @@ namespace FormsFramework.Windows.Forms
       return DialogResult;
     }
 
+    /// <summary>
+    /// Wait thread of ShowDialog(aOwner, aSyncRoot, …): lets the caller go on once it is
+    /// registered, waits for the worker's finished handle, ends the worker and then closes the
+    /// form (or turns Cancel into OK when the form stays open).
+    /// </summary>
+    private void WaitThreadProc(object aSyncRoot)
+    {
+      lock (m_Lock)
+      {
+        // Register this thread for abort after the main thread will finish
+        m_WaitThread = Thread.CurrentThread;
+        m_WorkingFormFinishedSleepEvent.Set();
+
+        ((WaitHandle)aSyncRoot).WaitOne();
+        EndBackgroundWorker();
+
+        // The work may end before the dialog is shown; wait until it can be closed.
+        while (!CanInvoke && !m_Finished && !IsDisposed)
+          Thread.Sleep(50);
+        if (CanInvoke)
+          Invoke((MethodInvoker)delegate
+          {
+            if (m_CloseOnFinish)
+              WorkingFinished();
+            else
+            {
+              m_CloseOnCancel = true;
+              ToOKButton();
+            }
+          });
+      }
+    }
+
     private void TimeoutWait(object aWakeUpDelay)
     {
       MethodInvoker lCancelWaiting = null;

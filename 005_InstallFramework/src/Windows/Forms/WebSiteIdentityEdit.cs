@@ -54,7 +54,7 @@ namespace InstallFramework.Windows.Forms
 
     private void DmcMain_EventAfterDelete(EventArgsBOAfter aEventArgs)
     {
-      IList dataSource = _dmcMain.DataSource;
+      IList dataSource = (IList)_dmcMain.DataSource;
       // The deleted object is removed from the bound list before rebinding. Otherwise the grid
       // would still show it.
       dataSource.Remove(aEventArgs.BusinessObject);
@@ -78,7 +78,7 @@ namespace InstallFramework.Windows.Forms
     {
       WebSiteIdentityBO wsIdentity = (WebSiteIdentityBO)aEventArgs.BusinessObject;
 
-      IList dataSource = _dmcMain.DataSource;
+      IList dataSource = (IList)_dmcMain.DataSource;
       // The last entry is skipped because it is taken to be the object being saved. With fewer
       // than two entries no comparison runs.
       for (int i = 0, iLast = dataSource.Count - 1; i < iLast; i++)

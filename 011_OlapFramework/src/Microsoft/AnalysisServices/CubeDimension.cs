@@ -73,7 +73,7 @@ namespace Microsoft.AnalysisServices
 				// The dependents are synced only while the parent cube is in the Normal state. If
 				// the parent is missing at insert time, or the cube is in any other state, nothing
 				// is synced here, and UpdateDependents has to run later.
-				if (cube.InternalState == AmoObjectState.Normal)
+				if (cube.InternalState == MajorObjectState.Ready)
 				{
 					UpdateDependents();
 				}

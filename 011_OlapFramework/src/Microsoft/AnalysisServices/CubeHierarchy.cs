@@ -59,7 +59,7 @@ namespace Microsoft.AnalysisServices
 			Cube cube = this.ParentCubeOrNull;
 			if(cube != null)
 			{
-				if(cube.InternalState == ModelComponentState.Committed)
+				if(cube.InternalState == MajorObjectState.Ready)
 				{
 					UpdateDependents(index);				
 				}
@@ -71,7 +71,7 @@ namespace Microsoft.AnalysisServices
 			Cube cube = this.ParentCubeOrNull;
 			if(cube != null)
 			{
-				if(cube.InternalState == ModelComponentState.Committed)
+				if(cube.InternalState == MajorObjectState.Ready)
 				{
 					UpdateDependents(toIndex);				
 				}

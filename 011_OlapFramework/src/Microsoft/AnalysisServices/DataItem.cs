@@ -162,7 +162,7 @@ namespace Microsoft.AnalysisServices {
 				DataItemCollection col = parentAttr.KeyColumns;
 				if (col == this.OwningCollection) {
 					Dimension parentDim = parentAttr.Parent;
-					if (parentDim != null && parentDim.InternalState == ObjectState.Loaded) {
+					if (parentDim != null && parentDim.InternalState == MajorObjectState.Ready) {
 						Database parentDB = parentDim.Parent;
 						if (parentDB != null) {
 							int pos = this.OwningCollection.IndexOf(this);

@@ -91,7 +91,7 @@ namespace Microsoft.AnalysisServices
 			Dimension dimension = ParentOrNull;
 			// Cube attributes are only synchronised when the parent dimension's internal state is
 			// Created. Before that, inserting an attribute changes nothing outside the dimension.
-			if (dimension != null && dimension.InternalState == InternalStates.Created)
+			if (dimension != null && dimension.InternalState == MajorObjectState.Ready)
 			{
 				UpdateDependents(index);
 			}

@@ -77,7 +77,7 @@ namespace Microsoft.AnalysisServices
             {
                 // Cube dimensions are kept in step only while the parent dimension is in the
                 // Normal state. In any other state the insert leaves them untouched.
-                if (ModelComponentState.Normal == dim.InternalState)
+                if (MajorObjectState.Ready == dim.InternalState)
                 {
                     this.UpdateDependents(index);
                 }

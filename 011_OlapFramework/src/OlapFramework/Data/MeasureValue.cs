@@ -140,7 +140,7 @@ namespace OlapFramework.Data
 			if (lFailed)
 			{
 				// Text that is neither a number nor a date, including an empty value, ends with
-				// mvtDateTimeNotConverted.
+				// mvtString.
 				bool lToUtc = false;
 				try
 				{
@@ -150,7 +150,7 @@ namespace OlapFramework.Data
 				{
 					lToUtc = true;
 				}
-				this._ValueType |= lToUtc ? MeasureValueType.mvtDateTimeNotConverted : MeasureValueType.mvtDateTime;
+				this._ValueType |= lToUtc ? MeasureValueType.mvtString : MeasureValueType.mvtDateTime;
 			}
 			else if (double.IsNaN(this._Value))
 			{

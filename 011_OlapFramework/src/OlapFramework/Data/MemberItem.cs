@@ -194,9 +194,9 @@ namespace OlapFramework.Data {
             get {
                 return this._caption;
             }
-        }
-        internal void tc(string aCaption) {
-            this._caption = aCaption;
+            internal set {
+                this._caption = value;
+            }
         }
         public int EstimatedChildrenCount {
             get {
@@ -309,12 +309,12 @@ namespace OlapFramework.Data {
         /// Changing the unique name changes Equals and GetHashCode. A member must not be changed
         /// this way while it sits in a hashed collection.
         /// </summary>
-        internal void td(string aUniqueName) {
-            this._uniqueName = aUniqueName;
-        }
         public string UniqueName {
             get {
                 return this._uniqueName;
+            }
+            internal set {
+                this._uniqueName = value;
             }
         }
 

@@ -110,7 +110,7 @@ namespace OlapFramework.Data {
         }
 
         static OlapDataItem CreateTotalItem(OlapDataItem aSource, IDictionary aFormatStrings) {
-            return OlapDataItem.tn(aSource.MeasureID, aSource.MeasureCaption, !string.IsNullOrEmpty(aSource.FormatString) ? aSource.FormatString : (string)aFormatStrings[aSource.MeasureID], aSource.LCID);
+            return OlapDataItem.TotalCreate(aSource.MeasureID, aSource.MeasureCaption, !string.IsNullOrEmpty(aSource.FormatString) ? aSource.FormatString : (string)aFormatStrings[aSource.MeasureID], aSource.LCID);
         }
         /// <summary>
         /// Totals are rebuilt only when totals are turned on or off for an axis. Old totals are
@@ -148,13 +148,13 @@ namespace OlapFramework.Data {
                                 }
                                 // A number item's Value must be a boxed decimal, or this unboxing
                                 // cast throws InvalidCastException.
-                                this._items[row, totalColumn].tq((decimal)item.Value);
+                                this._items[row, totalColumn].TotalAdd((decimal)item.Value);
                             }
                             if (toRowTotal) {
                                 if (this._items[totalRow, column] == null) {
                                     this._items[totalRow, column] = CreateTotalItem(item, aFormatStrings);
                                 }
-                                this._items[totalRow, column].tq((decimal)item.Value);
+                                this._items[totalRow, column].TotalAdd((decimal)item.Value);
                             }
                             // A cell adds into the corner only when it feeds both a column total
                             // and a row total.
@@ -162,7 +162,7 @@ namespace OlapFramework.Data {
                                 if (this._items[totalRow, totalColumn] == null) {
                                     this._items[totalRow, totalColumn] = CreateTotalItem(item, aFormatStrings);
                                 }
-                                this._items[totalRow, totalColumn].tq((decimal)item.Value);
+                                this._items[totalRow, totalColumn].TotalAdd((decimal)item.Value);
                             }
                         }
                     }
@@ -173,7 +173,7 @@ namespace OlapFramework.Data {
         }
 
         /// <summary>
-        /// Calls tp on every total cell. Cells where a total row meets a total column are reached
+        /// Calls TotalCaptionRefresh on every total cell. Cells where a total row meets a total column are reached
         /// by both loops.
         /// </summary>
         internal void tj() {
@@ -181,7 +181,7 @@ namespace OlapFramework.Data {
                 for (int j = 0; j < this._RowsCount; j++) {
                     OlapDataItem item = this._items[j, i];
                     if (item != null) {
-                        item.tp();
+                        item.TotalCaptionRefresh();
                     }
                 }
             }
@@ -189,7 +189,7 @@ namespace OlapFramework.Data {
                 for (int z = 0; z < this._ColumnsCount; z++) {
                     OlapDataItem itemSumRow = this._items[k, z];
                     if (itemSumRow != null) {
-                        itemSumRow.tp();
+                        itemSumRow.TotalCaptionRefresh();
                     }
                 }
             }
@@ -317,7 +317,7 @@ namespace OlapFramework.Data {
             string str2;
             this.GetMeasure(aRow, aColumn, out str, out str2);
             this._items[aRow, aColumn] = aItem;
-            aItem.tm(str, str2);
+            aItem.MeasureSet(str, str2);
             if ((aItem.State == OlapDataItemState.odisNumber) || (aItem.State == OlapDataItemState.odisDateTime)) {
                 // Dates are tracked as OLE Automation dates. Example: noon on a day gives a value
                 // ending in .5. Numbers and dates of the same measure share one range.

@@ -1023,7 +1023,7 @@ namespace OlapFramework.Data
 									dt = XmlConvert.ToDateTime(val, XmlDateTimeSerializationMode.Utc);
 								} catch { dtErr = true; }
 
-								itemState = dtErr ? OlapDataItemState.odisText : OlapDataItemState.odisDateTime;
+								itemState = dtErr ? OlapDataItemState.odisString : OlapDataItemState.odisDateTime;
 							}
                             else if (Double.IsNaN(d))
                             {

@@ -66,7 +66,7 @@ namespace OlapFramework.Exceptions
 		{
 			if (aException != null && Marshal.GetLastWin32Error() == ERROR_SHARING_VIOLATION)
 			{
-				return new ExceptionLocalCube(ExceptionLocalCubeType.elcCubeFileAlreadyused, aException);
+				return new ExceptionLocalCube(ExceptionLocalCubeType.elcLockedFile, aException);
 			}
 			else
 			{

@@ -31,8 +31,11 @@ namespace DevExpress.XtraCharts.Native
                     int kind = ViewKind.Get(viewType);
                     if (kind == ViewKind.Pie)
                     {
-                        graphics.FillPie(new SolidBrush(colors[0]), 3, 3, 26, 26, -90, 240);
-                        graphics.FillPie(new SolidBrush(colors[1]), 3, 3, 26, 26, 150, 120);
+                        using (Brush first = new SolidBrush(colors[0]), second = new SolidBrush(colors[1]))
+                        {
+                            graphics.FillPie(first, 3, 3, 26, 26, -90, 240);
+                            graphics.FillPie(second, 3, 3, 26, 26, 150, 120);
+                        }
                         if (ViewKind.Doughnut(viewType)) graphics.FillEllipse(Brushes.White, 11, 11, 10, 10);
                     }
                     else

@@ -26,6 +26,13 @@ namespace DevExpress.XtraGrid.Columns
             }
         }
 
+        public GridColumn ColumnByName(string aName)
+        {
+            foreach (GridColumn column in this)
+                if (column.Name == aName) return column;
+            return null;
+        }
+
         public void AddRange(GridColumn[] aColumns)
         {
             foreach (GridColumn column in aColumns)

@@ -19,7 +19,7 @@ namespace FormsFramework.Windows.Forms.DMC
 	/// raised as EventButtonClick.
 	/// </summary>
 	[ToolboxItem(true)]
-	[Designer(typeof(w))]
+	[Designer(typeof(XL.DMC.Navigator.DMCNavigatorControlDesigner))]
 	public sealed class ActionPanel : AdvancedPanel, IActionListener, IMultiLanguage, IAdornmentsDesign
 	{
 		private IButtonControl _acceptButton;
@@ -40,7 +40,7 @@ namespace FormsFramework.Windows.Forms.DMC
 		{
 			CreateHandle();
 			FlowLayoutPanel flowLayoutPanel = new FlowLayoutPanel();
-			// The flow panel starts at zero size; xf later sizes it to fit the buttons.
+			// The flow panel starts at zero size; PrepareShowActions later sizes it to fit the buttons.
 			flowLayoutPanel.Size = Size.Empty;
 			_flowPanel = flowLayoutPanel;
 			base.Controls.Add(_flowPanel);
@@ -107,11 +107,11 @@ namespace FormsFramework.Windows.Forms.DMC
 			Actions.Add(new FormsFramework.Common.Actions.Action(description.Action, new ActionItemAdvancedButton(advancedButton)));
 			// The kinds are flags, so one button can be both accept and cancel. A later
 			// description overrides an earlier one.
-			if ((description.yj() & ActionButtonKind.Accept) == ActionButtonKind.Accept)
+			if ((description.Kind() & ActionButtonKind.Accept) == ActionButtonKind.Accept)
 			{
 				_acceptButton = advancedButton;
 			}
-			if ((description.yj() & ActionButtonKind.Cancel) == ActionButtonKind.Cancel)
+			if ((description.Kind() & ActionButtonKind.Cancel) == ActionButtonKind.Cancel)
 			{
 				_cancelButton = advancedButton;
 			}
@@ -151,14 +151,14 @@ namespace FormsFramework.Windows.Forms.DMC
 			}
 		}
 
-		internal void xc(ButtonDescription[] descriptions, ActionCollection actions)
+		internal void ButtonsAdd(ButtonDescription[] descriptions, ActionCollection actions)
 		{
 			_actions = actions;
 			_buttonDescriptions = descriptions;
 			CreateButtons();
 		}
 
-		internal void xd()
+		internal void Clear()
 		{
 			_actions.Clear();
 			_buttonDescriptions = null;
@@ -170,7 +170,7 @@ namespace FormsFramework.Windows.Forms.DMC
 		/// Only a known key whose caption id differs triggers a re-layout. An unknown key or an
 		/// unchanged id leaves everything as it is.
 		/// </summary>
-		internal void xe(object key, string captionResourceId)
+		internal void ButtonText(object key, string captionResourceId)
 		{
 			ButtonDescription[] array = _buttonDescriptions;
 			int i = 0;
@@ -184,7 +184,7 @@ namespace FormsFramework.Windows.Forms.DMC
 		                break;
 		            }
 		            buttonDescription.CaptionResourceIDSet(captionResourceId);
-		            xf();
+		            PrepareShowActions();
 		            return;
 		        }
 		        else
@@ -194,7 +194,7 @@ namespace FormsFramework.Windows.Forms.DMC
 		    }
 		}
 
-		internal void xf()
+		internal void PrepareShowActions()
 		{
 			SuspendLayout();
 			try
@@ -298,7 +298,7 @@ namespace FormsFramework.Windows.Forms.DMC
 				APConfiguration aPConfiguration = new APConfiguration(configurationFile, ResourceAssembly);
 				_buttonDescriptions = aPConfiguration.PanelButtons;
 				Align = aPConfiguration.Align;
-				// FlowDirection must be set before RebuildButtons, because the layout in xf
+				// FlowDirection must be set before RebuildButtons, because the layout in PrepareShowActions
 				// branches on it.
 				FlowDirection = aPConfiguration.FlowDirection;
 				RebuildButtons();
@@ -452,7 +452,7 @@ namespace FormsFramework.Windows.Forms.DMC
 			{
 				return;
 			}
-			xf();
+			PrepareShowActions();
 		}
 
 		void IAdornmentsDesign.AdornmentsPaint()

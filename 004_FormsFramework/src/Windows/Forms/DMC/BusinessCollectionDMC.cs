@@ -12,7 +12,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.Utils;
-using DevExpress.XtraGrid.Repository;
 using FormsFramework.Common;
 using FormsFramework.Common.Actions;
 using FormsFramework.Common.EventArguments;
@@ -22,7 +21,6 @@ using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
 using System.Text;
 using System.Drawing;
-using DevExpress.XtraGrid.Repository.TypeConvert;
 using DevExpress.XtraEditors.Repository;
 using System.Collections;
 
@@ -31,7 +29,7 @@ namespace FormsFramework.Windows.Forms.DMC
 	[ToolboxItem(true)]
 	public sealed class BusinessCollectionDMC : BusinessCollectionDMCBase
 	{
-		private           DMCGridView   _dmcView           = null;
+		private           BusinessGridView   _dmcView           = null;
 		private           DMCGridControl        _dmcGrid           = null;
 		private           PopupMenu             _popupMenu         = null;
 		/// <summary>
@@ -65,7 +63,7 @@ namespace FormsFramework.Windows.Forms.DMC
 		private void InitializeComponent()
 		{
 			this._dmcGrid = new DMCGridControl();
-			this._dmcView = new DMCGridView();
+			this._dmcView = new BusinessGridView();
 
 			((System.ComponentModel.ISupportInitialize)(this._dmcGrid)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this._dmcView)).BeginInit();
@@ -105,7 +103,7 @@ namespace FormsFramework.Windows.Forms.DMC
             this._dmcView.OptionsView.RowAutoHeight = true;
             this._dmcView.OptionsView.ShowDetailButtons = false;
             this._dmcView.OptionsView.ShowGroupPanel = false;
-			this._dmcView.EventCellValueChanging += new EventHandler<ChangingEventArgs>(this.DmcView_EventCellValueChanging);
+			this._dmcView.AddFieldChanging(new EventHandler<ChangingEventArgs>(this.DmcView_EventCellValueChanging));
 			this._dmcView.CellValueChanging += new CellValueChangedEventHandler(this.DmcViewCellValueChanging);
 			this._dmcView.DoubleClick += new System.EventHandler(this.DmcViewDoubleClick);
 			this._dmcView.Disposed += new System.EventHandler(this.DmcViewDisposed);
@@ -114,8 +112,8 @@ namespace FormsFramework.Windows.Forms.DMC
 			this._dmcView.InvalidRowException += new InvalidRowExceptionEventHandler(this.DmcViewInvalidRowException);
 			this._dmcView.MouseUp += new MouseEventHandler(this.DmcViewMouseUp);
 			this._dmcView.ValidateRow += new ValidateRowEventHandler(this.DmcViewValidateRow);
-			this._dmcView.EventRefreshed += new System.EventHandler(this.DmcViewRefreshed);
-			this._dmcView.EventRowDeleted += new System.EventHandler(this.DmcViewEventRowDeleted);
+			this._dmcView.AddDataControllerRefreshed(new System.EventHandler(this.DmcViewRefreshed));
+			this._dmcView.AddPopupHidden(new System.EventHandler(this.DmcViewEventRowDeleted));
 
 			// BusinessObjectDMC
 			this.Controls.Add(this._dmcGrid);
@@ -136,7 +134,7 @@ namespace FormsFramework.Windows.Forms.DMC
 
 		public void BusinessObjectSelect(int? aBusinessObjectID)
 		{
-			this._dmcView.DataSelect(aBusinessObjectID);
+			this._dmcView.SetFocusedID(aBusinessObjectID);
 		}
 		#region Event processing
 
@@ -166,7 +164,7 @@ namespace FormsFramework.Windows.Forms.DMC
 			base.DataUnbind();
 
 			// The configuration is cleared before the columns are removed.
-			this._dmcView.ConfigurationContainerSet(null);
+			this._dmcView.SetConfiguration(null);
 
 			if (this._dmcView.Columns != null)
 				this._dmcView.Columns.Clear();
@@ -177,7 +175,7 @@ namespace FormsFramework.Windows.Forms.DMC
         private void DmcGridDragDrop(Object aSender, DragEventArgs aEventArgs)
         {
             // The cast relies on DragOver accepting only DragDataWrapper data.
-            var businessObject = (DataPortableBusinessObject)((DragDataWrapper)aEventArgs.Data.GetData(typeof(DragDataWrapper))).Unwrap();
+            var businessObject = (DataPortableBusinessObject)((BusinessCollectionTreeDragDragObject)aEventArgs.Data.GetData(typeof(BusinessCollectionTreeDragDragObject))).BusinessObjectGet();
 
             // The target is the row under the drop point. It is null when the drop lands outside
             // any row.
@@ -192,7 +190,7 @@ namespace FormsFramework.Windows.Forms.DMC
             if (this.ConfigurationGrid == null || !this.ConfigurationGrid.AllowDrop || this.ReadOnly || aEventArgs.Effect == DragDropEffects.None)
                 aEventArgs.Effect = DragDropEffects.None;
             else
-				if (aEventArgs.Data.GetDataPresent(typeof(DragDataWrapper)))
+				if (aEventArgs.Data.GetDataPresent(typeof(BusinessCollectionTreeDragDragObject)))
 					aEventArgs.Effect = DragDropEffects.Move;
                 else
                     aEventArgs.Effect = DragDropEffects.None;
@@ -208,10 +206,10 @@ namespace FormsFramework.Windows.Forms.DMC
                 {
                     if (this.ConfigurationGrid.Hint != null)
                         if (DataRowHit.RowHandle == GridControl.InvalidRowHandle)
-                            this._dmcView.ToolTipInformationSet(null);
+                            this._dmcView.SetToolTip(null);
                         else
-                            if (this._dmcView.ToolTipInformationGet() == null || !this._dmcView.ToolTipInformationGet().Object.Equals(DataRowHit.RowHandle))
-                                this._dmcView.ToolTipInformationSet(new ToolTipControlInfo(DataRowHit.RowHandle,
+                            if (this._dmcView.GetToolTip() == null || !this._dmcView.GetToolTip().Object.Equals(DataRowHit.RowHandle))
+                                this._dmcView.SetToolTip(new ToolTipControlInfo(DataRowHit.RowHandle,
                                                                                            ToolTipGet((DataPortableBusinessObject)this._dmcView.GetRow(DataRowHit.RowHandle))));
 
                     // Dragging starts on any mouse move over a row while the left button is held.
@@ -220,12 +218,12 @@ namespace FormsFramework.Windows.Forms.DMC
                         DataPortableBusinessObject dataPortableBusinessObject = (DataPortableBusinessObject)this._dmcView.GetRow(DataRowHit.RowHandle);
 
 						if (dataPortableBusinessObject != null)
-							this._dmcGrid.DoDragDrop(new DragDataWrapper(dataPortableBusinessObject),
+							this._dmcGrid.DoDragDrop(new BusinessCollectionTreeDragDragObject(dataPortableBusinessObject),
 													DragDropEffects.Move);
                     }
                 }
                 else
-                    this._dmcView.ToolTipInformationSet(null);
+                    this._dmcView.SetToolTip(null);
             }
         }
         #endregion Drag and drop event handling methods
@@ -265,7 +263,7 @@ namespace FormsFramework.Windows.Forms.DMC
         {
             // Double-click is reported only when exactly one row is selected.
             if (this._dmcView.SelectedRowsCount == 1)
-                this.EventDoubleClickRaise(new EventArgsBOAfter(this._dmcView.DataGet()));
+                this.EventDoubleClickRaise(new EventArgsBOAfter(this._dmcView.GetBusinessObject()));
         }
 
         private void DmcViewFocusedRowChanged(Object aSender, FocusedRowChangedEventArgs aEventArgs)
@@ -398,7 +396,7 @@ namespace FormsFramework.Windows.Forms.DMC
 
         protected override IBusinessObject CurrentBusinessObjectGet()
         {
-            return this._dmcView.DataGet();
+            return this._dmcView.GetBusinessObject();
         }
 
         protected override IBusinessObject CurrentBusinessObjectForCommandGet(FixedCommand aCommandType)
@@ -457,7 +455,7 @@ namespace FormsFramework.Windows.Forms.DMC
         {
             if (aDisposing)
             {
-                this._dmcView.EventCellValueChanging -= DmcView_EventCellValueChanging;
+                this._dmcView.RemoveFieldChanging(DmcView_EventCellValueChanging);
 				this._dmcView.CellValueChanging -= DmcViewCellValueChanging;
                 this._dmcView.Disposed -= DmcViewDisposed;
 				this._dmcView.DoubleClick -= DmcViewDoubleClick;
@@ -466,8 +464,8 @@ namespace FormsFramework.Windows.Forms.DMC
 				this._dmcView.InvalidRowException -= DmcViewInvalidRowException;
 				this._dmcView.MouseUp -= DmcViewMouseUp;
 				this._dmcView.ValidateRow -= DmcViewValidateRow;
-				this._dmcView.EventRefreshed -= DmcViewRefreshed;
-				this._dmcView.EventRowDeleted -= DmcViewEventRowDeleted;
+				this._dmcView.RemoveDataControllerRefreshed(DmcViewRefreshed);
+				this._dmcView.RemovePopupHidden(DmcViewEventRowDeleted);
                 // Removing with new delegate instances works because delegates compare equal by
                 // target and method.
                 this._dmcGrid.MouseMove -= new MouseEventHandler(this.DmcGridMouseMove);
@@ -481,11 +479,11 @@ namespace FormsFramework.Windows.Forms.DMC
         {
             base.DMCLanguageUpdate();
             
-            this._dmcView.LanguageUpdate();
+            ((IMultiLanguage)this._dmcView).LanguageUpdate();
 
             if (this.DataSource != null)
             {
-                this._dmcView.DataSourceTypeSet(this.DataSource);
+                this._dmcView.RefreshDataSource(this.DataSource);
 
                 // Item types that support several languages are refreshed so that their displayed
                 // texts follow the new language.
@@ -550,7 +548,7 @@ namespace FormsFramework.Windows.Forms.DMC
         {
             base.Prepare();
 
-			this._dmcView.ClassTypeSet(this.DataSource.ItemType);
+			this._dmcView.SetBusinessType(this.DataSource.ItemType);
 
             int line = 0;
             try
@@ -565,20 +563,20 @@ namespace FormsFramework.Windows.Forms.DMC
                 line = 3;
                 this._dmcView.BeginUpdate();
                 line = 4;
-                this._dmcView.ReadOnlySet(this.ReadOnly);
+                this._dmcView.SetReadOnly(this.ReadOnly);
 
                 line = 5;
                 if (this.IsDataSourceTypeChanged)
                 {
                     line = 6;
-                    this._dmcView.ConfigurationContainerSet(this.ConfigurationGrid);
+                    this._dmcView.SetConfiguration(this.ConfigurationGrid);
                     line = 7;
-                    this._dmcView.DataSourceSet(this.DataSource, this.Actions, this.EventLookupPrepareDelegate);
+                    this._dmcView.DataSourceUpdate(this.DataSource, this.Actions, this.EventLookupPrepareDelegate);
                 }
                 else
                 {
                     line = 8;
-                    this._dmcView.DataSourceRefresh(this.DataSource);
+                    this._dmcView.RefreshColumnsReadOnly(this.DataSource);
                 }
                 line = 9;
 				FocusedRowChangedEventHandler prepareFocusedRowChangedEventHandler = new FocusedRowChangedEventHandler(this.DmcViewFocusedRowChanged);
@@ -629,7 +627,7 @@ namespace FormsFramework.Windows.Forms.DMC
         protected override void ReadOnlyChanged(Boolean aReadOnly)
         {
             base.ReadOnlyChanged(aReadOnly);
-            this._dmcView.ReadOnlySet(aReadOnly);
+            this._dmcView.SetReadOnly(aReadOnly);
         }
 
         #endregion Common methods
@@ -646,7 +644,7 @@ namespace FormsFramework.Windows.Forms.DMC
             set
             {
                 // The view receives the assembly before the base class stores it.
-                this._dmcView.ResourceAssemblySet(value);
+                this._dmcView.SetResourceAssembly(value);
                 base.ResourceAssembly = value;
             }
         }

@@ -11,7 +11,6 @@ using FormsFramework.Common;
 using FormsFramework.Common.Actions;
 using FormsFramework.Common.EventArguments;
 using FormsFramework.Common.Module;
-using FormsFramework.Common.Security;
 using FormsFramework.Windows.Forms.DMC.Configuration;
 using FormsFramework.Windows.Forms.DMC.Configuration.Description;
 using FormsFramework.Windows.Forms.RepositoryItems;
@@ -53,7 +52,7 @@ namespace FormsFramework.Windows.Forms.DMC
         if (aDisposing)
         {
           if (_Actions != null)
-            _Actions.Dispose();
+            ((IDisposable)_Actions).Dispose();
           // The control disposes _images and any CustomCommandImages assigned to it, so an
           // assigned collection must not be shared with or disposed by the caller.
           _images.Dispose();
@@ -105,7 +104,7 @@ namespace FormsFramework.Windows.Forms.DMC
     private IBusinessObject
       _LastSelectedObject;
     private BarItem[] _menuItems;
-    private AdvancedControlNavigator _navigator;
+    private XL.DMC.Navigator.DMCNavigatorControl _navigator;
     private BarItem[] _popupItems;
     private bool _ReadOnly;
     private string
@@ -366,7 +365,7 @@ namespace FormsFramework.Windows.Forms.DMC
     private void InitializeComponentBase()
     {
       _apButtons = new ActionPanel();
-      _navigator = new AdvancedControlNavigator();
+      _navigator = new XL.DMC.Navigator.DMCNavigatorControl();
       ((System.ComponentModel.ISupportInitialize) _apButtons).BeginInit();
       _apButtons.SuspendLayout();
       SuspendLayout();
@@ -426,7 +425,7 @@ namespace FormsFramework.Windows.Forms.DMC
           // Fixed actions take their glyph from the fixed strip, indexed by the action key cast to
           // int. Custom actions index CustomCommandImages, which must then be set before the menus
           // are built. An ImageIndex of -1 means no glyph.
-          if (lDescription.Action.ButtonTypeGet() == ButtonType.Action)
+          if (lDescription.Action.DescriptionKind == ActionKind.FixedCommand)
             lItem.Glyph = _images.Images[(int)lDescription.Action.Key];
           else if (lDescription.Action.ImageIndex != -1)
             lItem.Glyph = CustomCommandImages.Images[lDescription.Action.ImageIndex];
@@ -700,12 +699,12 @@ namespace FormsFramework.Windows.Forms.DMC
         {
           _navigator.NavigatableControl = NavigatableControl;
           _navigator.Configuration = ConfigurationGrid;
-          _navigator.ReadOnly = ReadOnly;
+          _navigator.GridEdit = ReadOnly;
           // The navigator wins over panel buttons. Panel buttons are used only when the navigator
           // is hidden, and the panel is hidden when neither applies.
           bool
             lIsNavigatorVisible =
-              _navigator.Apply(Actions);
+              _navigator.ActionsBuild(Actions);
           _navigator.Visible = lIsNavigatorVisible;
           _apButtons.Visible = true;
           if (lIsNavigatorVisible)
@@ -713,7 +712,7 @@ namespace FormsFramework.Windows.Forms.DMC
           else if (ConfigurationGrid.PanelButtons != null
             && ConfigurationGrid.PanelButtons.Length > 0)
           {
-            _apButtons.Prepare(ConfigurationGrid.PanelButtons, Actions);
+            _apButtons.ButtonsAdd(ConfigurationGrid.PanelButtons, Actions);
             _apButtons.Align = ConfigurationGrid.Align;
             ((IMultiLanguage) _apButtons).LanguageUpdate();
           }
@@ -734,7 +733,7 @@ namespace FormsFramework.Windows.Forms.DMC
     protected virtual void ReadOnlyChanged(bool aReadOnly)
     {
       bool lValue = !aReadOnly;
-      _navigator.ReadOnly = aReadOnly;
+      _navigator.GridEdit = aReadOnly;
       _apButtons.ReadOnly = aReadOnly;
       Actions.Visible(FixedCommand.New, lValue);
       Actions.Visible(FixedCommand.Edit, lValue);
@@ -760,7 +759,7 @@ namespace FormsFramework.Windows.Forms.DMC
         HintParameterDescription lParameterDescription
           in ConfigurationGrid.Hint.Parameters)
         lHintArgs.Add
-          (BOFormatProvider.Instance
+          (((ICustomFormatter)BOFormatProvider.Instance)
             .Format
             (lParameterDescription.Format,
              lType
@@ -947,7 +946,7 @@ namespace FormsFramework.Windows.Forms.DMC
         // The same assembly goes to the panel, the navigator and the base.
         System.Reflection.Assembly lValue =
           _apButtons.ResourceAssembly = value;
-        _navigator.ResourceAssembly = lValue;
+        _navigator.ResourceAssemblyField = lValue;
         base.ResourceAssembly = lValue;
       }
     }

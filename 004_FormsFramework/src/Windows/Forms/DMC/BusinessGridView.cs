@@ -120,7 +120,7 @@ namespace FormsFramework.Windows.Forms.DMC
             int intCount = 0;
             foreach (BCColumnDescription aBCColumn in GetConfiguration().Columns)
             {
-                if (aBCColumn.Kind == BCColumnKind.BusinessObject)
+                if (aBCColumn.Kind == ColumnKind.Data)
                 {
                     PropertyInfo objPropertyInfo = aCollection.ItemType.GetProperty(aBCColumn.Name);
                     GridColumn objGridColumn = CreateColumn(objPropertyInfo, aBCColumn, intCount++);
@@ -137,7 +137,7 @@ namespace FormsFramework.Windows.Forms.DMC
                 // Set additional properties after all columns are created
                 foreach (BCColumnDescription aBCColumn in GetConfiguration().Columns)
                 {
-                    if (aBCColumn.Kind == BCColumnKind.BusinessObject)
+                    if (aBCColumn.Kind == ColumnKind.Data)
                     {
                         PropertyInfo propertyInfo = aCollection.ItemType.GetProperty(aBCColumn.Name);
                         // This lookup depends on CreateColumn having set Name to the configured
@@ -317,7 +317,7 @@ namespace FormsFramework.Windows.Forms.DMC
                     }
 
                     BCColumnDescription aBCColumn = GetBCColumn(aColumn.FieldName);
-                    if ((aBCColumn != null) && (aBCColumn.Kind == BCColumnKind.BusinessObject && aBCColumn.LookupField.Length > 0) && aBCColumn.LookupUpdateOnLanguageChange)
+                    if ((aBCColumn != null) && (aBCColumn.Kind == ColumnKind.Data && aBCColumn.LookupField.Length > 0) && aBCColumn.LookupUpdateOnLanguageChange)
                     {
                         aColumn.ColumnEdit = RIBusinessObject.InstanceGet(aDataSource.ItemType.GetProperty(aBCColumn.Name), aBCColumn, objActions, GetResourceAssembly(), objEventHandlerLookupPrepare);
                     }
@@ -363,7 +363,7 @@ namespace FormsFramework.Windows.Forms.DMC
                 foreach (GridColumn objCol in Columns)
                 {
                     BCColumnDescription objBCColumnDescription = GetBCColumn(objCol.FieldName);
-                    if (objBCColumnDescription != null && objBCColumnDescription.Kind == BCColumnKind.BusinessObject && objBCColumnDescription.LookupField.Length > 0)
+                    if (objBCColumnDescription != null && objBCColumnDescription.Kind == ColumnKind.Data && objBCColumnDescription.LookupField.Length > 0)
                     {
                         objCol.ColumnEdit = RIBusinessObject.InstanceGet(aDataSource.ItemType.GetProperty(objBCColumnDescription.Name), objBCColumnDescription, objActions, GetResourceAssembly(), objEventHandlerLookupPrepare);
                     }
@@ -495,7 +495,7 @@ namespace FormsFramework.Windows.Forms.DMC
             {
                 foreach (BCColumnDescription aBCColumn in GetConfiguration().Columns)
                 {
-                    if (aBCColumn.Kind == BCColumnKind.BusinessObject)
+                    if (aBCColumn.Kind == ColumnKind.Data)
                     {
                         Columns[aBCColumn.Name].Caption = ResourceUtils.StringGet(aBCColumn.CaptionResourceID, GetResourceAssembly());
                     }

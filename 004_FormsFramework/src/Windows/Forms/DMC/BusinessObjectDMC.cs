@@ -7,7 +7,6 @@ using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
 using FormsFramework.Common;
 using FormsFramework.Common.Actions;
-using FormsFramework.Common.Data;
 using FormsFramework.Common.EventArguments;
 using FormsFramework.Common.Module;
 using FormsFramework.Designers;
@@ -20,7 +19,6 @@ using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 using FrameworkBase.Collections;
 using FrameworkBase.Exceptions;
-using FrameworkBase.Logs;
 using FrameworkBase.Utils;
 using System;
 using System.Collections;
@@ -38,7 +36,7 @@ using System.Windows.Forms;
 namespace FormsFramework.Windows.Forms.DMC
 {
    [ToolboxItem ( true )]
-   [Designer ( typeof ( BOConfigurationDesigner ) )]
+   [Designer ( typeof ( XL.DMC.Navigator.DMCNavigatorControlDesigner ) )]
    public sealed class BusinessObjectDMC : AdvancedUserControl, IActionListener, IMultiLanguage, IAdornmentsDesign
    {
       private const string BusinessObjectDMC_Control_auto = "BusinessObjectDMC_Control_auto";
@@ -720,13 +718,13 @@ namespace FormsFramework.Windows.Forms.DMC
 
             switch ( SizeMode )
             {
-               case SizeMode . ByComponents:
+               case SizeMode . Auto:
                case SizeMode . Center:
                   // In these modes the control takes the content size. In Center mode,
                   // OnSizeChanged then keeps the content centred inside it.
                   Size = _pnlContent . Size;
                   break;
-               case SizeMode . Fill:
+               case SizeMode . Strech:
                   _pnlContent . Width = _pnlFill . ClientSize . Width;
 
                   int lFitWidth = _pnlContent . ClientSize . Width - AdvancedStyles . SPACER_BORDER_WIDTH;
@@ -1214,7 +1212,7 @@ namespace FormsFramework.Windows.Forms.DMC
                   lEdit . EditValueChanged -= new EventHandler ( OnEditValueChanged );
                }
                MandatoryTextsDispose ( );
-					this._Actions.Dispose();
+					((IDisposable)this._Actions).Dispose();
             }
          }
          finally

@@ -54,7 +54,7 @@ namespace FormsFramework.Windows.Forms.DMC
 			// binding reach aEventEditFormBOValueChanged.
 			_businessObjectDMC.RaiseValueChangedOnDataBind = true;
 			// Buttons
-			aBOConfiguration.PrepareCommands(aFormDescription.PanelButtons);
+			aBOConfiguration.PanelButtonsSet(aFormDescription.PanelButtons);
 			if (aEventBeforeSave != null)
 				_businessObjectDMC.EventBeforeSave += aEventBeforeSave;
 			if (aEventAfterSave != null)

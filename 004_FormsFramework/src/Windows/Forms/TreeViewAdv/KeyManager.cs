@@ -4,6 +4,7 @@ using System.Windows.Forms;
 namespace FormsFramework.Windows.Forms.TreeViewAdv
 {
 	using FormsFramework.Windows.Forms.TreeViewAdv.Tree;
+	using FormsFramework.Windows.Forms.TreeViewAdv.Tree.NodeControls;
 
 	/// <summary>
 	/// Normal input state of a tree: arrow, page and Home/End keys move the current node, Space
@@ -48,9 +49,9 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv
 					break;
 				case Keys.Space:
 					if (current != null)
-						foreach (NodeControls.NodeControl control in Tree.NodeControls)
-							if (control is NodeControls.NodeCheckBox && control.IsVisible(current))
-								((NodeControls.NodeCheckBox)control).CheckToggle(current);
+						foreach (NodeControl control in Tree.NodeControls)
+							if (control is NodeCheckBox && control.IsVisible(current))
+								((NodeCheckBox)control).CheckToggle(current);
 					args.Handled = true;
 					return;
 				default:

@@ -246,7 +246,7 @@ namespace FormsFramework.Windows.Forms.Wizards {
                     vPage = _pageStart;
                     break;
                 case DirectionType.dtBack:
-                    vPage = (WizardPage)_pages[_pageCurrent.GetBackID()];
+                    vPage = (WizardPage)_pages[_pageCurrent.SharedFinishWarningMessageResourceIDGet()];
                     break;
             }
             if (vPage == _pageCurrent) {
@@ -286,7 +286,7 @@ namespace FormsFramework.Windows.Forms.Wizards {
                 if (aDirectionType == DirectionType.dtNext || aDirectionType == DirectionType.dtStart) {
                     // The back ID is saved only on forward moves, so going Back keeps the path
                     // recorded on the way in.
-                    vPage.SaveBackID(_pageCurrent.ID);
+                    vPage.SharedFinishWarningMessageResourceIDSet(_pageCurrent.ID);
                 }
                 // The outgoing page is detached before the new one is docked, so the content panel
                 // holds one page at a time.
@@ -368,8 +368,8 @@ namespace FormsFramework.Windows.Forms.Wizards {
         }
 
         public void PageAdd(WizardPage aPage, PageType aType) {
-            aPage.SetWizardForm(this);
-            aPage.SetWizardState(_state);
+            aPage.SetNonUserWizard(this);
+            aPage.SetNonUserWizardState(_state);
             aPage.SetPageType(aType);
             // The first page added is the start page until a page of type ptStart is added. Each
             // add asks for the start page, so the form shows it once pages exist.

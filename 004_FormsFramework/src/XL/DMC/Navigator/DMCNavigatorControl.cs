@@ -64,7 +64,7 @@ namespace FormsFramework.XL.DMC.Navigator
                 // language change.
                 button.Tag = buttonDescription.CaptionResourceID;
 
-                if(buttonDescription.Action.ButtonType == ButtonType.Picture)
+                if(buttonDescription.Action.DescriptionKind == ActionKind.FixedCommand)
                 {
                     // For picture buttons the action Key is used directly as the image index.
                     button.ImageIndex = (int)buttonDescription.Action.Key;

@@ -219,9 +219,9 @@ namespace OlapFramework.Business.CalculatedMembers {
 		/// </summary>
 		public bool IsDynamicMeasure {
 			get {
-				// True only for a simple-wizard calculation with the ratio-of-sum-over
+				// True only for a relationship-wizard calculation with the ratio-of-sum-over
 				// relationship; any other type or a null wizard state gives false.
-				return (this.FWizardSettings != null) && (this.FWizardSettings.WizardType == WizardType.wztSimple) && (this.FWizardSettings.RelationshipType == RelationshipType.rtRatioOfSumOver);
+				return (this.FWizardSettings != null) && (this.FWizardSettings.WizardType == CalculatedMemberWizard.cmwRelationship) && (this.FWizardSettings.RelationshipType == RelationshipType.rtRatioOfSumOver);
 			}
 		}
 

@@ -4,6 +4,11 @@ namespace OlapFramework.Business.Filter {
 	/// </summary>
 	public enum FilterComparison {
 		/// <summary>
+		/// No comparison chosen.
+		/// </summary>
+		fcNone = 0,
+
+		/// <summary>
 		/// Available in numeric levels.
 		/// </summary>
 		fcNumber = 0x130000,

@@ -4,6 +4,16 @@ namespace OlapFramework.Business.Filter {
 	/// </summary>
 	public enum FilterCondition {
 		/// <summary>
+		/// No condition chosen.
+		/// </summary>
+		fcNone = 0,
+
+		/// <summary>
+		/// Bit of the conditions whose parameters are values of the compared kind (Equal to Between, Top/Bottom Sum).
+		/// </summary>
+		fcNumber = 0x1000000,
+
+		/// <summary>
 		/// Available filter for measure. Makes a 'Top Count' filter.
 		/// </summary>
 		fcTopCount = 0x2770000,

@@ -73,5 +73,9 @@ namespace OlapFramework.Olap.DataPortal {
 		/// Tests the connection used by the security editor.
 		/// </summary>
 		bool SecurityTest(ref DataPortalTicket aTicket, OlapDataPortalBase aOlapDataPortal, OlapDataPortalParameterSecurityTest aParameter, out ExceptionRemote aExceptionRemote);
+		/// <summary>
+		/// Tests the connection for a parameter marked IsForSingleMember.
+		/// </summary>
+		bool SecurityTestSingle(ref DataPortalTicket aTicket, OlapDataPortalBase aOlapDataPortal, OlapDataPortalParameterSecurityTest aParameter, out ExceptionRemote aExceptionRemote);
 	}
 }

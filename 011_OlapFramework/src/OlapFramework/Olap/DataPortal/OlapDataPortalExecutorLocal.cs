@@ -377,10 +377,10 @@ namespace OlapFramework.Olap.DataPortal
 				//Set the connection info database if defined as a parameter
 				object database;
 				// The (string) cast passes a null reference through as null and throws
-				// InvalidCastException for a non-string value. zl runs before RemotingExecutorGet
+				// InvalidCastException for a non-string value. SetDatabase runs before RemotingExecutorGet
 				// receives parameterMetadata.
 				parameterMetadata.Parameters.Find("Database", out database);
-				parameterMetadata.zl((string)database);
+				parameterMetadata.SetDatabase((string)database);
 		
 				//Get the OlapExecutor
 				OlapRemotingExecutor executor=OlapProcessPoolClient.Instance.OlapProcessPool
@@ -1432,6 +1432,14 @@ namespace OlapFramework.Olap.DataPortal
 					dataPortalTicket.Renew(dataPortalObject.TicketKey);
 					}
 				}
+			}
+
+		bool IOlapSecurityExecutor.SecurityTestSingle(ref DataPortalTicket dataPortalTicket,
+			OlapDataPortalBase dataPortalObject, OlapDataPortalParameterSecurityTest parameterSecurityTest,
+			out ExceptionRemote exceptionRemote)
+			{
+			// The executor has one connection test; the single-member test runs it as well.
+			return ((IOlapSecurityExecutor)this).SecurityTest(ref dataPortalTicket, dataPortalObject, parameterSecurityTest, out exceptionRemote);
 			}
 		#endregion
 

@@ -520,6 +520,11 @@ namespace OlapFramework.Olap.DataPortal
       return lResult;
     }
 
+    bool IOlapSecurityExecutor.SecurityTestSingle (ref FrameworkBase.Business.DataPortal.DataPortalTicket aTicket, OlapDataPortalBase aOlapDataPortal, OlapFramework.Olap.DataPortal.Parameters.OlapDataPortalParameterSecurityTest aParameter, out FrameworkBase.Exceptions.ExceptionRemote aExceptionRemote) {
+      // The web service has one test method; the single-member test goes through it as well.
+      return ((IOlapSecurityExecutor) this).SecurityTest (ref aTicket, aOlapDataPortal, aParameter, out aExceptionRemote);
+    }
+
 
     #endregion // Code added to support IOlapSecurityExecutor members
 
@@ -684,7 +689,7 @@ namespace OlapFramework.Olap.DataPortal
     /// <param name="aException"></param>
     /// <returns></returns>
     [System.Web.Services.Protocols.SoapDocumentMethod ("OlapDataPortalRemote/Queue", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
-    public string Queue (ref FrameworkBase.Business.DataPortal.DataPortalTicket aTicket, OlapFramework.Olap.DataPortal.Parameters.OlapDataPortalParameterPage aParameter, ref OlapFramework.Olap.DataPortal.OlapRequestInfo aRequestInfo, out FrameworkBase.Exceptions.ExceptionRemote aException) {
+    public string Queue (ref FrameworkBase.Business.DataPortal.DataPortalTicket aTicket, OlapFramework.Olap.DataPortal.Parameters.OlapDataPortalParameterPage aParameter, ref OlapFramework.Olap.OlapRequestInfo aRequestInfo, out FrameworkBase.Exceptions.ExceptionRemote aException) {
       // The reply holds the job ID at [0], the ticket at [1], the request info at [2] and the
       // exception at [3].
       object[] lResults = Invoke ("Queue", new object[] {
@@ -692,7 +697,7 @@ namespace OlapFramework.Olap.DataPortal
         aParameter, 
         aRequestInfo});
       aTicket = ((FrameworkBase.Business.DataPortal.DataPortalTicket)(lResults[1]));
-      aRequestInfo = ((OlapFramework.Olap.DataPortal.OlapRequestInfo)(lResults[2]));
+      aRequestInfo = ((OlapFramework.Olap.OlapRequestInfo)(lResults[2]));
       aException = ((FrameworkBase.Exceptions.ExceptionRemote)(lResults[3]));
       return ((string)(lResults[0]));
     }

@@ -18,6 +18,8 @@ namespace OlapFramework.Olap.DataPortal
 
 		#region variables
 
+		private string _CacheFileName;
+
 		private bool _Compressed;
 
 		private Dictionary<string, OlapFramework.Olap.MDX.KeyRangeInfo> _KeyRangeInfos;
@@ -79,6 +81,14 @@ namespace OlapFramework.Olap.DataPortal
 		internal void URLSet(string aValue)
 		{
 			_URL = aValue;
+		}
+
+		/// <summary>
+		/// Records the cache file the proxy downloaded the result into, once the download is complete.
+		/// </summary>
+		internal void CacheFileNameSet(string aValue)
+		{
+			_CacheFileName = aValue;
 		}
 		#endregion // Manual
 	}

@@ -11,6 +11,7 @@ using OlapFramework.Exceptions;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Business.Filter;
 using OlapFramework.Business.Sorting;
+using OlapFramework.Business.CalculatedMembers;
 
 using FrameworkBase.Collections;
 using FrameworkBase.Exceptions;
@@ -878,15 +879,15 @@ namespace OlapFramework.Olap.MDX
 				{
 					string lOver = null;
 
-					switch (lCalc.OverType)
+					switch ((OverType)lCalc.OverType)
 					{
-						case CalculationMDXTypeOverEnum.tcotRows:
+						case OverType.otRows:
 							lOver = this.mWithBuilder.DictionaryInitialize(SET_ROWS_NAME);
 							break;
-						case CalculationMDXTypeOverEnum.tcotColumns:
+						case OverType.otColumns:
 							lOver = this.mWithBuilder.DictionaryInitialize(SET_COLUMNS_NAME);
 							break;
-						case CalculationMDXTypeOverEnum.tcotCrossjoin:
+						case OverType.otTable:
 							if (!string.IsNullOrEmpty(this.mColumnsSet) && !string.IsNullOrEmpty(this.mRowsSet))
 							{
 								lOver = string.Format("{0} * {1}", this.mWithBuilder.DictionaryInitialize(SET_COLUMNS_NAME), this.mWithBuilder.DictionaryInitialize(SET_ROWS_NAME));

@@ -573,7 +573,9 @@ namespace OlapFramework.Olap.MDX
       MDXBuilderForSearch lMDXBuilderForSearch = new MDXBuilderForSearch(aWhatToSearch, aAproximateMode, aHierarchy.ID, aHierarchy.Cube, aLevelIDs, aKeyMode, aProperty, aHierarchy.ConnectionInfo.ServerVersion);
       OlapDataPortalResultMDDataSet lDataSet = Execute(aHierarchy.ConnectionInfo, aHierarchy.Database, aHierarchy.Cube, lMDXBuilderForSearch.MDX);
       // Failures are wrapped by Execute, so this method needs no catch of its own.
-      return XMLAResultParser.MemberItemsGet(lDataSet);
+      using (StringReader lStringReader = new StringReader(lDataSet.MDDataSet))
+      using (XmlReader lXmlReader = new XmlTextReader(lStringReader) { XmlResolver = null })
+        return XMLAResultParser.MembersGet(lXmlReader);
     }
 
     /// <summary>
@@ -685,7 +687,7 @@ namespace OlapFramework.Olap.MDX
         OlapDataPortalResultMDDataSet lDataSet = GetDataPortal().MDXExecute(lParameter);
 
         using (StringReader lStringReader = new StringReader(lDataSet.MDDataSet))
-        using (XmlReader lXmlReader = new XmlTextReader(lStringReader) { XmlResolver = null })
+        using (XmlTextReader lXmlReader = new XmlTextReader(lStringReader) { XmlResolver = null })
           return XMLAResultParser.CalculatedSetHierarchiesGet(lXmlReader);
       }
       catch (ExceptionOlapDataPortal e)
@@ -714,7 +716,7 @@ namespace OlapFramework.Olap.MDX
       {
         // The query text is passed to the portal as given.
         OlapDataPortalParameterUpdateCube lParameter = new OlapDataPortalParameterUpdateCube(aConnectionInfo, aDatabase, aUpdateQuery);
-        OlapDataPortalResultUpdateCube lResult = GetDataPortal().UpdateCube(lParameter);
+        OlapDataPortalResultStatus lResult = GetDataPortal().UpdateCube(lParameter);
         // Status comes from the portal. Failures that raise a portal exception are thrown instead
         // of returning false.
         return lResult.Status;

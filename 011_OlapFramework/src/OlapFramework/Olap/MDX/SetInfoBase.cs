@@ -242,20 +242,20 @@ namespace OlapFramework.Olap.MDX
 			builder.Append(StringUtils.Duplicate(TAB, aTabsCount + 1));
 			
 			string value1 = aCondition.Parameter1.ToString(CultureInfo.InvariantCulture);
-			// Text parameters are quoted only when Condition carries every bit of fcNo. Embedded
+			// Text parameters are quoted only when Condition carries every bit of fcNumber. Embedded
 			// quotes are doubled for the MDX string literal, so a"b becomes "a""b".
-			if (aCondition.ConditionType == FilterConditionType.fctProperty && aCondition.Comparison == FilterComparison.fcText && (int)(aCondition.Condition & FilterCondition.fcNo) == (int)FilterCondition.fcNo)
+			if (aCondition.ConditionType == FilterConditionType.fctProperty && aCondition.Comparison == FilterComparison.fcText && (int)(aCondition.Condition & FilterCondition.fcNumber) == (int)FilterCondition.fcNumber)
 				value1 = "\"" + value1.Replace("\"", "\"\"") + "\"";
-			if (aCondition.ConditionType == FilterConditionType.fctProperty && aCondition.Comparison == FilterComparison.fcDate && (int)(aCondition.Condition & FilterCondition.fcNo) == (int)FilterCondition.fcNo)
+			if (aCondition.ConditionType == FilterConditionType.fctProperty && aCondition.Comparison == FilterComparison.fcDate && (int)(aCondition.Condition & FilterCondition.fcNumber) == (int)FilterCondition.fcNumber)
 				value1 = "CDate(\"" + value1 + "\")";
 			
 			string value2 = null;
 			if (FilterConditionClass.ConditionHasTwoParameters(aCondition.Condition))
 			{
 				value2 = aCondition.Parameter2.ToString(CultureInfo.InvariantCulture);
-				if (aCondition.ConditionType == FilterConditionType.fctProperty && aCondition.Comparison == FilterComparison.fcText && (int)(aCondition.Condition & FilterCondition.fcNo) == (int)FilterCondition.fcNo)
+				if (aCondition.ConditionType == FilterConditionType.fctProperty && aCondition.Comparison == FilterComparison.fcText && (int)(aCondition.Condition & FilterCondition.fcNumber) == (int)FilterCondition.fcNumber)
 					value2 = "\"" + value2.Replace("\"", "\"\"") + "\"";
-				if (aCondition.ConditionType == FilterConditionType.fctProperty && aCondition.Comparison == FilterComparison.fcDate && (int)(aCondition.Condition & FilterCondition.fcNo) == (int)FilterCondition.fcNo)
+				if (aCondition.ConditionType == FilterConditionType.fctProperty && aCondition.Comparison == FilterComparison.fcDate && (int)(aCondition.Condition & FilterCondition.fcNumber) == (int)FilterCondition.fcNumber)
 					value2 = "CDate(\"" + value2 + "\")";
 			}
 			

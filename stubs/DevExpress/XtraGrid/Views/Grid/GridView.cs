@@ -106,6 +106,59 @@ namespace DevExpress.XtraGrid.Views.Grid
             return (list != null && aRowHandle >= 0 && aRowHandle < list.Count) ? list[aRowHandle] : null;
         }
 
+        public int RowCount
+        {
+            get { IList list = List; return (list == null) ? 0 : list.Count; }
+        }
+
+        public int SelectedRowsCount
+        {
+            get { return (mGrid == null) ? 0 : mGrid.SelectedRows.Count; }
+        }
+
+        public bool IsEditing
+        {
+            get { return mGrid != null && mGrid.IsCurrentCellInEditMode; }
+        }
+
+        public object GetRowCellValue(int aRowHandle, GridColumn aColumn)
+        {
+            return GetRowCellValue(aRowHandle, (aColumn == null) ? null : aColumn.FieldName);
+        }
+
+        public object GetRowCellValue(int aRowHandle, string aFieldName)
+        {
+            object row = GetRow(aRowHandle);
+            PropertyDescriptor property = (row == null || aFieldName == null) ? null : TypeDescriptor.GetProperties(row)[aFieldName];
+            return (property == null) ? null : property.GetValue(row);
+        }
+
+        public void SetRowCellValue(int aRowHandle, GridColumn aColumn, object aValue)
+        {
+            object row = GetRow(aRowHandle);
+            PropertyDescriptor property = (row == null || aColumn == null || aColumn.FieldName == null) ? null : TypeDescriptor.GetProperties(row)[aColumn.FieldName];
+            if (property == null) return;
+            property.SetValue(row, aValue);
+            RefreshRow(aRowHandle);
+            CellValueChangedEventHandler handler = CellValueChanged;
+            if (handler != null) handler(this, new CellValueChangedEventArgs(aRowHandle, aColumn, aValue));
+        }
+
+        public void BestFitColumns()
+        {
+            if (mGrid != null) mGrid.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+        }
+
+        /// <summary>Removes the errors shown on the focused row and its cells.</summary>
+        public void ClearColumnErrors()
+        {
+            int row = (mGrid == null || mGrid.CurrentCell == null) ? -1 : mGrid.CurrentCell.RowIndex;
+            if (row < 0) return;
+            mGrid.Rows[row].ErrorText = string.Empty;
+            foreach (DataGridViewCell cell in mGrid.Rows[row].Cells)
+                cell.ErrorText = string.Empty;
+        }
+
         public void RefreshData()
         {
             CurrencyManager manager = CurrencyManagerGet();

@@ -84,7 +84,7 @@ namespace FormsFramework.Windows.Forms.RepositoryItems.EditorContainer
 			int visibleIndex = 0;
 			foreach (BCColumnDescription columnDescription in Configuration.Columns)
 			{
-				if (columnDescription.Kind == BCColumnKind.Normal)
+				if (columnDescription.Kind == ColumnKind.Data)
 				{
 					// This is null when the item type has no property of that name, and the null
 					// is passed on unchanged.
@@ -153,7 +153,7 @@ namespace FormsFramework.Windows.Forms.RepositoryItems.EditorContainer
 		{
 			// The node's ID cell is used as an index into BusinessCollection. The cast throws if
 			// that cell does not hold a boxed int.
-			return treeListNode == null ? null : BusinessCollection[(int)treeListNode.GetValue("ID")];
+			return treeListNode == null ? null : (IBusinessObject)BusinessCollection[(int)treeListNode.GetValue("ID")];
 		}
 
 		private ActionCollection _actionCollection;
@@ -357,7 +357,7 @@ namespace FormsFramework.Windows.Forms.RepositoryItems.EditorContainer
 			if (Configuration != null)
 				foreach (BCColumnDescription columnDescription in Configuration.Columns)
 				{
-					if (columnDescription.Kind == BCColumnKind.Normal)
+					if (columnDescription.Kind == ColumnKind.Data)
 						Columns[columnDescription.Name].Caption = FrameworkBase.Utils.ResourceUtils.StringGet(columnDescription.CaptionResourceID, ResourceAssembly);
 				}
 		}

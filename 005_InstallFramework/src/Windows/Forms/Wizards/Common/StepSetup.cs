@@ -189,7 +189,7 @@ namespace InstallFramework.Windows.Forms.Wizards.Common{
        String message = StringGet("AdvancedMessageBox_ProcessesClose", processesText.ToString());
        MessageBoxButtons messageBoxButtons = WizardState.IsRollBackEnabled
         ? MessageBoxButtons.AbortRetryIgnore
-        : MessageBoxButtons.AbortRetry;
+        : MessageBoxButtons.RetryCancel;
        DialogResult dialogResult = AdvancedMessageBox.Show(this, message, _installer.Product, messageBoxButtons);
 
        // Without rollback, every answer, Abort included, becomes aRetry, so the worker is not
@@ -206,11 +206,11 @@ namespace InstallFramework.Windows.Forms.Wizards.Common{
        String applyToAllFiles = StringGet("AdvancedMessageBox_ApplyToAllFiles");
        Boolean applyToAll = false;
        DialogResult dialogResult =
-         AdvancedMessageBox.Show(this, new String[]{question, null, null, applyToAllFiles}, _installer.Product, MessageBoxButtons.YesNo, out applyToAll);
+         AdvancedMessageBox.Show(this, new String[]{question, null, null, applyToAllFiles}, _installer.Product, MessageBoxButtons.YesNo, ref applyToAll);
        // Passed back so the installer may reuse this answer for later files.
        aEventArgs.ActionToAllApplied = applyToAll;
        // Yes overwrites; any other result skips the file.
-       aEventArgs.Action = dialogResult == DialogResult.Yes ? PendingOperationAction.aOverwrite : PendingOperationAction.aSkip;
+       aEventArgs.Action = dialogResult == DialogResult.Yes ? PendingOperationAction.aRetry : PendingOperationAction.aIgnore;
      }
     #endregion
 

@@ -165,6 +165,7 @@ namespace OlapFramework.Olap.DataPortal.Parameters {
 		private string _Cube;
 		private bool _IsDataTest;
 		private bool _IsNotPerspective;
+		private bool _IsForSingleMember;
 
 		public OlapDataPortalParameterSecurityTest() {
 		}
@@ -216,6 +217,11 @@ namespace OlapFramework.Olap.DataPortal.Parameters {
 		}
 		private void IsNotPerspective_Set(bool value) {
 			this._IsNotPerspective = value;
+		}
+		public bool IsForSingleMember {
+			get {
+				return this._IsForSingleMember;
+			}
 		}
 		/// <summary>
 		/// Returns true for every instance of this type.

@@ -55,7 +55,7 @@ namespace OlapFramework.Olap.MDX.TreeMap.Configuration
             XmlAttribute pageTyp = aXmlNode.Attributes["PageType"];
             // PageType is matched ignoring case, and a value that is not a PageType name makes
             // Enum.Parse throw. A missing attribute means the page is not a scatter page.
-            fIsScatterPage = pageTyp == null ? false : (PageType)Enum.Parse(typeof(PageType), pageTyp.Value, true) == PageType.ptScatter;
+            fIsScatterPage = pageTyp == null ? false : (PageType)Enum.Parse(typeof(PageType), pageTyp.Value, true) == PageType.Scatter;
             // IsPlay defaults to false and is read independently of PageType.
             fIsScatterPlay = XmlUtils.AttributeBoolGet(aXmlNode, "IsPlay", false);
         }
