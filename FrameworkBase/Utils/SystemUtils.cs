@@ -30,11 +30,14 @@ namespace FrameworkBase.Utils
       return MethodFullNameGet(aMethod) + ": ";
     }
 
-    /// <summary>Returns the assembly's DefaultNamespace attribute, or null.</summary>
+    /// <summary>Returns the DefaultNamespace attribute of the assembly or of its AssemblyInfo marker class, or null.</summary>
     public static DefaultNamespaceAttribute DefaultNamespaceAttributeGet(Assembly aAssembly)
     {
-      return (DefaultNamespaceAttribute)Attribute.GetCustomAttribute(aAssembly, typeof(DefaultNamespaceAttribute));
+      return _DefaultNamespaces.GetOrAdd(aAssembly, a => (DefaultNamespaceAttribute)Attribute.GetCustomAttribute(a, typeof(DefaultNamespaceAttribute))
+        ?? a.GetTypes().Where(t => t.Name == "AssemblyInfo").Select(t => (DefaultNamespaceAttribute)Attribute.GetCustomAttribute(t, typeof(DefaultNamespaceAttribute))).FirstOrDefault(n => n != null));
     }
+
+    private static readonly System.Collections.Concurrent.ConcurrentDictionary<Assembly, DefaultNamespaceAttribute> _DefaultNamespaces = new System.Collections.Concurrent.ConcurrentDictionary<Assembly, DefaultNamespaceAttribute>();
 
     /// <summary>True when both assemblies carry a strong name made with the same public key.</summary>
     public static bool StrongNameCheck(Assembly aAssembly, Assembly aReferenceAssembly)

@@ -101,7 +101,7 @@ namespace InstallFramework.Common {
         private InstallWizardForm _InstallWizard;
         private InstallWorker _worker;
         private PendingOperationAction _pendingOperationAction;
-        private Publish _publish = new Publish();
+        private Publish _publish;
         private string _ProductLongName;
         private string _ReadmeFile;
         private WizardStateInstall _State;
@@ -1319,7 +1319,7 @@ namespace InstallFramework.Common {
             try {
                 // Failures are logged and never thrown, so installation continues past a failed
                 // registration.
-                this._publish.GacInstall(aAssemblyPath);
+                (this._publish ?? (this._publish = new Publish())).GacInstall(aAssemblyPath);
                 Tracer.Write(TraceLevel.Info, "InstallerBase.GACInstall.label.1", string.Format("Assembly '{0}' successfully installed to GAC", aAssemblyPath));
             }
             catch (Exception ex) {
@@ -1333,7 +1333,7 @@ namespace InstallFramework.Common {
         protected void GACUninstall(string aAssemblyPath) {
             try {
                 // Failures are logged and never thrown.
-                this._publish.GacRemove(aAssemblyPath);
+                (this._publish ?? (this._publish = new Publish())).GacRemove(aAssemblyPath);
                 Tracer.Write(TraceLevel.Info, "InstallerBase.GACUninstall.label.1", string.Format("Assembly '{0}' successfully removed from GAC", aAssemblyPath));
             }
             catch (Exception ex) {

@@ -393,6 +393,7 @@ namespace InstallFramework.Utils
           using (SqlCommand cmCommand = new SqlCommand(SciptTextGet(aScriptName, aResourceAssembly, aParameters), cnConnection))
           {
             cmCommand.CommandTimeout = cnConnection.ConnectionTimeout;
+            if (aParameters != null) foreach (ScriptParameter parameter in aParameters) cmCommand.Parameters.AddWithValue("@" + parameter.Name, parameter.Value);
 
             Regex regex = new Regex("^GO", RegexOptions.IgnoreCase | RegexOptions.Multiline);
             string[] inlineScripts = regex.Split(cmCommand.CommandText);
@@ -486,6 +487,7 @@ namespace InstallFramework.Utils
           using (SqlCommand cmCommand = new SqlCommand(SciptTextGet(aScriptName, aResourceAssembly, aParameters), cnConnection))
           {
             cmCommand.CommandTimeout = cnConnection.ConnectionTimeout;
+            if (aParameters != null) foreach (ScriptParameter parameter in aParameters) cmCommand.Parameters.AddWithValue("@" + parameter.Name, parameter.Value);
             cnConnection.Open();
             DataTable dt = new DataTable();
             dt.Load(cmCommand.ExecuteReader());
@@ -571,6 +573,7 @@ namespace InstallFramework.Utils
           using (SqlCommand cmCommand = new SqlCommand(SciptTextGet(aScriptName, aResourceAssembly, aParameters), cnConnection))
           {
             cmCommand.CommandTimeout = cnConnection.ConnectionTimeout;
+            if (aParameters != null) foreach (ScriptParameter parameter in aParameters) cmCommand.Parameters.AddWithValue("@" + parameter.Name, parameter.Value);
             cnConnection.Open();
             aException = null;
             return cmCommand.ExecuteScalar();

@@ -11,6 +11,12 @@ namespace LorsaZo.Business
 	[Serializable]
 	public abstract class BATBusinessObjectBase : DataPortableBusinessObject
 	{
+		/// <summary>Status of a user's inbox; schedule users are the system's own inboxes.</summary>
+		public enum InboxStatus
+		{
+			ScheduleSystem
+		}
+
 		protected BATBusinessObjectBase(int aID) : base(aID)
 		{
 		}

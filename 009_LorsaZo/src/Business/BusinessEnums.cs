@@ -1,5 +1,8 @@
 namespace LorsaZo.Business
 {
+	/// <summary>Kind of a stored calculation.</summary>
+	public enum CalculationType { ctMember, ctMeasure, ctSet }
+
 	public enum UserStatus { usActive, usLocked, usDeleted }
 
 	public enum UserRole { urAdmin, urReportUser }

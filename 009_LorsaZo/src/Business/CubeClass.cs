@@ -17,7 +17,7 @@ namespace LorsaZo.Business
     public class CubeClass : BATLoggedBOBase, LorsaZo.Business.Interface.ICubeInfo
     {
         private string _Alias;
-        private ConnectionType _ConnectionType;
+        private OlapConnectionType _ConnectionType;
         private string _Cube;
         private string _DB;
         private string _Notes;
@@ -27,7 +27,7 @@ namespace LorsaZo.Business
         private string _Password;
         private bool _UseIntegratedSecurity;
         private CubeSecurityModel _SecurityModel = CubeSecurityModel.csmRolesModel;
-        private ASServerVersion _ServerVersion = ASServerVersion.ASMainVersions2005;
+        private ASServerVersion _ServerVersion = ASServerVersion.as2005;
         //Any changes must be applied to contructors also dont forget default values!
 
         public CubeClass(int aID)
@@ -155,16 +155,16 @@ namespace LorsaZo.Business
             MDXExecuter lExecuter = MDXExecuter.Instance;
             ServerProperties lProperties;
             bool lRes = lExecuter.Test(aConnectionInfo, aDatabase, aCube, out lProperties, out aException, aResetExecutor);
-            if (_ServerVersion == ASServerVersion.USER_DEFINED && lProperties != null && lProperties.ServerVersion != null)
+            if (_ServerVersion == ASServerVersion.asUnknown && lProperties != null && lProperties.ServerVersion != null)
             {
                 int lVersion = lProperties.ServerVersion.Major;
                 if (lVersion == 8)
                 {
-                    _ServerVersion = ASServerVersion.ASMainVersions2000;
+                    _ServerVersion = ASServerVersion.as2000;
                 }
                 else
                 {
-                    _ServerVersion = ASServerVersion.ASMainVersions2005;
+                    _ServerVersion = ASServerVersion.as2005;
                 }
             }
             return lRes;
@@ -194,7 +194,7 @@ namespace LorsaZo.Business
             set { _Alias = value; }
         }
 
-        public ConnectionType ConnectionType
+        public OlapConnectionType ConnectionType
         {
             get { return _ConnectionType; }
             set { _ConnectionType = value; }

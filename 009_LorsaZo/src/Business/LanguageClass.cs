@@ -12,7 +12,7 @@ namespace LorsaZo.Business
 		[DBTable("","")]
 		public
 		class
-		LanguageClass: RALVOTRANonEditableBOBase
+		LanguageClass: BATNonEditableBOBase
 			{
 			private CultureInfo
 			_CultureInfo;

@@ -12,7 +12,7 @@ namespace LorsaZo.Business
 		[Serializable]
 		public
 		class
-		LanguagesClass: RALVOTRABusinessCollectionBase
+		LanguagesClass: BATBusinessCollectionBase
 			{
 			/// <summary>
 			/// Class constructor.

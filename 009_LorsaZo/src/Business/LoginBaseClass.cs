@@ -31,7 +31,7 @@ namespace LorsaZo.Business
 		abstract
 		class
 		LoginBaseClass:
-			RALVOTRANonEditableBOBase
+			BATNonEditableBOBase
 		{
 		private const
 			string

@@ -16,7 +16,7 @@ namespace LorsaZo.Business
 	abstract
 	class
 	LoginVerifyBaseClass
-		:RALVOTRANonEditableBOBase
+		:BATNonEditableBOBase
 		{
 		private const string
 		LoginVerifyBaseClass_MSG_InvalidPassword = "LoginVerifyBaseClass_MSG_InvalidPassword";

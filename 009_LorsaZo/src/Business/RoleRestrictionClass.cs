@@ -11,7 +11,7 @@ namespace LorsaZo.Business
 	///<summary>Rola - ogranicznik</summary>
 	[Serializable]
 	[DBTable()]
-	public class RoleRestrictionClass: RALVOTRANonEditableBOBase
+	public class RoleRestrictionClass: BATNonEditableBOBase
 	{
 		#region Fields
 

@@ -3,7 +3,7 @@ namespace LorsaZo.Business
 	using System;
 
 	[Serializable]
-	public class RoleRestrictionsClass: RALVOTRABusinessCollectionBase
+	public class RoleRestrictionsClass: BATBusinessCollectionBase
 	{
 		public RoleRestrictionsClass(RoleClass aRole)
 			: base(typeof(RoleRestrictionClass))

@@ -8,7 +8,7 @@ namespace LorsaZo.Business
 	/// </summary>
 	[Serializable]
 	[DBTable("tblRoleParamApplicable", "prmID")]
-	public class RoleUserParameterClass : RALVOTRANonEditableBOBase
+	public class RoleUserParameterClass : BATNonEditableBOBase
 	{
 		#region Fields
 

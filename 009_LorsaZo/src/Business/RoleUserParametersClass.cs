@@ -7,7 +7,7 @@ namespace LorsaZo.Business
 	/// Kolekcja parametrów użytkownika przypisanych do roli
 	/// </summary>
 	[Serializable]
-	public class RoleUserParametersClass : RALVOTRABusinessCollectionBase
+	public class RoleUserParametersClass : BATBusinessCollectionBase
 	{
 
 		#region Constructors

@@ -7,7 +7,7 @@ namespace LorsaZo.Business
 	/// Roles Class
 	/// </summary>
 	[Serializable]
-	public class RolesClass: RALVOTRABusinessCollectionBase
+	public class RolesClass: BATBusinessCollectionBase
 	{
 		/// <summary>
 		/// Role Class constructor

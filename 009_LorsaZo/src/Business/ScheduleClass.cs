@@ -17,7 +17,7 @@ namespace LorsaZo.Business
     /// </summary>
     [Serializable]
     [DBTable("tblSchedules", "schID")]
-    public class ScheduleClass : RALVOTRABusinessObjectBase
+    public class ScheduleClass : BATBusinessObjectBase
     {
         #region Constants
 

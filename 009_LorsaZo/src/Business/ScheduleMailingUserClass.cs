@@ -12,7 +12,7 @@ namespace LorsaZo.Business {
   /// </summary>
   [Serializable]
   [DBTable("", "rusrID")]
-  public class ScheduleMailingUserClass : RALVOTRABusinessObjectBase {
+  public class ScheduleMailingUserClass : BATBusinessObjectBase {
     private string _Email;
     private bool _IsBindedToWindowsAccount;
     private int _ScheduleReportVersionID;
@@ -72,7 +72,7 @@ namespace LorsaZo.Business {
 
   #region ScheduleMailingUsersClass
   [Serializable]
-  public class ScheduleMailingUsersClass : RALVOTRABusinessCollectionBase {
+  public class ScheduleMailingUsersClass : BATBusinessCollectionBase {
     #region init
     /// <summary>
     /// Order matters here. The AD group pre-fetch actions must be queued before Fetch() so they run

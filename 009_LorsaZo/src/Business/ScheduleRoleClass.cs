@@ -9,7 +9,7 @@ namespace LorsaZo.Business {
   /// </summary>
   [Serializable]
   [DBTable("tblScheduleRoles", "schr_roleID")]
-  public class ScheduleRoleClass : RALVOTRANonEditableBOBase {
+  public class ScheduleRoleClass : BATNonEditableBOBase {
     #region vars
     private bool _IsAssigned;
     private bool _IsBindedToWindowsGroup;
@@ -96,7 +96,7 @@ namespace LorsaZo.Business {
   /// Class represents roles used in schedules
   /// </summary>
   [Serializable]
-  public class ScheduleRolesClass : RALVOTRABusinessCollectionBase {
+  public class ScheduleRolesClass : BATBusinessCollectionBase {
     #region init
     /// <summary>
     /// Initializes all schedule roles

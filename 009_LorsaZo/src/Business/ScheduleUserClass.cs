@@ -9,7 +9,7 @@ namespace LorsaZo.Business {
   /// </summary>
   [Serializable]
   [DBTable("tblScheduleUsers", "schu_rusrID")]
-  public class ScheduleUserClass : RALVOTRANonEditableBOBase {
+  public class ScheduleUserClass : BATNonEditableBOBase {
     #region vars
     private bool _IsAssigned;
     private bool _IsBound;
@@ -101,7 +101,7 @@ namespace LorsaZo.Business {
   /// Class represents schedule users
   /// </summary>
   [Serializable]
-  public class ScheduleUsersClass : RALVOTRABusinessCollectionBase {
+  public class ScheduleUsersClass : BATBusinessCollectionBase {
     #region init
     /// <summary>
     /// Initializes all schedule users
@@ -110,7 +110,7 @@ namespace LorsaZo.Business {
       // Every overload chains to this constructor, so @InStatus is always sent with the
       // ScheduleSystem status.
       SelectSP = "sprScheduleUsers_SelectAll";
-      Params.Add("@InStatus", (int)RALVOTRABusinessObjectBase.InboxStatus.ScheduleSystem);
+      Params.Add("@InStatus", (int)BATBusinessObjectBase.InboxStatus.ScheduleSystem);
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace LorsaZo.Business {
   /// Class represents schedules
   /// </summary>
   [Serializable]
-  public class SchedulesClass : RALVOTRABusinessCollectionBase {
+  public class SchedulesClass : BATBusinessCollectionBase {
     #region vars
     /// <summary>
     /// Set only by the report-user constructor. It stays null for all other overloads.

@@ -95,7 +95,7 @@ namespace LorsaZo.Controls
                 // Rules with an empty ItemID are not tied to a measure and are always kept.
                 if (fRule.ItemID != string.Empty && !Measures.Contains(fRule.ItemID))
                 {
-                    Validation.AddCaptionItem(fRule.ItemID, ValidationObject.voFormatRule, ValidationAction.vaDeleted,
+                    ValidationResults.Add(fRule.ItemID, ValidationObject.voFormatRule, ValidationAction.vaDeleted,
                         ValidationLocation.vlFormat);
                     // No increment here. The next rule has moved into index fr.
                     rules.RemoveAt(fr);
@@ -116,12 +116,12 @@ namespace LorsaZo.Controls
             {
                 if (!Sets.Contains(item.ID))
                 {
-                    Validation.AddCaptionItem(item.ID, ValidationObject.voSet, ValidationAction.vaDeleted, location);
+                    ValidationResults.Add(item.ID, ValidationObject.voSet, ValidationAction.vaDeleted, location);
                     return false;
                 }
                 if (item.Hierarchy != Sets[item.ID].Hierarchy)
                 {
-                    Validation.AddCaptionItem(item.ID + " (" + item.Hierarchy + ")", ValidationObject.voSet, ValidationAction.vaDeleted, location);
+                    ValidationResults.Add(item.ID + " (" + item.Hierarchy + ")", ValidationObject.voSet, ValidationAction.vaDeleted, location);
                     return false;
                 }
             }
@@ -130,18 +130,18 @@ namespace LorsaZo.Controls
                 //dimension and hierarchy are always validated, item (or selected set) is not
                 if (!Dimensions.Contains(item.Dimension))
                 {
-                    Validation.AddCaptionItem(item.Dimension, ValidationObject.voDimension, ValidationAction.vaDeleted, location);
+                    ValidationResults.Add(item.Dimension, ValidationObject.voDimension, ValidationAction.vaDeleted, location);
                     return false;
                 }
                 if (!Dimensions[item.Dimension].Children.Contains(item.Hierarchy))
                 {
-                    Validation.AddCaptionItem(item.Hierarchy, ValidationObject.voHierarchy, ValidationAction.vaDeleted, location);
+                    ValidationResults.Add(item.Hierarchy, ValidationObject.voHierarchy, ValidationAction.vaDeleted, location);
                     return false;
                 }
                 if (!Dimensions[item.Dimension].Children[item.Hierarchy].Children.Contains(item.ID) ||
                     !LevelsValidate(item.XmlConfiguration, item.Dimension, item.Hierarchy))
                 {
-                    Validation.AddCaptionItem(item.ID, ValidationObject.voLevel, ValidationAction.vaDeleted, location);
+                    ValidationResults.Add(item.ID, ValidationObject.voLevel, ValidationAction.vaDeleted, location);
                     return false;
                 }
                 // No entry is added here when this check fails.
@@ -203,13 +203,13 @@ namespace LorsaZo.Controls
 
             if (settings.XItem != null && !Measures.Contains(settings.XItem.ID))
             {
-                Validation.AddCaptionItem(settings.XItem.ID, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
+                ValidationResults.Add(settings.XItem.ID, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
                 settings.XItem = null;
             }
 
             if (settings.YItem != null && !Measures.Contains(settings.YItem.ID))
             {
-                Validation.AddCaptionItem(settings.YItem.ID, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
+                ValidationResults.Add(settings.YItem.ID, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
                 settings.YItem = null;
             }
 
@@ -221,7 +221,7 @@ namespace LorsaZo.Controls
                 {
                     if (!Measures.Contains(settings.ColorItem.ID))
                     {
-                        Validation.AddCaptionItem(settings.ColorItem.ID, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
+                        ValidationResults.Add(settings.ColorItem.ID, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
                         settings.ColorItem = null;
                     }
                 }
@@ -231,20 +231,20 @@ namespace LorsaZo.Controls
                     {
                         // Set and level color items are reported under details; measure items are
                         // reported under measures.
-                        Validation.AddCaptionItem(settings.ColorItem.ID, ValidationObject.voSet, ValidationAction.vaDeleted, ValidationLocation.vlDetails);
+                        ValidationResults.Add(settings.ColorItem.ID, ValidationObject.voSet, ValidationAction.vaDeleted, ValidationLocation.vlDetails);
                         settings.ColorItem = null;
                     }
                 }
                 else if (!ValidateItem(settings.ColorItem, ValidationLocation.vlDetails))
                 {
-                    Validation.AddCaptionItem(settings.ColorItem.ID, ValidationObject.voLevel, ValidationAction.vaDeleted, ValidationLocation.vlDetails);
+                    ValidationResults.Add(settings.ColorItem.ID, ValidationObject.voLevel, ValidationAction.vaDeleted, ValidationLocation.vlDetails);
                     settings.ColorItem = null;
                 }
             }
 
             if (settings.SizeItem != null && !Measures.Contains(settings.SizeItem.ID))
             {
-                Validation.AddCaptionItem(settings.SizeItem.ID, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
+                ValidationResults.Add(settings.SizeItem.ID, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
                 settings.SizeItem = null;
             }
 

@@ -32,7 +32,7 @@ namespace LorsaZo.Controls
         /// Keeps compressed report states for undo and redo. The current state is held apart from
         /// both stacks, so a stack entry always exists besides the state on screen.
         /// </summary>
-        sealed class myUndoRedoStack
+        internal sealed class myUndoRedoStack
         {
             /// <summary>
             /// Warning thresholds in MB. Each is removed once passed, so each logs at most once per
@@ -98,7 +98,7 @@ namespace LorsaZo.Controls
                     }
 
                     _prevGUID = GUID;
-                    _CurrentData.First = GUID;
+                    _CurrentData.First = (ZipString)GUID;
                     // Each entry is counted as its compressed size plus one byte.
                     _memoryUsed += (int)_CurrentData.First.MemoryUsed + 1;
                     _CurrentData.Second = saved;

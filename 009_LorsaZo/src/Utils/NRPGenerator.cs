@@ -473,7 +473,7 @@ namespace LorsaZo.Utils
 			this.fCalculationsRestrictions = new List<string>();
 			// KPI restrictions are merged only when the server version is known; otherwise the KPI
 			// list is left as created above.
-			bool flag = this.fCube.ServerInfoGet().ServerVersion != ASServerVersion.asvUnknown;
+			bool flag = this.fCube.ServerInfoGet().ServerVersion != ASServerVersion.asUnknown;
 			bool flag2 = false;
 			bool flag3 = false;
 			bool flag4 = false;

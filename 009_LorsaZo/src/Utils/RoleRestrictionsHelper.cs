@@ -28,7 +28,7 @@ namespace LorsaZo.Utils
 
             // KPI settings are read only when the server is not AS200X. Otherwise the KPI list
             // stays empty.
-            bool isASS2008 = aCubeInfo.ServerInfoGet().ServerVersion != OlapFramework.Olap.ASServerVersion.AS200X; // not ass 2000
+            bool isASS2008 = aCubeInfo.ServerInfoGet().ServerVersion != OlapFramework.Olap.ASServerVersion.as2000; // not ass 2000
 
             bool dimUnrestricted, measUnrestricted, kpisUnrestricted, calcsUnrestricted;
             dimUnrestricted = measUnrestricted = kpisUnrestricted = calcsUnrestricted = false;

@@ -108,8 +108,7 @@ namespace OlapFormsFramework.Common
 
 			switch(aItem.State)
 			{
-				case OlapDataItemState.Measure:
-				case OlapDataItemState.Null:
+				case OlapDataItemState.odisNumber:
 					{
 						FormatSettings format = FormatGet(aItem, aFormatRules, aDefaultFormat);
 
@@ -119,7 +118,7 @@ namespace OlapFormsFramework.Common
 					}
 					break;
 
-				case OlapDataItemState.MeasureDate:
+				case OlapDataItemState.odisDateTime:
 					{
 						FormatSettings format = FormatGet(aItem, aFormatRules, aDefaultFormat);
 
@@ -128,18 +127,15 @@ namespace OlapFormsFramework.Common
 					}
 					break;
 
-				case OlapDataItemState.MeasureText:
+				case OlapDataItemState.odisString:
 					result = aItem.Value.ToString();
 					break;
 
-				case OlapDataItemState.Calculated:
-				case OlapDataItemState.Formatted:
-				case OlapDataItemState.Tree:
-				case OlapDataItemState.Member:
+				case OlapDataItemState.odisTotal:
 					result = aItem.Text;
 					break;
 
-				case OlapDataItemState.Error:
+				case OlapDataItemState.odisError:
 					result = ERROR_TEXT;
 					break;
 			}
@@ -260,7 +256,7 @@ namespace OlapFormsFramework.Common
 			{
 				// Error cells skip captions and formatting; Value and Text fill the resource
 				// string's placeholders.
-				if (_ItemData.State == OlapDataItemState.Error)
+				if (_ItemData.State == OlapDataItemState.odisError)
 					return ResourceUtils.StringFormat(Assembly.GetExecutingAssembly(), ToolTipItem_Text_Error, _ItemData.Value, _ItemData.Text);
 				else
 				{

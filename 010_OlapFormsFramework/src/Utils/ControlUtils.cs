@@ -60,7 +60,7 @@ namespace OlapFormsFramework.Utils
       // Unknown gets no button. Each caption comes from a resource keyed by member name, such as
       // "Enum_QuickCalculationType_" followed by that name.
       foreach (QuickCalculationType qcType in Enum.GetValues(typeof(QuickCalculationType)))
-        if (qcType != QuickCalculationType.Unknown)
+        if (qcType != QuickCalculationType.qctNone)
         {
           AdvancedBarButtonItem btnQuickCalculation = aBarManagerHolder.AdvancedBarButtonItemCreate();
           btnQuickCalculation.ResourceID = "Enum_QuickCalculationType_" + qcType;

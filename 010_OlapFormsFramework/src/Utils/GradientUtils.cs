@@ -167,22 +167,22 @@ namespace OlapFormsFramework.Utils
                 {
                     // Any state other than the four below stops all rule evaluation, leaving the
                     // style untouched and returning false.
-                    if (curDataItem.State == OlapDataItemState.dsData)
+                    if (curDataItem.State == OlapDataItemState.odisNumber)
                     {
                         itemValue = (decimal)curDataItem.Value;
                     }
-                    else if (curDataItem.State == OlapDataItemState.dsDataTiming)
+                    else if (curDataItem.State == OlapDataItemState.odisDateTime)
                     {
                         // Dates are compared as OLE Automation day numbers.
                         itemValue = (decimal)((DateTime)curDataItem.Value).ToOADate();
                     }
-                    else if (curDataItem.State == OlapDataItemState.dsSubTotal) //промежуточный результат
+                    else if (curDataItem.State == OlapDataItemState.odisTotal) //промежуточный результат
                     {
                         // Subtotals are placed at the minimum and totals at the maximum of the
                         // range.
                         itemValue = minimum;
                     }
-                    else if (curDataItem.State == OlapDataItemState.dsTotal)
+                    else if (curDataItem.State == OlapDataItemState.odisTotal)
                     {
                         itemValue = maximum;
                     }

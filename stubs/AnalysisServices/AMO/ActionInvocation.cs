@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How an action is started.</summary>
     public enum ActionInvocation
     {
-        Interactive,
-        OnOpen,
-        Batch
+        Interactive
     }
 }

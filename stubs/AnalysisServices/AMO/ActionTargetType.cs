@@ -4,15 +4,8 @@ namespace Microsoft.AnalysisServices
     /// <summary>What an action applies to.</summary>
     public enum ActionTargetType
     {
-        Cube,
         Cells,
         Set,
-        Hierarchy,
-        Level,
-        DimensionMembers,
-        HierarchyMembers,
-        LevelMembers,
-        AttributeMembers,
         None
     }
 }

@@ -4,14 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The kind of an action.</summary>
     public enum ActionType
     {
-        Url,
-        Html,
-        Statement,
-        DataSet,
-        Rowset,
-        CommandLine,
-        Proprietary,
-        Report,
-        DrillThrough
+        Proprietary
     }
 }

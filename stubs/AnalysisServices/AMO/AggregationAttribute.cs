@@ -17,9 +17,9 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>Creates the object for the ID.</summary>
-        public AggregationAttribute(string attributeIDValue)
+        public AggregationAttribute(string attributeId)
         {
-            attributeID = attributeIDValue;
+            attributeID = attributeId;
         }
 
         /// <summary>The ID of the object this one stands for.</summary>

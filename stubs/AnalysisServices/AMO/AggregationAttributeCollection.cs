@@ -1,9 +1,9 @@
-// Stand-in for the AMO core (Microsoft.AnalysisServices): AggregationAttributeCollection, the attribute an aggregation are built on.
+// Stand-in for the AMO core (Microsoft.AnalysisServices): AggregationAttributeCollection, the attributes an aggregation is built on.
 namespace Microsoft.AnalysisServices
 {
     using System;
 
-    /// <summary>The attribute an aggregation are built on.</summary>
+    /// <summary>The attributes an aggregation is built on.</summary>
     public sealed class AggregationAttributeCollection : ModelComponentCollection
     {
         /// <summary>Creates the collection owned by the parent.</summary>

@@ -8,13 +8,12 @@ namespace Microsoft.AnalysisServices
     using System.Xml.Serialization;
 
     /// <summary>An aggregation design of a measure group.</summary>
-    public sealed class AggregationDesign : MajorObject, IMajorObject, ICloneable
+    public sealed class AggregationDesign : MajorObject, ICloneable
     {
         #region Fields
         internal AggregationCollection aggregations;
         internal AggregationDesignDimensionCollection dimensions;
         internal long estimatedRows = 0;
-        internal double estimatedPerformanceGain = 0;
         #endregion
 
         private void Initialize()
@@ -92,12 +91,6 @@ namespace Microsoft.AnalysisServices
             get { return estimatedRows; } set { estimatedRows = value; }
         }
 
-        /// <summary>The estimated performance gain.</summary>
-        public double EstimatedPerformanceGain
-        {
-            get { return estimatedPerformanceGain; } set { estimatedPerformanceGain = value; }
-        }
-
         #endregion
 
         #region Copy
@@ -124,48 +117,6 @@ namespace Microsoft.AnalysisServices
         object ICloneable.Clone()
         {
             return Clone();
-        }
-        #endregion
-
-        #region IMajorObject
-        void IMajorObject.CreateBody()
-        {
-            body = new MajorObjectBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "AggregationDesignID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(AggregationDesign); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("AggregationDesignID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("AggregationDesignID"); }
         }
         #endregion
     }

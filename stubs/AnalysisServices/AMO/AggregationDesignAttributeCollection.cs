@@ -1,9 +1,9 @@
-// Stand-in for the AMO core (Microsoft.AnalysisServices): AggregationDesignAttributeCollection, the attribute an aggregation design considers.
+// Stand-in for the AMO core (Microsoft.AnalysisServices): AggregationDesignAttributeCollection, the attributes an aggregation design considers.
 namespace Microsoft.AnalysisServices
 {
     using System;
 
-    /// <summary>The attribute an aggregation design considers.</summary>
+    /// <summary>The attributes an aggregation design considers.</summary>
     public sealed class AggregationDesignAttributeCollection : ModelComponentCollection
     {
         /// <summary>Creates the collection owned by the parent.</summary>

@@ -19,9 +19,9 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>Creates the object for the ID.</summary>
-        public AggregationDimension(string cubeDimensionIDValue)
+        public AggregationDimension(string cubeDimensionId)
         {
-            cubeDimensionID = cubeDimensionIDValue;
+            cubeDimensionID = cubeDimensionId;
             attributes = new AggregationAttributeCollection(this);
         }
 

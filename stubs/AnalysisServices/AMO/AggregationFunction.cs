@@ -9,7 +9,6 @@ namespace Microsoft.AnalysisServices
         Min,
         Max,
         DistinctCount,
-        None,
         ByAccount,
         AverageOfChildren,
         FirstChild,

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Where an aggregation is kept.</summary>
     public enum AggregationType
     {
-        Table,
-        View
+        Table
     }
 }

@@ -4,9 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How an attribute is considered for aggregations.</summary>
     public enum AggregationUsage
     {
-        Default,
-        None,
-        Unrestricted,
-        Full
+        Default
     }
 }

@@ -8,7 +8,7 @@ namespace Microsoft.AnalysisServices
     using System.Xml.Serialization;
 
     /// <summary>An assembly kept in a database or on a server.</summary>
-    public abstract class Assembly : MajorObject
+    public abstract class Assembly : MajorObject, IMajorObject
     {
         /// <summary>Creates an object without ID and name.</summary>
         protected Assembly()
@@ -35,5 +35,11 @@ namespace Microsoft.AnalysisServices
             get { return AncestorGet<Server>(); }
         }
         #endregion
+
+        /// <summary>Assemblies of every kind are scripted and referenced as Assembly.</summary>
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(Assembly); }
+        }
     }
 }

@@ -8,7 +8,6 @@ namespace Microsoft.AnalysisServices
         Key,
         Name,
         Value,
-        Translation,
         UnaryOperator,
         SkippedLevels,
         CustomRollup,

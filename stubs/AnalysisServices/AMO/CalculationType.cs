@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The kind of a calculation of the MDX script.</summary>
     public enum CalculationType
     {
-        Member,
-        Set,
-        Cells
+        Member
     }
 }

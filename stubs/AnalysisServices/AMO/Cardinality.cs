@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The cardinality of a relationship.</summary>
     public enum Cardinality
     {
-        One,
         Many
     }
 }

@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The kind of a cell permission.</summary>
     public enum CellPermissionAccess
     {
-        Read,
-        ReadContingent,
         ReadWrite
     }
 }

@@ -45,11 +45,6 @@ namespace Microsoft.AnalysisServices
             get { return Body.files; }
         }
 
-        /// <summary>The permission set.</summary>
-        public PermissionSet PermissionSet
-        {
-            get { return Body.permissionSet; } set { Body.permissionSet = value; }
-        }
         #endregion
 
         #region Copy
@@ -83,41 +78,6 @@ namespace Microsoft.AnalysisServices
         void IMajorObject.CreateBody()
         {
             body = new ClrAssemblyBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "AssemblyID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(ClrAssembly); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("AssemblyID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("AssemblyID"); }
         }
         #endregion
     }

@@ -93,12 +93,6 @@ namespace Microsoft.AnalysisServices
             get { return Body.cubePermissions; }
         }
 
-        /// <summary>The default measure.</summary>
-        public string DefaultMeasure
-        {
-            get { return Body.defaultMeasure; } set { Body.defaultMeasure = value; }
-        }
-
         /// <summary>The dimensions.</summary>
         public CubeDimensionCollection Dimensions
         {
@@ -165,12 +159,6 @@ namespace Microsoft.AnalysisServices
             get { return Body.processingPriority; } set { Body.processingPriority = value; }
         }
 
-        /// <summary>The script cache processing mode.</summary>
-        public ScriptCacheProcessingMode ScriptCacheProcessingMode
-        {
-            get { return Body.scriptCacheProcessingMode; } set { Body.scriptCacheProcessingMode = value; }
-        }
-
         /// <summary>The script error handling mode.</summary>
         public ScriptErrorHandlingMode ScriptErrorHandlingMode
         {
@@ -206,6 +194,13 @@ namespace Microsoft.AnalysisServices
         {
             get { return Body.visible; } set { Body.visible = value; }
         }
+        /// <summary>The data source of the data source view the cube reads, or null.</summary>
+        [Browsable(false), XmlIgnore]
+        public DataSource DataSource
+        {
+            get { return DataSourceView == null ? null : DataSourceView.DataSource; }
+        }
+
         /// <summary>The data source view the cube reads, or null.</summary>
         [Browsable(false), XmlIgnore]
         public DataSourceView DataSourceView
@@ -250,41 +245,6 @@ namespace Microsoft.AnalysisServices
         void IMajorObject.CreateBody()
         {
             body = new CubeBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "CubeID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(Cube); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("CubeID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("CubeID"); }
         }
         #endregion
     }

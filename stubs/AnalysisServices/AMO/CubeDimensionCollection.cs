@@ -17,6 +17,14 @@ namespace Microsoft.AnalysisServices
             return base.Add(item);
         }
 
+        /// <summary>Makes the cube dimension of the database dimension, with the name and the ID, and adds it.</summary>
+        public CubeDimension Add(string dimensionId, string name, string id)
+        {
+            CubeDimension item = new CubeDimension(dimensionId, name, id);
+            base.Add(item);
+            return item;
+        }
+
         /// <summary>Tells whether the item is in the collection.</summary>
         public bool Contains(CubeDimension item)
         {

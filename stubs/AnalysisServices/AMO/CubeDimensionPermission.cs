@@ -22,9 +22,9 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>Creates the object for the ID.</summary>
-        public CubeDimensionPermission(string cubeDimensionIDValue)
+        public CubeDimensionPermission(string cubeDimensionId)
         {
-            cubeDimensionID = cubeDimensionIDValue;
+            cubeDimensionID = cubeDimensionId;
             attributePermissions = new AttributePermissionCollection(this);
         }
 

@@ -5,18 +5,14 @@ namespace Microsoft.AnalysisServices
     using System.Collections;
     using System.ComponentModel;
     using System.Xml;
-    using System.Data;
     using System.Xml.Serialization;
 
     /// <summary>A data source of a database.</summary>
-    public abstract class DataSource : MajorObject
+    public abstract class DataSource : MajorObject, IMajorObject
     {
         #region Fields
         internal string connectionString;
         internal ImpersonationInfo impersonationInfo;
-        internal string managedProvider;
-        internal IsolationLevel isolation = IsolationLevel.ReadCommitted;
-        internal int maxActiveConnections = 10;
         internal TimeSpan timeout = TimeSpan.Zero;
         internal DataSourcePermissionCollection dataSourcePermissions;
         #endregion
@@ -89,24 +85,6 @@ namespace Microsoft.AnalysisServices
             get { return impersonationInfo; } set { impersonationInfo = value; }
         }
 
-        /// <summary>The managed provider.</summary>
-        public string ManagedProvider
-        {
-            get { return managedProvider; } set { managedProvider = value; }
-        }
-
-        /// <summary>The isolation.</summary>
-        public IsolationLevel Isolation
-        {
-            get { return isolation; } set { isolation = value; }
-        }
-
-        /// <summary>The max active connections.</summary>
-        public int MaxActiveConnections
-        {
-            get { return maxActiveConnections; } set { maxActiveConnections = value; }
-        }
-
         /// <summary>The timeout.</summary>
         public TimeSpan Timeout
         {
@@ -129,12 +107,15 @@ namespace Microsoft.AnalysisServices
             DataSource obj = (DataSource)destination;
             obj.connectionString = connectionString;
             obj.impersonationInfo = impersonationInfo == null ? null : impersonationInfo.Clone();
-            obj.managedProvider = managedProvider;
-            obj.isolation = isolation;
-            obj.maxActiveConnections = maxActiveConnections;
             obj.timeout = timeout;
         }
 
         #endregion
+
+        /// <summary>DataSources of every kind are scripted and referenced as DataSource.</summary>
+        Type IMajorObject.BaseType
+        {
+            get { return typeof(DataSource); }
+        }
     }
 }

@@ -93,41 +93,6 @@ namespace Microsoft.AnalysisServices
         {
             body = new DataSourcePermissionBody(this);
         }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "DataSourcePermissionID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(DataSourcePermission); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("DataSourcePermissionID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("DataSourcePermissionID"); }
-        }
         #endregion
     }
 }

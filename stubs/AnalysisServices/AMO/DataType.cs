@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The format of an XMLA stream.</summary>
     public enum DataType
     {
-        TextXml,
-        BinaryXml,
-        CompressedXml
+        TextXml
     }
 }

@@ -87,12 +87,6 @@ namespace Microsoft.AnalysisServices
             get { return Body.miningStructures; }
         }
 
-        /// <summary>The assemblies.</summary>
-        public AssemblyCollection Assemblies
-        {
-            get { return Body.assemblies; }
-        }
-
         /// <summary>The data sources.</summary>
         public DataSourceCollection DataSources
         {
@@ -153,12 +147,6 @@ namespace Microsoft.AnalysisServices
             get { return Body.estimatedSize; } set { Body.estimatedSize = value; }
         }
 
-        /// <summary>The db storage location.</summary>
-        public string DbStorageLocation
-        {
-            get { return Body.dbStorageLocation; } set { Body.dbStorageLocation = value; }
-        }
-
         /// <summary>The processing priority.</summary>
         public int ProcessingPriority
         {
@@ -169,18 +157,6 @@ namespace Microsoft.AnalysisServices
         public ReadWriteMode ReadWriteMode
         {
             get { return Body.readWriteMode; } set { Body.readWriteMode = value; }
-        }
-
-        /// <summary>The data source impersonation info.</summary>
-        public ImpersonationInfo DataSourceImpersonationInfo
-        {
-            get { return Body.dataSourceImpersonationInfo; } set { Body.dataSourceImpersonationInfo = value; }
-        }
-
-        /// <summary>The master data source i d.</summary>
-        public string MasterDataSourceID
-        {
-            get { return Body.masterDataSourceID; } set { Body.masterDataSourceID = value; }
         }
 
         /// <summary>The visible.</summary>
@@ -221,41 +197,6 @@ namespace Microsoft.AnalysisServices
         void IMajorObject.CreateBody()
         {
             body = new DatabaseBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "DatabaseID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(Database); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("DatabaseID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("DatabaseID"); }
         }
         #endregion
     }

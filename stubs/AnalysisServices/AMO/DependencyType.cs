@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The kind of a dependency between objects.</summary>
     public enum DependencyType
     {
-        Regular,
-        Implicit
+        Regular
     }
 }

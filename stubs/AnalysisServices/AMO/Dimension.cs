@@ -8,7 +8,7 @@ namespace Microsoft.AnalysisServices
     using System.Xml.Serialization;
 
     /// <summary>A dimension of a database.</summary>
-    public sealed class Dimension : ProcessableMajorObject, IMajorObject, ICloneable
+    public sealed class Dimension : ProcessableMajorObject, ICloneable
     {
         #region Fields
         internal DimensionAttributeCollection attributes;
@@ -24,6 +24,9 @@ namespace Microsoft.AnalysisServices
         internal string collation;
         internal ErrorConfiguration errorConfiguration;
         internal string miningModelID;
+        internal string attributeAllMemberName;
+        internal string dependsOnDimensionID;
+        internal MdxMissingMemberMode mdxMissingMemberMode;
         #endregion
 
         private void Initialize()
@@ -169,6 +172,27 @@ namespace Microsoft.AnalysisServices
             get { return miningModelID; } set { miningModelID = value; }
         }
 
+        /// <summary>The caption of the All member of the attribute hierarchies.</summary>
+        public string AttributeAllMemberName
+        {
+            get { return attributeAllMemberName; }
+            set { attributeAllMemberName = value; }
+        }
+
+        /// <summary>The ID of the dimension this one depends on.</summary>
+        public string DependsOnDimensionID
+        {
+            get { return dependsOnDimensionID; }
+            set { dependsOnDimensionID = Utils.Trim(value); }
+        }
+
+        /// <summary>What MDX does with a member of the dimension that does not exist.</summary>
+        public MdxMissingMemberMode MdxMissingMemberMode
+        {
+            get { return mdxMissingMemberMode; }
+            set { mdxMissingMemberMode = value; }
+        }
+
         /// <summary>The data source view the dimension reads, or null.</summary>
         [Browsable(false), XmlIgnore]
         public DataSourceView DataSourceView
@@ -258,48 +282,6 @@ namespace Microsoft.AnalysisServices
         object ICloneable.Clone()
         {
             return Clone();
-        }
-        #endregion
-
-        #region IMajorObject
-        void IMajorObject.CreateBody()
-        {
-            body = new ProcessableMajorObjectBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "DimensionID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(Dimension); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("DimensionID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("DimensionID"); }
         }
         #endregion
     }

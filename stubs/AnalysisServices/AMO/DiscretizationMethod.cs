@@ -4,9 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How the members of an attribute are grouped into ranges.</summary>
     public enum DiscretizationMethod
     {
-        None,
-        Automatic,
-        EqualAreas,
-        Clusters
+        None
     }
 }

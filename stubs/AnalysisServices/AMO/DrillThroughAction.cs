@@ -6,25 +6,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>An action that returns the fact rows behind a cell.</summary>
     public sealed class DrillThroughAction : Action
     {
-        #region Fields
-        private bool defaultAction;
-        private int maximumRows;
-        #endregion
-
-        /// <summary>Tells whether this is the cube's default drill-through.</summary>
-        public bool Default
-        {
-            get { return defaultAction; }
-            set { defaultAction = value; }
-        }
-
-        /// <summary>The most rows returned; 0 for no limit.</summary>
-        public int MaximumRows
-        {
-            get { return maximumRows; }
-            set { maximumRows = value; }
-        }
-
         /// <summary>Creates an action without name.</summary>
         public DrillThroughAction()
         {
@@ -40,7 +21,6 @@ namespace Microsoft.AnalysisServices
         {
             DrillThroughAction copy = new DrillThroughAction();
             CopyTo(copy);
-            copy.defaultAction = defaultAction; copy.maximumRows = maximumRows;
             return copy;
         }
     }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>What Drop does with the dependents of the object.</summary>
     public enum DropOptions
     {
-        Default,
         AlterOrDeleteDependents,
         IgnoreFailures
     }

@@ -8,8 +8,6 @@ namespace Microsoft.AnalysisServices
     {
         IgnoreError,
         ReportAndContinue,
-        ReportAndStop,
-        StopProcessing,
-        StopLogging
+        StopProcessing
     }
 }

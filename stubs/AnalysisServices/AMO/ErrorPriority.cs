@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How the processing error configuration weighs a key error.</summary>
     public enum ErrorPriority
     {
-        High,
-        Low
+        High
     }
 }

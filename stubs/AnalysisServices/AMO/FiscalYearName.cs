@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How the fiscal year is named.</summary>
     public enum FiscalYearName
     {
-        CalendarYearName,
         NextCalendarYearName
     }
 }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Whether the client should group on an attribute.</summary>
     public enum GroupingBehavior
     {
-        EncourageGrouping,
-        DiscourageGrouping
+        EncourageGrouping
     }
 }

@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How the unique names of hierarchies are built.</summary>
     public enum HierarchyUniqueNameStyle
     {
-        IncludeDimensionName,
-        ExcludeDimensionName,
         None
     }
 }

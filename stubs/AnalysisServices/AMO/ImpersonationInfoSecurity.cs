@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Whether the password of an impersonation was kept.</summary>
     public enum ImpersonationInfoSecurity
     {
-        Unchanged,
-        PasswordRemoved
+        Unchanged
     }
 }

@@ -5,8 +5,6 @@ namespace Microsoft.AnalysisServices
     public enum ImpersonationMode
     {
         Default,
-        ImpersonateAccount,
-        ImpersonateCurrentUser,
-        ImpersonateServiceAccount
+        ImpersonateAccount
     }
 }

@@ -4,10 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How the client should offer the members of an attribute.</summary>
     public enum InstanceSelection
     {
-        None,
-        DropDown,
-        List,
-        FilteredList,
-        MandatoryFilter
+        None
     }
 }

@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>What processing does with characters XML does not allow.</summary>
     public enum InvalidXmlCharacters
     {
-        Preserve,
-        Remove,
-        Replace
+        Preserve
     }
 }

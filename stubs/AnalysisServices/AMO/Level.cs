@@ -9,7 +9,6 @@ namespace Microsoft.AnalysisServices
     {
         #region Fields
         private string sourceAttributeID;
-        private HideIfValue hideMemberIf = HideIfValue.Never;
         private TranslationCollection translations;
         #endregion
 
@@ -30,13 +29,6 @@ namespace Microsoft.AnalysisServices
         {
             get { return sourceAttributeID; }
             set { sourceAttributeID = Utils.Trim(value); }
-        }
-
-        /// <summary>When a member of the level is hidden.</summary>
-        public HideIfValue HideMemberIf
-        {
-            get { return hideMemberIf; }
-            set { hideMemberIf = value; }
         }
 
         /// <summary>The translations.</summary>
@@ -91,7 +83,6 @@ namespace Microsoft.AnalysisServices
             Level copy = new Level();
             CopyTo(copy);
             copy.sourceAttributeID = sourceAttributeID;
-            copy.hideMemberIf = hideMemberIf;
             translations.CopyTo(copy.translations);
             return copy;
         }

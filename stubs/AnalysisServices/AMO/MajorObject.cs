@@ -10,7 +10,7 @@ namespace Microsoft.AnalysisServices
     /// A major object: ID and name, a body of properties made on first use, and Update and Drop,
     /// which go to the server the object belongs to.
     /// </summary>
-    public abstract class MajorObject : NamedComponent
+    public abstract class MajorObject : NamedComponent, IMajorObject
     {
         #region Fields
         internal MajorObjectBody body;
@@ -152,6 +152,12 @@ namespace Microsoft.AnalysisServices
             writer.WriteElementString(element, ID);
         }
 
+        /// <summary>The element that holds the object's ID in references and paths, e.g. "CubeID".</summary>
+        private string IDElement
+        {
+            get { return ((IMajorObject)this).BaseType.Name + "ID"; }
+        }
+
         /// <summary>Sends the object's definition to the server.</summary>
         public void Update()
         {
@@ -162,6 +168,49 @@ namespace Microsoft.AnalysisServices
         public void Drop(DropOptions options)
         {
             ServerOrException.ObjectDrop(this, options);
+        }
+        #endregion
+
+        #region IMajorObject
+        void IMajorObject.CreateBody()
+        {
+            body = this is ProcessableMajorObject ? new ProcessableMajorObjectBody((ProcessableMajorObject)this) : new MajorObjectBody(this);
+        }
+
+        bool IMajorObject.DependsOn(IMajorObject obj)
+        {
+            IMajorObject self = this;
+            return obj != null && (obj == Parent || obj == self.ParentDatabase || obj == self.ParentServer);
+        }
+
+        void IMajorObject.WriteRef(System.Xml.XmlWriter writer)
+        {
+            RefWrite(writer, IDElement);
+        }
+
+        Type IMajorObject.BaseType
+        {
+            get { return GetType(); }
+        }
+
+        ObjectReference IMajorObject.ObjectReference
+        {
+            get { return ReferenceGet(IDElement); }
+        }
+
+        Database IMajorObject.ParentDatabase
+        {
+            get { return AncestorGet<Database>(); }
+        }
+
+        Server IMajorObject.ParentServer
+        {
+            get { return this as Server ?? AncestorGet<Server>(); }
+        }
+
+        string IMajorObject.Path
+        {
+            get { return PathGet(IDElement); }
         }
         #endregion
     }

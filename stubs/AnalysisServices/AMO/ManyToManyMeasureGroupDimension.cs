@@ -8,11 +8,36 @@ namespace Microsoft.AnalysisServices
     {
         #region Fields
         private string measureGroupID;
+        private string directSlice;
         #endregion
 
         /// <summary>Creates an object without cube dimension.</summary>
         public ManyToManyMeasureGroupDimension()
         {
+        }
+
+        /// <summary>Creates the dimension of the cube dimension, joined through the intermediate measure group.</summary>
+        public ManyToManyMeasureGroupDimension(string cubeDimensionId, string measureGroupId) : base(cubeDimensionId)
+        {
+            measureGroupID = measureGroupId;
+        }
+
+        /// <summary>The MDX tuple that limits the dimension's members read directly.</summary>
+        public string DirectSlice
+        {
+            get { return directSlice; }
+            set { directSlice = value; }
+        }
+
+        /// <summary>The intermediate measure group, or null.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public MeasureGroup MeasureGroup
+        {
+            get
+            {
+                Cube cube = ParentCubeOrNull;
+                return cube == null || measureGroupID == null ? null : cube.MeasureGroups.Find(measureGroupID);
+            }
         }
 
         /// <summary>The ID of the intermediate measure group.</summary>
@@ -28,6 +53,7 @@ namespace Microsoft.AnalysisServices
             ManyToManyMeasureGroupDimension copy = new ManyToManyMeasureGroupDimension();
             CopyTo(copy);
             copy.measureGroupID = measureGroupID;
+            copy.directSlice = directSlice;
             return copy;
         }
 

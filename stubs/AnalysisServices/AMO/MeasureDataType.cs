@@ -4,18 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The data type of a measure.</summary>
     public enum MeasureDataType
     {
-        Inherited,
-        BigInt,
-        Currency,
-        Double,
-        Integer,
-        Single,
-        SmallInt,
-        TinyInt,
-        UnsignedBigInt,
-        UnsignedInt,
-        UnsignedSmallInt,
-        UnsignedTinyInt,
-        WChar
+        Inherited
     }
 }

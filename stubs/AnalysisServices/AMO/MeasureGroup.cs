@@ -8,7 +8,7 @@ namespace Microsoft.AnalysisServices
     using System.Xml.Serialization;
 
     /// <summary>A measure group of a cube.</summary>
-    public sealed class MeasureGroup : ProcessableMajorObject, IMajorObject, ICloneable
+    public sealed class MeasureGroup : ProcessableMajorObject, ICloneable
     {
         #region Fields
         internal MeasureCollection measures;
@@ -234,48 +234,6 @@ namespace Microsoft.AnalysisServices
         object ICloneable.Clone()
         {
             return Clone();
-        }
-        #endregion
-
-        #region IMajorObject
-        void IMajorObject.CreateBody()
-        {
-            body = new ProcessableMajorObjectBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "MeasureGroupID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(MeasureGroup); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("MeasureGroupID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("MeasureGroupID"); }
         }
         #endregion
     }

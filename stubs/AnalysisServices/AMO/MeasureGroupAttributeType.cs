@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The kind of a measure group attribute.</summary>
     public enum MeasureGroupAttributeType
     {
-        Regular,
         Granularity,
         RegularMeasureGroupAttribute
     }

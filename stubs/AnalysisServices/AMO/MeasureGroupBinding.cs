@@ -8,11 +8,35 @@ namespace Microsoft.AnalysisServices
         private string cubeID;
         private string measureGroupID;
         private string dataSourceID;
+        private PersistenceType persistence;
+        private string filter;
         #endregion
 
         /// <summary>Creates an empty binding.</summary>
         public MeasureGroupBinding()
         {
+        }
+
+        /// <summary>Creates the binding to the measure group of the cube read through the data source.</summary>
+        public MeasureGroupBinding(string dataSourceId, string cubeId, string measureGroupId)
+        {
+            dataSourceID = dataSourceId;
+            cubeID = cubeId;
+            measureGroupID = measureGroupId;
+        }
+
+        /// <summary>Which part of the measure group is kept locally.</summary>
+        public PersistenceType Persistence
+        {
+            get { return persistence; }
+            set { persistence = value; }
+        }
+
+        /// <summary>The MDX filter on the rows read.</summary>
+        public string Filter
+        {
+            get { return filter; }
+            set { filter = value; }
         }
 
         /// <summary>The ID of the cube.</summary>
@@ -74,6 +98,8 @@ namespace Microsoft.AnalysisServices
             copy.cubeID = cubeID;
             copy.measureGroupID = measureGroupID;
             copy.dataSourceID = dataSourceID;
+            copy.persistence = persistence;
+            copy.filter = filter;
             return copy;
         }
     }

@@ -4,12 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The kind of a measure group.</summary>
     public enum MeasureGroupType
     {
-        Regular,
-        ExchangeRate,
-        Sales,
-        Budget,
-        FinancialReporting,
-        Forecasting,
-        Inventory
+        Regular
     }
 }

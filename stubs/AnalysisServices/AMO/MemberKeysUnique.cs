@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Whether the member keys of a hierarchy are unique.</summary>
     public enum MemberKeysUnique
     {
-        NotUnique,
-        Unique,
         None
     }
 }

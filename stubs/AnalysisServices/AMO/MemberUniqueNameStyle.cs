@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How the unique names of members are built.</summary>
     public enum MemberUniqueNameStyle
     {
-        Native,
-        NamePath,
         None
     }
 }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Where the data of non-leaf members shows.</summary>
     public enum MembersWithData
     {
-        NonLeafDataHidden,
         NonLeafDataVisible
     }
 }

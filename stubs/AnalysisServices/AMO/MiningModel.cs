@@ -8,11 +8,10 @@ namespace Microsoft.AnalysisServices
     using System.Xml.Serialization;
 
     /// <summary>A mining model of a mining structure.</summary>
-    public sealed class MiningModel : ProcessableMajorObject, IMajorObject, ICloneable
+    public sealed class MiningModel : ProcessableMajorObject, ICloneable
     {
         #region Fields
         internal string algorithm;
-        internal AlgorithmParameterCollection algorithmParameters = new AlgorithmParameterCollection();
         internal MiningModelColumnCollection columns;
         internal TranslationCollection translations;
         internal string filter;
@@ -80,12 +79,6 @@ namespace Microsoft.AnalysisServices
         public string Algorithm
         {
             get { return algorithm; } set { algorithm = value; }
-        }
-
-        /// <summary>The algorithm parameters.</summary>
-        public AlgorithmParameterCollection AlgorithmParameters
-        {
-            get { return algorithmParameters; }
         }
 
         /// <summary>The columns.</summary>
@@ -175,48 +168,6 @@ namespace Microsoft.AnalysisServices
         object ICloneable.Clone()
         {
             return Clone();
-        }
-        #endregion
-
-        #region IMajorObject
-        void IMajorObject.CreateBody()
-        {
-            body = new ProcessableMajorObjectBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "MiningModelID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(MiningModel); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("MiningModelID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("MiningModelID"); }
         }
         #endregion
     }

@@ -64,12 +64,6 @@ namespace Microsoft.AnalysisServices
             get { return (MiningStructureBody)base.Body; }
         }
 
-        /// <summary>The cache mode.</summary>
-        public MiningStructureCacheMode CacheMode
-        {
-            get { return Body.cacheMode; } set { Body.cacheMode = value; }
-        }
-
         /// <summary>The collation.</summary>
         public string Collation
         {
@@ -88,12 +82,6 @@ namespace Microsoft.AnalysisServices
             get { return Body.errorConfiguration; } set { Body.errorConfiguration = value; }
         }
 
-        /// <summary>The holdout actual size.</summary>
-        public long HoldoutActualSize
-        {
-            get { return Body.holdoutActualSize; } set { Body.holdoutActualSize = value; }
-        }
-
         /// <summary>The holdout max cases.</summary>
         public long HoldoutMaxCases
         {
@@ -104,12 +92,6 @@ namespace Microsoft.AnalysisServices
         public int HoldoutMaxPercent
         {
             get { return Body.holdoutMaxPercent; } set { Body.holdoutMaxPercent = value; }
-        }
-
-        /// <summary>The holdout seed.</summary>
-        public long HoldoutSeed
-        {
-            get { return Body.holdoutSeed; } set { Body.holdoutSeed = value; }
         }
 
         /// <summary>The language.</summary>
@@ -223,41 +205,6 @@ namespace Microsoft.AnalysisServices
         void IMajorObject.CreateBody()
         {
             body = new MiningStructureBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "MiningStructureID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(MiningStructure); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("MiningStructureID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("MiningStructureID"); }
         }
         #endregion
     }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>What a mining structure keeps after processing.</summary>
     public enum MiningStructureCacheMode
     {
-        KeepTrainingCases,
-        ClearAfterProcessing
+        KeepTrainingCases
     }
 }

@@ -5,9 +5,7 @@ namespace Microsoft.AnalysisServices
     public enum NullProcessing
     {
         Automatic,
-        Preserve,
         Error,
-        ZeroOrBlank,
         UnknownMember
     }
 }

@@ -5,7 +5,6 @@ namespace Microsoft.AnalysisServices
     public enum OptimizationType
     {
         FullyOptimized,
-        NotOptimized,
         Regular
     }
 }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Whether a related member must exist.</summary>
     public enum Optionality
     {
-        Optional,
         Mandatory
     }
 }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How the members of an attribute are sorted.</summary>
     public enum OrderBy
     {
-        Key,
         Name,
         AttributeKey,
         AttributeName

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How an attribute relationship overrides the coordinate.</summary>
     public enum OverrideBehavior
     {
-        Strong,
-        None
+        Strong
     }
 }

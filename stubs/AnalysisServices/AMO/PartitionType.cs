@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The kind of a partition.</summary>
     public enum PartitionType
     {
-        Data,
         Writeback
     }
 }

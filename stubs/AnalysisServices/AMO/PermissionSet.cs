@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>What the code of a CLR assembly may do on the server.</summary>
     public enum PermissionSet
     {
-        Safe = 1,
-        ExternalAccess = 2,
-        Unrestricted = 3
+        Safe = 1
     }
 }

@@ -81,12 +81,6 @@ namespace Microsoft.AnalysisServices
             get { return Body.calculations; }
         }
 
-        /// <summary>The default measure.</summary>
-        public string DefaultMeasure
-        {
-            get { return Body.defaultMeasure; } set { Body.defaultMeasure = value; }
-        }
-
         /// <summary>The dimensions.</summary>
         public PerspectiveDimensionCollection Dimensions
         {
@@ -143,41 +137,6 @@ namespace Microsoft.AnalysisServices
         void IMajorObject.CreateBody()
         {
             body = new PerspectiveBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "PerspectiveID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(Perspective); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("PerspectiveID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("PerspectiveID"); }
         }
         #endregion
     }

@@ -17,16 +17,9 @@ namespace Microsoft.AnalysisServices
         }
 
         /// <summary>Creates the object for the ID.</summary>
-        public PerspectiveAction(string actionIDValue)
+        public PerspectiveAction(string actionId)
         {
-            actionID = actionIDValue;
-        }
-
-        /// <summary>The ID of the object this one stands for.</summary>
-        public string ActionID
-        {
-            get { return actionID; }
-            set { actionID = Utils.Trim(value); }
+            actionID = actionId;
         }
 
         protected internal override string FriendlyName

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The kind of a calculation shown in a perspective.</summary>
     public enum PerspectiveCalculationType
     {
-        Member,
-        Set
+        Member
     }
 }

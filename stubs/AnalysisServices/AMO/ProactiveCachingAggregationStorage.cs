@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How proactive caching keeps aggregations.</summary>
     public enum ProactiveCachingAggregationStorage
     {
-        Regular,
-        MolapOnly
+        Regular
     }
 }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>When proactive caching brings an object online.</summary>
     public enum ProactiveCachingOnlineMode
     {
-        Immediate,
-        OnCacheComplete
+        Immediate
     }
 }

@@ -6,7 +6,6 @@ namespace Microsoft.AnalysisServices
     {
         ProcessDefault,
         ProcessFull,
-        ProcessUpdate,
         ProcessData,
         ProcessIndexes,
         ProcessAdd,

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>When an object becomes available during processing.</summary>
     public enum ProcessingMode
     {
-        Regular,
-        LazyAggregations
+        Regular
     }
 }

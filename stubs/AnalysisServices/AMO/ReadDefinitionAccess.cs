@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>The permission to read the definition of an object.</summary>
     public enum ReadDefinitionAccess
     {
-        None,
-        Basic,
         Allowed
     }
 }

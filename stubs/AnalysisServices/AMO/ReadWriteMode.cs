@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Whether a database may be written.</summary>
     public enum ReadWriteMode
     {
-        ReadWrite,
-        ReadOnly
+        ReadWrite
     }
 }

@@ -6,7 +6,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Whether the join of a reference dimension is stored.</summary>
     public enum ReferenceDimensionMaterialization
     {
-        Indirect,
         Regular
     }
 }

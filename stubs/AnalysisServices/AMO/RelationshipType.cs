@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Whether an attribute relationship may change.</summary>
     public enum RelationshipType
     {
-        Flexible,
-        Rigid
+        Flexible
     }
 }

@@ -6,25 +6,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>An action that opens a report of a report server.</summary>
     public sealed class ReportAction : Action
     {
-        #region Fields
-        private string reportServer;
-        private string path;
-        #endregion
-
-        /// <summary>The report server.</summary>
-        public string ReportServer
-        {
-            get { return reportServer; }
-            set { reportServer = value; }
-        }
-
-        /// <summary>The path of the report on the server.</summary>
-        public string Path
-        {
-            get { return path; }
-            set { path = value; }
-        }
-
         /// <summary>Creates an action without name.</summary>
         public ReportAction()
         {
@@ -40,7 +21,6 @@ namespace Microsoft.AnalysisServices
         {
             ReportAction copy = new ReportAction();
             CopyTo(copy);
-            copy.reportServer = reportServer; copy.path = path;
             return copy;
         }
     }

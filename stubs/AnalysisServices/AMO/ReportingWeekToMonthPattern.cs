@@ -4,8 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>How reporting weeks are spread over months.</summary>
     public enum ReportingWeekToMonthPattern
     {
-        Weeks445,
-        Weeks454,
-        Weeks544
+        Weeks445
     }
 }

@@ -8,7 +8,7 @@ namespace Microsoft.AnalysisServices
     using System.Xml.Serialization;
 
     /// <summary>A role of a database or a server.</summary>
-    public sealed class Role : MajorObject, IMajorObject, ICloneable
+    public sealed class Role : MajorObject, ICloneable
     {
         #region Fields
         internal RoleMemberCollection members = new RoleMemberCollection();
@@ -75,48 +75,6 @@ namespace Microsoft.AnalysisServices
         object ICloneable.Clone()
         {
             return Clone();
-        }
-        #endregion
-
-        #region IMajorObject
-        void IMajorObject.CreateBody()
-        {
-            body = new MajorObjectBody(this);
-        }
-
-        bool IMajorObject.DependsOn(IMajorObject obj)
-        {
-            return obj != null && (obj == base.Parent || obj == ParentDatabase || obj == ParentServer);
-        }
-
-        void IMajorObject.WriteRef(XmlWriter writer)
-        {
-            RefWrite(writer, "RoleID");
-        }
-
-        Type IMajorObject.BaseType
-        {
-            get { return typeof(Role); }
-        }
-
-        ObjectReference IMajorObject.ObjectReference
-        {
-            get { return ReferenceGet("RoleID"); }
-        }
-
-        Database IMajorObject.ParentDatabase
-        {
-            get { return ParentDatabase; }
-        }
-
-        Server IMajorObject.ParentServer
-        {
-            get { return ParentServer; }
-        }
-
-        string IMajorObject.Path
-        {
-            get { return PathGet("RoleID"); }
         }
         #endregion
     }

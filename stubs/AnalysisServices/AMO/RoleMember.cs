@@ -7,7 +7,6 @@ namespace Microsoft.AnalysisServices
     public sealed class RoleMember : ICloneable
     {
         private string name;
-        private string sid;
 
         /// <summary>Creates an empty member.</summary>
         public RoleMember()
@@ -27,18 +26,10 @@ namespace Microsoft.AnalysisServices
             set { name = value; }
         }
 
-        /// <summary>The security identifier the server resolved, or null.</summary>
-        public string Sid
-        {
-            get { return sid; }
-        }
-
         /// <summary>Makes a copy.</summary>
         public RoleMember Clone()
         {
-            RoleMember copy = new RoleMember(name);
-            copy.sid = sid;
-            return copy;
+            return new RoleMember(name);
         }
 
         object ICloneable.Clone()

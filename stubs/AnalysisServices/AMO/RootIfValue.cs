@@ -4,10 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>What makes a member of a parent attribute a root.</summary>
     public enum RootIfValue
     {
-        ParentIsBlankSelfOrMissing,
-        ParentIsBlank,
-        ParentIsSelf,
-        ParentIsMissing,
         NullValue
     }
 }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>When the MDX script cache is built.</summary>
     public enum ScriptCacheProcessingMode
     {
-        Regular,
-        Lazy
+        Regular
     }
 }

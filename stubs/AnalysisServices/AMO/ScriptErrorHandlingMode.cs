@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>What the MDX script does on an error.</summary>
     public enum ScriptErrorHandlingMode
     {
-        IgnoreNone,
         IgnoreAll
     }
 }

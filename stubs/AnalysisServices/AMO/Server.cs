@@ -20,9 +20,9 @@ namespace Microsoft.AnalysisServices
         private const string EngineNamespace = "http://schemas.microsoft.com/analysisservices/2003/engine";
         private string connectionString;
         private bool connected;
+        internal string version;
         private readonly DatabaseCollection databases;
         private readonly RoleCollection roles;
-        private readonly AssemblyCollection assemblies;
         #endregion
 
         /// <summary>Creates a server that is not connected.</summary>
@@ -30,7 +30,6 @@ namespace Microsoft.AnalysisServices
         {
             databases = new DatabaseCollection(this);
             roles = new RoleCollection(this);
-            assemblies = new AssemblyCollection(this);
         }
 
         #region Properties
@@ -48,6 +47,13 @@ namespace Microsoft.AnalysisServices
             get { return connected; }
         }
 
+        /// <summary>The version the server reports (set when Connect reads the server).</summary>
+        [Browsable(false), XmlIgnore]
+        public string Version
+        {
+            get { return version; }
+        }
+
         /// <summary>The databases of the server.</summary>
         public DatabaseCollection Databases
         {
@@ -58,12 +64,6 @@ namespace Microsoft.AnalysisServices
         public RoleCollection Roles
         {
             get { return roles; }
-        }
-
-        /// <summary>The assemblies of the server.</summary>
-        public AssemblyCollection Assemblies
-        {
-            get { return assemblies; }
         }
 
         /// <summary>The data source: the Data Source of the connection string, or the string itself when it names only a server.</summary>

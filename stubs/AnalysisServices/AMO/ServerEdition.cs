@@ -5,8 +5,6 @@ namespace Microsoft.AnalysisServices
     public enum ServerEdition
     {
         Standard,
-        Enterprise,
-        Developer,
-        Evaluation
+        Enterprise
     }
 }

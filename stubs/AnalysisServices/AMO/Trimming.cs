@@ -4,9 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>Which spaces processing cuts from a value.</summary>
     public enum Trimming
     {
-        Right,
-        Left,
-        LeftRight,
-        None
+        Right
     }
 }

@@ -4,7 +4,6 @@ namespace Microsoft.AnalysisServices
     /// <summary>What the validation reports.</summary>
     public enum ValidationOptions
     {
-        None,
         AddWarnings
     }
 }

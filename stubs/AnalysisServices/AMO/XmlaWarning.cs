@@ -6,20 +6,9 @@ namespace Microsoft.AnalysisServices
     /// <summary>A warning the server returned.</summary>
     public sealed class XmlaWarning : XmlaMessage
     {
-        #region Fields
-        private readonly int code;
-        #endregion
-
         /// <summary>Creates the message with its code, text and source.</summary>
         public XmlaWarning(int code, string description, string source) : base(description, source)
         {
-            this.code = code;
-        }
-
-        /// <summary>The code (an HRESULT).</summary>
-        public int WarningCode
-        {
-            get { return code; }
         }
     }
 }

@@ -272,11 +272,15 @@ namespace OlapFramework.AdomdClient.Server
             string name = n.Name.ToUpperInvariant();
             MdxNode target = n.Args[0];
             List<MdxNode> a = n.Args.GetRange(1, n.Args.Count - 1);
+            KeyValuePair<ServerMember[], int> current;
+            string setName = target.Kind == "alias" ? target.Name : target.Kind == "id" ? target.IdText : null;
+            if (name == "CURRENTMEMBER" && setName != null && currents.TryGetValue(setName, out current))
+            {
+                return current.Key[0];
+            }
             if (name == "CURRENT" || name == "CURRENTORDINAL")
             {
-                KeyValuePair<ServerMember[], int> current;
-                string setName = target.Kind == "alias" ? target.Name : target.IdText;
-                if (!currents.TryGetValue(setName, out current))
+                if (setName == null || !currents.TryGetValue(setName, out current))
                 {
                     throw LocalServer.ErrorCreate("Query (MDX): The " + setName + " set is not iterated; " + n.Name + " cannot be used.");
                 }
@@ -388,7 +392,13 @@ namespace OlapFramework.AdomdClient.Server
 
         private static ServerHierarchy HierarchyOf(object o)
         {
-            return o is ServerHierarchy ? (ServerHierarchy)o : o is ServerLevel ? ((ServerLevel)o).Hierarchy : o is ServerMember ? ((ServerMember)o).Hierarchy : ((ServerMember[])o)[0].Hierarchy;
+            List<ServerMember[]> set = o as List<ServerMember[]>;
+            ServerMember[] tuple = set != null ? (set.Count > 0 ? set[0] : null) : o as ServerMember[];
+            if (o is ServerHierarchy || o is ServerLevel || o is ServerMember || tuple != null && tuple.Length > 0)
+            {
+                return o is ServerHierarchy ? (ServerHierarchy)o : o is ServerLevel ? ((ServerLevel)o).Hierarchy : o is ServerMember ? ((ServerMember)o).Hierarchy : tuple[0].Hierarchy;
+            }
+            throw LocalServer.ErrorCreate("The function expects a hierarchy expression for the argument; " + Describe(o) + " was used.");
         }
 
         /// <summary>The member property: Key/Key0, the intrinsic properties, or a member property of the level.</summary>

@@ -74,7 +74,12 @@ namespace OlapFramework.AdomdClient.Server
                     List<ServerMember> tuple = new List<ServerMember>();
                     foreach (MdxNode a in n.Args)
                     {
-                        tuple.AddRange(TupleOf(Eval(a)));
+                        object part = Eval(a);
+                        if (part == null)
+                        {
+                            return null;
+                        }
+                        tuple.AddRange(TupleOf(part));
                     }
                     return tuple.ToArray();
                 case "op":

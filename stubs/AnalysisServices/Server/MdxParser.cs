@@ -370,7 +370,7 @@ namespace OlapFramework.AdomdClient.Server
                     arg = alias;
                 }
                 node.Args.Add(arg);
-            } while (Punct(","));
+            } while (Punct(",") && !(node.Kind == "set" && kinds[pos] == 'p' && texts[pos] == "}"));
         }
 
         private static MdxNode Op(string op, MdxNode left, MdxNode right)

@@ -42,9 +42,14 @@ namespace OlapFramework.AdomdClient.Server
                 {
                     role.Members.Add(m.GetAttribute("Name"));
                 }
-                foreach (XmlElement p in r.SelectNodes("CubePermission|DimensionPermission"))
+                foreach (XmlElement p in r.SelectNodes("DatabasePermission|CubePermission|DimensionPermission"))
                 {
-                    role.Permissions.Add(new ServerPermission { Kind = p.Name.Replace("Permission", string.Empty), Target = p.GetAttribute(p.Name.Replace("Permission", string.Empty)), Read = p.GetAttribute("Read"), Write = p.GetAttribute("Write"), AllowedSet = p.GetAttribute("AllowedSet"), DeniedSet = p.GetAttribute("DeniedSet") });
+                    ServerPermission permission = new ServerPermission { Kind = p.Name.Replace("Permission", string.Empty) };
+                    foreach (string field in ServerPermission.Fields)
+                    {
+                        permission[field] = p.GetAttribute(field);
+                    }
+                    role.Permissions.Add(permission);
                 }
                 database.Roles.Add(role);
             }
@@ -71,11 +76,10 @@ namespace OlapFramework.AdomdClient.Server
                 foreach (ServerPermission p in role.Permissions)
                 {
                     XmlElement e = (XmlElement)r.AppendChild(document.CreateElement(p.Kind + "Permission"));
-                    e.SetAttribute(p.Kind, p.Target);
-                    AttributeSet(e, "Read", p.Read);
-                    AttributeSet(e, "Write", p.Write);
-                    AttributeSet(e, "AllowedSet", p.AllowedSet);
-                    AttributeSet(e, "DeniedSet", p.DeniedSet);
+                    foreach (string field in ServerPermission.Fields)
+                    {
+                        AttributeSet(e, field, p[field]);
+                    }
                 }
             }
         }

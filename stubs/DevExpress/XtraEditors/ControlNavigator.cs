@@ -23,6 +23,8 @@ namespace DevExpress.XtraEditors
     public NavigatorButtons Buttons { get; } = new NavigatorButtons();
     public bool ShowToolTips { get => fToolTip.Active; set => fToolTip.Active = value; }
     public BorderStyles BorderStyle { get; set; }
+    public NavigatorButtonsTextLocation TextLocation { get; set; }
+    public INavigatableControl NavigatableControl { get; set; }
 
     private void ButtonsBuild()
     {

@@ -51,6 +51,7 @@ namespace DevExpress.XtraEditors
     }
 
     public void SelectAll() => MaskBox.SelectAll();
+    public void Select(int aStart, int aLength) => MaskBox.Select(aStart, aLength);
     public virtual void Paste() => MaskBox.Paste();
     public void Copy() => MaskBox.Copy();
     public void Cut() => MaskBox.Cut();

@@ -204,6 +204,12 @@ namespace DevExpress.XtraTreeList
             return node;
         }
 
+        /// <summary>The data row (bound list item or appended data) behind the node.</summary>
+        public object GetDataRecordByNode(TreeListNode aNode)
+        {
+            return aNode == null ? null : aNode.Data;
+        }
+
         public TreeListNode AppendNode(object aNodeData, int aParentNodeId, int aImageIndex, int aSelectImageIndex, int aStateImageIndex)
         {
             return AppendNode(aNodeData, FindNodeByID(aParentNodeId), aImageIndex, aSelectImageIndex, aStateImageIndex);

@@ -39,7 +39,7 @@ namespace LorsaZo.Business.XML
 		#region Fileds
 		private string _AdditionalParameters;
 		private string _Alias;
-		private ConnectionType _ConnectionType;
+		private OlapConnectionType _ConnectionType;
 		private string _Cube;
 		private string _DB;
 		private string _FilePath;
@@ -50,7 +50,7 @@ namespace LorsaZo.Business.XML
 		private string _Password;
 		private string _SavedPassword;
 		private string _Server;
-		private ASServerVersion _ServerVersion = ASServerVersion.avUnknown;
+		private ASServerVersion _ServerVersion = ASServerVersion.asUnknown;
 		private ServerProperties _ServerProperties;
 		private bool _UseIntegratedSecurity = true;
 		#endregion
@@ -100,7 +100,7 @@ namespace LorsaZo.Business.XML
 
 				// KillExecutor is true for every server version except av2005, including avUnknown
 				// and local cubes.
-				lCubeCollection.KillExecutor = aConnectionInfo.ServerVersion != ASServerVersion.av2005; // при выполнении запроса для cntrl-b куб не закрывается
+				lCubeCollection.KillExecutor = aConnectionInfo.ServerVersion != ASServerVersion.as2005; // при выполнении запроса для cntrl-b куб не закрывается
 
 				//Загружаем.
 				lCubeCollection.Fetch();
@@ -203,7 +203,7 @@ namespace LorsaZo.Business.XML
 						aConnectionInfo
 						);
 
-					lDatabaseCollection.KillExecutor = aConnectionInfo.ServerVersion != ASServerVersion.av2005; // при выполнении запроса для cntrl-b куб не закрывается
+					lDatabaseCollection.KillExecutor = aConnectionInfo.ServerVersion != ASServerVersion.as2005; // при выполнении запроса для cntrl-b куб не закрывается
 
 					//Загружаем.
 					lDatabaseCollection.Fetch();
@@ -310,7 +310,7 @@ namespace LorsaZo.Business.XML
 				// For a server connection, Login and Password count only when integrated security
 				// is off. Two objects that differ only in login are equal while integrated
 				// security is on.
-				case ConnectionType.ctAS:
+				case OlapConnectionType.octAS:
 					//
 					if
 						(
@@ -337,7 +337,7 @@ namespace LorsaZo.Business.XML
 					break;
 				// A local cube is identified by file path and password alone. Server, DB and Cube
 				// are not compared.
-				case ConnectionType.ctLocalCube:
+				case OlapConnectionType.octLocalCube:
 					//
 					if
 						(
@@ -372,7 +372,7 @@ namespace LorsaZo.Business.XML
 			OlapConnectionInfo lConnectionInfo;
 			// Any type other than ctAS is treated as a local cube, and aAccessInfo is then not
 			// used.
-			if (this.ConnectionType != ConnectionType.ctAS)
+			if (this.ConnectionType != OlapConnectionType.octAS)
 				lConnectionInfo = new OlapConnectionInfo
 					(
 					this.LocalCubeInfoGet(),
@@ -546,13 +546,13 @@ namespace LorsaZo.Business.XML
 
 			// The version is filled in only while it is still unknown, so an explicitly set
 			// version is kept.
-			if (_ServerVersion == ASServerVersion.avUnknown && _ServerProperties != null && _ServerProperties.ServerVersion != null)
+			if (_ServerVersion == ASServerVersion.asUnknown && _ServerProperties != null && _ServerProperties.ServerVersion != null)
 			{
 				// Major 8 maps to av2000, and every other major maps to av2005. Major 9 or 10 both
 				// give av2005.
 				int v = _ServerProperties.ServerVersion.Major;
-				if (v == 8) _ServerVersion = ASServerVersion.av2000;
-				else _ServerVersion = ASServerVersion.av2005;
+				if (v == 8) _ServerVersion = ASServerVersion.as2000;
+				else _ServerVersion = ASServerVersion.as2005;
 			}
 
 			return lResult;
@@ -606,7 +606,7 @@ namespace LorsaZo.Business.XML
 				if (string.IsNullOrEmpty(this._Alias))
 					switch (this.ConnectionType)
 					{
-						case ConnectionType.ctAS:
+						case OlapConnectionType.octAS:
 							// With Server "srv" and DB and Cube null, this gives "srv". Null parts
 							// format as empty, and Trim strips only the outer spaces.
 							return string.Format
@@ -616,7 +616,7 @@ namespace LorsaZo.Business.XML
 								this.DB,
 								this.Cube
 								).Trim();
-						case ConnectionType.ctLocalCube:
+						case OlapConnectionType.octLocalCube:
 							return this._FilePath;
 						// Other types return the empty or null stored value.
 						default:
@@ -637,7 +637,7 @@ namespace LorsaZo.Business.XML
 		#region Declaration for attribute's: XmlField
 		[XmlFieldAttribute("ConnectionType")]
 		#endregion
-		public ConnectionType ConnectionType
+		public OlapConnectionType ConnectionType
 		{
 			[DebuggerStepThrough()]
 			get
@@ -647,7 +647,7 @@ namespace LorsaZo.Business.XML
 			[DebuggerStepThrough()]
 			set
 			{
-				ConnectionType lConnectionType = value;
+				OlapConnectionType lConnectionType = value;
 				this._ConnectionType = lConnectionType;
 			}
 		}

@@ -186,7 +186,7 @@ namespace LorsaZo.Olap.Designer {
             DesignerPropertyObject keyProperty = null;
             DesignerPropertyObject nameProperty = null;
             // Set Key Property
-            string nameKey = ((base.ConnectionInfo.ServerVersion == OlapFramework.Olap.ASServerVersion.AS2000) ? "KEY" : "KEY0");
+            string nameKey = ((base.ConnectionInfo.ServerVersion == OlapFramework.Olap.ASServerVersion.as2000) ? "KEY" : "KEY0");
             string searchByPropertyFormat = FrameworkBase.Utils.ResourceUtils.StringGet("DesignerPropertyCollection_SearchByProperty", asm);
             foreach (DesignerPropertyObject item in this.Values) {
                 if ((item.ID == nameKey)) {

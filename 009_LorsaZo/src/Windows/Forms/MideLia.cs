@@ -108,14 +108,14 @@ namespace LorsaZo.Windows.Forms
             // Если превышено кол-во администраторов - сообщим об этом пользователю
             if (StringUtils.CompareTrimmedCI(aSqlException.Message, "<<!ADMIN_USER_COUNT_OVERFLOW!>>"))
             {
-                AdvancedMessageBox.Show(ParentForMessageBoxGet(), ResourceUtils.CommandErrorMaxAdminCountMessage,
+                AdvancedMessageBox.Show(ParentForMessageBoxGet(), Strings.MideLia_MSG_AdminUsersCountOverflow(),
                     null, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return true;
             }
             // Если превышено кол-во пользователей - сообщим об этом там пользователю
             if (StringUtils.CompareTrimmedCI(aSqlException.Message, "<<!REPORT_USER_COUNT_OVERFLOW!>>"))
             {
-                AdvancedMessageBox.Show(ParentForMessageBoxGet(), ResourceUtils.CommandErrorMaxUserCountMessage,
+                AdvancedMessageBox.Show(ParentForMessageBoxGet(), Strings.MideLia_MSG_ReportUsersCountOverflow(),
                     null, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return true;
             }
@@ -1064,7 +1064,7 @@ namespace LorsaZo.Windows.Forms
         {
             get 
             {
-                int reportLCID = RALVOTRASharedFileSettings.Instance.ReportLCID;
+                int reportLCID = BATSharedFileSettings.Instance.ReportLCID;
                 // -1 means no report culture is set in the shared settings. For example, -1 gives
                 // the LCID of the current culture, while 1049 is returned as is.
                 if (reportLCID != -1)

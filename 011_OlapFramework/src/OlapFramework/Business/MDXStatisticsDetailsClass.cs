@@ -18,5 +18,17 @@ namespace OlapFramework.Business
       Params.Add(new FrameworkBase.Business.DBParameter("@std_stID", aParentID));
       base.SelectSP = "sprMDXStatisticsDetails_SelectAll";
     }
+
+    /// <summary>
+    /// A new detail of the given kind and MDX, with its clock started.
+    /// </summary>
+    public MDXStatisticsDetailClass New(MDXKind aKind, string aMDX)
+    {
+      MDXStatisticsDetailClass lResult = (MDXStatisticsDetailClass)New();
+      lResult.Kind = aKind;
+      lResult.MDX = (ZipString)aMDX;
+      lResult.Start();
+      return lResult;
+    }
   }
 }

@@ -1,26 +1,22 @@
-// Stand-in for DevExpress.XtraEditors.ListControls.ListBoxItemSorter (DevExpress WinForms): sorts the items of a list box control.
-using System.Collections;
+// Stand-in for DevExpress.XtraEditors.ListControls.ListBoxItemSorter (DevExpress WinForms): sorts the items of a checked list box by their text.
 using System.Collections.Generic;
-using System.Windows.Forms;
+using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.ListControls
 {
   public class ListBoxItemSorter
   {
-    private readonly ListBox fListBox;
-    private readonly IComparer fComparer;
+    private readonly CheckedListBoxItemCollection fItems;
+    private readonly CheckedListBoxControl fOwner;
 
-    public ListBoxItemSorter(ListBox aListBox, IComparer aComparer) { fListBox = aListBox; fComparer = aComparer; }
+    public ListBoxItemSorter(CheckedListBoxItemCollection aItems, CheckedListBoxControl aOwner) { fItems = aItems; fOwner = aOwner; }
 
     public void DoSort()
     {
-      List<object> lItems = new List<object>();
-      foreach (object lItem in fListBox.Items) lItems.Add(lItem);
-      lItems.Sort((aLeft, aRight) => fComparer != null ? fComparer.Compare(aLeft, aRight) : Comparer.Default.Compare(fListBox.GetItemText(aLeft), fListBox.GetItemText(aRight)));
-      fListBox.BeginUpdate();
-      fListBox.Items.Clear();
-      foreach (object lItem in lItems) fListBox.Items.Add(lItem);
-      fListBox.EndUpdate();
+      List<CheckedListBoxItem> lItems = new List<CheckedListBoxItem>(fItems);
+      lItems.Sort((aLeft, aRight) => string.Compare(fOwner.GetItemText(aLeft), fOwner.GetItemText(aRight), System.StringComparison.CurrentCulture));
+      fItems.Clear();
+      foreach (CheckedListBoxItem lItem in lItems) fItems.Add(lItem);
     }
   }
 }

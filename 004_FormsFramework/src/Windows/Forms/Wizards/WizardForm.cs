@@ -49,7 +49,7 @@ namespace FormsFramework.Windows.Forms.Wizards {
 
         public WizardForm(IWin32Window aParent, string aTitle, Image aHeaderImage, Type aWizardStateType) {
             InitializeComponent();
-            _actionPanel.ResourceAssembly = ResourceAssembly;
+            _actionPanel.ResourceAssembly = typeof(WizardForm).Assembly;
             // The type must derive from WizardStateBase and have a public parameterless
             // constructor; otherwise this throws.
             _state = (WizardStateBase)Activator.CreateInstance(aWizardStateType);

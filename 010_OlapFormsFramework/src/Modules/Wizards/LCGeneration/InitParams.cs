@@ -16,6 +16,14 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration
         private CubeRestrictions FRestrictions;
         private string FThirdText;
         private ASServerVersion FServerVersion;
+
+        public ASAccessInfo AccessInfo { get { return FAccessInfo; } set { FAccessInfo = value; } }
+        public CubeStructure CubeStructure { get { return FCubeStructure; } set { FCubeStructure = value; } }
+        public string Server { get { return FFirstText; } set { FFirstText = value; } }
+        public string Database { get { return FSecondText; } set { FSecondText = value; } }
+        public string Cube { get { return FThirdText; } set { FThirdText = value; } }
+        public CubeRestrictions Restrictions { get { return FRestrictions; } set { FRestrictions = value; } }
+        public ASServerVersion ServerVersion { get { return FServerVersion; } set { FServerVersion = value; } }
     }
 
     /// <summary>

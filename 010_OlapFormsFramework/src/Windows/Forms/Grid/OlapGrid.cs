@@ -426,7 +426,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 				if ( Actions.IsAllowed(ACTION_OLAP_ACTION) )
 				{
 					this.FOlapActionsForPopup =
-						this.OlapActionsRequired(OlapActionType.atACTION, OlapCoordinateType.ctCELL, coordinate);
+						this.OlapActionsRequired(OlapActionType.oatAll, OlapCoordinateType.octCell, coordinate);
 					if ( ( this.FOlapActionsForPopup != null ) && ( this.FOlapActionsForPopup.Count > 0 ) )
 					{
 						isAnyReference = true;
@@ -939,7 +939,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 						cnt++;
 						if ( item != null )
 						{
-							if ( ( item.State == OlapDataItemState.Number ) || ( item.State == OlapDataItemState.NumberEditable ) )
+							if ( ( item.State == OlapDataItemState.odisNumber ) )
 							{
 								// Numeric states must box a decimal; a different boxed type would
 								// throw here.
@@ -1146,11 +1146,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 										// KPI icons replace the text only for numeric values;
 										// other states of a KPI measure fall through to plain
 										// text.
-										if ( measureID.StartsWith("KPITrend") && ( item.State == OlapDataItemState.Number ) )
+										if ( measureID.StartsWith("KPITrend") && ( item.State == OlapDataItemState.odisNumber ) )
 										{
 											KpiImageDraw(aGraphics, OlapGridArrowImages, item, cell, aScale);
 										}
-										else if ( measureID.StartsWith("KPIStatus") && ( item.State == OlapDataItemState.Number ) )
+										else if ( measureID.StartsWith("KPIStatus") && ( item.State == OlapDataItemState.odisNumber ) )
 										{
 											KpiImageDraw(aGraphics, OlapGridSignImages, item, cell, aScale);
 										}
@@ -1197,7 +1197,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 											                              aScale, drawProperties);
 										}
 										FormatingGet(measureID, null, drawProperties, aFormatRules, isTotal, aScale, false,
-										             ( FOlapPanel.OlapSearch != null ) ? SearchStatus.NotFound : SearchStatus.None);
+										             ( FOlapPanel.OlapSearch != null ) ? SearchStatus.Shadow : SearchStatus.None);
 										aGraphics.FillRectangle(drawProperties.BackBrush, cell);
 									}
 								}
@@ -1349,7 +1349,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 			// Locked because the same Font object may be used by drawing on other threads.
 			lock ( aDrawPropetries.Font )
 			{
-				if ( ( aStatus == SearchStatus.FoundExact ) || ( aStatus == SearchStatus.Found ) )
+				if ( ( aStatus == SearchStatus.Current ) || ( aStatus == SearchStatus.Match ) )
 				{
 					OlapSearch search = FOlapPanel.OlapSearch;
 					List<int> positions;
@@ -1383,21 +1383,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 			}
 			switch ( aItem.State )
 			{
-				case OlapDataItemState.Number:
-				case OlapDataItemState.NumberEditable:
+				case OlapDataItemState.odisNumber:
 					// A number or date category of 0 keeps the text sent by the server; any other
 					// category formats the raw value.
 					return ( ( aFormat == null ) || ( aFormat.NumberCategory == 0 ) ) ? aItem.Text : aFormat.Format((decimal) aItem.Value);
-				case OlapDataItemState.DateTime:
+				case OlapDataItemState.odisDateTime:
 					return ( ( aFormat == null ) || ( aFormat.DateCategory == 0 ) ) ? aItem.Text : aFormat.Format((DateTime) aItem.Value);
-				case OlapDataItemState.Boolean:
+				case OlapDataItemState.odisNaN:
 					return aItem.Value.ToString();
-				case OlapDataItemState.String:
-				case OlapDataItemState.Empty:
-				case OlapDataItemState.Null:
-				case OlapDataItemState.StringEditable:
+				case OlapDataItemState.odisString:
 					return aItem.Text;
-				case OlapDataItemState.Error:
+				case OlapDataItemState.odisError:
 					return "#ERR";
 				default:
 					return null;
@@ -1478,11 +1474,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 				// and exact matches also get a background colour for the matched text.
 				aDrawPropetries.BackColor = Color.FromArgb((int) ( aDrawPropetries.BackColor.R * 0.9 ), (int) ( aDrawPropetries.BackColor.G * 0.9 ),
 				                                           (int) ( aDrawPropetries.BackColor.B * 0.9 ));
-				if ( aSearchStatus == SearchStatus.FoundExact )
+				if ( aSearchStatus == SearchStatus.Current )
 				{
 					aDrawPropetries.SelectedBackColor = Color.FromArgb(160, 255, 160);
 				}
-				else if ( aSearchStatus == SearchStatus.Found )
+				else if ( aSearchStatus == SearchStatus.Match )
 				{
 					aDrawPropetries.SelectedBackColor = Color.FromArgb(255, 255, 85);
 				}
@@ -2115,6 +2111,15 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 			{
 				FShowedItemCells.Clear();
 			}
+		}
+
+		/// <summary>
+		/// Prints the area aArea of the data cells onto a page's graphics at the print scale.
+		/// </summary>
+		public void Print(Graphics aGraphics, OlapDataArray aData, Rectangle aArea, List<HighlightRuleClass> aHighlightRules,
+		                  List<FormatRuleClass> aFormatRules, Hashtable aHighlightValues, float aScale, bool aIsExport)
+		{
+			DataDraw(aGraphics, aData, aArea, aHighlightRules, aFormatRules, aHighlightValues, aScale, aIsExport);
 		}
 
 		public int ClientHeightGet(OlapDataArray aData, float aScale)

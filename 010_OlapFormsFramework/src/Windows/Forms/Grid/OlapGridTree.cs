@@ -626,7 +626,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 			bool lHasActions = false;
 			if(FItemTree != null && Actions.IsAllowed(ACTION_OLAP_ACTION))
 				{
-				FOlapActions = OlapActionsRequiredRaise(OlapActionType.otOlapAction, OlapCoordinateType.octCoordinateSuchAsMember, FItemTree.Name);
+				FOlapActions = OlapActionsRequiredRaise(OlapActionType.oatAll, OlapCoordinateType.octMember, FItemTree.Name);
 				if(FOlapActions != null && FOlapActions.Count > 0)
 					{
 					foreach(OlapActionObjectBase lObject in FOlapActions.Values)
@@ -1725,26 +1725,26 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 				MenuItemSortGet().AddItem(MenuItemGet(ACTION_SORT_ACTIVATE_ALL, lActivateResId));
 
 				FMenuActions.AddItem(MenuItemFilterGet());
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afTopCount, 10, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopCount10"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afTopCount, 50, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopCount50"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afTopCount, 100, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopCount100"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afTopCount, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopCount"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afTopPercent, 80, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopPercent80"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afTopPercent, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopPercent"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affTopCount, 10, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopCount10"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affTopCount, 50, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopCount50"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affTopCount, 100, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopCount100"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affTopCount, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopCount"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affTopPercent, 80, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopPercent80"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affTopPercent, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_TopPercent"));
 
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afBottomCount, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_BottomCount")).BeginGroup = true;
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afBottomPercent, 20, "OlapGridTree_PopUpMenu_Filter_QuickFilter_BottomPercent20"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afBottomPercent, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_BottomPercent"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affBottomCount, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_BottomCount")).BeginGroup = true;
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affBottomPercent, 20, "OlapGridTree_PopUpMenu_Filter_QuickFilter_BottomPercent20"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affBottomPercent, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_BottomPercent"));
 
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Equal")).BeginGroup = true;
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_NotEqual"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afGreater, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Greater"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afGreaterEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_GreaterEqual"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afLess, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Less"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afLessEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_LessEqual"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afBetween, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Between"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Equal")).BeginGroup = true;
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_NotEqual"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterGreater, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Greater"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterGreaterNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_GreaterEqual"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterLess, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Less"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterLessNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_LessEqual"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterBetween, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Between"));
 
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.afTopCount, -100, "OlapGridTree_PopUpMenu_Filter_QuickFilter_CustomCondition")).BeginGroup = true;
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affTopCount, -100, "OlapGridTree_PopUpMenu_Filter_QuickFilter_CustomCondition")).BeginGroup = true;
 
 				// Add Rows/Add Columns
 				string lFilterAddResId = Horizontal ? "OlapGridTree_PopUpMenu_Filter_AddRows" : "OlapGridTree_PopUpMenu_Filter_AddColumns";
@@ -2032,6 +2032,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 		/// truncated to whole pixels before multiplying: 18 × 1.25 = 22.5 becomes 22, so 10 leaves
 		/// give 220. In a horizontal tree, each level is truncated and then summed.
 		/// </summary>
+		/// <summary>
+		/// Prints the area aArea of the header tree onto a page's graphics at the print scale.
+		/// </summary>
+		public void Print(Graphics aGraphics, OlapDataTree aData, Rectangle aArea, List<FormatRuleClass> aFormatRules, float aScale, bool aPrint)
+		{
+			OlapGridTreeDraw(aGraphics, aData, aArea, aFormatRules, aScale, aPrint);
+		}
+
 		public int ClientHeightGet(OlapDataTree aData, float aScale)
 			{
 			DefaultFormatingSet(FormatRulesGet(), aScale);

@@ -1047,7 +1047,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
           ? new OlapSearch(DataField.HeaderTop, DataField.HeaderLeft, DataField.Grid,
             _grid.SelectionStartItem.First, _grid.SelectionStartItem.Second)
           : new OlapSearch(DataField.HeaderTop, DataField.HeaderLeft, DataField.Grid);
-        OlapSearchField.SetStatusAll(SearchStatus.Found);
+        OlapSearchField.SetStatusAll(SearchStatus.Match);
         Redraw(false);
         FindFormField = new FindForm();
         Point aLocation = PointToScreen(_pnlGrid.Location);
@@ -1757,13 +1757,13 @@ namespace OlapFormsFramework.Windows.Forms.Grid
           {
             switch (aItem.ItemData.State)
             {
-              case OlapDataItemState.Normal:
+              case OlapDataItemState.odisNumber:
                 GridEditStyleField = GridEditStyle.geDouble;
                 break;
-              case OlapDataItemState.DateTime:
+              case OlapDataItemState.odisDateTime:
                 GridEditStyleField = GridEditStyle.geDateTime;
                 break;
-              case OlapDataItemState.String:
+              case OlapDataItemState.odisString:
                 GridEditStyleField = GridEditStyle.geString;
                 break;
               // Any other item state leaves editing off. The finally block still clears the
@@ -1885,7 +1885,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
             {
               // A new item is Normal for numeric edits and String otherwise, so an edited date is
               // stored in String state.
-              var aItem = new OlapDataItem(aText, aText, null, -1, Color.Empty, Color.Empty, GridEditStyleField == GridEditStyle.geDouble ? OlapDataItemState.Normal : OlapDataItemState.String);
+              var aItem = new OlapDataItem(aText, aText, null, -1, Color.Empty, Color.Empty, GridEditStyleField == GridEditStyle.geDouble ? OlapDataItemState.odisNumber : OlapDataItemState.odisString);
               aItem.ValueSet(aText, MeasuresField);
               DataField.Grid.ValueSet(aGridEditToolTipItem.ItemRow, aGridEditToolTipItem.ItemColumn, aItem);
             }

@@ -693,5 +693,26 @@ namespace OlapFormsFramework.Windows.Forms.MDXEditor
         private const int EM_GETSCROLLPOS = 1245;
         private const int EM_SETSCROLLPOS = 1246;
         private const int EM_SETEVENTMASK = 1093;
+
+        #region State
+
+        /// <summary>
+        /// One entry of the undo and redo stacks: the editor's RTF and the caret position.
+        /// </summary>
+        private sealed class State
+        {
+            public readonly string Rtf;
+            public readonly int Position;
+            public readonly int ScrollPosition;
+
+            public State(string aRtf, int aPosition, int aScrollPosition)
+            {
+                Rtf = aRtf;
+                Position = aPosition;
+                ScrollPosition = aScrollPosition;
+            }
+        }
+
+        #endregion
     }
 }

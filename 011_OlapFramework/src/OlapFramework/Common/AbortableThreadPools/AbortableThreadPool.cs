@@ -313,6 +313,23 @@ namespace OlapFramework.Common.AbortableThreadPools
 		}
 
 		/// <summary>
+		/// Finds the queued or running item with the given ID, or null.
+		/// </summary>
+		private WorkItem WorkItemByIDFind(string aID)
+		{
+			lock (this._Queue)
+			{
+				foreach (WorkItem lItem in this._Queue)
+					if (lItem.ID == aID)
+						return lItem;
+				foreach (WorkItem lItem in this._Threads.Keys)
+					if (lItem.ID == aID)
+						return lItem;
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Метод. Возвращает объект ожидания результата обработки запроса.
 		/// </summary>
 		/// <param name="aID">ID запроса</param>

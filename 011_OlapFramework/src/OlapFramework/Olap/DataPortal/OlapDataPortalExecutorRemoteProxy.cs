@@ -251,7 +251,7 @@ namespace OlapFramework.Olap.DataPortal
       else // Directly download into given stream.
         if (result != null) {
           string lOlapResultFile;
-          ZipLib.Zip.ZipFile lZip = null;
+          ICSharpCode.SharpZipLib.Zip.ZipFile lZip = null;
           // True here keeps the temporary file. The finally block deletes it only while this flag
           // stays false, which is the success path. The catch sets it, so a failed unzip or copy
           // leaves the downloaded zip on disk.
@@ -272,7 +272,7 @@ namespace OlapFramework.Olap.DataPortal
             if (result.Compressed) {
               // A compressed result must be a zip archive with an entry named "Data". Only that
               // entry is copied, and any other entries are ignored.
-              lZip = new ZipLib.Zip.ZipFile (lOlapResultFile);
+              lZip = new ICSharpCode.SharpZipLib.Zip.ZipFile (lOlapResultFile);
               lStreamFromFile = lZip.GetInputStream (lZip.GetEntry ("Data"));
             }
             else // No compression done, just deliver the response from the Web Service with no more action).

@@ -24,7 +24,7 @@ namespace OlapFramework.Olap.DataPortal
         /// <summary>
         /// Null until code in this assembly assigns a DSO server; null means no DSO server exists.
         /// </summary>
-        private DSO.Server _DSOServer = null;
+        private DSO.ServerClass _DSOServer = null;
 
         #endregion
 
@@ -77,7 +77,7 @@ namespace OlapFramework.Olap.DataPortal
         /// <summary>
         /// Gets the executor <see cref="DSO.Server"/> that is used to execute the <see cref="Action"/> or <see langword="null"/> (<i>Nothing</i> in VB.NET), if no <see cref="DSO.Server"/> exists.
         /// </summary>
-        public DSO.Server DSOServer
+        public DSO.ServerClass DSOServer
         {
             get
             {

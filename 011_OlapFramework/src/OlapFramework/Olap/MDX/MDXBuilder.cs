@@ -189,6 +189,23 @@ namespace OlapFramework.Olap.MDX
 		}
 
 		/// <summary>
+		/// Describes the page: one line per hierarchy of the columns, rows and slice that has a
+		/// filter or a sorting, "[Dim].[Hier]: filter sorting".
+		/// </summary>
+		private void DescriptionInitialize()
+		{
+			StringBuilder lResult = new StringBuilder();
+			foreach (AxisConfiguration lAxis in new AxisConfiguration[] { this.mPageConfig.Columns, this.mPageConfig.Rows, this.mPageConfig.Slice })
+				foreach (HierarchyConfiguration lHierarchyConfig in lAxis.Hierarchies)
+				{
+					string lText = ((lHierarchyConfig.Filter == null ? "" : lHierarchyConfig.Filter.ToString()) + " " + (lHierarchyConfig.Sorting == null ? "" : lHierarchyConfig.Sorting.ToString())).Trim();
+					if (lText.Length > 0)
+						lResult.AppendLine(lHierarchyConfig.ID + ": " + lText);
+				}
+			this.mDescription = lResult.ToString();
+		}
+
+		/// <summary>
 		/// Builds every query text once, on the first property read. The flag is set before any
 		/// work, so Initialize never runs again on this instance, even after an exception partway
 		/// through.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using System.IO;
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using OlapFramework.Olap.DataPortal.Parameters;
 using OlapFramework.Olap.DataPortal;
 using OlapFramework.Data;

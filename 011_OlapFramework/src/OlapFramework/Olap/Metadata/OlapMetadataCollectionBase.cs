@@ -10,6 +10,7 @@ using System.Runtime.Remoting;
 
 using FrameworkBase;
 using FrameworkBase.Collections;
+using FrameworkBase.Utils;
 using OlapFramework.Exceptions;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Attributes;

@@ -337,8 +337,10 @@ namespace OlapFramework.Olap.Remoting
 							{
 								Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : before Executor Get Process");
 								// GetProcessById throws ArgumentException when no process has that
-								// id, so a worker whose process is gone is disposed and dropped.
-								Process.GetProcessById(aExecutor.ProcessId);
+								// id, so a worker whose process is gone is disposed and dropped. An in-process
+								// worker has id 0, which Mono does not find, so it is not checked.
+								if (aExecutor.ProcessId != 0)
+									Process.GetProcessById(aExecutor.ProcessId);
 								Tracer.Write(TraceLevel.Info, "OlapProcessPool.RemotingExecutorGet(3) : after Executor Get Process");
 							}
 							catch (ArgumentException)

@@ -18,7 +18,7 @@ using OlapFramework.Olap.DataPortal;
 using OlapFramework.Olap.DataPortal.Parameters;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Metadata;
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace OlapFramework.Olap.Remoting
 {

@@ -53,8 +53,8 @@ namespace InstallFramework.Windows.Forms.Wizards.Common{
      /// action can be performed.
      /// </summary>
      private void NextStepShow(){
-       Wizard.Actions.Enable(WizardCommand.Next, true);
-       ((IActionListener)Wizard).ActionPerform(WizardCommand.Next, null);
+       Wizard.Actions.Enable(WizardCommand.Accept, true);
+       ((IActionListener)Wizard).ActionPerform(WizardCommand.Accept, null);
      }
 
      /// <summary>
@@ -235,7 +235,7 @@ namespace InstallFramework.Windows.Forms.Wizards.Common{
        Wizard.LogoLeftVisible = false;
        Wizard.HeaderVisible = true;
 
-       Wizard.Actions.Enable(WizardCommand.Next, false);
+       Wizard.Actions.Enable(WizardCommand.Accept, false);
        Wizard.Actions.Enable(WizardCommand.Back, false);
        Wizard.Actions.Enable(WizardCommand.Cancel, WizardState.IsRollBackEnabled);
        Wizard.CanClose = WizardState.IsRollBackEnabled;

@@ -96,7 +96,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Steps
             // Hierarchies are preselected only for an OLAP connection source. A hierarchy is
             // ticked when the existing cube has a dimension of the same name containing it, and is
             // left alone when there is no such dimension.
-            if (WizardState.ModelSource == LCModelSource.msOlapCon)
+            if (WizardState.ModelSource == ModelSourceChoise.mscNew)
             {
                 DimensionsTreeNode i = (DimensionsTreeNode)y.Node;
                 if (i.Object is IDimensionHierarchy)

@@ -109,7 +109,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Steps
         {
             // Measures are preselected only for an OLAP connection source. They are matched by
             // node text against the existing cube structure.
-            if (WizardState.ModelSource == LCModelSource.msOlapCon)
+            if (WizardState.ModelSource == ModelSourceChoise.mscNew)
             {
                 MeasuresTreeNode i = y.Node as MeasuresTreeNode;
                 if (i != null && i.Object is IMeasureObject)

@@ -328,7 +328,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Steps
             {
                 // Only Normal calculated measures are added. Hidden ones are never selected,
                 // whatever setCustomCalculations says.
-                if (cm.Type == CalculatedMeasureType.Normal)
+                if (cm.Type == CalculatedMeasureType.cmtCustom)
                 {
                     DestinationObjectsCollection<DestinationCalculationItem> target = WizardState.Cube.CustomCalculations;
                     DestinationCalculationItem calc = new DestinationCalculationItem(new SourceCalculationItem(cm.ID, cm.CaptionNew, cm.MDX));

@@ -49,7 +49,7 @@ namespace OlapFormsFramework.Windows.Forms.AdvancedMDXEditor.Metadata
     /// <summary>
     /// Gets or sets the calculated members + sets of that object.
     /// </summary>
-    [MetadataObjectProperty(InitSource.Constructor, "CalculatedMembers")]
+    [MetadataObjectProperty(InitSource.srcUndefined, "CalculatedMembers")]
     public OlapMemberCollectionBase CalculatedMembers {
       // The attribute marks this value as supplied at construction, and it is passed down to every
       // child collection created here.

@@ -50,10 +50,10 @@ return new EditorHierarchyCollection(ConnectionInfo, Database, Cube, ID, Calcula
 //*************************************************************************
 
 //-------------------------------------------------------------------------
-[MetadataObjectProperty(InitSource.Fetch, "CalculatedMembers")]
+[MetadataObjectProperty(InitSource.srcDataPortalResult, "CalculatedMembers")]
 public OlapMemberCollectionBase CalculatedMembers
 {
-// The attribute ties this property to InitSource.Fetch under the name CalculatedMembers. The
+// The attribute ties this property to InitSource.srcDataPortalResult under the name CalculatedMembers. The
 // setter lets objects built without the three-argument constructor receive the members later.
 get { return FCalculatedMembers; }
 set { FCalculatedMembers = value; }

@@ -51,10 +51,10 @@ return new EditorMemberCollection(ConnectionInfo, Database, Cube, Dimension, Hie
 //*************************************************************************
 
 //-------------------------------------------------------------------------
-[MetadataObjectProperty(InitSource.Fetch, "CalculatedMembers")]
+[MetadataObjectProperty(InitSource.srcDataPortalResult, "CalculatedMembers")]
 public OlapMemberCollectionBase CalculatedMembers
 {
-// The attribute ties this property to InitSource.Fetch under the name CalculatedMembers. A null
+// The attribute ties this property to InitSource.srcDataPortalResult under the name CalculatedMembers. A null
 // value reaches the member collection unchanged.
 get { return FCalculatedMembers; }
 set { FCalculatedMembers = value; }

@@ -159,7 +159,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 	               			
                				// A missing or non-Normal item still gives an argument-only point, so
                				// every series keeps the same arguments in the same order.
-               				SeriesPoint point = (dataItem != null && dataItem.State == OlapDataItemState.Normal ?
+               				SeriesPoint point = (dataItem != null && dataItem.State == OlapDataItemState.odisNumber ?
                								new SeriesPoint(dataRowsNames[j], new double[] { Decimal.ToDouble((decimal)dataItem.Value) }) :
                								new SeriesPoint(dataRowsNames[j]));
                				
@@ -174,7 +174,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		               		olapChartPoint.SetData_Color(GradientUtils.DifferentColorGet(j));
 		               		
 		               		
-               				if (dataItem != null && dataItem.State == OlapDataItemState.Normal)
+               				if (dataItem != null && dataItem.State == OlapDataItemState.odisNumber)
                				{
                					lineNumber = 12;
                					

@@ -66,7 +66,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 									lineNumber = 9;
 									OlapDataItem item = isColumns ? aab[seriesIndex, pointIndex] : aab[pointIndex, seriesIndex];
 									lineNumber = 10;
-									if (item != null && item.State == OlapDataItemState.Valid) {
+									if (item != null && item.State == OlapDataItemState.odisNumber) {
 										lineNumber = 12;
 										// If several valid cells carry measures, the last valid
 										// cell's measure and caption win for the whole series.

@@ -309,7 +309,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 for (int j = 0; j < mCellSet.ColumnsCount; j++)
                 {
                     OlapDataItem aItem = mCellSet[i, j];
-                    if (aItem != null && aItem.State == OlapDataItemState.odisOK)
+                    if (aItem != null && aItem.State == OlapDataItemState.odisNumber)
                     {
                         // Counts every cell in the OK state, including cells whose measure is
                         // unknown or when aMeasures is null. The count can therefore exceed the

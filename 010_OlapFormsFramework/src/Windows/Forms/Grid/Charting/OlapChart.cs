@@ -898,7 +898,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 string strCoord = String.Join(",", coordinates.ToArray());
                 // fOlapActions is replaced here. The click handlers look actions up in it by item
                 // name, so it must still hold this collection when an item is clicked.
-                if (Actions.IsAllowed(ACTION_OLAP_ACTION) && (fOlapActions = GetActions(OlapActionType.CellClick, OlapCoordinateType.Cell, strCoord)) != null)
+                if (Actions.IsAllowed(ACTION_OLAP_ACTION) && (fOlapActions = GetActions(OlapActionType.oatAll, OlapCoordinateType.octCell, strCoord)) != null)
                 {
                     if (fOlapActions.Count > 0)
                     {
@@ -971,7 +971,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     MemberActionsSubItemGet().RemoveLink(itemLink);
             }
             bool bItemsCreated = false;
-            if (fActionMember != null && Actions.IsAllowed(ACTION_OLAP_ACTION) && (fOlapActions = GetActions(OlapActionType.CellClick, OlapCoordinateType.Member, fActionMember.Name)) != null &&
+            if (fActionMember != null && Actions.IsAllowed(ACTION_OLAP_ACTION) && (fOlapActions = GetActions(OlapActionType.oatAll, OlapCoordinateType.octMember, fActionMember.Name)) != null &&
                 fOlapActions.Count > 0)
             {
                 foreach (OlapActionObjectBase actionObjectBase in fOlapActions.Values)

@@ -224,8 +224,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 					{
 						if (levelCaption.Key == _selectedItem.MemberItem.LevelName)
 						{
-							OlapActionCollectionBase actions = onActionsRequired(OlapActionType.atAction,
-							                                                     OlapCoordinateType.ctMember,
+							OlapActionCollectionBase actions = onActionsRequired(OlapActionType.oatAll,
+							                                                     OlapCoordinateType.octMember,
 							                                                     _selectedItem.MemberItem.UniqueName);
 							if ((actions != null) && (actions.Count > 0))
 							{
@@ -255,7 +255,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 					{
 						if (i >= _groupCount)
 						{
-							OlapActionCollectionBase actions = onActionsRequired(OlapActionType.atAction, OlapCoordinateType.ctMember,
+							OlapActionCollectionBase actions = onActionsRequired(OlapActionType.oatAll, OlapCoordinateType.octMember,
 									_uniqueNames[i]);
 							if ((actions != null) && (actions.Count > 0))
 							{
@@ -298,7 +298,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 						AdvancedBarSubItem bsi = BarManagerHolder.AdvancedBarSubItemCreate();
 						bsi.Caption = actionItem[1];
 						int countMeasures = 0;
-						OlapActionCollectionBase actions = onActionsRequired(OlapActionType.atAction, OlapCoordinateType.ctMeasure, coords + actionItem[0]);
+						OlapActionCollectionBase actions = onActionsRequired(OlapActionType.oatAll, OlapCoordinateType.octCell, coords + actionItem[0]);
 						if ((actions != null) && (actions.Count > 0))
 						{
 							foreach (OlapActionObjectBase itemAction in actions.Values)

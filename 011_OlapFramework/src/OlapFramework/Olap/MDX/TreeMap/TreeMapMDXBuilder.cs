@@ -375,6 +375,29 @@ namespace OlapFramework.Olap.MDX.TreeMap
 		}
 
 		/// <summary>
+		/// Describes the page: one line per hierarchy of the rows and slice that has a filter,
+		/// "[Dim].[Hier]: filter".
+		/// </summary>
+		private void GenerateDescription()
+		{
+			StringBuilder vResult = new StringBuilder();
+			foreach (TreeMapAxisConfiguration vAxis in new TreeMapAxisConfiguration[] { _TreeMapPageConfiguration.Rows, _TreeMapPageConfiguration.Slice })
+				foreach (TreeMapHierarchyConfiguration vHierarchyConfig in vAxis.Hierarchies)
+					if (vHierarchyConfig.Filter != null && vHierarchyConfig.Filter.ToString().Length > 0)
+						vResult.AppendLine(vHierarchyConfig.ID + ": " + vHierarchyConfig.Filter.ToString());
+			_Description = vResult.ToString();
+		}
+
+		/// <summary>
+		/// The printed header carries the same description, on one line.
+		/// </summary>
+		private void GeneratePrintDescription()
+		{
+			GenerateDescription();
+			_PrintDescription = _Description.Trim().Replace(Environment.NewLine, "; ");
+		}
+
+		/// <summary>
 		/// Builds every query part in one pass, and all public query properties call it lazily. The
 		/// flag is set before any work, so later and re-entrant calls return at once. Order matters
 		/// here: the first measure must be known before set infos are initialized, and set infos

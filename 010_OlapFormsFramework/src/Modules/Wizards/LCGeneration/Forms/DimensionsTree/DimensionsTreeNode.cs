@@ -205,7 +205,7 @@ using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
                     return null;
                 }
 
-                DevExpress.Utils.Images _images = DimensionsTree.GetInternalImageCollection().Images;
+                DevExpress.Utils.Images _images = DimensionsTree.ImageCollectionGet().Images;
 
                 return _images[_index];
             }
@@ -220,9 +220,9 @@ using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
                 DestinationDimensionItem _destination = (DestinationDimensionItem)(Object);
 
                 switch (_destination.SourceDimension.Type) {
-                    case DimensionType.Measures:
+                    case Microsoft.AnalysisServices.DimensionType.Regular:
                         return 5;
-                    case DimensionType.Standart:
+                    case Microsoft.AnalysisServices.DimensionType.Time:
                         return 3;
                 }
             }
@@ -235,11 +235,11 @@ using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
                 DestinationAttributeItem _destination = (DestinationAttributeItem)(Object);
 
                 switch (_destination.SourceAttribute.Type) {
-                    case AttributeType.KeyAttribute:
+                    case AttributeType.atKey:
                         return 8;
-                    case AttributeType.KeyAttributeRequered:
+                    case AttributeType.atParentChild:
                         return 7;
-                    case AttributeType.StandartAttribute:
+                    case AttributeType.atRegular:
                         return 9;
                 }
             }

@@ -150,9 +150,9 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.HierarchiesTree
 			{
 				switch (aDimensionItem.SourceDimension.Type)
 				{
-					case DimensionType.regular:
+					case Microsoft.AnalysisServices.DimensionType.Regular:
 						return 5;
-					case DimensionType.Matrixn:
+					case Microsoft.AnalysisServices.DimensionType.Time:
 						return 3;
 				}
 			}
@@ -166,11 +166,11 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.HierarchiesTree
 			{
 				switch (anAttributeItem.SourceAttribute.Type)
 				{
-					case AttributeType.dimension:
+					case AttributeType.atKey:
 						return 8;
-					case AttributeType.hierarchy:
+					case AttributeType.atParentChild:
 						return 7;
-					case AttributeType.property:
+					case AttributeType.atRegular:
 						return 9;
 				}
 			}
@@ -195,7 +195,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.HierarchiesTree
 					return null;
 				// The index must lie within the collection returned by
 				// HierarchiesTree.ImageCollectionGet.
-				return HierarchiesTree.ImageCollectionGet().Images[ImageIndexGet()];
+				return HierarchiesTree.GetInternalImageCollection().Images[ImageIndexGet()];
 			}
 		}
 	}

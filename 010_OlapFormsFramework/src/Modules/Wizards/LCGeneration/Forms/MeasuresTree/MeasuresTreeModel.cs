@@ -5,7 +5,6 @@ using FormsFramework.Windows.Forms.TreeViewAdv.Tree;
 using FormsFramework.Windows.Forms.TreeViewAdv.Tree.NodeControls;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Interfaces;
-using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source.Interfaces;
 
 namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
 {

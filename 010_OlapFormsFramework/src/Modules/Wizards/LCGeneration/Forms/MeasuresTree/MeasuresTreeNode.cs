@@ -19,9 +19,23 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
     private bool _canExpand = false;
     private object _object;
     private string _text;
+    private string _toolTip;
+    private NodeTypeEnum _nodeType;
+    private MeasuresTreeNode _parent;
 
     public MeasuresTreeNode()
     {
+    }
+
+    public MeasuresTreeNode(string aText, string aToolTip, object aObject, NodeTypeEnum aNodeType, MeasuresTreeNode aParent)
+    {
+      _text = aText;
+      _toolTip = aToolTip;
+      _object = aObject;
+      _nodeType = aNodeType;
+      _parent = aParent;
+      _canExpand = aNodeType == NodeTypeEnum.MeasureGroup;
+      _canCheck = aObject != null;
     }
 
     #region Properties
@@ -114,7 +128,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
         if (imageIndex == -1)
           return null;
 
-        return MeasuresTree.ImageCollection.Images[imageIndex];
+        return MeasuresTree.ImageCollectionGet().Images[imageIndex];
       }
     }
 
@@ -127,13 +141,13 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
       if (Object is IMeasureObject)
         switch (((IMeasureObject)Object).Type)
         {
-          case MeasureObjectType.moCalculatedMember:
+          case MeasureObjectType.mtCalculation:
             return (int)TreeNodeImageIndex.CalcMember;
 
-          case MeasureObjectType.moMeasure:
+          case MeasureObjectType.mtMeasure:
             return (int)TreeNodeImageIndex.Measure;
 
-          case MeasureObjectType.moMissingMember:
+          case MeasureObjectType.mtKpi:
             return (int)TreeNodeImageIndex.MissingMember;
         }
 
@@ -150,6 +164,21 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
     {
       get { return _text; }
       set { _text = value; }
+    }
+
+    public string ToolTip
+    {
+      get { return _toolTip; }
+    }
+
+    public NodeTypeEnum NodeType
+    {
+      get { return _nodeType; }
+    }
+
+    public MeasuresTreeNode Parent
+    {
+      get { return _parent; }
     }
     #endregion Properties
   }

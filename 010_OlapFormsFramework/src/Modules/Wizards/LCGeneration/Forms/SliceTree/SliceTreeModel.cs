@@ -45,7 +45,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.SliceTree
         mNodes = new List<SliceTreeNode>();
         // Members are fetched only while the collection is in the None state; otherwise they are
         // used as they stand.
-        if ( mRoot.Members.State == DestinationObjectsCollectionState.None )
+        if ( mRoot.Members.State == DestinationObjectsCollectionState.docsOffline )
         {
           mRoot.MembersFetch();
         }

@@ -285,10 +285,10 @@ public class SliceTreeNode {
 
     private int ImageIndexGet() {
         switch (this.Member.SourceMember.Type) {
-            case global::OlapFramework.Olap.LocalCubes.Generation.Configuration.MemberType.Measure:
+            case global::OlapFramework.Olap.LocalCubes.Generation.Configuration.MemberType.mtAll:
                 return 23;
                 
-            case global::OlapFramework.Olap.LocalCubes.Generation.Configuration.MemberType.Dimension:
+            case global::OlapFramework.Olap.LocalCubes.Generation.Configuration.MemberType.mtDefault:
                 return 21;
             }
         
@@ -302,7 +302,7 @@ public class SliceTreeNode {
                 return null;
             }
 
-            var images1 = SliceTree.ImageCollectionGet().Images;
+            var images1 = SliceTree.ImagesGet().Images;
             
             return images1[this.ImageIndexGet()];
         }

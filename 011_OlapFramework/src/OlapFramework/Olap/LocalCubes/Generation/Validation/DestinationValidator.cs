@@ -97,7 +97,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation
         /// <summary>
         /// _ChangeRequestedRaise
         /// </summary>
-        private bool _ChangeRequestedRaise(ChangeBase change, ValidationCaseResult state)
+        protected bool _ChangeRequestedRaise(ChangeBase change, ValidationCaseResult state)
         {
             ChangeRequestResult result = this.ChangeRequestedRaise(change);
             if (result.Status == ChangeStatus.chFailed)
@@ -125,6 +125,48 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation
         }
 
         #endregion
+    }
+    /// <summary>
+    /// Checks that the intermediate dimension of a reference relationship is created in the
+    /// destination cube; if not, the measure group dimension is removed by default.
+    /// </summary>
+    class ValidationCaseReferenceMeasureGroupDimension : ManyToManyDimensionValidator
+    {
+        DestinationMeasureGroupDimensionItem item;
+        public ValidationCaseReferenceMeasureGroupDimension(DestinationMeasureGroupDimensionItem item) : base(item)
+        {
+            this.item = item;
+        }
+        internal override ValidationCaseResult _Execute()
+        {
+            ValidationCaseResult state = new ValidationCaseResult();
+            state.State = ValidationCaseState.vcsSuccess;
+            try
+            {
+                ReferenceMeasureGroupDimension source = (ReferenceMeasureGroupDimension)this.item.SourceMeasureGroupDimension.Dimension;
+                DestinationCubeItem destCube = (DestinationCubeItem)item.Parent.Parent;
+                bool intermediateDimensionExist = false;
+                foreach (DestinationDimensionItem dim in destCube.Dimensions)
+                    if (dim.SourceDimension.Dimension.ID == source.IntermediateCubeDimensionID && dim.ShouldCreateDimension())
+                    {
+                        intermediateDimensionExist = true;
+                        break;
+                    }
+                if (!intermediateDimensionExist)
+                {
+                    state.Messages.Add(string.Format("Intermediate dimension for '{0}' dimension is not found in destination database.", this.item.Name));
+                    if (!this._ChangeRequestedRaise(new ReferenceMGDChange(this.item), state)) return state;
+                }
+                state.Messages.Add(string.Format("Successfully validated '{0}' dimension.", this.item.Name));
+            }
+            catch (Exception e)
+            {
+                state.State = ValidationCaseState.vcsFailed;
+                state.Exception = e;
+                state.Messages.Add(string.Format("Fatal error during '{0}' dimension validation.", this.item.Name));
+            }
+            return state;
+        }
     }
     /// <summary>
     /// RMGDRemoveAction
@@ -273,6 +315,26 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation
             return state;
         }
         #endregion
+    }
+
+
+    /// <summary>
+    /// Runs no checks; every measure that is not a distinct count reports success.
+    /// </summary>
+    class DestinationMeasureValidationCase : ValidationCaseBase
+    {
+        DestinationMeasureItem item;
+        public DestinationMeasureValidationCase(DestinationMeasureItem item)
+        {
+            this.item = item;
+        }
+        internal override ValidationCaseResult _Execute()
+        {
+            ValidationCaseResult state = new ValidationCaseResult();
+            state.State = ValidationCaseState.vcsSuccess;
+            state.Messages.Add(string.Format("Successfully validated '{0}' measure.", this.item.Name));
+            return state;
+        }
     }
 
 

@@ -35,6 +35,19 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation
         #region Methods
 
         /// <summary>
+        /// Runs the case's checks; the case reports its own failures in the result.
+        /// </summary>
+        internal abstract ValidationCaseResult _Execute();
+
+        /// <summary>
+        /// Validates the case and returns its messages, exception and state.
+        /// </summary>
+        internal ValidationCaseResult Validate()
+        {
+            return this._Execute();
+        }
+
+        /// <summary>
         /// With no handler, the change's default action is returned with status chSuccess. When
         /// several handlers are combined, only the last handler's result is returned.
         /// </summary>

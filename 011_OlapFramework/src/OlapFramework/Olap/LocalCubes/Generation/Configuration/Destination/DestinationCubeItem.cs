@@ -147,8 +147,8 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 			//Dimensions:
 			foreach (DestinationDimensionItem dimItem in this._Dimensions)
 			{
-				// Only dimensions with at least one selected attribute or hierarchy are created.
-				if (dimItem.ContainsSelectedAttributesAndHierarchies())
+				// Only dimensions that are selected or have a slice are created.
+				if (dimItem.ShouldCreateDimension())
 				{
 					dimItem.Create();
 				}
@@ -317,7 +317,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 		{
 			foreach (var dimItem in this.Dimensions)
 			{
-				if (dimItem.ContainsSelectedAttributesAndHierarchies())
+				if (dimItem.ShouldCreateDimension())
 				{
 					((IValidatable)dimItem).Validate(aArgs);
 				}

@@ -287,7 +287,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
                             // even when it holds several top-level elements.
                             using (System.Xml.XmlReader reader = new System.Xml.XmlTextReader(new System.IO.StringReader(String.Format("<root>{0}</root>", result[0].Value))))
                             {
-                                SetInfoBase.DimensionSetInfoToMDX(resultFilter, OlapFramework.Olap.Remoting.OlapRemotingExecutor.MDXKeyRangeSetParser(reader));
+                                SetInfoBase.AggregateSetBuild(resultFilter, OlapFramework.Olap.Remoting.OlapRemotingExecutor.MDXKeyRangeSetParser(reader));
                             }
                         }
                         else
@@ -480,16 +480,16 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
             // validated every time.
             if (!this._IsValid)
             {
-                ValidateDimension item = new ValidateDimension(this);
-                // The handler is attached so ValidateDimension can ask the caller to change
+                DimensionValidator item = new DimensionValidator(this);
+                // The handler is attached so DimensionValidator can ask the caller to change
                 // settings during validation.
                 item.OnChangeRequested += aArgs.ChangeRequestDelegate;
-                ValidateResult settings = item.Validate();
+                ValidationCaseResult settings = item.Validate();
                 aArgs.Report.ItemAdd(new ValidationReportItem()
                 {
                     Exception = settings.Exception,
-                    Message = String.Join(System.Environment.NewLine, settings.Message.ToArray()),
-                    Status = (this._IsValid = settings.Status == ValidationCaseState.vcsSuccess)
+                    Message = String.Join(System.Environment.NewLine, settings.Messages.ToArray()),
+                    Status = (this._IsValid = settings.State == ValidationCaseState.vcsSuccess)
                 });
             }
             foreach (DestinationAttributeItem attribute in this.AttributeItems)

@@ -159,7 +159,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
                     aArgs.Report.ItemAdd(string.Format("Measure group dimension {0} validated successfully.", this.Caption));
                     break;
                 case MeasureGroupDimensionItemType.mgditManyToMany:
-                    validationCase = new ValidationCaseManyToManyMeasureGroupDimension(this);
+                    validationCase = new ManyToManyDimensionValidator(this);
                     break;
                 case MeasureGroupDimensionItemType.mgditReference:
                     validationCase = new ValidationCaseReferenceMeasureGroupDimension(this);
@@ -178,7 +178,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
                     validationCase.OnChangeRequested += aArgs.ChangeRequestDelegate;
                 }
                 
-                ValidationResult validationResult = validationCase.Validate();
+                ValidationCaseResult validationResult = validationCase.Validate();
                 // Status also stores the outcome in _IsValid. Only vcsSuccess marks the item
                 // valid.
                 aArgs.Report.ItemAdd(new ValidationReportItem()

@@ -208,7 +208,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
             foreach (SourceMeasureGroupDimensionItem measureGroupDimensionItem in this.SourceMeasureGroup.Dimensions)
             {
                 DestinationDimensionItem destinationDimensionItem = this.ParentCubeItem.Dimensions.GetByName(measureGroupDimensionItem.Dimension.CubeDimension.Name);
-                measureGroupDimensionItem.Destination.Selected = destinationDimensionItem != null ? destinationDimensionItem.IsSelected : false;
+                measureGroupDimensionItem.Destination.Selected = destinationDimensionItem != null ? destinationDimensionItem.ShouldCreateCubeDimension() : false;
                 this.Dimensions.Add(measureGroupDimensionItem.Destination);
             }
         }

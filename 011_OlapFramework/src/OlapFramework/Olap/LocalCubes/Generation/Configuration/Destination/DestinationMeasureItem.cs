@@ -6,7 +6,6 @@ using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Interfa
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Attributes;
 using OlapFramework.Olap.LocalCubes.Generation.Validation;
-using OlapFramework.Olap.LocalCubes.Generation.Validation.Cases;
 
 namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 {
@@ -297,23 +296,23 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         ValidationCaseBase vValidator;
 
         if (SourceMeasure.Type == MeasureType.mtDistinctCount)
-          vValidator = new DestinationMeasureDistinctCountValidationCase(this);
+          vValidator = new DistinctCountMeasureValidator(this);
         else
           vValidator = new DestinationMeasureValidationCase(this);
 
         if (aParams.ChangeRequestDelegate != null)
           vValidator.OnChangeRequested += aParams.ChangeRequestDelegate;
 
-        ValidationCaseAttemptResult vResult = vValidator.ValidateRun();
+        ValidationCaseResult vResult = vValidator.Validate();
 
         // Joins the messages one per line. The Status assignment also stores the result in
         // _IsValid.
         aParams.Report.ItemAdd(
           new ValidationReportItem()
           {
-            Message = string.Join(Environment.NewLine, vResult.MessageList.ToArray()),
+            Message = string.Join(Environment.NewLine, vResult.Messages.ToArray()),
             Exception = vResult.Exception,
-            Status = _IsValid = (vResult.Status == ValidationCaseState.vcsSuccess)
+            Status = _IsValid = (vResult.State == ValidationCaseState.vcsSuccess)
           });
 
       }

@@ -27,7 +27,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         /// The AMO Server is not serialized. After deserialization the getter makes a new one.
         /// </summary>
         [NonSerialized]
-        Server _Server = null;
+        Microsoft.AnalysisServices.Server _Server = null;
 
         #region ServerName
 
@@ -221,12 +221,12 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
         /// <summary>
         /// Created on first use and not connected here.
         /// </summary>
-        public Server Server
+        public Microsoft.AnalysisServices.Server Server
         {
             get
             {
                 if (_Server == null)
-                    _Server = new Server();
+                    _Server = new Microsoft.AnalysisServices.Server();
 
                 return _Server;
             }

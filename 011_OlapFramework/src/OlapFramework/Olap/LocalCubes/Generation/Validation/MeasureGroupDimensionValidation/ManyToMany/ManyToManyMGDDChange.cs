@@ -17,7 +17,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation.MeasureGroupDimens
             dimension = aDimension;
             // The action is listed but not set as DefaultAction, which stays null. With no
             // handler, the request result has no selected action.
-            Actions.Add(new ManyToManyMGDDAction(aDimension));
+            Actions.Add(new ManyToManyDimensionRmgdAction(aDimension));
         }
         #endregion
 

@@ -17,7 +17,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation.MeasureGroupDimens
             dimension = aDimension;
             // Its single fix is also the default, so it applies when no handler is attached to the
             // validation case.
-            Actions.Add(DefaultAction = new ManyToManyMGDDAction(aDimension));
+            Actions.Add(DefaultAction = new ManyToManyDimensionRmgdAction(aDimension));
         }
         #endregion
 

@@ -1,0 +1,2 @@
+-- Names of the server's catalogs.
+SELECT name FROM master.dbo.sysdatabases ORDER BY name

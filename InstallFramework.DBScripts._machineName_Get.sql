@@ -1,0 +1,2 @@
+-- Name of the machine the server runs on.
+SELECT CONVERT(nvarchar(128), SERVERPROPERTY('MachineName'))

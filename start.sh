@@ -1,0 +1,42 @@
+#!/usr/bin/env bash
+# Runs parts of the product on this machine: ./start.sh <what>  (one function per case below)
+#   services  the desktop web service site (008), the licence service stand-in and an SMTP receiver, until Ctrl-C
+set -eu
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+build() { dotnet build "$1" -nologo -v q -clp:ErrorsOnly; }
+
+services() {
+  local site=008_BATDesktopServiceFramework/Site lic=stubs/LicenseService mails=out/mails pids=""
+  build 007_BATDesktopLicenser/BATDesktopLicenser.csproj
+  build 008_BATDesktopServiceFramework/BATDesktopServiceFramework.csproj
+  build stubs/WebHost/WebHost.csproj
+  mkdir -p "$site/bin" "$lic/bin" "$mails"
+  cp 008_BATDesktopServiceFramework/bin/Debug/net48/*.dll stubs/WebHost/bin/Debug/net48/WebHost.exe "$site/bin/"
+  cp 007_BATDesktopLicenser/bin/Debug/net48/*.dll stubs/WebHost/bin/Debug/net48/WebHost.exe "$lic/bin/"
+  # The installer package the update catalogue (Site/Updates.xml) names.
+  local zip="$site/Updates/2.27.1.0/Light/BATDesktopSetup.zip"
+  [ -f "$zip" ] || python3 -c 'import os, sys, zipfile
+os.makedirs(os.path.dirname(sys.argv[1]), exist_ok=True)
+zipfile.ZipFile(sys.argv[1], "w").writestr("README.txt", "BAT Desktop 2.27.1.0 installer package (placeholder)\n")' "$zip"
+  trap 'kill $pids 2>/dev/null' EXIT
+  trap 'exit 130' INT TERM
+  python3 stubs/MailReceiver/smtp_receiver.py 2525 "$mails" & pids="$pids $!"
+  (cd "$site" && exec mono bin/WebHost.exe . 8081) & pids="$pids $!"
+  (cd "$lic" && exec mono bin/WebHost.exe . 8082) & pids="$pids $!"
+  sleep 2
+  cat <<TXT
+Desktop web service : http://127.0.0.1:8081/DesktopWebService.asmx   (appSettings DesktopWebServiceUrl)
+Installer download  : http://127.0.0.1:8081/Download.aspx            (appSettings DesktopDownloadUrl)
+Error log upload    : http://127.0.0.1:8081/ErrorLogger.aspx
+Licence service     : http://127.0.0.1:8082/DesktopLicWebService.asmx (appSettings DesktopLicWebServiceUrl; refuses every call)
+SMTP receiver       : 127.0.0.1:2525, mails saved in $(pwd)/$mails
+Ctrl-C stops them.
+TXT
+  wait
+}
+
+case "${1:-}" in
+  services) services ;;
+  *) echo "usage: ./start.sh services" >&2; exit 2 ;;
+esac
