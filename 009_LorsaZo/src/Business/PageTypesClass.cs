@@ -18,9 +18,9 @@ namespace LorsaZo.Business
 		public PageTypesClass():base(typeof(PageTypeClass))
 		{
 			IsAutoFetched = false;
-			Add(0, new PageTypeClass(PageType.ptPivot));
-			if (CustomSettings.TreeMapEnabled) Add(1, new PageTypeClass(PageType.ptTreeMap));
-			if (CustomSettings.ScatterEnabled) Add(2, new PageTypeClass(PageType.ptScatterChart));
+			Add(0, new PageTypeClass(PageType.Table));
+			if (CustomSettings.TreeMapEnabled) Add(1, new PageTypeClass(PageType.TreeMap));
+			if (CustomSettings.ScatterEnabled) Add(2, new PageTypeClass(PageType.Scatter));
 		}
 
 		#endregion

@@ -118,9 +118,9 @@ namespace LorsaZo.Business
 		{
 			switch (PageType) 
 			{
-				case OlapFramework.PageType.ptDesigner: Settings.Load(SettingsData); break;
-				case OlapFramework.PageType.ptTreeMap: TreeMapSettings.Load(SettingsData); break;
-				case OlapFramework.PageType.ptScatter: ScatterSettings.Load(SettingsData); break;
+				case OlapFramework.PageType.Table: Settings.Load(SettingsData); break;
+				case OlapFramework.PageType.TreeMap: TreeMapSettings.Load(SettingsData); break;
+				case OlapFramework.PageType.Scatter: ScatterSettings.Load(SettingsData); break;
 			}
 		}
 
@@ -201,13 +201,13 @@ namespace LorsaZo.Business
                 {
                     switch (PageType)
                     {
-                        case OlapFramework.PageType.ptDesigner:
+                        case OlapFramework.PageType.Table:
                             _Options = new DesignerPageOptions();
                             break;
-                        case OlapFramework.PageType.ptScatter:
+                        case OlapFramework.PageType.Scatter:
                             _Options = new ScatterPageOptions();
                             break;
-                        case OlapFramework.PageType.ptTreeMap:
+                        case OlapFramework.PageType.TreeMap:
                             _Options = new TreeMapPageOptions();
                             break;
                     }
@@ -243,7 +243,7 @@ namespace LorsaZo.Business
         /// ends in an ExceptionFramework.
         /// </summary>
         [AllowNull(false)]
-		[DefaultValue(OlapFramework.PageType.ptDesigner)]
+		[DefaultValue(OlapFramework.PageType.Table)]
 		public PageType PageType
 		{
 			get
@@ -265,7 +265,7 @@ namespace LorsaZo.Business
                             string pageType = xr["PageType"];
 
                             return pageType == null ? 
-                                PageType.ptDesigner : 
+                                PageType.Table : 
                                 (PageType)Enum.Parse(typeof(PageType), pageType, false);
                         }
                     }
@@ -292,7 +292,7 @@ namespace LorsaZo.Business
                     {
                         throw new ExceptionFramework("ReportPageClass.PageType.set: exception during document.LoadXml(_SettingsData); _SettingsData = \n" + _SettingsData, ex);
                     }
-					if (value != OlapFramework.PageType.ptDesigner)
+					if (value != OlapFramework.PageType.Table)
 					{
 						XmlUtils.AttributeValueSet(xd.DocumentElement, "PageType", value);
 					}

@@ -77,9 +77,9 @@ namespace LorsaZo.Utils
 		{
 			switch (aReportPage.PageType)
 			{
-			case OlapFramework.PageType.treemap:
+			case OlapFramework.PageType.TreeMap:
 				return !(CustomSettings.TreeMapTrialPeriodEnd <= DateTime.Now);
-			case OlapFramework.PageType.scatter:
+			case OlapFramework.PageType.Scatter:
 				if (aReportPage.ScatterSettings.XItem != null && aReportPage.ScatterSettings.YItem != null && aReportPage.ScatterSettings.Details != null && aReportPage.ScatterSettings.Details.Count != 0)
 				{
 					return true;
@@ -280,13 +280,13 @@ namespace LorsaZo.Utils
 					aXmlWriter.WriteAttributeString("Name", aReportPage.Name);
 					switch (aReportPage.PageType)
 					{
-					case OlapFramework.PageType.table:
+					case OlapFramework.PageType.Table:
 						this.TablePageWrite(xmlDocument, aXmlWriter, aReportPage);
 						break;
-					case OlapFramework.PageType.treemap:
+					case OlapFramework.PageType.TreeMap:
 						this.TreeMapPageWrite(xmlDocument, aXmlWriter, aReportPage);
 						break;
-					case OlapFramework.PageType.scatter:
+					case OlapFramework.PageType.Scatter:
 						this.ScatterPageWrite(xmlDocument, aXmlWriter, aReportPage);
 						break;
 					}
@@ -342,8 +342,8 @@ namespace LorsaZo.Utils
 			ReportPageSettingsValidatorBase reportPageSettingsValidatorBase;
 			switch (aReportPage.PageType)
 			{
-			case OlapFramework.PageType.table:
-				reportPageSettingsValidatorBase = new Validator(aReportPage.Settings, this.DimensionsGet(), this.MeasuresGet(), this.SetsGet(), this.CalculatedMembersGet(), this.PropertiesGet(), true);
+			case OlapFramework.PageType.Table:
+				reportPageSettingsValidatorBase = new ReportPageSettingsValidator(aReportPage.Settings, this.DimensionsGet(), this.MeasuresGet(), this.SetsGet(), this.CalculatedMembersGet(), this.PropertiesGet(), true);
 				reportPageSettingsValidatorBase.Validate();
 				if (reportPageSettingsValidatorBase.Messages.IsNotEmpty())
 				{
@@ -357,8 +357,8 @@ namespace LorsaZo.Utils
 					aReportPage.SettingsData = aReportPage.Settings.Save();
 				}
 				break;
-			case OlapFramework.PageType.treemap:
-				reportPageSettingsValidatorBase = new TreeMapValidator(aReportPage.TreeMapSettings, this.DimensionsGet(), this.MeasuresGet(), this.SetsGet(), this.CalculatedMembersGet(), this.PropertiesGet(), true);
+			case OlapFramework.PageType.TreeMap:
+				reportPageSettingsValidatorBase = new TreeMapReportPageSettingsValidator(aReportPage.TreeMapSettings, this.DimensionsGet(), this.MeasuresGet(), this.SetsGet(), this.CalculatedMembersGet(), this.PropertiesGet(), true);
 				reportPageSettingsValidatorBase.Validate();
 				if (reportPageSettingsValidatorBase.Messages.IsNotEmpty())
 				{
@@ -369,8 +369,8 @@ namespace LorsaZo.Utils
 					aReportPage.SettingsData = aReportPage.TreeMapSettings.Save();
 				}
 				break;
-			case OlapFramework.PageType.scatter:
-				reportPageSettingsValidatorBase = new ScatterValidator(aReportPage.ScatterSettings, this.DimensionsGet(), this.MeasuresGet(), this.SetsGet(), this.CalculatedMembersGet(), this.PropertiesGet(), true);
+			case OlapFramework.PageType.Scatter:
+				reportPageSettingsValidatorBase = new LorsaZo.Controls.myScatterReportPageSettingsValidator(aReportPage.ScatterSettings, this.DimensionsGet(), this.MeasuresGet(), this.SetsGet(), this.CalculatedMembersGet(), this.PropertiesGet(), true);
 				reportPageSettingsValidatorBase.Validate();
 				if (reportPageSettingsValidatorBase.Messages.IsNotEmpty())
 				{
@@ -623,7 +623,7 @@ namespace LorsaZo.Utils
 					this.RowsColumnsControlAdd(aDoc, aReportPage.ScatterSettings.ColorItem, olapDragableContainer3);
 				}
 			}
-			aXmlWriter.WriteAttributeString("PageType", OlapFramework.PageType.scatter.ToString());
+			aXmlWriter.WriteAttributeString("PageType", OlapFramework.PageType.Scatter.ToString());
 			aXmlWriter.WriteAttributeString("EmptyPagesHide", aReportPage.ScatterSettings.EmptyPagesHide.ToString());
 			this.MeasuresWrite(aXmlWriter);
 			// Levels lists the page-level items first, then the detail levels. Without a pages
@@ -708,7 +708,7 @@ namespace LorsaZo.Utils
 		{
 			TreeMapReportPageSettings treeMapSettings = aReportPage.TreeMapSettings;
 			treeMapSettings.Load(aReportPage.SettingsData);
-			aXmlWriter.WriteAttributeString("PageType", OlapFramework.PageType.treemap.ToString());
+			aXmlWriter.WriteAttributeString("PageType", OlapFramework.PageType.TreeMap.ToString());
 			aXmlWriter.WriteAttributeString("EmptyItemsHide", aReportPage.TreeMapSettings.EmptyItemsHide.ToString());
 			aXmlWriter.WriteAttributeString("GroupCount", aReportPage.TreeMapSettings.TreeMapGroupCount.ToString());
 			this.MeasuresWrite(aXmlWriter);

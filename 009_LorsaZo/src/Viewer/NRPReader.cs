@@ -158,13 +158,13 @@ namespace LorsaZo.Viewer
                     PageType lType = ( PageType ) Enum.Parse( typeof( PageType ), lPageType );
                     switch ( lType )
                     {
-                    case PageType.ptDataGrid :
+                    case PageType.Table :
                         return GridPageRead( aReader );
 
-                    case PageType.ptTreeMap :
+                    case PageType.TreeMap :
                         return TreeMapPageRead( aReader );
 
-                    case PageType.ptScatter :
+                    case PageType.Scatter :
                         return ScatterPageRead( aReader );
 
                     default :

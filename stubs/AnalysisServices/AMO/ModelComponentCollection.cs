@@ -194,26 +194,17 @@ namespace Microsoft.AnalysisServices
             return Move(IndexOf(GetItem(key, true, null)), toIndex);
         }
 
-        /// <summary>Removes the item; with cleanUp its references are cleared too.</summary>
+        /// <summary>Removes the item; with cleanUp the objects that refer to it are cleaned up too.</summary>
         public void Remove(IModelComponent item, bool cleanUp)
-        {
-            Remove((ModelComponent)item, cleanUp, true);
-        }
-
-        /// <summary>Removes the item; without updateDependents the objects that follow it are left as they are.</summary>
-        public void Remove(ModelComponent item, bool cleanUp, bool updateDependents)
         {
             int index = items.IndexOf(item);
             if (index < 0)
             {
                 throw new ArgumentException(SR.Collections_RemoveInexistentObject(GetType().Name), "item");
             }
-            if (updateDependents)
-            {
-                item.BeforeRemove(cleanUp);
-            }
+            ((ModelComponent)item).BeforeRemove(cleanUp);
             items.RemoveAt(index);
-            item.SetParentCollection(null);
+            ((ModelComponent)item).SetParentCollection(null);
         }
 
         /// <summary>Removes the item with the key.</summary>
@@ -228,10 +219,14 @@ namespace Microsoft.AnalysisServices
             Remove(GetItem(key, true, null), cleanUp);
         }
 
-        /// <summary>Removes the item with the key; without updateDependents the objects that follow it are left as they are.</summary>
-        public void Remove(string key, bool cleanUp, bool updateDependents)
+        /// <summary>Removes the item with the key; silent, a missing key is no error.</summary>
+        public void Remove(string key, bool silent, bool cleanUp)
         {
-            Remove(GetItem(key, true, null), cleanUp, updateDependents);
+            ModelComponent item = GetItem(key, !silent, null);
+            if (item != null)
+            {
+                Remove(item, cleanUp);
+            }
         }
 
         /// <summary>Removes the item at the index.</summary>

@@ -114,11 +114,16 @@ namespace OlapFramework.AdomdClient
             state = ConnectionState.Closed;
         }
 
-        /// <summary>Makes the database current.</summary>
+        /// <summary>Makes the database current; an unknown database is an error of the server.</summary>
         public void ChangeDatabase(string database)
         {
             OpenCheck();
-            LocalServer.Discover(sessionId, database, "MDSCHEMA_CUBES", null);
+            ListDictionary restrictions = new ListDictionary();
+            restrictions.Add("CATALOG_NAME", database);
+            if (LocalServer.Discover(sessionId, null, "DBSCHEMA_CATALOGS", restrictions).Rows.Count == 0)
+            {
+                throw new AdomdErrorResponseException("Database '" + database + "' does not exist.");
+            }
             catalog = database;
         }
 

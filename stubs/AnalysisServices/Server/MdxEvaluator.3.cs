@@ -8,7 +8,7 @@ namespace OlapFramework.AdomdClient.Server
     internal sealed partial class MdxEvaluator
     {
         #region Functions
-        private object Call(string name, List<MdxNode> a, object unused)
+        private object Call(string name, List<MdxNode> a)
         {
             List<ServerMember[]> set;
             List<ServerMember> members;

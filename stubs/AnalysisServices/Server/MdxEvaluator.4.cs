@@ -119,7 +119,7 @@ namespace OlapFramework.AdomdClient.Server
             w.WriteStartElement("CellData");
             int cells = 1;
             axes.ForEach(delegate(List<ServerMember[]> axis) { cells *= axis.Count; });
-            for (int ordinal = 0; ordinal < cells && axes.Count > 0; ordinal++)
+            for (int ordinal = 0; ordinal < cells; ordinal++)
             {
                 List<ServerMember> at = new List<ServerMember>();
                 int rest = ordinal;
@@ -332,7 +332,7 @@ namespace OlapFramework.AdomdClient.Server
                     foreach (string p in PropertiesOf(m.Hierarchy, properties))
                     {
                         string property = p.StartsWith("[") ? p.Substring(p.LastIndexOf(".[", StringComparison.Ordinal) + 2).TrimEnd(']') : p;
-                        if (p.StartsWith("[") && !p.StartsWith(m.Level.UniqueName + ".", StringComparison.OrdinalIgnoreCase))
+                        if (p.StartsWith("[") && !p.StartsWith(m.Level.UniqueName + ".", StringComparison.OrdinalIgnoreCase) && !p.StartsWith(m.Hierarchy.DimensionUniqueName + ".[" + m.Level.Name + "].", StringComparison.OrdinalIgnoreCase))
                         {
                             continue;
                         }

@@ -23,7 +23,6 @@ namespace OlapFramework.AdomdClient.Server
         private readonly Dictionary<string, object> cellCache = new Dictionary<string, object>();
         /// <summary>Per hierarchy index: the members a subselect keeps, or null.</summary>
         private List<ServerMember>[] subcube;
-        private List<ServerMember[]> slicers;
         private int depth;
         #endregion
 
@@ -85,7 +84,7 @@ namespace OlapFramework.AdomdClient.Server
                 case "op":
                     return Operator(n);
                 case "call":
-                    return Call(n.Name, n.Args, null);
+                    return Call(n.Name, n.Args);
                 default:
                     return Method(n);
             }
@@ -492,7 +491,6 @@ namespace OlapFramework.AdomdClient.Server
         /// <summary>Sets the slicer: its tuple becomes the context.</summary>
         internal void SlicerSet(List<ServerMember[]> slicer)
         {
-            slicers = slicer;
             if (slicer.Count == 1)
             {
                 foreach (ServerMember m in slicer[0])
@@ -502,7 +500,7 @@ namespace OlapFramework.AdomdClient.Server
             }
             else if (slicer.Count > 1)
             {
-                ServerMember aggregate = new ServerMember { Name = "Slicer", Expression = new MdxNode("call", "AGGREGATE"), Ordinal = -1000 };
+                ServerMember aggregate = new ServerMember { Name = "Slicer", Expression = new MdxNode("call", "AGGREGATE"), Ordinal = -1000, SolveOrder = int.MinValue };
                 aggregate.Expression.Args.Add(new MdxNode("id", null));
                 aggregate.Expression.Args[0].Parts.Add("!Slicer!");
                 sets["[!Slicer!]"] = slicer;

@@ -218,7 +218,7 @@ namespace LorsaZo.Business.Settings
 					XmlUtils.AttributeValueSet(pageNode, XML_ATTRIBUTE_EMPTY_ITEMS_HIDE, this.EmptyItemsHide);
 				}
 				i++;
-				XmlUtils.AttributeValueSet(pageNode, XML_ATTRIBUTE_PAGETYPE, PageType.treeMapScreen);
+				XmlUtils.AttributeValueSet(pageNode, XML_ATTRIBUTE_PAGETYPE, PageType.TreeMap);
 				pageNode.AppendChild(this.InitParamsSave(XmlUtils.ChildNodeCreate(pageNode, XML_INIT_PARAMS)));
 					i++;
 				pageNode.AppendChild(this.ItemsParametersSave(this.Items, XmlUtils.ChildNodeCreate(pageNode, XML_ITEMS)));
