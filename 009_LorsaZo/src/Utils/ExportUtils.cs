@@ -53,7 +53,7 @@ namespace LorsaZo.Utils
     /// <summary>
     /// Set from VERDANA by DataGridInitializePrivateFonts and returned for unknown font names.
     /// </summary>
-    private static PdfLib.text.pdf.BaseFont _defaultPdfBaseFont;
+    private static iTextSharp.text.pdf.BaseFont _defaultPdfBaseFont;
     /// <summary>
     /// Width of one PDF table column: page width divided by header levels plus data columns.
     /// </summary>
@@ -1719,26 +1719,26 @@ namespace LorsaZo.Utils
       _cfBitmap.Dispose();
     }
 
-    private static FontStyle ConvertPdfToDrawingFontStyle(PdfLib.text.Font aFont)
+    private static FontStyle ConvertPdfToDrawingFontStyle(iTextSharp.text.Font aFont)
     {
       FontStyle result = FontStyle.Regular;
 
-      if ((aFont.Style & PdfLib.text.Font.BOLD) != 0)
+      if ((aFont.Style & iTextSharp.text.Font.BOLD) != 0)
       {
         result |= FontStyle.Bold;
       }
 
-      if ((aFont.Style & PdfLib.text.Font.ITALIC) != 0)
+      if ((aFont.Style & iTextSharp.text.Font.ITALIC) != 0)
       {
         result |= FontStyle.Italic;
       }
 
-      if ((aFont.Style & PdfLib.text.Font.UNDERLINE) != 0)
+      if ((aFont.Style & iTextSharp.text.Font.UNDERLINE) != 0)
       {
         result |= FontStyle.Underline;
       }
 
-      if ((aFont.Style & PdfLib.text.Font.STRIKETHRU) != 0)
+      if ((aFont.Style & iTextSharp.text.Font.STRIKETHRU) != 0)
       {
         result |= FontStyle.Strikeout;
       }
@@ -1833,7 +1833,7 @@ namespace LorsaZo.Utils
       if (_privateFonts.Find(FontNameDefault, out defaultFontPath))
       {
         // The fallback font is not embedded; fonts found by name are.
-        _defaultPdfBaseFont = PdfLib.text.pdf.BaseFont.CreateFont((string)defaultFontPath, PdfLib.text.pdf.BaseFont.IDENTITY_H, PdfLib.text.pdf.BaseFont.NOT_EMBEDDED);
+        _defaultPdfBaseFont = iTextSharp.text.pdf.BaseFont.CreateFont((string)defaultFontPath, iTextSharp.text.pdf.BaseFont.IDENTITY_H, iTextSharp.text.pdf.BaseFont.NOT_EMBEDDED);
       }
       else
       {
@@ -1844,12 +1844,12 @@ namespace LorsaZo.Utils
     /// <summary>
     /// Names are compared upper-case and trimmed. An unknown name falls back to the default font.
     /// </summary>
-    private static PdfLib.text.pdf.BaseFont PdfBaseFontByName(string aFontName)
+    private static iTextSharp.text.pdf.BaseFont PdfBaseFontByName(string aFontName)
     {
       object fontPath;
       if (_privateFonts.Find(aFontName.Trim().ToUpperInvariant(), out fontPath))
       {
-        return PdfLib.text.pdf.BaseFont.CreateFont((string)fontPath, PdfLib.text.pdf.BaseFont.IDENTITY_H, PdfLib.text.pdf.BaseFont.EMBEDDED);
+        return iTextSharp.text.pdf.BaseFont.CreateFont((string)fontPath, iTextSharp.text.pdf.BaseFont.IDENTITY_H, iTextSharp.text.pdf.BaseFont.EMBEDDED);
       }
       else
       {
@@ -1892,7 +1892,7 @@ namespace LorsaZo.Utils
     /// row. Nodes of a lower level wait in the queue until their level's pass. The property rows of
     /// a level go before that level's nodes.
     /// </summary>
-    private static void TableWrite(PdfLib.text.Table aTable, OlapDataTree aTree, List<FormatRuleClass> aFormats)
+    private static void TableWrite(iTextSharp.text.Table aTable, OlapDataTree aTree, List<FormatRuleClass> aFormats)
     {
       List<OlapDataTree> queue = new List<OlapDataTree>(aTree.ChildrenCount);
 
@@ -1980,7 +1980,7 @@ namespace LorsaZo.Utils
     /// hierarchy with properties before it gets its property values written ahead of it, one set
     /// per child.
     /// </summary>
-    private static void TableWrite(PdfLib.text.Table aTable, OlapDataGrid aData, OlapDataTree aTree, ref int aIndex, List<FormatRuleClass> aFormats, List<FormatRuleClass> aDataFormats, List<HighlightRuleClass> aHighlightRules, Hashtable aHighlightValues)
+    private static void TableWrite(iTextSharp.text.Table aTable, OlapDataGrid aData, OlapDataTree aTree, ref int aIndex, List<FormatRuleClass> aFormats, List<FormatRuleClass> aDataFormats, List<HighlightRuleClass> aHighlightRules, Hashtable aHighlightValues)
     {
       // Traverse the tree
       foreach (OlapDataTree node in aTree.Children)
@@ -2034,7 +2034,7 @@ namespace LorsaZo.Utils
     /// aCount is shared by ref across the whole hierarchy, so each child after the first in every
     /// branch takes the next property values in order.
     /// </summary>
-    private static void TableWrite(PdfLib.text.Table aTable, OlapDataGrid aData, OlapDataTree aTree, ref int aIndex, List<FormatRuleClass> aFormats, List<FormatRuleClass> aDataFormats, List<HighlightRuleClass> aHighlightRules, Hashtable aHighlightValues, ref int aCount, List<OlapDataTree>[] aProps)
+    private static void TableWrite(iTextSharp.text.Table aTable, OlapDataGrid aData, OlapDataTree aTree, ref int aIndex, List<FormatRuleClass> aFormats, List<FormatRuleClass> aDataFormats, List<HighlightRuleClass> aHighlightRules, Hashtable aHighlightValues, ref int aCount, List<OlapDataTree>[] aProps)
     {
       int cnt = 0;
       // Traverse the tree
@@ -2077,22 +2077,22 @@ namespace LorsaZo.Utils
     /// ellipsis to the spanned columns minus padding on both sides; for example, _cellWidth 50,
     /// colspan 3 and padding 3 give 144.
     /// </summary>
-    private static void NodeRowWrite(PdfLib.text.Table aTable, bool aHorizontal, OlapDataTree aTree, List<FormatRuleClass> aFormats)
+    private static void NodeRowWrite(iTextSharp.text.Table aTable, bool aHorizontal, OlapDataTree aTree, List<FormatRuleClass> aFormats)
     {
       int leafs = aTree.LeafsCount;
       int levels = aTree.ChildrenCount == 0 ? aTree.Level + 1 : aTree.Level - aTree.Children[0].Level;
       int colspan = aHorizontal ? leafs : levels;
       int rowspan = aHorizontal ? levels : leafs;
-      int horisontalAlignment = PdfLib.text.Element.ALIGN_LEFT;
-      int verticalAlignment = PdfLib.text.Element.ALIGN_TOP;
-      PdfLib.text.Font font = new PdfLib.text.Font(PdfBaseFontByName(FontNameDefault), 8f, PdfLib.text.Font.NORMAL, PdfLib.text.Color.BLACK);
-      PdfLib.text.Color cellBackground = PdfLib.text.Color.LIGHT_GRAY;
+      int horisontalAlignment = iTextSharp.text.Element.ALIGN_LEFT;
+      int verticalAlignment = iTextSharp.text.Element.ALIGN_TOP;
+      iTextSharp.text.Font font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
+      iTextSharp.text.BaseColor cellBackground = iTextSharp.text.BaseColor.LIGHT_GRAY;
 
       string text = aTree.Caption;
       NodeStuff(aTree, aTree.NameLevel, aTree.IsTotal, aFormats, ref horisontalAlignment, ref verticalAlignment, ref font, ref cellBackground, ref text);
 
-      PdfLib.text.Phrase phrase = new PdfLib.text.Phrase(TextFit(text, font, _cellWidth * colspan - aTable.Cellpadding * 2f, false), font);
-      PdfLib.text.Cell cell = new PdfLib.text.Cell(phrase);
+      iTextSharp.text.Phrase phrase = new iTextSharp.text.Phrase(TextFit(text, font, _cellWidth * colspan - aTable.Cellpadding * 2f, false), font);
+      iTextSharp.text.Cell cell = new iTextSharp.text.Cell(phrase);
       cell.Colspan = colspan;
       cell.Rowspan = rowspan;
       cell.NoWrap = true;
@@ -2102,7 +2102,7 @@ namespace LorsaZo.Utils
       aTable.AddCell(cell);
     }
 
-    private static void DataRowWrite(PdfLib.text.Table aTable, OlapDataGrid aData, int aRow, List<FormatRuleClass> aFormats, List<HighlightRuleClass> aHighlightRules, Hashtable aHighlightValues)
+    private static void DataRowWrite(iTextSharp.text.Table aTable, OlapDataGrid aData, int aRow, List<FormatRuleClass> aFormats, List<HighlightRuleClass> aHighlightRules, Hashtable aHighlightValues)
     {
       OlapDataArray grid = aData.Grid;
 
@@ -2117,13 +2117,13 @@ namespace LorsaZo.Utils
     /// One data cell, with right/middle alignment on white by default. Text is fitted to one column
     /// and, when too wide, replaced by '#' rather than cut.
     /// </summary>
-    private static void DataCellWrite(PdfLib.text.Table aTable, OlapDataGrid aData, OlapDataItem aItem, string aMeasureID, int aRow, int aColumn, List<FormatRuleClass> aFormats, List<HighlightRuleClass> aHighlightRules, Hashtable aHighlightValues)
+    private static void DataCellWrite(iTextSharp.text.Table aTable, OlapDataGrid aData, OlapDataItem aItem, string aMeasureID, int aRow, int aColumn, List<FormatRuleClass> aFormats, List<HighlightRuleClass> aHighlightRules, Hashtable aHighlightValues)
     {
       OlapDataArray grid = aData.Grid;
-      int horisontalAlignment = PdfLib.text.Element.ALIGN_RIGHT;
-      int verticalAlignment = PdfLib.text.Element.ALIGN_MIDDLE;
-      PdfLib.text.Font font = new PdfLib.text.Font(PdfBaseFontByName(FontNameDefault), 8f, PdfLib.text.Font.NORMAL, PdfLib.text.Color.BLACK);
-      PdfLib.text.Color cellBackground = PdfLib.text.Color.WHITE;
+      int horisontalAlignment = iTextSharp.text.Element.ALIGN_RIGHT;
+      int verticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
+      iTextSharp.text.Font font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
+      iTextSharp.text.BaseColor cellBackground = iTextSharp.text.BaseColor.WHITE;
       HighlightStyleType style_type = HighlightStyleType.None;
       Font hfont = null;
       Color back_color = Color.Empty;
@@ -2143,22 +2143,22 @@ namespace LorsaZo.Utils
         switch (style_type)
         {
           case HighlightStyleType.Font:
-            font = new PdfLib.text.Font(PdfBaseFontByName(hfont.Name), hfont.Size, (int)hfont.Style, new PdfLib.text.Color(font_color));
-            cellBackground = new PdfLib.text.Color(back_color);
+            font = new iTextSharp.text.Font(PdfBaseFontByName(hfont.Name), hfont.Size, (int)hfont.Style, new iTextSharp.text.BaseColor(font_color));
+            cellBackground = new iTextSharp.text.BaseColor(back_color);
             break;
 
           case HighlightStyleType.BackColor:
-            cellBackground = new PdfLib.text.Color(back_color);
+            cellBackground = new iTextSharp.text.BaseColor(back_color);
             break;
 
           case HighlightStyleType.FontColor:
-            font.Color = new PdfLib.text.Color(font_color);
+            font.Color = new iTextSharp.text.BaseColor(font_color);
             break;
         }
       }
 
-      PdfLib.text.Phrase phrase = new PdfLib.text.Phrase(TextFit(text, font, _cellWidth - aTable.Cellpadding * 2f, true), font);
-      PdfLib.text.Cell cell = new PdfLib.text.Cell(phrase);
+      iTextSharp.text.Phrase phrase = new iTextSharp.text.Phrase(TextFit(text, font, _cellWidth - aTable.Cellpadding * 2f, true), font);
+      iTextSharp.text.Cell cell = new iTextSharp.text.Cell(phrase);
       cell.NoWrap = true;
       cell.HorizontalAlignment = horisontalAlignment;
       cell.VerticalAlignment = verticalAlignment;
@@ -2172,7 +2172,7 @@ namespace LorsaZo.Utils
     /// the text is formatted again from the rule. aSingle marks totals, whose fixed background
     /// replaces the rule's: one value for header nodes, another for data cells.
     /// </summary>
-    private static void NodeStuff(object aValue, string aMeasureId, bool aSingle, List<FormatRuleClass> aFormats, ref int aHorisontalAlignment, ref int aVerticalAlignment, ref PdfLib.text.Font aCellFont, ref PdfLib.text.Color aCellBackground, ref string aText)
+    private static void NodeStuff(object aValue, string aMeasureId, bool aSingle, List<FormatRuleClass> aFormats, ref int aHorisontalAlignment, ref int aVerticalAlignment, ref iTextSharp.text.Font aCellFont, ref iTextSharp.text.BaseColor aCellBackground, ref string aText)
     {
       OlapDataItem item = aValue as OlapDataItem;
       OlapDataTree tree = aValue as OlapDataTree;
@@ -2198,30 +2198,30 @@ namespace LorsaZo.Utils
         switch (layoutSettings.AlignHorizontal)
         {
           case AlignHorizontal.Left:
-            aHorisontalAlignment = PdfLib.text.Element.ALIGN_LEFT;
+            aHorisontalAlignment = iTextSharp.text.Element.ALIGN_LEFT;
             break;
 
           case AlignHorizontal.Center:
-            aHorisontalAlignment = PdfLib.text.Element.ALIGN_CENTER;
+            aHorisontalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
             break;
 
           case AlignHorizontal.Right:
-            aHorisontalAlignment = PdfLib.text.Element.ALIGN_RIGHT;
+            aHorisontalAlignment = iTextSharp.text.Element.ALIGN_RIGHT;
             break;
         }
 
         switch (layoutSettings.AlignVertical)
         {
           case AlignVertical.Top:
-            aVerticalAlignment = PdfLib.text.Element.ALIGN_TOP;
+            aVerticalAlignment = iTextSharp.text.Element.ALIGN_TOP;
             break;
 
           case AlignVertical.Middle:
-            aVerticalAlignment = PdfLib.text.Element.ALIGN_MIDDLE;
+            aVerticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
             break;
 
           case AlignVertical.Bottom:
-            aVerticalAlignment = PdfLib.text.Element.ALIGN_BOTTOM;
+            aVerticalAlignment = iTextSharp.text.Element.ALIGN_BOTTOM;
             break;
         }
 
@@ -2230,26 +2230,26 @@ namespace LorsaZo.Utils
 
         if (format_font.IsBold)
         {
-          font_style |= PdfLib.text.Font.BOLD;
+          font_style |= iTextSharp.text.Font.BOLD;
         }
 
         if (format_font.IsItalic)
         {
-          font_style |= PdfLib.text.Font.ITALIC;
+          font_style |= iTextSharp.text.Font.ITALIC;
         }
 
         if (format_font.IsUnderline)
         {
-          font_style |= PdfLib.text.Font.UNDERLINE;
+          font_style |= iTextSharp.text.Font.UNDERLINE;
         }
 
         if (format_font.IsStrikeout)
         {
-          font_style |= PdfLib.text.Font.STRIKETHRU;
+          font_style |= iTextSharp.text.Font.STRIKETHRU;
         }
 
-        aCellFont = new PdfLib.text.Font(PdfBaseFontByName(format_font.FontName), format_font.FontSize, font_style, new PdfLib.text.Color(format_font.ColorText));
-        aCellBackground = new PdfLib.text.Color(format_font.ColorBack);
+        aCellFont = new iTextSharp.text.Font(PdfBaseFontByName(format_font.FontName), format_font.FontSize, font_style, new iTextSharp.text.BaseColor(format_font.ColorText));
+        aCellBackground = new iTextSharp.text.BaseColor(format_font.ColorBack);
 
         if (item != null)
         {
@@ -2291,7 +2291,7 @@ namespace LorsaZo.Utils
       if (aSingle)
       {
         // Set after the rule, so a total keeps this background whatever the rule says.
-        aCellBackground = new PdfLib.text.Color(tree != null ? unchecked((int)0xFFAFA99A) : unchecked((int)0xFFE6E3DF));
+        aCellBackground = new iTextSharp.text.BaseColor(tree != null ? unchecked((int)0xFFAFA99A) : unchecked((int)0xFFE6E3DF));
       }
     }
 
@@ -2301,7 +2301,7 @@ namespace LorsaZo.Utils
     /// aSharp, the whole text is replaced by as many '#' as fit. Otherwise characters are cut from
     /// the end and "..." is appended.
     /// </summary>
-    private static string TextFit(string aText, PdfLib.text.Font aFont, float aWidth, bool aSharp)
+    private static string TextFit(string aText, iTextSharp.text.Font aFont, float aWidth, bool aSharp)
     {
       Font font = FontUtils.FontCreate(aFont.Familyname, aFont.Size, ConvertPdfToDrawingFontStyle(aFont));
       int width = (int)aWidth;
@@ -2390,10 +2390,10 @@ namespace LorsaZo.Utils
     /// </summary>
     private static float DataGridCaliborHeaderLeft(OlapDataTree aTree, List<FormatRuleClass> aFormats, bool aHorizontal)
     {
-      PdfLib.text.Font result_font = new PdfLib.text.Font(PdfBaseFontByName(FontNameDefault), 8f, PdfLib.text.Font.NORMAL, PdfLib.text.Color.BLACK);
-      int result_horisontal_alignment = PdfLib.text.Element.ALIGN_LEFT;
-      int result_vertical_alignment = PdfLib.text.Element.ALIGN_TOP;
-      PdfLib.text.Color result_background = PdfLib.text.Color.LIGHT_GRAY;
+      iTextSharp.text.Font result_font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
+      int result_horisontal_alignment = iTextSharp.text.Element.ALIGN_LEFT;
+      int result_vertical_alignment = iTextSharp.text.Element.ALIGN_TOP;
+      iTextSharp.text.BaseColor result_background = iTextSharp.text.BaseColor.LIGHT_GRAY;
 
       string aText = aTree.Caption;
 
@@ -2426,10 +2426,10 @@ namespace LorsaZo.Utils
 
           OlapDataTree left = grid.TreeLeftGet(i);
           OlapDataTree top = grid.TreeTopGet(j);
-          PdfLib.text.Font result_font = new PdfLib.text.Font(PdfBaseFontByName(FontNameDefault), 8f, PdfLib.text.Font.NORMAL, PdfLib.text.Color.BLACK);
-          int result_horisontal_alignment = PdfLib.text.Element.ALIGN_RIGHT;
-          int result_vertical_alignment = PdfLib.text.Element.ALIGN_MIDDLE;
-          PdfLib.text.Color result_background = PdfLib.text.Color.WHITE;
+          iTextSharp.text.Font result_font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
+          int result_horisontal_alignment = iTextSharp.text.Element.ALIGN_RIGHT;
+          int result_vertical_alignment = iTextSharp.text.Element.ALIGN_MIDDLE;
+          iTextSharp.text.BaseColor result_background = iTextSharp.text.BaseColor.WHITE;
           HighlightStyleType style_type = HighlightStyleType.None;
           Font font = null;
           Color back_color = Color.Empty;
@@ -2448,16 +2448,16 @@ namespace LorsaZo.Utils
             switch (style_type)
             {
               case HighlightStyleType.Font:
-                result_font = new PdfLib.text.Font(PdfBaseFontByName(font.Name), font.Size, (int)font.Style, new PdfLib.text.Color(font_color));
-                result_background = new PdfLib.text.Color(back_color);
+                result_font = new iTextSharp.text.Font(PdfBaseFontByName(font.Name), font.Size, (int)font.Style, new iTextSharp.text.BaseColor(font_color));
+                result_background = new iTextSharp.text.BaseColor(back_color);
                 break;
 
               case HighlightStyleType.BackColor:
-                result_background = new PdfLib.text.Color(back_color);
+                result_background = new iTextSharp.text.BaseColor(back_color);
                 break;
 
               case HighlightStyleType.FontColor:
-                result_font.Color = new PdfLib.text.Color(font_color);
+                result_font.Color = new iTextSharp.text.BaseColor(font_color);
                 break;
             }
           }
@@ -2474,7 +2474,7 @@ namespace LorsaZo.Utils
     /// </summary>
     private static float TextWide(string aText)
     {
-      PdfLib.text.Font font = new PdfLib.text.Font(PdfBaseFontByName(FontNameDefault), 12f, PdfLib.text.Font.BOLD);
+      iTextSharp.text.Font font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 12f, iTextSharp.text.Font.BOLD);
       return (float)(Math.Ceiling(_cfGraphics.MeasureString(aText, FontUtils.FontCreate(font.Familyname, font.Size, ConvertPdfToDrawingFontStyle(font))).Width * 0.71f) + 6d);
     }
     #endregion
@@ -2705,12 +2705,12 @@ namespace LorsaZo.Utils
 
         // The 36 adds the two 18 pt side margins given below. The height gets 18 times 8 for RTF
         // or 18 times 3 for PDF.
-        PdfLib.text.Document document = new PdfLib.text.Document(new PdfLib.text.Rectangle((int)(width + 36f), (int)(height + 18f * (aRTF ? 8f : 3f))), 18f, 18f, 18f, 18f);
+        iTextSharp.text.Document document = new iTextSharp.text.Document(new iTextSharp.text.Rectangle((int)(width + 36f), (int)(height + 18f * (aRTF ? 8f : 3f))), 18f, 18f, 18f, 18f);
 
         if (aRTF)
         {
           // RTF metadata is escaped for characters above 255; PDF gets the raw strings.
-          PdfLib.text.rtf.RtfWriter.GetInstance(document, aStream);
+          iTextSharp.text.rtf.RtfWriter.GetInstance(document, aStream);
           document.AddTitle(ConvertStringExport(aTitle));
           document.AddSubject(ConvertStringExport(aSubject));
           document.AddAuthor(ConvertStringExport(aAuthor));
@@ -2718,7 +2718,7 @@ namespace LorsaZo.Utils
         }
         else
         {
-          PdfLib.text.pdf.PdfWriter.GetInstance(document, aStream);
+          iTextSharp.text.pdf.PdfWriter.GetInstance(document, aStream);
           document.AddTitle(aTitle);
           document.AddSubject(aSubject);
           document.AddAuthor(aAuthor);
@@ -2735,26 +2735,26 @@ namespace LorsaZo.Utils
           _cellWidth = width / columns;
 
           // One extra row holds the title.
-          PdfLib.text.Table table = new PdfLib.text.Table(columns, rows + 1);
-          ((PdfLib.text.Rectangle)table).Width = 100f;
-          ((PdfLib.text.Rectangle)table).Border = PdfLib.text.Rectangle.NO_BORDER;
+          iTextSharp.text.Table table = new iTextSharp.text.Table(columns, rows + 1);
+          ((iTextSharp.text.Rectangle)table).Width = 100f;
+          ((iTextSharp.text.Rectangle)table).Border = iTextSharp.text.Rectangle.NO_BORDER;
           table.Padding = 3f;
 
-          PdfLib.text.Font title_font = new PdfLib.text.Font(PdfBaseFontByName(FontNameDefault), 12f, PdfLib.text.Font.BOLD);
-          PdfLib.text.Phrase title = new PdfLib.text.Phrase(TextFit(aTitle + " - " + aSubject, title_font, width - table.Cellpadding * 2f, false), title_font);
-          PdfLib.text.Cell cell = new PdfLib.text.Cell(title);
+          iTextSharp.text.Font title_font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 12f, iTextSharp.text.Font.BOLD);
+          iTextSharp.text.Phrase title = new iTextSharp.text.Phrase(TextFit(aTitle + " - " + aSubject, title_font, width - table.Cellpadding * 2f, false), title_font);
+          iTextSharp.text.Cell cell = new iTextSharp.text.Cell(title);
           cell.Colspan = columns;
-          ((PdfLib.text.Rectangle)cell).Border = PdfLib.text.Rectangle.NO_BORDER;
+          ((iTextSharp.text.Rectangle)cell).Border = iTextSharp.text.Rectangle.NO_BORDER;
           cell.NoWrap = true;
           table.AddCell(cell);
 
           // Blank corner spanning the left header levels and the top header rows.
           if (aExportData.Data.HeaderLeft.Level > 0 && aExportData.Data.HeaderTop.Level > 0)
           {
-            cell = new PdfLib.text.Cell();
+            cell = new iTextSharp.text.Cell();
             cell.Colspan = aExportData.Data.HeaderLeft.Level;
             cell.Rowspan = aExportData.Data.HeaderTop.Level;
-            ((PdfLib.text.Rectangle)cell).Border = PdfLib.text.Rectangle.BOTTOM_BORDER | PdfLib.text.Rectangle.RIGHT_BORDER;
+            ((iTextSharp.text.Rectangle)cell).Border = iTextSharp.text.Rectangle.BOTTOM_BORDER | iTextSharp.text.Rectangle.RIGHT_BORDER;
             table.AddCell(cell);
           }
 

@@ -39,7 +39,7 @@ using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.MDX.Filters;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Utils.Download;
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace LorsaZo.Utils
 {

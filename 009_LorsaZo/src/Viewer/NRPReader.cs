@@ -13,7 +13,7 @@ using FrameworkBase.Utils;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Collections;
 
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 using OlapFramework;
 using OlapFramework.Data;

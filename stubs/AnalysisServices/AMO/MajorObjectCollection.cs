@@ -17,28 +17,6 @@ namespace Microsoft.AnalysisServices
             get { return false; }
         }
 
-        /// <summary>Makes an item with a new ID and the name, and adds it.</summary>
-        public MajorObject Add(string name)
-        {
-            MajorObject item = (MajorObject)Activator.CreateInstance(ItemsType);
-            item.Name = name;
-            item.ID = GetNewID(name);
-            base.Add(item);
-            return item;
-        }
-
-        /// <summary>Makes an item whose ID and name are the key, and adds it.</summary>
-        public MajorObject AddNew(string key)
-        {
-            return AddNew(key, key, ItemsType);
-        }
-
-        /// <summary>Makes an item with the name and the key as ID, and adds it.</summary>
-        public MajorObject AddNew(string name, string key)
-        {
-            return AddNew(name, key, ItemsType);
-        }
-
         /// <summary>Makes an item of the type whose ID and name are the key, and adds it.</summary>
         protected MajorObject AddNew(string key, Type type)
         {

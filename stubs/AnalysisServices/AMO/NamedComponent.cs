@@ -103,7 +103,7 @@ namespace Microsoft.AnalysisServices
         {
             if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty(name))
             {
-                errors.Add(this, string.IsNullOrEmpty(id) ? "ID" : "Name");
+                errors.Add(this, SR.Collections_KeyIsNull(string.IsNullOrEmpty(id) ? "ID" : "Name", GetType().Name));
                 return false;
             }
             return true;

@@ -72,7 +72,7 @@ namespace LorsaZo.Windows.Forms
             ImagesAssign();
             GalleryFill();
             ComboFill(_acbPane, typeof(OlapChartPane), int.MaxValue);
-            chartPane = OlapChartPane.Main;
+            chartPane = OlapChartPane.ocpPane0;
         }
 
         public OlapChartPane ChartPane
@@ -131,7 +131,7 @@ namespace LorsaZo.Windows.Forms
             }
             chartType = null;
             ChartTypeShow(null);
-            chartPane = OlapChartPane.Main;
+            chartPane = OlapChartPane.ocpPane0;
             _alPane.Enabled = _acbPane.Enabled = _aceOverrideType.Enabled = aEnable;
         }
 
@@ -160,10 +160,10 @@ namespace LorsaZo.Windows.Forms
                     ComboFill(_acbPane, typeof(OlapChartPane), OlapChart.ChartTypeSupportsMultiPanes(aDefaultChartType) ? int.MaxValue : 0);
                     // Only panes after Main become invalid when the new default has no multi-pane
                     // support. Those are reset to Main and reported, and None and Main are kept.
-                    aChartPaneChanged = chartPane > OlapChartPane.Main && !OlapChart.ChartTypeSupportsMultiPanes(aDefaultChartType);
+                    aChartPaneChanged = chartPane > OlapChartPane.ocpPane0 && !OlapChart.ChartTypeSupportsMultiPanes(aDefaultChartType);
                     if (aChartPaneChanged)
                     {
-                        chartPane = OlapChartPane.Main;
+                        chartPane = OlapChartPane.ocpPane0;
                     }
                 }
                 else
@@ -192,7 +192,7 @@ namespace LorsaZo.Windows.Forms
             ChartTypeShow(chartType);
             // ComboFill leaves index 0 selected, so the stored pane is restored here. A pane
             // missing from the current list falls back to Main.
-            _acbPane.SelectedValue = _acbPane.Properties.DataSource.Contains(chartPane) ? chartPane : OlapChartPane.Main;
+            _acbPane.SelectedValue = _acbPane.Properties.DataSource.Contains(chartPane) ? chartPane : OlapChartPane.ocpPane0;
             base.OnEnter(aEventArgs);
         }
 
@@ -224,7 +224,7 @@ namespace LorsaZo.Windows.Forms
             // An unchecked override stores null, meaning the measure follows the default chart
             // type.
             chartType = _aceOverrideType.Checked ? selectedChartType : (OlapChartType?)null;
-            chartPane = _acbPane.SelectedValue != null ? (OlapChartPane)_acbPane.SelectedValue : OlapChartPane.Main;
+            chartPane = _acbPane.SelectedValue != null ? (OlapChartPane)_acbPane.SelectedValue : OlapChartPane.ocpPane0;
             // The form closes before the event is raised. The event fires only if the type or pane
             // differs from the value held before Apply.
             ParentForm.Close();
@@ -309,7 +309,7 @@ namespace LorsaZo.Windows.Forms
                 GalleryItemGroupCollection groups = ((AdvancedGalleryControl)_ddbType.DropDownControl).Gallery.Groups;
                 foreach (OlapChartType type in Enum.GetValues(typeof(OlapChartType)))
                 {
-                    if (type != OlapChartType.None)
+                    if (type != OlapChartType.octNone)
                     {
                         GalleryItem item = new GalleryItem();
                         item.Caption = item.Hint = ResourceUtils.StringGet(type);
@@ -376,7 +376,7 @@ namespace LorsaZo.Windows.Forms
 
                 foreach (OlapChartType type in Enum.GetValues(typeof(OlapChartType)))
                 {
-                    if (type != OlapChartType.None && OlapChart.ChartTypeIsApplicable(aDefaultChartType, type))
+                    if (type != OlapChartType.octNone && OlapChart.ChartTypeIsApplicable(aDefaultChartType, type))
                     {
                         GalleryItem item = new GalleryItem();
                         item.Caption = item.Hint = ResourceUtils.StringGet(type);

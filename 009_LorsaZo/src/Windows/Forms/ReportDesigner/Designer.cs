@@ -31,7 +31,7 @@ using OlapFormsFramework.Modules.Wizards.LCGeneration;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Printing;
 
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 using FrameworkBase.Exceptions;
 using FrameworkBase.Log;

@@ -31,7 +31,7 @@ using OlapFramework.Utils.Download;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using LorsaZo.Business.Settings;
 using LorsaZo.Log;
 using LorsaZo.Utils;

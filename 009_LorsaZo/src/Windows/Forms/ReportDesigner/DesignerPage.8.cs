@@ -23,7 +23,7 @@ using OlapFramework.Exceptions;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Utils.Download;
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
 namespace LorsaZo.Windows.Forms.ReportDesigner

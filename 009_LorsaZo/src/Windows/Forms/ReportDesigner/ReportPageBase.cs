@@ -48,7 +48,7 @@ using OlapFormsFramework;
 using OlapFormsFramework.Common.EventArguments;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid.Printing;
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {

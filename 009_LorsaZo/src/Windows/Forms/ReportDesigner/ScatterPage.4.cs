@@ -461,7 +461,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						result = new ExecuteRequestResult((ExceptionOlapDataPortalExecutor)innerException);
 						break;
 					}
-					else if (innerException is ZipLib.Zip.ZipException)
+					else if (innerException is ICSharpCode.SharpZipLib.Zip.ZipException)
 					{
 						Tracer.Write(
 							TraceLevel.Info,
@@ -469,7 +469,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							"found inner ZipException");
 
 						innerExceptionFound = true;
-						result = new ExecuteRequestResult((ZipLib.Zip.ZipException)innerException);
+						result = new ExecuteRequestResult((ICSharpCode.SharpZipLib.Zip.ZipException)innerException);
 						break;
 					}
 					else

@@ -129,7 +129,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// </summary>
 		public new void Deinitialize()
 		{
-			Log.Tracer.EnterMethod("ScatterPage.Deinitialize");
+			FrameworkBase.Log.Tracer.EnterMethod("ScatterPage.Deinitialize");
 
 			base.Deinitialize();
 
@@ -153,7 +153,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				this.ResumeLayout(false);
 			}
 			
-			Log.Tracer.ExitMethod("ScatterPage.Deinitialize");
+			FrameworkBase.Log.Tracer.ExitMethod("ScatterPage.Deinitialize");
 		}
         
 		/// <summary>
@@ -236,7 +236,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         /// </summary>
         public new void Initialize()
         {
-            Log.Tracer.EnterMethod("ScatterPage.Initialize");
+            FrameworkBase.Log.Tracer.EnterMethod("ScatterPage.Initialize");
 
             base.Initialize();
 
@@ -271,7 +271,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 this.ResumeLayout(false);
             }
             
-            Log.Tracer.ExitMethod("ScatterPage.Initialize");
+            FrameworkBase.Log.Tracer.ExitMethod("ScatterPage.Initialize");
         }
 
 		/// <summary>

@@ -29,7 +29,7 @@ using OlapFramework.Utils.Download;
 using OlapFramework.Data;
 using OlapFramework.AdomdClient;
 
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 
 namespace LorsaZo.Windows.Forms.ReportDesigner

@@ -39,7 +39,7 @@ using OlapFramework.Olap.MDX.TreeMap.Configuration;
 using OlapFramework.Utils;
 using OlapFramework.Olap.MDX.Configuration;
 
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 
 namespace LorsaZo.Windows.Forms.ReportDesigner

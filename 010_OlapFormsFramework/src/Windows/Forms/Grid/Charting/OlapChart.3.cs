@@ -458,7 +458,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
            						// axis or the setting is NotSet. Otherwise the global ShowLabels
            						// applies.
            						s.Label.Visible = (seriesMeasureIDs[i]!=null)&&(!this.Settings.MeasuresAreOnXAxis)
-           							&&(this.Settings.MeasureChartShowLabelsGet(seriesMeasureIDs[i]) != OlapChartShowLabels.NotSet) ?
+           							&&(this.Settings.MeasureChartShowLabelsGet(seriesMeasureIDs[i]) != OlapChartShowLabels.ocslDefault) ?
 									this.Settings.MeasureChartShowLabelsGet(seriesMeasureIDs[i]) == OlapChartShowLabels.ocslShowAlways :
 									dataParams.ShowLabels;
 								if (dataParams.LabelsFont != null)

@@ -184,7 +184,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 									// there is no measure, when measures are on the X axis, or
 									// when the measure says ocslInherit. Otherwise labels show
 									// only for ocslShowAlways.
-									series.Label.Visible = measureIDs[seriesIndex] == null || Settings.MeasuresAreOnXAxis || Settings.MeasureChartShowLabelsGet(measureIDs[seriesIndex]) == OlapChartShowLabels.ocslInherit ? aar.ShowLabels : Settings.MeasureChartShowLabelsGet(measureIDs[seriesIndex]) == OlapChartShowLabels.ocslShowAlways;
+									series.Label.Visible = measureIDs[seriesIndex] == null || Settings.MeasuresAreOnXAxis || Settings.MeasureChartShowLabelsGet(measureIDs[seriesIndex]) == OlapChartShowLabels.ocslDefault ? aar.ShowLabels : Settings.MeasureChartShowLabelsGet(measureIDs[seriesIndex]) == OlapChartShowLabels.ocslShowAlways;
 									if (aar.LabelsFont != null) {
 										series.Label.Font = FontFromFontClass(aar.LabelsFont);
 									}
@@ -512,7 +512,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 					if (aco != null) {
 						aco.VisualizationLayout = aSettings.Layout;
 					}
-					if (aChanged != OlapChartSettingsChanged.None) {
+					if (aChanged != OlapChartSettingsChanged.ocscNone) {
 						Settings = aSettings;
 						DataUpdate(aChanged);
 					}

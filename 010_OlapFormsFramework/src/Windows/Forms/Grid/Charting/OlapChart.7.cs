@@ -598,7 +598,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		public static Boolean CanRotateGet(OlapChartType aType)
 		{
 			return
-				aType == OlapChartType.octVerticalBar ||
+				aType == OlapChartType.octBar ||
 				aType == OlapChartType.octStackedBar ||
 				aType == OlapChartType.octFullStackedBar ||
 				aType == OlapChartType.octPoint ||

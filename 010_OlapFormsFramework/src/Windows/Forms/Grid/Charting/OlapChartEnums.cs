@@ -49,6 +49,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
     /// </summary>
     public enum OlapChartSettingsChanged
     {
+        ocscNone = -1,
         ocscLayout = 0,
         ocscMaxDataItems = 1,
         ocscChartTitle = 2,
