@@ -2085,8 +2085,8 @@ namespace LorsaZo.Utils
       int rowspan = aHorizontal ? levels : leafs;
       int horisontalAlignment = iTextSharp.text.Element.ALIGN_LEFT;
       int verticalAlignment = iTextSharp.text.Element.ALIGN_TOP;
-      iTextSharp.text.Font font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-      iTextSharp.text.BaseColor cellBackground = iTextSharp.text.BaseColor.LIGHT_GRAY;
+      iTextSharp.text.Font font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+      iTextSharp.text.BaseColor cellBackground = iTextSharp.text.BaseColor.LightGray;
 
       string text = aTree.Caption;
       NodeStuff(aTree, aTree.NameLevel, aTree.IsTotal, aFormats, ref horisontalAlignment, ref verticalAlignment, ref font, ref cellBackground, ref text);
@@ -2122,8 +2122,8 @@ namespace LorsaZo.Utils
       OlapDataArray grid = aData.Grid;
       int horisontalAlignment = iTextSharp.text.Element.ALIGN_RIGHT;
       int verticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
-      iTextSharp.text.Font font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
-      iTextSharp.text.BaseColor cellBackground = iTextSharp.text.BaseColor.WHITE;
+      iTextSharp.text.Font font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
+      iTextSharp.text.BaseColor cellBackground = iTextSharp.text.BaseColor.White;
       HighlightStyleType style_type = HighlightStyleType.None;
       Font hfont = null;
       Color back_color = Color.Empty;
@@ -2390,10 +2390,10 @@ namespace LorsaZo.Utils
     /// </summary>
     private static float DataGridCaliborHeaderLeft(OlapDataTree aTree, List<FormatRuleClass> aFormats, bool aHorizontal)
     {
-      iTextSharp.text.Font result_font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
+      iTextSharp.text.Font result_font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
       int result_horisontal_alignment = iTextSharp.text.Element.ALIGN_LEFT;
       int result_vertical_alignment = iTextSharp.text.Element.ALIGN_TOP;
-      iTextSharp.text.BaseColor result_background = iTextSharp.text.BaseColor.LIGHT_GRAY;
+      iTextSharp.text.BaseColor result_background = iTextSharp.text.BaseColor.LightGray;
 
       string aText = aTree.Caption;
 
@@ -2426,10 +2426,10 @@ namespace LorsaZo.Utils
 
           OlapDataTree left = grid.TreeLeftGet(i);
           OlapDataTree top = grid.TreeTopGet(j);
-          iTextSharp.text.Font result_font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK);
+          iTextSharp.text.Font result_font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
           int result_horisontal_alignment = iTextSharp.text.Element.ALIGN_RIGHT;
           int result_vertical_alignment = iTextSharp.text.Element.ALIGN_MIDDLE;
-          iTextSharp.text.BaseColor result_background = iTextSharp.text.BaseColor.WHITE;
+          iTextSharp.text.BaseColor result_background = iTextSharp.text.BaseColor.White;
           HighlightStyleType style_type = HighlightStyleType.None;
           Font font = null;
           Color back_color = Color.Empty;
@@ -2710,7 +2710,7 @@ namespace LorsaZo.Utils
         if (aRTF)
         {
           // RTF metadata is escaped for characters above 255; PDF gets the raw strings.
-          iTextSharp.text.rtf.RtfWriter.GetInstance(document, aStream);
+          iTextSharp.text.rtf.RtfWriter2.GetInstance(document, aStream);
           document.AddTitle(ConvertStringExport(aTitle));
           document.AddSubject(ConvertStringExport(aSubject));
           document.AddAuthor(ConvertStringExport(aAuthor));

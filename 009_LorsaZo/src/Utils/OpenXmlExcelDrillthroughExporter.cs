@@ -520,7 +520,7 @@ namespace LorsaZo.Utils
                 new DocumentFormat.OpenXml.ExtendedProperties.LinksUpToDate("false"),
                 new DocumentFormat.OpenXml.ExtendedProperties.SharedDocument("false"),
                 new DocumentFormat.OpenXml.ExtendedProperties.HyperlinksChanged("false"),
-                new DocumentFormat.OpenXml.ExtendedProperties.AppVersion("12.0000"));
+                new DocumentFormat.OpenXml.ExtendedProperties.ApplicationVersion("12.0000"));
 
             ((VectorVariantType)result.HeadingPairs).VTVector.BaseType = VectorBaseValues.Variant;
             ((VectorVariantType)result.HeadingPairs).VTVector.Size = 2;
@@ -571,7 +571,7 @@ namespace LorsaZo.Utils
         {
             #region Elements used to construct the stylesheet
 
-            var numberingFormats = new NumberFormats();
+            var numberingFormats = new NumberingFormats();
             var fonts = new Fonts();
             var fills = new Fills();
             var borders = new Borders();

@@ -84,8 +84,8 @@ namespace LorsaZo.Utils {
 
     private List<DrawingFont>                  mFontsArr      = new List<DrawingFont>();
     private Dictionary<int, string>            mMapColumnIndexes = new Dictionary<int, string>();
-    private Dictionary<string, Triple<FormatRuleClass, uint, DrawingFont>> mHighlightCache =
-      new Dictionary<string, Triple<FormatRuleClass, uint, DrawingFont>>();
+    private Dictionary<string, Triplet<FormatRuleClass, uint, DrawingFont>> mHighlightCache =
+      new Dictionary<string, Triplet<FormatRuleClass, uint, DrawingFont>>();
     private bool                               mIterativeCalculation = true;
     private Borders                            mBorders;
     private CellFormats                        mCellFormats;
@@ -107,7 +107,7 @@ namespace LorsaZo.Utils {
     private Dictionary<string, uint>           mMapStylesTypes;
     private Dictionary<string, bool>           mMeasuresExists;
     private List<MergeCell>                    mMergeCells;
-    private NumberFormats                      mNumberFormats;
+    private NumberingFormats                      mNumberFormats;
     private uint                               mNumFmt;
 
     private OXStyles                           mStyles;
@@ -772,7 +772,7 @@ namespace LorsaZo.Utils {
       FormatRuleClass _style = null;
       uint _styleID;
 
-      var _highlightTriple = null as Triple<FormatRuleClass, uint, DrawingFont>;
+      var _highlightTriple = null as Triplet<FormatRuleClass, uint, DrawingFont>;
 
       if(((aMeasureID == null) || !mIterativeCalculation) || !mHighlightCache.TryGetValue(aMeasureID,
         out _highlightTriple) || aIsTotal) {
@@ -833,7 +833,7 @@ namespace LorsaZo.Utils {
           _style.Font.ColorBackArgb, aDataItem);
 
         if((aMeasureID != null) && mIterativeCalculation && !aIsTotal) {
-          mHighlightCache.Add(aMeasureID, new Triple<FormatRuleClass, uint, DrawingFont>(_style, _styleID,
+          mHighlightCache.Add(aMeasureID, new Triplet<FormatRuleClass, uint, DrawingFont>(_style, _styleID,
             aXlFont));
         }
       } else {
@@ -1013,12 +1013,12 @@ namespace LorsaZo.Utils {
       return true;
     }
 
-    private static NumberFormat XlNumberCreate(uint aID, string aFormatCode) {
+    private static NumberingFormat XlNumberCreate(uint aID, string aFormatCode) {
       if(string.IsNullOrEmpty(aFormatCode)) {
         return null;
       }
 
-      var _numberFormat = new NumberFormat();
+      var _numberFormat = new NumberingFormat();
 
       // Custom format IDs are offset by 200 to stay clear of the built-in number format IDs, and
       // StyleCollectionCreate adds the same offset when it links the cell format. Example: style 5
@@ -1738,7 +1738,7 @@ namespace LorsaZo.Utils {
         new ExtendedProperties.LinksUpToDate("false"),
         new ExtendedProperties.SharedDocument("false"),
         new ExtendedProperties.HyperlinksChanged("false"),
-        new ExtendedProperties.AppVersion("12.0000"));
+        new ExtendedProperties.ApplicationVersion("12.0000"));
 
       _properties.HeadingPairs.VTVector.BaseType = VariantTypes.VectorBaseValues.Variant;
       // The vector holds two variants: the label and the count.
@@ -1811,7 +1811,7 @@ namespace LorsaZo.Utils {
 
       mDataFormatRules = mExportData.DataFormatRules.Rules;
       mStyles = new OXStyles(2U);
-      mNumberFormats = new NumberFormats();
+      mNumberFormats = new NumberingFormats();
       mFonts = new Fonts();
       mFills = new Fills();
       mBorders = new Borders();
@@ -2623,8 +2623,8 @@ namespace LorsaZo.Utils {
     /// <summary>
     /// Full-stacked charts show the value axis as percentages.
     /// </summary>
-    private Charts.NumberFormat CreateNumberFormat() {
-      var _numberFormat = new Charts.NumberFormat();
+    private Charts.NumberingFormat CreateNumberFormat() {
+      var _numberFormat = new Charts.NumberingFormat();
 
       if(mChartType == OlapChartType.FullStackedBar || mChartType == OlapChartType.FullStackedArea ||
         mChartType == OlapChartType.FullStackedSplineArea || mChartType ==

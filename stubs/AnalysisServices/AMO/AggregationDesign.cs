@@ -94,19 +94,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public AggregationDesign Clone()
-        {
-            return CopyTo(new AggregationDesign());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public AggregationDesign CopyTo(AggregationDesign obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new AggregationDesign();
@@ -116,7 +104,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
     }

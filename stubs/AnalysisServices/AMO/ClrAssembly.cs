@@ -48,19 +48,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public ClrAssembly Clone()
-        {
-            return CopyTo(new ClrAssembly());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public ClrAssembly CopyTo(ClrAssembly obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new ClrAssembly();
@@ -70,7 +58,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
 

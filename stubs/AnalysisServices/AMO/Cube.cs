@@ -215,19 +215,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public Cube Clone()
-        {
-            return CopyTo(new Cube());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public Cube CopyTo(Cube obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new Cube();
@@ -237,7 +225,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
 

@@ -62,19 +62,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public DataSourcePermission Clone()
-        {
-            return CopyTo(new DataSourcePermission());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public DataSourcePermission CopyTo(DataSourcePermission obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new DataSourcePermission();
@@ -84,7 +72,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
 

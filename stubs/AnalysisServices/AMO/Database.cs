@@ -167,19 +167,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public Database Clone()
-        {
-            return CopyTo(new Database());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public Database CopyTo(Database obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new Database();
@@ -189,7 +177,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
 

@@ -259,19 +259,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public Dimension Clone()
-        {
-            return CopyTo(new Dimension());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public Dimension CopyTo(Dimension obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new Dimension();
@@ -281,7 +269,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
     }

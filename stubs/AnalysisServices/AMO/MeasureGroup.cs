@@ -211,19 +211,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public MeasureGroup Clone()
-        {
-            return CopyTo(new MeasureGroup());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public MeasureGroup CopyTo(MeasureGroup obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new MeasureGroup();
@@ -233,7 +221,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
     }

@@ -145,19 +145,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public MiningModel Clone()
-        {
-            return CopyTo(new MiningModel());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public MiningModel CopyTo(MiningModel obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new MiningModel();
@@ -167,7 +155,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
     }

@@ -175,19 +175,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public MiningStructure Clone()
-        {
-            return CopyTo(new MiningStructure());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public MiningStructure CopyTo(MiningStructure obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new MiningStructure();
@@ -197,7 +185,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
 

@@ -107,19 +107,7 @@ namespace Microsoft.AnalysisServices
         #endregion
 
         #region Copy
-        /// <summary>Makes a copy without an owner.</summary>
-        public Perspective Clone()
-        {
-            return CopyTo(new Perspective());
-        }
-
-        /// <summary>Copies the object, with its body, to the destination.</summary>
-        public Perspective CopyTo(Perspective obj)
-        {
-            CopyTo(obj, true);
-            return obj;
-        }
-
+        /// <summary>Makes a copy without an owner: ID, name, description and annotations.</summary>
         protected internal override MajorObject Clone(bool forceBodyLoading)
         {
             MajorObject obj = new Perspective();
@@ -129,7 +117,7 @@ namespace Microsoft.AnalysisServices
 
         object ICloneable.Clone()
         {
-            return Clone();
+            return Clone(true);
         }
         #endregion
 
