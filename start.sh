@@ -4,7 +4,7 @@
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-build() { dotnet build "$1" -nologo -v q -clp:"ErrorsOnly;NoSummary"; }
+build() { dotnet build "$1" -nologo -v q -clp:ErrorsOnly; }
 
 services() {
   local site=008_BATDesktopServiceFramework/Site lic=stubs/LicenseService mails=out/mails pids=""

@@ -143,17 +143,17 @@ namespace LorsaZo.Utils
           OlapDataTree top = aData.TreeTopGet(column);
           string mid = item != null ? item.MeasureID ?? String.Empty : aData.MeasureIDGet(row, column);
           bool single;
-          aStream.Write(StyleGet(aFormats, mid, item != null ? item.State : OlapDataItemState.Numeric, "d", out single));
+          aStream.Write(StyleGet(aFormats, mid, item != null ? item.State : OlapDataItemState.odisNumber, "d", out single));
 
           // Total cells take a fixed background and are never highlighted. Only one style
           // attribute is written per cell.
           if (((item != null && item.IsTotal) || left.IsTotal || top.IsTotal))
           {
-            aStream.Write(StyleGet(HighlightStyleType.BackColor, null, Color.FromArgb(unchecked((int)0xFFE6E3DF)), Color.Empty));
+            aStream.Write(StyleGet(HighlightStyleType.hstBackColor, null, Color.FromArgb(unchecked((int)0xFFE6E3DF)), Color.Empty));
           }
           else if (error_range && !String.IsNullOrEmpty(mid))
           {
-            HighlightStyleType style_type = HighlightStyleType.None;
+            HighlightStyleType style_type = HighlightStyleType.hstNone;
             Font font = null;
             Color back_color = Color.Empty;
             Color font_color = Color.Empty;
@@ -168,7 +168,7 @@ namespace LorsaZo.Utils
 
           if (item != null)
           {
-            if (item.State == OlapDataItemState.Numeric || item.State == OlapDataItemState.NumericString)
+            if (item.State == OlapDataItemState.odisNumber || item.State == OlapDataItemState.odisTotal)
             {
               // x:num carries the raw value while the cell text shows the formatted one. The
               // invariant culture keeps '.' as the decimal separator under any user culture.
@@ -176,7 +176,7 @@ namespace LorsaZo.Utils
               aStream.Write(Convert.ToString(item.Value, NumberFormatInfo.InvariantInfo));
               aStream.Write("\"");
             }
-            else if (item.State == OlapDataItemState.DateTimeString)
+            else if (item.State == OlapDataItemState.odisDateTime)
             {
               aStream.Write(" x:num=\"");
               // Dates go out as OLE Automation day numbers, so the date format of the class
@@ -193,7 +193,7 @@ namespace LorsaZo.Utils
               aStream.Write("<s>");
             }
 
-            if (item.State == OlapDataItemState.ERROR)
+            if (item.State == OlapDataItemState.odisError)
             {
               aStream.Write("#ERR");
               // Error cells show #ERR and get a note with the value and text. The note's position
@@ -336,9 +336,9 @@ namespace LorsaZo.Utils
         index++;
       }
 
-      if (result < 0 && aItemState != OlapDataItemState.Text)
+      if (result < 0 && aItemState != OlapDataItemState.odisString)
       {
-        result = aItemState == OlapDataItemState.DateTimeString ? date_item : single_item;
+        result = aItemState == OlapDataItemState.odisDateTime ? date_item : single_item;
       }
 
       return result >= 0 ? " class=" + aPrefix + result : " class=" + aPrefix;
@@ -405,13 +405,13 @@ namespace LorsaZo.Utils
     {
       StringBuilder result = new StringBuilder();
 
-      if (aStyleType != HighlightStyleType.None)
+      if (aStyleType != HighlightStyleType.hstNone)
       {
         result.Append(" style=\"");
 
         switch (aStyleType)
         {
-          case HighlightStyleType.Font:
+          case HighlightStyleType.hstAll:
             result.Append(" font-family:");
             result.Append(aFont.Name);
             result.Append(";");
@@ -434,11 +434,11 @@ namespace LorsaZo.Utils
             result.Append(" color:#" + ConvertToHTMLRGB(aFontColor) + ";");
             break;
 
-          case HighlightStyleType.BackColor:
+          case HighlightStyleType.hstBackColor:
             result.Append("background:#" + ConvertToHTMLRGB(aBackColor) + ";");
             break;
 
-          case HighlightStyleType.FontColor:
+          case HighlightStyleType.hstTextColor:
             result.Append("color:#" + ConvertToHTMLRGB(aFontColor) + ";");
             break;
         }
@@ -456,26 +456,26 @@ namespace LorsaZo.Utils
     /// </summary>
     private static string NumberFormatGet(FormatSettings aFormat, int aFormatType)
     {
-      if (aFormatType == 0 && aFormat.FormatType == FormatType.Number || aFormatType == 1)
+      if (aFormatType == 0 && aFormat.FormatType == FormatType.ftNumber || aFormatType == 1)
       {
-        if (aFormat.NumberCategory == FormatNumberCategory.General)
+        if (aFormat.NumberCategory == FormatNumberCategory.fcDefault)
         {
           return "General";
         }
 
         // Thousands grouping applies to Number with a separator and to Currency; otherwise digits
         // are plain. Example: Number with a separator and 2 decimals gives "\#\,\#\#0\.00".
-        string pattern = aFormat.NumberCategory == FormatNumberCategory.Number && aFormat.Separator != SeparatorSymbol.None || aFormat.NumberCategory == FormatNumberCategory.Currency ? "\\#\\,\\#\\#0" : "0";
+        string pattern = aFormat.NumberCategory == FormatNumberCategory.fcNumber && aFormat.Separator != SeparatorSymbol.ssNone || aFormat.NumberCategory == FormatNumberCategory.fcCurrency ? "\\#\\,\\#\\#0" : "0";
         if (aFormat.DecimalPlaces > 0)
         {
           pattern += "\\." + new string('0', aFormat.DecimalPlaces);
         }
 
-        if (aFormat.NumberCategory == FormatNumberCategory.Percent)
+        if (aFormat.NumberCategory == FormatNumberCategory.fcPercentage)
         {
           pattern += "%";
         }
-        else if (aFormat.NumberCategory == FormatNumberCategory.Currency)
+        else if (aFormat.NumberCategory == FormatNumberCategory.fcCurrency)
         {
           NumberFormatInfo source = CultureInfo.GetCultureInfo(aFormat.Currency).NumberFormat;
 
@@ -494,9 +494,9 @@ namespace LorsaZo.Utils
 
         return "\"" + pattern + "\"";
       }
-      else if (aFormatType == 0 && aFormat.FormatType == FormatType.DateTime || aFormatType == 2)
+      else if (aFormatType == 0 && aFormat.FormatType == FormatType.ftDate || aFormatType == 2)
       {
-        if (aFormat.DateCategory == FormatDateCategory.General)
+        if (aFormat.DateCategory == FormatDateCategory.fdcDefault)
         {
           return "\"" + "m\\/d\\/yy\\\\ h\\:mm\\:ss\\\\ AM\\/PM" + "\"";
         }
@@ -507,16 +507,16 @@ namespace LorsaZo.Utils
           string locale = "en-US";
           switch (aFormat.Location)
           {
-            case Location.Current:
+            case Location.lGeneral:
               locale = FrameworkBaseDefs.CurrentCulture.Name;
               break;
-            case Location.US:
+            case Location.lEng:
               locale = "en-US";
               break;
-            case Location.Ukraine:
+            case Location.lUkr:
               locale = "uk-UA";
               break;
-            case Location.Russian:
+            case Location.lRus:
               locale = "ru-RU";
               break;
           }
@@ -526,76 +526,76 @@ namespace LorsaZo.Utils
             case "en-US":
               switch (aFormat.DateTimeType)
               {
-                case DateTimeType.ShortDate:
+                case DateTimeType.dttShortDate:
                   return "\"" + "Short Date" + "\"";
-                case DateTimeType.MediumDate:
+                case DateTimeType.dttLongDate:
                   return "\"" + "\\[$-F800\\]dddd\\\\\\,\\\\ mmmm\\\\ dd\\\\\\,\\\\ yyyy" + "\"";
-                case DateTimeType.ShortTime:
+                case DateTimeType.dttLongTime:
                   return "\"" + "h\\:mm\\:ss\\\\ AM\\/PM" + "\"";
-                case DateTimeType.MediumTime:
+                case DateTimeType.dttShortTime:
                   return "\"" + "Medium Time" + "\"";
-                case DateTimeType.DateTime:
+                case DateTimeType.dttFullDateLongTime:
                   return "\"" + "dddd\\\\\\,\\\\ mmmm\\\\ dd\\\\\\,\\\\ yyyy\\\\ h\\:mm\\:ss\\\\ AM\\/PM" + "\"";
-                case DateTimeType.DateTimeShort:
+                case DateTimeType.dttFullDateShortTime:
                   return "\"" + "dddd\\\\\\,\\\\ mmmm\\\\ dd\\\\\\,\\\\ yyyy\\\\ h\\:mm\\\\ AM\\/PM\\;\\@" + "\"";
-                case DateTimeType.ShortDateTime:
+                case DateTimeType.dttGeneralDateLongTime:
                   return "\"" + "m\\/d\\/yy\\\\ h\\:mm\\:ss\\\\ AM\\/PM" + "\"";
-                case DateTimeType.ShortDateTimeShort:
+                case DateTimeType.dttGeneralDateShortTime:
                   return "\"" + "m\\/d\\/yy\\\\ h\\:mm\\\\ AM\\/PM\\;\\@" + "\"";
-                case DateTimeType.MonthYear:
+                case DateTimeType.dttYearMonth:
                   return "\"" + "mmmm\\\\\\,\\\\ yyyy" + "\"";
               }
               break;
             case "uk-UA":
               switch (aFormat.DateTimeType)
               {
-                case DateTimeType.ShortDate:
+                case DateTimeType.dttShortDate:
                   return "\"" + "Short Date" + "\"";
-                case DateTimeType.MediumDate:
+                case DateTimeType.dttLongDate:
                   return "\"" + "\\[$-FC22\\]d\\\\ mmmm\\\\ yyyy\\0022 р\\.\\0022\\;\\@" + "\"";
-                case DateTimeType.ShortTime:
+                case DateTimeType.dttLongTime:
                   return "\"" + "h\\:mm\\:ss\\;\\@" + "\"";
-                case DateTimeType.MediumTime:
+                case DateTimeType.dttShortTime:
                   return "\"" + "h\\:mm\\;\\@" + "\"";
-                case DateTimeType.DateTime:
+                case DateTimeType.dttFullDateLongTime:
                   return "\"" + "\\[$-FC22\\]d\\\\ mmmm\\\\ yyyy\\0022 р\\.\\0022\\\\ h\\:mm\\:ss\\;\\@" + "\"";
-                case DateTimeType.DateTimeShort:
+                case DateTimeType.dttFullDateShortTime:
                   return "\"" + "\\[$-FC22\\]d\\\\ mmmm\\\\ yyyy\\0022 р\\.\\0022\\\\ h\\:mm\\;\\@" + "\"";
-                case DateTimeType.ShortDateTime:
+                case DateTimeType.dttGeneralDateLongTime:
                   return "\"" + "dd\\\\\\.mm\\\\\\.yyyy\\\\ h\\:mm\\:ss\\;\\@" + "\"";
-                case DateTimeType.ShortDateTimeShort:
+                case DateTimeType.dttGeneralDateShortTime:
                   return "\"" + "dd\\\\\\.mm\\\\\\.yyyy\\\\ h\\:mm\\;\\@" + "\"";
-                case DateTimeType.MonthYear:
+                case DateTimeType.dttYearMonth:
                   return "\"" + "\\[$-422\\]mmmm\\\\ yyyy\\\\ \\\\р\\\\\\.\\;\\@" + "\"";
               }
               break;
             case "ru-RU":
               switch (aFormat.DateTimeType)
               {
-                case DateTimeType.ShortDate:
+                case DateTimeType.dttShortDate:
                   return "\"" + "Short Date" + "\"";
-                case DateTimeType.MediumDate:
+                case DateTimeType.dttLongDate:
                   return "\"" + "\\[$-FC19\\]dd\\\\ mmmm\\\\ yyyy\\\\ \\\\г\\\\\\.;\\@" + "\"";
-                case DateTimeType.ShortTime:
+                case DateTimeType.dttLongTime:
                   return "\"" + "h\\:mm\\:ss\\;\\@" + "\"";
-                case DateTimeType.MediumTime:
+                case DateTimeType.dttShortTime:
                   return "\"" + "h\\:mm\\;\\@" + "\"";
-                case DateTimeType.DateTime:
+                case DateTimeType.dttFullDateLongTime:
                   return "\"" + "\\[$-FC19\\]dd\\\\ mmmm\\\\ yyyy\\\\ \\\\г\\\\\\.\\\\ h\\:mm\\:ss\\;\\@" + "\"";
-                case DateTimeType.DateTimeShort:
+                case DateTimeType.dttFullDateShortTime:
                   return "\"" + "\\[$-FC19\\]dd\\\\ mmmm\\\\ yyyy\\\\ \\\\г\\\\\\.\\\\ h\\:mm\\;\\@" + "\"";
-                case DateTimeType.ShortDateTime:
+                case DateTimeType.dttGeneralDateLongTime:
                   return "\"" + "dd\\\\\\.mm\\\\\\.yyyy\\\\ h\\:mm\\:ss\\;\\@" + "\"";
-                case DateTimeType.ShortDateTimeShort:
+                case DateTimeType.dttGeneralDateShortTime:
                   return "\"" + "dd\\\\\\.mm\\\\\\.yyyy\\\\ h\\:mm\\;\\@" + "\"";
-                case DateTimeType.MonthYear:
+                case DateTimeType.dttYearMonth:
                   return "\"" + "\\[$-419\\]mmmm\\\\ yyyy\\\\ \\\\г\\\\\\.\\;\\@" + "\"";
               }
               break;
           }
         }
       }
-      else if (aFormat.FormatType == FormatType.Error)
+      else if (aFormat.FormatType == FormatType.ftText)
       {
         return "General";
       }
@@ -634,31 +634,31 @@ namespace LorsaZo.Utils
 
       switch (aFormat.Layout.AlignHorizontal)
       {
-        case AlignHorizontal.Left:
+        case AlignHorizontal.ahLeft:
           aStream.WriteLine("    text-align:left;");
           break;
-        case AlignHorizontal.Center:
+        case AlignHorizontal.ahCenter:
           aStream.WriteLine("    text-align:center;");
           break;
-        case AlignHorizontal.Right:
+        case AlignHorizontal.ahRight:
           aStream.WriteLine("    text-align:right;");
           break;
       }
 
       switch (aFormat.Layout.AlignVertical)
       {
-        case AlignVertical.Top:
+        case AlignVertical.avTop:
           aStream.WriteLine("    vertical-align:top;");
           break;
-        case AlignVertical.Middle:
+        case AlignVertical.avMiddle:
           aStream.WriteLine("    vertical-align:middle;");
           break;
-        case AlignVertical.Bottom:
+        case AlignVertical.avBottom:
           aStream.WriteLine("    vertical-align:bottom;");
           break;
       }
 
-      if (aFormat.Layout.Orientation == Orientation.Vertical)
+      if (aFormat.Layout.Orientation == Orientation.oVertical)
       {
         aStream.WriteLine("    mso-rotate:90;");
       }
@@ -775,13 +775,13 @@ namespace LorsaZo.Utils
 
       if (aTree.IsTotal)
       {
-        curSB.Append(StyleGet(HighlightStyleType.BackColor, null, Color.FromArgb(unchecked((int)0xFFAFA99A)), Color.Empty));
+        curSB.Append(StyleGet(HighlightStyleType.hstBackColor, null, Color.FromArgb(unchecked((int)0xFFAFA99A)), Color.Empty));
       }
 
       bool single;
       // Headers ask with the Text state, so a caption without a rule of its own gets the bare
       // prefix class (t or l) rather than a default data index.
-      curSB.Append(StyleGet(aFormats, aTree.NameLevel, OlapDataItemState.Text, aHorizontal ? "t" : "l", out single));
+      curSB.Append(StyleGet(aFormats, aTree.NameLevel, OlapDataItemState.odisString, aHorizontal ? "t" : "l", out single));
 
       curSB.Append(">");
 
@@ -837,7 +837,7 @@ namespace LorsaZo.Utils
             // The category of the matched rule decides the office value type written below.
             cell.StyleName = StyleGet(aFormats, item.MeasureID, item.State, "d", out category);
 
-            if (item.State == OlapDataItemState.ERROR)
+            if (item.State == OlapDataItemState.odisError)
             {
               Paragraph cell_content = ParagraphBuilder.CreateSpreadsheetParagraph(aSpreadsheetDocument);
               SimpleText cell_text = new SimpleText(aSpreadsheetDocument, "#ERR");
@@ -1049,14 +1049,14 @@ namespace LorsaZo.Utils
     /// </summary>
     private static string DataStyleCreate(SpreadsheetDocument aSpreadsheetDocument, string aName, FormatSettings aFormat, int aFormatType)
     {
-      if (aFormatType == 0 && aFormat.FormatType == FormatType.Number || aFormatType == 1)
+      if (aFormatType == 0 && aFormat.FormatType == FormatType.ftNumber || aFormatType == 1)
       {
-        if (aFormat.NumberCategory == FormatNumberCategory.General)
+        if (aFormat.NumberCategory == FormatNumberCategory.fcDefault)
         {
           return String.Empty;
         }
 
-        if (aFormat.NumberCategory == FormatNumberCategory.Number)
+        if (aFormat.NumberCategory == FormatNumberCategory.fcNumber)
         {
           UnknownStyle style = new UnknownStyle(aSpreadsheetDocument, aSpreadsheetDocument.CreateNode("number-style", "number"));
           XmlAttribute name = aSpreadsheetDocument.CreateAttribute("name", "style");
@@ -1072,7 +1072,7 @@ namespace LorsaZo.Utils
           digits.Value = "1";
           number.Attributes.Append(digits);
 
-          if (aFormat.Separator != SeparatorSymbol.None)
+          if (aFormat.Separator != SeparatorSymbol.ssNone)
           {
             XmlAttribute grouping = aSpreadsheetDocument.CreateAttribute("grouping", "number");
             grouping.Value = "true";
@@ -1081,7 +1081,7 @@ namespace LorsaZo.Utils
 
           aSpreadsheetDocument.CommonStyles.Add(style);
         }
-        else if (aFormat.NumberCategory == FormatNumberCategory.Percent)
+        else if (aFormat.NumberCategory == FormatNumberCategory.fcPercentage)
         {
           UnknownStyle style = new UnknownStyle(aSpreadsheetDocument, aSpreadsheetDocument.CreateNode("percentage-style", "number"));
           XmlAttribute name = aSpreadsheetDocument.CreateAttribute("name", "style");
@@ -1097,7 +1097,7 @@ namespace LorsaZo.Utils
           digits.Value = "1";
           number.Attributes.Append(digits);
 
-          if (aFormat.Separator != SeparatorSymbol.None)
+          if (aFormat.Separator != SeparatorSymbol.ssNone)
           {
             XmlAttribute grouping = aSpreadsheetDocument.CreateAttribute("grouping", "number");
             grouping.Value = "true";
@@ -1110,7 +1110,7 @@ namespace LorsaZo.Utils
 
           aSpreadsheetDocument.CommonStyles.Add(style);
         }
-        else if (aFormat.NumberCategory == FormatNumberCategory.Currency)
+        else if (aFormat.NumberCategory == FormatNumberCategory.fcCurrency)
         {
           UnknownStyle style = new UnknownStyle(aSpreadsheetDocument, aSpreadsheetDocument.CreateNode("currency-style", "number"));
           XmlAttribute name = aSpreadsheetDocument.CreateAttribute("name", "style");
@@ -1159,9 +1159,9 @@ namespace LorsaZo.Utils
           aSpreadsheetDocument.CommonStyles.Add(style);
         }
       }
-      else if (aFormatType == 0 && aFormat.FormatType == FormatType.DateTime || aFormatType == 2)
+      else if (aFormatType == 0 && aFormat.FormatType == FormatType.ftDate || aFormatType == 2)
       {
-        if (aFormat.DateCategory == FormatDateCategory.General)
+        if (aFormat.DateCategory == FormatDateCategory.fdcDefault)
         {
           return String.Empty;
         }
@@ -1175,22 +1175,22 @@ namespace LorsaZo.Utils
         string country = "US";
         switch (aFormat.Location)
         {
-          case Location.Current:
+          case Location.lGeneral:
             // Expects a culture name of the form language-country, e.g. en-US gives en and US. A
             // name without '-' makes parts[1] throw.
             string[] parts = FrameworkBaseDefs.CurrentCulture.Name.Split(new char[] { '-' });
             language = parts[0];
             country = parts[1];
             break;
-          case Location.US:
+          case Location.lEng:
             language = "en";
             country = "US";
             break;
-          case Location.Ukraine:
+          case Location.lUkr:
             language = "uk";
             country = "UA";
             break;
-          case Location.Russian:
+          case Location.lRus:
             language = "ru";
             country = "RU";
             break;
@@ -1210,35 +1210,35 @@ namespace LorsaZo.Utils
         // without seconds. A time after a date gets a leading space.
         switch (aFormat.DateTimeType)
         {
-          case DateTimeType.DateTime:
+          case DateTimeType.dttFullDateLongTime:
             DateLongWrite(aSpreadsheetDocument, style, language);
             TimeWrite(aSpreadsheetDocument, style, language, true, true);
             break;
-          case DateTimeType.DateTimeShort:
+          case DateTimeType.dttFullDateShortTime:
             DateLongWrite(aSpreadsheetDocument, style, language);
             TimeWrite(aSpreadsheetDocument, style, language, false, true);
             break;
-          case DateTimeType.ShortDateTime:
+          case DateTimeType.dttGeneralDateLongTime:
             DateShortWrite(aSpreadsheetDocument, style, language);
             TimeWrite(aSpreadsheetDocument, style, language, true, true);
             break;
-          case DateTimeType.ShortDateTimeShort:
+          case DateTimeType.dttGeneralDateShortTime:
             DateShortWrite(aSpreadsheetDocument, style, language);
             TimeWrite(aSpreadsheetDocument, style, language, false, true);
             break;
-          case DateTimeType.MediumDate:
+          case DateTimeType.dttLongDate:
             DateLongWrite(aSpreadsheetDocument, style, language);
             break;
-          case DateTimeType.ShortTime:
+          case DateTimeType.dttLongTime:
             TimeWrite(aSpreadsheetDocument, style, language, true, false);
             break;
-          case DateTimeType.ShortDate:
+          case DateTimeType.dttShortDate:
             DateShortWrite(aSpreadsheetDocument, style, language);
             break;
-          case DateTimeType.MediumTime:
+          case DateTimeType.dttShortTime:
             TimeWrite(aSpreadsheetDocument, style, language, false, false);
             break;
-          case DateTimeType.MonthYear:
+          case DateTimeType.dttYearMonth:
             XmlNode node = aSpreadsheetDocument.CreateNode("month", "number");
             style.Node.AppendChild(node);
             attr = aSpreadsheetDocument.CreateAttribute("style", "number");
@@ -1283,11 +1283,11 @@ namespace LorsaZo.Utils
     {
       switch (aCategory)
       {
-        case FormatNumberCategory.Currency:
+        case FormatNumberCategory.fcCurrency:
           return "currency";
-        case FormatNumberCategory.Number:
+        case FormatNumberCategory.fcNumber:
           return "float";
-        case FormatNumberCategory.Percent:
+        case FormatNumberCategory.fcPercentage:
           return "percentage";
         default:
           return "float";
@@ -1422,13 +1422,13 @@ namespace LorsaZo.Utils
 
       switch (aFormat.Layout.AlignHorizontal)
       {
-        case AlignHorizontal.Left:
+        case AlignHorizontal.ahLeft:
           paragraph_properties.Alignment = "start";
           break;
-        case AlignHorizontal.Center:
+        case AlignHorizontal.ahCenter:
           paragraph_properties.Alignment = "center";
           break;
-        case AlignHorizontal.Right:
+        case AlignHorizontal.ahRight:
           paragraph_properties.Alignment = "end";
           break;
       }
@@ -1438,18 +1438,18 @@ namespace LorsaZo.Utils
 
       switch (aFormat.Layout.AlignVertical)
       {
-        case AlignVertical.Top:
+        case AlignVertical.avTop:
           vertical_align.Value = "top";
           break;
-        case AlignVertical.Middle:
+        case AlignVertical.avMiddle:
           vertical_align.Value = "middle";
           break;
-        case AlignVertical.Bottom:
+        case AlignVertical.avBottom:
           vertical_align.Value = "bottom";
           break;
       }
 
-      if (aFormat.Layout.Orientation == Orientation.Vertical)
+      if (aFormat.Layout.Orientation == Orientation.oVertical)
       {
         XmlAttribute rotation = aSpreadsheetDocument.CreateAttribute("rotation-angle", "style");
         rotation.Value = "90";
@@ -1475,7 +1475,7 @@ namespace LorsaZo.Utils
     /// </summary>
     private static string StyleGet(List<FormatRuleClass> aFormats, string aMeasureID, OlapDataItemState aItemState, string aPrefix, out FormatNumberCategory aCategory)
     {
-      aCategory = FormatNumberCategory.General;
+      aCategory = FormatNumberCategory.fcDefault;
       int result = -1;
       int single_item = -1;
       int date_item = -1;
@@ -1502,7 +1502,7 @@ namespace LorsaZo.Utils
 
       if (result < 0)
       {
-        result = aItemState == OlapDataItemState.DateTimeString ? date_item : single_item;
+        result = aItemState == OlapDataItemState.odisDateTime ? date_item : single_item;
       }
 
       return result >= 0 ? aPrefix + result : aPrefix;
@@ -1591,7 +1591,7 @@ namespace LorsaZo.Utils
 
       FormatNumberCategory category;
       Cell new_cell = new Cell(worksheet);
-      new_cell.StyleName = StyleGet(aFormats, aTree.NameLevel, OlapDataItemState.Text, aHorizontal ? "t" : "l", out category);
+      new_cell.StyleName = StyleGet(aFormats, aTree.NameLevel, OlapDataItemState.odisString, aHorizontal ? "t" : "l", out category);
 
       Paragraph contentText = ParagraphBuilder.CreateSpreadsheetParagraph(aSpreadsheetDocument);
       SimpleText newText = new SimpleText(aSpreadsheetDocument, aTree.Caption);
@@ -1622,7 +1622,7 @@ namespace LorsaZo.Utils
           foreach (OlapDataTree tree in prop[i])
           {
             Cell propCell = new Cell(worksheet);
-            propCell.StyleName = StyleGet(aFormats, tree.NameLevel, OlapDataItemState.Text, aHorizontal ? "t" : "l", out category);
+            propCell.StyleName = StyleGet(aFormats, tree.NameLevel, OlapDataItemState.odisString, aHorizontal ? "t" : "l", out category);
             Paragraph propText = ParagraphBuilder.CreateSpreadsheetParagraph(aSpreadsheetDocument);
             SimpleText propSimpleText = new SimpleText(aSpreadsheetDocument, tree.Caption);
             propText.TextContent.Add(propSimpleText);
@@ -2124,14 +2124,14 @@ namespace LorsaZo.Utils
       int verticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
       iTextSharp.text.Font font = new iTextSharp.text.Font(PdfBaseFontByName(FontNameDefault), 8f, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black);
       iTextSharp.text.BaseColor cellBackground = iTextSharp.text.BaseColor.White;
-      HighlightStyleType style_type = HighlightStyleType.None;
+      HighlightStyleType style_type = HighlightStyleType.hstNone;
       Font hfont = null;
       Color back_color = Color.Empty;
       Color font_color = Color.Empty;
 
       OlapDataTree left = grid.TreeLeftGet(aRow);
       OlapDataTree top = grid.TreeTopGet(aColumn);
-      string text = aItem != null ? aItem.State != OlapDataItemState.ERROR ? aItem.Text : "#ERR" : String.Empty;
+      string text = aItem != null ? aItem.State != OlapDataItemState.odisError ? aItem.Text : "#ERR" : String.Empty;
       bool total = aItem != null && aItem.IsTotal || left.IsTotal || top.IsTotal;
 
       NodeStuff(aItem, aMeasureID, total, aFormats, ref horisontalAlignment, ref verticalAlignment, ref font, ref cellBackground, ref text);
@@ -2142,16 +2142,16 @@ namespace LorsaZo.Utils
       {
         switch (style_type)
         {
-          case HighlightStyleType.Font:
+          case HighlightStyleType.hstAll:
             font = new iTextSharp.text.Font(PdfBaseFontByName(hfont.Name), hfont.Size, (int)hfont.Style, new iTextSharp.text.BaseColor(font_color));
             cellBackground = new iTextSharp.text.BaseColor(back_color);
             break;
 
-          case HighlightStyleType.BackColor:
+          case HighlightStyleType.hstBackColor:
             cellBackground = new iTextSharp.text.BaseColor(back_color);
             break;
 
-          case HighlightStyleType.FontColor:
+          case HighlightStyleType.hstTextColor:
             font.Color = new iTextSharp.text.BaseColor(font_color);
             break;
         }
@@ -2197,30 +2197,30 @@ namespace LorsaZo.Utils
         LayoutSettings layoutSettings = temp.Layout;
         switch (layoutSettings.AlignHorizontal)
         {
-          case AlignHorizontal.Left:
+          case AlignHorizontal.ahLeft:
             aHorisontalAlignment = iTextSharp.text.Element.ALIGN_LEFT;
             break;
 
-          case AlignHorizontal.Center:
+          case AlignHorizontal.ahCenter:
             aHorisontalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
             break;
 
-          case AlignHorizontal.Right:
+          case AlignHorizontal.ahRight:
             aHorisontalAlignment = iTextSharp.text.Element.ALIGN_RIGHT;
             break;
         }
 
         switch (layoutSettings.AlignVertical)
         {
-          case AlignVertical.Top:
+          case AlignVertical.avTop:
             aVerticalAlignment = iTextSharp.text.Element.ALIGN_TOP;
             break;
 
-          case AlignVertical.Middle:
+          case AlignVertical.avMiddle:
             aVerticalAlignment = iTextSharp.text.Element.ALIGN_MIDDLE;
             break;
 
-          case AlignVertical.Bottom:
+          case AlignVertical.avBottom:
             aVerticalAlignment = iTextSharp.text.Element.ALIGN_BOTTOM;
             break;
         }
@@ -2257,31 +2257,31 @@ namespace LorsaZo.Utils
 
           switch (item.State)
           {
-            case OlapDataItemState.Numeric:
-            case OlapDataItemState.NumericString:
+            case OlapDataItemState.odisNumber:
+            case OlapDataItemState.odisTotal:
               // Value must be a boxed decimal here; unboxing any other numeric type throws
               // InvalidCastException.
-              aText = format_settings.NumberCategory == FormatNumberCategory.General ? item.Text : format_settings.Format((decimal)item.Value);
+              aText = format_settings.NumberCategory == FormatNumberCategory.fcDefault ? item.Text : format_settings.Format((decimal)item.Value);
               break;
 
-            case OlapDataItemState.DateTimeString:
+            case OlapDataItemState.odisDateTime:
               // Value must be a boxed DateTime here.
-              aText = format_settings.DateCategory == FormatDateCategory.General ? item.Text : format_settings.Format((DateTime)item.Value);
+              aText = format_settings.DateCategory == FormatDateCategory.fdcDefault ? item.Text : format_settings.Format((DateTime)item.Value);
               break;
 
-            case OlapDataItemState.Text:
+            case OlapDataItemState.odisString:
               // Value must be non-null for Text items.
               aText = item.Value.ToString();
               break;
 
-            case OlapDataItemState.TextString:
-            case OlapDataItemState.BooleanString:
-            case OlapDataItemState.NULLValue:
-            case OlapDataItemState.Unknown:
+            case OlapDataItemState.odisNaN:
+            case OlapDataItemState.odisPositiveInfinity:
+            case OlapDataItemState.odisNegativeInfinity:
+            case OlapDataItemState.odisOutOfRange:
               aText = item.Text;
               break;
 
-            case OlapDataItemState.ERROR:
+            case OlapDataItemState.odisError:
               aText = "#ERR";
               break;
           }
@@ -2430,12 +2430,12 @@ namespace LorsaZo.Utils
           int result_horisontal_alignment = iTextSharp.text.Element.ALIGN_RIGHT;
           int result_vertical_alignment = iTextSharp.text.Element.ALIGN_MIDDLE;
           iTextSharp.text.BaseColor result_background = iTextSharp.text.BaseColor.White;
-          HighlightStyleType style_type = HighlightStyleType.None;
+          HighlightStyleType style_type = HighlightStyleType.hstNone;
           Font font = null;
           Color back_color = Color.Empty;
           Color font_color = Color.Empty;
 
-          string aText = item != null ? item.State != OlapDataItemState.ERROR ? item.Text : "#ERR" : String.Empty;
+          string aText = item != null ? item.State != OlapDataItemState.odisError ? item.Text : "#ERR" : String.Empty;
           string measure_id = item != null ? item.MeasureID : grid.MeasureIDGet(i, j);
           bool aSingle = item != null && item.IsTotal || left.IsTotal || top.IsTotal;
 
@@ -2447,16 +2447,16 @@ namespace LorsaZo.Utils
           {
             switch (style_type)
             {
-              case HighlightStyleType.Font:
+              case HighlightStyleType.hstAll:
                 result_font = new iTextSharp.text.Font(PdfBaseFontByName(font.Name), font.Size, (int)font.Style, new iTextSharp.text.BaseColor(font_color));
                 result_background = new iTextSharp.text.BaseColor(back_color);
                 break;
 
-              case HighlightStyleType.BackColor:
+              case HighlightStyleType.hstBackColor:
                 result_background = new iTextSharp.text.BaseColor(back_color);
                 break;
 
-              case HighlightStyleType.FontColor:
+              case HighlightStyleType.hstTextColor:
                 result_font.Color = new iTextSharp.text.BaseColor(font_color);
                 break;
             }

@@ -56,8 +56,8 @@ namespace LorsaZo.Utils {
       mHierarchyCaptions  = aHierarchyCaptions;
       // The chart sheet is written only when chart mode is on and the chart is shown. Both sheet
       // names are cut to 31 characters by TitleCorrect.
-      mIsWithChart        = (mExportData.VisualizationMode & OlapVisualizationMode.Chart) ==
-        OlapVisualizationMode.Chart && mExportData.ChartProperties.ChartShow;
+      mIsWithChart        = (mExportData.VisualizationMode & OlapVisualizationMode.ovmChart) ==
+        OlapVisualizationMode.ovmChart && mExportData.ChartProperties.ChartShow;
       var _asm           = System.Reflection.Assembly.GetAssembly(GetType());
       mGridSheetName     = TitleCorrect(mSubject + " - " + ResourceUtils.StringGet(
         "OpenXmlExcelExporter_GridName", _asm));
@@ -160,30 +160,30 @@ namespace LorsaZo.Utils {
       // Wrapping lets long captions break inside merged header cells.
       _alignment.WrapText = true;
 
-      if(aStyle.Orientation == Formatting.Orientation.TopToBottom) {
+      if(aStyle.Orientation == Formatting.Orientation.oVertical) {
         _alignment.TextRotation = 90U;
       }
 
       switch(aStyle.AlignHorizontal) {
-        case AlignHorizontal.Left:
+        case AlignHorizontal.ahLeft:
           _alignment.Horizontal = HorizontalAlignmentValues.Left;
           break;
-        case AlignHorizontal.Center:
+        case AlignHorizontal.ahCenter:
           _alignment.Horizontal = HorizontalAlignmentValues.Center;
           break;
-        case AlignHorizontal.Right:
+        case AlignHorizontal.ahRight:
           _alignment.Horizontal = HorizontalAlignmentValues.Right;
           break;
       }
 
       switch(aStyle.AlignVertical) {
-        case AlignVertical.Top:
+        case AlignVertical.avTop:
           _alignment.Vertical = VerticalAlignmentValues.Top;
           break;
-        case AlignVertical.Center:
+        case AlignVertical.avMiddle:
           _alignment.Vertical = VerticalAlignmentValues.Center;
           break;
-        case AlignVertical.Bottom:
+        case AlignVertical.avBottom:
           _alignment.Vertical = VerticalAlignmentValues.Bottom;
           break;
       }
@@ -525,7 +525,7 @@ namespace LorsaZo.Utils {
     /// DateTimeType, returns null, which leaves the cell with no custom number format.
     /// </summary>
     private static string DateTimeFormatGet(FormatSettings aFormatSettings, OlapDataItem aDataItem) {
-      if(aFormatSettings.DateCategory == FormatDateCategory.General) {
+      if(aFormatSettings.DateCategory == FormatDateCategory.fdcDefault) {
         if((aDataItem == null) || String.IsNullOrEmpty(aDataItem.FormatString) ||
           (aDataItem.LCID == -1)) {
           return "m/d/yy\\ h:mm:ss\\ AM/PM;@";
@@ -538,10 +538,10 @@ namespace LorsaZo.Utils {
 
       switch(aFormatSettings.Location)
       {
-        case Formatting.Location.Application:          _lanq = FrameworkBaseDefs.CurrentCulture.Name;  break;
-        case Formatting.Location.EnglishUnitedStates:  _lanq = "en-US";                                break;
-        case Formatting.Location.Ukrainian:            _lanq = "uk-UA";                                break;
-        case Formatting.Location.Russian:              _lanq = "ru-RU";                                break;
+        case Formatting.Location.lGeneral:          _lanq = FrameworkBaseDefs.CurrentCulture.Name;  break;
+        case Formatting.Location.lEng:  _lanq = "en-US";                                break;
+        case Formatting.Location.lUkr:            _lanq = "uk-UA";                                break;
+        case Formatting.Location.lRus:              _lanq = "ru-RU";                                break;
       }
 
       switch(_lanq)
@@ -549,47 +549,47 @@ namespace LorsaZo.Utils {
         case "en-US":
           switch(aFormatSettings.DateTimeType)
           {
-            case DateTimeType.LongDatePlusTimeWithSeconds:
+            case DateTimeType.dttFullDateLongTime:
               return
               "[$-409]" +
               "dddd\\, mmmm\\ dd\\, yyyy\\ h:mm:ss\\ AM/PM" + ";" +
               "@";
-            case DateTimeType.LongDatePlusTime:
+            case DateTimeType.dttFullDateShortTime:
               return
               "[$-409]" +
               "dddd\\, mmmm\\ dd\\, yyyy\\ h:mm\\ AM/PM" + ";" +
               "@";
-              case DateTimeType.ShortDatePlusTimeWithSeconds:
+              case DateTimeType.dttGeneralDateLongTime:
               return
               "[$-409]" +
               "m/d/yy\\ h:mm:ss\\ AM/PM" + ";" +
               "@";
-            case DateTimeType.ShortDatePlusTime:
+            case DateTimeType.dttGeneralDateShortTime:
               return
               "[$-409]" +
               "m/d/yy\\ h:mm\\ AM/PM" + ";" +
               "@";
-            case DateTimeType.LongDate:
+            case DateTimeType.dttLongDate:
               return
               "[$-409]" +
               "dddd\\, mmmm\\ dd\\,\\ yyyy" + ";" +
               "@";
-            case DateTimeType.Time:
+            case DateTimeType.dttLongTime:
               return
               "[$-409]" +
               "h:mm:ss\\ AM/PM" + ";" +
               "@";
-            case DateTimeType.ShortDate:
+            case DateTimeType.dttShortDate:
               return
               "[$-409]" +
               "m/d/yyyy" + ";" +
               "@";
-            case DateTimeType.ShortTime:
+            case DateTimeType.dttShortTime:
               return
               "[$-409]" +
               "h:mm\\ AM/PM" + ";" +
               "@";
-            case DateTimeType.MonthAndYear:
+            case DateTimeType.dttYearMonth:
               return
               "[$-409]" +
               "mmmm\\,\\ yyyy" + ";" +
@@ -601,42 +601,42 @@ namespace LorsaZo.Utils {
         case "uk-UA":
           switch(aFormatSettings.DateTimeType)
           {
-            case DateTimeType.LongDatePlusTimeWithSeconds:
+            case DateTimeType.dttFullDateLongTime:
               return
               "[$-FC22]" +
               "d\\ mmmm\\ yyyy\" р.\"\\ h:mm:ss" + ";" +
               "@";
-            case DateTimeType.LongDatePlusTime:
+            case DateTimeType.dttFullDateShortTime:
               return
               "[$-FC22]" +
               "d\\ mmmm\\ yyyy\" р.\"\\ h:mm" + ";" +
               "@";
-              case DateTimeType.ShortDatePlusTimeWithSeconds:
+              case DateTimeType.dttGeneralDateLongTime:
               return
               "dd\\.mm\\.yyyy\\ h:mm:ss" + ";" +
               "@";
-            case DateTimeType.ShortDatePlusTime:
+            case DateTimeType.dttGeneralDateShortTime:
               return
               "dd\\.mm\\.yyyy\\ h:mm" + ";" +
               "@";
-            case DateTimeType.LongDate:
+            case DateTimeType.dttLongDate:
               return
               "[$-FC22]" +
               "d\\ mmmm\\ yyyy\" р.\"" + ";" +
               "@";
-            case DateTimeType.Time:
+            case DateTimeType.dttLongTime:
               return
               "h:mm:ss" + ";" +
               "@";
-            case DateTimeType.ShortDate:
+            case DateTimeType.dttShortDate:
               return
               "dd\\.mm\\.yyyy" + ";" +
               "@";
-            case DateTimeType.ShortTime:
+            case DateTimeType.dttShortTime:
               return
               "h:mm" + ";" +
               "@";
-            case DateTimeType.MonthAndYear:
+            case DateTimeType.dttYearMonth:
               return
               "[$-422]" +
               "mmmm\\ yyyy \"р.\"" + ";" +
@@ -648,42 +648,42 @@ namespace LorsaZo.Utils {
         case "ru-RU":
           switch(aFormatSettings.DateTimeType)
           {
-            case DateTimeType.LongDatePlusTimeWithSeconds:
+            case DateTimeType.dttFullDateLongTime:
               return
               "[$-FC19]" +
               "d\\ mmmm\\ yyyy\" г.\"\\ h:mm:ss" + ";" +
               "@";
-            case DateTimeType.LongDatePlusTime:
+            case DateTimeType.dttFullDateShortTime:
               return
               "[$-FC19]" +
               "d\\ mmmm\\ yyyy\" г.\"\\ h:mm" + ";" +
               "@";
-              case DateTimeType.ShortDatePlusTimeWithSeconds:
+              case DateTimeType.dttGeneralDateLongTime:
               return
               "dd/mm/yyyy\\ h:mm:ss" + ";" +
               "@";
-            case DateTimeType.ShortDatePlusTime:
+            case DateTimeType.dttGeneralDateShortTime:
               return
               "dd/mm/yyyy\\ h:mm" + ";" +
               "@";
-            case DateTimeType.LongDate:
+            case DateTimeType.dttLongDate:
               return
               "[$-FC19]" +
               "d\\ mmmm\\ yyyy\" г.\"" + ";" +
               "@";
-            case DateTimeType.Time:
+            case DateTimeType.dttLongTime:
               return
               "h:mm:ss" + ";" +
               "@";
-            case DateTimeType.ShortDate:
+            case DateTimeType.dttShortDate:
               return
               "dd/mm/yyyy" + ";" +
               "@";
-            case DateTimeType.ShortTime:
+            case DateTimeType.dttShortTime:
               return
               "h:mm" + ";" +
               "@";
-            case DateTimeType.MonthAndYear:
+            case DateTimeType.dttYearMonth:
               return
               "[$-419]" +
               "mmmm\\ yyyy\\ \"г.\"" + ";" +
@@ -712,7 +712,7 @@ namespace LorsaZo.Utils {
       if(!String.IsNullOrEmpty(aCaptionFormat)) {
         // Date measures with a known culture take the date path. LCID -1 means no culture, so such
         // a measure falls through to the number mappings.
-        if((_measureFormat.MeasureValueType == OlapMeasureValueType.DateTime) &&
+        if((_measureFormat.MeasureValueType == OlapMeasureValueType.mvtDateTime) &&
           (aCultureFormatLCID != -1)) {
           return DateTimeFormatGet(aCaptionFormat, aCultureFormatLCID);
         }
@@ -862,15 +862,15 @@ namespace LorsaZo.Utils {
       aText = string.Empty;
 
       switch(aDataItem.State) {
-        case OlapDataItemState.Value:
-        case OlapDataItemState.CalculatedValue:
+        case OlapDataItemState.odisNumber:
+        case OlapDataItemState.odisTotal:
           _value = Convert.ToString(aDataItem.Value, NumberFormatInfo.InvariantInfo);
-          aText = aFormat == null || aFormat.NumberCategory == FormatNumberCategory.General ?
+          aText = aFormat == null || aFormat.NumberCategory == FormatNumberCategory.fcDefault ?
             aDataItem.Text : aFormat.Format((decimal) aDataItem.Value);
           aIsStringValue = false;
           break;
-        case OlapDataItemState.DateTimeValue:
-          if(aFormat == null || aFormat.DateCategory == FormatDateCategory.General) {
+        case OlapDataItemState.odisDateTime:
+          if(aFormat == null || aFormat.DateCategory == FormatDateCategory.fdcDefault) {
             _value = aText = aDataItem.Text;
             aIsStringValue = true;
           } else {
@@ -880,18 +880,18 @@ namespace LorsaZo.Utils {
             aIsStringValue = false;
           }
           break;
-        case OlapDataItemState.StringValue:
+        case OlapDataItemState.odisString:
           _value = aText = aDataItem.Value.ToString();
           aIsStringValue = true;
           break;
-        case OlapDataItemState.Empty:
-        case OlapDataItemState.NotCalculated:
-        case OlapDataItemState.NoData:
-        case OlapDataItemState.Text:
+        case OlapDataItemState.odisNaN:
+        case OlapDataItemState.odisPositiveInfinity:
+        case OlapDataItemState.odisNegativeInfinity:
+        case OlapDataItemState.odisOutOfRange:
           _value = aText = aDataItem.Text;
           aIsStringValue = true;
           break;
-        case OlapDataItemState.Error:
+        case OlapDataItemState.odisError:
           _value = aText = "#ERR";
           aIsStringValue = true;
           break;
@@ -1116,7 +1116,7 @@ namespace LorsaZo.Utils {
     /// </summary>
     private void HighlightingByRules(OlapDataArray aData, OlapDataItem aDataItem, string aMeasureID,
       OlapDataTree aLeftTree, OlapDataTree aTopTree, ref uint aStyleID, ref DrawingFont aFont) {
-      var _highlightingGradientType = HighlightStyleType.None;
+      var _highlightingGradientType = HighlightStyleType.hstNone;
       var _fontCustomColor          = DrawingColor.Empty;
       var _backCustomColor          = DrawingColor.Empty;
 
@@ -1125,14 +1125,14 @@ namespace LorsaZo.Utils {
         mMeasuresExists[aMeasureID], ref _highlightingGradientType, ref aFont,
         ref _fontCustomColor, ref _backCustomColor)) {
         switch(_highlightingGradientType) {
-          case HighlightStyleType.GradientBar:
+          case HighlightStyleType.hstAll:
             aStyleID = mStyles.StyleAdd(aStyleID, aFont, _backCustomColor.ToArgb(),
               _fontCustomColor.ToArgb());
             break;
-          case HighlightStyleType.CustomColor:
+          case HighlightStyleType.hstTextColor:
             aStyleID = mStyles.StyleAdd(aStyleID, _fontCustomColor.ToArgb(), true);
             break;
-          case HighlightStyleType.GradientForecast:
+          case HighlightStyleType.hstBackColor:
             aStyleID = mStyles.StyleAdd(aStyleID, _backCustomColor.ToArgb(), false);
             break;
         }
@@ -1224,28 +1224,28 @@ namespace LorsaZo.Utils {
       StringBuilder _builder;
 
       switch(aFormat.FormatType) {
-        case FormatType.Number:
+        case FormatType.ftNumber:
           switch(aFormat.NumberCategory) {
-            case FormatNumberCategory.General:
+            case FormatNumberCategory.fcDefault:
               if(aDataItem != null) {
                 _formatCode = FormatNumberGet(aDataItem.FormatString, aDataItem.LCID,
                   aDataItem.MeasureID);
               }
               break;
-            case FormatNumberCategory.Number:
+            case FormatNumberCategory.fcNumber:
               _builder = new StringBuilder();
               _builder.Append("0");
               DecimalPlaces(_builder, aFormat.DecimalPlaces);
               _formatCode = _builder.ToString();
               break;
-            case FormatNumberCategory.Percent:
+            case FormatNumberCategory.fcPercentage:
               _builder = new StringBuilder();
               _builder.Append("0");
               DecimalPlaces(_builder, aFormat.DecimalPlaces);
               _builder.Append("%");
               _formatCode = _builder.ToString();
               break;
-            case FormatNumberCategory.Currency:
+            case FormatNumberCategory.fcCurrency:
               _builder = new StringBuilder();
               _builder.Append("#,##0");
               DecimalPlaces(_builder, aFormat.DecimalPlaces);
@@ -1262,10 +1262,10 @@ namespace LorsaZo.Utils {
               break;
           }
           break;
-        case FormatType.DateTime:
+        case FormatType.ftDate:
           _formatCode = DateTimeFormatGet(aFormat, aDataItem);
           break;
-        case FormatType.Text:
+        case FormatType.ftText:
           _formatCode = "@";
           break;
       }
@@ -1780,7 +1780,7 @@ namespace LorsaZo.Utils {
 
       if(_chartSheet != null) {
         // A chart-only view puts the chart tab first, so the workbook opens on it.
-        if(mExportData.VisualizationMode == OlapVisualizationMode.Chart) {
+        if(mExportData.VisualizationMode == OlapVisualizationMode.ovmChart) {
           _sheets.Append(_chartSheet);
           _sheets.Append(_gridSheet);
         } else {
@@ -2031,7 +2031,7 @@ namespace LorsaZo.Utils {
         _plotArea.Append(CreateCategoryAxis());
         _plotArea.Append(CreateValueAxis());
 
-        if(mChartType == OlapChartType.ManhattanBar || mChartType == OlapChartType.Area3D ||
+        if(mChartType == OlapChartType.octManhattanBar || mChartType == OlapChartType.octArea3D ||
           IsLine3D()) {
           _plotArea.Append(CreateSeriesAxis());
         }
@@ -2068,11 +2068,11 @@ namespace LorsaZo.Utils {
       var _argument = mExportData.ChartProperties.Argument;
 
       if(IsPie() || IsPie3D() || IsDoughnut()) {
-        _argument = _argument == OlapChartArgument.Row ? OlapChartArgument.Column :
-          OlapChartArgument.Row;
+        _argument = _argument == OlapChartArgument.ocaRows ? OlapChartArgument.ocaColumns :
+          OlapChartArgument.ocaRows;
       }
 
-      if(_argument == OlapChartArgument.Row) {
+      if(_argument == OlapChartArgument.ocaRows) {
         var _firstCol = mHeaderLeftTreeMaxRowLevel + 1;
         var _rowCategories = CellRefFormat(_headerLastRow + 1, 1) + ":" + CellRefFormat(_lastRow,
           mHeaderLeftTreeMaxRowLevel);
@@ -2154,31 +2154,31 @@ namespace LorsaZo.Utils {
           _barGrouping1.Val = Charts.BarGroupingValues.Standard;
         } else {
           switch(mChartType) {
-            case OlapChartType.Area:
-            case OlapChartType.SplineArea:
-            case OlapChartType.ManhattanBar:
-            case OlapChartType.Area3D:
-            case OlapChartType.SplineArea3D: {
+            case OlapChartType.octArea:
+            case OlapChartType.octSplineArea:
+            case OlapChartType.octManhattanBar:
+            case OlapChartType.octArea3D:
+            case OlapChartType.octSplineArea3D: {
               _barGrouping1.Val = Charts.BarGroupingValues.Standard;
             } break;
-            case OlapChartType.Bar:
-            case OlapChartType.SideBySideBar3D: {
+            case OlapChartType.octBar:
+            case OlapChartType.octBar3D: {
               _barGrouping1.Val = Charts.BarGroupingValues.Clustered;
             } break;
-            case OlapChartType.StackedBar:
-            case OlapChartType.StackedArea:
-            case OlapChartType.StackedSplineArea:
-            case OlapChartType.StackedBar3D:
-            case OlapChartType.StackedArea3D:
-            case OlapChartType.StackedSplineArea3D: {
+            case OlapChartType.octStackedBar:
+            case OlapChartType.octStackedArea:
+            case OlapChartType.octStackedSplineArea:
+            case OlapChartType.octStackedBar3D:
+            case OlapChartType.octStackedArea3D:
+            case OlapChartType.octStackedSplineArea3D: {
               _barGrouping1.Val = Charts.BarGroupingValues.Stacked;
             } break;
-            case OlapChartType.FullStackedBar:
-            case OlapChartType.FullStackedArea:
-            case OlapChartType.FullStackedSplineArea:
-            case OlapChartType.FullStackedBar3D:
-            case OlapChartType.FullStackedArea3D:
-            case OlapChartType.FullStackedSplineArea3D: {
+            case OlapChartType.octFullStackedBar:
+            case OlapChartType.octFullStackedArea:
+            case OlapChartType.octFullStackedSplineArea:
+            case OlapChartType.octFullStackedBar3D:
+            case OlapChartType.octFullStackedArea3D:
+            case OlapChartType.octFullStackedSplineArea3D: {
               _barGrouping1.Val = Charts.BarGroupingValues.PercentStacked;
             } break;
             default: {
@@ -2193,8 +2193,8 @@ namespace LorsaZo.Utils {
       ChartRegionCreate(_type);
 
       // Full overlap makes the stacked segments share one bar.
-      if(mChartType == OlapChartType.StackedBar ||
-        mChartType == OlapChartType.FullStackedBar) {
+      if(mChartType == OlapChartType.octStackedBar ||
+        mChartType == OlapChartType.octFullStackedBar) {
         var _overlap1 = new Charts.Overlap();
         _overlap1.Val = (sbyte) 100;
 
@@ -2267,8 +2267,8 @@ namespace LorsaZo.Utils {
     private Charts.ChartSpace ChartCreate() {
       mChartType = mExportData.ChartProperties.Type;
 
-      mNeedPerspective = mChartType == OlapChartType.Pie3D ||
-        mChartType == OlapChartType.Doughnut3D || IsBar3D() || IsLine3D() || IsArea3D();
+      mNeedPerspective = mChartType == OlapChartType.octPie3D ||
+        mChartType == OlapChartType.octDoughnut3D || IsBar3D() || IsLine3D() || IsArea3D();
 
       var _editingLanguage = new Charts.EditingLanguage();
       _editingLanguage.Val = FrameworkBaseDefs.CurrentCulture.Name;
@@ -2282,48 +2282,48 @@ namespace LorsaZo.Utils {
     }
 
     private bool IsArea() {
-      return mChartType == OlapChartType.Area || mChartType == OlapChartType.SplineArea ||
-        mChartType == OlapChartType.StackedArea || mChartType == OlapChartType.StackedSplineArea ||
-        mChartType == OlapChartType.FullStackedArea || mChartType == OlapChartType.FullStackedSplineArea;
+      return mChartType == OlapChartType.octArea || mChartType == OlapChartType.octSplineArea ||
+        mChartType == OlapChartType.octStackedArea || mChartType == OlapChartType.octStackedSplineArea ||
+        mChartType == OlapChartType.octFullStackedArea || mChartType == OlapChartType.octFullStackedSplineArea;
     }
 
     private bool IsArea3D() {
-      return mChartType == OlapChartType.Area3D || mChartType == OlapChartType.SplineArea3D ||
-        mChartType == OlapChartType.StackedArea3D || mChartType == OlapChartType.StackedSplineArea3D ||
-        mChartType == OlapChartType.FullStackedArea3D ||
-        mChartType == OlapChartType.FullStackedSplineArea3D;
+      return mChartType == OlapChartType.octArea3D || mChartType == OlapChartType.octSplineArea3D ||
+        mChartType == OlapChartType.octStackedArea3D || mChartType == OlapChartType.octStackedSplineArea3D ||
+        mChartType == OlapChartType.octFullStackedArea3D ||
+        mChartType == OlapChartType.octFullStackedSplineArea3D;
     }
 
     private bool IsColumn() {
-      return mChartType == OlapChartType.Bar || mChartType == OlapChartType.StackedBar ||
-        mChartType == OlapChartType.FullStackedBar;
+      return mChartType == OlapChartType.octBar || mChartType == OlapChartType.octStackedBar ||
+        mChartType == OlapChartType.octFullStackedBar;
     }
 
     private bool IsBar3D() {
-      return mChartType == OlapChartType.SideBySideBar3D || mChartType == OlapChartType.ManhattanBar ||
-        mChartType == OlapChartType.StackedBar3D || mChartType == OlapChartType.FullStackedBar3D;
+      return mChartType == OlapChartType.octBar3D || mChartType == OlapChartType.octManhattanBar ||
+        mChartType == OlapChartType.octStackedBar3D || mChartType == OlapChartType.octFullStackedBar3D;
     }
 
     private bool IsDoughnut() {
-      return mChartType == OlapChartType.Doughnut || mChartType == OlapChartType.Doughnut3D;
+      return mChartType == OlapChartType.octDoughnut || mChartType == OlapChartType.octDoughnut3D;
     }
 
     private bool IsLine() {
-      return mChartType == OlapChartType.Line || mChartType == OlapChartType.Spline ||
-        mChartType == OlapChartType.Point || mChartType == OlapChartType.StepLine;
+      return mChartType == OlapChartType.octLine || mChartType == OlapChartType.octSpline ||
+        mChartType == OlapChartType.octPoint || mChartType == OlapChartType.octStepLine;
     }
 
     private bool IsLine3D() {
-      return mChartType == OlapChartType.Line3D || mChartType == OlapChartType.Spline3D ||
-        mChartType == OlapChartType.StepLine3D;
+      return mChartType == OlapChartType.octLine3D || mChartType == OlapChartType.octSpline3D ||
+        mChartType == OlapChartType.octStepLine3D;
     }
 
     private bool IsPie() {
-      return mChartType == OlapChartType.Pie;
+      return mChartType == OlapChartType.octPie;
     }
 
     private bool IsPie3D() {
-      return mChartType == OlapChartType.Pie3D;
+      return mChartType == OlapChartType.octPie3D;
     }
 
     /// <summary>
@@ -2468,7 +2468,7 @@ namespace LorsaZo.Utils {
 
       _graphicFrame.Macro = String.Empty;
 
-      var _columnsDataTree = mExportData.ChartProperties.Argument == OlapChartArgument.Row ?
+      var _columnsDataTree = mExportData.ChartProperties.Argument == OlapChartArgument.ocaRows ?
         mHeaderLeftTree : mHeaderTopTree;
 
       var _columnIdForIncXFill = Math.Min((uint) (12 + _columnsDataTree.LeafsCount / 8), 19U);
@@ -2581,7 +2581,7 @@ namespace LorsaZo.Utils {
         new Charts.NumberReference(new Charts.Formula(_sheetPrefix + aValuesFormula))));
 
       // Point charts hide the line, so only markers show.
-      if(mChartType == OlapChartType.Point) {
+      if(mChartType == OlapChartType.octPoint) {
         var _chartShapeProperties = new Charts.ChartShapeProperties();
         var _outline = new Dml.Outline();
         var _noFill = new Dml.NoFill();
@@ -2591,7 +2591,7 @@ namespace LorsaZo.Utils {
         _chartShapeProperties.Append(_outline);
 
         _series.Append(_chartShapeProperties);
-      } else if(mChartType == OlapChartType.Spline) {
+      } else if(mChartType == OlapChartType.octSpline) {
         var _smooth = new Charts.Smooth();
         _smooth.Val = true;
 
@@ -2626,10 +2626,10 @@ namespace LorsaZo.Utils {
     private Charts.NumberingFormat CreateNumberFormat() {
       var _numberFormat = new Charts.NumberingFormat();
 
-      if(mChartType == OlapChartType.FullStackedBar || mChartType == OlapChartType.FullStackedArea ||
-        mChartType == OlapChartType.FullStackedSplineArea || mChartType ==
-        OlapChartType.FullStackedBar3D || mChartType == OlapChartType.FullStackedArea3D ||
-        mChartType == OlapChartType.FullStackedSplineArea3D) {
+      if(mChartType == OlapChartType.octFullStackedBar || mChartType == OlapChartType.octFullStackedArea ||
+        mChartType == OlapChartType.octFullStackedSplineArea || mChartType ==
+        OlapChartType.octFullStackedBar3D || mChartType == OlapChartType.octFullStackedArea3D ||
+        mChartType == OlapChartType.octFullStackedSplineArea3D) {
         _numberFormat.FormatCode = "0%";
       } else {
         _numberFormat.FormatCode = "General";

@@ -129,14 +129,14 @@ namespace LorsaZo.Windows.Forms
 
       // SelectionKind is read from the configuration node, not from the Selection child. When
       // absent it defaults to Values.
-      switch ((HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(aXmlConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.Values))
+      switch ((HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(aXmlConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree))
       {
-        case HierarchySelectionKindEnum.Values :
+        case HierarchySelectionKindEnum.skTree :
           {
             return ContextIDsGet(_selection.ChildNodes, out aLevelID);
           }
         // A key range has no single current member, so only its level is reported.
-        case HierarchySelectionKindEnum.KeyRange :
+        case HierarchySelectionKindEnum.skKeyRange :
           {
             aLevelID = XmlUtils.AttributeStringGet(_selection, "LevelID", null);
             return null;
@@ -300,19 +300,19 @@ namespace LorsaZo.Windows.Forms
         {
           switch ((HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(this.XmlConfiguration,
                        "SelectionKind", typeof(HierarchySelectionKindEnum),
-                       HierarchySelectionKindEnum.Values))
+                       HierarchySelectionKindEnum.skTree))
           {
-            case HierarchySelectionKindEnum.Filter:
+            case HierarchySelectionKindEnum.skMDX:
               {
                 HierarchyConfiguration _config;
                 _config = new HierarchyConfiguration(XmlConfiguration);
                 result = _config.SelectionMDX.ToString();
               }
               break;
-            case HierarchySelectionKindEnum.Values:
+            case HierarchySelectionKindEnum.skTree:
               result = CaptionsConfigurator.CaptionsSliceGet(XmlConfiguration);
               break;
-            case HierarchySelectionKindEnum.KeyRange:
+            case HierarchySelectionKindEnum.skKeyRange:
               result = CaptionsConfigurator.CaptionsKeyRangeGet(XmlConfiguration);
               break;
           }

@@ -598,7 +598,7 @@ namespace LorsaZo.Windows.Forms
       CalculatedMemberWizard vWizard = vSettings.WizardType;
       switch (vWizard)
       {
-        case CalculatedMemberWizard.ctMeasureRelationship:
+        case CalculatedMemberWizard.cmwRelationship:
           // Null unique ID and ID open the form as for a new measure. The final false is the value
           // used outside the wizard chooser, where Back is never checked.
           using (CalculatedMeasureRelationshipForm vCalculatedMeasureRelationshipForm = new CalculatedMeasureRelationshipForm(this.EditorDimensions, this.Measures, this.CalculatedMeasures, null, null, vMeasureType, false))
@@ -608,9 +608,9 @@ namespace LorsaZo.Windows.Forms
             vCalculatedMeasureRelationshipForm.FormatString = pMeasure.FormatString;
             vCalculatedMeasureRelationshipForm.SolveOrder = pMeasure.SolveOrder;
             vCalculatedMeasureRelationshipForm.MeasureX = vSettings.MeasureX;
-            if (vSettings.RelationshipType == RelationshipType.OverType)
+            if (vSettings.RelationshipType == RelationshipType.rtRatioOfSumOver)
               vCalculatedMeasureRelationshipForm.OverType = vSettings.OverType;
-            else if (vSettings.RelationshipType == RelationshipType.ChildOf)
+            else if (vSettings.RelationshipType == RelationshipType.rtRatioOfParentMember)
               vCalculatedMeasureRelationshipForm.Hierarchy = vSettings.Hierarchy;
             else
               vCalculatedMeasureRelationshipForm.MeasureY = vSettings.MeasureY;
@@ -619,16 +619,16 @@ namespace LorsaZo.Windows.Forms
             {
               // Only the field for the chosen relationship is stored: OverType for OverType,
               // Hierarchy for ChildOf, MeasureY otherwise.
-              vSettings = vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.OverType
-                            ? new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.OverType)
-                            : new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.ChildOf ? vCalculatedMeasureRelationshipForm.Hierarchy : vCalculatedMeasureRelationshipForm.MeasureY);
+              vSettings = vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.rtRatioOfSumOver
+                            ? new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.OverType)
+                            : new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.rtRatioOfParentMember ? vCalculatedMeasureRelationshipForm.Hierarchy : vCalculatedMeasureRelationshipForm.MeasureY);
 
               CalculatedMeasureAdd(vCalculatedMeasureRelationshipForm.MemberName, vCalculatedMeasureRelationshipForm.FormatString, vCalculatedMeasureRelationshipForm.MDX, vCalculatedMeasureRelationshipForm.SolveOrder, vSettings, vIsAdminUserAndMeasureIsOnCube);
             }
           }
           break;
 
-        case CalculatedMemberWizard.ctMeasureParallelPeriod:
+        case CalculatedMemberWizard.cmwParallelPeriod:
           using (CalculatedMeasureParallelPeriodForm vCalculatedMeasureParallelPeriodForm = new CalculatedMeasureParallelPeriodForm(this.EditorDimensions, this.Measures, this.CalculatedMeasures, null, null, vMeasureType, false))
           {
             vCalculatedMeasureParallelPeriodForm.MemberName         = vMeaningfulName;
@@ -641,15 +641,15 @@ namespace LorsaZo.Windows.Forms
             vCalculatedMeasureParallelPeriodForm.Periods            = vSettings.Periods;
             if (vCalculatedMeasureParallelPeriodForm.ShowDialog(this) == DialogResult.OK)
             {
-              vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureParallelPeriod, vCalculatedMeasureParallelPeriodForm.ParallelPeriodType, vCalculatedMeasureParallelPeriodForm.BaseMeasure, vCalculatedMeasureParallelPeriodForm.TimeHierarchy, vCalculatedMeasureParallelPeriodForm.Level, vCalculatedMeasureParallelPeriodForm.Periods);
+              vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwParallelPeriod, vCalculatedMeasureParallelPeriodForm.ParallelPeriodType, vCalculatedMeasureParallelPeriodForm.BaseMeasure, vCalculatedMeasureParallelPeriodForm.TimeHierarchy, vCalculatedMeasureParallelPeriodForm.Level, vCalculatedMeasureParallelPeriodForm.Periods);
               CalculatedMeasureAdd(vCalculatedMeasureParallelPeriodForm.MemberName, vCalculatedMeasureParallelPeriodForm.FormatString, vCalculatedMeasureParallelPeriodForm.MDX, vCalculatedMeasureParallelPeriodForm.SolveOrder, vSettings, vIsAdminUserAndMeasureIsOnCube);
             }
           }
           break;
 
-        case CalculatedMemberWizard.ctMeasureGrowth:
-        case CalculatedMemberWizard.ctMeasureTimeBetween:
-        case CalculatedMemberWizard.ctMeasureMovingAverage:
+        case CalculatedMemberWizard.cmwGrowth:
+        case CalculatedMemberWizard.cmwRolling:
+        case CalculatedMemberWizard.cmwPeriodToDate:
           // One form serves three wizards. GrowthType applies only to Growth, Periods only to
           // TimeBetween, and Level only to MovingAverage.
           using (CalculatedMeasureTimeSeriesForm vCalculatedMeasureTimeSeriesForm = new CalculatedMeasureTimeSeriesForm(vWizard, this.EditorDimensions, this.Measures, this.CalculatedMeasures, null, null, vMeasureType, false))
@@ -657,7 +657,7 @@ namespace LorsaZo.Windows.Forms
             vCalculatedMeasureTimeSeriesForm.MemberName    = vMeaningfulName;
             vCalculatedMeasureTimeSeriesForm.FormatString  = pMeasure.FormatString;
             vCalculatedMeasureTimeSeriesForm.SolveOrder    = pMeasure.SolveOrder;
-            if (vWizard == CalculatedMemberWizard.ctMeasureGrowth)
+            if (vWizard == CalculatedMemberWizard.cmwGrowth)
               vCalculatedMeasureTimeSeriesForm.GrowthType = vSettings.GrowthType;
             else
               vCalculatedMeasureTimeSeriesForm.OperationType = vSettings.OperationType;
@@ -665,25 +665,25 @@ namespace LorsaZo.Windows.Forms
             vCalculatedMeasureTimeSeriesForm.TimeHierarchy = vSettings.Hierarchy;
             vCalculatedMeasureTimeSeriesForm.BaseMeasure   = vSettings.Measure;
 
-            if (vWizard == CalculatedMemberWizard.ctMeasureTimeBetween)
+            if (vWizard == CalculatedMemberWizard.cmwRolling)
               vCalculatedMeasureTimeSeriesForm.Periods     = vSettings.Periods;
-            else if (vWizard == CalculatedMemberWizard.ctMeasureMovingAverage)
+            else if (vWizard == CalculatedMemberWizard.cmwPeriodToDate)
               vCalculatedMeasureTimeSeriesForm.Level       = vSettings.Level;
 
             if (vCalculatedMeasureTimeSeriesForm.ShowDialog(this) == DialogResult.OK)
             {
               switch (vWizard)
               {
-                case CalculatedMemberWizard.ctMeasureGrowth:
-                  vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureGrowth, vCalculatedMeasureTimeSeriesForm.GrowthType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure);
+                case CalculatedMemberWizard.cmwGrowth:
+                  vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwGrowth, vCalculatedMeasureTimeSeriesForm.GrowthType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure);
                   break;
 
-                case CalculatedMemberWizard.ctMeasureTimeBetween:
-                  vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureTimeBetween, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Periods);
+                case CalculatedMemberWizard.cmwRolling:
+                  vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRolling, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Periods);
                   break;
 
-                case CalculatedMemberWizard.ctMeasureMovingAverage:
-                  vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureMovingAverage, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Level);
+                case CalculatedMemberWizard.cmwPeriodToDate:
+                  vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwPeriodToDate, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Level);
                   break;
               }
               CalculatedMeasureAdd(vCalculatedMeasureTimeSeriesForm.MemberName, vCalculatedMeasureTimeSeriesForm.FormatString, vCalculatedMeasureTimeSeriesForm.MDX, vCalculatedMeasureTimeSeriesForm.SolveOrder, vSettings, vIsAdminUserAndMeasureIsOnCube);
@@ -691,7 +691,7 @@ namespace LorsaZo.Windows.Forms
           }
           break;
 
-        case CalculatedMemberWizard.ctMDX:
+        case CalculatedMemberWizard.cmwCustomMDX:
           using (MemberEditForm vMemberEditForm = new MemberEditForm(this._vAccessInfo, this._vCube, this.EditorCubes, this.Measures, this.EditorDimensions, this.Sets, null, null, this.CalculatedMeasures, vMeasureType, false))
           {
             vMemberEditForm.MemberName = vMeaningfulName;
@@ -699,7 +699,7 @@ namespace LorsaZo.Windows.Forms
             vMemberEditForm.FormatString = pMeasure.FormatString;
             vMemberEditForm.SolveOrder = pMeasure.SolveOrder;
             if (vMemberEditForm.ShowDialog(this) == DialogResult.OK)
-              CalculatedMeasureAdd(vMemberEditForm.MemberName, vMemberEditForm.FormatString, vMemberEditForm.MDX, vMemberEditForm.SolveOrder, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMDX), vIsAdminUserAndMeasureIsOnCube);
+              CalculatedMeasureAdd(vMemberEditForm.MemberName, vMemberEditForm.FormatString, vMemberEditForm.MDX, vMemberEditForm.SolveOrder, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwCustomMDX), vIsAdminUserAndMeasureIsOnCube);
           }
           break;
       }
@@ -939,14 +939,14 @@ namespace LorsaZo.Windows.Forms
       }
 
       var vIsAdminUserAndMemberIsOnCube = MideLia.IsAdminUser && pMember.IsOnCube;
-      var vMemberType                   = !MideLia.IsAdminUser ? OlapMemberTypeEnum.Member_ReportFixed 
-                                                          : (pMember.IsOnCube ? OlapMemberTypeEnum.Member_CubeMoveable
-                                                                                 : OlapMemberTypeEnum.Member_CubeFixed);
+      var vMemberType                   = !MideLia.IsAdminUser ? OlapMemberTypeEnum.CalculatedMemberUserReport 
+                                                          : (pMember.IsOnCube ? OlapMemberTypeEnum.CalculatedMemberAdminCube
+                                                                                 : OlapMemberTypeEnum.CalculatedMemberAdminReport);
 
       CalculatedMemberWizardSettings vSettings = pMember.WizardState;
       switch (vSettings.WizardType)
       {
-        case CalculatedMemberWizard.ctMemberOverSet:
+        case CalculatedMemberWizard.cmwFunctionOverSet:
           using (CalculatedMemberFunctionOverSetForm vCalculatedMemberFunctionOverSet = 
                  new CalculatedMemberFunctionOverSetForm(this.EditorDimensions, this.Measures, this.AllCalculatedMembers, this.CalculatedMembers, vSettings.SelectionKind, vSettings.Set, this.LevelDictionaryLevelCount, null, null, vMemberType, false))
           {
@@ -960,7 +960,7 @@ namespace LorsaZo.Windows.Forms
             vCalculatedMemberFunctionOverSet.Measure = vSettings.Measure;
             if (vCalculatedMemberFunctionOverSet.ShowDialog(this) == DialogResult.OK)
             {
-              vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMemberOverSet, vCalculatedMemberFunctionOverSet.Function, vCalculatedMemberFunctionOverSet.Measure, vCalculatedMemberFunctionOverSet.SelectionKind, vCalculatedMemberFunctionOverSet.Set);
+              vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwFunctionOverSet, vCalculatedMemberFunctionOverSet.Function, vCalculatedMemberFunctionOverSet.Measure, vCalculatedMemberFunctionOverSet.SelectionKind, vCalculatedMemberFunctionOverSet.Set);
               CalculatedMemberAdd(vCalculatedMemberFunctionOverSet.MemberName, vCalculatedMemberFunctionOverSet.FormatString, vCalculatedMemberFunctionOverSet.MDX, vCalculatedMemberFunctionOverSet.SolveOrder, vSettings, vCalculatedMemberFunctionOverSet.ParentHierarchy, vCalculatedMemberFunctionOverSet.Level, vCalculatedMemberFunctionOverSet.ParentMember, vCalculatedMemberFunctionOverSet.Parents, vIsAdminUserAndMemberIsOnCube);
 
               return true;
@@ -968,7 +968,7 @@ namespace LorsaZo.Windows.Forms
           }
           break;
 
-        case CalculatedMemberWizard.ctMDX:
+        case CalculatedMemberWizard.cmwCustomMDX:
           using (MemberEditForm vMemberEditForm = new MemberEditForm(this._vAccessInfo, this._vCube, this.EditorCubes, this.Measures, this.EditorDimensions, this.Sets, null, null, false, true, this.AllCalculatedMembers, this.LevelDictionaryLevelCount, vMemberType))
           {
             vMemberEditForm.MemberName = vMeaningfulName;
@@ -980,7 +980,7 @@ namespace LorsaZo.Windows.Forms
             vMemberEditForm.SolveOrder = pMember.SolveOrder;
             if (vMemberEditForm.ShowDialog(this) == DialogResult.OK)
             {
-              CalculatedMemberAdd(vMemberEditForm.MemberName, vMemberEditForm.FormatString, vMemberEditForm.MDX, vMemberEditForm.SolveOrder, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMDX), vMemberEditForm.ParentHierarchy, vMemberEditForm.Level, vMemberEditForm.ParentMember, vMemberEditForm.Parents, vIsAdminUserAndMemberIsOnCube);
+              CalculatedMemberAdd(vMemberEditForm.MemberName, vMemberEditForm.FormatString, vMemberEditForm.MDX, vMemberEditForm.SolveOrder, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwCustomMDX), vMemberEditForm.ParentHierarchy, vMemberEditForm.Level, vMemberEditForm.ParentMember, vMemberEditForm.Parents, vIsAdminUserAndMemberIsOnCube);
 
               return true;
             }
@@ -1147,8 +1147,8 @@ namespace LorsaZo.Windows.Forms
     {
       foreach (SelectorCalculatedMemberObject vMember in this.AllCalculatedMembers.Values)
       {
-        if (vMember.ID == pMember.ID && vMember.UniqueID != pMember.UniqueID && (vMember.MemberType == OlapMemberTypeEnum.Member_CubeMoveable ||
-          vMember.MemberType == OlapMemberTypeEnum.Member_CubeFixed))
+        if (vMember.ID == pMember.ID && vMember.UniqueID != pMember.UniqueID && (vMember.MemberType == OlapMemberTypeEnum.CalculatedMemberAdminCube ||
+          vMember.MemberType == OlapMemberTypeEnum.CalculatedMemberAdminReport))
         {
           AdvancedMessageBox.Show(this, FrameworkBase.Utils.ResourceUtils.StringGet("DimensionsMeasures_Message_CalculatedMemberNotMove", ResourceAssembly), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
           return;
@@ -1157,7 +1157,7 @@ namespace LorsaZo.Windows.Forms
       //Apply move changes.
       pMember.ReportVersionID = pOnCube ? Int32.MinValue : this._vReportVersion.ID;
       pMember.CubeID = pOnCube ? this._vCube.ID : Int32.MinValue;
-      pMember.MemberType = pOnCube ? OlapMemberTypeEnum.Member_CubeMoveable : OlapMemberTypeEnum.Member_CubeFixed;
+      pMember.MemberType = pOnCube ? OlapMemberTypeEnum.CalculatedMemberAdminCube : OlapMemberTypeEnum.CalculatedMemberAdminReport;
 
       //Update changes in DB.
       CalculatedMemberSettings vSettings = new CalculatedMemberSettings(pMember.Caption, pMember.FormatString, pMember.MDX, pMember.SolveOrder, pMember.WizardState, pMember.Hierarchy, pMember.Level, pMember.ParentMember, pMember.Parents);
@@ -1198,14 +1198,14 @@ namespace LorsaZo.Windows.Forms
       }
 
       var vIsAdminUserAndSetIsOnCube = MideLia.IsAdminUser && pCalculatedSet.IsOnCube;
-      var vSetType                   = !MideLia.IsAdminUser ? OlapSetType.Set_ReportFixed
-                                                        : (pCalculatedSet.IsOnCube ? OlapSetType.Set_CubeMoveable
-                                                                                      : OlapSetType.Set_CubeFixed);
+      var vSetType                   = !MideLia.IsAdminUser ? OlapSetType.ostCalculatedSetUserReport
+                                                        : (pCalculatedSet.IsOnCube ? OlapSetType.ostCalculatedSetAdminCube
+                                                                                      : OlapSetType.ostCalculatedSetAdminReport);
 
       CalculatedMemberWizardSettings vSettings = pCalculatedSet.WizardState;
       switch (vSettings.WizardType)
       {
-        case CalculatedMemberWizard.ctMemberSelector:
+        case CalculatedMemberWizard.cmwSetMemberSelector:
           // The selector form receives the stored configuration and hierarchy; the copy's
           // expression comes back from the form.
           using (SetMemberSelectorForm vSetMemberSelectorForm = new SetMemberSelectorForm(this.EditorDimensions, this.Measures, this.CalculatedMembers, this.Properties, this.CalculatedSets, null, null, pCalculatedSet.Hierarchy, vSetType, vSettings.Configuration, false))
@@ -1213,19 +1213,19 @@ namespace LorsaZo.Windows.Forms
             vSetMemberSelectorForm.SetName = vMeaningfulName;
             if (vSetMemberSelectorForm.ShowDialog(this) == DialogResult.OK)
             {
-              this.CalculatedSetAdd(vSetMemberSelectorForm.SetName, vSetMemberSelectorForm.MDX, vSetMemberSelectorForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMemberSelector, vSetMemberSelectorForm.Configuration), vIsAdminUserAndSetIsOnCube);
+              this.CalculatedSetAdd(vSetMemberSelectorForm.SetName, vSetMemberSelectorForm.MDX, vSetMemberSelectorForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwSetMemberSelector, vSetMemberSelectorForm.Configuration), vIsAdminUserAndSetIsOnCube);
             }
           }
           break;
 
-        case CalculatedMemberWizard.ctMDX:
+        case CalculatedMemberWizard.cmwCustomMDX:
           using (SetMDXForm vSetMDXForm = new SetMDXForm(this.EditorCubes, this.EditorDimensions, this.Measures, this.Sets, this.CalculatedSets, null, null, pCalculatedSet.HierarchyObject, vSetType, false))
           {
             vSetMDXForm.SetName = vMeaningfulName;
             vSetMDXForm.MDX = pCalculatedSet.Expression;
             if (vSetMDXForm.ShowDialog(this) == DialogResult.OK)
             {
-              this.CalculatedSetAdd(vSetMDXForm.SetName, vSetMDXForm.MDX, vSetMDXForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMDX), vIsAdminUserAndSetIsOnCube);
+              this.CalculatedSetAdd(vSetMDXForm.SetName, vSetMDXForm.MDX, vSetMDXForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwCustomMDX), vIsAdminUserAndSetIsOnCube);
             }
           }
           break;
@@ -1404,7 +1404,7 @@ namespace LorsaZo.Windows.Forms
         if (! (vSet is DesignerCalculatedSetObject)) continue;
 
         if (vSet.ID == pCalculatedSet.ID && vSet.UniqueID != pCalculatedSet.UniqueID &&
-          (vSet.SetType == OlapSetType.Set_CubeMoveable || vSet.SetType == OlapSetType.Set_CubeFixed))
+          (vSet.SetType == OlapSetType.ostCalculatedSetAdminCube || vSet.SetType == OlapSetType.ostCalculatedSetAdminReport))
         {
           AdvancedMessageBox.Show(this, FrameworkBase.Utils.ResourceUtils.StringGet("DimensionsMeasures_Message_CalculatedSetNotMove", ResourceAssembly), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
           return;
@@ -1413,7 +1413,7 @@ namespace LorsaZo.Windows.Forms
       //Apply move changes.
       pCalculatedSet.ReportVersionID = pOnCube ? Int32.MinValue : this._vReportVersion.ID;
       pCalculatedSet.CubeID = pOnCube ? this._vCube.ID : Int32.MinValue;
-      pCalculatedSet.SetType = pOnCube ? OlapSetType.Set_CubeMoveable : OlapSetType.Set_CubeFixed;
+      pCalculatedSet.SetType = pOnCube ? OlapSetType.ostCalculatedSetAdminCube : OlapSetType.ostCalculatedSetAdminReport;
 
       //Update changes in DB.
       CalculatedMemberSettings vSettings = new CalculatedMemberSettings(pCalculatedSet.Caption, pCalculatedSet.Expression, pCalculatedSet.Hierarchy, pCalculatedSet.WizardState);
@@ -1481,11 +1481,11 @@ namespace LorsaZo.Windows.Forms
     {
       OlapSetType                vCalculatedSetType;
       if (MideLia.IsAdminUser)
-        vCalculatedSetType                 = pOnCube ? OlapSetType.Set_CubeMoveable : OlapSetType.Set_CubeFixed;
+        vCalculatedSetType                 = pOnCube ? OlapSetType.ostCalculatedSetAdminCube : OlapSetType.ostCalculatedSetAdminReport;
       else
-        vCalculatedSetType                 = OlapSetType.Set_ReportFixed;
+        vCalculatedSetType                 = OlapSetType.ostCalculatedSetUserReport;
 
-      CalculatedMemberWizard   vDefaultWizard = CalculatedMemberWizard.ctMemberSelector;
+      CalculatedMemberWizard   vDefaultWizard = CalculatedMemberWizard.cmwSetMemberSelector;
       while (true)
       {
         using (CalculatedSetForm vForm = new CalculatedSetForm())
@@ -1504,7 +1504,7 @@ namespace LorsaZo.Windows.Forms
         {
           switch (vDefaultWizard)
           {
-            case CalculatedMemberWizard.ctMemberSelector:
+            case CalculatedMemberWizard.cmwSetMemberSelector:
               using (SetMemberSelectorForm vSetMemberSelectorForm = new SetMemberSelectorForm(this.EditorDimensions, this.Measures, this.CalculatedMembers, this.Properties, this.CalculatedSets, null, null, null, vCalculatedSetType, null, true))
               {
                 // When the action came from a hierarchy node, that hierarchy is preselected. Any
@@ -1516,7 +1516,7 @@ namespace LorsaZo.Windows.Forms
 
                 if (vSetMemberSelectorForm.ShowDialog(this) == DialogResult.OK)
                 {
-                  this.CalculatedSetAdd(vSetMemberSelectorForm.SetName, vSetMemberSelectorForm.MDX, vSetMemberSelectorForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMemberSelector, vSetMemberSelectorForm.Configuration), pOnCube);
+                  this.CalculatedSetAdd(vSetMemberSelectorForm.SetName, vSetMemberSelectorForm.MDX, vSetMemberSelectorForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwSetMemberSelector, vSetMemberSelectorForm.Configuration), pOnCube);
                   return;
                 }
                 else if (vSetMemberSelectorForm.Back)
@@ -1524,12 +1524,12 @@ namespace LorsaZo.Windows.Forms
               }
               break;
 
-            case CalculatedMemberWizard.ctMDX:
+            case CalculatedMemberWizard.cmwCustomMDX:
               using (SetMDXForm vSetMDXForm = new SetMDXForm(this.EditorCubes, this.EditorDimensions, this.Measures, this.Sets, this.CalculatedSets, null, null, null, vCalculatedSetType, true))
               {
                 if (vSetMDXForm.ShowDialog(this) == DialogResult.OK)
                 {
-                  this.CalculatedSetAdd(vSetMDXForm.SetName, vSetMDXForm.MDX, vSetMDXForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMDX), pOnCube);
+                  this.CalculatedSetAdd(vSetMDXForm.SetName, vSetMDXForm.MDX, vSetMDXForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwCustomMDX), pOnCube);
                   return;
                 }
                 else if (vSetMDXForm.Back)
@@ -1718,7 +1718,7 @@ namespace LorsaZo.Windows.Forms
       // stored in the wizard state.
       foreach (OlapDimensionObjectBase vDimension in this.Dimensions.Values)
       {
-        if (vDimension.DimensionType == OlapDimensionTypeEnum.dtMeasure)
+        if (vDimension.DimensionType == OlapDimensionTypeEnum.Measure)
         {
           foreach (OlapHierarchyObjectBase vMeasureHierarchy in vDimension.Children.Values)
           {
@@ -1743,22 +1743,22 @@ namespace LorsaZo.Windows.Forms
         case QuickCalculationType.PrevPeriod :
           vMeaningfulName = FrameworkBase.Utils.ResourceUtils.StringGet("CalculatedMeasureParallelPeriodForm_MeasureName", this.ResourceAssembly);
           vFormatString   = "#,0.00";
-          vMDX            = CalculatedMemberUtils.MDXParallelPeriodGet(ParallelPeriodType.PrevPeriod, vHierarchyID, vCaption, vMemberID, 1);
-          vWizardState    = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureParallelPeriod, ParallelPeriodType.PrevPeriod, vHierarchyID, vCaption, vMemberID, 1);
+          vMDX            = CalculatedMemberUtils.MDXParallelPeriodGet(ParallelPeriodType.pptValue, vHierarchyID, vCaption, vMemberID, 1);
+          vWizardState    = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwParallelPeriod, ParallelPeriodType.pptValue, vHierarchyID, vCaption, vMemberID, 1);
           break;
 
         case QuickCalculationType.Growth :
           vMeaningfulName = FrameworkBase.Utils.ResourceUtils.StringGet("CalculatedMeasureParallelPeriodForm_MeasureNameGrowth", this.ResourceAssembly);
           vFormatString   = "#,0.00";
-          vMDX            = CalculatedMemberUtils.MDXParallelPeriodGet(ParallelPeriodType.Growth, vHierarchyID, vCaption, vMemberID, 1);
-          vWizardState    = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureParallelPeriod, ParallelPeriodType.Growth, vHierarchyID, vCaption, vMemberID, 1);
+          vMDX            = CalculatedMemberUtils.MDXParallelPeriodGet(ParallelPeriodType.pptGrowth, vHierarchyID, vCaption, vMemberID, 1);
+          vWizardState    = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwParallelPeriod, ParallelPeriodType.pptGrowth, vHierarchyID, vCaption, vMemberID, 1);
           break;
 
         case QuickCalculationType.PercentageChange :
           vMeaningfulName = FrameworkBase.Utils.ResourceUtils.StringGet("CalculatedMeasureParallelPeriodForm_MeasureNameGrowthPercent", this.ResourceAssembly);
           vFormatString   = "0.00%";
-          vMDX            = CalculatedMemberUtils.MDXParallelPeriodGet(ParallelPeriodType.PercentageChange, vHierarchyID, vCaption, vMemberID, 1);
-          vWizardState    = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureParallelPeriod, ParallelPeriodType.PercentageChange, vHierarchyID, vCaption, vMemberID, 1);
+          vMDX            = CalculatedMemberUtils.MDXParallelPeriodGet(ParallelPeriodType.pptGrowthPercent, vHierarchyID, vCaption, vMemberID, 1);
+          vWizardState    = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwParallelPeriod, ParallelPeriodType.pptGrowthPercent, vHierarchyID, vCaption, vMemberID, 1);
           break;
       }
       // The name becomes "<base measure caption> <localized suffix>". vHierarchyID serves both as
@@ -1779,10 +1779,10 @@ namespace LorsaZo.Windows.Forms
     /// </summary>
     public void SetEditPerform(DesignerCalculatedSetObject pCalculatedSet, Boolean pSetNameEnabled)
     {
-      Boolean vViewOnly = MideLia.IsAdminUser ? false : !(pCalculatedSet.SetType == OlapSetType.Set_ReportFixed);
+      Boolean vViewOnly = MideLia.IsAdminUser ? false : !(pCalculatedSet.SetType == OlapSetType.ostCalculatedSetUserReport);
       switch (pCalculatedSet.WizardState.WizardType)
       {
-        case CalculatedMemberWizard.ctMemberSelector:
+        case CalculatedMemberWizard.cmwSetMemberSelector:
           using (SetMemberSelectorForm vSetMemberSelectorForm = new SetMemberSelectorForm(this.EditorDimensions, this.Measures, this.CalculatedMembers, this.Properties, this.CalculatedSets, pCalculatedSet.UniqueID, pCalculatedSet.ID, pCalculatedSet.Hierarchy, pCalculatedSet.SetType, pCalculatedSet.WizardState.Configuration, false))
           {
             vSetMemberSelectorForm.SetName = pCalculatedSet.Caption;
@@ -1790,11 +1790,11 @@ namespace LorsaZo.Windows.Forms
             vSetMemberSelectorForm.ViewOnly = vViewOnly;
             vSetMemberSelectorForm.HierarchyEnabled = false;
             if (vSetMemberSelectorForm.ShowDialog(this) == DialogResult.OK && ! vViewOnly)
-                  this.CalculatedSetEdit(pCalculatedSet, vSetMemberSelectorForm.SetName, vSetMemberSelectorForm.MDX, vSetMemberSelectorForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMemberSelector, vSetMemberSelectorForm.Configuration));
+                  this.CalculatedSetEdit(pCalculatedSet, vSetMemberSelectorForm.SetName, vSetMemberSelectorForm.MDX, vSetMemberSelectorForm.Hierarchy, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwSetMemberSelector, vSetMemberSelectorForm.Configuration));
           }
           break;
 
-        case CalculatedMemberWizard.ctMDX:
+        case CalculatedMemberWizard.cmwCustomMDX:
           using (SetMDXForm vSetMDXForm = new SetMDXForm(this.EditorCubes, this.EditorDimensions, this.Measures, this.Sets, this.CalculatedSets, pCalculatedSet.UniqueID, pCalculatedSet.ID, pCalculatedSet.HierarchyObject, pCalculatedSet.SetType, false))
           {
             vSetMDXForm.SetName = pCalculatedSet.Caption;
@@ -2134,7 +2134,7 @@ namespace LorsaZo.Windows.Forms
               Boolean                  vIsReadOnly   = ! MideLia.IsAdminUser  && ! (vDesignerCalculationObject.MeasureType == OlapMeasureType.CalculatedMeasure_ReportFixed);
               switch (vWizard)
               {
-                case CalculatedMemberWizard.ctMeasureRelationship:
+                case CalculatedMemberWizard.cmwRelationship:
                   using (CalculatedMeasureRelationshipForm vCalculatedMeasureRelationshipForm = new CalculatedMeasureRelationshipForm(this.EditorDimensions, this.Measures, this.CalculatedMeasures, vDesignerCalculationObject.UniqueID, vDesignerCalculationObject.ID, vDesignerCalculationObject.MeasureType, false))
                   {
                     vCalculatedMeasureRelationshipForm.MemberName = vDesignerCalculationObject.Caption;
@@ -2142,9 +2142,9 @@ namespace LorsaZo.Windows.Forms
                     vCalculatedMeasureRelationshipForm.FormatString = vDesignerCalculationObject.FormatString;
                     vCalculatedMeasureRelationshipForm.SolveOrder = vDesignerCalculationObject.SolveOrder;
                     vCalculatedMeasureRelationshipForm.MeasureX = vSettings.MeasureX;
-                    if (vSettings.RelationshipType == RelationshipType.OverType)
+                    if (vSettings.RelationshipType == RelationshipType.rtRatioOfSumOver)
                       vCalculatedMeasureRelationshipForm.OverType = vSettings.OverType;
-                    else if (vSettings.RelationshipType == RelationshipType.ChildOf)
+                    else if (vSettings.RelationshipType == RelationshipType.rtRatioOfParentMember)
                       vCalculatedMeasureRelationshipForm.Hierarchy = vSettings.Hierarchy;
                     else
                       vCalculatedMeasureRelationshipForm.MeasureY = vSettings.MeasureY;
@@ -2152,16 +2152,16 @@ namespace LorsaZo.Windows.Forms
 
                     if (vCalculatedMeasureRelationshipForm.ShowDialog(this) == DialogResult.OK && ! vIsReadOnly)
                     {
-                      vSettings = vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.OverType
-                                    ? new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.OverType)
-                                    : new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.ChildOf ? vCalculatedMeasureRelationshipForm.Hierarchy : vCalculatedMeasureRelationshipForm.MeasureY);
+                      vSettings = vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.rtRatioOfSumOver
+                                    ? new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.OverType)
+                                    : new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.rtRatioOfParentMember ? vCalculatedMeasureRelationshipForm.Hierarchy : vCalculatedMeasureRelationshipForm.MeasureY);
 
                       this.CalculatedMeasureEdit(vDesignerCalculationObject, vCalculatedMeasureRelationshipForm.MemberName, vCalculatedMeasureRelationshipForm.FormatString, vCalculatedMeasureRelationshipForm.MDX, vCalculatedMeasureRelationshipForm.SolveOrder, vSettings);
                     }
                   }
                   break;
 
-                case CalculatedMemberWizard.ctMeasureParallelPeriod:
+                case CalculatedMemberWizard.cmwParallelPeriod:
                   using (CalculatedMeasureParallelPeriodForm vCalculatedMeasureParallelPeriodForm = new CalculatedMeasureParallelPeriodForm(this.EditorDimensions, this.Measures, this.CalculatedMeasures, vDesignerCalculationObject.UniqueID, vDesignerCalculationObject.ID, vDesignerCalculationObject.MeasureType, false))
                   {
                     vCalculatedMeasureParallelPeriodForm.MemberName         = vDesignerCalculationObject.Caption;
@@ -2176,21 +2176,21 @@ namespace LorsaZo.Windows.Forms
 
                     if (vCalculatedMeasureParallelPeriodForm.ShowDialog(this) == DialogResult.OK && ! vIsReadOnly)
                     {
-                      vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureParallelPeriod, vCalculatedMeasureParallelPeriodForm.ParallelPeriodType, vCalculatedMeasureParallelPeriodForm.BaseMeasure, vCalculatedMeasureParallelPeriodForm.TimeHierarchy, vCalculatedMeasureParallelPeriodForm.Level, vCalculatedMeasureParallelPeriodForm.Periods);
+                      vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwParallelPeriod, vCalculatedMeasureParallelPeriodForm.ParallelPeriodType, vCalculatedMeasureParallelPeriodForm.BaseMeasure, vCalculatedMeasureParallelPeriodForm.TimeHierarchy, vCalculatedMeasureParallelPeriodForm.Level, vCalculatedMeasureParallelPeriodForm.Periods);
                       this.CalculatedMeasureEdit(vDesignerCalculationObject, vCalculatedMeasureParallelPeriodForm.MemberName, vCalculatedMeasureParallelPeriodForm.FormatString, vCalculatedMeasureParallelPeriodForm.MDX, vCalculatedMeasureParallelPeriodForm.SolveOrder, vSettings);
                     }
                   }
                   break;
 
-                case CalculatedMemberWizard.ctMeasureGrowth:
-                case CalculatedMemberWizard.ctMeasureTimeBetween:
-                case CalculatedMemberWizard.ctMeasureMovingAverage:
+                case CalculatedMemberWizard.cmwGrowth:
+                case CalculatedMemberWizard.cmwRolling:
+                case CalculatedMemberWizard.cmwPeriodToDate:
                   using (CalculatedMeasureTimeSeriesForm vCalculatedMeasureTimeSeriesForm = new CalculatedMeasureTimeSeriesForm(vWizard, this.EditorDimensions, this.Measures, this.CalculatedMeasures, vDesignerCalculationObject.UniqueID, vDesignerCalculationObject.ID, vDesignerCalculationObject.MeasureType, false))
                   {
                     vCalculatedMeasureTimeSeriesForm.MemberName = vDesignerCalculationObject.Caption;
                     vCalculatedMeasureTimeSeriesForm.FormatString = vDesignerCalculationObject.FormatString;
                     vCalculatedMeasureTimeSeriesForm.SolveOrder = vDesignerCalculationObject.SolveOrder;
-                    if (vWizard == CalculatedMemberWizard.ctMeasureGrowth)
+                    if (vWizard == CalculatedMemberWizard.cmwGrowth)
                       vCalculatedMeasureTimeSeriesForm.GrowthType = vSettings.GrowthType;
                     else
                       vCalculatedMeasureTimeSeriesForm.OperationType = vSettings.OperationType;
@@ -2198,9 +2198,9 @@ namespace LorsaZo.Windows.Forms
                     vCalculatedMeasureTimeSeriesForm.TimeHierarchy = vSettings.Hierarchy;
                     vCalculatedMeasureTimeSeriesForm.BaseMeasure = vSettings.Measure;
 
-                    if (vWizard == CalculatedMemberWizard.ctMeasureTimeBetween)
+                    if (vWizard == CalculatedMemberWizard.cmwRolling)
                       vCalculatedMeasureTimeSeriesForm.Periods = vSettings.Periods;
-                    else if (vWizard == CalculatedMemberWizard.ctMeasureMovingAverage)
+                    else if (vWizard == CalculatedMemberWizard.cmwPeriodToDate)
                       vCalculatedMeasureTimeSeriesForm.Level = vSettings.Level;
                     vCalculatedMeasureTimeSeriesForm.ViewOnly = vIsReadOnly;
 
@@ -2208,16 +2208,16 @@ namespace LorsaZo.Windows.Forms
                     {
                       switch (vWizard)
                       {
-                        case CalculatedMemberWizard.ctMeasureGrowth:
-                          vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureGrowth, vCalculatedMeasureTimeSeriesForm.GrowthType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure);
+                        case CalculatedMemberWizard.cmwGrowth:
+                          vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwGrowth, vCalculatedMeasureTimeSeriesForm.GrowthType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure);
                           break;
 
-                        case CalculatedMemberWizard.ctMeasureTimeBetween:
-                          vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureTimeBetween, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Periods);
+                        case CalculatedMemberWizard.cmwRolling:
+                          vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRolling, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Periods);
                           break;
 
-                        case CalculatedMemberWizard.ctMeasureMovingAverage:
-                          vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureMovingAverage, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Level);
+                        case CalculatedMemberWizard.cmwPeriodToDate:
+                          vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwPeriodToDate, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Level);
                           break;
                       }
 
@@ -2226,7 +2226,7 @@ namespace LorsaZo.Windows.Forms
                   }
                   break;
 
-                case CalculatedMemberWizard.ctMDX:
+                case CalculatedMemberWizard.cmwCustomMDX:
                   using (MemberEditForm vMemberEditForm = new MemberEditForm(this._vAccessInfo, this._vCube, this.EditorCubes, this.Measures, this.EditorDimensions, this.Sets, vDesignerCalculationObject.UniqueID, vDesignerCalculationObject.ID, this.CalculatedMeasures, vDesignerCalculationObject.MeasureType, false))
                   {
                     vMemberEditForm.MemberName = vDesignerCalculationObject.Caption;
@@ -2263,7 +2263,7 @@ namespace LorsaZo.Windows.Forms
               OlapMeasureType          vCalculatedMeasureType = ! MideLia.IsAdminUser ? OlapMeasureType.CalculatedMeasure_ReportFixed
                                                                              : vOnCube ? OlapMeasureType.CalculatedMeasure_CubeMoveable
                                                                                        : OlapMeasureType.CalculatedMeasure_CubeFixed;
-              CalculatedMemberWizard   vDefaultWizard        = CalculatedMemberWizard.ctMeasureRelationship;
+              CalculatedMemberWizard   vDefaultWizard        = CalculatedMemberWizard.cmwRelationship;
 
               // Wizard loop. The chooser opens with the last pick preselected. Cancelling the
               // chooser returns null. Back in a wizard form returns to the chooser, OK adds the
@@ -2288,22 +2288,22 @@ namespace LorsaZo.Windows.Forms
                 {
                   switch (vDefaultWizard)
                   {
-                    case CalculatedMemberWizard.ctMeasureRelationship:
+                    case CalculatedMemberWizard.cmwRelationship:
                       using (CalculatedMeasureRelationshipForm vCalculatedMeasureRelationshipForm = new CalculatedMeasureRelationshipForm(this.EditorDimensions, this.Measures, this.CalculatedMeasures, null, null, vCalculatedMeasureType, true))
                       {
                         if (vMeasure != null)
                           vCalculatedMeasureRelationshipForm.MeasureX = vMeasure.ID;
 
                         if (vCalculatedMeasureRelationshipForm.ShowDialog(this) == DialogResult.OK)
-                          this.CalculatedMeasureAdd(vCalculatedMeasureRelationshipForm.MemberName, vCalculatedMeasureRelationshipForm.FormatString, vCalculatedMeasureRelationshipForm.MDX, vCalculatedMeasureRelationshipForm.SolveOrder, vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.OverType
-                                                                                    ? new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.OverType)
-                                                                                    : new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.ChildOf ? vCalculatedMeasureRelationshipForm.Hierarchy : vCalculatedMeasureRelationshipForm.MeasureY), vOnCube);
+                          this.CalculatedMeasureAdd(vCalculatedMeasureRelationshipForm.MemberName, vCalculatedMeasureRelationshipForm.FormatString, vCalculatedMeasureRelationshipForm.MDX, vCalculatedMeasureRelationshipForm.SolveOrder, vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.rtRatioOfSumOver
+                                                                                    ? new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.OverType)
+                                                                                    : new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRelationship, vCalculatedMeasureRelationshipForm.RelationshipType, vCalculatedMeasureRelationshipForm.MeasureX, vCalculatedMeasureRelationshipForm.RelationshipType == RelationshipType.rtRatioOfParentMember ? vCalculatedMeasureRelationshipForm.Hierarchy : vCalculatedMeasureRelationshipForm.MeasureY), vOnCube);
                         else if (vCalculatedMeasureRelationshipForm.Back)
                           continue;
                       }
                       break;
 
-                    case CalculatedMemberWizard.ctMeasureParallelPeriod:
+                    case CalculatedMemberWizard.cmwParallelPeriod:
                       using (CalculatedMeasureParallelPeriodForm vCalculatedMeasureParallelPeriodForm = new CalculatedMeasureParallelPeriodForm(this.EditorDimensions, this.Measures, this.CalculatedMeasures, null, null, vCalculatedMeasureType, true))
                       {
                         if (vMeasure != null)
@@ -2311,7 +2311,7 @@ namespace LorsaZo.Windows.Forms
 
                         if (vCalculatedMeasureParallelPeriodForm.ShowDialog(this) == DialogResult.OK)
                         {
-                          CalculatedMemberWizardSettings vWizardState = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureParallelPeriod, vCalculatedMeasureParallelPeriodForm.ParallelPeriodType, vCalculatedMeasureParallelPeriodForm.BaseMeasure, vCalculatedMeasureParallelPeriodForm.TimeHierarchy, vCalculatedMeasureParallelPeriodForm.Level, vCalculatedMeasureParallelPeriodForm.Periods);
+                          CalculatedMemberWizardSettings vWizardState = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwParallelPeriod, vCalculatedMeasureParallelPeriodForm.ParallelPeriodType, vCalculatedMeasureParallelPeriodForm.BaseMeasure, vCalculatedMeasureParallelPeriodForm.TimeHierarchy, vCalculatedMeasureParallelPeriodForm.Level, vCalculatedMeasureParallelPeriodForm.Periods);
                           this.CalculatedMeasureAdd(vCalculatedMeasureParallelPeriodForm.MemberName, vCalculatedMeasureParallelPeriodForm.FormatString, vCalculatedMeasureParallelPeriodForm.MDX, vCalculatedMeasureParallelPeriodForm.SolveOrder, vWizardState, vOnCube);
                         }
                         else if (vCalculatedMeasureParallelPeriodForm.Back)
@@ -2319,9 +2319,9 @@ namespace LorsaZo.Windows.Forms
                       }
                       break;
 
-                    case CalculatedMemberWizard.ctMeasureGrowth:
-                    case CalculatedMemberWizard.ctMeasureTimeBetween:
-                    case CalculatedMemberWizard.ctMeasureMovingAverage:
+                    case CalculatedMemberWizard.cmwGrowth:
+                    case CalculatedMemberWizard.cmwRolling:
+                    case CalculatedMemberWizard.cmwPeriodToDate:
                       using (CalculatedMeasureTimeSeriesForm vCalculatedMeasureTimeSeriesForm = new CalculatedMeasureTimeSeriesForm(vDefaultWizard, this.EditorDimensions, this.Measures, this.CalculatedMeasures, null, null, vCalculatedMeasureType, true))
                       {
                         if (vMeasure != null)
@@ -2332,16 +2332,16 @@ namespace LorsaZo.Windows.Forms
                           CalculatedMemberWizardSettings vWizardState = null;
                           switch (vDefaultWizard)
                           {
-                            case CalculatedMemberWizard.ctMeasureGrowth:
-                              vWizardState = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureGrowth, vCalculatedMeasureTimeSeriesForm.GrowthType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure);
+                            case CalculatedMemberWizard.cmwGrowth:
+                              vWizardState = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwGrowth, vCalculatedMeasureTimeSeriesForm.GrowthType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure);
                               break;
 
-                            case CalculatedMemberWizard.ctMeasureTimeBetween:
-                              vWizardState = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureTimeBetween, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Periods);
+                            case CalculatedMemberWizard.cmwRolling:
+                              vWizardState = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwRolling, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Periods);
                               break;
 
-                            case CalculatedMemberWizard.ctMeasureMovingAverage:
-                              vWizardState = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMeasureMovingAverage, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Level);
+                            case CalculatedMemberWizard.cmwPeriodToDate:
+                              vWizardState = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwPeriodToDate, vCalculatedMeasureTimeSeriesForm.OperationType, vCalculatedMeasureTimeSeriesForm.TimeHierarchy, vCalculatedMeasureTimeSeriesForm.BaseMeasure, vCalculatedMeasureTimeSeriesForm.Level);
                               break;
                           }
                           this.CalculatedMeasureAdd(vCalculatedMeasureTimeSeriesForm.MemberName, vCalculatedMeasureTimeSeriesForm.FormatString, vCalculatedMeasureTimeSeriesForm.MDX, vCalculatedMeasureTimeSeriesForm.SolveOrder, vWizardState, vOnCube);
@@ -2351,11 +2351,11 @@ namespace LorsaZo.Windows.Forms
                       }
                       break;
 
-                    case CalculatedMemberWizard.ctMDX:
+                    case CalculatedMemberWizard.cmwCustomMDX:
                       using (MemberEditForm vMemberEditForm = new MemberEditForm(this._vAccessInfo, this._vCube, this.EditorCubes, this.Measures, this.EditorDimensions, this.Sets, null, null, this.CalculatedMeasures, vCalculatedMeasureType, true))
                       {
                         if (vMemberEditForm.ShowDialog(this) == DialogResult.OK)
-                          this.CalculatedMeasureAdd(vMemberEditForm.MemberName, vMemberEditForm.FormatString, vMemberEditForm.MDX, vMemberEditForm.SolveOrder, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMDX), vOnCube);
+                          this.CalculatedMeasureAdd(vMemberEditForm.MemberName, vMemberEditForm.FormatString, vMemberEditForm.MDX, vMemberEditForm.SolveOrder, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwCustomMDX), vOnCube);
                         else if (vMemberEditForm.Back)
                           continue;
                       }
@@ -2467,11 +2467,11 @@ namespace LorsaZo.Windows.Forms
               CalculatedMemberWizardSettings vSettings = vCalculatedMember.WizardState;
               CalculatedMemberWizard vWizard = vSettings.WizardType;
               // Same read-only rule as measures: non-admins may only change ReportFixed members.
-              Boolean vIsReadOnly = !MideLia.IsAdminUser && !(vCalculatedMember.MemberType == OlapMemberTypeEnum.Member_ReportFixed);
+              Boolean vIsReadOnly = !MideLia.IsAdminUser && !(vCalculatedMember.MemberType == OlapMemberTypeEnum.CalculatedMemberUserReport);
 
               switch (vWizard)
               {
-                case CalculatedMemberWizard.ctMemberOverSet:
+                case CalculatedMemberWizard.cmwFunctionOverSet:
                   using (CalculatedMemberFunctionOverSetForm vCalculatedMemberFunctionOverSetForm = new CalculatedMemberFunctionOverSetForm(this.EditorDimensions, this.Measures, this.AllCalculatedMembers, this.CalculatedMembers, vSettings.SelectionKind, vSettings.Set, this.LevelDictionaryLevelCount, vCalculatedMember.UniqueID, vCalculatedMember.ID, vCalculatedMember.MemberType, false))
                   {
                     vCalculatedMemberFunctionOverSetForm.MemberName = vCalculatedMember.Caption;
@@ -2486,14 +2486,14 @@ namespace LorsaZo.Windows.Forms
 
                     if (vCalculatedMemberFunctionOverSetForm.ShowDialog(this) == DialogResult.OK && !vIsReadOnly)
                     {
-                      vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMemberOverSet, vCalculatedMemberFunctionOverSetForm.Function, vCalculatedMemberFunctionOverSetForm.Measure, vCalculatedMemberFunctionOverSetForm.SelectionKind, vCalculatedMemberFunctionOverSetForm.Set);
+                      vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwFunctionOverSet, vCalculatedMemberFunctionOverSetForm.Function, vCalculatedMemberFunctionOverSetForm.Measure, vCalculatedMemberFunctionOverSetForm.SelectionKind, vCalculatedMemberFunctionOverSetForm.Set);
                       this.CalculatedMemberEdit(vCalculatedMember, vCalculatedMemberFunctionOverSetForm.MemberName, vCalculatedMemberFunctionOverSetForm.FormatString, vCalculatedMemberFunctionOverSetForm.MDX, vCalculatedMemberFunctionOverSetForm.SolveOrder, vSettings, vCalculatedMemberFunctionOverSetForm.ParentHierarchy, vCalculatedMemberFunctionOverSetForm.Level, vCalculatedMemberFunctionOverSetForm.ParentMember, vCalculatedMemberFunctionOverSetForm.Parents);
                       vState.Second = true;
                     }
                   }
                   break;
 
-                case CalculatedMemberWizard.ctMDX:
+                case CalculatedMemberWizard.cmwCustomMDX:
                   using (MemberEditForm vMemberEditForm = new MemberEditForm(this._vAccessInfo, this._vCube, this.EditorCubes, this.Measures, this.EditorDimensions, this.Sets, vCalculatedMember.UniqueID, vCalculatedMember.ID, false, true, this.AllCalculatedMembers, this.LevelDictionaryLevelCount, vCalculatedMember.MemberType)) 
                   {
                     vMemberEditForm.MemberName = vCalculatedMember.Caption;
@@ -2532,10 +2532,10 @@ namespace LorsaZo.Windows.Forms
               // Second locks that preset, and Third is set to true once a member is added.
               String                vUniqueParentID      = ((Triplet<String, Boolean, Object>) pState).First;
               Boolean               vInvisibleOnClient   = ((Triplet<String, Boolean, Object>) pState).Second;
-              OlapMemberTypeEnum    vCalculatedMemberType = ! MideLia.IsAdminUser ? OlapMemberTypeEnum.Member_ReportFixed
-                                                                          : vOnCube ? OlapMemberTypeEnum.Member_CubeMoveable
-                                                                                    : OlapMemberTypeEnum.Member_CubeFixed;
-              CalculatedMemberWizard vDefaultWizard = CalculatedMemberWizard.ctMemberOverSet;
+              OlapMemberTypeEnum    vCalculatedMemberType = ! MideLia.IsAdminUser ? OlapMemberTypeEnum.CalculatedMemberUserReport
+                                                                          : vOnCube ? OlapMemberTypeEnum.CalculatedMemberAdminCube
+                                                                                    : OlapMemberTypeEnum.CalculatedMemberAdminReport;
+              CalculatedMemberWizard vDefaultWizard = CalculatedMemberWizard.cmwFunctionOverSet;
 
               while (true)
               {
@@ -2555,8 +2555,8 @@ namespace LorsaZo.Windows.Forms
                 {
                   switch (vDefaultWizard)
                   {
-                    case CalculatedMemberWizard.ctMemberOverSet:
-                      using (var vCalculatedMemberFunctionOverSetForm = new CalculatedMemberFunctionOverSetForm(this.EditorDimensions, this.Measures, this.AllCalculatedMembers, this.CalculatedMembers, SelectionKindEnum.All, null, this.LevelDictionaryLevelCount, null, null, vCalculatedMemberType, true))
+                    case CalculatedMemberWizard.cmwFunctionOverSet:
+                      using (var vCalculatedMemberFunctionOverSetForm = new CalculatedMemberFunctionOverSetForm(this.EditorDimensions, this.Measures, this.AllCalculatedMembers, this.CalculatedMembers, SelectionKindEnum.skTree, null, this.LevelDictionaryLevelCount, null, null, vCalculatedMemberType, true))
                       {
                         if (String.IsNullOrEmpty(vUniqueParentID) == false)
                         {
@@ -2569,7 +2569,7 @@ namespace LorsaZo.Windows.Forms
                     
                         if (vCalculatedMemberFunctionOverSetForm.ShowDialog(this) == DialogResult.OK)
                         {
-                          CalculatedMemberWizardSettings vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMemberOverSet, vCalculatedMemberFunctionOverSetForm.Function, vCalculatedMemberFunctionOverSetForm.Measure, vCalculatedMemberFunctionOverSetForm.SelectionKind, vCalculatedMemberFunctionOverSetForm.Set);
+                          CalculatedMemberWizardSettings vSettings = new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwFunctionOverSet, vCalculatedMemberFunctionOverSetForm.Function, vCalculatedMemberFunctionOverSetForm.Measure, vCalculatedMemberFunctionOverSetForm.SelectionKind, vCalculatedMemberFunctionOverSetForm.Set);
                           // The caller learns of the new member through Third, which is set after
                           // the add succeeds.
                           this.CalculatedMemberAdd(vCalculatedMemberFunctionOverSetForm.MemberName, vCalculatedMemberFunctionOverSetForm.FormatString, vCalculatedMemberFunctionOverSetForm.MDX, vCalculatedMemberFunctionOverSetForm.SolveOrder, vSettings, vCalculatedMemberFunctionOverSetForm.ParentHierarchy, vCalculatedMemberFunctionOverSetForm.Level, vCalculatedMemberFunctionOverSetForm.ParentMember, vCalculatedMemberFunctionOverSetForm.Parents, vOnCube);
@@ -2581,7 +2581,7 @@ namespace LorsaZo.Windows.Forms
                       }
                       break;
 
-                    case CalculatedMemberWizard.ctMDX:
+                    case CalculatedMemberWizard.cmwCustomMDX:
                       using (MemberEditForm vMemberEditForm = new MemberEditForm(this._vAccessInfo, this._vCube, this.EditorCubes, this.Measures, this.EditorDimensions, this.Sets, null, null, true, true, this.AllCalculatedMembers, this.LevelDictionaryLevelCount, vCalculatedMemberType))
                       {
                         if (String.IsNullOrEmpty(vUniqueParentID) == false)
@@ -2593,7 +2593,7 @@ namespace LorsaZo.Windows.Forms
 
                         if (vMemberEditForm.ShowDialog(this) == DialogResult.OK)
                         {
-                          this.CalculatedMemberAdd(vMemberEditForm.MemberName, vMemberEditForm.FormatString, vMemberEditForm.MDX, vMemberEditForm.SolveOrder, new CalculatedMemberWizardSettings(CalculatedMemberWizard.ctMDX), vMemberEditForm.ParentHierarchy, vMemberEditForm.Level, vMemberEditForm.ParentMember, vMemberEditForm.Parents, vOnCube);
+                          this.CalculatedMemberAdd(vMemberEditForm.MemberName, vMemberEditForm.FormatString, vMemberEditForm.MDX, vMemberEditForm.SolveOrder, new CalculatedMemberWizardSettings(CalculatedMemberWizard.cmwCustomMDX), vMemberEditForm.ParentHierarchy, vMemberEditForm.Level, vMemberEditForm.ParentMember, vMemberEditForm.Parents, vOnCube);
 
                           ((Triplet<String, Boolean, Object>)pState).Third = true;
                         }

@@ -196,7 +196,7 @@ namespace LorsaZo.Windows.Forms
       member.LevelNumber = LevelNumberGet(aParentHierarchy, aLevel);
       member.ParentMember = aParentMember;
 
-      member.MemberType = aIsCustom ? OlapMemberTypeEnum.CalculatedCustom : aCubeID == int.MinValue ? OlapMemberTypeEnum.CalculatedShared : OlapMemberTypeEnum.CalculatedCube; 
+      member.MemberType = aIsCustom ? OlapMemberTypeEnum.CalculatedMemberUserReport : aCubeID == int.MinValue ? OlapMemberTypeEnum.CalculatedMemberAdminReport : OlapMemberTypeEnum.CalculatedMemberAdminCube; 
       
       return member;
     }
@@ -231,7 +231,7 @@ namespace LorsaZo.Windows.Forms
       if (set.HierarchyObject == null)
         throw new ExceptionFramework("SetNewGet() - set.HierarchyObject == null", ExceptionKind.Error);
       set.DisplayFolder = "CalculatedSets"; 
-      set.SetType = aIsCustom ? OlapSetType.CalculatedCustom : aCubeID == int.MinValue ? OlapSetType.CalculatedShared : OlapSetType.CalculatedCube; 
+      set.SetType = aIsCustom ? OlapSetType.ostCalculatedSetUserReport : aCubeID == int.MinValue ? OlapSetType.ostCalculatedSetAdminReport : OlapSetType.ostCalculatedSetAdminCube; 
       return set;
     }
     /// <summary>

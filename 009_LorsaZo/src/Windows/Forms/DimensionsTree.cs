@@ -283,13 +283,13 @@ namespace LorsaZo.Windows.Forms
                 Actions.Visible(ACTION_MEMBER_EDIT, true);
                 // Admin users and predefined members get Edit. Everyone else gets the read-only
                 // View caption, and delete is disabled by the same rule.
-                String l_StringID = MideLia.IsAdminUser || l_Member.MemberType == OlapMemberTypeEnum.Predefined
+                String l_StringID = MideLia.IsAdminUser || l_Member.MemberType == OlapMemberTypeEnum.CalculatedMemberUserReport
                   ? DimensionsTree_PopUpMenu_Edit : DimensionsTree_PopUpMenu_View;
                 ButtEdit.Caption = ResourceUtils.StringGet(l_StringID, ResourceAssembly);
                 // The tag keeps the resource ID, so the current caption mode can be read back.
                 ButtEdit.Tag     = l_StringID;
                 Actions.Visible(ACTION_MEMBER_DELETE, true);
-                Actions.Enable(ACTION_MEMBER_DELETE, MideLia.IsAdminUser || l_Member.MemberType == OlapMemberTypeEnum.Predefined);
+                Actions.Enable(ACTION_MEMBER_DELETE, MideLia.IsAdminUser || l_Member.MemberType == OlapMemberTypeEnum.CalculatedMemberUserReport);
                 // Only one move direction is shown: the one away from where the member currently
                 // lives.
                 Actions.Visible(ACTION_MEMBER_MOVE_TO_CUBE, !l_Member.IsOnCube);

@@ -38,14 +38,14 @@ namespace LorsaZo.Windows.Forms
         fState.InitParams = aParams;
 
     // Add pages...
-        fWizardForm.PageAdd(new StepStart(), PageType.First);
-        fWizardForm.PageAdd(new StepDimensions(), PageType.General);
-        fWizardForm.PageAdd(new StepMeasures(), PageType.General);
-        fWizardForm.PageAdd(new StepSlice(), PageType.General);
-        fWizardForm.PageAdd(new StepScripts(), PageType.General);
-        fWizardForm.PageAdd(new StepGenerate(aOnlyGeneration), PageType.General);
-        fWizardForm.PageAdd(new StepReport(), PageType.General);
-        fWizardForm.PageAdd(new StepSaveSchema(), PageType.End);
+        fWizardForm.PageAdd(new StepStart(), PageType.ptStart);
+        fWizardForm.PageAdd(new StepDimensions(), PageType.ptNormal);
+        fWizardForm.PageAdd(new StepMeasures(), PageType.ptNormal);
+        fWizardForm.PageAdd(new StepSlice(), PageType.ptNormal);
+        fWizardForm.PageAdd(new StepScripts(), PageType.ptNormal);
+        fWizardForm.PageAdd(new StepGenerate(aOnlyGeneration), PageType.ptNormal);
+        fWizardForm.PageAdd(new StepReport(), PageType.ptNormal);
+        fWizardForm.PageAdd(new StepSaveSchema(), PageType.ptFinish);
 
         return fWizardForm;
     }

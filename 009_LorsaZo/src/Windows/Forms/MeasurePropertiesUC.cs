@@ -106,7 +106,7 @@ namespace LorsaZo.Windows.Forms
                 {
                     _atcMain.TabPages.Add(_atpChart);
                 }
-                _atcMain.ShowTabHeader = TabHeaderShow.Auto;
+                _atcMain.ShowTabHeader = TabHeaderShow.Default;
             }
         }
 
@@ -146,7 +146,7 @@ namespace LorsaZo.Windows.Forms
                     ChartTypeShow(null);
                     // Dropping the override counts as a change only when the measure is drawn,
                     // that is when its pane is not None.
-                    aChartTypeChanged = chartPane != OlapChartPane.None;
+                    aChartTypeChanged = chartPane != OlapChartPane.ocpNotShow;
                 }
                 else
                 {
@@ -244,7 +244,7 @@ namespace LorsaZo.Windows.Forms
             // A null pane selection still allows the override. Only the None pane disables it,
             // because nothing is drawn there.
             _aceOverrideType.Enabled = _alPane.Enabled
-                && (_acbPane.SelectedValue == null || (OlapChartPane)_acbPane.SelectedValue != OlapChartPane.None);
+                && (_acbPane.SelectedValue == null || (OlapChartPane)_acbPane.SelectedValue != OlapChartPane.ocpNotShow);
             _ddbType.Enabled = _aceOverrideType.Enabled && _aceOverrideType.Checked;
         }
 
@@ -324,15 +324,15 @@ namespace LorsaZo.Windows.Forms
                 GalleryItem fullStackedBar3DItem = null;
                 foreach (GalleryItem item in groups[1].Items)
                 {
-                    if ((OlapChartType)item.Tag == OlapChartType.Bar3D)
+                    if ((OlapChartType)item.Tag == OlapChartType.octBar3D)
                     {
                         bar3DItem = item;
                     }
-                    if ((OlapChartType)item.Tag == OlapChartType.StackedBar3D)
+                    if ((OlapChartType)item.Tag == OlapChartType.octStackedBar3D)
                     {
                         stackedBar3DItem = item;
                     }
-                    if ((OlapChartType)item.Tag == OlapChartType.FullStackedBar3D)
+                    if ((OlapChartType)item.Tag == OlapChartType.octFullStackedBar3D)
                     {
                         fullStackedBar3DItem = item;
                     }
@@ -398,15 +398,15 @@ namespace LorsaZo.Windows.Forms
                 GalleryItem fullStackedBar3DItem = null;
                 foreach (GalleryItem item in group3D.Items)
                 {
-                    if ((OlapChartType)item.Tag == OlapChartType.Bar3D)
+                    if ((OlapChartType)item.Tag == OlapChartType.octBar3D)
                     {
                         bar3DItem = item;
                     }
-                    if ((OlapChartType)item.Tag == OlapChartType.StackedBar3D)
+                    if ((OlapChartType)item.Tag == OlapChartType.octStackedBar3D)
                     {
                         stackedBar3DItem = item;
                     }
-                    if ((OlapChartType)item.Tag == OlapChartType.FullStackedBar3D)
+                    if ((OlapChartType)item.Tag == OlapChartType.octFullStackedBar3D)
                     {
                         fullStackedBar3DItem = item;
                     }

@@ -35,7 +35,7 @@ namespace LorsaZo.Windows.Forms
 		{
 			// Matches the DefaultValue(true) declared on CanCalculations.
 			_CanCalculations = true;
-			TreeType = OlapTreeType.Measures;
+			TreeType = OlapTreeType.ottMeasures;
 		}
 
         private PopupMenu MenuCreate()
@@ -46,7 +46,7 @@ namespace LorsaZo.Windows.Forms
             {
                 _Menu = new PopupMenu(BarManager);
 
-                bool isAssortment = (MideLia.ModuleType == ModuleType.Assortment) && MideLia.IsAdminUser;
+                bool isAssortment = (MideLia.ModuleType == ModuleType.mtAdmin) && MideLia.IsAdminUser;
 
                 //Nuovo...
                 _Menu.AddItem(MenuItemGet(ACTION_MEASURE_NEW_ON_REPORT, isAssortment ? "MeasuresTree_PopUpMenu_NewOnReport" : "MeasuresTree_PopUpMenu_New"));

@@ -103,8 +103,8 @@ namespace LorsaZo.Windows.Forms
             _apButtons.DataBind();
             // OK and Close stay disabled while loading. OnShown re-enables Close, and OK then
             // follows the selector's EventSaveEnable.
-            _apButtons.Actions.Enable(FixedCommand.OK, false);
-            _apButtons.Actions.Enable(FixedCommand.Close, false);
+            _apButtons.Actions.Enable(FixedCommand.Save, false);
+            _apButtons.Actions.Enable(FixedCommand.Cancel, false);
 
             AcceptButton = _apButtons.AcceptButton;
             CancelButton = _apButtons.CancelButton;
@@ -122,7 +122,7 @@ namespace LorsaZo.Windows.Forms
 
         private void _ucMemberSelector_EventSaveEnable(object aSender, EventArgsSaveEnable aEventArgs)
         {
-            _apButtons.Actions.Enable(FixedCommand.OK, aEventArgs.SaveEnable);
+            _apButtons.Actions.Enable(FixedCommand.Save, aEventArgs.SaveEnable);
         }
 
         protected override void OnLocationChanged(EventArgs aEventArgs)
@@ -176,7 +176,7 @@ namespace LorsaZo.Windows.Forms
             {
                 base.CursorRestore();
                 // Runs whether or not loading succeeded.
-                _apButtons.Actions.Enable(FixedCommand.Close, true);
+                _apButtons.Actions.Enable(FixedCommand.Cancel, true);
             }
         }
         #endregion//overriden
@@ -214,7 +214,7 @@ namespace LorsaZo.Windows.Forms
             this._apButtons.TabIndex = 10;
             this._apButtons.EventButtonClick += delegate(FormsFramework.Common.EventArguments.EventArgsCustomButtonClick aEventArgs)
             {
-                if (aEventArgs.CommandKey.Equals(FixedCommand.OK))
+                if (aEventArgs.CommandKey.Equals(FixedCommand.Save))
                 {
                     if (!_ucMemberSelector.DataValidityCheck()) return null;
                     if (!this._ucMemberSelector.CanClose()) return null;

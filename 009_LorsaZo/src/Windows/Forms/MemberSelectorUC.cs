@@ -412,7 +412,7 @@ namespace LorsaZo.Windows.Forms
     /// </summary>
     private string Key()
      {
-      if ((fHierarchyDefinition.ConnectionInfo.ServerVersion == ASServerVersion.Version2000) || (fHierarchyDefinition.ConnectionInfo.ServerVersion == ASServerVersion.Version2012Tabular))
+      if ((fHierarchyDefinition.ConnectionInfo.ServerVersion == ASServerVersion.as2000) || (fHierarchyDefinition.ConnectionInfo.ServerVersion == ASServerVersion.Version2012Tabular))
        return "Key";
       else
        return "Key0";
@@ -423,11 +423,11 @@ namespace LorsaZo.Windows.Forms
       switch (rgKind.SelectedIndex)
        {
         case (0) :
-         HiearchyMembersShow(HierarchySelectionKindEnum.KeyRange);
+         HiearchyMembersShow(HierarchySelectionKindEnum.skKeyRange);
         break;
 
         default :
-         HiearchyMembersShow(HierarchySelectionKindEnum.Selection);
+         HiearchyMembersShow(HierarchySelectionKindEnum.skTree);
         break;
        }
      }
@@ -455,7 +455,7 @@ namespace LorsaZo.Windows.Forms
      {
       switch (aHierarchySelectionKind)
        {
-        case (HierarchySelectionKindEnum.KeyRange) :
+        case (HierarchySelectionKindEnum.skKeyRange) :
          // Remembers whether the search panel was open, so switching back to tree selection
          // reopens it.
          fIsHovered = _ucSearch.Visible;
@@ -469,7 +469,7 @@ namespace LorsaZo.Windows.Forms
          pnlOfflineMode.Visible = ceOfflineMode.Enabled = false;
         break;
 
-        case (HierarchySelectionKindEnum.Selection) :
+        case (HierarchySelectionKindEnum.skTree) :
          SearchPanelVisibilityChange(fIsHovered);
 
          _pnlShowSearch.Visible = true;
@@ -480,7 +480,7 @@ namespace LorsaZo.Windows.Forms
          ceOfflineMode.Enabled = true;
         break;
 
-        case (HierarchySelectionKindEnum.Tree) :
+        case (HierarchySelectionKindEnum.skTree) :
          // Tree selection kind is rejected with a fatal exception.
          throw new ExceptionFramework(SystemUtils.ExceptionMethodNameGet(MethodInfo.GetCurrentMethod()) + "SelectionKind=" + aHierarchySelectionKind +
                                                                     " is still not supported by member selector", ExceptionKind.Fatal);
@@ -535,10 +535,10 @@ namespace LorsaZo.Windows.Forms
       XmlNode node = XmlUtils.ChildNodeCreate(fCurrentConfiguration, "Hierarchy");
 
       XmlUtils.AttributeValueSet(node, "ID", fItem.ID);
-      XmlUtils.AttributeValueSet(node, "Kind", HierarchyKindEnum.Expression);
+      XmlUtils.AttributeValueSet(node, "Kind", HierarchyKindEnum.hkMember);
       // SelectionKind follows the radio index: 0 is KeyRange and anything else is Selection.
       XmlUtils.AttributeValueSet(node, "SelectionKind",
-                                 rgKind.SelectedIndex == 0 ? HierarchySelectionKindEnum.KeyRange : HierarchySelectionKindEnum.Selection);
+                                 rgKind.SelectedIndex == 0 ? HierarchySelectionKindEnum.skKeyRange : HierarchySelectionKindEnum.skTree);
 
       if (fHierarchyDefinition.IsParentChild)
        XmlUtils.AttributeValueSet(node, "IsParentChild", true);
@@ -650,16 +650,16 @@ namespace LorsaZo.Windows.Forms
          {
           // A configuration without SelectionKind is loaded as a tree selection.
           HierarchySelectionKindEnum selectionKind = (HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(fXmlConfiguration, "SelectionKind",
-                                                                                                            typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.Selection);
-          if (selectionKind == HierarchySelectionKindEnum.Selection)
+                                                                                                            typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree);
+          if (selectionKind == HierarchySelectionKindEnum.skTree)
            {
-            HiearchyMembersShow(HierarchySelectionKindEnum.Selection);
+            HiearchyMembersShow(HierarchySelectionKindEnum.skTree);
             msMemberSelector.ConfigurationSet(fXmlConfiguration);
             rgKind.SelectedIndex = 1;
            }
-          else if (selectionKind == HierarchySelectionKindEnum.KeyRange)
+          else if (selectionKind == HierarchySelectionKindEnum.skKeyRange)
            {
-            HiearchyMembersShow(HierarchySelectionKindEnum.KeyRange);
+            HiearchyMembersShow(HierarchySelectionKindEnum.skKeyRange);
             msMemberSelector.DataBind();
             // ConfigurationGet appends the Selection node before any Filter or Sorting node, so
             // the first child of a saved configuration is the Selection node the date range reads.
@@ -676,19 +676,19 @@ namespace LorsaZo.Windows.Forms
           if (fIsOpenedFromFilterOrSorting)
            {
             rgKind.SelectedIndex = 1;
-            HiearchyMembersShow(HierarchySelectionKindEnum.Selection);
+            HiearchyMembersShow(HierarchySelectionKindEnum.skTree);
            }
           else
            {
             rgKind.SelectedIndex = 0;
-            HiearchyMembersShow(HierarchySelectionKindEnum.KeyRange);
+            HiearchyMembersShow(HierarchySelectionKindEnum.skKeyRange);
            }
          }
        }
       else
        {
         // Hierarchies that are not key ranges always use tree selection and hide the kind panel.
-        HiearchyMembersShow(HierarchySelectionKindEnum.Selection);
+        HiearchyMembersShow(HierarchySelectionKindEnum.skTree);
         pnlKind.Visible = false;
 
         if (fXmlConfiguration != null)
@@ -733,7 +733,7 @@ namespace LorsaZo.Windows.Forms
           // aOnlyOneLevelSelect.
           if (fShowDataFilter)
            PropertiesInitialize(aMeasures, aDimensions, properties, aCalculatedMembers,
-                                (fHierarchyDefinition.ConnectionInfo.ServerVersion == ASServerVersion.Version20052008),
+                                (fHierarchyDefinition.ConnectionInfo.ServerVersion == ASServerVersion.as2005),
                                  aGenerateMode);
           if (fShowSorting)
            SortingInitialize(aMeasures, aDimensions, properties, aCalculatedMembers);
@@ -992,7 +992,7 @@ namespace LorsaZo.Windows.Forms
       // pnlOfflineMode
       // 
       this.pnlOfflineMode.Appearance.BackColor = Color.FromArgb(255, 255, 168);
-      this.pnlOfflineMode.BorderStyle = AdvancedBorderStyle.Single;
+      this.pnlOfflineMode.BorderStyle = AdvancedBorderStyle.Simple;
       this.pnlOfflineMode.Controls.Add(this.cmdOfflineModeDisable);
       this.pnlOfflineMode.Controls.Add(this.lblOfflineModeNotification);
       this.pnlOfflineMode.Dock = DockStyle.Top;
@@ -1032,7 +1032,7 @@ namespace LorsaZo.Windows.Forms
       // pnlKind
       // 
       this.pnlKind.Appearance.BackColor = Color.Transparent;
-      this.pnlKind.BorderStyle = AdvancedBorderStyle.Single;
+      this.pnlKind.BorderStyle = AdvancedBorderStyle.Simple;
       this.pnlKind.Controls.Add(this.lblKind);
       this.pnlKind.Controls.Add(this.rgKind);
       this.pnlKind.Dock = DockStyle.Top;

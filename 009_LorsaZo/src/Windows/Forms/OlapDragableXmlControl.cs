@@ -363,9 +363,9 @@ namespace LorsaZo.Windows.Forms
 
             // aItem must implement IOlapLevel, or the cast above throws InvalidCastException.
             XmlUtils.AttributeValueSet (mdxConfiguration, "ID", selectedLevel.Hierarchy);
-            XmlUtils.AttributeValueSet (mdxConfiguration, "Kind", OlapFramework.Olap.MDX.Configuration.HierarchyKindEnum.Common);
+            XmlUtils.AttributeValueSet (mdxConfiguration, "Kind", OlapFramework.Olap.MDX.Configuration.HierarchyKindEnum.hkRegular);
             XmlUtils.AttributeValueSet (mdxConfiguration, "SelectionKind",
-                                        OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.Set);
+                                        OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skMDX);
 
             // The parent must be an OlapHierarchyObjectBase, or this cast throws
             // InvalidCastException.

@@ -168,8 +168,8 @@ namespace LorsaZo.Windows.Forms
             // measure's own configuration node.
             XmlUtils.AttributeValueSet (hierarchy, XML_ID, MEASURES_HIERARCHY_ID);
             // Для измерения мер:
-            XmlUtils.AttributeValueSet (hierarchy, XML_KIND, HierarchyKindEnum.Measure);
-            XmlUtils.AttributeValueSet (hierarchy, XML_SELECTION_KIND, HierarchySelectionKindEnum.Set);
+            XmlUtils.AttributeValueSet (hierarchy, XML_KIND, HierarchyKindEnum.hkMeasures);
+            XmlUtils.AttributeValueSet (hierarchy, XML_SELECTION_KIND, HierarchySelectionKindEnum.skMDX);
 
             XmlNode selection = XmlUtils.ChildNodeCreate (hierarchy, XML_SELECTION);
             hierarchy.AppendChild (selection);

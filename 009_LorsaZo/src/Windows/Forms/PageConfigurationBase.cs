@@ -76,8 +76,8 @@ namespace LorsaZo.Windows.Forms
 
 			XmlNode tItem = XmlUtils.ChildNodeAdd(aParentNode, XML_HIERARCHY);
 			XmlUtils.AttributeValueSet(tItem, XML_ID, MEASURES_HIERARCHY_ID);
-			XmlUtils.AttributeValueSet(tItem, XML_KIND, HierarchyKindEnum.Measures);
-			XmlUtils.AttributeValueSet(tItem, XML_SELECTION_KIND, HierarchySelectionKindEnum.Level);
+			XmlUtils.AttributeValueSet(tItem, XML_KIND, HierarchyKindEnum.hkMeasures);
+			XmlUtils.AttributeValueSet(tItem, XML_SELECTION_KIND, HierarchySelectionKindEnum.skTree);
 			XmlNode tSelection = XmlUtils.ChildNodeCreate(tItem, XML_SELECTION);
 			tItem.AppendChild(tSelection);
 
@@ -94,8 +94,8 @@ namespace LorsaZo.Windows.Forms
 			XmlNode tItem = XmlUtils.ChildNodeCreate(aParentNode, XML_HIERARCHY);
 			// A missing HierarchyID gives the hierarchy an empty ID.
 			XmlUtils.AttributeValueSet(tItem, XML_ID, XmlUtils.AttributeStringGet(aConfiguration, XML_HIERARCHY_ID, string.Empty));
-			XmlUtils.AttributeValueSet(tItem, XML_KIND, HierarchyKindEnum.Dim);
-			XmlUtils.AttributeValueSet(tItem, XML_SELECTION_KIND, HierarchySelectionKindEnum.Level);
+			XmlUtils.AttributeValueSet(tItem, XML_KIND, HierarchyKindEnum.hkRegular);
+			XmlUtils.AttributeValueSet(tItem, XML_SELECTION_KIND, HierarchySelectionKindEnum.skTree);
 			XmlUtils.AttributeValueSet(tItem, XML_IS_SET, true);
 
 			XmlNode tSelection = XmlUtils.ChildNodeAdd(tItem, XML_SELECTION);

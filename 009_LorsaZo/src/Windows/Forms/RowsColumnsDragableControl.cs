@@ -337,7 +337,7 @@ namespace LorsaZo.Windows.Forms
 				return false;
 			}
 			// A missing SelectionKind attribute is read as Members.
-			return (HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet (xmlNodeConfig, "SelectionKind", typeof (HierarchySelectionKindEnum), HierarchySelectionKindEnum.Members) == HierarchySelectionKindEnum.Members;
+			return (HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet (xmlNodeConfig, "SelectionKind", typeof (HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree) == HierarchySelectionKindEnum.skTree;
 		}
 
 		/// <summary>
@@ -557,19 +557,19 @@ namespace LorsaZo.Windows.Forms
 					try {
 						// Level text is produced only for custom configurations. Any failure here
 						// leaves the text null.
-						switch ((HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet (this.XmlConfiguration, "SelectionKind", typeof (HierarchySelectionKindEnum), HierarchySelectionKindEnum.Members)) {
-						case HierarchySelectionKindEnum.MDXExpression: {
+						switch ((HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet (this.XmlConfiguration, "SelectionKind", typeof (HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree)) {
+						case HierarchySelectionKindEnum.skMDX: {
 							HierarchyConfiguration hc = new HierarchyConfiguration (this.XmlConfiguration);
 							levelsText = hc.SelectionMDX.ToString ();
 							break;
 						}
-						case HierarchySelectionKindEnum.Members: {
+						case HierarchySelectionKindEnum.skTree: {
 							string hierarchyID = XmlUtils.AttributeStringGet (this.XmlConfiguration, "ID", null);
 							Dictionary<string, string> captions = (Dictionary<string, string>)this.EventCaptionsRequiredRaise (CaptionsRequest.Level, hierarchyID);
 							levelsText = CaptionsConfigurator.CaptionsHierarchyGet (this.XmlConfiguration, captions);
 							break;
 						}
-						case HierarchySelectionKindEnum.KeyRange: {
+						case HierarchySelectionKindEnum.skKeyRange: {
 							levelsText = CaptionsConfigurator.CaptionsKeyRangeGet (this.XmlConfiguration);
 							break;
 						}

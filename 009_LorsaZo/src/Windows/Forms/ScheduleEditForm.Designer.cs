@@ -602,7 +602,7 @@ namespace LorsaZo.Windows.Forms
             this._tcMain.Location = new System.Drawing.Point(0, 0);
             this._tcMain.Name = "_tcMain";
             this._tcMain.SelectedTabPage = this._tpRoles;
-            this._tcMain.ShowTabHeader = FormsFramework.TabHeaderShow.DoNotShow;
+            this._tcMain.ShowTabHeader = FormsFramework.TabHeaderShow.False;
             this._tcMain.Size = new System.Drawing.Size(397, 240);
             this._tcMain.TabIndex = 5;
             this._tcMain.TabPages.AddRange(new DevExpress.XtraTab.XtraTabPage[] {
@@ -654,7 +654,7 @@ namespace LorsaZo.Windows.Forms
             this._dmcScheduleFilter.Location = new System.Drawing.Point(0, 0);
             this._dmcScheduleFilter.Name = "_dmcScheduleFilter";
             this._dmcScheduleFilter.Size = new System.Drawing.Size(494, 40);
-            this._dmcScheduleFilter.SizeMode = FormsFramework.SizeMode.AutoHeight;
+            this._dmcScheduleFilter.SizeMode = FormsFramework.SizeMode.Auto;
             this._dmcScheduleFilter.TabIndex = 9;
             this._dmcScheduleFilter.EventValueChanged += new FormsFramework.EventHandlerEditFormBOValueChanged(this.ScheduleFilter_ValueChanged);
             // 

@@ -47,7 +47,7 @@ namespace LorsaZo.Windows.Forms
     public SetsTree() : base()
     {
       fCanCalculatedSets = true;
-      TreeType = OlapTreeType.OLAP_SETS;
+      TreeType = OlapTreeType.ottSets;
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ namespace LorsaZo.Windows.Forms
 
         // Only an administrator in the report register module gets the "new on cube" and move
         // items. The "new" caption then names the report explicitly.
-        bool aRoleEditAvailable = MideLia.ModuleType == ModuleType.REPORT_REGISTER && MideLia.IsAdminUser;
+        bool aRoleEditAvailable = MideLia.ModuleType == ModuleType.mtReport && MideLia.IsAdminUser;
 
         // Новый набор данных
         fMenu.AddItem(base.MenuItemGet(ACTION_SET_NEW_ON_REPORT, aRoleEditAvailable ? "SetsTree_PopUpMenu_NewOnReport" : "SetsTree_PopUpMenu_New"));
@@ -149,14 +149,14 @@ namespace LorsaZo.Windows.Forms
           Actions.Visible(ACTION_SET_EDIT, true);
           // Users who are neither administrators nor owners see "View" instead of "Edit". Tag
           // keeps the resource key of the caption shown.
-          string aText = (MideLia.IsAdminUser || fCurrentCalcSet.SetType == OlapSetType.OWNER) ? "SetsTree_PopUpMenu_Edit" : "SetsTree_PopUpMenu_View";
+          string aText = (MideLia.IsAdminUser || fCurrentCalcSet.SetType == OlapSetType.ostCalculatedSetUserReport) ? "SetsTree_PopUpMenu_Edit" : "SetsTree_PopUpMenu_View";
           fMenuItemEdit.Caption = ResourceUtils.StringGet(aText, ResourceAssembly);
           fMenuItemEdit.Tag = aText;
 
           // Удалять набор могут только администраторы или владельцы этого набора
           Actions.Visible(ACTION_SET_DELETE, true);
           // Delete stays visible for everyone but is enabled only for administrators and owners.
-          Actions.Enable(ACTION_SET_DELETE, MideLia.IsAdminUser || fCurrentCalcSet.SetType == OlapSetType.OWNER);
+          Actions.Enable(ACTION_SET_DELETE, MideLia.IsAdminUser || fCurrentCalcSet.SetType == OlapSetType.ostCalculatedSetUserReport);
 
           // Перемещать можно только свои наборы
           Actions.Visible(ACTION_SET_MOVE_TO_CUBE, !fCurrentCalcSet.IsOnCube);

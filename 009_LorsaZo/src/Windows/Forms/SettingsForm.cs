@@ -104,7 +104,7 @@ namespace LorsaZo.Windows.Forms {
 			_apButtons.ResourceAssembly = ResourceAssembly;
 			_apButtons.ConfigurationFile = "Windows.Forms.Config.SettingsForm.xml";
 			_apButtons.EventButtonClick += e => {
-				if (Equals(e.CommandKey, FixedCommand.Ok)) {
+				if (Equals(e.CommandKey, FixedCommand.Save)) {
 					_DrillThroughMaxRows = (int) _seDrillthroughMaxRows.Value;
 					_AutoUpdates = _ceAutoUpdates.Checked;
 					MideLia.IsChildrenCount = _Settings.IsChildrenCount = _ceIsChildrenCount.Checked;

@@ -25,11 +25,11 @@ namespace LorsaZo.Windows.Forms
 
 			// A missing Method attribute counts as Breaking.
 			AxisSortOrderMethodEnum Method = (AxisSortOrderMethodEnum) XmlUtils.AttributeEnumGet (XmlConfiguration, "Method", typeof (AxisSortOrderMethodEnum),
-			                                                                                      AxisSortOrderMethodEnum.Breaking);
-			if (Method == AxisSortOrderMethodEnum.Breaking) 
+			                                                                                      AxisSortOrderMethodEnum.asomBASC);
+			if (Method == AxisSortOrderMethodEnum.asomBASC) 
 				return true;
 
-			return Method == AxisSortOrderMethodEnum.NonBreaking;
+			return Method == AxisSortOrderMethodEnum.asomASC;
 		}
 
 

@@ -44,7 +44,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 
             // This is the first step, so there is nothing to go back to.
             this._apMain.Actions.Enable("Back", false);
-            this._apMain.Actions.Enable(FormsFramework.FixedCommand.WizardCancel, false);
+            this._apMain.Actions.Enable(FormsFramework.WizardCommand.Cancel, false);
 
             // Index 0 is Relationship, so a type is always selected when the form opens.
             this._rgType.SelectedIndex = 0;
@@ -204,12 +204,12 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
             this._rgType.Location = new System.Drawing.Point(60, 90);
             this._rgType.Name = "_rgType";
             this._rgType.Properties.Items.AddRange(new DevExpress.XtraEditors.Controls.RadioGroupItem[] {
-                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.Relationship, this.StringGet("CalculatedMeasureForm_rbRelationship_Text")),
-                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.ParallelPeriod, this.StringGet("CalculatedMeasureForm_rbParallelPeriod_Text")),
-                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.Growth, this.StringGet("CalculatedMeasureForm_rbGrowth_Text")),
-                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.Rolling, this.StringGet("CalculatedMeasureForm_rbRolling_Text")),
-                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.PeriodToDate, this.StringGet("CalculatedMeasureForm_rbPeriodToDate_Text")),
-                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.CustomMDX, this.StringGet("CalculatedMeasureForm_rbCustomMDX_Text"))});
+                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.cmwRelationship, this.StringGet("CalculatedMeasureForm_rbRelationship_Text")),
+                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.cmwParallelPeriod, this.StringGet("CalculatedMeasureForm_rbParallelPeriod_Text")),
+                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.cmwGrowth, this.StringGet("CalculatedMeasureForm_rbGrowth_Text")),
+                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.cmwRolling, this.StringGet("CalculatedMeasureForm_rbRolling_Text")),
+                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.cmwPeriodToDate, this.StringGet("CalculatedMeasureForm_rbPeriodToDate_Text")),
+                                                                                                              new DevExpress.XtraEditors.Controls.RadioGroupItem(CalculatedMemberWizard.cmwCustomMDX, this.StringGet("CalculatedMeasureForm_rbCustomMDX_Text"))});
             this._rgType.Size = new System.Drawing.Size(350, 204);
             this._rgType.TabIndex = 1;
             // 

@@ -73,11 +73,11 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
                 new[]
                 {
                     new RadioGroupItem(
-                        ParallelPeriodType.Value, StringGet("CalculatedMeasureParallelPeriodForm_rbValue_Text")),
+                        ParallelPeriodType.pptValue, StringGet("CalculatedMeasureParallelPeriodForm_rbValue_Text")),
                     new RadioGroupItem(
-                        ParallelPeriodType.Growth, StringGet("CalculatedMeasureParallelPeriodForm_rbGrowth_Text")),
+                        ParallelPeriodType.pptGrowth, StringGet("CalculatedMeasureParallelPeriodForm_rbGrowth_Text")),
                     new RadioGroupItem(
-                        ParallelPeriodType.GrowthPercent,
+                        ParallelPeriodType.pptGrowthPercent,
                         StringGet("CalculatedMeasureParallelPeriodForm_rbGrowthPercent_Text"))
                 });
 
@@ -99,8 +99,8 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
             _cbFormatString.Properties.DataBind();
             _cbFormatString.EditValue = "#,0.00";
 
-            _oeTimeHierarchy.DataInit(aDimensions, OlapEditMode.TimeHierarchy);
-            _oeBaseMeasure.DataInit(aMeasures, OlapEditMode.Measure);
+            _oeTimeHierarchy.DataInit(aDimensions, OlapEditMode.oemHierarchies);
+            _oeBaseMeasure.DataInit(aMeasures, OlapEditMode.oemMeasures);
 
             if (_dimensions.Count > 0)
             {
@@ -124,7 +124,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
             // Setting the type raises the radio group's change handler. That handler picks the
             // name suffix and the default format ("#,0.00" for value and growth, "0.00%" for
             // growth percent), then regenerates the name.
-            _rgParallelPeriodType.EditValue = ParallelPeriodType.Value;
+            _rgParallelPeriodType.EditValue = ParallelPeriodType.pptValue;
 
             AcceptButton = _apMain.AcceptButton;
             CancelButton = _apMain.CancelButton;
@@ -659,15 +659,15 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
             {
                 switch (ParallelPeriodType)
                 {
-                    case ParallelPeriodType.Value:
+                    case ParallelPeriodType.pptValue:
                         _cMeasureName = "CalculatedMeasureParallelPeriodForm_MeasureName";
                         FormatString = "#,0.00";
                         break;
-                    case ParallelPeriodType.Growth:
+                    case ParallelPeriodType.pptGrowth:
                         _cMeasureName = "CalculatedMeasureParallelPeriodForm_MeasureNameGrowth";
                         FormatString = "#,0.00";
                         break;
-                    case ParallelPeriodType.GrowthPercent:
+                    case ParallelPeriodType.pptGrowthPercent:
                         _cMeasureName = "CalculatedMeasureParallelPeriodForm_MeasureNameGrowthPercent";
                         FormatString = "0.00%";
                         break;

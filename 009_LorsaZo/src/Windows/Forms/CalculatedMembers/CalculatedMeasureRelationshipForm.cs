@@ -109,20 +109,20 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			// editors are filled, so no measure is selected yet.
 			_rgType.SelectedIndex = 0;
 
-			_oeMeasureX.DataInit(aMeasures, OlapEditMode.Selection);
-			_oeMeasureY.DataInit(aMeasures, OlapEditMode.Selection);
+			_oeMeasureX.DataInit(aMeasures, OlapEditMode.oemMeasures);
+			_oeMeasureY.DataInit(aMeasures, OlapEditMode.oemMeasures);
 
-			_oeHierarchy.DataInit(aDimensions, OlapEditMode.Hierarchy);
+			_oeHierarchy.DataInit(aDimensions, OlapEditMode.oemHierarchies);
 
 		
 
 			// The keys are the OverType values and the captions come from resources. SelectedIndex
 			// 0 below picks OverType.This as the default.
 			Dictionary<OverType, string> overs = new Dictionary<OverType, string>();
-			overs.Add(OverType.This, ResourceUtils.StringGet(OverType.This));
-			overs.Add(OverType.All, ResourceUtils.StringGet(OverType.All));
-			overs.Add(OverType.Native, ResourceUtils.StringGet(OverType.Native));
-			Tracer.Write(System.Diagnostics.TraceLevel.Info, "CalculatedMeasureRelationshipForm.6", "Overs: " + ResourceUtils.StringGet(OverType.This) + ResourceUtils.StringGet(OverType.All) + ResourceUtils.StringGet(OverType.Native));
+			overs.Add(OverType.otRows, ResourceUtils.StringGet(OverType.otRows));
+			overs.Add(OverType.otColumns, ResourceUtils.StringGet(OverType.otColumns));
+			overs.Add(OverType.otTable, ResourceUtils.StringGet(OverType.otTable));
+			Tracer.Write(System.Diagnostics.TraceLevel.Info, "CalculatedMeasureRelationshipForm.6", "Overs: " + ResourceUtils.StringGet(OverType.otRows) + ResourceUtils.StringGet(OverType.otColumns) + ResourceUtils.StringGet(OverType.otTable));
 			
 			_cbOver.Properties.DataSource = overs;
 			Tracer.Write(System.Diagnostics.TraceLevel.Info, "CalculatedMeasureRelationshipForm.7");
@@ -146,7 +146,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				DialogResult = DialogResult.Cancel;
 				Close();
 			}
-            else if (e.CommandKey.Equals(FixedCommand.Accept))
+            else if (e.CommandKey.Equals(FixedCommand.Save))
 			{
                 // check validity unless only viewing
                 if (!_viewOnly && (!MandatoryControlsCheck() || DBValidation()))
@@ -190,7 +190,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			switch (RelationshipType)
 			{
 				#region RelationshipType.RatioOfOtherMeasure
-				case RelationshipType.RatioOfOtherMeasure:
+				case RelationshipType.rtRatioOfOtherMeasure:
 					_lblFormula.ResourceID = "CalculatedMeasureRelationshipForm_lblFormula_RatioOfOtherMeasure_Text";
 					_lblExample.Text = StringGet("CalculatedMeasureRelationshipForm_lblExample_Text", new object[] { StringGet("CalculatedMeasureRelationshipForm_Example_RatioOfOtherMeasure") });
 					_peFormula.Visible = true;
@@ -217,7 +217,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					break;
 				#endregion
 				#region RelationshipType.RatioOverSum
-				case RelationshipType.RatioOverSum:
+				case RelationshipType.rtRatioOfSumOver:
 					_lblFormula.ResourceID = "CalculatedMeasureRelationshipForm_lblFormula_RatioOfSumOver_Text";
 					_lblExample.Text = StringGet("CalculatedMeasureRelationshipForm_lblExample_Text", new object[] { StringGet("CalculatedMeasureRelationshipForm_Example_RatioOfSumOver") });
 					_peFormula.Visible = true;
@@ -251,7 +251,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					break;
 				#endregion
 				#region RelationshipType.RatioOfParentMember
-				case RelationshipType.RatioOfParentMember:
+				case RelationshipType.rtRatioOfParentMember:
 					_lblFormula.ResourceID = "CalculatedMeasureRelationshipForm_lblFormula_RatioOfParentMember_Text";
 					_lblExample.Text = StringGet("CalculatedMeasureRelationshipForm_lblExample_Text", new object[] { StringGet("CalculatedMeasureRelationshipForm_Example_RatioOfParentMember") });
 					_peFormula.Visible = false;
@@ -278,7 +278,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					break;
 				#endregion
 				#region RelationshipType.Difference
-				case RelationshipType.Difference:
+				case RelationshipType.rtDifference:
 					_lblFormula.ResourceID = "CalculatedMeasureRelationshipForm_lblFormula_Difference_Text";
 					_lblExample.Text = StringGet("CalculatedMeasureRelationshipForm_lblExample_Text", new object[] { StringGet("CalculatedMeasureRelationshipForm_Example_Difference") });
 					_peFormula.Visible = true;
@@ -305,7 +305,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					break;
 				#endregion
 				#region RelationshipType.PercentOfDifference
-				case RelationshipType.PercentOfDifference:
+				case RelationshipType.rtPercentOfDifference:
 					_lblFormula.ResourceID = "CalculatedMeasureRelationshipForm_lblFormula_PercentOfDifference_Text";
 					_lblExample.Text = StringGet("CalculatedMeasureRelationshipForm_lblExample_Text", new object[] 
 						{ StringGet("CalculatedMeasureRelationshipForm_Example_PercentOfDifference") });
@@ -338,7 +338,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					break;
 				#endregion
 				#region RelationshipType.PercentMarkup
-				case RelationshipType.PercentMarkup:
+				case RelationshipType.rtPercentMarkup:
 					_lblFormula.ResourceID = "CalculatedMeasureRelationshipForm_lblFormula_PercentMarkup_Text";
 					_lblExample.Text = StringGet("CalculatedMeasureRelationshipForm_lblExample_Text", new object[]
 						{StringGet("CalculatedMeasureRelationshipForm_Example_PercentMarkup")});
@@ -377,16 +377,16 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 		#region _oeMeasureX_EditValueChanged()
 		private void _oeMeasureX_EditValueChanged(object sender, EventArgs e)
 		{
-			if (RelationshipType == RelationshipType.PercentOfDifference)
+			if (RelationshipType == RelationshipType.rtPercentOfDifference)
 				_lblMeasureZ.Text = _oeMeasureX.SelectedItem.Caption;
-			else if (RelationshipType == RelationshipType.RatioOverSum)
+			else if (RelationshipType == RelationshipType.rtRatioOfSumOver)
 				_lblMeasureZ.Text = string.Format("Sum ({0} over", (_oeMeasureX.SelectedItem != null) ? _oeMeasureX.SelectedItem.Caption : string.Empty);
 		}
 		#endregion
 		#region _oeMeasureY_EditValueChanged()
 		private void _oeMeasureY_EditValueChanged(object sender, EventArgs e)
 		{
-			if (RelationshipType == RelationshipType.PercentMarkup)
+			if (RelationshipType == RelationshipType.rtPercentMarkup)
 				_lblMeasureZ.Text = _oeMeasureY.SelectedItem.Caption;
 		}
 		#endregion
@@ -412,10 +412,10 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				string strMDX = null;
 				switch (RelationshipType)
 				{
-					case RelationshipType.RatioOfOtherMeasure:
+					case RelationshipType.rtRatioOfOtherMeasure:
 						strMDX = string.Format("{0} / {1}", MeasureX, MeasureY);
 						break;
-					case RelationshipType.RatioOverSum:
+					case RelationshipType.rtRatioOfSumOver:
 						// The doubled braces leave a literal {0} in the result. For a measure
 						// [Measures].[Sales] this gives "[Measures].[Sales] / SUM({0},
 						// [Measures].[Sales])", so the string must be formatted once more to fill
@@ -423,20 +423,20 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 						strMDX = string.Format("{0} / SUM({{0}}, {0})",
 							MeasureX);
 						break;
-					case RelationshipType.RatioOfParentMember:
+					case RelationshipType.rtRatioOfParentMember:
 						// A member on level 0 has no parent, so it gets 1 (100%). Any other member
 						// divides X by the tuple of X and the current member's parent.
 						strMDX = string.Format("IIf({1}.CurrentMember.Level.UniqueName = {1}.Levels(0).UniqueName, 1, {0} / ({0}, {1}.CurrentMember.Parent))", MeasureX, Hierarchy);
 						break;
-					case RelationshipType.Difference:
+					case RelationshipType.rtDifference:
 						strMDX = string.Format("{0} - {1}", MeasureX, MeasureY);
 						break;
-					case RelationshipType.PercentOfDifference:
+					case RelationshipType.rtPercentOfDifference:
 						// The difference is divided by X. With X = 120 and Y = 100 this gives 20 /
 						// 120 = 0.1667.
 						strMDX = string.Format("({0} - {1}) / {0}", MeasureX, MeasureY);
 						break;
-					case RelationshipType.PercentMarkup:
+					case RelationshipType.rtPercentMarkup:
 						// The difference is divided by Y. With X = 120 and Y = 100 this gives 20 /
 						// 100 = 0.20, unlike PercentOfDifference.
 						strMDX = string.Format("({0} - {1}) / {1}", MeasureX, MeasureY);
@@ -711,12 +711,12 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			this._rgType.Location = new System.Drawing.Point(0, 0);
 			this._rgType.Name = "_rgType";
 			this._rgType.Properties.Items.AddRange(new DevExpress.XtraEditors.Controls.RadioGroupItem[] {
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.RatioOfOtherMeasure, StringGet("CalculatedMeasureRelationshipForm_rbRatioOfOtherMeasure_Text")),
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.RatioOverSum, StringGet("CalculatedMeasureRelationshipForm_rbRatioOfSumOver_Text")),
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.RatioOfParentMember, StringGet("CalculatedMeasureRelationshipForm_rbRatioOfParentMember_Text")),
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.Difference, StringGet("CalculatedMeasureRelationshipForm_rbDifference_Text")),
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.PercentOfDifference, StringGet("CalculatedMeasureRelationshipForm_rbPercentOfDifference_Text")),
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.PercentMarkup, StringGet("CalculatedMeasureRelationshipForm_rbPercentMarkup_Text"))});
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.rtRatioOfOtherMeasure, StringGet("CalculatedMeasureRelationshipForm_rbRatioOfOtherMeasure_Text")),
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.rtRatioOfSumOver, StringGet("CalculatedMeasureRelationshipForm_rbRatioOfSumOver_Text")),
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.rtRatioOfParentMember, StringGet("CalculatedMeasureRelationshipForm_rbRatioOfParentMember_Text")),
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.rtDifference, StringGet("CalculatedMeasureRelationshipForm_rbDifference_Text")),
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.rtPercentOfDifference, StringGet("CalculatedMeasureRelationshipForm_rbPercentOfDifference_Text")),
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(RelationshipType.rtPercentMarkup, StringGet("CalculatedMeasureRelationshipForm_rbPercentMarkup_Text"))});
 			this._rgType.TabIndex = 0;
 			this._rgType.EditValueChanged += new System.EventHandler(this._rgType_EditValueChanged);
 			// 

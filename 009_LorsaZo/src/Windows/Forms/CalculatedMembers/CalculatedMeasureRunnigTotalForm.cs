@@ -66,11 +66,11 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			// Items are added after InitializeComponent so the EditValue assignments below find
 			// matching values.
 			this._rgRunnigTotalType.Properties.Items.AddRange(new DevExpress.XtraEditors.Controls.RadioGroupItem[] {
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(RunningTotalType.All, StringGet("CalculatedMeasureRunnigTotalForm_rbAll_Text")),
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(RunningTotalType.LastHierarchy, StringGet("CalculatedMeasureRunnigTotalForm_rbLastHierarchy_Text"))});
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(RunningTotalType.rttAll, StringGet("CalculatedMeasureRunnigTotalForm_rbAll_Text")),
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(RunningTotalType.rttLastHierarchy, StringGet("CalculatedMeasureRunnigTotalForm_rbLastHierarchy_Text"))});
 			this._rgOperationType.Properties.Items.AddRange(new DevExpress.XtraEditors.Controls.RadioGroupItem[] {
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(OperationType.Total, StringGet("Common_CalculatedMeasure_rbTotal_Text")),
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(OperationType.Average, StringGet("Common_CalculatedMeasure_rbAverage_Text"))});
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(OperationType.otTotal, StringGet("Common_CalculatedMeasure_rbTotal_Text")),
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(OperationType.otAverage, StringGet("Common_CalculatedMeasure_rbAverage_Text"))});
 
 
 			// This matches the Total default selected below.
@@ -91,11 +91,11 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 
 			_cbFormatString.EditValue = "#,0.00";
 
-            _oeBaseMeasure.DataInit(aMeasures, OlapEditMode.MeasuresTree);
+            _oeBaseMeasure.DataInit(aMeasures, OlapEditMode.oemMeasures);
 			// Assigning EditValue raises the change handlers. No base measure is selected yet, so
 			// no name is suggested here.
-			_rgRunnigTotalType.EditValue = RunningTotalType.All;
-			_rgOperationType.EditValue = OperationType.Total;
+			_rgRunnigTotalType.EditValue = RunningTotalType.rttAll;
+			_rgOperationType.EditValue = OperationType.otTotal;
 
             AcceptButton = _apMain.AcceptButton;
             CancelButton = _apMain.CancelButton;
@@ -114,7 +114,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				DialogResult = DialogResult.Cancel;
 				Close();
 			}
-			else if (e.CommandKey.Equals(FixedCommand.Ok))
+			else if (e.CommandKey.Equals(FixedCommand.Save))
 			{
 				ErrorsHide();
 
@@ -148,10 +148,10 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			// conditions as in updateMemberName.
 			switch (OperationType)
 			{
-				case OperationType.Total:
+				case OperationType.otTotal:
 					_rootMemberName = "CalculatedMeasureRunnigTotalForm_MeasureName_Total";
 					break;
-				case OperationType.Average:
+				case OperationType.otAverage:
 					_rootMemberName = "CalculatedMeasureRunnigTotalForm_MeasureName_Average";
 					break;
 			}

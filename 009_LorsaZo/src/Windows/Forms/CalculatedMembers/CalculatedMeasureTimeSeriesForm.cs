@@ -95,7 +95,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			{
 				// Growth has no periods or level row, so it is one 26-pixel row shorter (293 - 267
 				// = 26).
-				ClientSize = new Size(376, aWizardType == CalculatedMemberWizard.Growth ? 267 : 293);
+				ClientSize = new Size(376, aWizardType == CalculatedMemberWizard.cmwGrowth ? 267 : 293);
 
 				Controls.Add(_lblMemberName);
 				Controls.Add(_txtMemberName);
@@ -113,7 +113,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				string titleResourceID = null;
 				switch (aWizardType)
 				{
-					case CalculatedMemberWizard.Growth:
+					case CalculatedMemberWizard.cmwGrowth:
 						titleResourceID = "CalculatedMeasureTimeSeriesForm_lblType_Growth_Text";
 						_suggestedMemberName = "CalculatedMeasureTimeSeriesForm_MeasureName_GrowthPercent";
 
@@ -126,8 +126,8 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 
 						_rgGrowthType.Properties.Items.AddRange(new[]
 						{
-						new RadioGroupItem(GrowthType.Percent, StringGet("CalculatedMeasureTimeSeriesForm_rbPercent_Text")),
-						new RadioGroupItem(GrowthType.Absolute, StringGet("CalculatedMeasureTimeSeriesForm_rbAbsolute_Text"))
+						new RadioGroupItem(GrowthType.gtPercent, StringGet("CalculatedMeasureTimeSeriesForm_rbPercent_Text")),
+						new RadioGroupItem(GrowthType.gtAbsolute, StringGet("CalculatedMeasureTimeSeriesForm_rbAbsolute_Text"))
 					});
 
 						Controls.Add(_gcGrowthType);
@@ -135,7 +135,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 						MandatoryControlsPrepare(new Control[] { _txtMemberName, _oeBaseMeasure, _oeTimeHierarchy });
 
 						break;
-					case CalculatedMemberWizard.Rolling:
+					case CalculatedMemberWizard.cmwRolling:
 						titleResourceID = "CalculatedMeasureTimeSeriesForm_lblType_Rolling_Text";
 						_suggestedMemberName = "CalculatedMeasureTimeSeriesForm_MeasureName_Rolling";
 
@@ -148,8 +148,8 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 
 						_rgOperationType.Properties.Items.AddRange(new[]
 						{
-						new RadioGroupItem(OperationType.Total, StringGet("Common_CalculatedMeasure_rbTotal_Text")),
-						new RadioGroupItem(OperationType.Average, StringGet("Common_CalculatedMeasure_rbAverage_Text"))
+						new RadioGroupItem(OperationType.otTotal, StringGet("Common_CalculatedMeasure_rbTotal_Text")),
+						new RadioGroupItem(OperationType.otAverage, StringGet("Common_CalculatedMeasure_rbAverage_Text"))
 					});
 
 						Controls.Add(_lblPeriods);
@@ -159,7 +159,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 						MandatoryControlsPrepare(new Control[] { _txtMemberName, _oeBaseMeasure, _oeTimeHierarchy, _sePeriods });
 
 						break;
-					case CalculatedMemberWizard.PeriodToDate:
+					case CalculatedMemberWizard.cmwPeriodToDate:
 						titleResourceID = "CalculatedMeasureTimeSeriesForm_lblType_PeriodToDate_Text";
 						_suggestedMemberName = "CalculatedMeasureTimeSeriesForm_MeasureName_PeriodToDate";
 
@@ -172,8 +172,8 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 
 						_rgOperationType.Properties.Items.AddRange(new[]
 						{
-						new RadioGroupItem(OperationType.Total, StringGet("Common_CalculatedMeasure_rbTotal_Text")),
-						new RadioGroupItem(OperationType.Average, StringGet("Common_CalculatedMeasure_rbAverage_Text"))
+						new RadioGroupItem(OperationType.otTotal, StringGet("Common_CalculatedMeasure_rbTotal_Text")),
+						new RadioGroupItem(OperationType.otAverage, StringGet("Common_CalculatedMeasure_rbAverage_Text"))
 					});
 
 						Controls.Add(_lblLevel);
@@ -206,8 +206,8 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			_cbFormatString.Properties.DataBind();
 			_cbFormatString.EditValue = "#,0.00";
 
-			_oeTimeHierarchy.DataInit(aDimensions, OlapEditMode.Hierarchy);
-			_oeBaseMeasure.DataInit(aMeasures, OlapEditMode.Measure);
+			_oeTimeHierarchy.DataInit(aDimensions, OlapEditMode.oemHierarchies);
+			_oeBaseMeasure.DataInit(aMeasures, OlapEditMode.oemMeasures);
 
 			if (_dimensions.Count > 0)
 			{
@@ -222,7 +222,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				_lblNotExistsTimeHierarchy.Visible = true;
 
 				// With no time hierarchies the MDX cannot be built, so Next stays disabled.
-				_apMain.Actions.Enable(FixedCommand.Next, false);
+				_apMain.Actions.Enable(WizardCommand.Accept, false);
 			}
 
 			// Selecting index 0 fires the growth handler. For Growth this switches the format to
@@ -247,7 +247,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				return null;
 			}
 
-			if (e.CommandKey.Equals(FixedCommand.Next))
+			if (e.CommandKey.Equals(WizardCommand.Accept))
 			{
 				ErrorsHide();
 
@@ -335,13 +335,13 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				// Any other wizard type yields null.
 				switch (_wizardType)
 				{
-					case CalculatedMemberWizard.Growth:
+					case CalculatedMemberWizard.cmwGrowth:
 						mdx = CalculatedMemberUtils.MDXGrowthGet(GrowthType, BaseMeasure, TimeHierarchy);
 						break;
-					case CalculatedMemberWizard.Rolling:
+					case CalculatedMemberWizard.cmwRolling:
 						mdx = CalculatedMemberUtils.MDXRollingGet(OperationType, BaseMeasure, TimeHierarchy, Periods);
 						break;
-					case CalculatedMemberWizard.PeriodToDate:
+					case CalculatedMemberWizard.cmwPeriodToDate:
 						mdx = CalculatedMemberUtils.MDXPeriodToDateGet(OperationType, BaseMeasure, TimeHierarchy, Level);
 						break;
 				}
@@ -615,7 +615,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			_oeTimeHierarchy.TabIndex = 5;
 			_oeTimeHierarchy.EditValueChanged += (sender, e) =>
                                                      {
-                                                         if (!(_wizardType == CalculatedMemberWizard.PeriodToDate))
+                                                         if (!(_wizardType == CalculatedMemberWizard.cmwPeriodToDate))
                                                              return;
 
                                                          var hierarchy = _oeTimeHierarchy.SelectedItem as OlapHierarchyObjectBase;
@@ -724,21 +724,21 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			_rgGrowthType.TabIndex = 0;
 			_rgGrowthType.EditValueChanged += (sender, e) =>
                                                   {
-                                                      if (_wizardType != CalculatedMemberWizard.Growth)
+                                                      if (_wizardType != CalculatedMemberWizard.cmwGrowth)
                                                           return;
 
                                                       GrowthType type = GrowthType;
 
                                                       switch (type)
                                                       {
-                                                          case GrowthType.Absolute:
+                                                          case GrowthType.gtAbsolute:
                                                               {
                                                                   _suggestedMemberName = "CalculatedMeasureTimeSeriesForm_MeasureName_Growth";
                                                                   FormatString = "#,0.00";
                                                               }
                                                               break;
 
-                                                          case GrowthType.Percent:
+                                                          case GrowthType.gtPercent:
                                                               {
                                                                   _suggestedMemberName = "CalculatedMeasureTimeSeriesForm_MeasureName_GrowthPercent";
                                                                   FormatString = "0.00%";

@@ -16,7 +16,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers {
             panelMain.ResourceAssembly = this.ResourceAssembly;
             panelMain.DataBind();
             panelMain.Actions.Enable("Back", false);
-            panelMain.Actions.Enable(FormsFramework.FixedCommand.Goto, false);
+            panelMain.Actions.Enable(FormsFramework.WizardCommand.Accept, false);
             rgType.SelectedIndex = 0;
 
             this.AcceptButton = panelMain.AcceptButton;
@@ -139,8 +139,8 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers {
 			this.rgType.Location = new System.Drawing.Point(60, 111);
 			this.rgType.Name = "_rgType";
 			this.rgType.Properties.Items.AddRange(new DevExpress.XtraEditors.Controls.RadioGroupItem[] {
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(OlapFramework.Business.CalculatedMembers.CalculatedMemberWizard.FunctionOverSet,base.StringGet("CalculatedMemberForm_rbFunctionOverSet_Text")), 
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(OlapFramework.Business.CalculatedMembers.CalculatedMemberWizard.CustomMdx,base.StringGet("CalculatedMemberForm_rbCustomMDX_Text")) });
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(OlapFramework.Business.CalculatedMembers.CalculatedMemberWizard.cmwFunctionOverSet,base.StringGet("CalculatedMemberForm_rbFunctionOverSet_Text")), 
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(OlapFramework.Business.CalculatedMembers.CalculatedMemberWizard.cmwCustomMDX,base.StringGet("CalculatedMemberForm_rbCustomMDX_Text")) });
 			this.rgType.Size = new System.Drawing.Size(300, 66);
 			this.rgType.TabIndex = 1;
 			

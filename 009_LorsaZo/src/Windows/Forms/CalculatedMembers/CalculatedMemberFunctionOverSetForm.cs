@@ -52,7 +52,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 		private bool memberNameChange = false;
 		private bool memberNameEventsBlock = false;
 		private readonly OlapMemberTypeEnum memberType;
-		private SelectionKindEnum selectionKind = SelectionKindEnum.SetRange;
+		private SelectionKindEnum selectionKind = SelectionKindEnum.skTree;
 		private XmlNode sourceSet;
 		private XmlNode set;
 		private readonly string uniqueId;
@@ -102,19 +102,19 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			// Next stays disabled in this dialog.
 			_apMain.Actions.Enable("Next", false);
 			// Hierarchie
-			_oeParentHierarchy.DataInit(aDimensions, OlapEditMode.Hierarchy);
+			_oeParentHierarchy.DataInit(aDimensions, OlapEditMode.oemHierarchies);
 			// Funkce
 			IDictionary hFunctions = new Dictionary<FunctionType, string>();
-			hFunctions.Add(FunctionType.Aggregate, ResourceUtils.StringGet(FunctionType.Aggregate));
-			hFunctions.Add(FunctionType.Sum, ResourceUtils.StringGet(FunctionType.Sum));
-			hFunctions.Add(FunctionType.Avg, ResourceUtils.StringGet(FunctionType.Avg));
+			hFunctions.Add(FunctionType.ftAggregate, ResourceUtils.StringGet(FunctionType.ftAggregate));
+			hFunctions.Add(FunctionType.ftSum, ResourceUtils.StringGet(FunctionType.ftSum));
+			hFunctions.Add(FunctionType.ftAverage, ResourceUtils.StringGet(FunctionType.ftAverage));
 			_cbFunction.Properties.DataSource = hFunctions;
 			_cbFunction.Properties.DataBind();
 			// Měřítka
 			OlapMeasureObjectBase hMeasure = new DesignerMeasureObject(string.Empty, StringGet("CalculatedMemberFunctionOverSetForm_CurrentMeasure"));
-			hMeasure.MeasureType = OlapMeasureType.CalculatedMember;
+			hMeasure.MeasureType = OlapMeasureType.mtCalculated;
 			((NameValueCollectionEx) measures).Add(string.Empty, hMeasure);
-			_oeMeasure.DataInit(measures, OlapEditMode.List);
+			_oeMeasure.DataInit(measures, OlapEditMode.oemMeasures);
 			// Formát textu
 			_cbFormatString.Properties.DataSource = CalculatedMemberFormats.FormatsGet();
 			_cbFormatString.Properties.DataBind();
@@ -142,7 +142,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 		{
 			// In tree mode Accept is always enabled and an empty set is caught later by SetCheck.
 			// In date range mode, Accept depends on the range being savable.
-			_apMain.Actions.Enable(FixedCommand.Accept, _rgKind.SelectedIndex!=0 || _drDateRange.ActionSaveEnable());
+			_apMain.Actions.Enable(FixedCommand.Save, _rgKind.SelectedIndex!=0 || _drDateRange.ActionSaveEnable());
 		}
 
 		/// <summary>
@@ -160,7 +160,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				DialogResult = DialogResult.Cancel;
 				Close();
 			}
-			else if (e.CommandKey.Equals(FixedCommand.Accept))
+			else if (e.CommandKey.Equals(FixedCommand.Save))
 			{
 				// In view-only mode the dialog closes without checks. Otherwise the checks run in
 				// order (mandatory fields, non-empty set, duplicate name) and stop at the first
@@ -252,7 +252,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				// Nadřazené prvky
 				MemberEditElementCollection hMembers = new MemberEditElementCollection(hHierarchy.ConnectionInfo, hHierarchy.Database, hHierarchy.Cube, hHierarchy.Dimension, hHierarchy.ID, null, maxLevelNumbers[hHierarchy.ID]);
 				hMembers.Fetch();
-				_oeParentMember.DataInit(hMembers, OlapEditMode.Member, maxLevelNumbers[hHierarchy.ID]);
+				_oeParentMember.DataInit(hMembers, OlapEditMode.oemMemberSelector, maxLevelNumbers[hHierarchy.ID]);
 				// An empty member list leaves the parent member unselected.
 				if (hMembers.Count > 0)
 				{
@@ -279,18 +279,18 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					// selection. Later hierarchy changes start from an empty selection.
 					if (sourceSetAccept && sourceSet != null)
 					{
-						if (selectionKind == SelectionKindEnum.SetRange)
+						if (selectionKind == SelectionKindEnum.skTree)
 						{
-							SelectionKindSet(SelectionKindEnum.SetRange);
+							SelectionKindSet(SelectionKindEnum.skTree);
 							_rgKind.SelectedIndex = 1;
 							// The tree selector is given the parent of the stored node, while the
 							// date range control at the SetDateRange branch is given the node
 							// itself.
 							_pMemberSelector.ConfigurationSet(sourceSet.ParentNode);
 						}
-						else if (selectionKind == SelectionKindEnum.SetDateRange)
+						else if (selectionKind == SelectionKindEnum.skKeyRange)
 						{
-							SelectionKindSet(SelectionKindEnum.SetDateRange);
+							SelectionKindSet(SelectionKindEnum.skKeyRange);
 							_rgKind.SelectedIndex = 0;
 							_pMemberSelector.DataBind();
 							_drDateRange.ConfigurationSet(sourceSet);
@@ -299,7 +299,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					}
 					else
 					{
-						SelectionKindSet(SelectionKindEnum.SetRange);
+						SelectionKindSet(SelectionKindEnum.skTree);
 						_rgKind.SelectedIndex = 1;
 						_pMemberSelector.DataBind();
 					}
@@ -308,7 +308,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				{
 					// A hierarchy without key range levels always uses the tree, and the kind
 					// switch is hidden.
-					SelectionKindSet(SelectionKindEnum.SetRange);
+					SelectionKindSet(SelectionKindEnum.skTree);
 					_rgKind.SelectedIndex = 1;
 					_pnlKind.Visible = false;
 					if (sourceSetAccept && sourceSet != null)
@@ -332,7 +332,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 		/// <param name="e">Parametry události</param>
 		private void _rgKind_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			SelectionKindSet(_rgKind.SelectedIndex==0 ? SelectionKindEnum.SetDateRange : SelectionKindEnum.SetRange);
+			SelectionKindSet(_rgKind.SelectedIndex==0 ? SelectionKindEnum.skKeyRange : SelectionKindEnum.skTree);
 			// Switching the kind disposes the selector's find form.
 			_pMemberSelector.FindFormDispose();
 		}
@@ -368,11 +368,11 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 		{
 			switch (aSelectionKind)
 			{
-				case SelectionKindEnum.SetRange:
+				case SelectionKindEnum.skTree:
 					_pMemberSelector.Visible = true;
 					_drDateRange.Visible = false;
 					break;
-				case SelectionKindEnum.SetDateRange:
+				case SelectionKindEnum.skKeyRange:
 					_pMemberSelector.Visible = false;
 					_drDateRange.Visible = true;
 					break;
@@ -451,7 +451,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				// In tree mode the selected IDs are joined into a brace set. For example, IDs
 				// "[A]" and "[B]" give "{[A], [B]}". An empty selection gives "{}", which SetCheck
 				// blocks on accept.
-				if (SelectionKind == SelectionKindEnum.SetRange)
+				if (SelectionKind == SelectionKindEnum.skTree)
 				{
 					IList hValues = _pMemberSelector.SelectedItemsIDGet();
 					StringBuilder hStringBuilderSet = new StringBuilder();
@@ -483,16 +483,16 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				// Funkce
 				switch (Function)
 				{
-					case FunctionType.Aggregate:
+					case FunctionType.ftAggregate:
 						// With measure "[M]" this gives "Aggregate({[A], [B]}, [M])". With the
 						// current-measure placeholder (empty ID) it gives "Aggregate({[A], [B]})".
 						// Sum and Avg follow the same pattern.
 						hMDX = !string.IsNullOrEmpty(hMeasure) ? string.Format("Aggregate({0}, {1})", hSet, hMeasure) : string.Format("Aggregate({0})", hSet);
 						break;
-					case FunctionType.Sum:
+					case FunctionType.ftSum:
 						hMDX = !string.IsNullOrEmpty(hMeasure) ? string.Format("Sum({0}, {1})", hSet, hMeasure) : string.Format("Sum({0})", hSet);
 						break;
-					case FunctionType.Avg:
+					case FunctionType.ftAverage:
 						hMDX = !string.IsNullOrEmpty(hMeasure) ? string.Format("Avg({0}, {1})", hSet, hMeasure) : string.Format("Avg({0})", hSet);
 						break;
 				}
@@ -626,7 +626,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 		{
 			get
 			{
-				SelectionKindEnum hSelectionKind = _rgKind.SelectedIndex==1 ? SelectionKindEnum.SetRange : SelectionKindEnum.SetDateRange;
+				SelectionKindEnum hSelectionKind = _rgKind.SelectedIndex==1 ? SelectionKindEnum.skTree : SelectionKindEnum.skKeyRange;
 				// Reading this property also stores the current kind in the selectionKind field.
 				selectionKind = hSelectionKind;
 				return hSelectionKind;

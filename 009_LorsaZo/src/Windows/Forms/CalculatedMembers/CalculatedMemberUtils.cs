@@ -194,7 +194,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
                                 {
   // The control is always initialised with the root collection, not the last child collection, so
   // it shows the whole tree with the found member selected.
-  aParentMember.DataInit(rootCollection, OlapEditMode.Hierarchy, aMaxLevelNumbers[hierarchy.ID]);
+  aParentMember.DataInit(rootCollection, OlapEditMode.oemHierarchies, aMaxLevelNumbers[hierarchy.ID]);
                                     aParentMember.SelectedItem = member;
                                     return;
                                 }
@@ -253,7 +253,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
                             {
   if (i == parentIDs.Length - 1)
                                 {
-  aParentMember.DataInit(rootCollection, OlapEditMode.Hierarchy, aMaxLevelNumbers[hierarchy.ID]);
+  aParentMember.DataInit(rootCollection, OlapEditMode.oemHierarchies, aMaxLevelNumbers[hierarchy.ID]);
                                     aParentMember.SelectedItem = member;
                                     return;
                                 }
@@ -297,16 +297,16 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
   string expression = null;
                 switch (aParallelPeriodType)
                 {
-                    case ParallelPeriodType.Original:
+                    case ParallelPeriodType.pptValue:
                         expression = string.Format("(ParallelPeriod({0}, {1}, {2}.CurrentMember), {3})", aLevel, aPeriods, aHierarchy, aMeasure);
                         break;
-                    case ParallelPeriodType.Relative:
+                    case ParallelPeriodType.pptGrowth:
                         // The difference from the same position aPeriods back at aLevel, e.g. 120
                         // - 100 = 20.
                         expression = string.Format("({2}.CurrentMember, {3}) - (ParallelPeriod({0}, {1}, {2}.CurrentMember), {3})", aLevel, aPeriods,
                                            aHierarchy, aMeasure);
                         break;
-                    case ParallelPeriodType.Relative_v:
+                    case ParallelPeriodType.pptGrowthPercent:
                         // A ratio, not a percentage: 120 now against 100 a period back gives 0.2.
                         expression = string.Format(
                             "(({2}.CurrentMember, {3}) - (ParallelPeriod({0}, {1}, {2}.CurrentMember), {3})) " +
@@ -321,10 +321,10 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
   string expression = null;
                 switch (aGrowthType)
                 {
-                    case GrowthType.Relative:
+                    case GrowthType.gtAbsolute:
                         expression = string.Format("({0}.CurrentMember, {1}) - ({0}.CurrentMember.Lag(1), {1})", aHierarchy, aMeasure);
                         break;
-                    case GrowthType.Relative_v:
+                    case GrowthType.gtPercent:
                         expression = string.Format("(({0}.CurrentMember, {1}) - ({0}.CurrentMember.Lag(1), {1})) / ({0}.CurrentMember.Lag(1), {1})",
                                            aHierarchy, aMeasure);
                         break;
@@ -339,12 +339,12 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
   string expression = null;
                 switch (aOperationType)
                 {
-                    case OperationType.Sum:
+                    case OperationType.otTotal:
                         // LastPeriods counts the current member, so 3 sums the current member and
                         // the two before it.
                         expression = string.Format("Sum(LastPeriods({0}, {1}.CurrentMember), {2})", aPeriods, aHierarchy, aMeasure);
                         break;
-                    case OperationType.Avg:
+                    case OperationType.otAverage:
                         expression = string.Format("Avg(LastPeriods({0}, {1}.CurrentMember), {2})", aPeriods, aHierarchy, aMeasure);
                         break;
                 }
@@ -361,12 +361,12 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
   string expression = null;
                 switch (aOperationType)
                 {
-                    case OperationType.Sum:
+                    case OperationType.otTotal:
                         // Aggregates from the first member under the current member's ancestor at
                         // aLevel up to the current member.
                         expression = string.Format("Sum(PeriodsToDate({0}, {1}.CurrentMember), {2})", aLevel, aHierarchy, aMeasure);
                         break;
-                    case OperationType.Avg:
+                    case OperationType.otAverage:
                         expression = string.Format("Avg(PeriodsToDate({0}, {1}.CurrentMember), {2})", aLevel, aHierarchy, aMeasure);
                         break;
                 }

@@ -54,7 +54,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 		#region Private methods region
 		private object ButtonClick(EventArgsCustomButtonClick e)
 		{
-			if (object.Equals(e.CommandKey, FixedCommand.OK))
+			if (object.Equals(e.CommandKey, FixedCommand.Save))
 			{
 				base.DialogResult = DialogResult.OK;
 			}
@@ -201,7 +201,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			if (node != null && node.Tag is SelectorCalculatedMemberObject)
 			{
 				SelectorCalculatedMemberObject member = (SelectorCalculatedMemberObject)node.Tag;
-				bool modifyAllowed = MideLia.IsAdminUser || member.MemberType == OlapMemberTypeEnum.Report;
+				bool modifyAllowed = MideLia.IsAdminUser || member.MemberType == OlapMemberTypeEnum.CalculatedMemberUserReport;
 				_bbiCopy.Enabled = true;
 				_bbiEdit.Enabled = true;
 				_bbiEdit.Hint = ResourceUtils.StringGet(modifyAllowed ? "DimensionsTree_PopUpMenu_Edit" : "DimensionsTree_PopUpMenu_View", typeof(DimensionsTree).Assembly);

@@ -39,13 +39,13 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
             // This is the first step, and Next only closes the dialog, so Back and Finish stay
             // disabled.
             _apMain.Actions.Enable("Back", false);
-            _apMain.Actions.Enable(FixedCommand.Finish, false);
+            _apMain.Actions.Enable(WizardCommand.Accept, false);
 
             // Each item's value is the enum itself, so EditValue holds what WizardType casts back.
             _rgType.Properties.Items.AddRange(new[]
 			{
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(OlapFramework.Business.CalculatedMembers.CalculatedMemberWizard.MemberSelector, StringGet("CalculatedSetForm_rbMemberSelector_Text")),
-				new DevExpress.XtraEditors.Controls.RadioGroupItem(OlapFramework.Business.CalculatedMembers.CalculatedMemberWizard.CustomMdx, StringGet("CalculatedSetForm_rbCustomMDX_Text"))
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(OlapFramework.Business.CalculatedMembers.CalculatedMemberWizard.cmwSetMemberSelector, StringGet("CalculatedSetForm_rbMemberSelector_Text")),
+				new DevExpress.XtraEditors.Controls.RadioGroupItem(OlapFramework.Business.CalculatedMembers.CalculatedMemberWizard.cmwCustomMDX, StringGet("CalculatedSetForm_rbCustomMDX_Text"))
 			});
             // Defaults to MemberSelector so WizardType has a value before the user chooses.
             _rgType.SelectedIndex = 0;

@@ -203,7 +203,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					// so it is only usable in member mode.
 					_colDimensions = aDimensions;
 					
-					_oeParentHierarchy.DataInit(_colDimensions, OlapEditMode.Dimension);
+					_oeParentHierarchy.DataInit(_colDimensions, OlapEditMode.oemHierarchies);
 
 					// Members start at solve order 0, while measures keep the designer default of
 					// 10.
@@ -341,7 +341,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					DialogResult = DialogResult.Cancel;
 					Close();
 				}
-				else if (e.CommandKey.Equals(FormsFramework.FixedCommand.Ok))
+				else if (e.CommandKey.Equals(FormsFramework.FixedCommand.Save))
 				{
 						if (!_viewOnly)
 						{
@@ -358,7 +358,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 						DialogResult = DialogResult.OK;
 						Close();
 				}
-				else if (e.CommandKey.Equals(FormsFramework.FixedCommand.Close))
+				else if (e.CommandKey.Equals(FormsFramework.FixedCommand.Cancel))
 				{
 					_back = false;
 					DialogResult = DialogResult.Cancel;
@@ -474,7 +474,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 
 					col.Fetch();
 					
-					_oeParentMember.DataInit(col, OlapEditMode.MemberEdit, _dicMaxLevelNumbers[oho.ID]);
+					_oeParentMember.DataInit(col, OlapEditMode.oemMemberSelector, _dicMaxLevelNumbers[oho.ID]);
 
 					if (col.Count > 0)
 						_oeParentMember.SelectedItem = (MemberEditElementObject)((IList)col)[0];

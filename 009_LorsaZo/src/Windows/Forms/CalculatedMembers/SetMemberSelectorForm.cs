@@ -85,7 +85,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
             ResumeLayout(true);
          }
 
-         oeHierarchy.DataInit(aDimensions, OlapEditMode.DisplayAll);
+         oeHierarchy.DataInit(aDimensions, OlapEditMode.oemHierarchies);
 
          if (aDimensions.Count > 0)
          {

@@ -230,7 +230,7 @@ namespace LorsaZo.Windows.Forms.Charting
                                     {
                                         setPropertiesChangingResult.VisualizationLayout = settings1.Layout;
                                     }
-                                    if (changed != OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsChanged.None)
+                                    if (changed != OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsChanged.ocscNone)
                                     {
                                         cngSettingsOld.Settings = settings1;
                                         cngSettingsOld.DataUpdate(changed);

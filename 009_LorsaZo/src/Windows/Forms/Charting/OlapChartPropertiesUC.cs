@@ -331,7 +331,7 @@ namespace LorsaZo.Windows.Forms.Charting
                 _ceRotate.EditValue = aVisualizer.Chart.Rotate;
                 _ceRotate.Enabled = aVisualizer.Chart.CanRotate;
                 // The layout combo is usable only in Chart mode.
-                _cbLayout.Enabled = (aVisualizer.VisualizationMode == OlapVisualizationMode.Chart);
+                _cbLayout.Enabled = (aVisualizer.VisualizationMode == OlapVisualizationMode.ovmChart);
                 if (aAddEventVisualizationModeChanged)
                 {
                     // Every call with the flag set adds another handler to the visualizer, and
@@ -340,7 +340,7 @@ namespace LorsaZo.Windows.Forms.Charting
                     // argument.
                     aVisualizer.EventVisualizationModeChanged += new EventHandler((sndr, arga) =>
                         {
-                            _cbLayout.Enabled = (((OlapFormsFramework.Windows.Forms.Grid.OlapVisualizer)sndr).VisualizationMode == OlapVisualizationMode.Chart);
+                            _cbLayout.Enabled = (((OlapFormsFramework.Windows.Forms.Grid.OlapVisualizer)sndr).VisualizationMode == OlapVisualizationMode.ovmChart);
                         });
                 }
             }

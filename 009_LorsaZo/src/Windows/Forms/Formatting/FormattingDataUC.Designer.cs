@@ -84,7 +84,7 @@ namespace LorsaZo.Windows.Forms.Formatting
 			this._dmcLayout.Location = new System.Drawing.Point(3, 17);
 			this._dmcLayout.Name = "_dmcLayout";
 			this._dmcLayout.Size = new System.Drawing.Size(394, 96);
-			this._dmcLayout.SizeMode = FormsFramework.SizeMode.CanChangeHeight;
+			this._dmcLayout.SizeMode = FormsFramework.SizeMode.Auto;
 			this._dmcLayout.TabIndex = 1;
 			// 
 			// _gcLayout
@@ -105,7 +105,7 @@ namespace LorsaZo.Windows.Forms.Formatting
 			this._dmcFont.Location = new System.Drawing.Point(3, 17);
 			this._dmcFont.Name = "_dmcFont";
 			this._dmcFont.Size = new System.Drawing.Size(394, 208);
-			this._dmcFont.SizeMode = FormsFramework.SizeMode.CanChangeHeight;
+			this._dmcFont.SizeMode = FormsFramework.SizeMode.Auto;
 			this._dmcFont.TabIndex = 0;
 			// 
 			// _gcFont
@@ -151,7 +151,7 @@ namespace LorsaZo.Windows.Forms.Formatting
 				switch (this._cbMeasureValueType.SelectedIndex)
 				{
 					case 0:
-						this._formatRuleCurrent.Format.FormatType = OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.Number;
+						this._formatRuleCurrent.Format.FormatType = OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.ftNumber;
 						this._dmcNumberFormat.Visible = true;
 						this._dmcDateFormat.Visible = false;
 						this._gcFormat.ClientSize = new System.Drawing.Size(this._gcFormat.ClientSize.Width, this._dmcNumberFormat.Height + this._cbMeasureValueType.Height + 7 + 20);
@@ -160,7 +160,7 @@ namespace LorsaZo.Windows.Forms.Formatting
 
 						break;
 					case 1:
-						this._formatRuleCurrent.Format.FormatType = OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.Date;
+						this._formatRuleCurrent.Format.FormatType = OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.ftDate;
 						this._dmcNumberFormat.Visible = false;
 						this._dmcDateFormat.Visible = true;
 						this._gcFormat.ClientSize = new System.Drawing.Size(this._gcFormat.ClientSize.Width, this._dmcDateFormat.Height + this._cbMeasureValueType.Height + 7 + 20);
@@ -168,7 +168,7 @@ namespace LorsaZo.Windows.Forms.Formatting
 						this._cbMeasureValueType.Size = new System.Drawing.Size(267, 21);
 						break;
 					case 2:
-						this._formatRuleCurrent.Format.FormatType = OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.Text;
+						this._formatRuleCurrent.Format.FormatType = OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.ftText;
 						this._dmcNumberFormat.Visible = false;
 						this._dmcDateFormat.Visible = false;
 						this._gcFormat.ClientSize = new System.Drawing.Size(this._gcFormat.ClientSize.Width, this._cbMeasureValueType.Height + 19 + 20);
@@ -188,16 +188,16 @@ namespace LorsaZo.Windows.Forms.Formatting
 			this._dmcNumberFormat.Location = new System.Drawing.Point(3, 45);
 			this._dmcNumberFormat.Name = "_dmcNumberFormat";
 			this._dmcNumberFormat.Size = new System.Drawing.Size(421, 96);
-			this._dmcNumberFormat.SizeMode = FormsFramework.SizeMode.CanChangeHeight;
+			this._dmcNumberFormat.SizeMode = FormsFramework.SizeMode.Auto;
 			this._dmcNumberFormat.TabIndex = 1;
 			this._dmcNumberFormat.Visible = true;
 			this._dmcNumberFormat.EventDataBound += (e) =>
 			{
 				var numberCategory = (OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory)e.DisplayData["NumberCategory"];
 				var useInterfaceSettings = (bool)e.DisplayData["UseInterfaceSettings"];
-				e.EditorsEnabled["UseInterfaceSettings"] = e.EditorsEnabled["DecimalPlaces"] = numberCategory != OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.General;
-				e.EditorsEnabled["Separator"] = e.EditorsEnabled["DecimalPoint"] = numberCategory != OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.General && !useInterfaceSettings;
-				e.EditorsEnabled["Currency"] = numberCategory == OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.Currency;
+				e.EditorsEnabled["UseInterfaceSettings"] = e.EditorsEnabled["DecimalPlaces"] = numberCategory != OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.fcDefault;
+				e.EditorsEnabled["Separator"] = e.EditorsEnabled["DecimalPoint"] = numberCategory != OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.fcDefault && !useInterfaceSettings;
+				e.EditorsEnabled["Currency"] = numberCategory == OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.fcCurrency;
 			};
 
 			this._dmcNumberFormat.EventValueChanged += _dmcNumberFormat_EventValueChanged;
@@ -210,7 +210,7 @@ namespace LorsaZo.Windows.Forms.Formatting
 			this._dmcDateFormat.Location = new System.Drawing.Point(3, 50);
 			this._dmcDateFormat.Name = "_dmcDateFormat";
 			this._dmcDateFormat.Size = new System.Drawing.Size(421, 96);
-			this._dmcDateFormat.SizeMode = FormsFramework.SizeMode.CanChangeHeight;
+			this._dmcDateFormat.SizeMode = FormsFramework.SizeMode.Auto;
 			this._dmcDateFormat.TabIndex = 1;
 			this._dmcDateFormat.Visible = false;
 			this._dmcDateFormat.EventDataBound += e =>
@@ -221,21 +221,21 @@ namespace LorsaZo.Windows.Forms.Formatting
 				var cmbType = this._dmcDateFormat.EditorGet("DateTimeType");
 				switch (dateCategory)
 				{
-					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.General:
-					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.DateTime:
+					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.fdcDefault:
+					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.fdcDateTime:
 						((FormsFramework.Windows.Forms.Editors.AdvancedComboBox)cmbType).Properties.DataSource = WideDateTimeTypes;
 						break;
-					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.Date:
+					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.fdcDate:
 						((FormsFramework.Windows.Forms.Editors.AdvancedComboBox)cmbType).Properties.DataSource = ShortDateTimeTypes;
 						break;
-					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.Time:
+					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.fdcTime:
 						((FormsFramework.Windows.Forms.Editors.AdvancedComboBox)cmbType).Properties.DataSource = TimeTypes;
 						break;
 				}
 
 				e.DisplayData["DateTimeType"] = (int)_formatRuleCurrent.Format.DateTimeType;
 				((FormsFramework.Windows.Forms.Editors.AdvancedComboBox)cmbType).Properties.DataBind();
-				e.EditorsEnabled["DateTimeType"] = e.EditorsEnabled["Location"] = dateCategory != OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.General;
+				e.EditorsEnabled["DateTimeType"] = e.EditorsEnabled["Location"] = dateCategory != OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatDateCategory.fdcDefault;
 			};
 			
 			this._dmcDateFormat.EventValueChanged += _dmcDateFormat_EventValueChanged;

@@ -124,16 +124,16 @@ namespace LorsaZo.Windows.Forms.Formatting
 
         switch (location)
         {
-            case OlapFormsFramework.Windows.Forms.Grid.Formatting.Location.Default:
+            case OlapFormsFramework.Windows.Forms.Grid.Formatting.Location.lGeneral:
                 culture = new CultureInfo(FrameworkBaseDefs.CurrentCulture.Name);
                 break;
-            case OlapFormsFramework.Windows.Forms.Grid.Formatting.Location.USA:
+            case OlapFormsFramework.Windows.Forms.Grid.Formatting.Location.lEng:
                 culture = new CultureInfo("en-US");
                 break;
-            case OlapFormsFramework.Windows.Forms.Grid.Formatting.Location.Ukraine:
+            case OlapFormsFramework.Windows.Forms.Grid.Formatting.Location.lUkr:
                 culture = new CultureInfo("uk-UA");
                     break;
-            case OlapFormsFramework.Windows.Forms.Grid.Formatting.Location.Russia:
+            case OlapFormsFramework.Windows.Forms.Grid.Formatting.Location.lRus:
                 culture = new CultureInfo("ru-RU");
                 break;
             default:
@@ -157,17 +157,17 @@ namespace LorsaZo.Windows.Forms.Formatting
             // e.Value carries the changed field. The other field is still read from DisplayData.
             FormatNumberCategory numberCategory = (FormatNumberCategory)e.Value;
             var useInterfaceSettings = (bool)e.DisplayData["UseInterfaceSettings"];
-            e.EditorsEnabled["DecimalPlaces"] = e.EditorsEnabled["UseInterfaceSettings"] = numberCategory != FormatNumberCategory.General;
-            e.EditorsEnabled["Separator"] = e.EditorsEnabled["DecimalPoint"] = numberCategory != FormatNumberCategory.General && !useInterfaceSettings;
-            e.EditorsEnabled["Currency"] = numberCategory == FormatNumberCategory.Currency;
+            e.EditorsEnabled["DecimalPlaces"] = e.EditorsEnabled["UseInterfaceSettings"] = numberCategory != FormatNumberCategory.fcDefault;
+            e.EditorsEnabled["Separator"] = e.EditorsEnabled["DecimalPoint"] = numberCategory != FormatNumberCategory.fcDefault && !useInterfaceSettings;
+            e.EditorsEnabled["Currency"] = numberCategory == FormatNumberCategory.fcCurrency;
         }
         else if (e.Column == "UseInterfaceSettings")
         {
             FormatNumberCategory numberCategory = (FormatNumberCategory)e.DisplayData["NumberCategory"];
             var useInterfaceSettings = (bool)e.Value;
-            e.EditorsEnabled["DecimalPlaces"] = e.EditorsEnabled["UseInterfaceSettings"] = numberCategory != FormatNumberCategory.General;
-            e.EditorsEnabled["Separator"] = e.EditorsEnabled["DecimalPoint"] = numberCategory != FormatNumberCategory.General && !useInterfaceSettings;
-            e.EditorsEnabled["Currency"] = numberCategory == FormatNumberCategory.Currency;
+            e.EditorsEnabled["DecimalPlaces"] = e.EditorsEnabled["UseInterfaceSettings"] = numberCategory != FormatNumberCategory.fcDefault;
+            e.EditorsEnabled["Separator"] = e.EditorsEnabled["DecimalPoint"] = numberCategory != FormatNumberCategory.fcDefault && !useInterfaceSettings;
+            e.EditorsEnabled["Currency"] = numberCategory == FormatNumberCategory.fcCurrency;
         }
     }
 
@@ -186,13 +186,13 @@ namespace LorsaZo.Windows.Forms.Formatting
             var cmbType = (AdvancedComboBox)_dmcDateFormat.EditorGet("DateTimeType");
             switch (dateCategory)
             {
-                case FormatDateCategory.DateTime:
+                case FormatDateCategory.fdcDateTime:
                     cmbType.Properties.DataSource = WideDateTimeTypes;
                     break;
-                case FormatDateCategory.Date:
+                case FormatDateCategory.fdcDate:
                     cmbType.Properties.DataSource = ShortDateTimeTypes;
                     break;
-                case FormatDateCategory.Time:
+                case FormatDateCategory.fdcTime:
                     cmbType.Properties.DataSource = TimeTypes;
                     break;
                 // For General the list is left as it is, because its editors are disabled anyway.
@@ -212,25 +212,25 @@ namespace LorsaZo.Windows.Forms.Formatting
             var cmbType = (AdvancedComboBox)_dmcDateFormat.EditorGet("DateTimeType");
             switch (dateCategory)
             {
-                case FormatDateCategory.DateTime:
+                case FormatDateCategory.fdcDateTime:
                     cmbType.Properties.DataSource = WideDateTimeTypes;
-                    e.DisplayData["DateTimeType"] = (int)DateTimeType.DateTimeUniversalLocation;
+                    e.DisplayData["DateTimeType"] = (int)DateTimeType.dttGeneralDateLongTime;
                     cmbType.Properties.DataBind();
                     break;
-                case FormatDateCategory.Date:
+                case FormatDateCategory.fdcDate:
                     cmbType.Properties.DataSource = ShortDateTimeTypes;
-                    e.DisplayData["DateTimeType"] = (int)DateTimeType.DateShortLocation;
+                    e.DisplayData["DateTimeType"] = (int)DateTimeType.dttShortDate;
                     cmbType.Properties.DataBind();
                     break;
-                case FormatDateCategory.Time:
+                case FormatDateCategory.fdcTime:
                     cmbType.Properties.DataSource = TimeTypes;
-                    e.DisplayData["DateTimeType"] = (int)DateTimeType.TimeLongLocation;
+                    e.DisplayData["DateTimeType"] = (int)DateTimeType.dttLongTime;
                     cmbType.Properties.DataBind();
                     break;
             }
 
             // General disables both the type and the location editors.
-            e.EditorsEnabled["DateTimeType"] = e.EditorsEnabled["Location"] = dateCategory != FormatDateCategory.General;
+            e.EditorsEnabled["DateTimeType"] = e.EditorsEnabled["Location"] = dateCategory != FormatDateCategory.fdcDefault;
         }
     }
 
@@ -289,10 +289,10 @@ namespace LorsaZo.Windows.Forms.Formatting
             return;
         }
 
-        ((IActionListener)this._dmcFont).ActionPerform(FixedCommand.Apply, null);
-        ((IActionListener)this._dmcNumberFormat).ActionPerform(FixedCommand.Apply, null);
-        ((IActionListener)this._dmcDateFormat).ActionPerform(FixedCommand.Apply, null);
-        ((IActionListener)this._dmcLayout).ActionPerform(FixedCommand.Apply, null);
+        ((IActionListener)this._dmcFont).ActionPerform(FixedCommand.Save, null);
+        ((IActionListener)this._dmcNumberFormat).ActionPerform(FixedCommand.Save, null);
+        ((IActionListener)this._dmcDateFormat).ActionPerform(FixedCommand.Save, null);
+        ((IActionListener)this._dmcLayout).ActionPerform(FixedCommand.Save, null);
     }
 
     /// <summary>
@@ -306,9 +306,9 @@ namespace LorsaZo.Windows.Forms.Formatting
             // _culture before this runs.
             _shortDateTimeTypes = new KeyValueCollectionEx(3);
             var types = new DateTimeTypesClass(this._culture.DateTimeFormat);
-            _shortDateTimeTypes.Add((int)DateTimeType.DateShortLocation, ((DateTimeTypeClass)types[(int)DateTimeType.DateShortLocation]).Name);
-            _shortDateTimeTypes.Add((int)DateTimeType.DateUniversal, ((DateTimeTypeClass)types[(int)DateTimeType.DateUniversal]).Name);
-            _shortDateTimeTypes.Add((int)DateTimeType.MonthToYear, ((DateTimeTypeClass)types[(int)DateTimeType.MonthToYear]).Name);
+            _shortDateTimeTypes.Add((int)DateTimeType.dttShortDate, ((DateTimeTypeClass)types[(int)DateTimeType.dttShortDate]).Name);
+            _shortDateTimeTypes.Add((int)DateTimeType.dttLongDate, ((DateTimeTypeClass)types[(int)DateTimeType.dttLongDate]).Name);
+            _shortDateTimeTypes.Add((int)DateTimeType.dttYearMonth, ((DateTimeTypeClass)types[(int)DateTimeType.dttYearMonth]).Name);
 
             return _shortDateTimeTypes;
         }
@@ -323,10 +323,10 @@ namespace LorsaZo.Windows.Forms.Formatting
         {
             _wideDateTimeTypes = new KeyValueCollectionEx(4);
             var types = new DateTimeTypesClass(this._culture.DateTimeFormat);
-            _wideDateTimeTypes.Add((int)DateTimeType.DateTimeUniversalLocation, ((DateTimeTypeClass)types[(int)DateTimeType.DateTimeUniversalLocation]).Name);
-            _wideDateTimeTypes.Add((int)DateTimeType.DateTimeShortLocation, ((DateTimeTypeClass)types[(int)DateTimeType.DateTimeShortLocation]).Name);
-            _wideDateTimeTypes.Add((int)DateTimeType.DaylightTime, ((DateTimeTypeClass)types[(int)DateTimeType.DaylightTime]).Name);
-            _wideDateTimeTypes.Add((int)DateTimeType.SortableDateTimePattern, ((DateTimeTypeClass)types[(int)DateTimeType.SortableDateTimePattern]).Name);
+            _wideDateTimeTypes.Add((int)DateTimeType.dttGeneralDateLongTime, ((DateTimeTypeClass)types[(int)DateTimeType.dttGeneralDateLongTime]).Name);
+            _wideDateTimeTypes.Add((int)DateTimeType.dttGeneralDateShortTime, ((DateTimeTypeClass)types[(int)DateTimeType.dttGeneralDateShortTime]).Name);
+            _wideDateTimeTypes.Add((int)DateTimeType.dttFullDateLongTime, ((DateTimeTypeClass)types[(int)DateTimeType.dttFullDateLongTime]).Name);
+            _wideDateTimeTypes.Add((int)DateTimeType.dttFullDateShortTime, ((DateTimeTypeClass)types[(int)DateTimeType.dttFullDateShortTime]).Name);
 
             return _wideDateTimeTypes;
         }
@@ -342,8 +342,8 @@ namespace LorsaZo.Windows.Forms.Formatting
             _timeTypes = new KeyValueCollectionEx(2);
             var types = new DateTimeTypesClass(this._culture.DateTimeFormat);
 
-            _timeTypes.Add((int)DateTimeType.TimeLongLocation, ((DateTimeTypeClass)types[(int)DateTimeType.TimeLongLocation]).Name);
-            _timeTypes.Add((int)DateTimeType.TimeUniversal, ((DateTimeTypeClass)types[(int)DateTimeType.TimeUniversal]).Name);
+            _timeTypes.Add((int)DateTimeType.dttLongTime, ((DateTimeTypeClass)types[(int)DateTimeType.dttLongTime]).Name);
+            _timeTypes.Add((int)DateTimeType.dttShortTime, ((DateTimeTypeClass)types[(int)DateTimeType.dttShortTime]).Name);
 
             return _timeTypes;
         }
@@ -430,7 +430,7 @@ namespace LorsaZo.Windows.Forms.Formatting
         _dmcDateFormat.ResourceAssembly = ResourceAssembly;
         _dmcLayout.ResourceAssembly = ResourceAssembly;
 
-        _otMeasures.TreeType = OlapTreeType.CheckBoxes;
+        _otMeasures.TreeType = OlapTreeType.ottMeasures;
         _otMeasures.DataSource = aMeasures;
         _otMeasures.DataBind();
         // Cleared before the handler is attached, so this selection runs no handler. The selection
@@ -461,7 +461,7 @@ namespace LorsaZo.Windows.Forms.Formatting
             {
                 //When default rule displayed.
                 _formatRuleDefault = _formatRuleCurrent;
-                _formatRuleDefault.Format.FormatType = FormatType.Number;
+                _formatRuleDefault.Format.FormatType = FormatType.ftNumber;
                 _btnUpdate.ResourceID = "Common_Action_SetForAll";
                 _lblShowToolTips.Visible = _chShowToolTips.Visible = true;
             }
@@ -480,9 +480,9 @@ namespace LorsaZo.Windows.Forms.Formatting
             // The order of entries matters. Index 0, 1 and 2 must be Number, Date and Text,
             // because the SelectedIndexChanged handler maps indexes that way.
             var measureValueTypes = new KeyValueCollectionEx(3);
-            measureValueTypes.Add((int)FormatType.Number, base.StringGet("FormattingDataUC_MeasureValueType_Number"));
-            measureValueTypes.Add((int)FormatType.Date, base.StringGet("FormattingDataUC_MeasureValueType_DateTime"));
-            measureValueTypes.Add((int)FormatType.Text, base.StringGet("FormattingDataUC_MeasureValueType_Text"));
+            measureValueTypes.Add((int)FormatType.ftNumber, base.StringGet("FormattingDataUC_MeasureValueType_Number"));
+            measureValueTypes.Add((int)FormatType.ftDate, base.StringGet("FormattingDataUC_MeasureValueType_DateTime"));
+            measureValueTypes.Add((int)FormatType.ftText, base.StringGet("FormattingDataUC_MeasureValueType_Text"));
             this._cbMeasureValueType.Properties.DataSource = measureValueTypes;
             this._cbMeasureValueType.Properties.DataBind();
 
@@ -495,25 +495,25 @@ namespace LorsaZo.Windows.Forms.Formatting
 
             // Date wins when either the measure is DateTime or the rule already says Date. The
             // combo is locked only when the measure type itself fixes the choice.
-            if (measure.MeasureValueType == OlapMeasureValueType.DateTime ||
-                    _formatRuleCurrent.Format.FormatType == FormatType.Date)
+            if (measure.MeasureValueType == OlapMeasureValueType.mvtDateTime ||
+                    _formatRuleCurrent.Format.FormatType == FormatType.ftDate)
             {
                 // The combo's left edge is the date label column plus 28 (115 + 28 = 143). The
                 // number case uses 143 + 28 = 171.
                 this._cbMeasureValueType.Location = new System.Drawing.Point(143, 30);
                 this._cbMeasureValueType.Size = new System.Drawing.Size(267, 21);
 
-                this._cbMeasureValueType.Enabled = measure.MeasureValueType != OlapMeasureValueType.DateTime;
+                this._cbMeasureValueType.Enabled = measure.MeasureValueType != OlapMeasureValueType.mvtDateTime;
                 // Setting the index fires SelectedIndexChanged, which writes FormatType into the
                 // current rule and resizes the format group.
                 this._cbMeasureValueType.SelectedIndex = 1;
                 this._dmcNumberFormat.Visible = false;
                 this._dmcDateFormat.Visible = true;
             }
-            else if (measure.MeasureValueType == OlapMeasureValueType.Text ||
-                 _formatRuleCurrent.Format.FormatType == FormatType.Text)
+            else if (measure.MeasureValueType == OlapMeasureValueType.mvtText ||
+                 _formatRuleCurrent.Format.FormatType == FormatType.ftText)
             {
-                this._cbMeasureValueType.Enabled = measure.MeasureValueType != OlapMeasureValueType.Text;
+                this._cbMeasureValueType.Enabled = measure.MeasureValueType != OlapMeasureValueType.mvtText;
                 this._cbMeasureValueType.SelectedIndex = 2;
                 this._dmcNumberFormat.Visible = false;
                 this._dmcDateFormat.Visible = false;
@@ -523,7 +523,7 @@ namespace LorsaZo.Windows.Forms.Formatting
                 this._cbMeasureValueType.Location = new System.Drawing.Point(171, 30);
                 this._cbMeasureValueType.Size = new System.Drawing.Size(239, 30);
 
-                this._cbMeasureValueType.Enabled = measure.MeasureValueType != OlapMeasureValueType.Number;
+                this._cbMeasureValueType.Enabled = measure.MeasureValueType != OlapMeasureValueType.mvtNumber;
                 this._cbMeasureValueType.SelectedIndex = 0;
                 this._dmcNumberFormat.Visible = true;
                 this._dmcDateFormat.Visible = false;

@@ -123,7 +123,7 @@ namespace LorsaZo.Windows.Forms.Formatting
             // Only the data page is used here, and the tab headers are hidden so the user cannot
             // switch to rows or columns. _dimensionsObjects is left null.
             _tcMain.SelectedTabPageIndex = 2;
-            _tcMain.ShowTabHeader = TabHeaderShow.Never;
+            _tcMain.ShowTabHeader = TabHeaderShow.False;
             _pnlButtons.ResourceAssembly = ResourceAssembly;
             _pnlButtons.DataBind();
             AcceptButton = _pnlButtons.AcceptButton;
@@ -174,7 +174,7 @@ namespace LorsaZo.Windows.Forms.Formatting
         {
             string dimensionUsage = "";
             DesignerMeasureObject defaultMeasureObject = new DesignerMeasureObject( dimensionUsage , StringGet( "Common_CaptionCap_Default" ) );
-            defaultMeasureObject.MeasureType = OlapMeasureType.Default;            
+            defaultMeasureObject.MeasureType = OlapMeasureType.mtUnknown;            
             // The empty key is the one that Select("") in the single-measure constructor and
             // Dispose both rely on.
             _measureObjects.Add( "" , defaultMeasureObject );
@@ -212,7 +212,7 @@ namespace LorsaZo.Windows.Forms.Formatting
             // dialog with Cancel.
             _pnlButtons.EventButtonClick += delegate ( EventArgsCustomButtonClick e )
             {
-                DialogResult = e.CommandKey.Equals ( FixedCommand.Ok ) ? DialogResult.OK : DialogResult.Cancel;
+                DialogResult = e.CommandKey.Equals ( FixedCommand.Save ) ? DialogResult.OK : DialogResult.Cancel;
                 Close ();
                 return null;
             };
@@ -226,7 +226,7 @@ namespace LorsaZo.Windows.Forms.Formatting
             _tcMain.Location = new Point ( 0 , 0 );
             _tcMain.Name = "_tcMain";
             _tcMain.SelectedTabPage = _tpRows;
-            _tcMain.ShowTabHeader = TabHeaderShow.Auto;
+            _tcMain.ShowTabHeader = TabHeaderShow.Default;
             _tcMain.Size = new Size ( 634 , 611 );
             _tcMain.TabIndex = 1;
             _tcMain.TabPages.AddRange( new XtraTabPage [] { _tpRows , _tpColumns , _tpData } );

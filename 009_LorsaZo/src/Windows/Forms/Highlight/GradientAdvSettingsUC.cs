@@ -74,10 +74,10 @@ namespace LorsaZo.Windows.Forms.Highlight
             {
               // Date values are passed as OLE Automation dates, a day count with the time of day
               // as a fraction, so noon adds 0.5.
-              case MeasureDataType.Date: return (decimal)((DateTime)_deBegin.EditValue).ToOADate();
+              case MeasureDataType.mdtDateTime: return (decimal)((DateTime)_deBegin.EditValue).ToOADate();
               // Percent values are kept as fractions and shown as whole percent, so 0.25 appears
               // as 25 in the spin edit.
-              case MeasureDataType.Percent: return _seBegin.Value/100;
+              case MeasureDataType.mdtNumberPercentage: return _seBegin.Value/100;
               default: return _seBegin.Value;
             }
           }
@@ -85,8 +85,8 @@ namespace LorsaZo.Windows.Forms.Highlight
       {
         switch (_measureType)
         {
-          case MeasureDataType.Date: _deBegin.DateTime = DateTime.FromOADate((double)value); break;
-          case MeasureDataType.Percent: _seBegin.Value = value * 100; break;
+          case MeasureDataType.mdtDateTime: _deBegin.DateTime = DateTime.FromOADate((double)value); break;
+          case MeasureDataType.mdtNumberPercentage: _seBegin.Value = value * 100; break;
           default: _seBegin.Value = value; break;
         }
         _seBegin.Refresh();
@@ -102,8 +102,8 @@ namespace LorsaZo.Windows.Forms.Highlight
       {
         switch (_measureType)
         {
-          case MeasureDataType.Date: return (decimal)((DateTime)_deCenter.EditValue).ToOADate();
-          case MeasureDataType.Percent: return _seCenter.Value / 100;
+          case MeasureDataType.mdtDateTime: return (decimal)((DateTime)_deCenter.EditValue).ToOADate();
+          case MeasureDataType.mdtNumberPercentage: return _seCenter.Value / 100;
           default: return _seCenter.Value;
         }
       }
@@ -111,8 +111,8 @@ namespace LorsaZo.Windows.Forms.Highlight
       {
         switch (_measureType)
         {
-          case MeasureDataType.Date: _deCenter.DateTime = DateTime.FromOADate((double)value); break;
-          case MeasureDataType.Percent: _seCenter.Value = value * 100; break;
+          case MeasureDataType.mdtDateTime: _deCenter.DateTime = DateTime.FromOADate((double)value); break;
+          case MeasureDataType.mdtNumberPercentage: _seCenter.Value = value * 100; break;
           default: _seCenter.Value = value; break;
         }
         _seCenter.Refresh();
@@ -128,8 +128,8 @@ namespace LorsaZo.Windows.Forms.Highlight
       {
         switch (_measureType)
         {
-          case MeasureDataType.Date: return (decimal)((DateTime)_deEnd.EditValue).ToOADate();
-          case MeasureDataType.Percent: return _seEnd.Value / 100;
+          case MeasureDataType.mdtDateTime: return (decimal)((DateTime)_deEnd.EditValue).ToOADate();
+          case MeasureDataType.mdtNumberPercentage: return _seEnd.Value / 100;
           default: return _seEnd.Value;
         }
       }
@@ -137,8 +137,8 @@ namespace LorsaZo.Windows.Forms.Highlight
       {
         switch (_measureType)
         {
-          case MeasureDataType.Date: _deEnd.DateTime = DateTime.FromOADate((double)value); break;
-          case MeasureDataType.Percent: _seEnd.Value = value * 100; break;
+          case MeasureDataType.mdtDateTime: _deEnd.DateTime = DateTime.FromOADate((double)value); break;
+          case MeasureDataType.mdtNumberPercentage: _seEnd.Value = value * 100; break;
           default: _seEnd.Value = value; break;
         }
         _seEnd.Refresh();
@@ -207,7 +207,7 @@ namespace LorsaZo.Windows.Forms.Highlight
       EnableCenter = aGradientType == GradientType.Degrees;
       _measureType = aGradientData.MeasureType;
 
-      if (_measureType == MeasureDataType.Date)
+      if (_measureType == MeasureDataType.mdtDateTime)
       {
         _deBegin.Visible = true;
         _deCenter.Visible = true;
@@ -223,7 +223,7 @@ namespace LorsaZo.Windows.Forms.Highlight
 
         _seBegin.Properties.ReadOnly = _seCenter.Properties.ReadOnly = _seEnd.Properties.ReadOnly = aViewMode;
 
-        if (_measureType == MeasureDataType.Percent)
+        if (_measureType == MeasureDataType.mdtNumberPercentage)
         {
           _lblBeginPercent.Visible = true;
           _lblCenterPercent.Visible = true;
@@ -310,7 +310,7 @@ namespace LorsaZo.Windows.Forms.Highlight
     /// </summary>
     private void UpdateControls()
     {
-      if (_measureType == MeasureDataType.Date)
+      if (_measureType == MeasureDataType.mdtDateTime)
       {
         _deBegin.Enabled = _ceBegin.Checked;
         _deCenter.Enabled = _ceCenter.Checked;

@@ -31,7 +31,7 @@ namespace LorsaZo.Windows.Forms.Highlight
 			SetMeasureType(aMeasureType);
 			// Percentages ignore the given bounds and always span 0 to 1, which is 0% to 100%,
 			// centred at 0.5.
-			if (MeasureType == OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.Percentage)
+			if (MeasureType == OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtNumberPercentage)
 			{
 				SetDataBeginValue(0);
 				SetDataCenterValue(0.5m);
@@ -44,7 +44,7 @@ namespace LorsaZo.Windows.Forms.Highlight
 				// 0.
 				if (aMinValue == decimal.MinValue)
 				{
-					if (MeasureType == OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.DateTime)
+					if (MeasureType == OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtDateTime)
 					{
 						SetDataBeginValue((decimal)DateTime.Today.ToOADate());
 					}
@@ -61,7 +61,7 @@ namespace LorsaZo.Windows.Forms.Highlight
 				// 0 and a date gets today for all three values.
 				if (aMaxValue == decimal.MaxValue)
 				{
-					if (MeasureType == OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.DateTime)
+					if (MeasureType == OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtDateTime)
 					{
 						SetDataEndValue((decimal)DateTime.Today.ToOADate());
 					}
@@ -96,17 +96,17 @@ namespace LorsaZo.Windows.Forms.Highlight
 				OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType formatType = aFormatSettings.FormatType;
 				switch (formatType)
 				{
-					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.Number:
-						if (aFormatSettings.NumberCategory == OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.Percentage)
+					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.ftNumber:
+						if (aFormatSettings.NumberCategory == OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.fcPercentage)
 						{
-							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.Percentage;
+							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtNumberPercentage;
 						}
 						else
 						{
-							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.Number;
+							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtNumberDefault;
 						}
-					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.Date:
-						return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.DateTime;
+					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.ftDate:
+						return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtDateTime;
 					// Any custom display format is treated as a time span.
 					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.Custom:
 						return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.TimeSpan;
@@ -114,22 +114,22 @@ namespace LorsaZo.Windows.Forms.Highlight
 			}
 			switch (aOlapMeasureFormat)
 			{
-				case OlapFramework.Olap.Metadata.OlapMeasureFormat.Percentage:
-					return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.Percentage;
-				case OlapFramework.Olap.Metadata.OlapMeasureFormat.Date:
-				case OlapFramework.Olap.Metadata.OlapMeasureFormat.DateTime:
-					return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.DateTime;
+				case OlapFramework.Olap.Metadata.OlapMeasureFormat.mfPercent:
+					return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtNumberPercentage;
+				case OlapFramework.Olap.Metadata.OlapMeasureFormat.mfShortDate:
+				case OlapFramework.Olap.Metadata.OlapMeasureFormat.mfShortTime:
+					return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtDateTime;
 				// The value type is consulted only when the measure format is not a percentage or
 				// date. Anything unmatched counts as a number.
 				default:
 					switch (aOlapMeasureValueType)
 					{
-						case OlapFramework.Olap.Metadata.OlapMeasureValueType.DateTime:
-							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.DateTime;
+						case OlapFramework.Olap.Metadata.OlapMeasureValueType.mvtDateTime:
+							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtDateTime;
 						case OlapFramework.Olap.Metadata.OlapMeasureValueType.TimeSpan:
 							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.TimeSpan;
 						default:
-							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.Number;
+							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtNumberDefault;
 					}
 			}
 		}

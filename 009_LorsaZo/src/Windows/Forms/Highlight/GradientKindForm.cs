@@ -118,7 +118,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 			_pnlButtons.ResourceAssembly = ResourceAssembly;
 			_pnlButtons.ConfigurationFile = aViewMode ? "Windows.Forms.Highlight.Config.GradientKindButtonsViewMode.xml" : "Windows.Forms.Highlight.Config.GradientKindButtons.xml";
 			_pnlButtons.DataBind();
-			_pnlButtons.Actions.Enable(FixedCommand.Ok);
+			_pnlButtons.Actions.Enable(FixedCommand.Save);
 			_pnlButtons.Actions.Enable(FixedCommand.Cancel);
 			// set default buttons
 			AcceptButton = _pnlButtons.AcceptButton;
@@ -126,16 +126,16 @@ namespace LorsaZo.Windows.Forms.Highlight {
 			// set Rectangle with _gcHueSelection bounds in _gcGradient
 			_rcSelect = new Rectangle(64, _gcHueSelection.Bounds.Top + (_gcHueSelection.Height - _gcHueSelection.ClientRectangle.Height >> 1), _gcHueSelection.ClientRectangle.Width, _gcHueSelection.ClientRectangle.Height);
 			//
-			_gkAdvSettingsUCOneColor.Init(_gkOriginal, GradientType.OneColor, aGradientData, _gkAdvSettingsUCOneColor_EventHandlerAdvSettingsUCChange, aViewMode);
-			_gkAdvSettingsUCTwoColor.Init(_gkOriginal, GradientType.TwoColor, aGradientData, _gkAdvSettingsUCTwoColor_EventHandlerAdvSettingsUCChange, aViewMode);
+			_gkAdvSettingsUCOneColor.Init(_gkOriginal, GradientType.gtOneColor, aGradientData, _gkAdvSettingsUCOneColor_EventHandlerAdvSettingsUCChange, aViewMode);
+			_gkAdvSettingsUCTwoColor.Init(_gkOriginal, GradientType.gtTwoColors, aGradientData, _gkAdvSettingsUCTwoColor_EventHandlerAdvSettingsUCChange, aViewMode);
 			// The rainbow control reports through the plain handler, which stores the range
 			// without touching the slider.
-			_gkAdvSettingsUCRainbow.Init(_gkOriginal, GradientType.Rainbow, aGradientData, _gkAdvSettingsUCOneColor_EventHandlerAdvSettingsUCChange, aViewMode);
+			_gkAdvSettingsUCRainbow.Init(_gkOriginal, GradientType.gtRainbow, aGradientData, _gkAdvSettingsUCOneColor_EventHandlerAdvSettingsUCChange, aViewMode);
 			// '_iSubFormHeight'
 			_iSubFormHeight = _gkAdvSettingsUCOneColor.Height;
 			// hues & '_rgColors'
 			switch (_gkOriginal.GradientType) {
-				case GradientType.OneColor:
+				case GradientType.gtOneColor:
 					_hueBegin = _gkOriginal.ColorBegin;
 					_hueEnd = _gkOriginal.ColorEnd;
 					_hueBeginDefault = _gkOriginal.ColorBeginDafault;
@@ -150,7 +150,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 						AdvancedSettingsShowHide();
 					}
 					break;
-				case GradientType.TwoColor:
+				case GradientType.gtTwoColors:
 					// In two-color mode the stored colours belong to the two-color buttons, so the
 					// Default fields take them and the one-color hues start from ColorEndDefault.
 					_hueBegin = _hueEnd = _gkOriginal.ColorEndDefault;
@@ -161,7 +161,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 						AdvancedSettingsShowHide();
 					}
 					break;
-				case GradientType.Rainbow:
+				case GradientType.gtRainbow:
 					_hueBegin = _hueEnd = _gkOriginal.ColorEndDefault;
 					_hueBeginDefault = _gkOriginal.ColorBeginDafault;
 					_hueEndDefault = _gkOriginal.ColorEndDefault;
@@ -609,17 +609,17 @@ namespace LorsaZo.Windows.Forms.Highlight {
 			// two-color, and at 8 otherwise. Unreversed one-color spans 8 to 364 and stays clear
 			// of the end button at 372; reversed spans 64 to 420 and stays clear of the begin
 			// button at 8 to 56.
-			_gcGradient.Left = _gkOriginal.Reversed && _gkOriginal.GradientType == GradientType.OneColor || _gkOriginal.GradientType == GradientType.TwoColor ? 64 : 8;
+			_gcGradient.Left = _gkOriginal.Reversed && _gkOriginal.GradientType == GradientType.gtOneColor || _gkOriginal.GradientType == GradientType.gtTwoColors ? 64 : 8;
 			// The two-color width of 300 fits between both buttons; the rainbow width of 412 has
 			// no buttons beside it.
-			_gcGradient.Width = _gkOriginal.GradientType == GradientType.OneColor ? 356 : _gkOriginal.GradientType == GradientType.TwoColor ? 300 : 412;
+			_gcGradient.Width = _gkOriginal.GradientType == GradientType.gtOneColor ? 356 : _gkOriginal.GradientType == GradientType.gtTwoColors ? 300 : 412;
 		}
 		//--------------------------------------------------------------------------
 		private void _ceEvent_Reversed_Changed(object sender, EventArgs e) {
 			// Shared by both Reversed boxes. The constructor sets both boxes to the stored flag,
 			// so during construction this guard makes the handler do nothing.
-			if (_gkOriginal.Reversed != (_gkOriginal.GradientType == GradientType.OneColor ? _ceOneColorReversed : _ceRainbowReversed).Checked) {
-				if (_gkOriginal.GradientType == GradientType.OneColor) {
+			if (_gkOriginal.Reversed != (_gkOriginal.GradientType == GradientType.gtOneColor ? _ceOneColorReversed : _ceRainbowReversed).Checked) {
+				if (_gkOriginal.GradientType == GradientType.gtOneColor) {
 					// Stores the flag and branches on it. Only one one-color button is visible at
 					// a time, and the hue shown moves to the side that becomes visible.
 					if (_gkOriginal.Reversed = _ceOneColorReversed.Checked) {
@@ -645,7 +645,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 						_btnOneColorBegin.Visible = false;
 					}
 				}
-				else if (_gkOriginal.GradientType == GradientType.Rainbow) {
+				else if (_gkOriginal.GradientType == GradientType.gtRainbow) {
 					_gkOriginal.Reversed = _ceRainbowReversed.Checked;
 				}
 				MessageText();
@@ -654,7 +654,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 		}
 		//--------------------------------------------------------------------------
 		private void _ceEvent_UseSteps_Changed(object sender, EventArgs e) {
-			(_gkOriginal.GradientType == GradientType.OneColor ? _seOneColorSteps : _seTwoColorSteps).Visible = _gkOriginal.UseSteps = (_gkOriginal.GradientType == GradientType.OneColor ? _ceOneColorUseSteps : _ceTwoColorUseSteps).Checked;
+			(_gkOriginal.GradientType == GradientType.gtOneColor ? _seOneColorSteps : _seTwoColorSteps).Visible = _gkOriginal.UseSteps = (_gkOriginal.GradientType == GradientType.gtOneColor ? _ceOneColorUseSteps : _ceTwoColorUseSteps).Checked;
 			_gcGradient.Refresh();
 		}
 
@@ -665,7 +665,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 		private void _ModeGradient_SelectedIndexChanged(object sender, EventArgs e) {
             switch(_rgColors.SelectedIndex) {
 					case 0: // one color
-						_gkOriginal.GradientType = GradientType.OneColor;
+						_gkOriginal.GradientType = GradientType.gtOneColor;
 						// save values
 						_gkOriginal.ColorBegin = _hueBegin;
 						_gkOriginal.ColorEnd = _hueEnd;
@@ -681,7 +681,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 						_gkAdvSettingsUCOneColor_EventHandlerAdvSettingsUCChange(_gkAdvSettingsUCOneColor.UseBeginValue, _gkAdvSettingsUCOneColor.UseCenterValue, _gkAdvSettingsUCOneColor.UseEndValue, _gkAdvSettingsUCOneColor.BeginValue, _gkAdvSettingsUCOneColor.CenterValue, _gkAdvSettingsUCOneColor.EndValue);
 						break;
 					case 1: // two color
-						_gkOriginal.GradientType = GradientType.TwoColor;
+						_gkOriginal.GradientType = GradientType.gtTwoColors;
 						// save values
 						_gkOriginal.ColorBegin = _hueBeginDefault;
 						_gkOriginal.ColorEnd = _hueEndDefault;
@@ -695,7 +695,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 						_gkAdvSettingsUCTwoColor_EventHandlerAdvSettingsUCChange(_gkAdvSettingsUCTwoColor.UseBeginValue, _gkAdvSettingsUCTwoColor.UseCenterValue, _gkAdvSettingsUCTwoColor.UseEndValue, _gkAdvSettingsUCTwoColor.BeginValue, _gkAdvSettingsUCTwoColor.CenterValue, _gkAdvSettingsUCTwoColor.EndValue);
 						break;
 					case 2: // rainbow
-						_gkOriginal.GradientType = GradientType.Rainbow;
+						_gkOriginal.GradientType = GradientType.gtRainbow;
 						// save values
 						_gkOriginal.RainbowColorsCount = Convert.ToInt32(_seRainbowColorsCount.Value);
 						_gkOriginal.Reversed = _ceRainbowReversed.Checked;
@@ -767,7 +767,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 						DialogResult = DialogResult.Cancel;
 						Close();
 						break;
-					case FixedCommand.Ok:
+					case FixedCommand.Save:
 						// After OK the property returns the edited clone; after Cancel it still
 						// returns the instance passed in.
 						_gk = _gkOriginal;
@@ -792,7 +792,7 @@ namespace LorsaZo.Windows.Forms.Highlight {
 		private void _seEvent_Steps_ValueChanged(object sender, EventArgs e) {
 			// Shared by both Steps spin boxes, with the current type picking the source. The spin
 			// limits keep the value between 1 and 100.
-			_gkOriginal.Steps = Convert.ToInt32((_gkOriginal.GradientType == GradientType.OneColor ? _seOneColorSteps : _seTwoColorSteps).Value);
+			_gkOriginal.Steps = Convert.ToInt32((_gkOriginal.GradientType == GradientType.gtOneColor ? _seOneColorSteps : _seTwoColorSteps).Value);
 			_gcGradient.Refresh();
 		}
 		//--------------------------------------------------------------------------
@@ -815,15 +815,15 @@ namespace LorsaZo.Windows.Forms.Highlight {
 		}
 		private void AdvancedHeight() {
 			switch (_gkOriginal.GradientType) {
-				case GradientType.OneColor:
+				case GradientType.gtOneColor:
 					_gkAdvSettingsUCOneColor.Visible = true;
 					_gkAdvSettingsUCTwoColor.Visible = _gkAdvSettingsUCRainbow.Visible = false;
 					break;
-				case GradientType.TwoColor:
+				case GradientType.gtTwoColors:
 					_gkAdvSettingsUCTwoColor.Visible = true;
 					_gkAdvSettingsUCOneColor.Visible = _gkAdvSettingsUCRainbow.Visible = false;
 					break;
-				case GradientType.Rainbow:
+				case GradientType.gtRainbow:
 					_gkAdvSettingsUCTwoColor.Visible = _gkAdvSettingsUCOneColor.Visible = false;
 					_gkAdvSettingsUCRainbow.Visible = true;
 					break;

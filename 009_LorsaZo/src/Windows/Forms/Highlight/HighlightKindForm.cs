@@ -140,7 +140,7 @@ namespace LorsaZo.Windows.Forms.Highlight
 			_dmcKind.Location = new System.Drawing.Point(0, 0);
 			_dmcKind.Name = "_dmcKind";
 			_dmcKind.Size = new System.Drawing.Size(292, 136);
-			_dmcKind.SizeMode = FormsFramework.SizeMode.OnlyWidth;
+			_dmcKind.SizeMode = FormsFramework.SizeMode.Strech;
 			_dmcKind.TabIndex = 3;
 			_dmcKind.EventAfterSave += new EventHandlerBOAfter(_dmcKind_EventAfterSave);
 			_dmcKind.EventBeforeSave += delegate(EventArgsBOBefore e) {_HighlightKindOriginial = _HighlightKind;};

@@ -97,9 +97,9 @@ namespace LorsaZo.Windows.Forms.Highlight
             _rgGradientTarget.Properties.Items[1].Description =
                 StringGet("HighlightRuleUC_rgGradientTarget_ForeGround");
             _rgGradientTarget.SelectedIndex =
-                HighlightRule.GradientTarget == HighlightGradientTarget.BackGround ? 0 : 1;
+                HighlightRule.GradientTarget == HighlightGradientTarget.hgtBackColor ? 0 : 1;
             _otMeasures.Height = _viewMode ? 109 : 64;
-            _otMeasures.TreeType = OlapTreeType.Measures;
+            _otMeasures.TreeType = OlapTreeType.ottMeasures;
             _otMeasures.DataSource = aMeasures;
             _otMeasures.DataBind();
             _otMeasures.CanCheck = true;
@@ -141,7 +141,7 @@ namespace LorsaZo.Windows.Forms.Highlight
             // so the reset to today or 0 is skipped and the loaded values survive.
             _measureDataType = MeasureDataTypeGet();
             _sePrecision.Enabled = _cePrecision.Checked = HighlightRule.UsePrecision;
-            if (_measureDataType == MeasureDataType.Date)
+            if (_measureDataType == MeasureDataType.mdtDateTime)
             {
                 // Dates are stored as OLE Automation dates in a decimal. For example, 1.5 is 31
                 // December 1899 at 12:00.
@@ -149,7 +149,7 @@ namespace LorsaZo.Windows.Forms.Highlight
                 _deTo.EditValue = DateTime.FromOADate((double) HighlightRule.ValueTo);
                 _deNullValue.EditValue = DateTime.FromOADate((double) HighlightRule.NullValue);
             }
-            else if (_measureDataType == MeasureDataType.Percentage)
+            else if (_measureDataType == MeasureDataType.mdtNumberPercentage)
             {
                 // Percentages are stored as fractions and shown multiplied by 100, so 0.25 shows
                 // as 25.
@@ -260,7 +260,7 @@ namespace LorsaZo.Windows.Forms.Highlight
             // When switching to a between condition while To is hidden, To starts equal to From
             // instead of keeping an old value.
             HighlightRule.Condition = (HighlightCondition) _condition.EditValue;
-            if (_measureDataType == MeasureDataType.Date)
+            if (_measureDataType == MeasureDataType.mdtDateTime)
             {
                 if (_deTo.Visible == false && ConditionIsBetween())
                 {
@@ -332,7 +332,7 @@ namespace LorsaZo.Windows.Forms.Highlight
             else
             {
                 _pnlGradient.Enabled = _pnlHighlight.Enabled = _cbNullType.Enabled = true;
-                if (lMeasureDataType == MeasureDataType.Date)
+                if (lMeasureDataType == MeasureDataType.mdtDateTime)
                 {
                     // A type change means the old values are in another unit, so the editors start
                     // again from today or 0.
@@ -366,7 +366,7 @@ namespace LorsaZo.Windows.Forms.Highlight
                     // box is also ticked.
                     _sePrecision.Enabled = (_cePrecision.Enabled = _rgHighlightGradient.SelectedIndex == 0) && _cePrecision.Checked;
                     _deFrom.Visible = _deTo.Visible = _deNullValue.Visible = false;
-                    if (lMeasureDataType == MeasureDataType.Percentage)
+                    if (lMeasureDataType == MeasureDataType.mdtNumberPercentage)
                     {
                         // The From percent label is hidden in between mode because it sits where
                         // the "and" label goes; the To label carries the sign then.
@@ -406,7 +406,7 @@ namespace LorsaZo.Windows.Forms.Highlight
         /// </summary>
         private bool NullConditionEnableGet()
         {
-            return HighlightRule.NullType == HighlightNullType.OtherCondition;
+            return HighlightRule.NullType == HighlightNullType.hntValue;
         }
 
         /// <summary>
@@ -414,10 +414,10 @@ namespace LorsaZo.Windows.Forms.Highlight
         /// </summary>
         private bool ConditionIsBetween()
         {
-            return HighlightRule.Condition == HighlightCondition.IsBetween ||
-                   HighlightRule.Condition == HighlightCondition.IsBetweenInside ||
-                   HighlightRule.Condition == HighlightCondition.IsntBetween ||
-                   HighlightRule.Condition == HighlightCondition.IsntBetweenInside;
+            return HighlightRule.Condition == HighlightCondition.hcBetween ||
+                   HighlightRule.Condition == HighlightCondition.hcGreaterEqualAndLess ||
+                   HighlightRule.Condition == HighlightCondition.hcNotBetween ||
+                   HighlightRule.Condition == HighlightCondition.hcGreaterAndLessEqual;
         }
 
         /// <summary>
@@ -523,8 +523,8 @@ namespace LorsaZo.Windows.Forms.Highlight
             if (!_isDrawing)
                 return;
             HighlightRule.GradientTarget = _rgGradientTarget.SelectedIndex == 0
-                ? HighlightGradientTarget.BackGround
-                : HighlightGradientTarget.ForeGround;
+                ? HighlightGradientTarget.hgtBackColor
+                : HighlightGradientTarget.hgtForeColor;
         }
 
         /// <summary>
@@ -534,7 +534,7 @@ namespace LorsaZo.Windows.Forms.Highlight
         /// </summary>
         private void rangeSet()
         {
-            if (_measureDataType == MeasureDataType.Date)
+            if (_measureDataType == MeasureDataType.mdtDateTime)
             {
                 HighlightRule.ValueFrom = (decimal) ((DateTime) _deFrom.EditValue).ToOADate();
                 if (ConditionIsBetween())
@@ -551,7 +551,7 @@ namespace LorsaZo.Windows.Forms.Highlight
             else
             {
                 // A shown percentage of 25 is stored as 0.25.
-                HighlightRule.ValueFrom = (_measureDataType != MeasureDataType.Percentage
+                HighlightRule.ValueFrom = (_measureDataType != MeasureDataType.mdtNumberPercentage
                     ? (decimal) _seFrom.EditValue
                     : ((decimal) _seFrom.EditValue)/100);
                 if (ConditionIsBetween())
@@ -562,7 +562,7 @@ namespace LorsaZo.Windows.Forms.Highlight
                     }
 
                     _seTo.Properties.MinValue = (decimal) _seFrom.EditValue;
-                    HighlightRule.ValueTo = (_measureDataType != MeasureDataType.Percentage
+                    HighlightRule.ValueTo = (_measureDataType != MeasureDataType.mdtNumberPercentage
                         ? (decimal) _seTo.EditValue
                         : ((decimal) _seTo.EditValue)/100);
                 }
@@ -577,13 +577,13 @@ namespace LorsaZo.Windows.Forms.Highlight
         {
             if (NullConditionEnableGet())
             {
-                if (_measureDataType == MeasureDataType.Date)
+                if (_measureDataType == MeasureDataType.mdtDateTime)
                 {
                     HighlightRule.NullValue = (decimal) ((DateTime) _deNullValue.EditValue).ToOADate();
                 }
                 else
                 {
-                    HighlightRule.NullValue = _measureDataType == MeasureDataType.Percentage
+                    HighlightRule.NullValue = _measureDataType == MeasureDataType.mdtNumberPercentage
                         ? ((decimal) _seNullValue.EditValue)/100
                         : (decimal) _seNullValue.EditValue;
                 }
@@ -601,7 +601,7 @@ namespace LorsaZo.Windows.Forms.Highlight
             {
                 if ((HighlightRule.UsePrecision = _cePrecision.Checked))
                 {
-                    HighlightRule.Precision = (_measureDataType == MeasureDataType.Percentage
+                    HighlightRule.Precision = (_measureDataType == MeasureDataType.mdtNumberPercentage
                         ? ((int) _sePrecision.Value + 2)
                         : (int) _sePrecision.Value);
                 }

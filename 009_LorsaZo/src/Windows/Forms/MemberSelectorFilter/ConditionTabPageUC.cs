@@ -111,7 +111,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
             // selected, so the editor starts with it rather than with a real measure.
             DesignerMeasureObject none = new DesignerMeasureObject("", ResourceUtils.StringGet("Common_Caption_FirstMeasure", this.ResourceAssembly)) { MeasureType = OlapMeasureType.mtMeasure };
             this._designerMeasureCollection.Add("", none);
-            this._oeMeasure.DataInit(this._designerMeasureCollection, OlapEditMode.emMeasure);
+            this._oeMeasure.DataInit(this._designerMeasureCollection, OlapEditMode.oemMeasures);
             this._oeMeasure.SelectedItem = none;
             this._odcDimensions = aDimensions;
             _odcMembers = aCalculatedMembers;
@@ -162,7 +162,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
             // MDX is not offered to the user as a condition type.
             this._cbConditionType.Properties.Items.Remove(this._cbConditionType.Properties.Items.GetItem(FilterConditionType.fctMDX)); // Odebereme MDX z údajů o podmínce
             // This shows the measure panel through the type handler.
-            this._cbConditionType.SelectedValue = FilterConditionType.fctMeasure;
+            this._cbConditionType.SelectedValue = FilterConditionType.fctMeasureValue;
         }
         #endregion constructors and destructors
 
@@ -221,13 +221,13 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
             }
             switch (((DesignerPropertyObject)this._cbProperty.SelectedValue).PropertyValueType)
             {
-                case OlapPropertyValueType.ptString:
+                case OlapPropertyValueType.pvtText:
                     this.FillEnumComboBox(this._cbPropertyComparison, typeof(FilterComparison), ComparisonMaskString);
                     break;
-                case OlapPropertyValueType.ptDateTime:
+                case OlapPropertyValueType.pvtDateTime:
                     this.FillEnumComboBox(this._cbPropertyComparison, typeof(FilterComparison), ComparisonMaskDateTime);
                     break;
-                case OlapPropertyValueType.ptValue:
+                case OlapPropertyValueType.pvtNumber:
                     this.FillEnumComboBox(this._cbPropertyComparison, typeof(FilterComparison), ComparisonMaskValue);
                     break;
                 default:
@@ -256,7 +256,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
             this._pnlMDX.Visible = this._pnlPropertyValue.Visible = this._pnlMeasureValue.Visible = false;
             switch (conditionType)
             {
-                case FilterConditionType.fctMeasure:
+                case FilterConditionType.fctMeasureValue:
                     // The context controls are filled lazily and only once, and only while this
                     // page has focus. DataUpdate fills them on save when that never happened.
                     if (!this._isUpdedated && this.ContainsFocus)
@@ -501,7 +501,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
             fcResult.ConditionType = (FilterConditionType)this._cbConditionType.SelectedValue;
             switch (fcResult.ConditionType)
             {
-                case FilterConditionType.fctMeasure:
+                case FilterConditionType.fctMeasureValue:
                     fcResult.Measure = this._oeMeasure.SelectedItem.ID;
                     fcResult.MeasureCaption = this._oeMeasure.SelectedItem.Caption;
                     fcResult.Condition = (FilterCondition)this._cbMeasureCondition.SelectedValue;
@@ -604,7 +604,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
 
             switch (this._filterCondition.ConditionType)
             {
-                case FilterConditionType.fctMeasure:
+                case FilterConditionType.fctMeasureValue:
                     if (this._designerMeasureCollection != null)
                     {
                         // If the stored measure is not found, the current selection stays, which
@@ -703,7 +703,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
             this._showDefaultToolTipMessage = false;
             switch ((FilterConditionType)this._cbConditionType.SelectedValue)
             {
-                case FilterConditionType.fctMeasure:
+                case FilterConditionType.fctMeasureValue:
                     // Measure conditions without ConditionRealNumbers must hold an unsigned
                     // integer.
                     ValueTypeConstraintsEnum typeMeasure = ((int)(FilterCondition)this._cbMeasureCondition.SelectedValue & ConditionRealNumbers) !=
@@ -775,7 +775,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
         {
             switch ((FilterConditionType)this._cbConditionType.SelectedValue)
             {
-                case FilterConditionType.fctMeasure:
+                case FilterConditionType.fctMeasureValue:
                     // This fills the context regardless of focus, so the saved XML reflects the
                     // controls even if the measure panel was never shown with focus.
                     if (!this._isUpdedated)

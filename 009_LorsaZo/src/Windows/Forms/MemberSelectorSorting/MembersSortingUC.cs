@@ -141,8 +141,8 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
                     // hierarchy picks the PrimaryKey variant, so the two controls give the four
                     // SortingOrder values. DataBind maps them back the same way.
                     config.Order = (!(bool)this._rgSortOrder.EditValue ?
-                            (this._ceSaveHierarchy.Checked ? SortingOrder.AscPrimaryKey : SortingOrder.Asc) :
-                            (this._ceSaveHierarchy.Checked ? SortingOrder.DescPrimaryKey : SortingOrder.Desc));
+                            (this._ceSaveHierarchy.Checked ? SortingOrder.sooASC : SortingOrder.sooBASC) :
+                            (this._ceSaveHierarchy.Checked ? SortingOrder.sooDESC : SortingOrder.sooBDESC));
 					config.ForAllLevels = true;
 					// In the all-levels mode the single rule is stored as the only entry, which
 					// DataBind reads back at index 0.
@@ -157,8 +157,8 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
 
 					config.IsGenerate = _ceGenerateMode.Checked;
 					config.Order = (!(bool)this._rgSortOrder2.EditValue ?
-							(this._ceSaveHierarchy2.Checked ? SortingOrder.AscPrimaryKey : SortingOrder.Asc) :
-							(this._ceSaveHierarchy2.Checked ? SortingOrder.DescPrimaryKey : SortingOrder.Desc));
+							(this._ceSaveHierarchy2.Checked ? SortingOrder.sooASC : SortingOrder.sooBASC) :
+							(this._ceSaveHierarchy2.Checked ? SortingOrder.sooDESC : SortingOrder.sooBDESC));
 					config.ForAllLevels = false;
 
 					foreach (SortOrderTabPageUC page in this._tcSortOrders.TabPages)
@@ -197,19 +197,19 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
 				{
 					switch ( this.sortingClass.Order )
 					{
-						case SortingOrder.Asc:
+						case SortingOrder.sooBASC:
 							this._rgSortOrder.EditValue = false;
                             this._ceSaveHierarchy.Checked = false;
 							break;
-						case SortingOrder.AscPrimaryKey:
+						case SortingOrder.sooASC:
 							this._rgSortOrder.EditValue = false;
                             this._ceSaveHierarchy.Checked = true;
 							break;
-						case SortingOrder.Desc:
+						case SortingOrder.sooBDESC:
 							this._rgSortOrder.EditValue = true;
                             this._ceSaveHierarchy.Checked = false;
 							break;
-						case SortingOrder.DescPrimaryKey:
+						case SortingOrder.sooDESC:
 							this._rgSortOrder.EditValue = true;
                             this._ceSaveHierarchy.Checked = true;
 							break;
@@ -232,19 +232,19 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
 
 					switch ( sortingOrder )
 					{
-						case SortingOrder.Asc:
+						case SortingOrder.sooBASC:
 							this._rgSortOrder2.EditValue = false;
                             this._ceSaveHierarchy2.Checked = false;
                             break;
-						case SortingOrder.AscPrimaryKey:
+						case SortingOrder.sooASC:
 							this._rgSortOrder2.EditValue = false;
                             this._ceSaveHierarchy2.Checked = true;
                             break;
-						case SortingOrder.Desc:
+						case SortingOrder.sooBDESC:
 							this._rgSortOrder2.EditValue = true;
                             this._ceSaveHierarchy2.Checked = false;
                             break;
-						case SortingOrder.DescPrimaryKey:
+						case SortingOrder.sooDESC:
 							this._rgSortOrder2.EditValue = true;
                             this._ceSaveHierarchy2.Checked = true;
                             break;

@@ -138,11 +138,11 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
         result.LevelCaption = _levels[_levelID];
       }
 
-      result.Type = _chbProperty.Checked ? SortOrderType.Property : SortOrderType.Measure;
+      result.Type = _chbProperty.Checked ? SortOrderType.sotProperty : SortOrderType.sotMeasure;
      
       switch(result.Type)
       {
-        case SortOrderType.Property:
+        case SortOrderType.sotProperty:
         {
             DesignerPropertyObject propertyObject = _cbProperty.SelectedValue as DesignerPropertyObject;
             if (propertyObject != null)
@@ -168,7 +168,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
         }
         break;
 
-        case SortOrderType.Measure:
+        case SortOrderType.sotMeasure:
         {
           if (_oeMeasure.SelectedItem != null)
           {
@@ -199,7 +199,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
         }
         break;
 
-        case SortOrderType.STR:
+        case SortOrderType.sotMDX:
         break;
       }
 
@@ -222,12 +222,12 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
           return;
         }
 
-        _chbProperty.Checked = _sortOrderBO.Type == SortOrderType.Property;
-        _chbMeasure.Checked = _sortOrderBO.Type == SortOrderType.Measure;
+        _chbProperty.Checked = _sortOrderBO.Type == SortOrderType.sotProperty;
+        _chbMeasure.Checked = _sortOrderBO.Type == SortOrderType.sotMeasure;
 
         switch(_sortOrderBO.Type)
         {
-          case SortOrderType.Property:
+          case SortOrderType.sotProperty:
           {
             if (_properties.Contains(_sortOrderBO.Property))
             {
@@ -243,7 +243,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
           }
           break;
             
-          case SortOrderType.Measure:
+          case SortOrderType.sotMeasure:
           {
             if (_measures != null)
             {
@@ -265,7 +265,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
           }
           break;
 
-          case SortOrderType.STR:
+          case SortOrderType.sotMDX:
           {
             _hierarchiesDocument = CreateEmptyConfiguration();
           }
@@ -346,7 +346,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
       defaultMeasure.MeasureType = OlapMeasureType.Integer;
       _measures.Add(string.Empty, defaultMeasure);
     
-      _oeMeasure.DataInit(_measures, OlapEditMode.Single);
+      _oeMeasure.DataInit(_measures, OlapEditMode.oemMeasures);
 
       _oeMeasure.SelectedItem = defaultMeasure;
       

@@ -62,7 +62,7 @@ namespace LorsaZo.Windows.Forms.Scatter
             config.RemoveAll();
 
             XmlUtils.AttributeValueSet(config, XML_PAGE_VERSION, "1.0");
-            XmlUtils.AttributeValueSet(config, XML_PAGETYPE, PageType.Scatterplot);
+            XmlUtils.AttributeValueSet(config, XML_PAGETYPE, PageType.Scatter);
             XmlUtils.AttributeValueSet(config, XML_ATTRIBUTE_IS_PLAY, aIsPlay);
 
             var reportParamsNode = XmlUtils.ChildNodeAdd(config, XML_REPORTPARAMETERS);

@@ -203,7 +203,7 @@ namespace LorsaZo.Windows.Forms.Scatter
 		{
 			Rectangle lrRectangle = _btnColor.GradientRectangle;
 
-			_colorHint.SettingsSet( new Point( lrRectangle.X, lrRectangle.Bottom ), new Point( lrRectangle.Right, lrRectangle.Bottom ), HintPosition.Below, HintTextOrientation.Horizontal );
+			_colorHint.SettingsSet( new Point( lrRectangle.X, lrRectangle.Bottom ), new Point( lrRectangle.Right, lrRectangle.Bottom ), HintPosition.hpBottom, HintTextOrientation.htoHorizontal );
 		}
 
 
@@ -320,9 +320,9 @@ namespace LorsaZo.Windows.Forms.Scatter
 			// When reversed, the hint's end points swap so it reads from the large end to the
 			// small end.
 			if (_reversed)
-				lrHint.SettingsSet(_scatterSizeUC.MaxPoint, _scatterSizeUC.MinPoint, HintPosition.Below, HintTextOrientation.Horizontal);
+				lrHint.SettingsSet(_scatterSizeUC.MaxPoint, _scatterSizeUC.MinPoint, HintPosition.hpBottom, HintTextOrientation.htoHorizontal);
 			else
-				lrHint.SettingsSet(_scatterSizeUC.MinPoint, _scatterSizeUC.MaxPoint, HintPosition.Below, HintTextOrientation.Horizontal);
+				lrHint.SettingsSet(_scatterSizeUC.MinPoint, _scatterSizeUC.MaxPoint, HintPosition.hpBottom, HintTextOrientation.htoHorizontal);
 		}
 
 		private void SizeHint_BoundsUpdate(object sender, EventArgs e)

@@ -168,7 +168,7 @@ namespace LorsaZo.Windows.Forms.Scatter {
         /// their checked state is left alone.
         /// </summary>
         private void DataSourceChangeFormat(OlapScatterFormsData e) {
-            if(e == null || (e.Min.MX.ValueType & OlapFramework.Data.MeasureValueType.Numeric) == 0 || (e.Min.MY.ValueType & OlapFramework.Data.MeasureValueType.Numeric) == 0) {
+            if(e == null || (e.Min.MX.ValueType & OlapFramework.Data.MeasureValueType.mvtNumber) == 0 || (e.Min.MY.ValueType & OlapFramework.Data.MeasureValueType.mvtNumber) == 0) {
                 this._ceLogarithmicX.Enabled = this._ceLogarithmicY.Enabled = false;
                 return;
             }

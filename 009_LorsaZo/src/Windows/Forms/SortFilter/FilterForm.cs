@@ -105,7 +105,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			{
 				// A missing Method attribute counts as Include (Show, index 0). Any other value
 				// selects Hide. ConfigurationGet maps the index back the same way.
-				_rgShowHide.SelectedIndex = (int)XmlUtils.AttributeEnumGet(aXmlConfiguration, "Method", typeof(AxisFilterMethodEnum), AxisFilterMethodEnum.Include) == (int)AxisFilterMethodEnum.Include ? 0 : 1;
+				_rgShowHide.SelectedIndex = (int)XmlUtils.AttributeEnumGet(aXmlConfiguration, "Method", typeof(AxisFilterMethodEnum), AxisFilterMethodEnum.afmShow) == (int)AxisFilterMethodEnum.afmShow ? 0 : 1;
 			}
 
 			// The lookup order for the start measure is: the Measure attribute, then the first
@@ -127,7 +127,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			FirstEmptyMeasure.MeasureType = OlapMeasureType.BATFirstMeasure;
 			_Measures.Add("", FirstEmptyMeasure);
 
-			_oeMeasure.DataInit(_Measures, OlapEditMode.Select);
+			_oeMeasure.DataInit(_Measures, OlapEditMode.oemMeasures);
 
 			CollectionBaseEx functions = new CollectionBaseEx(0);
 
@@ -149,13 +149,13 @@ namespace LorsaZo.Windows.Forms.SortFilter
 				{
 					measure_id = measure_id_get(aXmlConfiguration);
 				}
-				_cbFunction.EditValue = XmlUtils.AttributeEnumGet(aXmlConfiguration, "Function", typeof(AxisFilterFunctionEnum), AxisFilterFunctionEnum.TopRows);
+				_cbFunction.EditValue = XmlUtils.AttributeEnumGet(aXmlConfiguration, "Function", typeof(AxisFilterFunctionEnum), AxisFilterFunctionEnum.affTopCount);
 				_seX.Value = XmlUtils.AttributeDecimalGet(aXmlConfiguration, "Parameter1", 0);
 				_seY.Value = XmlUtils.AttributeDecimalGet(aXmlConfiguration, "Parameter2", 0);
 			}
 			else
 			{
-				_cbFunction.EditValue = AxisFilterFunctionEnum.TopRows;
+				_cbFunction.EditValue = AxisFilterFunctionEnum.affTopCount;
 			}
 
 			// jestli je pocatecni miru, ktera je specifikovana v targetu, lepe vybrat, pouzijeme ji, jinak je vybrana prazdna miru
@@ -198,7 +198,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			{
 				foreach (XmlNode hier in node.ChildNodes)
 				{
-					if (hier.Name == "Hierarchy" && (HierarchyKindEnum)XmlUtils.AttributeEnumGet(hier, "Kind", typeof(HierarchyKindEnum), HierarchyKindEnum.Filter) == HierarchyKindEnum.Measure)
+					if (hier.Name == "Hierarchy" && (HierarchyKindEnum)XmlUtils.AttributeEnumGet(hier, "Kind", typeof(HierarchyKindEnum), HierarchyKindEnum.hkRegular) == HierarchyKindEnum.hkMeasures)
 					{
 						XmlNode sel = XmlUtils.ChildNodeFind(hier, "Selection");
 						if (sel != null)
@@ -221,7 +221,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 
 		private object FormButton_Click(EventArgsCustomButtonClick e)
 		{
-			if (object.Equals(e.CommandKey, FixedCommand.AcceptOK))
+			if (object.Equals(e.CommandKey, FixedCommand.Save))
 			{
 				ErrorsHide();
 				// The extra limit checks run only when the mandatory name check passes.
@@ -231,7 +231,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 					Close();
 				}
 			}
-			else if (object.Equals(e.CommandKey, FixedCommand.CancelClose))
+			else if (object.Equals(e.CommandKey, FixedCommand.Cancel))
 			{
 				Close();
 			}
@@ -257,8 +257,8 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			decimal x = _seX.Value;
 			decimal y = _seY.Value;
 
-			if (function == AxisFilterFunctionEnum.TopRows
-				|| function == AxisFilterFunctionEnum.BottomRows)
+			if (function == AxisFilterFunctionEnum.affTopCount
+				|| function == AxisFilterFunctionEnum.affBottomCount)
 			{
 				if (x < 1 || x != decimal.Truncate(x))
 				{
@@ -268,8 +268,8 @@ namespace LorsaZo.Windows.Forms.SortFilter
 				}
 			}
 
-			if (function == AxisFilterFunctionEnum.TopPercent
-				|| function == AxisFilterFunctionEnum.BottomPercent)
+			if (function == AxisFilterFunctionEnum.affTopPercent
+				|| function == AxisFilterFunctionEnum.affBottomPercent)
 			{
 				if (x < 1 || x != decimal.Truncate(x) || 100 < x)
 				{
@@ -279,7 +279,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 				}
 			}
 
-			if (function == AxisFilterFunctionEnum.Between && x > y)
+			if (function == AxisFilterFunctionEnum.affFilterBetween && x > y)
 			{
 				_seX.BackColor = _seY.BackColor = System.Drawing.Color.MistyRose;
 				ToolTipController.DefaultController.ShowHint(_seY.ToolTip = ResourceUtils.StringGet("FilterForm_Error_Between", typeof(FilterForm).Assembly), _seY, ToolTipLocation.RightTop);
@@ -407,7 +407,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			this._tcMain.Location = new System.Drawing.Point(0, 69);
 			this._tcMain.Name = "_tcMain";
 			this._tcMain.SelectedTabPage = this._tpVisual;
-			this._tcMain.ShowTabHeader = TabHeaderShow.SingleTab;
+			this._tcMain.ShowTabHeader = TabHeaderShow.Default;
 			this._tcMain.Size = new System.Drawing.Size(442, 415);
 			this._tcMain.TabIndex = 1;
 			this._tcMain.TabPages.AddRange(new XtraTabPage[] {
@@ -536,7 +536,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			this._cbFunction.Size = new System.Drawing.Size(260, 20);
 			this._cbFunction.TabIndex = 3;
 			this._cbFunction.EditValueChanged += new EventHandler((o, e) =>{
-				_lblY.Visible = _seY.Visible = (AxisFilterFunctionEnum)_cbFunction.EditValue == AxisFilterFunctionEnum.Between;
+				_lblY.Visible = _seY.Visible = (AxisFilterFunctionEnum)_cbFunction.EditValue == AxisFilterFunctionEnum.affFilterBetween;
 			});
 			// 
 			// _tpMDX
@@ -623,15 +623,15 @@ namespace LorsaZo.Windows.Forms.SortFilter
 
 			parent.AppendChild(_rco.ConfigurationGet());
 
-			XmlUtils.AttributeValueSet(parent, "Kind", AxisFilterKindEnum.Filter);
-			XmlUtils.AttributeValueSet(parent, "Method", _rgShowHide.SelectedIndex == 0 ? AxisFilterMethodEnum.Include : AxisFilterMethodEnum.Exclude);
+			XmlUtils.AttributeValueSet(parent, "Kind", AxisFilterKindEnum.afkVisual);
+			XmlUtils.AttributeValueSet(parent, "Method", _rgShowHide.SelectedIndex == 0 ? AxisFilterMethodEnum.afmShow : AxisFilterMethodEnum.afmHide);
 
 			if (_cbFunction.EditValue != null)
 			{
 				AxisFilterFunctionEnum function = (AxisFilterFunctionEnum)_cbFunction.EditValue;
 				XmlUtils.AttributeValueSet(parent, "Function", function);
 				XmlUtils.AttributeValueSet(parent, "Parameter1", _seX.Value);
-				if (function == AxisFilterFunctionEnum.Between)
+				if (function == AxisFilterFunctionEnum.affFilterBetween)
 				{
 					XmlUtils.AttributeValueSet(parent, "Parameter2", _seY.Value);
 				}

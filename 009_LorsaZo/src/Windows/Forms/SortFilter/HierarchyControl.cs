@@ -104,7 +104,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 
 					switch (vHierarchySelectionKind)
 					{
-						case OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skMdx:
+						case OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skMDX:
 							vCaption = FrameworkBase.Utils.ResourceUtils.StringGet("CommonHierarchyControl_Selection_MDX", this.ResourceAssembly);
 							break;
 						case OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skTreeBranch:
@@ -172,7 +172,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 					OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum vHierarchySelectedKind = (OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum)FrameworkBase.Utils.XmlUtils.AttributeEnumGet(this.XmlConfiguration, "SelectionKind", typeof(OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum), OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skTreeBranch);
 					switch (vHierarchySelectedKind)
 					{
-						case OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skMdx:
+						case OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skMDX:
 							OlapFramework.Olap.MDX.Configuration.HierarchyConfiguration vMDXSel = new OlapFramework.Olap.MDX.Configuration.HierarchyConfiguration(XmlConfiguration);
 							if (vMDXSel.SelectionMDX != null)
 								vHierarchyCaption = vMDXSel.SelectionMDX.ToString();

@@ -45,7 +45,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			
 			this.fOlapTree = new OlapTree();
 			this.fOlapTree.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.fOlapTree.TreeType = OlapTreeType.otfComboBox;
+			this.fOlapTree.TreeType = OlapTreeType.ottMeasures;
 			this.fOlapTree.CanDrag = false;
 			this.fOlapTree.DataSource = aItem.OwnerCollection;
 			this.fOlapTree.DataBind();

@@ -107,7 +107,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			this.MandatoryControlsPrepare(new Control[] { this._oeHierarchy });
 			this._apButtons.ResourceAssembly = this.ResourceAssembly;
 			this._apButtons.DataBind();
-			this._oeHierarchy.DataInit(aDimensions, OlapEditMode.omSingleItemPath);
+			this._oeHierarchy.DataInit(aDimensions, OlapEditMode.oemHierarchies);
 			
 			// Enter and Escape trigger the panel's accept and cancel buttons.
 			this.AcceptButton = this._apButtons.AcceptButton;
@@ -128,7 +128,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 		/// <summary>Обработчик нажатия кнопки дмц-панели</summary>
 		private object OnDmcButtonClick(EventArgsCustomButtonClick aEvArgs)
 		{
-			if (aEvArgs.CommandKey.Equals(FormsFramework.FixedCommand.Accept))
+			if (aEvArgs.CommandKey.Equals(FormsFramework.FixedCommand.Save))
 			{
 				this.ErrorsHide();
 				// A failed check leaves the form open with no DialogResult set.

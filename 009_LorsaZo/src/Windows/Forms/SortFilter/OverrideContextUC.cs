@@ -121,7 +121,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
     /// </summary>
     private object ApButtonsButtonClick(EventArgsCustomButtonClick e) {
       switch (e.CommandKey) {
-        case FixedCommand.AddMember:
+        case FixedCommand.New:
           // CursorRestore runs in finally, so the wait cursor is cleared even if the dialog
           // throws.
           CursorSwitch(Cursors.WaitCursor);
@@ -231,7 +231,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
       this._gcOverrideContext.Name = "_gcOverrideContext";
       this._gcOverrideContext.ResourceID = "OverrideContextUC_gcOverrideContext_Text";
       this._gcOverrideContext.TabIndex = 0;
-      this._odcOverrideContext.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+      this._odcOverrideContext.BorderStyle = FormsFramework.AdvancedBorderStyle.NoBorder;
       this._odcOverrideContext.Dock = System.Windows.Forms.DockStyle.Fill;
       this._odcOverrideContext.Horizontal = false;
       this._odcOverrideContext.Location = new System.Drawing.Point(0, 0);

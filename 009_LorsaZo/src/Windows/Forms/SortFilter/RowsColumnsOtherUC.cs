@@ -128,7 +128,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
       this._gcColumns.Size = new System.Drawing.Size(356, 105);
       this._gcColumns.TabIndex = 7;
       this._gcColumns.Text = ResourceUtils.StringGet("RowColumnsOtherUC_gcColumns_Text", ResourceAssembly);
-      this._odcColumns.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+      this._odcColumns.BorderStyle = FormsFramework.AdvancedBorderStyle.NoBorder;
       this._odcColumns.Dock = System.Windows.Forms.DockStyle.Fill;
       this._odcColumns.Horizontal = false;
       this._odcColumns.Name = "_odcColumns";
@@ -140,7 +140,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
       this._gcRows.Size = new System.Drawing.Size(356, 105);
       this._gcRows.TabIndex = 5;
       this._gcRows.Text = ResourceUtils.StringGet("RowColumnsOtherUC_gcRows_Text", ResourceAssembly);
-      this._odcRows.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+      this._odcRows.BorderStyle = FormsFramework.AdvancedBorderStyle.NoBorder;
       this._odcRows.Dock = System.Windows.Forms.DockStyle.Fill;
       this._odcRows.Horizontal = false;
       this._odcRows.Name = "_odcRows";

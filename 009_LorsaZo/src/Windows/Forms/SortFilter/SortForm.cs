@@ -76,14 +76,14 @@ namespace LorsaZo.Windows.Forms.SortFilter
 
 				// A missing Method reads as BasedOnHierarchyTwoWay, which loads as ascending with
 				// the hierarchy box clear.
-				lMethodVal = (AxisSortOrderMethodEnum)XmlUtils.AttributeEnumGet(aXmlConfiguration, "Method", typeof(AxisSortOrderMethodEnum), AxisSortOrderMethodEnum.BasedOnHierarchyTwoWay );
+				lMethodVal = (AxisSortOrderMethodEnum)XmlUtils.AttributeEnumGet(aXmlConfiguration, "Method", typeof(AxisSortOrderMethodEnum), AxisSortOrderMethodEnum.asomDESC );
 				// The two BasedOnHierarchy values mean ascending (index 0) and the two
 				// BasedOnFirstMeasure values mean descending. This mapping must stay the inverse
 				// of the one in ConfigurationGet.
-				_rgAscDesc.SelectedIndex = lMethodVal == AxisSortOrderMethodEnum.BasedOnHierarchy || lMethodVal == AxisSortOrderMethodEnum.BasedOnHierarchyTwoWay ? 0 : 1;
+				_rgAscDesc.SelectedIndex = lMethodVal == AxisSortOrderMethodEnum.asomASC || lMethodVal == AxisSortOrderMethodEnum.asomDESC ? 0 : 1;
 				// The values without TwoWay mean the hierarchy is kept. For example,
 				// BasedOnFirstMeasure loads as descending with the box checked.
-				_chSaveHierarchy.Checked = lMethodVal == AxisSortOrderMethodEnum.BasedOnHierarchy || lMethodVal == AxisSortOrderMethodEnum.BasedOnFirstMeasure;
+				_chSaveHierarchy.Checked = lMethodVal == AxisSortOrderMethodEnum.asomASC || lMethodVal == AxisSortOrderMethodEnum.asomBASC;
 			}
 		}
 
@@ -202,7 +202,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			this._tcMain.Location = new System.Drawing.Point(0, 68);
 			this._tcMain.Name = "_tcMain";
 			this._tcMain.SelectedTabPage = this._tpVisual;
-			this._tcMain.ShowTabHeader = FormsFramework.TabHeaderShow.ShowAlways;
+			this._tcMain.ShowTabHeader = FormsFramework.TabHeaderShow.True;
 			this._tcMain.Size = new System.Drawing.Size(472, 405);
 			this._tcMain.TabIndex = 1;
 			this._tcMain.TabPages.AddRange(new DevExpress.XtraTab.XtraTabPage[] {
@@ -350,7 +350,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 
 		private object _pnlButtons_EventButtonClick(EventArgsCustomButtonClick e)
 		{
-			if (Object.Equals(e.CommandKey, FixedCommand.OK))
+			if (Object.Equals(e.CommandKey, FixedCommand.Save))
 			{
 				ErrorsHide();
 				// A failed check leaves the dialog open and DialogResult unset.
@@ -388,7 +388,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			// Direction picks the family and the box picks the variant. Ascending with the
 			// hierarchy kept gives BasedOnHierarchy, and descending without it gives
 			// BasedOnFirstMeasureTwoWay.
-			AxisSortOrderMethodEnum lMethodVal = _rgAscDesc.SelectedIndex == 0 ? (_chSaveHierarchy.Checked ? AxisSortOrderMethodEnum.BasedOnHierarchy : AxisSortOrderMethodEnum.BasedOnHierarchyTwoWay) : (_chSaveHierarchy.Checked ? AxisSortOrderMethodEnum.BasedOnFirstMeasure : AxisSortOrderMethodEnum.BasedOnFirstMeasureTwoWay);
+			AxisSortOrderMethodEnum lMethodVal = _rgAscDesc.SelectedIndex == 0 ? (_chSaveHierarchy.Checked ? AxisSortOrderMethodEnum.asomASC : AxisSortOrderMethodEnum.asomDESC) : (_chSaveHierarchy.Checked ? AxisSortOrderMethodEnum.asomBASC : AxisSortOrderMethodEnum.asomBDESC);
 			XmlUtils.AttributeValueSet(lSortOrderNode, "Method", lMethodVal);
 
 			return lSortOrderNode;

@@ -61,7 +61,7 @@ namespace LorsaZo.Windows.Forms.TreeMap
             // _odcSize
             // 
             this._odcSize.AllowDrop = true;
-            this._odcSize.BorderStyle = FormsFramework.AdvancedBorderStyle._3D;
+            this._odcSize.BorderStyle = FormsFramework.AdvancedBorderStyle.Style3D;
             this._odcSize.Dock = System.Windows.Forms.DockStyle.Fill;
             this._odcSize.Horizontal = false;
             this._odcSize.IsMultiItem = false;
@@ -95,7 +95,7 @@ namespace LorsaZo.Windows.Forms.TreeMap
             // _odcColor
             // 
             this._odcColor.AllowDrop = true;
-            this._odcColor.BorderStyle = FormsFramework.AdvancedBorderStyle._3D;
+            this._odcColor.BorderStyle = FormsFramework.AdvancedBorderStyle.Style3D;
             this._odcColor.Dock = System.Windows.Forms.DockStyle.Top;
             this._odcColor.Horizontal = false;
             this._odcColor.IsMultiItem = false;
@@ -118,7 +118,7 @@ namespace LorsaZo.Windows.Forms.TreeMap
             // _odcText
             // 
             this._odcText.AllowDrop = true;
-            this._odcText.BorderStyle = FormsFramework.AdvancedBorderStyle._3D;
+            this._odcText.BorderStyle = FormsFramework.AdvancedBorderStyle.Style3D;
             this._odcText.Dock = System.Windows.Forms.DockStyle.Fill;
             this._odcText.Horizontal = false;
             this._odcText.Location = new System.Drawing.Point(2, 20);

@@ -492,7 +492,7 @@ namespace LorsaZo.Windows.Forms.TreeMap
             {
                 // Without a colour measure, the dialog gets an unknown type and the full decimal
                 // range.
-                GradientData gd = new GradientData(MeasureDataType._Unknown, decimal.MinValue, decimal.MaxValue);
+                GradientData gd = new GradientData(MeasureDataType.mdtNumberDefault, decimal.MinValue, decimal.MaxValue);
 
                 using (LorsaZo.Windows.Forms.Highlight.GradientKindForm frm = new LorsaZo.Windows.Forms.Highlight.GradientKindForm(_gradient, gd, "TreeMapParametersUC_GradientKindForm_Text", aIsHighlightViewMode))
                 {

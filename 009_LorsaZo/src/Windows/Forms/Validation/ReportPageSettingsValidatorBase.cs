@@ -117,7 +117,7 @@ namespace LorsaZo.Windows.Forms.Validation
 				if (LSelection == null)
 					return false;
 				// SelectionKind defaults to hskLevel when the attribute is absent.
-				if (!LSelection.HasChildNodes && ((HierarchySelectionKindEnum)(XmlUtils.AttributeEnumGet(e, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.hskLevel))) == HierarchySelectionKindEnum.hskLevel)
+				if (!LSelection.HasChildNodes && ((HierarchySelectionKindEnum)(XmlUtils.AttributeEnumGet(e, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree))) == HierarchySelectionKindEnum.skTree)
 					return false;
 			}
 			if (FCalculatedMembersValidate && LSelection != null && LSelection.HasChildNodes)
@@ -125,7 +125,7 @@ namespace LorsaZo.Windows.Forms.Validation
 				CalculatedIDValidate(LSelection, aLocation, aEntryAdd, ref aChanged);
 				// Pruning may have emptied the selection. Elements already removed stay removed
 				// even when false is returned.
-				if (!LSelection.HasChildNodes && ((HierarchySelectionKindEnum)(XmlUtils.AttributeEnumGet(e, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.hskLevel))) == HierarchySelectionKindEnum.hskLevel)
+				if (!LSelection.HasChildNodes && ((HierarchySelectionKindEnum)(XmlUtils.AttributeEnumGet(e, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree))) == HierarchySelectionKindEnum.skTree)
 					return false;
 			}
 
@@ -156,9 +156,9 @@ namespace LorsaZo.Windows.Forms.Validation
 						}
 						// ConditionType defaults to fctMeasure. Condition types other than measure
 						// and property pass through unchecked.
-						switch ((FilterConditionType)XmlUtils.AttributeEnumGet(LCondition, "ConditionType", typeof(FilterConditionType), FilterConditionType.fctMeasure))
+						switch ((FilterConditionType)XmlUtils.AttributeEnumGet(LCondition, "ConditionType", typeof(FilterConditionType), FilterConditionType.fctMeasureValue))
 						{
-							case FilterConditionType.fctMeasure:
+							case FilterConditionType.fctMeasureValue:
 							{
 								string LMeasureID = XmlUtils.AttributeStringGet(LCondition, "Measure", String.Empty);
 								// A condition with an empty measure ID is kept.
@@ -277,8 +277,8 @@ namespace LorsaZo.Windows.Forms.Validation
 		private static bool IsCalculatedMember(XmlNode e)
 		{
 			// MemberType defaults to omtRegular. Only the three calculated kinds count.
-			OlapMemberTypeEnum LMemberType = (OlapMemberTypeEnum)XmlUtils.AttributeEnumGet(e, "MemberType", typeof(OlapMemberTypeEnum), OlapMemberTypeEnum.omtRegular);
-			return (LMemberType == OlapMemberTypeEnum.omtCalculatedRegular) || (LMemberType == OlapMemberTypeEnum.omtCalculatedMeasure) || (LMemberType == OlapMemberTypeEnum.omtCalculatedSet);
+			OlapMemberTypeEnum LMemberType = (OlapMemberTypeEnum)XmlUtils.AttributeEnumGet(e, "MemberType", typeof(OlapMemberTypeEnum), OlapMemberTypeEnum.Regular);
+			return (LMemberType == OlapMemberTypeEnum.CalculatedMemberAdminCube) || (LMemberType == OlapMemberTypeEnum.CalculatedMemberAdminReport) || (LMemberType == OlapMemberTypeEnum.CalculatedMemberUserReport);
 		}
 
 		/// <summary>
@@ -441,10 +441,10 @@ namespace LorsaZo.Windows.Forms.Validation
 			XmlNode LSelection = XmlUtils.ChildNodeFind(aConfiguration, "Selection");
 			if (LSelection != null)
 			{
-				HierarchySelectionKindEnum LSelectionKind = ((HierarchySelectionKindEnum)(XmlUtils.AttributeEnumGet(aConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.hskLevel)));
-				if (LSelectionKind == HierarchySelectionKindEnum.hskLevel)
+				HierarchySelectionKindEnum LSelectionKind = ((HierarchySelectionKindEnum)(XmlUtils.AttributeEnumGet(aConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree)));
+				if (LSelectionKind == HierarchySelectionKindEnum.skTree)
 					return HierarchyLevelsValidate(LSelection, FDimensions[aDimensionID].Children[aHierarchyID].Children, aEntryAdd, aLocation);
-				if (LSelectionKind == HierarchySelectionKindEnum.hskParentChild)
+				if (LSelectionKind == HierarchySelectionKindEnum.skTreeBranch)
 				{
 					OlapMetadataCollectionBase LLevels = FDimensions[aDimensionID].Children[aHierarchyID].Children;
 					string LRootID = XmlUtils.AttributeStringGet(LSelection, "LevelID", String.Empty);
