@@ -21,7 +21,7 @@ namespace InstallFramework.Exceptions
         /// <param name="aMessage">Exception message</param>
         /// <param name="aInner">Inner exception</param>
         public ExceptionInstaller(String aMessage, Exception aInner) :
-            base(aMessage, aInner, false)
+            base(aMessage, aInner)
         { }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace InstallFramework.Exceptions
         /// <param name="aInner">Inner exception</param>
         /// <param name="aKind">Kind of exception</param>
         public ExceptionInstaller(String aMessage, Exception aInner, FrameworkBase.Exceptions.ExceptionKind aKind) :
-            base(aMessage, aInner, aKind, false)
+            base(aMessage, aInner, aKind)
         { }
     }
 }

@@ -56,12 +56,12 @@ namespace DevExpress.XtraCharts
             }
         }
 
-        void ISupportInitialize.BeginInit()
+        public void BeginInit()
         {
             mInitCount++;
         }
 
-        void ISupportInitialize.EndInit()
+        public void EndInit()
         {
             if (mInitCount > 0 && --mInitCount == 0) Invalidate();
         }

@@ -445,8 +445,8 @@ namespace LorsaZo.Windows.Forms
       // SelectedIndex to and from MembersSearchMode. Property entries follow, each with its
       // property ID as value.
       ImageComboBoxItemCollection items = cbSearchMode.Properties.Items;
-      items.Add(new ImageComboBoxItem(base.StringGet("MemberSelectorForm_cbSearchMode_ByName"), MembersSearchMode.Name));
-      cbSearchMode.Properties.Items.Add(new ImageComboBoxItem(base.StringGet("MemberSelectorForm_cbSearchMode_ByKey"), MembersSearchMode.Key));
+      items.Add(new ImageComboBoxItem(base.StringGet("MemberSelectorForm_cbSearchMode_ByName"), MembersSearchMode.msmCaption));
+      cbSearchMode.Properties.Items.Add(new ImageComboBoxItem(base.StringGet("MemberSelectorForm_cbSearchMode_ByKey"), MembersSearchMode.msmUniqueName));
       if (aProperties != null)
       {
         foreach (DesignerPropertyObject propertyObject in aProperties.PropertiesSort(true, null).Values)
@@ -469,11 +469,11 @@ namespace LorsaZo.Windows.Forms
     private void SearchModeChanged(object sender, EventArgs e)
     {
       // Key search is always exact, so the approximate option is unchecked and locked.
-      if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.Key))
+      if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.msmUniqueName))
       {
         ceAproximateMode.Enabled = ceAproximateMode.Checked = false;
         return;
-      }//if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.Key))
+      }//if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.msmUniqueName))
 
       ceAproximateMode.Enabled = true;
     }//SearchModeChanged
@@ -589,16 +589,16 @@ namespace LorsaZo.Windows.Forms
       bool lAllLevels = false;
       bool lSearchByKey = false;
 
-      if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.Key))
+      if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.msmUniqueName))
       {
         lSearchByKey = true;
         lAllLevels = true;
-      }//if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.Key))
-      else if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.Name))
+      }//if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.msmUniqueName))
+      else if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.msmCaption))
       {
         lPropertyID = "Caption";
         lAllLevels = true;
-      }//else if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.Name))
+      }//else if (cbSearchMode.SelectedValue.Equals(MembersSearchMode.msmCaption))
       else
       {
         lPropertyID = (string)cbSearchMode.SelectedValue;
@@ -607,7 +607,7 @@ namespace LorsaZo.Windows.Forms
       cbLevels.BackColor = SystemColors.Window;
       // In key mode the approximate option is always unchecked, so key search without a level
       // always stops here. The level box is highlighted with a tooltip instead of a message box.
-      if (!lApproximate && lSearchMode == MembersSearchMode.Key && cbLevels.SelectedItem == null)
+      if (!lApproximate && lSearchMode == MembersSearchMode.msmUniqueName && cbLevels.SelectedItem == null)
       {
         //Key search needs a level
         cbLevels.BackColor = Color.MistyRose;
@@ -615,7 +615,7 @@ namespace LorsaZo.Windows.Forms
         DevExpress.Utils.ToolTipController.DefaultController.ShowHint(cbLevels.ToolTip, cbLevels, DevExpress.Utils.ToolTipLocation.RightTop);
         lValid = false;
         lShowMessage = false;
-      }//if (!lApproximate && lSearchMode == MembersSearchMode.Key && cbLevels.SelectedItem == null)
+      }//if (!lApproximate && lSearchMode == MembersSearchMode.msmUniqueName && cbLevels.SelectedItem == null)
 
       // Escaped backslashes are protected before splitting, so in "a\\;b" the ";" is still a
       // delimiter and yields two masks; "\;" keeps a literal semicolon.
@@ -698,7 +698,7 @@ namespace LorsaZo.Windows.Forms
       bool lExecuted = true;
       try
       {
-        lExecuted = base.ThreadExecute(new DoWorkEventHandlerEx(SearchExecute), lArgs, true, true, ref lResult);
+        lExecuted = base.ThreadExecute(new DoWorkEventHandlerEx(SearchExecute), lArgs, true, true, out lResult);
       }//try
       catch (Exception ex)
       {

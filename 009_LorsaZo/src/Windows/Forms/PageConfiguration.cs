@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Xml;
 
+using OlapFramework.Business.Filter;
 using OlapFramework.Olap.MDX.Configuration;
 
 using FrameworkBase.Utils;
@@ -88,7 +89,7 @@ namespace LorsaZo.Windows.Forms
         /// <param name="aFilters">Фильтры</param>
         /// <param name="aJoinType">Тип объединения фильтров</param>
         /// <returns>Содержится ли мера на данной оси</returns>
-        private static bool CreateAxis (XmlNode aAxis, string aName, ICollection aObjects, ICollection aFilters, FiltersJoinType aJoinType, ICollection aSortOrders)
+        private static bool CreateAxis (XmlNode aAxis, string aName, ICollection aObjects, ICollection aFilters, FilterJoinType aJoinType, ICollection aSortOrders)
         {
             // Every item in aObjects must implement IXmlConfiguration, or the foreach cast throws.
             // Adjacent measure controls are gathered and written as a measures hierarchy where
@@ -189,12 +190,12 @@ namespace LorsaZo.Windows.Forms
         /// <param name="aAxis">Проверяемый XmlNode</param>
         /// <param name="aFilters">Фильтры</param>
         /// <param name="aJoinType">Тип объединения фильтров</param>
-        private static void GetFiltersAxis (XmlNode aAxis, ICollection aFilters, FiltersJoinType aJoinType)
+        private static void GetFiltersAxis (XmlNode aAxis, ICollection aFilters, FilterJoinType aJoinType)
         {
             XmlNode filters = XmlUtils.ChildNodeAdd (aAxis, XML_FILTERS);
 
             // Or is left implicit: JoinType is written only for other join types.
-            if (aJoinType != FiltersJoinType.Or)
+            if (aJoinType != FilterJoinType.fjtOr)
             {
                 XmlUtils.AttributeValueSet (filters, XML_JOIN_TYPE, aJoinType);
             }
@@ -274,8 +275,8 @@ namespace LorsaZo.Windows.Forms
         public void ConfigurationGet (
             ICollection aRows, ICollection aColumns, ICollection aDimensions
             , ICollection aMeasures, bool aHideEmptyColumns, bool aHideEmptyRows, bool aVisualTotals
-            , ICollection aHighlightMeasures, ICollection aRowFilters, FiltersJoinType aRowFiltersJoinType
-            , ICollection aColumnFilters, FiltersJoinType aColumnFiltersJoinType, ICollection aRowSortOrders
+            , ICollection aHighlightMeasures, ICollection aRowFilters, FilterJoinType aRowFiltersJoinType
+            , ICollection aColumnFilters, FilterJoinType aColumnFiltersJoinType, ICollection aRowSortOrders
             , ICollection aColumnSortOrders)
         {
             XmlNode node = XmlDocument.DocumentElement;

@@ -5,7 +5,6 @@ using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Common;
 using FrameworkBase.Collections;
 using OlapFramework.Olap.Metadata;
-using OlapFramework.Olap.Metadata.DML;
 using OlapFramework.Olap.MDX.Configuration;
 using LorsaZo.Olap.Designer;
 using FrameworkBase.Utils;

@@ -12,6 +12,7 @@ namespace LorsaZo.Windows.Forms
   using OlapFormsFramework;
   using OlapFormsFramework.Windows.Forms;
   using OlapFramework.Data;
+  using OlapFramework.Business.Filter;
   using OlapFramework.Olap.MDX.Configuration;
 
   public class SortingFilterBase : AdvancedUserControl, IActionListener
@@ -70,7 +71,7 @@ namespace LorsaZo.Windows.Forms
       aComboBox.Properties.DataBind();
       // The handler is attached after the initial None value, so initialising raises no
       // configuration change.
-      aComboBox.SelectedValue = FiltersJoinType.None;
+      aComboBox.SelectedValue = FilterJoinType.fjtAfter;
 
       aComboBox.EditValueChanged += this._SortingFilterDataSourceChanged;
     }
@@ -82,7 +83,7 @@ namespace LorsaZo.Windows.Forms
 
       // The value is read before rebinding and restored afterwards. The keys are enum values, so
       // the choice survives new display texts.
-      var oldValue = (FiltersJoinType)aComboBox.EditValue;
+      var oldValue = (FilterJoinType)aComboBox.EditValue;
       aComboBox.Properties.DataSource = this._GetJoinTypesData();
       aComboBox.Properties.DataBind();
       aComboBox.SelectedValue = oldValue;
@@ -252,11 +253,11 @@ namespace LorsaZo.Windows.Forms
     /// </summary>
     private IDictionary _GetJoinTypesData()
     {
-      IDictionary dic = new Dictionary<FiltersJoinType, string>();
-      dic.Add(FiltersJoinType.None, this.StringGet("SortingFilterBase_JoinType_After"));
-      dic.Add(FiltersJoinType.And, this.StringGet("SortingFilterBase_JoinType_And"));
-      dic.Add(FiltersJoinType.Or, this.StringGet("SortingFilterBase_JoinType_Or"));
-      dic.Add(FiltersJoinType.Except, this.StringGet("SortingFilterBase_JoinType_Except"));
+      IDictionary dic = new Dictionary<FilterJoinType, string>();
+      dic.Add(FilterJoinType.fjtAfter, this.StringGet("SortingFilterBase_JoinType_After"));
+      dic.Add(FilterJoinType.fjtAnd, this.StringGet("SortingFilterBase_JoinType_And"));
+      dic.Add(FilterJoinType.fjtOr, this.StringGet("SortingFilterBase_JoinType_Or"));
+      dic.Add(FilterJoinType.fjtExcept, this.StringGet("SortingFilterBase_JoinType_Except"));
       return dic;
     }
 
@@ -443,11 +444,11 @@ namespace LorsaZo.Windows.Forms
       }
     }
 
-    public FiltersJoinType ColumnsJoinType
+    public FilterJoinType ColumnsJoinType
     {
       get
       {
-        return (FiltersJoinType)this._cbColumnsJoinType.SelectedValue;
+        return (FilterJoinType)this._cbColumnsJoinType.SelectedValue;
       }
       set
       {
@@ -459,11 +460,11 @@ namespace LorsaZo.Windows.Forms
       }
     }
 
-    public FiltersJoinType RowsJoinType
+    public FilterJoinType RowsJoinType
     {
       get
       {
-        return (FiltersJoinType)this._cbRowsJoinType.SelectedValue;
+        return (FilterJoinType)this._cbRowsJoinType.SelectedValue;
       }
       set
       {

@@ -20,6 +20,7 @@ using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FormsFramework.Windows.Forms.Editors;
 
+using OlapFramework;
 using OlapFramework.Business.CalculatedMembers;
 using OlapFramework.Common;
 using OlapFramework.Olap;
@@ -725,11 +726,11 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			this._lblSolveOrder = new FormsFramework.Windows.Forms.AdvancedLabel();
 			this._seSolveOrder = new DevExpress.XtraEditors.SpinEdit();
 			this._gcMemberSelector = new FormsFramework.Windows.Forms.AdvancedGroupControl();
-			this._pMemberSelector = new LorsaZo.Olap.Selector.MemberSelector();
+			this._pMemberSelector = new LorsaZo.Windows.Forms.MemberSelector();
 			this._pnlKind = new FormsFramework.Windows.Forms.AdvancedPanel();
 			this._rgKind = new DevExpress.XtraEditors.RadioGroup();
 			this._lblKind = new FormsFramework.Windows.Forms.AdvancedLabel();
-			this._drDateRange = new LorsaZo.Windows.Forms.CalculatedMembers.DateRangeUC();
+			this._drDateRange = new LorsaZo.Windows.Forms.DateRangeUC();
 			((System.ComponentModel.ISupportInitialize)(this._apMain)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this._txtMemberName.Properties)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this._oeParentHierarchy.Properties)).BeginInit();

@@ -141,7 +141,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			{
 				_bbiNewOnReport.Enabled = true;
 				_bbiNewOnCube.Enabled = true;
-				bool cubeActionsAllowed = MideLia.ModuleType == ModuleTypeEnum.Designer && MideLia.IsAdminUser;
+				bool cubeActionsAllowed = MideLia.ModuleType == ModuleType.mtAdmin && MideLia.IsAdminUser;
 				_bbiNewOnReport.Hint = ResourceUtils.StringGet(cubeActionsAllowed ? "DimensionsTree_PopUpMenu_NewOnReport" : "DimensionsTree_PopUpMenu_New", typeof(DimensionsTree).Assembly);
 				_bbiNewOnCube.Hint = ResourceUtils.StringGet("DimensionsTree_PopUpMenu_NewOnCube", typeof(DimensionsTree).Assembly);
 				_bbiCopy.Hint = ResourceUtils.StringGet("DimensionsTree_PopUpMenu_Copy", typeof(DimensionsTree).Assembly);
@@ -323,7 +323,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			this._bbiMoveToCube = base.BarManagerHolder.AdvancedBarButtonItemCreate();
 			this._barFormat = new DevExpress.XtraBars.Bar();
 			this._sbdcCalculatedMember = new DevExpress.XtraBars.StandaloneBarDockControl();
-			this._dtCalculatedMembers = new LorsaZo.Windows.Forms.CalculatedMembers.DimensionsTree();
+			this._dtCalculatedMembers = new LorsaZo.Windows.Forms.DimensionsTree();
 			((System.ComponentModel.ISupportInitialize)(this.BarManager)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this._apButtons)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this._dtCalculatedMembers)).BeginInit();

@@ -14,6 +14,7 @@ using FormsFramework.Windows.Forms.Editors;
 using OlapFormsFramework.Windows.Forms;
 using OlapFramework.AdomdClient;
 using OlapFramework.Exceptions;
+using OlapFramework;
 using OlapFramework.Olap;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Metadata;

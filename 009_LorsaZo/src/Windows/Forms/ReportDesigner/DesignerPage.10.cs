@@ -51,7 +51,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 bool found = false;
                 // Rows are searched first, then columns, then the filter area. The first control
                 // whose hierarchy matches wins, and later containers are skipped.
-                foreach(OlapDragableContainer container in new OlapDragableContainer[] { efq.Rows , efq.Columns , efl })
+                foreach(OlapDragableContainer container in new OlapDragableContainer[] { rcData.Rows , rcData.Columns , grcColumns })
                 {
                     if( found )
                         break;
@@ -61,7 +61,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             found = true;
                             // A hierarchy found in the filter area gets false for the last four
                             // flags. One found on rows or columns gets true.
-                            bool flag = container == efl;
+                            bool flag = container == grcColumns;
                             infos.Add(new InitParamsInfo(control.Item, hierarchy_for_current, control.XmlConfiguration,
                                 control is SetDragableControl, !flag, !flag, !flag, !flag));
                             break;
@@ -93,7 +93,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             bool flag = false;
 
 
-                            foreach (OlapDragableContainer container in new OlapDragableContainer[] { efq.Rows, efq.Columns, efl })
+                            foreach (OlapDragableContainer container in new OlapDragableContainer[] { rcData.Rows, rcData.Columns, grcColumns })
                             {
                                 if (flag)
                                     break;
@@ -119,7 +119,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                 if( ( MideLia.AllowedActions & DesignerAction.daStructureChange ) != DesignerAction.daStructureChange )
                                     item.CanClose = item.CanDrag = false;
                                 item.XmlConfiguration = secondary;
-                                efl.DragableControlAdd(item, false);
+                                grcColumns.DragableControlAdd(item, false);
                             }
                         }
                     }
@@ -132,14 +132,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
         public void ChartWisdom()
         {
-            egm(default(ba), null);
+            OlapChartAutoViewChanged(default(ChangeInfoKind), null);
         }
 
         public override PageCopyData CopyDataGet()
         {
             string strConfiguration = Configuration.XmlDocument.InnerXml;
             string strTmpFileName = TmpFileName;
-            return new PageCopyData(strConfiguration, strTmpFileName, efv.ExportDataGet(), egf);
+            return new PageCopyData(strConfiguration, strTmpFileName, ovChart.ExportDataGet(), MeasureToModify);
         }
 
         public void CopyDataSet(PageCopyData aCopyData)
@@ -150,7 +150,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 // The configuration XML is replaced before the export data is restored against
                 // Measures.
                 Configuration.XmlDocument.InnerXml = aCopyData.Configuration;
-                efv.ExportDataSet(aCopyData.ExportData, Measures);
+                ovChart.ExportDataSet(aCopyData.ExportData, Measures);
                 if( !string.IsNullOrEmpty(aCopyData.TmpFileName) && File.Exists(aCopyData.TmpFileName) )
                 {
                     // File.Copy without overwrite throws IOException if this page's temp file
@@ -162,7 +162,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     TmpFileNameStream = new FileStream(TmpFileName, FileMode.Open, FileAccess.ReadWrite,
                         FileShare.ReadWrite);
                 }
-                egf = aCopyData.Measure;
+                MeasureToModify = aCopyData.Measure;
             }
         }
 
@@ -176,18 +176,18 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             try
             {
                 IsSelected = false;
-                een.Visibility = BarItemVisibility.Never;
-                eea.Visibility = edy.Visibility = BarItemVisibility
+                MnuView.Visibility = BarItemVisibility.Never;
+                MnuDataAutoUpdate.Visibility = MnuToolbarAutoUpdate.Visibility = BarItemVisibility
                     .Never;
-                eeb.Visibility = edz.Visibility = BarItemVisibility
+                MnuDataRefresh.Visibility = MnuToolbarRefresh.Visibility = BarItemVisibility
                     .Never;
-                eed.Visibility = BarItemVisibility.Never;
-                eee.Visibility = BarItemVisibility.Never;
-                eej.Visibility = BarItemVisibility.Never;
-                eek.Visibility = BarItemVisibility.Never;
-                eei.Visibility = eeh.Visibility = eeg.Visibility = eef.Visibility = BarItemVisibility.Never;
-                ShowInfo.BarInfo.ItemRemove(eem);
-                ShowInfo.BarInfo.ItemRemove(eeo);
+                MnuViewPercentage.Visibility = BarItemVisibility.Never;
+                MnuViewSearch.Visibility = BarItemVisibility.Never;
+                MnuToolbarTableSwap.Visibility = BarItemVisibility.Never;
+                MnuViewModifyRibbon.Visibility = BarItemVisibility.Never;
+                MnuToolbarWriteModeAutoUpdate.Visibility = MnuToolbarWriteMode.Visibility = MnuToolbarDragMode.Visibility = MnuToolbarSelectionMode.Visibility = BarItemVisibility.Never;
+                ShowInfo.BarInfo.ItemRemove(MnuData);
+                ShowInfo.BarInfo.ItemRemove(MnuTable);
             }
             finally
             {
@@ -208,11 +208,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 OlapLevelObjectBase topLevel;
                 // A drill-by is refused only when the target level lies below the top level of the
                 // tree, and that tree can neither collapse nor expand. The top header is checked
-                // before the left one. egu must succeed before topLevel is read, and && keeps that
+                // before the left one. DataTreeLevelFind must succeed before topLevel is read, and && keeps that
                 // order.
-                if( ( ( egu(toolTipItem.ItemTreeTop, level, out tree, out topLevel) && level.LevelNumber > topLevel.LevelNumber && (
+                if( ( ( DataTreeLevelFind(toolTipItem.ItemTreeTop, level, out tree, out topLevel) && level.LevelNumber > topLevel.LevelNumber && (
                     ( !tree.CanCollapse ) && ( !tree.CanExpand ) ) ) || (
-                    egu(toolTipItem.ItemTreeLeft, level, out tree, out topLevel) && level.LevelNumber > topLevel.LevelNumber && (
+                    DataTreeLevelFind(toolTipItem.ItemTreeLeft, level, out tree, out topLevel) && level.LevelNumber > topLevel.LevelNumber && (
                     ( !tree.CanCollapse ) && ( !tree.CanExpand ) ) ) ) )
                 {
                     AdvancedMessageBox.Show(this, StringGet(ReportPageBase_DrillBy_NotImpossible), null,
@@ -229,7 +229,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 OlapLevelObjectBase level = ( OlapLevelObjectBase )triplet.Second;
                 OlapDataTree tree;
                 OlapLevelObjectBase topLevel;
-                if( egu(pivotTree, level, out tree, out topLevel) && level.LevelNumber > topLevel.LevelNumber &&
+                if( DataTreeLevelFind(pivotTree, level, out tree, out topLevel) && level.LevelNumber > topLevel.LevelNumber &&
                     ( ( !tree.CanCollapse ) && ( !tree.CanExpand ) ) )
                 {
                     AdvancedMessageBox.Show(this, StringGet(ReportPageBase_DrillBy_NotImpossible), null,
@@ -249,8 +249,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             try
             {
                 IsSelected = true;
-                bool hasData = efv.HasData,
-                    isActual = ( hasData && efv.IsActual );
+                bool hasData = ovChart.HasData,
+                    isActual = ( hasData && ovChart.IsActual );
                 // Print needs only data. The export commands also need the data to be actual. The
                 // IsActual setter applies the same rule to exports, so keep the two in step.
                 Designer.Actions.Enable("Print", hasData);
@@ -261,45 +261,45 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 Actions.Enable("ExportToPDF", isActual);
                 Actions.Enable("ExportToRTF", isActual);
                 Actions.Enable("Print", hasData);
-                efv.Panel.ActionsGrid.Enable("Print", hasData);
-                een.Visibility = ( Actions[ACTION_VIEV_ALL_SHOW].Visible ||
+                ovChart.Panel.ActionsGrid.Enable("Print", hasData);
+                MnuView.Visibility = ( Actions[ACTION_VIEV_ALL_SHOW].Visible ||
                     Actions["Items"].Visible || Actions["ChartProperties"].Visible ) ? BarItemVisibility.Always :
                     BarItemVisibility.Never;
-                eea.Visibility = edy.Visibility =
+                MnuDataAutoUpdate.Visibility = MnuToolbarAutoUpdate.Visibility =
                     Actions[ACTION_DATA_AUTO].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
-                eeb.Visibility = edz.Visibility =
+                MnuDataRefresh.Visibility = MnuToolbarRefresh.Visibility =
                     Actions[ACTION_DATA_UPDATE].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
-                eed.Visibility = BarItemVisibility.Always;
-                eee.Visibility = Actions["Search"].Visible ? BarItemVisibility.Always
+                MnuViewPercentage.Visibility = BarItemVisibility.Always;
+                MnuViewSearch.Visibility = Actions["Search"].Visible ? BarItemVisibility.Always
                     : BarItemVisibility.Never;
-                eek.Visibility = Actions["ViewMode"].Visible ? BarItemVisibility.Always
+                MnuViewModifyRibbon.Visibility = Actions["ViewMode"].Visible ? BarItemVisibility.Always
                     : BarItemVisibility.Never;
-                eej.Visibility = Actions["RowColumnsSwap"].Visible
+                MnuToolbarTableSwap.Visibility = Actions["RowColumnsSwap"].Visible
                     ? BarItemVisibility.Always : BarItemVisibility.Never;
-                Actions.Visible("DragMode", ( efv.VisualizationMode !=
+                Actions.Visible("DragMode", ( ovChart.VisualizationMode !=
                     OlapVisualizationMode.vmChart ));
-                Actions.Visible("SelectionMode", ( efv.VisualizationMode !=
+                Actions.Visible("SelectionMode", ( ovChart.VisualizationMode !=
                     OlapVisualizationMode.vmChart ));
                 Actions.Visible("WriteMode", ( MideLia.WriteBackAllowed &&
-                    ( efv.VisualizationMode != OlapVisualizationMode.vmChart ) ));
+                    ( ovChart.VisualizationMode != OlapVisualizationMode.vmChart ) ));
                 // WriteMode's visibility must be set before this line, because auto update depends
                 // on it being both visible and selected.
                 Actions.Visible("WriteModeAutoUpdate", ( Actions["WriteMode"].Visible &&
                     Actions["WriteMode"].Selected ));
                 // These bar items read action visibility, so they must come after the
                 // Actions.Visible calls above.
-                eeg.Visibility = Actions["DragMode"].Visible
+                MnuToolbarDragMode.Visibility = Actions["DragMode"].Visible
                     ? BarItemVisibility.Always : BarItemVisibility.Never;
-                eef.Visibility = Actions["SelectionMode"].Visible
+                MnuToolbarSelectionMode.Visibility = Actions["SelectionMode"].Visible
                     ? BarItemVisibility.Always : BarItemVisibility.Never;
-                eeh.Visibility = Actions["WriteMode"].Visible
+                MnuToolbarWriteMode.Visibility = Actions["WriteMode"].Visible
                     ? BarItemVisibility.Always : BarItemVisibility.Never;
-                eei.Visibility = Actions["WriteModeAutoUpdate"].Visible
+                MnuToolbarWriteModeAutoUpdate.Visibility = Actions["WriteModeAutoUpdate"].Visible
                     ? BarItemVisibility.Always : BarItemVisibility.Never;
                 // Deinitialize removes these two items again, so each insert must have a matching
                 // remove there.
-                ShowInfo.BarInfo.ItemInsert(eem);
-                ShowInfo.BarInfo.ItemInsert(eeo);
+                ShowInfo.BarInfo.ItemInsert(MnuData);
+                ShowInfo.BarInfo.ItemInsert(MnuTable);
             }
             finally
             {
@@ -311,36 +311,36 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         public override void MeasureAdd(OlapMeasureObjectBase aMeasure)
         {
             // Measures are matched by ID, so adding one that is already present does nothing.
-            foreach( OlapDragableControl control in efm.ItemControls )
+            foreach( OlapDragableControl control in grcRows.ItemControls )
                 if( control.Item.ID == aMeasure.ID )
                     return;
-            efm.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
+            grcRows.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
         }
 
         public override PageDescription PageDescriptionGet()
         {
-            // Each bd key maps to exactly one container. Adding the same key twice would throw
+            // Each DragableControlType key maps to exactly one container. Adding the same key twice would throw
             // ArgumentException.
-            Dictionary<bd, OlapDragableContainer> dictionary =
-                new Dictionary<bd, OlapDragableContainer>();
-            dictionary.Add(bd.Row, efq.Rows);
-            dictionary.Add(bd.Col, efq.Columns);
-            dictionary.Add(bd.Fil, efl);
-            dictionary.Add(bd.Mea, efm);
-            dictionary.Add(bd.fcl, efs.Columns);
-            dictionary.Add(bd.flr, efs.Rows);
-            dictionary.Add(bd.sca, efu.Columns);
-            dictionary.Add(bd.sta, efu.Rows);
+            Dictionary<DragableControlType, OlapDragableContainer> dictionary =
+                new Dictionary<DragableControlType, OlapDragableContainer>();
+            dictionary.Add(DragableControlType.FormContextRow, rcData.Rows);
+            dictionary.Add(DragableControlType.FormContextColumn, rcData.Columns);
+            dictionary.Add(DragableControlType.FormContext, grcColumns);
+            dictionary.Add(DragableControlType.FormContextMeasure, grcRows);
+            dictionary.Add(DragableControlType.FormFilterColumns, flAnalisys.Columns);
+            dictionary.Add(DragableControlType.FormFilterRow, flAnalisys.Rows);
+            dictionary.Add(DragableControlType.FormSortingColumns, srSorting.Columns);
+            dictionary.Add(DragableControlType.FormSortingRows, srSorting.Rows);
             ReportPageSettings settings = new ReportPageSettings();
             // Settings are saved into a fresh object before the description is built from them.
             SettingsSave(settings);
-            return ekf(settings, dictionary, Measures);
+            return DescriptionPageDataPrepare(settings, dictionary, Measures);
         }
 
         public override void SettingsChange()
         {
-            efv.ShowHints = MideLia.ShowHints;
-            efv.HintDelay = MideLia.HintDelay;
+            ovChart.ShowHints = MideLia.ShowHints;
+            ovChart.HintDelay = MideLia.HintDelay;
         }
         public void VisiblePropertiesInfoGet(out Hashtable aVisibleProperties, out Hashtable aVisiblePropertiesCaptions)
         {
@@ -366,13 +366,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             get
             {
-                return efv.IsActual;
+                return ovChart.IsActual;
             }
             set
             {
-                efv.IsActual = value;
+                ovChart.IsActual = value;
                 // Exports are enabled only while the data is both actual and present.
-                bool flag = value && efv.HasData;
+                bool flag = value && ovChart.HasData;
                 Actions.Enable("ExportToExcel", flag);
                 Actions.Enable("ExportToExcel2007", flag);
                 Actions.Enable("ExportToODS", flag);
@@ -385,7 +385,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             get
             {
-                return efv;
+                return ovChart;
             }
         }
 
@@ -393,7 +393,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             get
             {
-                return egh;
+                return ReverseDataValue;
             }
         }
 
@@ -401,7 +401,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             get
             {
-                return egj;
+                return ChangeState;
             }
         }
 
@@ -411,15 +411,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // remove accessor must list the same sources.
             add
             {
-                efv.EventCaptionsRequired += value;
-                efq.EventCaptionsRequired += value;
-                efl.EventCaptionsRequired += value;
+                ovChart.EventCaptionsRequired += value;
+                rcData.EventCaptionsRequired += value;
+                grcColumns.EventCaptionsRequired += value;
             }
             remove
             {
-                efv.EventCaptionsRequired -= value;
-                efq.EventCaptionsRequired -= value;
-                efl.EventCaptionsRequired -= value;
+                ovChart.EventCaptionsRequired -= value;
+                rcData.EventCaptionsRequired -= value;
+                grcColumns.EventCaptionsRequired -= value;
             }
         }
 
@@ -429,13 +429,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             {
                 // Drill-by requests come from both the grid panel and the chart, so one handler
                 // receives both.
-                efv.Panel.EventDrillByRequired += value;
-                efv.Chart.EventDrillByRequired += value;
+                ovChart.Panel.EventDrillByRequired += value;
+                ovChart.Chart.EventDrillByRequired += value;
             }
             remove
             {
-                efv.Panel.EventDrillByRequired -= value;
-                efv.Chart.EventDrillByRequired -= value;
+                ovChart.Panel.EventDrillByRequired -= value;
+                ovChart.Chart.EventDrillByRequired -= value;
             }
         }
 
@@ -444,15 +444,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             add
             {
                 // Property changes from the grid and from both headers go to the same handler.
-                efv.Panel.Grid.PropertyChanged += value;
-                efv.Panel.HeaderTop.PropertyChanged += value;
-                efv.Panel.HeaderLeft.PropertyChanged += value;
+                ovChart.Panel.Grid.PropertyChanged += value;
+                ovChart.Panel.HeaderTop.PropertyChanged += value;
+                ovChart.Panel.HeaderLeft.PropertyChanged += value;
             }
             remove
             {
-                efv.Panel.Grid.PropertyChanged -= value;
-                efv.Panel.HeaderTop.PropertyChanged -= value;
-                efv.Panel.HeaderLeft.PropertyChanged -= value;
+                ovChart.Panel.Grid.PropertyChanged -= value;
+                ovChart.Panel.HeaderTop.PropertyChanged -= value;
+                ovChart.Panel.HeaderLeft.PropertyChanged -= value;
             }
         }
 
@@ -460,11 +460,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             add
             {
-                efv.Panel.EventLevelsRequired += value;
+                ovChart.Panel.EventLevelsRequired += value;
             }
             remove
             {
-                efv.Panel.EventLevelsRequired -= value;
+                ovChart.Panel.EventLevelsRequired -= value;
             }
         }
 
@@ -472,13 +472,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             add
             {
-                // The handler is stored in the control's Events list under the key egk, not in a
+                // The handler is stored in the control's Events list under the key EventStatusBarChangedKey, not in a
                 // field.
-                Events.AddHandler(egk, value);
+                Events.AddHandler(EventStatusBarChangedKey, value);
             }
             remove
             {
-                Events.RemoveHandler(egk, value);
+                Events.RemoveHandler(EventStatusBarChangedKey, value);
             }
         }
     }

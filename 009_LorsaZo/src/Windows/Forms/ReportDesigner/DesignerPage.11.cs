@@ -70,7 +70,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							// The query runs only when at least one row, column or measure is
 							// placed. Otherwise the else branch shows an empty grid without
 							// contacting the server.
-							if (_ovPageColumnsRowsPaEl.Rows.Items.Count > 0 || _ovPageColumnsRowsPaEl.Columns.Items.Count > 0 || _ovPageMeasuresPaEl.Items.Count > 0)
+							if (rcData.Rows.Items.Count > 0 || rcData.Columns.Items.Count > 0 || grcRows.Items.Count > 0)
 							{
 								Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.0", "entered case ACTION_DATA_UPDATE");
 								Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.0.1", "get time");
@@ -80,7 +80,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 								bool actualState = false;
 								// Taken before the run so the old grid can be cleared afterwards,
 								// and only if a new grid has replaced it.
-								OlapDataGrid lastData = _ovPage.LastData;
+								OlapDataGrid lastData = ovChart.LastData;
 								Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.0.3", "get time");
 								// The previous result stream is disposed, and the file is
 								// recreated and truncated by FileMode.Create. The stream is kept
@@ -421,21 +421,21 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 											if (data != null)
 											{
 												// The assignments inside the argument list update
-												// _chartWisdomState before the call. First holds
+												// ChangeState before the call. First holds
 												// "chart view not selected", and the other two hold
 												// the grid row and column counts.
-												ChartWisdomChange(_chartWisdomState.First = !Actions["Chart"].Selected, _chartWisdomState.Second = data.Grid.RowsCount,
-													_chartWisdomState.Third = data.Grid.ColumnsCount);
-												Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before _ovGrid.DataInit");
-												_ovPage.DataInit(data, _hierarchiesInfo, Measures, Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected, false);
+												ChartWisdomChange(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second = data.Grid.RowsCount,
+													ChangeState.Third = data.Grid.ColumnsCount);
+												Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before ovChart.DataInit");
+												ovChart.DataInit(data, _hierarchiesInfo, Measures, Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected, false);
 												// Collapse and expand are configured only with the
 												// advanced navigation right. The sorting panel's
 												// controls are applied first, then those of the
 												// rows/columns panel.
 												if ((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation)
 												{
-													_ovPage.CanCollapseExpandSet(CanCollapseExpandSortGet(_ovPageColumnsPaEl.Columns.ItemControls), CanCollapseExpandSortGet(_ovPageColumnsPaEl.Rows.ItemControls));
-													_ovPage.CanCollapseExpandSet(CanCollapseExpandGet(_ovPageColumnsRowsPaEl.Columns.ItemControls), CanCollapseExpandGet(_ovPageColumnsRowsPaEl.Rows.ItemControls));
+													ovChart.CanCollapseExpandSet(CanCollapseExpandSortGet(srSorting.Columns.ItemControls), CanCollapseExpandSortGet(srSorting.Rows.ItemControls));
+													ovChart.CanCollapseExpandSet(CanCollapseExpandGet(rcData.Columns.ItemControls), CanCollapseExpandGet(rcData.Rows.ItemControls));
 												}
 												Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.19", "_ovGrid.DataInit finished");
 												IsActual = true;
@@ -453,7 +453,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 										Actions.Enable("ExportToPDF", true);
 										Actions.Enable("ExportToRTF", true);
 										Actions.Enable("Print", true);
-										_ovPage.Panel.ActionsGrid.Enable("Print", true);
+										ovChart.Panel.ActionsGrid.Enable("Print", true);
 									}
 								}
 
@@ -461,15 +461,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 								// object. After a failed run LastData is unchanged, so the visible
 								// data survives. GC.Collect releases the memory of the large grid
 								// right away.
-								if (lastData != null && !object.ReferenceEquals(lastData, _ovPage.LastData))
+								if (lastData != null && !object.ReferenceEquals(lastData, ovChart.LastData))
 									lastData.Grid.Clear();
 								GC.Collect();
 								Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.21", "GC.Collect() was called");
 							}
 							else
 							{
-								if (_ovPageColumnsRowsPaEl.Rows.Items.Count == 0 && _ovPageColumnsRowsPaEl.Columns.Items.Count == 0)
-									ChartWisdomChange(_chartWisdomState.First = !Actions["Chart"].Selected, _chartWisdomState.Second = 0, _chartWisdomState.Third = 0);
+								if (rcData.Rows.Items.Count == 0 && rcData.Columns.Items.Count == 0)
+									ChartWisdomChange(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second = 0, ChangeState.Third = 0);
 								// With nothing placed there is no result, so the temp stream is
 								// disposed and set to null.
 								if (TmpFileNameStream != null)
@@ -481,12 +481,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 								OlapDataTree leftTree = new OlapDataTree("Left");
 								// An empty grid built from two empty trees, so the grid and chart
 								// still have valid data to draw.
-								_ovPage.DataInit(new OlapDataGrid(new OlapDataArray(leftTree, topTree), topTree, leftTree, false, false), null, Measures,
+								ovChart.DataInit(new OlapDataGrid(new OlapDataArray(leftTree, topTree), topTree, leftTree, false, false), null, Measures,
 									Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected, false);
 								if ((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation)
 								{
-									_ovPage.CanCollapseExpandSet(CanCollapseExpandSortGet(_ovPageColumnsPaEl.Columns.ItemControls), CanCollapseExpandSortGet(_ovPageColumnsPaEl.Rows.ItemControls));
-									_ovPage.CanCollapseExpandSet(CanCollapseExpandGet(_ovPageColumnsRowsPaEl.Columns.ItemControls), CanCollapseExpandGet(_ovPageColumnsRowsPaEl.Rows.ItemControls));
+									ovChart.CanCollapseExpandSet(CanCollapseExpandSortGet(srSorting.Columns.ItemControls), CanCollapseExpandSortGet(srSorting.Rows.ItemControls));
+									ovChart.CanCollapseExpandSet(CanCollapseExpandGet(rcData.Columns.ItemControls), CanCollapseExpandGet(rcData.Rows.ItemControls));
 								}
 								// An empty configuration counts as up to date, and printing,
 								// exporting and showing the MDX are disabled.
@@ -499,7 +499,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 								Actions.Enable("ExportToPDF", false);
 								Actions.Enable("ExportToRTF", false);
 								Actions.Enable("Print", false);
-								_ovPage.Panel.ActionsGrid.Enable("Print", false);
+								ovChart.Panel.ActionsGrid.Enable("Print", false);
 								if (MideLia.TestMDX)
 								{
 									_lblTestMDX.Text = string.Empty;
@@ -511,7 +511,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						{
 							// Data cannot be fetched now, so the existing data is redrawn and
 							// updates resume.
-							_ovPage.DataRefresh();
+							ovChart.DataRefresh();
 							((IUpdatable)this).UpdateDataResume();
 						}
 					}
@@ -527,9 +527,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					// change it. One configuration-changed event follows for all three panel
 					// pairs.
 					bool autoUpdateMode = IsAutoUpdate;
-					SwapWithAllChilds(_ovPageColumnsRowsPaEl.Rows, _ovPageColumnsRowsPaEl.Columns);
-					SwapWithAllChilds(_ovPageRowsPaEl.Rows, _ovPageRowsPaEl.Columns);
-					SwapWithAllChilds(_ovPageColumnsPaEl.Rows, _ovPageColumnsPaEl.Columns);
+					SwapWithAllChilds(rcData.Rows, rcData.Columns);
+					SwapWithAllChilds(flAnalisys.Rows, flAnalisys.Columns);
+					SwapWithAllChilds(srSorting.Rows, srSorting.Columns);
 					DataGridParamsChange(DataGridParamsChangeKind.RowsColumnsSwap);
 					IsAutoUpdate = autoUpdateMode;
 					OnEventChangedConfiguration(null, EventArgs.Empty);
@@ -545,8 +545,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				        // The chained assignment hides all four panels at once. The properties
 				        // grid is hidden and the ChartProperties action unselected in one
 				        // expression.
-				        _grdPageRowsPaEl.PageVisible = _grdPageColumnsPaEl.PageVisible = _grdPageColumnsRowsPaEl.PageVisible = _pnlParameters.Visible = _pnlItems.Visible = false;
-                        Actions.Selected("ChartProperties", _grdPageProperties.Visible = false);
+				        grpAnalisys.PageVisible = grpSorting.PageVisible = grpData.PageVisible = grcDMCPanel.Visible = grcTop.Visible = false;
+                        Actions.Selected("ChartProperties", grcGridProperties.Visible = false);
 						ComponentSizesUpdate();
 					}
 					finally
@@ -560,10 +560,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					SuspendLayout();
 					try
 					{
-						_pnlParametersPresent.Visible = CanChangeStructure; // If user has a rights to change structure.
-                        _grdPageRowsPaEl.PageVisible = _grdPageColumnsPaEl.PageVisible = _grdPageColumnsRowsPaEl.PageVisible = _pnlParameters.Visible = _pnlItems.Visible = CanChangeStructure;
+						_pnlSelectionParametersProperties.Visible = CanChangeStructure; // If user has a rights to change structure.
+                        grpAnalisys.PageVisible = grpSorting.PageVisible = grpData.PageVisible = grcDMCPanel.Visible = grcTop.Visible = CanChangeStructure;
                         // The properties grid is shown only in chart or table-and-chart mode.
-                        _grdPageProperties.Visible = CanChangeStructure && (Actions["Chart"].Selected || Actions["TableAndChart"].Selected);
+                        grcGridProperties.Visible = CanChangeStructure && (Actions["Chart"].Selected || Actions["TableAndChart"].Selected);
 						Actions.Selected("ChartProperties", CanChangeStructure);
 						ComponentSizesUpdate();
 					}
@@ -574,30 +574,30 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					break;
 					// Which panels to show
 				case "Items":
-					_pnlParametersPresent.Visible = CanChangeStructure; // If user has a rights to change structure.
-					_pnlItems.Visible = Actions[aKey].Selected;
+					_pnlSelectionParametersProperties.Visible = CanChangeStructure; // If user has a rights to change structure.
+					grcTop.Visible = Actions[aKey].Selected;
 					ComponentSizesUpdate();
 					break;
 				case "Parameters":
-					_pnlParametersPresent.Visible = CanChangeStructure; // If user has a rights to change structure.
-					_pnlParameters.Visible = CanChangeStructure && Actions[aKey].Selected;
+					_pnlSelectionParametersProperties.Visible = CanChangeStructure; // If user has a rights to change structure.
+					grcDMCPanel.Visible = CanChangeStructure && Actions[aKey].Selected;
 					ComponentSizesUpdate();
 					break;
 				case "ChartProperties":
-					_pnlParametersPresent.Visible = CanChangeStructure; // If user has a rights to change structure.
-					_grdPageProperties.Visible = CanChangeStructure && Actions[aKey].Selected;
+					_pnlSelectionParametersProperties.Visible = CanChangeStructure; // If user has a rights to change structure.
+					grcGridProperties.Visible = CanChangeStructure && Actions[aKey].Selected;
 					ComponentSizesUpdate();
 					break;
 				case "RowsColumns":
-					_grdPageColumnsRowsPaEl.PageVisible = CanChangeStructure && Actions[aKey].Selected;
+					grpData.PageVisible = CanChangeStructure && Actions[aKey].Selected;
 					ComponentSizesUpdate();
 					break;
 				case "Filter":
-					_grdPageRowsPaEl.PageVisible = CanChangeStructure && Actions[aKey].Selected;
+					grpAnalisys.PageVisible = CanChangeStructure && Actions[aKey].Selected;
 					ComponentSizesUpdate();
 					break;
 				case "Sorting":
-					_grdPageColumnsPaEl.PageVisible = CanChangeStructure && Actions[aKey].Selected;
+					grpSorting.PageVisible = CanChangeStructure && Actions[aKey].Selected;
 					ComponentSizesUpdate();
 					break;
 				case "Scale":
@@ -610,35 +610,35 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						caption = caption.TrimEnd('%');
                     int captionValue;
 					if (!int.TryParse(caption, out captionValue))
-						_ovBarScale.EditValue = "100%";	   // Set already canged scale to control.
+						MnuViewPercentage.EditValue = "100%";	   // Set already canged scale to control.
 					else if (captionValue < 50)
-						_ovBarScale.EditValue = "50%";	   // Set already canged scale to control.
+						MnuViewPercentage.EditValue = "50%";	   // Set already canged scale to control.
 					else if (captionValue > 400)
-						_ovBarScale.EditValue = "400%";	   // Set already canged scale to control.
+						MnuViewPercentage.EditValue = "400%";	   // Set already canged scale to control.
 					else
 					{
-						_ovPage.Panel.Scale = captionValue;
+						ovChart.Panel.Scale = captionValue;
 					}
-					((DesignerPageOptions)ReportPage.Options).Scale = _ovPage.Panel.Scale;
+					((DesignerPageOptions)ReportPage.Options).Scale = ovChart.Panel.Scale;
 					EventOptionsChangedRaise();												// Raise event 
 					break;
 				case "Formatting":
 					using (FormattingForm formatForm = new FormattingForm(Measures, Dimensions,
-						_ovPage.Panel.DataFormatRules, _ovPage.Panel.RowFormatRules, _ovPage.Panel.ColumnFormatRules,
+						ovChart.Panel.DataFormatRules, ovChart.Panel.RowFormatRules, ovChart.Panel.ColumnFormatRules,
 						aState as Pair))
 					{
 						if (formatForm.ShowDialog(this) == DialogResult.OK)  // Show form for editing.
 						{
 							// The chart and the panel get the same data format rules object.
-							_ovPage.Chart.MeasuresFormatRules = _ovPage.Panel.DataFormatRules = formatForm.DataFormatRulesGet();
-							_ovPage.Panel.RowFormatRules = formatForm.RowFormatRulesGet();
-							_ovPage.Panel.ColumnFormatRules = formatForm.ColumnFormatRulesGet();
+							ovChart.Chart.MeasuresFormatRules = ovChart.Panel.DataFormatRules = formatForm.DataFormatRulesGet();
+							ovChart.Panel.RowFormatRules = formatForm.RowFormatRulesGet();
+							ovChart.Panel.ColumnFormatRules = formatForm.ColumnFormatRulesGet();
 
-							_ovPage.Panel.Redraw(true);
+							ovChart.Panel.Redraw(true);
 							// The chart is refreshed only when the mode includes the chart flag,
 							// meaning chart or table-and-chart.
-							if ((_ovPage.VisualizationMode & OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)
-								_ovPage.Chart.DataUpdate();
+							if ((ovChart.VisualizationMode & OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)
+								ovChart.Chart.DataUpdate();
 						}
 					}
 					((IUpdatable)this).UpdateDone(false);
@@ -646,8 +646,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				case "ExportToExcel":
 					// 256 columns and 65536 rows are the sheet size limits of the xls format. ODS
 					// uses the same limits below.
-					if (_ovPage.Panel.ColumnsCount > 256 || _ovPage.Panel.RowsCount > 65536)
-						AdvancedMessageBox.Show(this, string.Format(ExportUtils.ErrorExcel, _ovPage.Panel.ColumnsCount, _ovPage.Panel.RowsCount),
+					if (ovChart.Panel.ColumnsCount > 256 || ovChart.Panel.RowsCount > 65536)
+						AdvancedMessageBox.Show(this, string.Format(ExportUtils.ErrorExcel, ovChart.Panel.ColumnsCount, ovChart.Panel.RowsCount),
 							null, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					else
 					{
@@ -669,7 +669,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									tmpXML = new FileStream(saveFileDialog.FileName, FileMode.Create, FileAccess.Write, FileShare.Write);
 									try
 									{
-                                        ExportUtils.DataGridToExcelExport(tmpXML, _ovPage.ExportDataGet(), (String)Tag, Text, MideLia.ActiveUserName, MideLia.ReplaceSpaceWithNBSP);
+                                        ExportUtils.DataGridToExcelExport(tmpXML, ovChart.ExportDataGet(), (String)Tag, Text, MideLia.ActiveUserName, MideLia.ReplaceSpaceWithNBSP);
 									}
 									finally
 									{
@@ -690,8 +690,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					break;
 				case "ExportToExcel2007":
 					// 16384 columns and 1048576 rows are the sheet size limits of the xlsx format.
-					if (_ovPage.Panel.ColumnsCount > 16384 || _ovPage.Panel.RowsCount > 1048576)
-						AdvancedMessageBox.Show(this, string.Format(ExportUtils.ErrorExcel2007, _ovPage.Panel.ColumnsCount, _ovPage.Panel.RowsCount),
+					if (ovChart.Panel.ColumnsCount > 16384 || ovChart.Panel.RowsCount > 1048576)
+						AdvancedMessageBox.Show(this, string.Format(ExportUtils.ErrorExcel2007, ovChart.Panel.ColumnsCount, ovChart.Panel.RowsCount),
 							null, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					else
 					{
@@ -713,7 +713,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 										// Generate the dictionary
 										Dictionary<string, OlapMeasureObjectBase> measures = new Dictionary<string, OlapMeasureObjectBase>();
-                                        foreach (MeasuresDragableControl measItem in this._ovPageMeasuresPaEl.ItemControls)
+                                        foreach (MeasuresDragableControl measItem in this.grcRows.ItemControls)
 										{
 											OlapMeasureObjectBase measureObj = (OlapMeasureObjectBase)measItem.Item;
 											// Dictionary.Add throws if two measure controls carry
@@ -725,17 +725,17 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 										// Generate hierarchy captions instance
 										ExportHierarchyCaptions hierarchyCaptions = null;
 										hierarchyCaptions = new ExportHierarchyCaptions();
-                                        HierarchyCaptionsTo(hierarchyCaptions.Context, _ovPageItemsPaEl.ItemControls, true);
-                                        HierarchyCaptionsTo(hierarchyCaptions.Columns, _ovPageColumnsRowsPaEl.Columns.ItemControls, false);
-                                        HierarchyCaptionsTo(hierarchyCaptions.Rows, _ovPageColumnsRowsPaEl.Rows.ItemControls, false);
+                                        HierarchyCaptionsTo(hierarchyCaptions.Context, grcColumns.ItemControls, true);
+                                        HierarchyCaptionsTo(hierarchyCaptions.Columns, rcData.Columns.ItemControls, false);
+                                        HierarchyCaptionsTo(hierarchyCaptions.Rows, rcData.Rows.ItemControls, false);
 
 										// Add an additional information
-										if (_picPageMeasures != null)
-											hierarchyCaptions.Context.Add(StringGet("DesignerPage_PageDescription_Measures"), _picPageMeasures.Caption);
+										if (MeasureToModify != null)
+											hierarchyCaptions.Context.Add(StringGet("DesignerPage_PageDescription_Measures"), MeasureToModify.Caption);
 
 										// Export data
 										using (OpenXmlExcelExporter exporter = new OpenXmlExcelExporter(fileName, 
-											_ovPage.ExportDataGet(), (String)Tag, Text, MideLia.ActiveUserName, measures, hierarchyCaptions))
+											ovChart.ExportDataGet(), (String)Tag, Text, MideLia.ActiveUserName, measures, hierarchyCaptions))
 										{
 											exporter.Export();
 										}
@@ -762,8 +762,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					}
 					break;
 				case "ExportToODS":
-					if (_ovPage.Panel.ColumnsCount > 256 || _ovPage.Panel.RowsCount > 65536)
-						AdvancedMessageBox.Show(this, string.Format(ExportUtils.ErrorODS, _ovPage.Panel.ColumnsCount, _ovPage.Panel.RowsCount),
+					if (ovChart.Panel.ColumnsCount > 256 || ovChart.Panel.RowsCount > 65536)
+						AdvancedMessageBox.Show(this, string.Format(ExportUtils.ErrorODS, ovChart.Panel.ColumnsCount, ovChart.Panel.RowsCount),
 							null, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					else
 					{
@@ -777,7 +777,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							{
 								try
 								{
-									ExportUtils.DataGridToODSExport(saveFileDialog.FileName, _ovPage.ExportDataGet(), (String)Tag, Text, MideLia.ActiveUserName);
+									ExportUtils.DataGridToODSExport(saveFileDialog.FileName, ovChart.ExportDataGet(), (String)Tag, Text, MideLia.ActiveUserName);
 									if (AdvancedMessageBox.Show(this, ExportUtils.QuestionOpen, null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 										Process.Start(saveFileDialog.FileName);
 								}
@@ -793,8 +793,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				case "ExportToPDF":
 					// Width and height are taken once with factor 1f. The same values feed both
 					// the size check and the export, so the check matches the output.
-					int clientWidth = _ovPage.Panel.ClientWidthGet(1f);
-					int clientHeight = _ovPage.Panel.ClientHeightGet(1f);
+					int clientWidth = ovChart.Panel.ClientWidthGet(1f);
+					int clientHeight = ovChart.Panel.ClientHeightGet(1f);
 					if (!ExportUtils.CanExportToPDFRTF(clientWidth, clientHeight, false))
 						AdvancedMessageBox.Show(this, ExportUtils.ErrorPDF, 
                             null, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -813,7 +813,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									Stream tmpXML = new FileStream(saveFileDialog.FileName, FileMode.Create, FileAccess.Write, FileShare.Write);
 									try
 									{
-										ExportUtils.DataGridToPDFRTFExport(tmpXML, _ovPage.ExportDataGet(), clientWidth, clientHeight, (String)Tag, Text, MideLia.ActiveUserName, false);
+										ExportUtils.DataGridToPDFRTFExport(tmpXML, ovChart.ExportDataGet(), clientWidth, clientHeight, (String)Tag, Text, MideLia.ActiveUserName, false);
 									}
 									finally
 									{
@@ -832,8 +832,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					}
 					break;
 				case "ExportToRTF":
-					int clientWidth2 = _ovPage.Panel.ClientWidthGet(1f);
-					int clientHeight2 = _ovPage.Panel.ClientHeightGet(1f);
+					int clientWidth2 = ovChart.Panel.ClientWidthGet(1f);
+					int clientHeight2 = ovChart.Panel.ClientHeightGet(1f);
 					// The last argument true selects RTF output. The PDF branch passes false.
 					if (!ExportUtils.CanExportToPDFRTF(clientWidth2, clientHeight2, true))
 						AdvancedMessageBox.Show(this, ExportUtils.ErrorRTF, 
@@ -854,7 +854,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									Stream tmpXML = new FileStream(saveFileDialog.FileName, FileMode.Create, FileAccess.Write, FileShare.Write);
 									try
 									{
-										ExportUtils.DataGridToPDFRTFExport(tmpXML, _ovPage.ExportDataGet(), clientWidth2, clientHeight2, (String)Tag, Text, MideLia.ActiveUserName, true);
+										ExportUtils.DataGridToPDFRTFExport(tmpXML, ovChart.ExportDataGet(), clientWidth2, clientHeight2, (String)Tag, Text, MideLia.ActiveUserName, true);
 									}
 									finally
 									{
@@ -890,33 +890,33 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					OlapActionPerform((OlapActionObjectBase)statePair2.Second, aState);
 					break;
 				case "Chart":
-					_ovBarVizualization.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR;
-					ChartWisdomChange(_chartWisdomState.First = false, _chartWisdomState.Second, _chartWisdomState.Third);
+					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR;
+					ChartWisdomChange(ChangeState.First = false, ChangeState.Second, ChangeState.Third);
 					break;
 				case "Table":
-					_ovBarVizualization.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID;
-					ChartWisdomChange(_chartWisdomState.First = true, _chartWisdomState.Second, _chartWisdomState.Third);
+					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID;
+					ChartWisdomChange(ChangeState.First = true, ChangeState.Second, ChangeState.Third);
 					break;
 				case "TableAndChart":
-					_ovBarVizualization.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID_CHAR;
-					ChartWisdomChange(_chartWisdomState.First = true, _chartWisdomState.Second, _chartWisdomState.Third);
+					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID_CHAR;
+					ChartWisdomChange(ChangeState.First = true, ChangeState.Second, ChangeState.Third);
 					break;
 				case "ViewMode":
 					// aState must be an OlapVisualizationMode, and the cast throws otherwise.
 					OlapVisualizationMode newVizualizationMode = (OlapVisualizationMode)aState;
-					OlapVisualizationMode oldVizualizationMode = _ovPage.VisualizationMode;
+					OlapVisualizationMode oldVizualizationMode = ovChart.VisualizationMode;
 
 					// Scale has no meaning for a chart alone, so its editor is hidden in
 					// chart-only mode.
-					_ovBarScale.Visibility = (newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) ? BarItemVisibility.Never : BarItemVisibility.Always;
-					foreach (BarItemLink link in _ovLabVizVisibilityButt.Links)
+					MnuViewPercentage.Visibility = (newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) ? BarItemVisibility.Never : BarItemVisibility.Always;
+					foreach (BarItemLink link in MnuToolbarTableSwap.Links)
 						link.BeginGroup = (newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR);
 
 					// Change visualization
-					_ovPage.VisualizationMode = newVizualizationMode;
-					_pnlParametersPresent.Visible = true;
+					ovChart.VisualizationMode = newVizualizationMode;
+					_pnlSelectionParametersProperties.Visible = true;
 					bool chartMode = (newVizualizationMode & OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) != 0;
-					_grdPageProperties.Visible = chartMode && Actions["ChartProperties"].Selected; 
+					grcGridProperties.Visible = chartMode && Actions["ChartProperties"].Selected; 
 					Actions.Enable("ChartProperties", chartMode);
 					// The button of the current mode becomes disabled and selected, and the other
 					// two enabled and unselected.
@@ -938,11 +938,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					{
 						// 21 pixels per placed item plus 22. For example, 3 items need 85. The
 						// splitter is moved only when the items panel is shorter than that.
-						int newColumnsRowsSplitPosition = this._ovPageItemsPaEl.ItemControls.Count * 21 + 22;
-						if (this._pnlItems.Size.Height < newColumnsRowsSplitPosition)
+						int newColumnsRowsSplitPosition = this.grcColumns.ItemControls.Count * 21 + 22;
+						if (this.grcTop.Size.Height < newColumnsRowsSplitPosition)
 						{
-							int properiesHeight = this._pnlParametersPresent.Size.Height - (this._grdPageProperties.Size.Height + this._pnlPropertiesHeader.Size.Height);
-							this._splitterItems.SplitPosition = properiesHeight - (newColumnsRowsSplitPosition + this._splitterItems.Size.Height);
+							int properiesHeight = this._pnlSelectionParametersProperties.Size.Height - (this.grcGridProperties.Size.Height + this._pnlPropertiesHeader.Size.Height);
+							this.splTopSplitter.SplitPosition = properiesHeight - (newColumnsRowsSplitPosition + this.splTopSplitter.Size.Height);
 						}
 					}
 
@@ -950,18 +950,18 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (oldVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID)
 					{
 						ChartWisdom();
-						if ((_ovPage.VisualizationMode & OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)
-							_ovPage.Chart.DataUpdate();
+						if ((ovChart.VisualizationMode & OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)
+							ovChart.Chart.DataUpdate();
 					}
 
 					((IUpdatable)this).UpdateDone(false);
 
 					// First stays true unless the chart-only view is selected.
-					ChartWisdomChange(_chartWisdomState.First = !Actions["Chart"].Selected, _chartWisdomState.Second, _chartWisdomState.Third);
+					ChartWisdomChange(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second, ChangeState.Third);
 					break;
 				case "ChartExportPNG":
 					// Returns before any dialog when TrialEnd is set on the chart.
-					if (_ovPage.Chart.TrialEnd)
+					if (ovChart.Chart.TrialEnd)
 						return null;
 					using (SaveFileDialog saveFileDialog = new SaveFileDialog())
 					{
@@ -979,7 +979,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							{
 								Application.DoEvents();
 								Cursor.Current = Cursors.WaitCursor;
-								_ovPage.Chart.ExportToImage(saveFileDialog.FileName, ImageFormat.Png);
+								ovChart.Chart.ExportToImage(saveFileDialog.FileName, ImageFormat.Png);
 								Cursor.Current = cur;
 								if (AdvancedMessageBox.Show(this, ExportUtils.QuestionOpen, null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 									Process.Start(saveFileDialog.FileName);
@@ -1087,8 +1087,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							break;
 					}
 					// The new rule is placed first in the list.
-					_ovPage.Panel.HighlightRules.Insert(0, rule);
-					_ovPage.Panel.Redraw(false); // Do not update column sizes...
+					ovChart.Panel.HighlightRules.Insert(0, rule);
+					ovChart.Panel.Redraw(false); // Do not update column sizes...
 					((IUpdatable)this).UpdateDone(false);
 					break;
 					// Add highlight
@@ -1098,7 +1098,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					// Remove highlight
 				case "HighlightRemove":
 					OlapDataItem measureInfo3 = (OlapDataItem)aState;
-					IList highlightRules = _ovPage.Panel.HighlightRules;
+					IList highlightRules = ovChart.Panel.HighlightRules;
 					IList measuresIDs;
 					bool rulesRemoved = false;
 
@@ -1123,21 +1123,21 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (!rulesRemoved)
 						return null;
 
-					_ovPage.Panel.Redraw(false); // Do not update column sizes...
+					ovChart.Panel.Redraw(false); // Do not update column sizes...
 					((IUpdatable)this).UpdateDone(false);
 					break;
 					// Remove all highlights
 				case "HighlightRemoveAll":
 					// With no rules the user gets a warning. Otherwise all rules are removed only
 					// after a Yes.
-					if (_ovPage.Panel.HighlightRules == null || _ovPage.Panel.HighlightRules.Count == 0)
+					if (ovChart.Panel.HighlightRules == null || ovChart.Panel.HighlightRules.Count == 0)
 						AdvancedMessageBox.Show(this, StringGet("DesignerPage_HighlightRemoveAll_Warning"),
 							null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					else if (AdvancedMessageBox.Show(this, StringGet("DesignerPage_HighlightRemoveAll_Question"),
 						null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 					{
-						_ovPage.Panel.HighlightRules.Clear();
-						_ovPage.Panel.Redraw(false); // Do not update column sizes...
+						ovChart.Panel.HighlightRules.Clear();
+						ovChart.Panel.Redraw(false); // Do not update column sizes...
 						((IUpdatable)this).UpdateDone(false);
 					}
 					break;
@@ -1147,7 +1147,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				case "TotalColumns":
 				case "TotalRows":
 					// Totals are switched on the loaded data without running the query again.
-					_ovPage.TotalsInit(Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected);
+					ovChart.TotalsInit(Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected);
 					((IUpdatable)this).UpdateDone(false);
 					break;
 				case "DragMode":
@@ -1158,12 +1158,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (Actions["DragMode"].Selected)
 					{
 						Actions.Selected("SelectionMode", false);
-						_ovPage.Panel.GridSelectionMode = GridSelectionMode.DRAG;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.DRAG;
 					}
 					else
 					{
 						Actions.Selected("SelectionMode", true);
-						_ovPage.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
 					}
 					break;
 				case "SelectionMode":
@@ -1172,12 +1172,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (Actions["SelectionMode"].Selected)
 					{
 						Actions.Selected("DragMode", false);
-						_ovPage.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
 					}
 					else
 					{
 						Actions.Selected("DragMode", true);
-						_ovPage.Panel.GridSelectionMode = GridSelectionMode.DRAG;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.DRAG;
 					}
 					break;
 				// Write mode uses column selection and is the only mode that shows the auto-update
@@ -1188,18 +1188,18 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					{
 						Actions.Selected("SelectionMode", false);
 						Actions.Visible("WriteModeAutoUpdate", true);
-						_ovPage.Panel.GridSelectionMode = GridSelectionMode.COLUMNSELECTION;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.COLUMNSELECTION;
 					}
 					else
 					{
 						Actions.Visible("WriteModeAutoUpdate", false);
 						Actions.Selected("SelectionMode", true);
-						_ovPage.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
 					}
 					break;
 				case "WriteModeAutoUpdate":
 					// Glyph 20 shows the selected state and 21 the unselected state.
-					_ovWBAutoUpdate.Glyph = _glyphsShared[Actions["WriteModeAutoUpdate"].Selected ? 20 : 21]; // Or enable image
+					MnuToolbarWriteModeAutoUpdate.Glyph = MenuImages[Actions["WriteModeAutoUpdate"].Selected ? 20 : 21]; // Or enable image
 					RegSettings.WriteBackAutoUpdate = Actions["WriteModeAutoUpdate"].Selected;
 					// The setting is already changed in memory. A failed save is ignored, so it
 					// lasts only for this session.
@@ -1216,10 +1216,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     ((IUpdatable)this).UpdateDone(false);
                     break;
                 case "UpdateProperties":
-                    _ovPageProperties.PropertiesInit(_ovPage, false);
+                    OlapChartPropertiesUC1.PropertiesInit(ovChart, false);
                     break;
                 case "Search":
-                    _ovPage.Panel.FindFormShow();
+                    ovChart.Panel.FindFormShow();
                     break;
 			}
 			return null;

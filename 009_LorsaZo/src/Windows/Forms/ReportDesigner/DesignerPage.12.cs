@@ -91,7 +91,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			bool iResult = false;
 			foreach (FilterSettings iItemSettings in aSettings)
 			{
-				FilterDragableControl iControl = new FilterDragableControl(Dimensions, Measures, efq, Configuration.XmlDocument.DocumentElement);
+				FilterDragableControl iControl = new FilterDragableControl(Dimensions, Measures, rcData, Configuration.XmlDocument.DocumentElement);
 				// Closing and dragging are allowed only when the page may change structure.
 				iControl.CanClose = iControl.CanDrag = CanChangeStructure;
 				iControl.IsActive = iItemSettings.Active;
@@ -122,7 +122,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			bool iResult = false;
 			foreach (SortOrderSettings iItemSettings in aSettings)
 			{
-				SortingDragableControl iControl = new SortingDragableControl(Dimensions, Measures, efq, Configuration.XmlDocument.DocumentElement);
+				SortingDragableControl iControl = new SortingDragableControl(Dimensions, Measures, rcData, Configuration.XmlDocument.DocumentElement);
 				iControl.CanClose = iControl.CanDrag = CanChangeStructure;
 				iControl.IsActive = iItemSettings.Active;
 				iControl.IsColumns = aColumns;
@@ -193,33 +193,33 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// SettingsLoad splits this list with ListHead for the grid and ListTail for the top
 			// header. The grid must stay first and the header second here, or saved heights come
 			// back on the wrong panel. The same applies to the widths below.
-			iSettings.CellHeight = OlapFormsFramework.Utils.ListUtils.ListJoin(efv.Panel.Grid.RowSizes, efv.Panel.HeaderTop.RowSizes);
-			iSettings.CellWidth = OlapFormsFramework.Utils.ListUtils.ListJoin(efv.Panel.Grid.ColSizes, efv.Panel.HeaderLeft.ColSizes);
+			iSettings.CellHeight = OlapFormsFramework.Utils.ListUtils.ListJoin(ovChart.Panel.Grid.RowSizes, ovChart.Panel.HeaderTop.RowSizes);
+			iSettings.CellWidth = OlapFormsFramework.Utils.ListUtils.ListJoin(ovChart.Panel.Grid.ColSizes, ovChart.Panel.HeaderLeft.ColSizes);
 			iSettings.InitParams = InitParams;
-			iSettings.Items = ReportPageBase.ItemsSettingsGet(efl.ItemControls);
-			iSettings.Parameters = ReportPageBase.ItemsSettingsGet(efm.ItemControls);
-			iSettings.Rows = ReportPageBase.ItemsSettingsGet(efq.Rows.ItemControls);
-			iSettings.Columns = ReportPageBase.ItemsSettingsGet(efq.Columns.ItemControls);
-			iSettings.RowFilters = FilterSettingsGet(efs.Rows.ItemControls);
-			iSettings.RowFiltersJoinType = efs.RowsJoinType;
-			iSettings.ColumnFilters = FilterSettingsGet(efs.Columns.ItemControls);
-			iSettings.ColumnFiltersJoinType = efs.ColumnsJoinType;
-			iSettings.RowSorting = SortOrderSettingsGet(efu.Rows.ItemControls);
-			iSettings.ColumnSorting = SortOrderSettingsGet(efu.Columns.ItemControls);
-			iSettings.HighlightRules = efv.Panel.HighlightRules;
-			iSettings.DataFormatRules = efv.Panel.DataFormatRules;
-			iSettings.RowFormatRules = efv.Panel.RowFormatRules;
-			iSettings.ColumnFormatRules = efv.Panel.ColumnFormatRules;
+			iSettings.Items = ReportPageBase.ItemsSettingsGet(grcColumns.ItemControls);
+			iSettings.Parameters = ReportPageBase.ItemsSettingsGet(grcRows.ItemControls);
+			iSettings.Rows = ReportPageBase.ItemsSettingsGet(rcData.Rows.ItemControls);
+			iSettings.Columns = ReportPageBase.ItemsSettingsGet(rcData.Columns.ItemControls);
+			iSettings.RowFilters = FilterSettingsGet(flAnalisys.Rows.ItemControls);
+			iSettings.RowFiltersJoinType = flAnalisys.RowsJoinType;
+			iSettings.ColumnFilters = FilterSettingsGet(flAnalisys.Columns.ItemControls);
+			iSettings.ColumnFiltersJoinType = flAnalisys.ColumnsJoinType;
+			iSettings.RowSorting = SortOrderSettingsGet(srSorting.Rows.ItemControls);
+			iSettings.ColumnSorting = SortOrderSettingsGet(srSorting.Columns.ItemControls);
+			iSettings.HighlightRules = ovChart.Panel.HighlightRules;
+			iSettings.DataFormatRules = ovChart.Panel.DataFormatRules;
+			iSettings.RowFormatRules = ovChart.Panel.RowFormatRules;
+			iSettings.ColumnFormatRules = ovChart.Panel.ColumnFormatRules;
 			// These action names must match the ones SettingsLoad selects.
 			iSettings.EmptyColumnsHide = Actions["EmptyColumnsHide"].Selected;
 			iSettings.EmptyRowsHide = Actions["EmptyRowsHide"].Selected;
 			iSettings.VisualTotals = Actions["VisualTotals"].Selected;
 			iSettings.TotalColumns = Actions["TotalColumns"].Selected;
 			iSettings.TotalRows = Actions["TotalRows"].Selected;
-			iSettings.Mode = efv.VisualizationMode;
-			iSettings.Layout = efv.VisualizationLayout;
-			iSettings.PanelSize = efv.PanelSize;
-			iSettings.ChartSettings = efv.Chart.Settings;
+			iSettings.Mode = ovChart.VisualizationMode;
+			iSettings.Layout = ovChart.VisualizationLayout;
+			iSettings.PanelSize = ovChart.PanelSize;
+			iSettings.ChartSettings = ovChart.Chart.Settings;
 
 			return iSettings;
 		}
@@ -243,57 +243,57 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 				// Header events stay off while grid and header sizes are assigned one by one, and
 				// are switched back on once all four lists are in place.
-				efv.Panel.HeaderLeft.RaiseEvents = efv.Panel.HeaderTop.RaiseEvents = false;
+				ovChart.Panel.HeaderLeft.RaiseEvents = ovChart.Panel.HeaderTop.RaiseEvents = false;
 
-				efv.Panel.HeaderLeft.RowSizes = efv.Panel.Grid.RowSizes = OlapFormsFramework.Utils.ListUtils.ListHead(iCellHeight);
-				efv.Panel.HeaderTop.ColSizes = efv.Panel.Grid.ColSizes = OlapFormsFramework.Utils.ListUtils.ListHead(iCellWidth);
-				efv.Panel.HeaderTop.RowSizes = OlapFormsFramework.Utils.ListUtils.ListTail(iCellHeight);
-				efv.Panel.HeaderLeft.ColSizes = OlapFormsFramework.Utils.ListUtils.ListTail(iCellWidth);
-				efv.Panel.HeaderLeft.ForceRowsColsInit = efv.Panel.HeaderTop.ForceRowsColsInit = true;
+				ovChart.Panel.HeaderLeft.RowSizes = ovChart.Panel.Grid.RowSizes = OlapFormsFramework.Utils.ListUtils.ListHead(iCellHeight);
+				ovChart.Panel.HeaderTop.ColSizes = ovChart.Panel.Grid.ColSizes = OlapFormsFramework.Utils.ListUtils.ListHead(iCellWidth);
+				ovChart.Panel.HeaderTop.RowSizes = OlapFormsFramework.Utils.ListUtils.ListTail(iCellHeight);
+				ovChart.Panel.HeaderLeft.ColSizes = OlapFormsFramework.Utils.ListUtils.ListTail(iCellWidth);
+				ovChart.Panel.HeaderLeft.ForceRowsColsInit = ovChart.Panel.HeaderTop.ForceRowsColsInit = true;
 
-				efv.Panel.HeaderLeft.RaiseEvents = efv.Panel.HeaderTop.RaiseEvents = true;
+				ovChart.Panel.HeaderLeft.RaiseEvents = ovChart.Panel.HeaderTop.RaiseEvents = true;
 
 				InitParams = ReportPage.Settings.InitParams;
 
 				// Every container is emptied before loading. Otherwise the restored controls would
 				// be appended to the ones already on the page.
-				efl.DragableControlsClear(false);
-				efm.DragableControlsClear(false);
-				efq.Rows.DragableControlsClear(false);
-				efq.Columns.DragableControlsClear(false);
-				efs.Rows.DragableControlsClear(false);
-				efs.Columns.DragableControlsClear(false);
-				efu.Rows.DragableControlsClear(false);
-				efu.Columns.DragableControlsClear(false);
+				grcColumns.DragableControlsClear(false);
+				grcRows.DragableControlsClear(false);
+				rcData.Rows.DragableControlsClear(false);
+				rcData.Columns.DragableControlsClear(false);
+				flAnalisys.Rows.DragableControlsClear(false);
+				flAnalisys.Columns.DragableControlsClear(false);
+				srSorting.Rows.DragableControlsClear(false);
+				srSorting.Columns.DragableControlsClear(false);
 
 				foreach (ItemSettings iSettings in ReportPage.Settings.Rows)
 				{
 					if (iSettings.IsMeasure)
 					{
-						MeasureDragableControlAdd(iSettings, efq.Rows);
+						MeasureDragableControlAdd(iSettings, rcData.Rows);
 					}
 					else if (iSettings.IsSet)
 					{
-						SetDragableControlAdd(iSettings, efq.Rows);
+						SetDragableControlAdd(iSettings, rcData.Rows);
 					}
 					else
 					{
-						DimensionDragableControlAdd(iSettings, efq.Rows);
+						DimensionDragableControlAdd(iSettings, rcData.Rows);
 					}
 				}
 				foreach (ItemSettings iSettings in ReportPage.Settings.Columns)
 				{
 					if (iSettings.IsMeasure)
 					{
-						MeasureDragableControlAdd(iSettings, efq.Columns);
+						MeasureDragableControlAdd(iSettings, rcData.Columns);
 					}
 					else if (iSettings.IsSet)
 					{
-						SetDragableControlAdd(iSettings, efq.Columns);
+						SetDragableControlAdd(iSettings, rcData.Columns);
 					}
 					else
 					{
-						DimensionDragableControlAdd(iSettings, efq.Columns);
+						DimensionDragableControlAdd(iSettings, rcData.Columns);
 					}
 				}
 				// Items take only sets or dimensions, never measures. Parameters below are always
@@ -302,43 +302,43 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				{
 					if (iSettings.IsSet)
 					{
-						SetDragableControlAdd(iSettings, efl);
+						SetDragableControlAdd(iSettings, grcColumns);
 					}
 					else
 					{
-						DimensionDragableControlAdd(iSettings, efl);
+						DimensionDragableControlAdd(iSettings, grcColumns);
 					}
 				}
 				foreach (ItemSettings iSettings in ReportPage.Settings.Parameters)
 				{
-					MeasureDragableControlAdd(iSettings, efm);
+					MeasureDragableControlAdd(iSettings, grcRows);
 				}
 
-				efs.RowsJoinType = ReportPage.Settings.RowFiltersJoinType;
-				efs.ColumnsJoinType = ReportPage.Settings.ColumnFiltersJoinType;
-				bool iActive = FilterDragableControlsLoad(ReportPage.Settings.RowFilters, efs.Rows, false);
+				flAnalisys.RowsJoinType = ReportPage.Settings.RowFiltersJoinType;
+				flAnalisys.ColumnsJoinType = ReportPage.Settings.ColumnFiltersJoinType;
+				bool iActive = FilterDragableControlsLoad(ReportPage.Settings.RowFilters, flAnalisys.Rows, false);
 				// |= still calls the loader when row filters were already active; with || the
 				// column filters would never be loaded.
-				iActive |= FilterDragableControlsLoad(ReportPage.Settings.ColumnFilters, efs.Columns, true);
-				efr.Image = iActive ? eel[17] : null;
-				iActive = SortingDragableControlsLoad(ReportPage.Settings.RowSorting, efu.Rows, false);
-				iActive |= SortingDragableControlsLoad(ReportPage.Settings.ColumnSorting, efu.Columns, true);
-				eft.Image = iActive ? eel[18] : null;
+				iActive |= FilterDragableControlsLoad(ReportPage.Settings.ColumnFilters, flAnalisys.Columns, true);
+				grpAnalisys.Image = iActive ? MenuImages[17] : null;
+				iActive = SortingDragableControlsLoad(ReportPage.Settings.RowSorting, srSorting.Rows, false);
+				iActive |= SortingDragableControlsLoad(ReportPage.Settings.ColumnSorting, srSorting.Columns, true);
+				grpSorting.Image = iActive ? MenuImages[18] : null;
 
-				efv.Panel.HighlightRules = ReportPage.Settings.HighlightRules;
+				ovChart.Panel.HighlightRules = ReportPage.Settings.HighlightRules;
 				// The chart and the grid panel share the same data format rules.
-				efv.Chart.MeasuresFormatRules = efv.Panel.DataFormatRules = ReportPage.Settings.DataFormatRules;
-				efv.Panel.RowFormatRules = ReportPage.Settings.RowFormatRules;
-				efv.Panel.ColumnFormatRules = ReportPage.Settings.ColumnFormatRules;
-				efv.VisualizationMode = ReportPage.Settings.Mode;
-				efv.VisualizationLayout = ReportPage.Settings.Layout;
-				efv.PanelSize = ReportPage.Settings.PanelSize;
-				efv.Chart.Settings = ReportPage.Settings.ChartSettings;
+				ovChart.Chart.MeasuresFormatRules = ovChart.Panel.DataFormatRules = ReportPage.Settings.DataFormatRules;
+				ovChart.Panel.RowFormatRules = ReportPage.Settings.RowFormatRules;
+				ovChart.Panel.ColumnFormatRules = ReportPage.Settings.ColumnFormatRules;
+				ovChart.VisualizationMode = ReportPage.Settings.Mode;
+				ovChart.VisualizationLayout = ReportPage.Settings.Layout;
+				ovChart.PanelSize = ReportPage.Settings.PanelSize;
+				ovChart.Chart.Settings = ReportPage.Settings.ChartSettings;
 				ChartMeasuresFill(ReportPage.Settings.ChartSettings);
-				efv.TotalColumnRowSet(ReportPage.Settings.TotalColumns, ReportPage.Settings.TotalRows);
+				ovChart.TotalColumnRowSet(ReportPage.Settings.TotalColumns, ReportPage.Settings.TotalRows);
 
 				ModeChangeUnCheck(ReportPage.Settings.Mode);
-				ega.PropertiesInit(efv);
+				OlapChartPropertiesUC1.PropertiesInit(ovChart);
 				ChartTypeWizardGroupInit(ReportPage.Settings.ChartSettings.ChartType, false);
 
 				ChartWizardActionUnCheck(false);
@@ -348,12 +348,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				Actions.Selected("TotalColumns", ReportPage.Settings.TotalColumns);
 				Actions.Selected("TotalRows", ReportPage.Settings.TotalRows);
 
-				egc.Visible = CanChangeStructure;
-				eek.EditValue = ReportPage.Settings.Mode;
+				_pnlSelectionParametersProperties.Visible = CanChangeStructure;
+				MnuViewModifyRibbon.EditValue = ReportPage.Settings.Mode;
 				// Mode is a flag set, so chart actions apply whenever the Chart flag is present,
 				// even when it is combined with other modes.
 				Actions.Enable("ChartProperties", (ReportPage.Settings.Mode & VisualizationMode.Chart) == VisualizationMode.Chart);
-				efz.Visible = CanChangeStructure && (ReportPage.Settings.Mode & VisualizationMode.Chart) == VisualizationMode.Chart && ((DesignerPageOptions)ReportPage.Options).ShowChartProperties;
+				grcGridProperties.Visible = CanChangeStructure && (ReportPage.Settings.Mode & VisualizationMode.Chart) == VisualizationMode.Chart && ((DesignerPageOptions)ReportPage.Options).ShowChartProperties;
 
 				// Items visibility changes only when structure changes are not allowed but
 				// advanced navigation is. In that case the action is hidden when no items were
@@ -391,20 +391,20 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			// The guard keeps the average from dividing by a zero count. All values are rounded to
 			// two decimals.
-			if (efc.Count > 0)
+			if (FMGridSelectionChangedEventArgs.Count > 0)
 			{
-				egd.Text = String.Format(StringGet("DesignerPage_lblSelectionStatistics_Text"),
-												 FormatNumber(Math.Round(efc.Sum, 2)), efc.Count, FormatNumber(Math.Round(efc.Sum / efc.Count, 2)),
-												 FormatNumber(Math.Round(efc.Min, 2)), FormatNumber(Math.Round(efc.Max, 2)));
+				_lblSelectionStatistics.Text = String.Format(StringGet("DesignerPage_lblSelectionStatistics_Text"),
+												 FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Sum, 2)), FMGridSelectionChangedEventArgs.Count, FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Sum / FMGridSelectionChangedEventArgs.Count, 2)),
+												 FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Min, 2)), FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Max, 2)));
 			}
 			else
 			{
-				egd.Text = String.Empty;
+				_lblSelectionStatistics.Text = String.Empty;
 			}
 
 			// Right-aligns the label, even when it is empty. For example, with a page 800 wide and
 			// a label 200 wide, Left is 600.
-			egd.Left = Width - egd.Width;
+			_lblSelectionStatistics.Left = Width - _lblSelectionStatistics.Width;
 		}
 		#endregion
 	}

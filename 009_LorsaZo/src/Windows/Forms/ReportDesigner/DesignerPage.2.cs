@@ -37,43 +37,43 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         private void ToolBarInit() {
             // Смена режима вывода данных.
             {
-                eem = BarManagerHolder.AdvancedBarSubItemCreate();
-                eem.ResourceID = "DesignerPage_Menu_Data";
+                MnuData = BarManagerHolder.AdvancedBarSubItemCreate();
+                MnuData.ResourceID = "DesignerPage_Menu_Data";
                 // "Обновить данные отчета".
                 {
                     // The toolbar button and the menu item are registered under the same action
                     // ID, so one action state drives both.
-                    edz = egp("DesignerPage_ToolBar_Refresh", bb.DataRefresh);
-                    RefreshItemShortcutSet(edz);
-                    edx.InsertItem(null, edz).BeginGroup = true;
-                    Actions.Add(new Action(ACTION_DATA_UPDATE, new ActionItemBarItem(edz)));
+                    MnuToolbarRefresh = CreateMenuButton("DesignerPage_ToolBar_Refresh", MenuImage.DataRefresh);
+                    RefreshItemShortcutSet(MnuToolbarRefresh);
+                    MnuBar.InsertItem(null, MnuToolbarRefresh).BeginGroup = true;
+                    Actions.Add(new Action(ACTION_DATA_UPDATE, new ActionItemBarItem(MnuToolbarRefresh)));
                 }
                 { // "Обновить данные отчета".
-                    eeb = egp("DesignerPage_Menu_Refresh", bb.DataRefresh);
-                    RefreshItemShortcutSet(eeb);
-                    ((BarLinkContainerItem)eem).AddItem(eeb);
-                    Actions.Add(new Action(ACTION_DATA_UPDATE, new ActionItemBarItem(eeb)));
+                    MnuDataRefresh = CreateMenuButton("DesignerPage_Menu_Refresh", MenuImage.DataRefresh);
+                    RefreshItemShortcutSet(MnuDataRefresh);
+                    ((BarLinkContainerItem)MnuData).AddItem(MnuDataRefresh);
+                    Actions.Add(new Action(ACTION_DATA_UPDATE, new ActionItemBarItem(MnuDataRefresh)));
                 }
                 // "Автоматическое обновление данных при любом изменении конфигурации отчета".
                 {
                     // Check style makes auto-update a toggle. The toolbar and menu copies share
                     // ACTION_DATA_AUTO.
-                    edy = egp("DesignerPage_ToolBar_AutoUpdate", bb.DataRefreshAuto);
-                    edy.ButtonStyle = BarButtonStyle.Check;
-                    edx.InsertItem(null, edy);
-                    Actions.Add(new Action(ACTION_DATA_AUTO, new ActionItemBarItem(edy)));
+                    MnuToolbarAutoUpdate = CreateMenuButton("DesignerPage_ToolBar_AutoUpdate", MenuImage.DataRefreshAuto);
+                    MnuToolbarAutoUpdate.ButtonStyle = BarButtonStyle.Check;
+                    MnuBar.InsertItem(null, MnuToolbarAutoUpdate);
+                    Actions.Add(new Action(ACTION_DATA_AUTO, new ActionItemBarItem(MnuToolbarAutoUpdate)));
                 }
                 { // "Обновить автоматически"
-                    eea = egp("DesignerPage_Menu_AutoUpdate", bb.DataRefreshAuto);
-                    eea.ButtonStyle = BarButtonStyle.Check;
-                    ((BarLinkContainerItem)eem).AddItem(eea);
-                    Actions.Add(new Action(ACTION_DATA_AUTO, new ActionItemBarItem(eea)));
+                    MnuDataAutoUpdate = CreateMenuButton("DesignerPage_Menu_AutoUpdate", MenuImage.DataRefreshAuto);
+                    MnuDataAutoUpdate.ButtonStyle = BarButtonStyle.Check;
+                    ((BarLinkContainerItem)MnuData).AddItem(MnuDataAutoUpdate);
+                    Actions.Add(new Action(ACTION_DATA_AUTO, new ActionItemBarItem(MnuDataAutoUpdate)));
                 }
                 // "Показать MDX запрос".
                 {
-                    eec = egp("DesignerPage_Menu_ShowMDX", bb.DataMDX);
-                    ((BarLinkContainerItem)eem).AddItem(eec).BeginGroup = true;
-                    Actions.Add(new Action(ACTION_DATA_SHOW_MDX, new ActionItemBarItem(eec)));
+                    MnuDataShowMDX = CreateMenuButton("DesignerPage_Menu_ShowMDX", MenuImage.DataMDX);
+                    ((BarLinkContainerItem)MnuData).AddItem(MnuDataShowMDX).BeginGroup = true;
+                    Actions.Add(new Action(ACTION_DATA_SHOW_MDX, new ActionItemBarItem(MnuDataShowMDX)));
                 }
             }
             // Scale.
@@ -101,64 +101,64 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 riCombo.Mask.EditMask = "999%";
                 riCombo.DataSource = dataSource;
                 riCombo.DataBind();
-                eed = BarManagerHolder.AdvancedBarEditItemCreate();
-                eed.ResourceID = "DesignerPage_ToolBar_Scale";
-                eed.Width = 60;
-                eed.Edit = riCombo;
-                edx.InsertItem(null, eed).BeginGroup = true;
+                MnuViewPercentage = BarManagerHolder.AdvancedBarEditItemCreate();
+                MnuViewPercentage.ResourceID = "DesignerPage_ToolBar_Scale";
+                MnuViewPercentage.Width = 60;
+                MnuViewPercentage.Edit = riCombo;
+                MnuBar.InsertItem(null, MnuViewPercentage).BeginGroup = true;
                 // "Zoom".
-                Actions.Add(new Action("Scale", new ActionItemBarItem(eed)));
+                Actions.Add(new Action("Scale", new ActionItemBarItem(MnuViewPercentage)));
             }
             // Смена вертикального и горизонтального меток
             {
-                eej = egp("DesignerPage_Toolbar_TableSwap", bb.TableSwap);
-                edx.AddItem(eej);
-                Actions.Add(new Action("RowColumnsSwap", new ActionItemBarItem(eej)));
+                MnuToolbarTableSwap = CreateMenuButton("DesignerPage_Toolbar_TableSwap", MenuImage.TableSwap);
+                MnuBar.AddItem(MnuToolbarTableSwap);
+                Actions.Add(new Action("RowColumnsSwap", new ActionItemBarItem(MnuToolbarTableSwap)));
             }
             // Режим распечатываемого документа - упрощенный/наиполный.
             {
-                eeq = new RIAdvancedComboBox();
-                ejg();
-                eek = BarManagerHolder.AdvancedBarEditItemCreate();
-                eek.ResourceID = "DesignerPage_ToolBar_ViewMode";
-                eek.Width = 120;
-                eek.Edit = eeq;
-                edx.InsertItem(null, eek).BeginGroup = true;
-                Actions.Add(new Action("ViewMode", new ActionItemBarItem(eek)));
+                CmbPrecision = new RIAdvancedComboBox();
+                VisualizationModeItemsLoad();
+                MnuViewModifyRibbon = BarManagerHolder.AdvancedBarEditItemCreate();
+                MnuViewModifyRibbon.ResourceID = "DesignerPage_ToolBar_ViewMode";
+                MnuViewModifyRibbon.Width = 120;
+                MnuViewModifyRibbon.Edit = CmbPrecision;
+                MnuBar.InsertItem(null, MnuViewModifyRibbon).BeginGroup = true;
+                Actions.Add(new Action("ViewMode", new ActionItemBarItem(MnuViewModifyRibbon)));
             }
             // "Выделение".
             {
                 // Selection mode starts on, while drag and write modes below start off.
-                eef = egp("DesignerPage_ToolBar_SelectionMode", bb.Select);
-                eef.ButtonStyle = BarButtonStyle.Check;
-                edx.InsertItem(null, eef).BeginGroup = true;
-                Actions.Add(new Action("SelectionMode", new ActionItemBarItem(eef)));
+                MnuToolbarSelectionMode = CreateMenuButton("DesignerPage_ToolBar_SelectionMode", MenuImage.Select);
+                MnuToolbarSelectionMode.ButtonStyle = BarButtonStyle.Check;
+                MnuBar.InsertItem(null, MnuToolbarSelectionMode).BeginGroup = true;
+                Actions.Add(new Action("SelectionMode", new ActionItemBarItem(MnuToolbarSelectionMode)));
                 // В режиме выделения.
                 Actions.Selected("SelectionMode", true);
             }
             // "Перетаскивание".
             {
-                eeg = egp("DesignerPage_ToolBar_DragMode", bb.Drag);
-                eeg.ButtonStyle = BarButtonStyle.Check;
-                edx.InsertItem(null, eeg);
-                Actions.Add(new Action("DragMode", new ActionItemBarItem(eeg)));
+                MnuToolbarDragMode = CreateMenuButton("DesignerPage_ToolBar_DragMode", MenuImage.Drag);
+                MnuToolbarDragMode.ButtonStyle = BarButtonStyle.Check;
+                MnuBar.InsertItem(null, MnuToolbarDragMode);
+                Actions.Add(new Action("DragMode", new ActionItemBarItem(MnuToolbarDragMode)));
                 // В режиме выделения.
                 Actions.Selected("DragMode", false);
             }
             { // Режим записи
-                eeh = egp("DesignerPage_ToolBar_WriteMode", bb.UnLocked);
-                eeh.ButtonStyle = BarButtonStyle.Check;
-                edx.InsertItem(null, eeh);
-                Actions.Add(new Action("WriteMode", new ActionItemBarItem(eeh)));
+                MnuToolbarWriteMode = CreateMenuButton("DesignerPage_ToolBar_WriteMode", MenuImage.UnLocked);
+                MnuToolbarWriteMode.ButtonStyle = BarButtonStyle.Check;
+                MnuBar.InsertItem(null, MnuToolbarWriteMode);
+                Actions.Add(new Action("WriteMode", new ActionItemBarItem(MnuToolbarWriteMode)));
                 Actions.Selected("WriteMode", false);
             }
             { 
                 // The icon and checked state reflect the stored auto-update setting at creation
                 // time. The button starts hidden.
-                eei = egp("DesignerPage_ToolBar_WriteModeAutoUpdate", RegSettings.WriteBackAutoUpdate ? bb.Refresh : bb.RefreshOff);
-                eei.ButtonStyle = BarButtonStyle.Check;
-                edx.InsertItem(null, eei);
-                Actions.Add(new Action("WriteModeAutoUpdate", new ActionItemBarItem(eei)));
+                MnuToolbarWriteModeAutoUpdate = CreateMenuButton("DesignerPage_ToolBar_WriteModeAutoUpdate", RegSettings.WriteBackAutoUpdate ? MenuImage.Refresh : MenuImage.RefreshOff);
+                MnuToolbarWriteModeAutoUpdate.ButtonStyle = BarButtonStyle.Check;
+                MnuBar.InsertItem(null, MnuToolbarWriteModeAutoUpdate);
+                Actions.Add(new Action("WriteModeAutoUpdate", new ActionItemBarItem(MnuToolbarWriteModeAutoUpdate)));
                 Actions.Selected("WriteModeAutoUpdate", RegSettings.WriteBackAutoUpdate);
                 Actions.Visible("WriteModeAutoUpdate", false);
             }
@@ -201,9 +201,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             // The measures control takes the current chart settings and chart type only after it
             // is in the container.
             if (control is MeasuresDragableControl) {
-                ehw(efv.VisualizationMode);
-                ((MeasuresDragableControl)control).ChartSettingsUpdate(efv.Chart.Settings);
-                ((MeasuresDragableControl)control).DefaultChartTypeChange(efv.Chart.Type);
+                ehw(ovChart.VisualizationMode);
+                ((MeasuresDragableControl)control).ChartSettingsUpdate(ovChart.Chart.Settings);
+                ((MeasuresDragableControl)control).DefaultChartTypeChange(ovChart.Chart.Type);
             }
         }
 
@@ -245,7 +245,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
 
         /// <summary>
         /// Takes every level and set control out of the container without notifying. Those on the
-        /// same hierarchy as ctrl are dropped and set drill. Others are re-added to efl as drill-by
+        /// same hierarchy as ctrl are dropped and set drill. Others are re-added to grcColumns as drill-by
         /// context only if their hierarchy occurs on the path of initialTree. Any other item, such
         /// as a measure, stays in place and sets slice.
         /// </summary>
@@ -262,7 +262,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                     OlapDataTree node;
                     OlapLevelObjectBase newLevel;
                     if (DataTreeLevelFind(initialTree, level, out node, out newLevel)) {
-                        DrillByContextControlAdd(efl, contextControl.XmlConfiguration, newLevel, node.Name, node.CanCollapse || node.CanExpand);
+                        DrillByContextControlAdd(grcColumns, contextControl.XmlConfiguration, newLevel, node.Name, node.CanCollapse || node.CanExpand);
                     }
                     continue;
                 }
@@ -375,8 +375,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         /// configuration has been created.
         /// </summary>
         private void StatusBarChangedRaise(bool configurationCreated, int reads, int volume) {
-            if (Events[egk] != null) {
-                ((EventHandler<EventArgsStatusBarChanged>)Events[egk])(this,
+            if (Events[EventStatusBarChangedKey] != null) {
+                ((EventHandler<EventArgsStatusBarChanged>)Events[EventStatusBarChangedKey])(this,
                     configurationCreated ? new EventArgsStatusBarChanged(reads, volume) : new EventArgsStatusBarChanged());
             }
         }
@@ -423,8 +423,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             bool FilterActive = false;
             // Ищем ли контрол активен и имеет смысл добавлять кнопку сброса фильтра.
             OlapDragableContainer[] olapDragableContainers = new OlapDragableContainer[2];
-            olapDragableContainers[0] = efs.Rows;
-            olapDragableContainers[1] = efs.Columns;
+            olapDragableContainers[0] = flAnalisys.Rows;
+            olapDragableContainers[1] = flAnalisys.Columns;
             foreach (OlapDragableContainer container in olapDragableContainers) {
                 foreach (OlapDragableControl control in container.ItemControls) {
                     if (control.IsActive) {
@@ -437,7 +437,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 }
             }
             // Проставляем состояние
-            efr.Image = FilterActive ? eel[17] : null;
+            grpAnalisys.Image = FilterActive ? MenuImages[17] : null;
             OnEventChangedConfiguration(sender, e);
         }
 

@@ -37,7 +37,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             string measureName = isCopyOrPaste
                                      ? StringGet("DesignerPage_MSG_FilterSortRule_Columns")
                                      : StringGet("DesignerPage_MSG_FilterSortRule_Rows");
-            OlapDragableContainer container = isCopyOrPaste ? this.efu.Columns : this.efu.Rows;
+            OlapDragableContainer container = isCopyOrPaste ? this.srSorting.Columns : this.srSorting.Rows;
             
             foreach (SortingFilterDragableControl ctrl in container.ItemControls)
             {
@@ -98,22 +98,22 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
             List<XmlNode> highlights = new List<XmlNode>();
 
-            if(this.efv.Panel.HighlightRules != null)
-            foreach (HighlightRuleClass rule in this.efv.Panel.HighlightRules)
+            if(this.ovChart.Panel.HighlightRules != null)
+            foreach (HighlightRuleClass rule in this.ovChart.Panel.HighlightRules)
             {
                 highlights.Add(rule.Save(XmlUtils.ChildNodeAdd(root, "Highlight")));
 
                 list.Add((HighlightRuleClass)rule.Clone());
             }
 
-            using (HighlightRulesForm form = new HighlightRulesForm(Measures, list, efv.LastData == null ? null : efv.LastData.Grid, this.efv.Panel.DataFormatRules, this.efe))
+            using (HighlightRulesForm form = new HighlightRulesForm(Measures, list, ovChart.LastData == null ? null : ovChart.LastData.Grid, this.ovChart.Panel.DataFormatRules, this.HighlightRulesReadOnly))
             {
-                if (form.ShowDialog(this) == DialogResult.OK && !this.efe)
+                if (form.ShowDialog(this) == DialogResult.OK && !this.HighlightRulesReadOnly)
                 {
                     bool isChanged = false;
-                    this.efv.Panel.HighlightRules = form.HighlightRulesGet();
+                    this.ovChart.Panel.HighlightRules = form.HighlightRulesGet();
 
-                    foreach (HighlightRuleClass rule in this.efv.Panel.HighlightRules)
+                    foreach (HighlightRuleClass rule in this.ovChart.Panel.HighlightRules)
                     {
                         isChanged = true;
 
@@ -132,9 +132,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
                     if (isChanged)
                     {
-                        ICollection ctrls = this.efm.ItemControls;
+                        ICollection ctrls = this.grcRows.ItemControls;
 
-                        foreach (HighlightRuleClass rule in this.efv.Panel.HighlightRules)
+                        foreach (HighlightRuleClass rule in this.ovChart.Panel.HighlightRules)
                         {
                             foreach (MeasuresDragableControl ctrl in ctrls)
                             {
@@ -147,7 +147,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         }
                     }
 
-                    this.efv.Panel.Redraw(false);
+                    this.ovChart.Panel.Redraw(false);
                     ((IUpdatable)this).UpdateDone(false);
                 }
             }
@@ -156,7 +156,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         private void HighlightRemove(OlapDataItem item)
         {
             bool needToRemove = false;
-            foreach (HighlightRuleClass filter in this.efv.Panel.HighlightRules)
+            foreach (HighlightRuleClass filter in this.ovChart.Panel.HighlightRules)
             {
                 if (filter.Measures != null && filter.Measures.Contains(item.MeasureID))
                 {

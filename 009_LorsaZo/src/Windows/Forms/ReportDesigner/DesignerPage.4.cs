@@ -153,23 +153,23 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             topLevels = (int[])topLevelList.ToArray(typeof(Int32));
         }		
 		private FormsFramework.Windows.Forms.AdvancedBarButtonItem ehr
-            (string resourceId, DevExpress.XtraBars.BarSubItem parent, object actionKey, DevExpress.XtraBars.BarButtonStyle style, bb glyph)
+            (string resourceId, DevExpress.XtraBars.BarSubItem parent, object actionKey, DevExpress.XtraBars.BarButtonStyle style, MenuImage glyph)
         {
             return ehs(resourceId, parent, actionKey, style, false, glyph);
         }
         /// <summary>
-        /// glyph indexes eel by its enum value; bb.None leaves the item without a glyph. Each item
+        /// glyph indexes MenuImages by its enum value; MenuImage.None leaves the item without a glyph. Each item
         /// is also registered in this page's actions under actionKey.
         /// </summary>
         private FormsFramework.Windows.Forms.AdvancedBarButtonItem ehs
             (string resourceId, DevExpress.XtraBars.BarSubItem parent, object actionKey, DevExpress.XtraBars.BarButtonStyle style,
-             bool beginGroup, bb glyph)
+             bool beginGroup, MenuImage glyph)
         {
             FormsFramework.Windows.Forms.AdvancedBarButtonItem item = 
                 base.BarManagerHolder.AdvancedBarButtonItemCreate();
             item.ResourceID = resourceId;
             item.ButtonStyle = style;
-            if (glyph != bb.None) item.Glyph = eel[(int)glyph];
+            if (glyph != MenuImage.None) item.Glyph = MenuImages[(int)glyph];
             parent.AddItem(item).BeginGroup = beginGroup;
             this.Actions.Add(new Action(actionKey, new FormsFramework.Common.Actions.ActionItemBarItem(item)));
             return item;
@@ -179,9 +179,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// </summary>
 		private void eht()
 		{
-            ehw(efv.VisualizationMode);
-            egr(efv.Chart.Settings);
-            egq (efv.Chart.Type, false);			
+            ehw(ovChart.VisualizationMode);
+            ChartPropertiesSet(ovChart.Chart.Settings);
+            ChartTypeChange (ovChart.Chart.Type, false);			
 		}
 		/// <summary>
 		/// Returns the position of the first measures control among all controls in the container,
@@ -204,7 +204,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private int ehv(OlapDragableControl control)
 		{
             int index = -1;
-            foreach (OlapDragableControl item in this.efm.ItemControls)
+            foreach (OlapDragableControl item in this.grcRows.ItemControls)
             {
                 index++;
                 if (item.Item.ID == control.Item.ID) return index;
@@ -213,15 +213,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		}
 		/// <summary>
 		/// Only table mode sets the measure properties to None; chart and every other mode get
-		/// View. Rows, columns and efm are treated alike.
+		/// View. Rows, columns and grcRows are treated alike.
 		/// </summary>
 		private void ehw (OlapFormsFramework.Windows.Forms.Grid.OlapVisualizationMode mode)
 		{
 			MeasuresDragableControl measures;
             OlapDragableContainer[] containers = new OlapDragableContainer[3];
-            containers[0] = this.efq.Rows;
-            containers[1] = this.efq.Columns;
-            containers[2] = efm;
+            containers[0] = this.rcData.Rows;
+            containers[1] = this.rcData.Columns;
+            containers[2] = grcRows;
             foreach (OlapDragableContainer container in containers)
 			{
 				foreach (OlapDragableControl control in container.ItemControls)
@@ -235,24 +235,24 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			}
 		}
 		/// <summary>
-		/// Returns the measure items held in efm and whether a measures control sits on rows and on
+		/// Returns the measure items held in grcRows and whether a measures control sits on rows and on
 		/// columns.
 		/// </summary>
 		private Triplet<List<OlapMetadataObjectBase>, bool, bool> ehx()
 		{
-			List<OlapMetadataObjectBase>	measureItems       =   new List<OlapMetadataObjectBase>(this.efm.ItemControls.Count);
+			List<OlapMetadataObjectBase>	measureItems       =   new List<OlapMetadataObjectBase>(this.grcRows.ItemControls.Count);
 			bool							measuresOnRows     =   false;
 			bool							measuresOnColumns  =   false;
-            foreach (OlapDragableControl control in this.efm.ItemControls)
+            foreach (OlapDragableControl control in this.grcRows.ItemControls)
             {
                 MeasuresDragableControl measures = control as MeasuresDragableControl;
                 if (measures != null) measureItems.Add(measures.Item);
             }
-            foreach (OlapDragableControl control in this.efq.Rows.ItemControls)
+            foreach (OlapDragableControl control in this.rcData.Rows.ItemControls)
             {
                 if (control is MeasuresDragableControl) { measuresOnRows = true; break; }
             }
-            foreach (OlapDragableControl control in this.efq.Columns.ItemControls)
+            foreach (OlapDragableControl control in this.rcData.Columns.ItemControls)
             {
                 if (control is MeasuresDragableControl) { measuresOnColumns = true; break; }
             }
@@ -267,25 +267,25 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void ehy(bool showMessage)
 		{
             bool chartPropertiesEnabled = true;
-            if (this.efv.Chart.Argument == OlapChartArgument.Dimension)
+            if (this.ovChart.Chart.Argument == OlapChartArgument.Dimension)
             {
-                foreach (OlapDragableControl control in this.efq.Columns.ItemControls)
+                foreach (OlapDragableControl control in this.rcData.Columns.ItemControls)
                 {
                     if (control is MeasuresDragableControl) { chartPropertiesEnabled = false; break; }
                 }
             }
             else
             {
-                foreach (OlapDragableControl control in this.efq.Rows.ItemControls)
+                foreach (OlapDragableControl control in this.rcData.Rows.ItemControls)
                 {
                     if (control is MeasuresDragableControl) { chartPropertiesEnabled = false; break; }
                 }
             }
-            efv.Chart.Settings.MeasuresAreOnXAxis = !chartPropertiesEnabled;
-            efv.Chart.Settings.UnusedMeasuresRemove(ehx().First);
+            ovChart.Chart.Settings.MeasuresAreOnXAxis = !chartPropertiesEnabled;
+            ovChart.Chart.Settings.UnusedMeasuresRemove(ehx().First);
             ArrayList chartTypeMeasures = new ArrayList();
             ArrayList paneMeasures = new ArrayList();
-            foreach (OlapDragableControl control in this.efm.ItemControls)
+            foreach (OlapDragableControl control in this.grcRows.ItemControls)
             {
                 MeasuresDragableControl measures = control as MeasuresDragableControl;
                 if (measures != null)
@@ -297,12 +297,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     if (!chartPropertiesEnabled && measures.ChartPane != OlapChartPane.None)
                         paneMeasures.Add(measures.Item.Caption);
                     measures.ChartPropertiesEnable(chartPropertiesEnabled);
-                    if (chartPropertiesEnabled) measures.ChartSettingsUpdate(efv.Chart.Settings);
+                    if (chartPropertiesEnabled) measures.ChartSettingsUpdate(ovChart.Chart.Settings);
                 }
             }
             // Measures on rows and columns get the same enable state and settings, but are left
             // out of the message.
-            foreach (OlapDragableContainer container in new OlapDragableContainer[2] { this.efq.Rows, this.efq.Columns })
+            foreach (OlapDragableContainer container in new OlapDragableContainer[2] { this.rcData.Rows, this.rcData.Columns })
             {
                 foreach (OlapDragableControl control in container.ItemControls)
                 {
@@ -310,13 +310,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     if (measures != null)
                     {
                         measures.ChartPropertiesEnable(chartPropertiesEnabled);
-                        if (chartPropertiesEnabled) measures.ChartSettingsUpdate(efv.Chart.Settings);
+                        if (chartPropertiesEnabled) measures.ChartSettingsUpdate(ovChart.Chart.Settings);
                     }
                 }
             }
-			// edw holds back only the next message. It is cleared below whether or not a message
+			// MeasurePropertiesMessageSuppress holds back only the next message. It is cleared below whether or not a message
 			// was shown.
-			if (showMessage && !edw && (chartTypeMeasures.Count + paneMeasures.Count > 0))
+			if (showMessage && !MeasurePropertiesMessageSuppress && (chartTypeMeasures.Count + paneMeasures.Count > 0))
 			{
 				StringBuilder details = new StringBuilder();
 				if (paneMeasures.Count > 0)
@@ -342,24 +342,24 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     ResourceAssembly),
                     null, MessageBoxButtons.OK, MessageBoxIcon.Asterisk, details.ToString());
 			}
-            edw = false;
+            MeasurePropertiesMessageSuppress = false;
 		}
 		/// <summary>
 		/// Picks the axis a measures control goes to: empty rows first, then empty columns. When
 		/// both are filled, rows win only if all of these hold: the chart bit is set in the mode,
-		/// ChartWisdom is on, and eju holds for columns but not for rows. Otherwise columns are
+		/// ChartWisdom is on, and IsOnlyDimensionAllowsBuildAndExport holds for columns but not for rows. Otherwise columns are
 		/// used. The mode is tested as a bit mask, so any mode carrying the chart bit passes.
 		/// </summary>
 		private OlapDragableContainer ehz()
 		{
-            bool columnsEmpty = this.efq.Columns.ItemControls.Count == 0;
-            bool rowsEmpty = this.efq.Rows.ItemControls.Count == 0;
-            if (rowsEmpty) return this.efq.Rows; else if (columnsEmpty) return this.efq.Columns;
-            if (((int)efv.VisualizationMode & (int)OlapVisualizationMode.vmChart) == (int)OlapVisualizationMode.vmChart &&
-                efv.Chart.Settings.ChartWisdom &&
-                eju(efq.Columns.ItemControls) && !eju(efq.Rows.ItemControls))
-                return this.efq.Rows;
-            return this.efq.Columns;
+            bool columnsEmpty = this.rcData.Columns.ItemControls.Count == 0;
+            bool rowsEmpty = this.rcData.Rows.ItemControls.Count == 0;
+            if (rowsEmpty) return this.rcData.Rows; else if (columnsEmpty) return this.rcData.Columns;
+            if (((int)ovChart.VisualizationMode & (int)OlapVisualizationMode.vmChart) == (int)OlapVisualizationMode.vmChart &&
+                ovChart.Chart.Settings.ChartWisdom &&
+                IsOnlyDimensionAllowsBuildAndExport(rcData.Columns.ItemControls) && !IsOnlyDimensionAllowsBuildAndExport(rcData.Rows.ItemControls))
+                return this.rcData.Rows;
+            return this.rcData.Columns;
 		}
         private MeasuresDragableControl eia(OlapDragableControl control)
         {
@@ -371,58 +371,58 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         /// </summary>
         private void eib()
 		{
-            eeo = this.BarManagerHolder.AdvancedBarSubItemCreate();
-            eeo.ResourceID = "DesignerPage_Menu_Table";            
+            MnuTable = this.BarManagerHolder.AdvancedBarSubItemCreate();
+            MnuTable.ResourceID = "DesignerPage_Menu_Table";            
             FormsFramework.Windows.Forms.AdvancedBarButtonItem swapItem = 
-                ehr("DesignerPage_Menu_TableSwap", eeo, "RowColumnsSwap", DevExpress.XtraBars.BarButtonStyle.Default, bb.TableSwap);
-            ehr("DesignerPage_Menu_TableRowsHide", eeo, "EmptyRowsHide", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
-            ehr("DesignerPage_Menu_TableColumnsHide", eeo, "EmptyColumnsHide", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);           
+                ehr("DesignerPage_Menu_TableSwap", MnuTable, "RowColumnsSwap", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.TableSwap);
+            ehr("DesignerPage_Menu_TableRowsHide", MnuTable, "EmptyRowsHide", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            ehr("DesignerPage_Menu_TableColumnsHide", MnuTable, "EmptyColumnsHide", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);           
 
-            this.eep = this.BarManagerHolder.AdvancedBarSubItemCreate();
-            eep.ResourceID = "DesignerPage_Menu_ViewMode";
-            eeo.AddItem(eep);
-            ehr("DesignerPage_Menu_ViewMode_Table", eep, "Table", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
-            ehr("DesignerPage_Menu_ViewMode_Chart", eep, "Chart", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
-            ehr("DesignerPage_Menu_ViewMode_TableAndChart", eep, "TableAndChart", 
-                DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
+            this.MnuViewMode = this.BarManagerHolder.AdvancedBarSubItemCreate();
+            MnuViewMode.ResourceID = "DesignerPage_Menu_ViewMode";
+            MnuTable.AddItem(MnuViewMode);
+            ehr("DesignerPage_Menu_ViewMode_Table", MnuViewMode, "Table", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            ehr("DesignerPage_Menu_ViewMode_Chart", MnuViewMode, "Chart", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            ehr("DesignerPage_Menu_ViewMode_TableAndChart", MnuViewMode, "TableAndChart", 
+                DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
             
-            ehs("DesignerPage_Menu_TableVisualTotals", eeo, "VisualTotals", DevExpress.XtraBars.BarButtonStyle.Check, true, bb.None);
-            ehs("DesignerPage_Menu_TableTotalColumns", eeo, "TotalColumns", DevExpress.XtraBars.BarButtonStyle.Check, true, bb.None);            
-            ehr("DesignerPage_Menu_TableTotalRows", eeo, "TotalRows", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
+            ehs("DesignerPage_Menu_TableVisualTotals", MnuTable, "VisualTotals", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);
+            ehs("DesignerPage_Menu_TableTotalColumns", MnuTable, "TotalColumns", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);            
+            ehr("DesignerPage_Menu_TableTotalRows", MnuTable, "TotalRows", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
             
-            eee = this.ehr("DesignerPage_Menu_ViewSearch", eeo, "Search", DevExpress.XtraBars.BarButtonStyle.Default, bb.None); 
+            MnuViewSearch = this.ehr("DesignerPage_Menu_ViewSearch", MnuTable, "Search", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None); 
             // Ctrl+F opens search.
-            eee.ItemShortcut = new DevExpress.XtraBars.BarShortcut(Keys.Control | Keys.F);
+            MnuViewSearch.ItemShortcut = new DevExpress.XtraBars.BarShortcut(Keys.Control | Keys.F);
             
             // The caption depends on whether advanced navigation is allowed. This item is
-            // registered in efn's actions, not the page's own.
+            // registered in actDMCPanel's actions, not the page's own.
             FormsFramework.Windows.Forms.AdvancedBarButtonItem highlightItem = 
-                this.egp((this.MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation
-                ? "DesignerPage_Menu_Highlight" : "DesignerPage_Menu_HighlightView", bb.Highlight);
-            eeo.AddItem(highlightItem).BeginGroup = true;
-            efn.Actions.Add(new FormsFramework.Common.Actions.Action("Highlight", 
+                this.CreateMenuButton((this.MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation
+                ? "DesignerPage_Menu_Highlight" : "DesignerPage_Menu_HighlightView", MenuImage.Highlight);
+            MnuTable.AddItem(highlightItem).BeginGroup = true;
+            actDMCPanel.Actions.Add(new FormsFramework.Common.Actions.Action("Highlight", 
                 new FormsFramework.Common.Actions.ActionItemBarItem(highlightItem)));
             
-            ehr("DesignerPage_Menu_TableFormatting", eeo, "Formatting", DevExpress.XtraBars.BarButtonStyle.Default, bb.Formatting);
-            ehs("DesignerPage_Menu_TableExportExcel", eeo, "ExportToExcel", DevExpress.XtraBars.BarButtonStyle.Default, true, bb.ExportExcel);
-            ehr("DesignerPage_Menu_TableExportExcel2007", eeo, "ExportToExcel2007", DevExpress.XtraBars.BarButtonStyle.Default, bb.ExportExcel);
-            ehr("DesignerPage_Menu_TableExportODS", eeo, "ExportToODS", DevExpress.XtraBars.BarButtonStyle.Default, bb.ExportODS);
-            ehr("DesignerPage_Menu_TableExportRTF", eeo, "ExportToRTF", DevExpress.XtraBars.BarButtonStyle.Default, bb.ExportRTF);
-            ehr("DesignerPage_Menu_TableExportPDF", eeo, "ExportToPDF", DevExpress.XtraBars.BarButtonStyle.Default, bb.ExportPDF);
-            ehs("DesignerPage_Menu_TablePrint", eeo, "Print", DevExpress.XtraBars.BarButtonStyle.Default, true, bb.Print);          
+            ehr("DesignerPage_Menu_TableFormatting", MnuTable, "Formatting", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.Formatting);
+            ehs("DesignerPage_Menu_TableExportExcel", MnuTable, "ExportToExcel", DevExpress.XtraBars.BarButtonStyle.Default, true, MenuImage.ExportExcel);
+            ehr("DesignerPage_Menu_TableExportExcel2007", MnuTable, "ExportToExcel2007", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportExcel);
+            ehr("DesignerPage_Menu_TableExportODS", MnuTable, "ExportToODS", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportODS);
+            ehr("DesignerPage_Menu_TableExportRTF", MnuTable, "ExportToRTF", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportRTF);
+            ehr("DesignerPage_Menu_TableExportPDF", MnuTable, "ExportToPDF", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportPDF);
+            ehs("DesignerPage_Menu_TablePrint", MnuTable, "Print", DevExpress.XtraBars.BarButtonStyle.Default, true, MenuImage.Print);          
 		}
 		private void eic()
 		{
             string resourceId = "DesignerPage_Menu_ViewAllShow";
             MenuItem showAllItem =
-            this.ehr(resourceId, een, ACTION_VIEV_ALL_SHOW, DevExpress.XtraBars.BarButtonStyle.Default, bb.None);
-            this.ehr("DesignerPage_Menu_ViewAllHide", een, ACTION_VIEV_ALL_HIDE, DevExpress.XtraBars.BarButtonStyle.Default, bb.None);            
-            this.ehs("DesignerPage_Menu_ViewItems", een, "Items", DevExpress.XtraBars.BarButtonStyle.Check, true, bb.None);
-            this.ehr("DesignerPage_Menu_ViewParameters", een, "Parameters", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
-            this.ehr("DesignerPage_Menu_ViewChartProperties", een, "ChartProperties", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
-            this.ehr("DesignerPage_Menu_ViewRowsColumns", een, "RowsColumns", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
-            this.ehr("DesignerPage_Menu_ViewFilter", een, "Filter", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
-            this.ehr("DesignerPage_Menu_ViewSorting", een, "Sorting", DevExpress.XtraBars.BarButtonStyle.Check, bb.None);
+            this.ehr(resourceId, MnuView, ACTION_VIEV_ALL_SHOW, DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None);
+            this.ehr("DesignerPage_Menu_ViewAllHide", MnuView, ACTION_VIEV_ALL_HIDE, DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None);            
+            this.ehs("DesignerPage_Menu_ViewItems", MnuView, "Items", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);
+            this.ehr("DesignerPage_Menu_ViewParameters", MnuView, "Parameters", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.ehr("DesignerPage_Menu_ViewChartProperties", MnuView, "ChartProperties", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.ehr("DesignerPage_Menu_ViewRowsColumns", MnuView, "RowsColumns", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.ehr("DesignerPage_Menu_ViewFilter", MnuView, "Filter", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.ehr("DesignerPage_Menu_ViewSorting", MnuView, "Sorting", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
 		}
 		/// <summary>
 		/// A control already on rows, columns or as a set may always be dropped. A new metadata
@@ -443,13 +443,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         ((OlapMetadataObjectBase)dragObject.MetadataObject.Children[0]).Children.Count > 0))
                     {
                         // Refuses the drop when the hierarchy is already on rows or columns, or
-                        // when efl already holds a match. Two hierarchies match by Hierarchy, any
+                        // when grcColumns already holds a match. Two hierarchies match by Hierarchy, any
                         // other pair by Dimension.
-                        if (!ReportPageBase.ContainsHierarchyCheck(this.efq.Rows, (IOlapDimension)dragObject.MetadataObject) &&
-                            !ReportPageBase.ContainsHierarchyCheck(this.efq.Columns, (IOlapDimension)dragObject.MetadataObject))
+                        if (!ReportPageBase.ContainsHierarchyCheck(this.rcData.Rows, (IOlapDimension)dragObject.MetadataObject) &&
+                            !ReportPageBase.ContainsHierarchyCheck(this.rcData.Columns, (IOlapDimension)dragObject.MetadataObject))
                         {
                             IOlapDimension dimension = (IOlapDimension)dragObject.MetadataObject;
-                            foreach (IOlapDimension item in efl.Items)
+                            foreach (IOlapDimension item in grcColumns.Items)
                             {
                                 if (item is IOlapHierarchy && dimension is IOlapHierarchy)
                                 {

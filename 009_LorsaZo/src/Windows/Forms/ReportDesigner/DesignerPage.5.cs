@@ -50,16 +50,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             // dialog is open and the rules are checked, so changes made there do not fire them.
             // They are re-attached in reverse order afterwards.
             if ((control != null) && (control.XmlConfiguration == null)) {
-                efl.EventChangedConfiguration -= OnEventChangedConfiguration;
-                efl.EventChangedNonMDXConfiguration -= OnEventChangedNonMDXConfiguration;
-                efl.EventObjectRemoved -= none_EventObjectRemoved;
+                grcColumns.EventChangedConfiguration -= OnEventChangedConfiguration;
+                grcColumns.EventChangedNonMDXConfiguration -= OnEventChangedNonMDXConfiguration;
+                grcColumns.EventObjectRemoved -= none_EventObjectRemoved;
                 // When SelectionShow returns false, the sorting and filter rules are not checked.
                 if (control.SelectionShow()) {
                     RowsColumnsControl_RestrictionsCheckAndRemove(aControl);
                 }
-                efl.EventObjectRemoved += none_EventObjectRemoved;
-                efl.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
-                efl.EventChangedConfiguration += OnEventChangedConfiguration;
+                grcColumns.EventObjectRemoved += none_EventObjectRemoved;
+                grcColumns.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
+                grcColumns.EventChangedConfiguration += OnEventChangedConfiguration;
             }
             else {
                 RowsColumnsControl_RestrictionsCheckAndRemove(aControl);
@@ -79,7 +79,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             StringBuilder AffectedRulesReferences = new StringBuilder();
             // All four rule containers are scanned, sorting and filtering on both axes, whichever
             // axis the dimension was dropped on.
-            foreach (OlapDragableContainer restrictionsContainer in new OlapDragableContainer[] { efs.Columns, efs.Rows, efu.Columns, efu.Rows }) {
+            foreach (OlapDragableContainer restrictionsContainer in new OlapDragableContainer[] { flAnalisys.Columns, flAnalisys.Rows, srSorting.Columns, srSorting.Rows }) {
                 // The foreach casts each item to SortingFilterDragableControl, so an item of
                 // another type throws InvalidCastException.
                 foreach (SortingFilterDragableControl rule in restrictionsContainer.ItemControls) {
@@ -94,7 +94,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 // Nothing is removed unless the user answers Yes. On No, the listed rules stay in
                 // place.
                 if (AdvancedMessageBox.Show(this, new string[] { StringGet("DesignerPage_MSG_FilterSortRuleHierarchy"), AffectedRulesReferences.ToString(), StringGet("DesignerPage_MSG_FilterSortRuleHierarchy_Question", path) }, null, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
-                    foreach (OlapDragableContainer restrictionsContainer in new OlapDragableContainer[] { efs.Columns, efs.Rows, efu.Columns, efu.Rows }) {
+                    foreach (OlapDragableContainer restrictionsContainer in new OlapDragableContainer[] { flAnalisys.Columns, flAnalisys.Rows, srSorting.Columns, srSorting.Rows }) {
                         // The removal is called on every rule that has a configuration, not only
                         // on those listed; each call receives the hierarchy id.
                         foreach (OlapDragableXmlControl rule in restrictionsContainer.ItemControls) {
@@ -108,15 +108,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         }
 
         /// <summary>
-        /// The arguments are stored in efc before the thread check, and the queued call reads efc
+        /// The arguments are stored in FMGridSelectionChangedEventArgs before the thread check, and the queued call reads FMGridSelectionChangedEventArgs
         /// only when it runs on the UI thread. If several selections arrive before it runs, every
         /// queued call shows the latest one.
         /// </summary>
         private void statEventArgsSet(EventArgsGridSelectionChanged aEventArgs) {
-            efc = aEventArgs;
+            FMGridSelectionChangedEventArgs = aEventArgs;
             if (InvokeRequired) {
                 BeginInvoke((MethodInvoker)delegate {
-                    statEventArgsSet(efc);
+                    statEventArgsSet(FMGridSelectionChangedEventArgs);
                 });
             }
             else {
@@ -124,10 +124,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 // by zero. The placeholders are sum, count, average, minimum and maximum, in that
                 // order. Math.Round defaults to round-half-to-even, so a sum of 10 over 3 cells
                 // shows an average of 3.33, and 0.125 shows as 0.12.
-                egd.Text = efc.Count == 0 ? string.Empty : string.Format(StringGet("DesignerPage_lblSelectionStatistics_Text"), FormatNumber(Math.Round(efc.Sum, 2)), efc.Count, FormatNumber(Math.Round(efc.Sum / efc.Count, 2)), FormatNumber(Math.Round(efc.Min, 2)), FormatNumber(Math.Round(efc.Max, 2)));
+                _lblSelectionStatistics.Text = FMGridSelectionChangedEventArgs.Count == 0 ? string.Empty : string.Format(StringGet("DesignerPage_lblSelectionStatistics_Text"), FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Sum, 2)), FMGridSelectionChangedEventArgs.Count, FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Sum / FMGridSelectionChangedEventArgs.Count, 2)), FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Min, 2)), FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Max, 2)));
                 // Set after the text so the label is placed against the page's right edge using
                 // its current width.
-                egd.Left = Width - egd.Width;
+                _lblSelectionStatistics.Left = Width - _lblSelectionStatistics.Width;
             }
         }
 
@@ -138,7 +138,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 aEventArgs.ControlType = ControlType.ctMeasures;
             }
             else {
-                OlapDragableXmlControl control = OlapDragableXmlControlGet(aEventArgs.IsColumns ? efq.Columns : efq.Rows, aEventArgs.Hierarchy);
+                OlapDragableXmlControl control = OlapDragableXmlControlGet(aEventArgs.IsColumns ? rcData.Columns : rcData.Rows, aEventArgs.Hierarchy);
 
                 if (control is RowsColumnsDragableControl) {
                     aEventArgs.ControlType = ControlType.ctNormal;
@@ -158,10 +158,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         /// All four containers follow the same lock state.
         /// </summary>
         private void OnEventDesignerPageStateChanged(object aSender, bool aState) {
-            efq.Columns.Lock(aState);
-            efq.Rows.Lock(aState);
-            efl.Lock(aState);
-            efm.Lock(aState);
+            rcData.Columns.Lock(aState);
+            rcData.Rows.Lock(aState);
+            grcColumns.Lock(aState);
+            grcRows.Lock(aState);
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 ActionPerform("Print", null);
             }
             else if (aState.Equals("Highlight")) {
-                ((IActionListener)efn).ActionPerform("Highlight", null);
+                ((IActionListener)actDMCPanel).ActionPerform("Highlight", null);
             }
             else if (aState.Equals("QuickHighlight")) {
                 ActionPerform("QuickHighlight", new Pair(aItem.ItemData, aDetails));
@@ -233,7 +233,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             bool ToBackup = true;
             // The lookup is skipped when aData is null, so the guard below logs the case instead
             // of reading aData.
-            OlapDragableXmlControl control = aData == null ? null : OlapDragableXmlControlGet(aIsColumns ? efq.Columns : efq.Rows, aData.NameHierchy);
+            OlapDragableXmlControl control = aData == null ? null : OlapDragableXmlControlGet(aIsColumns ? rcData.Columns : rcData.Rows, aData.NameHierchy);
 
             // Sort, filter and format actions work on the rule or format models and may run
             // without a control on the tree's axis. Every other action needs one. On a null data
@@ -371,7 +371,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                                 UpdateBehavior = UpdateBehavior.ubForce;
                             }
                             else {
-                                efv.Panel.Redraw(true);
+                                ovChart.Panel.Redraw(true);
                                 return;
                             }
                         }
@@ -456,66 +456,66 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                         return;
                     }
                     else if (aAction.Equals("SortAdd")) {
-                        // The axis flag is passed negated to efu and efs in every sort and filter
+                        // The axis flag is passed negated to srSorting and flAnalisys in every sort and filter
                         // call, so keep it negated when adding calls. The model-changed handler
                         // runs only when ActionPerform returns true, and the early return skips
                         // OnEventChangedConfiguration.
-                        if (efu.ActionPerform("Add", !aIsColumns, aData)) {
+                        if (srSorting.ActionPerform("Add", !aIsColumns, aData)) {
                             tmpOnSortingsModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("SortActivateAll")) {
-                        if (efu.ActionPerform("ActivateAll", !aIsColumns)) {
+                        if (srSorting.ActionPerform("ActivateAll", !aIsColumns)) {
                             tmpOnSortingsModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("SortDeactivateAll")) {
-                        if (efu.ActionPerform("DeactivateAll", !aIsColumns)) {
+                        if (srSorting.ActionPerform("DeactivateAll", !aIsColumns)) {
                             tmpOnSortingsModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("SortRemoveAll")) {
-                        if (efu.ActionPerform("RemoveAll", !aIsColumns)) {
+                        if (srSorting.ActionPerform("RemoveAll", !aIsColumns)) {
                             tmpOnSortingsModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("QuickSort")) {
-                        // Quick sort and quick filter also pass aState together with egf.
-                        if (efu.ActionPerform("QuickAdd", !aIsColumns, aData, new Pair(aState, egf))) {
+                        // Quick sort and quick filter also pass aState together with MeasureToModify.
+                        if (srSorting.ActionPerform("QuickAdd", !aIsColumns, aData, new Pair(aState, MeasureToModify))) {
                             tmpOnSortingsModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("FilterAdd")) {
-                        if (efs.ActionPerform("Add", !aIsColumns, aData)) {
+                        if (flAnalisys.ActionPerform("Add", !aIsColumns, aData)) {
                             tmpOnFilterModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("FilterActivateAll")) {
-                        if (efs.ActionPerform("ActivateAll", !aIsColumns)) {
+                        if (flAnalisys.ActionPerform("ActivateAll", !aIsColumns)) {
                             tmpOnFilterModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("FilterDeactivateAll")) {
-                        if (efs.ActionPerform("DeactivateAll", !aIsColumns)) {
+                        if (flAnalisys.ActionPerform("DeactivateAll", !aIsColumns)) {
                             tmpOnFilterModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("FilterRemoveAll")) {
-                        if (efs.ActionPerform("RemoveAll", !aIsColumns)) {
+                        if (flAnalisys.ActionPerform("RemoveAll", !aIsColumns)) {
                             tmpOnFilterModelChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("QuickFilter")) {
-                        if (efs.ActionPerform("QuickAdd", !aIsColumns, aData, new Pair(aState, egf))) {
+                        if (flAnalisys.ActionPerform("QuickAdd", !aIsColumns, aData, new Pair(aState, MeasureToModify))) {
                             tmpOnFilterModelChanged(null, null);
                         }
                         return;
@@ -559,13 +559,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             OlapDragableContainer container = null;
             switch (aSender) {
                 case LabelControl.lcMeasures:
-                    container = efm;
+                    container = grcRows;
                     break;
                 case LabelControl.lcRows:
-                    container = efq.Rows;
+                    container = rcData.Rows;
                     break;
                 case LabelControl.lcColumns:
-                    container = efq.Columns;
+                    container = rcData.Columns;
                     break;
             }
             if (container != null) {
@@ -584,13 +584,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         }
 
         private void statMeasureChanged(object aSender, EventArgsMeasureProperties aE) {
-            OlapChartSettings settings = efv.Chart.Settings;
+            OlapChartSettings settings = ovChart.Chart.Settings;
             settings.MeasureChartPaneSet(aE.MeasureID, aE.ChartPane);
             // A missing chart type is passed as -1 cast to OlapChartType.
-            efv.Chart.Settings.MeasureChartTypeSet(aE.MeasureID, aE.ChartType.HasValue ? aE.ChartType.Value : (OlapChartType)(-1));
+            ovChart.Chart.Settings.MeasureChartTypeSet(aE.MeasureID, aE.ChartType.HasValue ? aE.ChartType.Value : (OlapChartType)(-1));
             // Pane and type are both set before the chart update, the data refresh and UpdateDone.
-            UpdateChart(efv.Chart.Settings);
-            efv.Chart.DataUpdate();
+            UpdateChart(ovChart.Chart.Settings);
+            ovChart.Chart.DataUpdate();
             UpdateDone(false);
         }
     }

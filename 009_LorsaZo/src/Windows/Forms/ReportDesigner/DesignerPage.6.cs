@@ -81,20 +81,20 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         // Gestionar los redimensionamientos de las partes del Diseñador
         private void PanelsHeightAdjust()
         {
-            if (this.egc.Visible && this.efk.Visible && this.efw.Visible)
+            if (this._pnlSelectionParametersProperties.Visible && this.grcTop.Visible && this.grcDMCPanel.Visible)
             {
-                // Each pass sets efw to efk + efw - MinExtra, but never below MinSize. For
-                // example, efk 50, efw 300, MinExtra 120 and MinSize 80 give 230. The loop depends
-                // on efk growing as efw shrinks. The equality check ends it once efw stops
+                // Each pass sets grcDMCPanel to grcTop + grcDMCPanel - MinExtra, but never below MinSize. For
+                // example, grcTop 50, grcDMCPanel 300, MinExtra 120 and MinSize 80 give 230. The loop depends
+                // on grcTop growing as grcDMCPanel shrinks. The equality check ends it once grcDMCPanel stops
                 // changing, which happens at MinSize at the latest.
-                while (this.efk.Height < this.efx.MinExtra)
+                while (this.grcTop.Height < this.splTopSplitter.MinExtra)
                 {
-                    int num = Math.Max(this.efk.Height + this.efw.Height - this.efx.MinExtra, this.efx.MinSize);
-                    if (this.efw.Height == num)
+                    int num = Math.Max(this.grcTop.Height + this.grcDMCPanel.Height - this.splTopSplitter.MinExtra, this.splTopSplitter.MinSize);
+                    if (this.grcDMCPanel.Height == num)
                     {
                         break;
                     }
-                    this.efw.Height = num;
+                    this.grcDMCPanel.Height = num;
                 }
             }
         }
@@ -105,34 +105,34 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // A panel shows only when its action is visible and it is wanted. VisibleInternal is
             // read here but never changed, so the wanted state survives while the action is
             // hidden.
-            this.efk.Visible = (((this.Actions["Items"].Visible == true) && (this.efk.VisibleInternal == true)));
-            this.efw.Visible = (((this.Actions["Parameters"].Visible == true) && (this.efw.VisibleInternal == true)));
-            this.efz.Visible = (((this.Actions["ChartProperties"].Visible == true) && (this.efz.VisibleInternal == true)));
+            this.grcTop.Visible = (((this.Actions["Items"].Visible == true) && (this.grcTop.VisibleInternal == true)));
+            this.grcDMCPanel.Visible = (((this.Actions["Parameters"].Visible == true) && (this.grcDMCPanel.VisibleInternal == true)));
+            this.grcGridProperties.Visible = (((this.Actions["ChartProperties"].Visible == true) && (this.grcGridProperties.VisibleInternal == true)));
             // These three lines can only clear PageVisible and never set it, so a tab hidden here
             // stays hidden until something else shows it.
-            this.efp.PageVisible = this.efp.PageVisible && this.Actions["RowsColumns"].Visible;
-            this.efr.PageVisible = this.efr.PageVisible && this.Actions["Filter"].Visible;
-            this.eft.PageVisible = this.eft.PageVisible && this.Actions["Sorting"].Visible;
-            this.efx.Visible = this.efk.VisibleInternal && this.efw.VisibleInternal;
-            this.efy.Visible = ((this.efk.VisibleInternal || this.efw.VisibleInternal) && this.efz.VisibleInternal);
-            // efw fills the area when efk is not wanted and docks to the top otherwise. efz docks
+            this.grpData.PageVisible = this.grpData.PageVisible && this.Actions["RowsColumns"].Visible;
+            this.grpAnalisys.PageVisible = this.grpAnalisys.PageVisible && this.Actions["Filter"].Visible;
+            this.grpSorting.PageVisible = this.grpSorting.PageVisible && this.Actions["Sorting"].Visible;
+            this.splTopSplitter.Visible = this.grcTop.VisibleInternal && this.grcDMCPanel.VisibleInternal;
+            this.splGridProperties.Visible = ((this.grcTop.VisibleInternal || this.grcDMCPanel.VisibleInternal) && this.grcGridProperties.VisibleInternal);
+            // grcDMCPanel fills the area when grcTop is not wanted and docks to the top otherwise. grcGridProperties docks
             // nowhere when it is not wanted.
-            this.efw.Dock = ((this.efk.VisibleInternal == true))? System.Windows.Forms.DockStyle.Top : System.Windows.Forms.DockStyle.Fill;
-            this.efz.Dock = ((this.efz.VisibleInternal == true))? (this.efk.VisibleInternal || this.efw.VisibleInternal ? System.Windows.Forms.DockStyle.Top : System.Windows.Forms.DockStyle.Fill) : System.Windows.Forms.DockStyle.None;
-            this.egc.Visible = (this.egb.Visible = (this.efk.VisibleInternal || this.efw.VisibleInternal || this.efz.VisibleInternal));
-            this.egd.Visible = (this.efo.Visible = (this.efr.PageVisible || this.efp.PageVisible || this.eft.PageVisible));
-            // This runs after visibility is set because it only acts when egc, efk and efw are all
+            this.grcDMCPanel.Dock = ((this.grcTop.VisibleInternal == true))? System.Windows.Forms.DockStyle.Top : System.Windows.Forms.DockStyle.Fill;
+            this.grcGridProperties.Dock = ((this.grcGridProperties.VisibleInternal == true))? (this.grcTop.VisibleInternal || this.grcDMCPanel.VisibleInternal ? System.Windows.Forms.DockStyle.Top : System.Windows.Forms.DockStyle.Fill) : System.Windows.Forms.DockStyle.None;
+            this._pnlSelectionParametersProperties.Visible = (this.splBottomSplitter.Visible = (this.grcTop.VisibleInternal || this.grcDMCPanel.VisibleInternal || this.grcGridProperties.VisibleInternal));
+            this._lblSelectionStatistics.Visible = (this.tabSplitter.Visible = (this.grpAnalisys.PageVisible || this.grpData.PageVisible || this.grpSorting.PageVisible));
+            // This runs after visibility is set because it only acts when _pnlSelectionParametersProperties, grcTop and grcDMCPanel are all
             // visible.
             this.PanelsHeightAdjust();
-            this.Actions.Enable(ACTION_VIEV_ALL_HIDE, (((this.efw.VisibleInternal || this.efk.VisibleInternal) || (this.efr.PageVisible || this.efp.PageVisible || this.eft.PageVisible)))); 
+            this.Actions.Enable(ACTION_VIEV_ALL_HIDE, (((this.grcDMCPanel.VisibleInternal || this.grcTop.VisibleInternal) || (this.grpAnalisys.PageVisible || this.grpData.PageVisible || this.grpSorting.PageVisible)))); 
             // Show-all is enabled when something hidden could be shown. The chart properties check
             // uses IsAllowed instead of Visible.
-            this.Actions.Enable(ACTION_VIEV_ALL_SHOW, ((!this.efk.VisibleInternal && this.Actions["Items"].Visible) || (!this.efw.VisibleInternal && this.Actions["Parameters"].Visible) || (!this.efz.VisibleInternal && this.Actions.IsAllowed("ChartProperties")) || (!this.efp.PageVisible && this.Actions["RowsColumns"].Visible) || (!this.efr.PageVisible && this.Actions["Filter"].Visible) || (!this.eft.PageVisible && this.Actions["Sorting"].Visible)));
-            this.Actions.Selected("Items", this.efk.VisibleInternal);
-            this.Actions.Selected("Parameters", this.efw.VisibleInternal);
-            this.Actions.Selected("RowsColumns", this.efp.PageVisible);
-            this.Actions.Selected("Filter", this.efr.PageVisible);
-            this.Actions.Selected("Sorting", this.eft.PageVisible);
+            this.Actions.Enable(ACTION_VIEV_ALL_SHOW, ((!this.grcTop.VisibleInternal && this.Actions["Items"].Visible) || (!this.grcDMCPanel.VisibleInternal && this.Actions["Parameters"].Visible) || (!this.grcGridProperties.VisibleInternal && this.Actions.IsAllowed("ChartProperties")) || (!this.grpData.PageVisible && this.Actions["RowsColumns"].Visible) || (!this.grpAnalisys.PageVisible && this.Actions["Filter"].Visible) || (!this.grpSorting.PageVisible && this.Actions["Sorting"].Visible)));
+            this.Actions.Selected("Items", this.grcTop.VisibleInternal);
+            this.Actions.Selected("Parameters", this.grcDMCPanel.VisibleInternal);
+            this.Actions.Selected("RowsColumns", this.grpData.PageVisible);
+            this.Actions.Selected("Filter", this.grpAnalisys.PageVisible);
+            this.Actions.Selected("Sorting", this.grpSorting.PageVisible);
             // The cast throws InvalidCastException unless the page options are
             // DesignerPageOptions.
             LorsaZo.Business.Settings.DesignerPageOptions dashb = (LorsaZo.Business.Settings.DesignerPageOptions)this.ReportPage.Options;
@@ -177,18 +177,18 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
         private OlapFormsFramework.Windows.Forms.Grid.OlapVisualizer OlapVisualizerGet(object sender, System.EventArgs e)
         {
-            return (this.efv);
+            return (this.ovChart);
         }
 
         #region Event Methods
         private void ChartPropertiesChanged(object sender, LorsaZo.EventArguments.EventArgsOlapChartPropertiesChanged e)
         {
-            this.egq(this.efv.Chart.Type, true);
+            this.ChartTypeChange(this.ovChart.Chart.Type, true);
             this.ehy(true);
             // The chart data is refreshed only when the event asks for it.
             if (e.DataUpdate == true)
             {
-                this.efv.Chart.DataUpdate();
+                this.ovChart.Chart.DataUpdate();
             }
             ((LorsaZo.Windows.Forms.ReportDesigner.Interface.IUpdatable)this).UpdateDone(false);
         }
@@ -201,7 +201,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // num counts up to and including the matching measure, so the new calculation goes
             // right after it. For example, the ID of B in [A, B, C] gives index 2. With no match
             // it is appended at the end.
-            foreach (OlapMetadataObjectBase current in this.efm.Items)
+            foreach (OlapMetadataObjectBase current in this.grcRows.Items)
             {
                 num++;
                 if (current.ID == measureId)
@@ -209,7 +209,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     break;
                 }
             }
-            this.efm.DragableControlInsert(control, num);
+            this.grcRows.DragableControlInsert(control, num);
         }
         #endregion
 
@@ -218,8 +218,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             // The list is cleared first so that repeated loading does not duplicate entries. The
             // order is Both, Chart, Grid.
-            this.eeq.Items.Clear();
-            DevExpress.XtraEditors.Controls.ImageComboBoxItemCollection items = this.eeq.Items;
+            this.CmbPrecision.Items.Clear();
+            DevExpress.XtraEditors.Controls.ImageComboBoxItemCollection items = this.CmbPrecision.Items;
             DevExpress.XtraEditors.Controls.ImageComboBoxItem[] items2 = new DevExpress.XtraEditors.Controls.ImageComboBoxItem[]{new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.Both, this.ResourceAssembly), OlapVisualizationMode.Both), new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.Chart, this.ResourceAssembly), OlapVisualizationMode.Chart), new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.Grid, this.ResourceAssembly), OlapVisualizationMode.Grid)};
             items.AddRange(items2);
         }
@@ -243,14 +243,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 // Any container other than "_odcColumns" is treated as the rows axis.
                 if (container.Name == "_odcColumns")
                 {
-                    filterContainer = this.efs.Columns;
-                    sortingContainer = this.efu.Columns;
+                    filterContainer = this.flAnalisys.Columns;
+                    sortingContainer = this.srSorting.Columns;
                     msg = base.StringGet("DesignerPage_MSG_FilterSortRule_Columns");
                 }
                 else
                 {
-                    filterContainer = this.efs.Rows;
-                    sortingContainer = this.efu.Rows;
+                    filterContainer = this.flAnalisys.Rows;
+                    sortingContainer = this.srSorting.Rows;
                     msg = base.StringGet("DesignerPage_MSG_FilterSortRule_Rows");
                 }
                 OlapFormsFramework.Windows.Forms.OlapDragableContainer[] containerArray = new OlapFormsFramework.Windows.Forms.OlapDragableContainer[] { filterContainer, sortingContainer };
@@ -261,7 +261,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 {
                     foreach (SortingFilterDragableControl control in container1.ItemControls)
                     {
-                        if (control.XmlConfiguration != null && this.ehh(control.XmlConfiguration, str) == true)
+                        if (control.XmlConfiguration != null && this.HierarchyLinked(control.XmlConfiguration, str) == true)
                         {
                             flag = true;
                             builder.AppendLine(control.Text);
@@ -270,32 +270,32 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 }
                 if (flag == true)
                 {
-                    // The message is shown before any rule is passed to ehi.
+                    // The message is shown before any rule is passed to HierarchyUnlink.
                     FormsFramework.Windows.Forms.AdvancedMessageBox.Show(this, new System.String[] { base.StringGet("DesignerPage_MSG_FilterSortRuleHierarchy"), builder.ToString(), base.StringGet("DesignerPage_MSG_FilterSortRuleHierarchy_Remove", orderDsc, msg) }, null, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
                     OlapFormsFramework.Windows.Forms.OlapDragableContainer[] containerArray2 = new OlapFormsFramework.Windows.Forms.OlapDragableContainer[] { filterContainer, sortingContainer };
                     foreach (OlapFormsFramework.Windows.Forms.OlapDragableContainer container2 in containerArray2)
                     {
-                        // ehi is called on every rule with a configuration, not only on the rules
+                        // HierarchyUnlink is called on every rule with a configuration, not only on the rules
                         // listed in the message.
                         foreach (OlapDragableXmlControl control2 in container2.ItemControls)
                         {
                             if (control2.XmlConfiguration != null)
                             {
-                                this.ehi(control2.XmlConfiguration, str);
+                                this.HierarchyUnlink(control2.XmlConfiguration, str);
                             }
                         }
                     }
                 }
-                this.egl(DesignerPage.ba.Hierarchy);
+                this.OlapChartAutoViewChanged(DesignerPage.ChangeInfoKind.Hierarchy);
             }
             else
             {
                 if (droppedControl is MeasuresDragableControl)
                 {
-                    // Only a measure leaving efq.Rows or efq.Columns takes the rest of that
+                    // Only a measure leaving rcData.Rows or rcData.Columns takes the rest of that
                     // container's measures with it. Other drops regroup within the target
                     // container and add the missing measures.
-                    if ((droppedControl.ParentContainerOld == this.efq.Rows) || (droppedControl.ParentContainerOld == this.efq.Columns))
+                    if ((droppedControl.ParentContainerOld == this.rcData.Rows) || (droppedControl.ParentContainerOld == this.rcData.Columns))
                     {
                         OlapFormsFramework.Windows.Forms.OlapDragableContainer parentContainerOld1 = droppedControl.ParentContainerOld;
                         if (ReportPageBase.ContainsHierarchyCheck(parentContainerOld1, (OlapFramework.Olap.Metadata.OlapInterfaces.IOlapDimension)droppedControl.Item))
@@ -335,19 +335,19 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     {
                         this.MeasuresGroup(container, droppedControl, true);
                     }
-                    // efm is rebuilt from the axis so that its measures keep the same order as on
+                    // grcRows is rebuilt from the axis so that its measures keep the same order as on
                     // the axis.
-                    this.efm.DragableControlsClear(false);
+                    this.grcRows.DragableControlsClear(false);
                     foreach (OlapFormsFramework.Windows.Forms.OlapDragableControl control6 in container.ItemControls)
                     {
                         if (control6 is MeasuresDragableControl)
                         {
-                            this.efm.DragableControlAdd(this.eia(control6), false);
+                            this.grcRows.DragableControlAdd(this.eia(control6), false);
                         }
                     }
                     // The second argument is true only for the columns container.
                     this.ehj(droppedControl, (container.Name == "_odcColumns" ? true : false));
-                    this.egm(DesignerPage.ba.Measures, droppedControl.Item);
+                    this.OlapChartAutoViewChanged(DesignerPage.ChangeInfoKind.Measures, droppedControl.Item);
                 }
             }
         }
@@ -357,20 +357,20 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             if (removedControl is MeasuresDragableControl)
             {
-                // Regroups without adding measures from efm, then rebuilds efm from what remains
+                // Regroups without adding measures from grcRows, then rebuilds grcRows from what remains
                 // on the axis.
                 this.MeasuresGroup(container, removedControl, false);
-                this.efm.DragableControlsClear(false);
+                this.grcRows.DragableControlsClear(false);
                 foreach (OlapFormsFramework.Windows.Forms.OlapDragableControl control in container.ItemControls)
                 {
                     if (control is MeasuresDragableControl)
                     {
-                        this.efm.DragableControlAdd(this.eia(control), false);
+                        this.grcRows.DragableControlAdd(this.eia(control), false);
                     }
                 }
-                if (this.efv.Chart.Settings.ChartWisdom == true)
+                if (this.ovChart.Chart.Settings.ChartWisdom == true)
                 {
-                    this.egl(DesignerPage.ba.Measures);
+                    this.OlapChartAutoViewChanged(DesignerPage.ChangeInfoKind.Measures);
                 }
                 else
                 {
@@ -455,11 +455,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     }
                 }
             }
-            // Measures listed in efm but absent from the container are inserted after num. When
+            // Measures listed in grcRows but absent from the container are inserted after num. When
             // num is -1 they start at index 0.
             if (addMissing == true)
             {
-                foreach (OlapFormsFramework.Windows.Forms.OlapDragableControl control3 in this.efm.ItemControls)
+                foreach (OlapFormsFramework.Windows.Forms.OlapDragableControl control3 in this.grcRows.ItemControls)
                 {
                     if (control3 is MeasuresDragableControl && container.Items.Contains(control3.Item) == false)
                     {
@@ -490,25 +490,25 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             // The format is cloned from the current thread's culture on first use and then reused,
             // so later culture changes do not affect it.
-            if (eer == null)
+            if (CurrentCulture == null)
             {
                 NumberFormatInit();
             }
             // "N" adds group separators, so 1234.5 gives "1,234.50" under en-US.
-            return (value.ToString("N", eer));
+            return (value.ToString("N", CurrentCulture));
         }
 
         private static void NumberFormatInit()
         {
             // Cloned because a culture's NumberFormat can be read-only, and setting a property on
             // it would throw.
-            eer = (NumberFormatInfo)Thread.CurrentThread.CurrentCulture.NumberFormat.Clone();
-            eer.CurrencyDecimalDigits = 2;
+            CurrentCulture = (NumberFormatInfo)Thread.CurrentThread.CurrentCulture.NumberFormat.Clone();
+            CurrentCulture.CurrencyDecimalDigits = 2;
         }
 
         private void SortingItemsChanged(object sender, System.EventArgs e)
         {
-            OlapFormsFramework.Windows.Forms.OlapDragableContainer[] containerArray = new OlapFormsFramework.Windows.Forms.OlapDragableContainer[] { this.efu.Rows, this.efu.Columns };
+            OlapFormsFramework.Windows.Forms.OlapDragableContainer[] containerArray = new OlapFormsFramework.Windows.Forms.OlapDragableContainer[] { this.srSorting.Rows, this.srSorting.Columns };
             bool flag = false;
             foreach (OlapFormsFramework.Windows.Forms.OlapDragableContainer container in containerArray)
             {
@@ -527,7 +527,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     break;
                 }
             }
-            this.eft.Image = (flag) ? eel[18] : null;
+            this.grpSorting.Image = (flag) ? MenuImages[18] : null;
             this.OnEventChangedConfiguration(sender, e);
         }
         #endregion

@@ -43,7 +43,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             string path = (string)e.Argument;
 
             Dictionary<string, OlapMeasureObjectBase> measures = new Dictionary<string, OlapMeasureObjectBase>();
-            foreach (MeasuresDragableControl measure in efm.ItemControls)
+            foreach (MeasuresDragableControl measure in grcRows.ItemControls)
             {
                 OlapMeasureObjectBase measureObject = (OlapMeasureObjectBase)measure.Item;
                 // Dictionary.Add throws on a repeated ID, so every measure control must carry a
@@ -52,16 +52,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             }
             ExportHierarchyCaptions exportHierarchyCaptions = new ExportHierarchyCaptions();
 
-            ehe(exportHierarchyCaptions.Context, efl.ItemControls, true);
-            ehe(exportHierarchyCaptions.Columns, efq.Columns.ItemControls, false);
-            ehe(exportHierarchyCaptions.Rows, efq.Rows.ItemControls, false);
-            if (egf != null)
+            HierarchyCaptionsTo(exportHierarchyCaptions.Context, grcColumns.ItemControls, true);
+            HierarchyCaptionsTo(exportHierarchyCaptions.Columns, rcData.Columns.ItemControls, false);
+            HierarchyCaptionsTo(exportHierarchyCaptions.Rows, rcData.Rows.ItemControls, false);
+            if (MeasureToModify != null)
             {
-                exportHierarchyCaptions.Context.Add(StringGet("DesignerPage_PageDescription_Measures"), egf.Caption);
+                exportHierarchyCaptions.Context.Add(StringGet("DesignerPage_PageDescription_Measures"), MeasureToModify.Caption);
             }
 
             // The using block disposes the exporter even when Export throws.
-            using (OpenXmlExcelExporter exporter = new OpenXmlExcelExporter(path, efv.ExportDataGet(), (string)Tag, Text, MideLia.ActiveUserName, measures, exportHierarchyCaptions))
+            using (OpenXmlExcelExporter exporter = new OpenXmlExcelExporter(path, ovChart.ExportDataGet(), (string)Tag, Text, MideLia.ActiveUserName, measures, exportHierarchyCaptions))
             {
                 exporter.Export();
             }
@@ -246,7 +246,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             // All three conditions are required. VisualizationMode 3 gives 3 & 2 = 2, so the
             // result is true; mode 1 gives 0, so it is false.
-            return MideLia.ChartsAllowed && CustomSettings.ChartingEnabled && (((int)efv.VisualizationMode & 2) == 2);
+            return MideLia.ChartsAllowed && CustomSettings.ChartingEnabled && (((int)ovChart.VisualizationMode & 2) == 2);
         }
 
         private static bool IsChildrenCount()
@@ -261,60 +261,60 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
         #region Methods - InitializeComponent
 
-        private void InitializeComponent()
+        private void CreateTestMDXTabPages()
         {
-            this.ees = new FormsFramework.Windows.Forms.AdvancedTabControl();
-            this.eet = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.TabControl = new FormsFramework.Windows.Forms.AdvancedTabControl();
+            this.TabConfiguration = new FormsFramework.Windows.Forms.AdvancedTabPage();
             AdvancedPanel advancedPanel1 = new AdvancedPanel();
             AdvancedButton advancedButton1 = new AdvancedButton();
-            this.eey = new FormsFramework.Windows.Forms.Editors.XmlEditor();
-            this.eeu = new FormsFramework.Windows.Forms.AdvancedTabPage();
-            this.eez = new FormsFramework.Windows.Forms.Editors.XmlEditor();
-            this.eev = new FormsFramework.Windows.Forms.AdvancedTabPage();
-            this.efa = new FormsFramework.Windows.Forms.Editors.XmlEditor();
-            this.eew = new FormsFramework.Windows.Forms.AdvancedTabPage();
-            this.efb = new OlapFormsFramework.Windows.Forms.MDXEditor.MDXEditor();
-            this.eex = new FormsFramework.Windows.Forms.AdvancedTabPage();
-            ((System.ComponentModel.ISupportInitialize)(this.ees)).BeginInit();
-            this.ees.SuspendLayout();
-            this.eet.SuspendLayout();
+            this.XmlEditor = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+            this.TabMetadata = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.XmlEditorMetadataMDX = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+            this.TabReport = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.XmlEditorFilter = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+            this.TabMDX = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.MdxEditor = new OlapFormsFramework.Windows.Forms.MDXEditor.MDXEditor();
+            this.TabHtml = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            ((System.ComponentModel.ISupportInitialize)(this.TabControl)).BeginInit();
+            this.TabControl.SuspendLayout();
+            this.TabConfiguration.SuspendLayout();
             advancedPanel1.SuspendLayout();
-            this.eeu.SuspendLayout();
-            this.eev.SuspendLayout();
-            this.eew.SuspendLayout();
-            this.eex.SuspendLayout();
-            this.ees.Controls.Add(this.eet);
-            this.ees.Controls.Add(this.eeu);
-            this.ees.Controls.Add(this.eev);
-            this.ees.Controls.Add(this.eew);
-            this.ees.Controls.Add(this.eex);
+            this.TabMetadata.SuspendLayout();
+            this.TabReport.SuspendLayout();
+            this.TabMDX.SuspendLayout();
+            this.TabHtml.SuspendLayout();
+            this.TabControl.Controls.Add(this.TabConfiguration);
+            this.TabControl.Controls.Add(this.TabMetadata);
+            this.TabControl.Controls.Add(this.TabReport);
+            this.TabControl.Controls.Add(this.TabMDX);
+            this.TabControl.Controls.Add(this.TabHtml);
             // 
-            // ees
+            // TabControl
             // 
-            this.ees.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.ees.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-            this.ees.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-            this.ees.Location = new System.Drawing.Point(154, 88);
-            this.ees.Name = "advancedTabControl1";
-            this.ees.SelectedTabPage = this.eex;
-            this.ees.ShowTabHeader = FormsFramework.TabHeaderShow.TabsDefault;
-            this.ees.Size = new System.Drawing.Size(489, 354);
-            this.ees.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
-            this.eet,
-            this.eeu,
-            this.eev,
-            this.eew,
-            this.eex});
-            this.ees.Text = "TestMDX";
-            this.ees.Visible = true;
+            this.TabControl.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.TabControl.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.TabControl.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.TabControl.Location = new System.Drawing.Point(154, 88);
+            this.TabControl.Name = "advancedTabControl1";
+            this.TabControl.SelectedTabPage = this.TabHtml;
+            this.TabControl.ShowTabHeader = FormsFramework.TabHeaderShow.TabsDefault;
+            this.TabControl.Size = new System.Drawing.Size(489, 354);
+            this.TabControl.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
+            this.TabConfiguration,
+            this.TabMetadata,
+            this.TabReport,
+            this.TabMDX,
+            this.TabHtml});
+            this.TabControl.Text = "TestMDX";
+            this.TabControl.Visible = true;
             // 
-            // eet
+            // TabConfiguration
             // 
-            this.eet.Controls.Add(this.eey);
-            this.eet.Controls.Add(advancedPanel1);
-            this.eet.Name = "xtraTabPage1";
-            this.eet.Size = new System.Drawing.Size(485, 328);
-            this.eet.ResourceID = "Common_TestMDXPage1_Text";
+            this.TabConfiguration.Controls.Add(this.XmlEditor);
+            this.TabConfiguration.Controls.Add(advancedPanel1);
+            this.TabConfiguration.Name = "xtraTabPage1";
+            this.TabConfiguration.Size = new System.Drawing.Size(485, 328);
+            this.TabConfiguration.ResourceID = "Common_TestMDXPage1_Text";
             // 
             // advancedButton1
             // 
@@ -323,7 +323,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             advancedButton1.Text = "Apply";
             advancedButton1.Click += delegate
             {
-                SettingsLoad(eey.Text);
+                SettingsLoad(XmlEditor.Text);
             };
             // 
             // advancedPanel1
@@ -332,80 +332,80 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             advancedPanel1.Size = new Size(485, 25);
             advancedPanel1.Controls.Add(advancedButton1);
             // 
-            // eey
+            // XmlEditor
             // 
-            this.eey.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.eey.Location = new System.Drawing.Point(0, 0);
-            this.eey.Name = "_memoModified";
-            this.eey.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
-            this.eey.Size = new System.Drawing.Size(485, 328);
+            this.XmlEditor.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.XmlEditor.Location = new System.Drawing.Point(0, 0);
+            this.XmlEditor.Name = "_memoModified";
+            this.XmlEditor.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+            this.XmlEditor.Size = new System.Drawing.Size(485, 328);
             // 
-            // eeu
+            // TabMetadata
             // 
-            this.eeu.Controls.Add(this.eez);
-            this.eeu.Name = "xtraTabPage2";
-            this.eeu.Size = new System.Drawing.Size(485, 328);
-            this.eeu.ResourceID = "Common_TestMDXPage2_Text";
+            this.TabMetadata.Controls.Add(this.XmlEditorMetadataMDX);
+            this.TabMetadata.Name = "xtraTabPage2";
+            this.TabMetadata.Size = new System.Drawing.Size(485, 328);
+            this.TabMetadata.ResourceID = "Common_TestMDXPage2_Text";
             // 
-            // eez
+            // XmlEditorMetadataMDX
             // 
-            this.eez.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.eez.Location = new System.Drawing.Point(0, 0);
-            this.eez.Name = "_memoSaved";
-            this.eez.ReadOnly = true;
-            this.eez.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
-            this.eez.Size = new System.Drawing.Size(485, 328);
+            this.XmlEditorMetadataMDX.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.XmlEditorMetadataMDX.Location = new System.Drawing.Point(0, 0);
+            this.XmlEditorMetadataMDX.Name = "_memoSaved";
+            this.XmlEditorMetadataMDX.ReadOnly = true;
+            this.XmlEditorMetadataMDX.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+            this.XmlEditorMetadataMDX.Size = new System.Drawing.Size(485, 328);
             // 
-            // eev
+            // TabReport
             // 
-            this.eev.Controls.Add(this.efa);
-            this.eev.Name = "xtraTabPage3";
-            this.eev.Size = new System.Drawing.Size(485, 328);
-            this.eev.ResourceID = "Common_TestMDXPage3_Text";
+            this.TabReport.Controls.Add(this.XmlEditorFilter);
+            this.TabReport.Name = "xtraTabPage3";
+            this.TabReport.Size = new System.Drawing.Size(485, 328);
+            this.TabReport.ResourceID = "Common_TestMDXPage3_Text";
             // 
-            // efa
+            // XmlEditorFilter
             // 
-            this.efa.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.efa.Location = new System.Drawing.Point(0, 0);
-            this.efa.Name = "_memoExecuted";
-            this.efa.ReadOnly = true;
-            this.efa.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
-            this.efa.Size = new System.Drawing.Size(485, 328);
+            this.XmlEditorFilter.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.XmlEditorFilter.Location = new System.Drawing.Point(0, 0);
+            this.XmlEditorFilter.Name = "_memoExecuted";
+            this.XmlEditorFilter.ReadOnly = true;
+            this.XmlEditorFilter.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+            this.XmlEditorFilter.Size = new System.Drawing.Size(485, 328);
             // 
-            // eew
+            // TabMDX
             // 
-            this.eew.Controls.Add(this.efb);
-            this.eew.Name = "xtraTabPage4";
-            this.eew.Size = new System.Drawing.Size(485, 328);
-            this.eew.ResourceID = "Common_TestMDXPage4_Text";
+            this.TabMDX.Controls.Add(this.MdxEditor);
+            this.TabMDX.Name = "xtraTabPage4";
+            this.TabMDX.Size = new System.Drawing.Size(485, 328);
+            this.TabMDX.ResourceID = "Common_TestMDXPage4_Text";
             // 
-            // efb
+            // MdxEditor
             // 
-            this.efb.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.efb.Location = new System.Drawing.Point(0, 0);
-            this.efb.Name = "_richMDX";
-            this.efb.ReadOnly = true;
-            this.efb.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.ForcedBoth;
-            this.efb.Size = new System.Drawing.Size(485, 328);
+            this.MdxEditor.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.MdxEditor.Location = new System.Drawing.Point(0, 0);
+            this.MdxEditor.Name = "_richMDX";
+            this.MdxEditor.ReadOnly = true;
+            this.MdxEditor.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.ForcedBoth;
+            this.MdxEditor.Size = new System.Drawing.Size(485, 328);
             // 
-            // eex
+            // TabHtml
             // 
-            this.eex.Controls.Add(this.efv);
-            this.eex.Name = "xtraTabPage5";
-            this.eex.Size = new System.Drawing.Size(485, 328);
-            this.eex.ResourceID = "DesignerPage_xtraTabPage5_Text";
+            this.TabHtml.Controls.Add(this.ovChart);
+            this.TabHtml.Name = "xtraTabPage5";
+            this.TabHtml.Size = new System.Drawing.Size(485, 328);
+            this.TabHtml.ResourceID = "DesignerPage_xtraTabPage5_Text";
             // 
             // DesignerPage
             // 
-            this.Controls.Add(this.ees);
-            ((System.ComponentModel.ISupportInitialize)(this.ees)).EndInit();
-            this.ees.ResumeLayout(false);
-            this.eet.ResumeLayout(false);
+            this.Controls.Add(this.TabControl);
+            ((System.ComponentModel.ISupportInitialize)(this.TabControl)).EndInit();
+            this.TabControl.ResumeLayout(false);
+            this.TabConfiguration.ResumeLayout(false);
             advancedPanel1.ResumeLayout(false);
-            this.eeu.ResumeLayout(false);
-            this.eev.ResumeLayout(false);
-            this.eew.ResumeLayout(false);
-            this.eex.ResumeLayout(false);
+            this.TabMetadata.ResumeLayout(false);
+            this.TabReport.ResumeLayout(false);
+            this.TabMDX.ResumeLayout(false);
+            this.TabHtml.ResumeLayout(false);
         }
 
         #endregion

@@ -92,18 +92,18 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
           // parsing.
           par.Stream.Position = 0L;
           Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.3", "Calling XMLAResultParser.DataGridGet");
-          // A single measure is kept only when it is the only measure and egs finds no [Measures]
-          // hierarchy on columns or rows. In every other case egf is null.
-          this.egf = this.efm.Items.Count == 1 && this.egs(this.efq.Columns, "[Measures]") == null && this.egs(this.efq.Rows, "[Measures]") == null ? this.efm.Items[0] as OlapMeasureObjectBase : null;
+          // A single measure is kept only when it is the only measure and ItemControlGetByMemberName finds no [Measures]
+          // hierarchy on columns or rows. In every other case MeasureToModify is null.
+          this.MeasureToModify = this.grcRows.Items.Count == 1 && this.ItemControlGetByMemberName(this.rcData.Columns, "[Measures]") == null && this.ItemControlGetByMemberName(this.rcData.Rows, "[Measures]") == null ? this.grcRows.Items[0] as OlapMeasureObjectBase : null;
           Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.4", "Calling XMLAResultParser.DataGridGet");
           Hashtable metadataPropertiesToShow = this.eke();
           Hashtable visibleCaptions = NRPGenerator.VisiblePropertiesCaptionsGet(metadataPropertiesToShow, this.Properties);
           // True only when the columns axis is empty, the rows axis is not, and at least one
           // measure is chosen.
-          this.egh = this.efq.Columns.Items.Count == 0 && this.efq.Rows.Items.Count > 0 && this.efm.Items.Count > 0;
+          this.ReverseDataValue = this.rcData.Columns.Items.Count == 0 && this.rcData.Rows.Items.Count > 0 && this.grcRows.Items.Count > 0;
           // A null index array is passed as an empty one, so parsing also works when
           // ConfigurationPrepare has not filled these fields.
-          dataTarget = XMLAResultParser.DataGridGet(new XmlTextReader(par.Stream), ref this.efd, this.eff ?? new int[0], this.efg ?? new int[0], this.efh ?? new int[0], this.ege ?? new int[0], this.efi ?? new int[0], this.efj ?? new int[0], this.efq.Columns.Items.Count > 0, this.efq.Rows.Items.Count > 0, this.ekh(), this.ekg(), this.Measures.Measures, metadataPropertiesToShow, visibleCaptions, this.egh);
+          dataTarget = XMLAResultParser.DataGridGet(new XmlTextReader(par.Stream), ref this.DataGridResult, this.ColumnsLevelsMin ?? new int[0], this.ColumnsLevelsMax ?? new int[0], this.RowsLevelsMin ?? new int[0], this.RowsLevelsMax ?? new int[0], this.ColumnsLevelsTop ?? new int[0], this.RowsLevelsTop ?? new int[0], this.rcData.Columns.Items.Count > 0, this.rcData.Rows.Items.Count > 0, this.ekh(), this.ekg(), this.Measures.Measures, metadataPropertiesToShow, visibleCaptions, this.ReverseDataValue);
           Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.5", "XMLAResultParser.DataGridGet successfully parsed result");
         }
         catch (ExceptionOlapMDXBase mdxException)
@@ -239,21 +239,21 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     protected override void ConfigurationPrepare()
     {
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.1", "get time");
-      ICollection controlsRows = this.efq.Rows.ItemControls;
-      ICollection controlsColumns = this.efq.Columns.ItemControls;
-      ICollection controlsMeasures = this.efm.ItemControls;
+      ICollection controlsRows = this.rcData.Rows.ItemControls;
+      ICollection controlsColumns = this.rcData.Columns.ItemControls;
+      ICollection controlsMeasures = this.grcRows.ItemControls;
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.2", "get time");
       // ehq fills the row and column index arrays that ekd later passes to DataGridGet.
-      this.ehq(controlsRows, out this.efh, out this.ege, out this.efj);
+      this.ehq(controlsRows, out this.RowsLevelsMin, out this.RowsLevelsMax, out this.RowsLevelsTop);
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.3", "get time");
-      this.ehq(controlsColumns, out this.eff, out this.efg, out this.efi);
+      this.ehq(controlsColumns, out this.ColumnsLevelsMin, out this.ColumnsLevelsMax, out this.ColumnsLevelsTop);
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.4", "get time");
       System.Collections.ArrayList conditionalFormattingMeasuresToFormat = new System.Collections.ArrayList();
       // Highlight rules count only when measures are shown on at least one axis. A rule's measure
       // is collected when the rule also refers to a different measure on the page.
       if (controlsMeasures.Count > 0 && (controlsRows.Count > 0 || controlsColumns.Count > 0))
       {
-        foreach (HighlightRuleClass highlightRuleClass in this.efv.Panel.HighlightRules)
+        foreach (HighlightRuleClass highlightRuleClass in this.ovChart.Panel.HighlightRules)
         {
           if (!conditionalFormattingMeasuresToFormat.Contains(highlightRuleClass.MeasureID))
           {
@@ -284,7 +284,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       }
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.6", "get time");
       // Hiding empty rows or columns is requested only when at least one measure is chosen.
-      this.Configuration.ConfigurationGet(controlsRows, controlsColumns, this.efl.ItemControls, controlsMeasures, this.Actions["EmptyColumnsHide"].Selected && controlsMeasures.Count > 0, this.Actions["EmptyRowsHide"].Selected && controlsMeasures.Count > 0, this.Actions["VisualTotals"].Selected, conditionalFormattingMeasuresToFormat, this.efs.Rows.ItemControls, this.efs.RowsJoinType, this.efs.Columns.ItemControls, this.efs.ColumnsJoinType, this.efu.Rows.ItemControls, this.efu.Columns.ItemControls);
+      this.Configuration.ConfigurationGet(controlsRows, controlsColumns, this.grcColumns.ItemControls, controlsMeasures, this.Actions["EmptyColumnsHide"].Selected && controlsMeasures.Count > 0, this.Actions["EmptyRowsHide"].Selected && controlsMeasures.Count > 0, this.Actions["VisualTotals"].Selected, conditionalFormattingMeasuresToFormat, this.flAnalisys.Rows.ItemControls, this.flAnalisys.RowsJoinType, this.flAnalisys.Columns.ItemControls, this.flAnalisys.ColumnsJoinType, this.srSorting.Rows.ItemControls, this.srSorting.Columns.ItemControls);
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.7", "get time");
     }
 
@@ -321,9 +321,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         stringBuilder.Append(" =========--\n");
         stringBuilder.Append(dictionaryEntry.Value);
       }
-      // Children-count queries are listed only when ejy() holds. Parent and highlight queries are
+      // Children-count queries are listed only when IsChildrenCount() holds. Parent and highlight queries are
       // always listed.
-      if (this.ejy())
+      if (this.IsChildrenCount())
       {
         foreach (DictionaryEntry dictionaryEntry in (IEnumerable) mdxBuilder.MDXForChildrenCounts)
         {
@@ -418,17 +418,17 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       if ((this.MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation)
       {
         this.Actions.Visible("Formatting", false);
-        this.efe = true;
-        this.efv.CanFormatting = false;
-        this.efv.CanCollapseExpand = false;
-        this.efv.Panel.IsHighlightViewMode = true;
-        this.efq.CanFormatting = false;
-        this.efm.MeasuresFormattingCanChange = false;
+        this.HighlightRulesReadOnly = true;
+        this.ovChart.CanFormatting = false;
+        this.ovChart.CanCollapseExpand = false;
+        this.ovChart.Panel.IsHighlightViewMode = true;
+        this.rcData.CanFormatting = false;
+        this.grcRows.MeasuresFormattingCanChange = false;
         this.Actions.Visible("EmptyColumnsHide", false);
         this.Actions.Visible("EmptyRowsHide", false);
         this.Actions.Visible("VisualTotals", false);
-        this.efv.CanNavigate = false;
-        this.efv.Panel.CanMemberSelector = false;
+        this.ovChart.CanNavigate = false;
+        this.ovChart.Panel.CanMemberSelector = false;
         this.Actions.Visible("Items", false);
         this.Actions.Visible("ChartProperties", false);
       }
@@ -441,24 +441,24 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         this.Actions.Visible("RowColumnsSwap", false);
         this.Actions.Visible("Sorting", false);
         this.Actions.Visible("Filter", false);
-        this.efv.Panel.CanDragAndDrop = false;
-        this.efv.CanDrillBy = false;
-        this.efv.Panel.CanSortFilter = false;
+        this.ovChart.Panel.CanDragAndDrop = false;
+        this.ovChart.CanDrillBy = false;
+        this.ovChart.Panel.CanSortFilter = false;
       }
       if (!this.MideLia.CalculationsAllowed)
-        this.efv.CanCalculations = false;
+        this.ovChart.CanCalculations = false;
       if (!this.MideLia.DrillthroughAllowed)
-        this.efv.CanDrillthrough = false;
+        this.ovChart.CanDrillthrough = false;
       if (!this.MideLia.OlapActionsAllowed)
-        this.efv.CanOlapActions = false;
+        this.ovChart.CanOlapActions = false;
       if (!this.MideLia.WriteBackAllowed)
       {
         this.Actions.Visible("WriteMode", false);
         this.Actions.Visible("WriteModeAutoUpdate", false);
-        this.eei.Visibility = this.eeh.Visibility = BarItemVisibility.Never;
-        this.efv.Panel.CanWriteBack = false;
+        this.MnuToolbarWriteModeAutoUpdate.Visibility = this.MnuToolbarWriteMode.Visibility = BarItemVisibility.Never;
+        this.ovChart.Panel.CanWriteBack = false;
       }
-      this.efv.CanExport = this.MideLia.ExportsAllowed;
+      this.ovChart.CanExport = this.MideLia.ExportsAllowed;
       if (!this.MideLia.ExportsAllowed.WordAllowed)
         this.Actions.Visible("ExportToRTF", false);
       if (!this.MideLia.ExportsAllowed.Excel2000Allowed)
@@ -475,7 +475,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       {
         this.Actions.Visible("Print", false);
         this.Actions.Visible("ChartPrint", false);
-        this.efv.CanPrint = false;
+        this.ovChart.CanPrint = false;
       }
       // ChartProperties can also be hidden by the navigation check above. Charts need both the
       // custom setting and the permission.
@@ -483,20 +483,20 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       {
         this.Actions.Visible("ChartProperties", false);
         this.Actions.Visible("ViewMode", false);
-        this.eep.Visibility = this.eek.Visibility = BarItemVisibility.Never;
+        this.MnuViewMode.Visibility = this.MnuViewModifyRibbon.Visibility = BarItemVisibility.Never;
       }
       // Runs after all visibility changes, so the designers start hidden.
       if (this.MideLia.HideDesigners)
         ((IActionListener) this).ActionPerform(ACTION_VIEV_ALL_HIDE, null);
-      this.efv.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.ego);
+      this.ovChart.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.ego);
     }
 
     protected override void Dispose(bool aDisposing)
     {
-      // egg is disposed only if it exists and is not already disposed.
+      // RibbonControl1 is disposed only if it exists and is not already disposed.
       base.Dispose(aDisposing);
-      if (this.egg != null && !this.egg.IsDisposed)
-        this.egg.Dispose();
+      if (this.RibbonControl1 != null && !this.RibbonControl1.IsDisposed)
+        this.RibbonControl1.Dispose();
     }
 
     protected override OlapDragableContainer[] DragableContainersGet(bool aIsMeasure)
@@ -504,9 +504,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       // Slots are always rows, columns, then measures or the other container, depending on
       // aIsMeasure.
       OlapDragableContainer[] olapDragableContainerArray = new OlapDragableContainer[3];
-      olapDragableContainerArray[0] = this.efq.Rows;
-      olapDragableContainerArray[1] = this.efq.Columns;
-      olapDragableContainerArray[2] = aIsMeasure ? this.efm : this.efl;
+      olapDragableContainerArray[0] = this.rcData.Rows;
+      olapDragableContainerArray[1] = this.rcData.Columns;
+      olapDragableContainerArray[2] = aIsMeasure ? this.grcRows : this.grcColumns;
       return olapDragableContainerArray;
     }
   }

@@ -54,10 +54,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				OlapLevelObjectBase aItem = (OlapLevelObjectBase)((Pair)aState).Second;
 				bool existsAxisO = false, existsAxisP = false, existsAxisMeasures = false, existsAxisPage = false;
 
-					aContext = DrillByContextPrepare(efl, aItem);
+					aContext = DrillByContextPrepare(grcColumns, aItem);
 
-					SelectionStyleProcess(aItem, aToolTip.ItemTreeTop, efq.Columns, ref existsAxisO, ref existsAxisMeasures);
-					SelectionStyleProcess(aItem, aToolTip.ItemTreeLeft, efq.Rows, ref existsAxisP, ref existsAxisPage);
+					SelectionStyleProcess(aItem, aToolTip.ItemTreeTop, rcData.Columns, ref existsAxisO, ref existsAxisMeasures);
+					SelectionStyleProcess(aItem, aToolTip.ItemTreeLeft, rcData.Rows, ref existsAxisP, ref existsAxisPage);
 
 					RowsColumnsDragableControl ei = RowsColumnsDragableControlCreate(aItem);
 
@@ -74,15 +74,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					// When the left tree reports existsAxisPage, the item goes to columns instead
 					// of rows.
 					if (!existsAxisPage)
-						efq.Rows.DragableControlAdd(ei, false);
+						rcData.Rows.DragableControlAdd(ei, false);
 					else
-						efq.Columns.DragableControlAdd(ei, false);
+						rcData.Columns.DragableControlAdd(ei, false);
 
 					if (!existsAxisMeasures && !existsAxisPage)
-						foreach (MeasuresDragableControl el in efm.ItemControls)
+						foreach (MeasuresDragableControl el in grcRows.ItemControls)
 						{
 							// The break means only the first measure control is added to columns.
-							efq.Columns.DragableControlAdd(MeasuresDragableControlCreate(el), false);
+							rcData.Columns.DragableControlAdd(MeasuresDragableControlCreate(el), false);
 							break;
 						}
 			}
@@ -95,11 +95,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 				bool existsAxisP = false, existsAxisPage = false;
 
-				OlapDragableContainer parent = useO ? efq.Columns : efq.Rows;
-				OlapDragableContainer another = useO ? efq.Rows : efq.Columns;
+				OlapDragableContainer parent = useO ? rcData.Columns : rcData.Rows;
+				OlapDragableContainer another = useO ? rcData.Rows : rcData.Columns;
 
 
-				aContext = DrillByContextPrepare(efl, aItem);
+				aContext = DrillByContextPrepare(grcColumns, aItem);
 
 				SelectionStyleProcess(aItem, aDataTree, parent, ref existsAxisP, ref existsAxisPage);
 
@@ -122,14 +122,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							    break;
 						    }
 				}
-				// Drilling a measure keeps only that measure in efm and strips measures from the
+				// Drilling a measure keeps only that measure in grcRows and strips measures from the
 				// target axis. existsAxisPage is reset so the other axis gets a measure again
 				// below.
 				if (aDataTree.NameHierchy == "[Measures]")
 				{
-					foreach (OlapDragableControl eg in efm.ItemControls)
+					foreach (OlapDragableControl eg in grcRows.ItemControls)
 						if (eg.Item.ID != aDataTree.Name)
-							efm.DragableControlRemove(eg, false);
+							grcRows.DragableControlRemove(eg, false);
 
 					foreach (OlapDragableControl ef in parent.ItemControls)
 						if (ef.Item is OlapMeasureObjectBase)
@@ -142,7 +142,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				parent.DragableControlInsert(ei, 0, false);
 
 				// Measures are placed only when the other axis is empty. They are moved from this
-				// axis if it holds them, otherwise the first efm measure is copied.
+				// axis if it holds them, otherwise the first grcRows measure is copied.
 				if (another.ItemControls.Count == 0)
 				{
 					if (existsAxisPage)
@@ -154,7 +154,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							}
 
 					if (!existsAxisPage)
-						foreach (MeasuresDragableControl ec in efm.ItemControls)
+						foreach (MeasuresDragableControl ec in grcRows.ItemControls)
 						{
 							another.DragableControlAdd(MeasuresDragableControlCreate(ec), false);
 							break;
@@ -307,18 +307,18 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		internal String DescriptionSelectedMeasureGet()
 		{
 			// Gives an empty string where OLAPFirstMeasureID_GET gives null for the same state.
-			if (egf == null)
+			if (MeasureToModify == null)
 				return string.Empty;
 
-			return egf.Caption;
+			return MeasureToModify.Caption;
 		}
 
 		internal String OLAPFirstMeasureID_GET()
         {
-			if (egf == null)
+			if (MeasureToModify == null)
 				return null;
 
-			return egf.ID;
+			return MeasureToModify.ID;
         }
 
 		/// <summary>
@@ -329,14 +329,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			// The same handler goes to both table and chart, and the remove method must detach
 			// from both.
-			efv.Panel.EventActionsRequired += aValue;
-			efv.Chart.EventActionsRequired += aValue;
+			ovChart.Panel.EventActionsRequired += aValue;
+			ovChart.Chart.EventActionsRequired += aValue;
 		}
 
 		protected override void EventActionsRequiredRemove(EventHandlerActionsRequired aValue)
 		{
-			efv.Panel.EventActionsRequired -= aValue;
-			efv.Chart.EventActionsRequired -= aValue;
+			ovChart.Panel.EventActionsRequired -= aValue;
+			ovChart.Chart.EventActionsRequired -= aValue;
 		}
 
 		/// <summary>
@@ -371,17 +371,17 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			DesignerPageOptions aOptions = (DesignerPageOptions)ReportPage.Options;
 
 			IsAutoUpdate = aOptions.AutoUpdate;
-			efv.Panel.Scale = aOptions.Scale;
+			ovChart.Panel.Scale = aOptions.Scale;
 
 			// Each assignment sets visibility and the action's selected state together. Every
 			// panel is hidden when CanChangeStructure is false.
-			Actions.Selected("Items", efk.Visible = CanChangeStructure && aOptions.ShowContext);
-			Actions.Selected("Parameters", efw.Visible = CanChangeStructure && aOptions.ShowMeasures);
+			Actions.Selected("Items", grcTop.Visible = CanChangeStructure && aOptions.ShowContext);
+			Actions.Selected("Parameters", grcDMCPanel.Visible = CanChangeStructure && aOptions.ShowMeasures);
 			Actions.Selected("ChartProperties", CanChangeStructure && aOptions.ShowChartProperties);
 
-			Actions.Selected("RowsColumns", efp.PageVisible = CanChangeStructure && aOptions.ShowRowsColumns);
-			Actions.Selected("Filter", efr.PageVisible = CanChangeStructure && aOptions.ShowFilters);
-			Actions.Selected("Sorting", eft.PageVisible = CanChangeStructure && aOptions.ShowSorting);
+			Actions.Selected("RowsColumns", grpData.PageVisible = CanChangeStructure && aOptions.ShowRowsColumns);
+			Actions.Selected("Filter", grpAnalisys.PageVisible = CanChangeStructure && aOptions.ShowFilters);
+			Actions.Selected("Sorting", grpSorting.PageVisible = CanChangeStructure && aOptions.ShowSorting);
 
 			// Applied once after all visibility flags are set.
 			PanelsVisibleApply();
@@ -399,7 +399,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			get
 			{
-				IList aItems = efm.Items;
+				IList aItems = grcRows.Items;
 
 				// Null when there are no measures. The first item must be an
 				// OlapMetadataObjectBase.
@@ -420,7 +420,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				// The value is persisted to the page options. Glyph index 0 marks auto update on,
 				// 1 off.
 				ReportPage.Options.AutoUpdate = value;
-				eea.Glyph = edy.Glyph = eel[value ? 0 : 1];
+				MnuDataAutoUpdate.Glyph = MnuToolbarAutoUpdate.Glyph = MenuImages[value ? 0 : 1];
 
 				EventOptionsChangedRaise();
 			}
@@ -433,7 +433,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			get
 			{
-				return efl.ItemControls.Count > 0;
+				return grcColumns.ItemControls.Count > 0;
 			}
 		}
 
@@ -448,10 +448,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			if (aSettings1 == null || aSettings2 == null)
 				return false;
 
-			// At most the first two matches of egi are removed from each string before comparing.
+			// At most the first two matches of ClearSizeAttributtesInOlapViewXml are removed from each string before comparing.
 			// Further matches stay and still count as differences.
-			return DesignerPage.egi.Replace(aSettings1, String.Empty, 2) ==
-				DesignerPage.egi.Replace(aSettings2, String.Empty, 2);
+			return DesignerPage.ClearSizeAttributtesInOlapViewXml.Replace(aSettings1, String.Empty, 2) ==
+				DesignerPage.ClearSizeAttributtesInOlapViewXml.Replace(aSettings2, String.Empty, 2);
 		}
 
 		protected override void TestMDXPrepare()

@@ -28,50 +28,50 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void InitializeComponent()
 		{
 			_pnlSelectionParametersProperties = new AdvancedPanel();
-			_gcSelection = new AdvancedGroupControl();
-			_odcItems = new OlapDragableContainer();
-			_scSelectionParameters = new DevExpress.XtraEditors.SplitterControl();
-			_gcParameters = new AdvancedGroupControl();
-			_odcParameters = new OlapDragableContainer();
-			_pnlHighlight = new FormsFramework.Windows.Forms.DMC.ActionPanel();
-			_scParametersProperties = new DevExpress.XtraEditors.SplitterControl();
-			_gcProperties = new AdvancedGroupControl();
-			_cpProperties = new OlapChartPropertiesUC();
-			_tcFunctions = new AdvancedTabControl();
-			_tpRowsColumns = new AdvancedTabPage();
-			_rcRowsColumns = new RowsColumns();
-			_tpFilter = new AdvancedTabPage();
-			_filter = new Filter();
-			_tpSorting = new AdvancedTabPage();
-			_sorting = new Sorting();
-			_ovGrid = new OlapVisualizer();
-			_scGrid = new DevExpress.XtraEditors.SplitterControl();
+			grcTop = new AdvancedGroupControl();
+			grcColumns = new OlapDragableContainer();
+			splTopSplitter = new DevExpress.XtraEditors.SplitterControl();
+			grcDMCPanel = new AdvancedGroupControl();
+			grcRows = new OlapDragableContainer();
+			actDMCPanel = new FormsFramework.Windows.Forms.DMC.ActionPanel();
+			splGridProperties = new DevExpress.XtraEditors.SplitterControl();
+			grcGridProperties = new AdvancedGroupControl();
+			OlapChartPropertiesUC1 = new OlapChartPropertiesUC();
+			tabSplitter = new AdvancedTabControl();
+			grpData = new AdvancedTabPage();
+			rcData = new RowsColumns();
+			grpAnalisys = new AdvancedTabPage();
+			flAnalisys = new Filter();
+			grpSorting = new AdvancedTabPage();
+			srSorting = new Sorting();
+			ovChart = new OlapVisualizer();
+			splBottomSplitter = new DevExpress.XtraEditors.SplitterControl();
 			_lblSelectionStatistics = new AdvancedLabel();
 			((System.ComponentModel.ISupportInitialize)(_pnlSelectionParametersProperties)).BeginInit();
 			_pnlSelectionParametersProperties.SuspendLayout();
-			((System.ComponentModel.ISupportInitialize)(_gcSelection)).BeginInit();
-			_gcSelection.SuspendLayout();
-			((System.ComponentModel.ISupportInitialize)(_odcItems)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(_gcParameters)).BeginInit();
-			_gcParameters.SuspendLayout();
-			((System.ComponentModel.ISupportInitialize)(_odcParameters)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(_pnlHighlight)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(_gcProperties)).BeginInit();
-			_gcProperties.SuspendLayout();
-			((System.ComponentModel.ISupportInitialize)(_tcFunctions)).BeginInit();
-			_tcFunctions.SuspendLayout();
-			_tpRowsColumns.SuspendLayout();
-			_tpFilter.SuspendLayout();
-			_tpSorting.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(grcTop)).BeginInit();
+			grcTop.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(grcColumns)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(grcDMCPanel)).BeginInit();
+			grcDMCPanel.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(grcRows)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(actDMCPanel)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(grcGridProperties)).BeginInit();
+			grcGridProperties.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(tabSplitter)).BeginInit();
+			tabSplitter.SuspendLayout();
+			grpData.SuspendLayout();
+			grpAnalisys.SuspendLayout();
+			grpSorting.SuspendLayout();
 			SuspendLayout();
 			// 
 			// _pnlSelectionParametersProperties
 			// 
-			_pnlSelectionParametersProperties.Controls.Add(_gcSelection);
-			_pnlSelectionParametersProperties.Controls.Add(_scSelectionParameters);
-			_pnlSelectionParametersProperties.Controls.Add(_gcParameters);
-			_pnlSelectionParametersProperties.Controls.Add(_scParametersProperties);
-			_pnlSelectionParametersProperties.Controls.Add(_gcProperties);
+			_pnlSelectionParametersProperties.Controls.Add(grcTop);
+			_pnlSelectionParametersProperties.Controls.Add(splTopSplitter);
+			_pnlSelectionParametersProperties.Controls.Add(grcDMCPanel);
+			_pnlSelectionParametersProperties.Controls.Add(splGridProperties);
+			_pnlSelectionParametersProperties.Controls.Add(grcGridProperties);
 			_pnlSelectionParametersProperties.Dock = System.Windows.Forms.DockStyle.Left;
 			_pnlSelectionParametersProperties.Location = new System.Drawing.Point(0, 90);
 			_pnlSelectionParametersProperties.Name = "_pnlSelectionParametersProperties";
@@ -80,31 +80,31 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			_pnlSelectionParametersProperties.Text = "advancedPanel1";
 			_pnlSelectionParametersProperties.SizeChanged += (e, args) => BalanceControlsInPanel_v_2();
 			// 
-			// _gcSelection
+			// grcTop
 			// 
-			_gcSelection.Controls.Add(_odcItems);
-			_gcSelection.Dock = DockStyle.Fill;
-			_gcSelection.Location = new System.Drawing.Point(0, 0);
-			_gcSelection.Name = "_gcSelection";
-			_gcSelection.ResourceID = "DesignerPage_gcSelection_Text";
-			_gcSelection.Size = new System.Drawing.Size(150, 278);
-			_gcSelection.TabIndex = 14;
+			grcTop.Controls.Add(grcColumns);
+			grcTop.Dock = DockStyle.Fill;
+			grcTop.Location = new System.Drawing.Point(0, 0);
+			grcTop.Name = "_gcSelection";
+			grcTop.ResourceID = "DesignerPage_gcSelection_Text";
+			grcTop.Size = new System.Drawing.Size(150, 278);
+			grcTop.TabIndex = 14;
 			// 
-			// _odcItems
+			// grcColumns
 			// 
-			_odcItems.AllowDrop = true;
-			_odcItems.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
-			_odcItems.Dock = DockStyle.Fill;
-			_odcItems.Horizontal = false;
-			_odcItems.Location = new System.Drawing.Point(3, 17);
-			_odcItems.Name = "_odcItems";
-			_odcItems.Size = new System.Drawing.Size(144, 258);
-			_odcItems.TabIndex = 2;
-			_odcItems.EventChangedConfiguration += OnEventChangedConfiguration;
-			_odcItems.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
-			_odcItems.EventDragableControlAction += OdcItems_EventDragableControlAction;
-			_odcItems.EventDragDropOver += odcItems_EventDragDropOver;
-			_odcItems.EventDragDrop += e => 
+			grcColumns.AllowDrop = true;
+			grcColumns.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+			grcColumns.Dock = DockStyle.Fill;
+			grcColumns.Horizontal = false;
+			grcColumns.Location = new System.Drawing.Point(3, 17);
+			grcColumns.Name = "_odcItems";
+			grcColumns.Size = new System.Drawing.Size(144, 258);
+			grcColumns.TabIndex = 2;
+			grcColumns.EventChangedConfiguration += OnEventChangedConfiguration;
+			grcColumns.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
+			grcColumns.EventDragableControlAction += OdcItems_EventDragableControlAction;
+			grcColumns.EventDragDropOver += odcItems_EventDragDropOver;
+			grcColumns.EventDragDrop += e => 
 				{
 					if (e.Control is DimensionsDragableControl || e.Control is SetDragableControl) return e.Control;
 					if (e.Control is RowsColumnsDragableControl)
@@ -121,66 +121,66 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (dim == null) return null;
 					return DimensionsDragableControlCreate(dim);
 				};
-			_odcItems.EventLockControls += LockControl;
-			_odcItems.EventObjectAdded += odcItems_EventObjectAdded;
-			_odcItems.EventObjectRemoved += odcItems_EventObjectRemoved;
+			grcColumns.EventLockControls += LockControl;
+			grcColumns.EventObjectAdded += odcItems_EventObjectAdded;
+			grcColumns.EventObjectRemoved += odcItems_EventObjectRemoved;
 			// 
-			// _scSelectionParameters
+			// splTopSplitter
 			// 
-			_scSelectionParameters.Dock = DockStyle.Bottom;
-			_scSelectionParameters.Location = new System.Drawing.Point(0, 278);
-			_scSelectionParameters.MinExtra = 65;
-			_scSelectionParameters.MinSize = 90;
-			_scSelectionParameters.Name = "_scSelectionParameters";
-			_scSelectionParameters.Size = new System.Drawing.Size(150, 4);
-			_scSelectionParameters.TabIndex = 13;
-			_scSelectionParameters.TabStop = false;
+			splTopSplitter.Dock = DockStyle.Bottom;
+			splTopSplitter.Location = new System.Drawing.Point(0, 278);
+			splTopSplitter.MinExtra = 65;
+			splTopSplitter.MinSize = 90;
+			splTopSplitter.Name = "_scSelectionParameters";
+			splTopSplitter.Size = new System.Drawing.Size(150, 4);
+			splTopSplitter.TabIndex = 13;
+			splTopSplitter.TabStop = false;
 			// 
-			// _gcParameters
+			// grcDMCPanel
 			// 
-			_gcParameters.Controls.Add(_odcParameters);
-			_gcParameters.Controls.Add(_pnlHighlight);
-			_gcParameters.Dock = DockStyle.Bottom;
-			_gcParameters.Location = new System.Drawing.Point(0, 282);
-			_gcParameters.Name = "_gcParameters";
-			_gcParameters.ResourceID = "DesignerPage_gcParameters_Text";
-			_gcParameters.Size = new System.Drawing.Size(150, 228);
-			_gcParameters.TabIndex = 12;
+			grcDMCPanel.Controls.Add(grcRows);
+			grcDMCPanel.Controls.Add(actDMCPanel);
+			grcDMCPanel.Dock = DockStyle.Bottom;
+			grcDMCPanel.Location = new System.Drawing.Point(0, 282);
+			grcDMCPanel.Name = "_gcParameters";
+			grcDMCPanel.ResourceID = "DesignerPage_gcParameters_Text";
+			grcDMCPanel.Size = new System.Drawing.Size(150, 228);
+			grcDMCPanel.TabIndex = 12;
 			// 
-			// _odcParameters
+			// grcRows
 			// 
-			_odcParameters.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
-			_odcParameters.Dock = DockStyle.Fill;
-			_odcParameters.Horizontal = false;
-			_odcParameters.Location = new System.Drawing.Point(3, 17);
-			_odcParameters.Name = "_odcParameters";
-			_odcParameters.Size = new System.Drawing.Size(144, 164);
-			_odcParameters.TabIndex = 6;
-			_odcParameters.Text = "olapDragableContainer2";
-			_odcParameters.EventChangedConfiguration += OnEventChangedConfiguration;
-			_odcParameters.EventObjectRemoved += (e, args) =>
+			grcRows.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+			grcRows.Dock = DockStyle.Fill;
+			grcRows.Horizontal = false;
+			grcRows.Location = new System.Drawing.Point(3, 17);
+			grcRows.Name = "_odcParameters";
+			grcRows.Size = new System.Drawing.Size(144, 164);
+			grcRows.TabIndex = 6;
+			grcRows.Text = "olapDragableContainer2";
+			grcRows.EventChangedConfiguration += OnEventChangedConfiguration;
+			grcRows.EventObjectRemoved += (e, args) =>
 				{
-					if (_DragableControlIsInContainer(args, _rcRowsColumns.Rows) || _DragableControlIsInContainer(args, _rcRowsColumns.Columns))
+					if (_DragableControlIsInContainer(args, rcData.Rows) || _DragableControlIsInContainer(args, rcData.Columns))
 					{ UpdateBehavior = UpdateBehavior.ubSuppress; return; }
 					_Refresh(RefreshFlag.rfMeasures);
 				};
-			_odcParameters.EventDragDropOver += (Control e, OlapDragDropObject args) =>
+			grcRows.EventDragDropOver += (Control e, OlapDragDropObject args) =>
 				{
 					if (args.MetadataObject == null || !(args.MetadataObject is DesignerMeasureObject)) return false;
-					foreach (MeasuresDragableControl i in _odcParameters.ItemControls)
+					foreach (MeasuresDragableControl i in grcRows.ItemControls)
 						if (i.Item.ID == args.MetadataObject.ID)
-							if (args.Control == null || !ReferenceEquals(args.Control.ParentContainer, _odcParameters)) return false;
+							if (args.Control == null || !ReferenceEquals(args.Control.ParentContainer, grcRows)) return false;
 					return true;
 				};
-			_odcParameters.EventDragDrop += e => MeasuresDragableControlCreate(e.MetadataObject);
+			grcRows.EventDragDrop += e => MeasuresDragableControlCreate(e.MetadataObject);
 
-			_odcParameters.EventLockControls += LockControl;
-			_odcParameters.EventObjectAdded += (e, args) =>
+			grcRows.EventLockControls += LockControl;
+			grcRows.EventObjectAdded += (e, args) =>
 				{
 					var container = _MeasuresContainerGet();
-					if (_odcParameters.ItemControls.Count == 1)
+					if (grcRows.ItemControls.Count == 1)
 					{
-						if (_rcRowsColumns.Columns.ItemControls.Count == 0 ^ _rcRowsColumns.Rows.ItemControls.Count == 0)
+						if (rcData.Columns.ItemControls.Count == 0 ^ rcData.Rows.ItemControls.Count == 0)
 						{
 							container.DragableControlAdd(_MeasuresDragableControlClone(args), false);
 							_UpdateMeasurePositions(args, container.Name == "_odcColumns");
@@ -189,66 +189,66 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					else
 					{
 						bool onColumns = container.Name == "_odcColumns";
-						int index = _DragableControlGetItemIndex(_rcRowsColumns.Rows);
+						int index = _DragableControlGetItemIndex(rcData.Rows);
 						if (index != -1)
 						{
-							_DragableControlInsertToContainer(_MeasuresDragableControlClone(args), _rcRowsColumns.Rows, index + _DragableControlGetItemPosOffsetX(args), false);
+							_DragableControlInsertToContainer(_MeasuresDragableControlClone(args), rcData.Rows, index + _DragableControlGetItemPosOffsetX(args), false);
 							onColumns = false;
 						}
 						else
 						{
-							index = _DragableControlGetItemIndex(_rcRowsColumns.Columns);
+							index = _DragableControlGetItemIndex(rcData.Columns);
 							if (index != -1)
 							{
-								_DragableControlInsertToContainer(_MeasuresDragableControlClone(args), _rcRowsColumns.Columns, index + _DragableControlGetItemPosOffsetX(args), false);
+								_DragableControlInsertToContainer(_MeasuresDragableControlClone(args), rcData.Columns, index + _DragableControlGetItemPosOffsetX(args), false);
 								onColumns = true;
 							}
-							else foreach (MeasuresDragableControl i in _odcParameters.ItemControls)
+							else foreach (MeasuresDragableControl i in grcRows.ItemControls)
 									container.DragableControlAdd(_MeasuresDragableControlClone(i), false);
 						}
 						_UpdateMeasurePositions(args, onColumns);
 					}
 					_Refresh(RefreshFlag.rfMeasures, args.Item);
 				};
-			_odcParameters.EventObjectIndexChanged += (e, args) =>
+			grcRows.EventObjectIndexChanged += (e, args) =>
 			{
 				int index;
-				index = _DragableControlGetItemIndex(_rcRowsColumns.Rows);
+				index = _DragableControlGetItemIndex(rcData.Rows);
 				if (index != -1)
 				{
-					foreach (OlapDragableControl i in _rcRowsColumns.Rows.ItemControls)
+					foreach (OlapDragableControl i in rcData.Rows.ItemControls)
 						if (i.Item.ID == args.Item.ID)
 						{
-							_rcRowsColumns.Rows.DragableControlRemove(i, false);
-							_DragableControlInsertToContainer(i, _rcRowsColumns.Rows, index + _DragableControlGetItemPosOffsetX(args), false);
+							rcData.Rows.DragableControlRemove(i, false);
+							_DragableControlInsertToContainer(i, rcData.Rows, index + _DragableControlGetItemPosOffsetX(args), false);
 						}
 				}
 				else
 				{
-					index = _DragableControlGetItemIndex(_rcRowsColumns.Columns);
+					index = _DragableControlGetItemIndex(rcData.Columns);
 					if (index != -1)
-						foreach (OlapDragableControl i in _rcRowsColumns.Columns.ItemControls)
+						foreach (OlapDragableControl i in rcData.Columns.ItemControls)
 							if (i.Item.ID == args.Item.ID)
 							{
-								_rcRowsColumns.Columns.DragableControlRemove(i, false);
-								_DragableControlInsertToContainer(i, _rcRowsColumns.Columns, index + _DragableControlGetItemPosOffsetX(args), false);
+								rcData.Columns.DragableControlRemove(i, false);
+								_DragableControlInsertToContainer(i, rcData.Columns, index + _DragableControlGetItemPosOffsetX(args), false);
 							}
 				}
-				if (_ovGrid.Chart.Settings.ChartWisdom) _Refresh(RefreshFlag.rfMeasures); else _GridUpdate();
+				if (ovChart.Chart.Settings.ChartWisdom) _Refresh(RefreshFlag.rfMeasures); else _GridUpdate();
 			};
-			_odcParameters.EventMembersFormattingChange += _DimensionFormattingChange;
-			_odcParameters.EventMeasurePropertiesChanged += new EventHandlerMeasurePropertiesChanged(_MeasurePropertiesChanged);
+			grcRows.EventMembersFormattingChange += _DimensionFormattingChange;
+			grcRows.EventMeasurePropertiesChanged += new EventHandlerMeasurePropertiesChanged(_MeasurePropertiesChanged);
 			// 
-			// _pnlHighlight
+			// actDMCPanel
 			// 
-			_pnlHighlight.Align = HorizontalAlignment.Center;
-			_pnlHighlight.ConfigurationFile = "Windows.Forms.ReportDesigner.Config.DesignerPage.xml";
-			_pnlHighlight.Dock = DockStyle.Bottom;
-			_pnlHighlight.Location = new System.Drawing.Point(3, 181);
-			_pnlHighlight.Name = "_pnlHighlight";
-			_pnlHighlight.Size = new System.Drawing.Size(144, 44);
-			_pnlHighlight.TabIndex = 5;
-			_pnlHighlight.EventButtonClick += e => 
+			actDMCPanel.Align = HorizontalAlignment.Center;
+			actDMCPanel.ConfigurationFile = "Windows.Forms.ReportDesigner.Config.DesignerPage.xml";
+			actDMCPanel.Dock = DockStyle.Bottom;
+			actDMCPanel.Location = new System.Drawing.Point(3, 181);
+			actDMCPanel.Name = "_pnlHighlight";
+			actDMCPanel.Size = new System.Drawing.Size(144, 44);
+			actDMCPanel.TabIndex = 5;
+			actDMCPanel.EventButtonClick += e => 
 				{
 					switch (e.CommandName)
 					{
@@ -257,160 +257,160 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					return null;
 				};
 			// 
-			// _scParametersProperties
+			// splGridProperties
 			// 
-			_scParametersProperties.Dock = DockStyle.Bottom;
-			_scParametersProperties.Enabled = false;
-			_scParametersProperties.Location = new System.Drawing.Point(0, 278);
-			_scParametersProperties.MinSize = 237;
-			_scParametersProperties.Name = "_scParametersProperties";
-			_scParametersProperties.Size = new System.Drawing.Size(150, 4);
-			_scParametersProperties.TabIndex = 13;
-			_scParametersProperties.TabStop = false;
+			splGridProperties.Dock = DockStyle.Bottom;
+			splGridProperties.Enabled = false;
+			splGridProperties.Location = new System.Drawing.Point(0, 278);
+			splGridProperties.MinSize = 237;
+			splGridProperties.Name = "_scParametersProperties";
+			splGridProperties.Size = new System.Drawing.Size(150, 4);
+			splGridProperties.TabIndex = 13;
+			splGridProperties.TabStop = false;
 			// 
-			// _gcProperties
+			// grcGridProperties
 			// 
-			_gcProperties.Controls.Add(_cpProperties);
-			_gcProperties.Dock = DockStyle.Bottom;
-			_gcProperties.Location = new System.Drawing.Point(0, 282);
-			_gcProperties.Name = "_gcProperties";
-			_gcProperties.ResourceID = "DesignerPage_gcProperties_Text";
-			_gcProperties.Size = new System.Drawing.Size(150, 237);
-			_gcProperties.TabIndex = 12;
+			grcGridProperties.Controls.Add(OlapChartPropertiesUC1);
+			grcGridProperties.Dock = DockStyle.Bottom;
+			grcGridProperties.Location = new System.Drawing.Point(0, 282);
+			grcGridProperties.Name = "_gcProperties";
+			grcGridProperties.ResourceID = "DesignerPage_gcProperties_Text";
+			grcGridProperties.Size = new System.Drawing.Size(150, 237);
+			grcGridProperties.TabIndex = 12;
 			// 
-			// _cpProperties
+			// OlapChartPropertiesUC1
 			// 
-			_cpProperties.Dock = DockStyle.Fill;
-			_cpProperties.Location = new System.Drawing.Point(3, 17);
-			_cpProperties.Name = "_cpProperties";
-			_cpProperties.Size = new System.Drawing.Size(144, 217);
-			_cpProperties.TabIndex = 6;
-			_cpProperties.EventMeasuresListRequired += new EventHandlerMeasuresListRequired(toolStripDropDownButtonProperties_MeasusListRequired);
-			_cpProperties.EventPropertiesChanging += new EventHandlerPropertiesChanging(_cpProperties_EventPropertiesChanging);
-			_cpProperties.EventPropertiesChanged += new EventHandler<EventArgsOlapChartPropertiesChanged>(_cpProperties_EventPropertiesChanged);
+			OlapChartPropertiesUC1.Dock = DockStyle.Fill;
+			OlapChartPropertiesUC1.Location = new System.Drawing.Point(3, 17);
+			OlapChartPropertiesUC1.Name = "_cpProperties";
+			OlapChartPropertiesUC1.Size = new System.Drawing.Size(144, 217);
+			OlapChartPropertiesUC1.TabIndex = 6;
+			OlapChartPropertiesUC1.EventMeasuresListRequired += new EventHandlerMeasuresListRequired(toolStripDropDownButtonProperties_MeasusListRequired);
+			OlapChartPropertiesUC1.EventPropertiesChanging += new EventHandlerPropertiesChanging(_cpProperties_EventPropertiesChanging);
+			OlapChartPropertiesUC1.EventPropertiesChanged += new EventHandler<EventArgsOlapChartPropertiesChanged>(_cpProperties_EventPropertiesChanged);
 			// 
-			// _tcFunctions
+			// tabSplitter
 			// 
-			_tcFunctions.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-			_tcFunctions.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-			_tcFunctions.Controls.Add(_tpRowsColumns);
-			_tcFunctions.Controls.Add(_tpFilter);
-			_tcFunctions.Controls.Add(_tpSorting);
-			_tcFunctions.Dock = DockStyle.Top;
-			_tcFunctions.HeaderLocation = TabHeaderLocation.Right;
-			_tcFunctions.Location = new System.Drawing.Point(0, 0);
-			_tcFunctions.Name = "_tcFunctions";
-			_tcFunctions.SelectedTabPage = _tpRowsColumns;
-			_tcFunctions.ShowTabHeader = FormsFramework.TabHeaderShow.OnMouseHover;
-			_tcFunctions.Size = new System.Drawing.Size(600, 97);
-			_tcFunctions.TabIndex = 6;
-			_tcFunctions.TabPages.AddRange(new AdvancedTabPage[] { _tpRowsColumns, _tpFilter, _tpSorting });
-			_tcFunctions.Text = "advancedTabControl2";
-			_tcFunctions.CloseButtonClick += (e, args) =>
+			tabSplitter.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+			tabSplitter.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+			tabSplitter.Controls.Add(grpData);
+			tabSplitter.Controls.Add(grpAnalisys);
+			tabSplitter.Controls.Add(grpSorting);
+			tabSplitter.Dock = DockStyle.Top;
+			tabSplitter.HeaderLocation = TabHeaderLocation.Right;
+			tabSplitter.Location = new System.Drawing.Point(0, 0);
+			tabSplitter.Name = "_tcFunctions";
+			tabSplitter.SelectedTabPage = grpData;
+			tabSplitter.ShowTabHeader = FormsFramework.TabHeaderShow.OnMouseHover;
+			tabSplitter.Size = new System.Drawing.Size(600, 97);
+			tabSplitter.TabIndex = 6;
+			tabSplitter.TabPages.AddRange(new AdvancedTabPage[] { grpData, grpAnalisys, grpSorting });
+			tabSplitter.Text = "advancedTabControl2";
+			tabSplitter.CloseButtonClick += (e, args) =>
 				{
-					if (_tcFunctions.SelectedTabPage == null) return;
-					_tcFunctions.SelectedTabPage.PageVisible = false;
-					_lblSelectionStatistics.Visible = _tpRowsColumns.PageVisible || _tpFilter.PageVisible || _tpSorting.PageVisible;
+					if (tabSplitter.SelectedTabPage == null) return;
+					tabSplitter.SelectedTabPage.PageVisible = false;
+					_lblSelectionStatistics.Visible = grpData.PageVisible || grpAnalisys.PageVisible || grpSorting.PageVisible;
 				};
 			// 
-			// _tpRowsColumns
+			// grpData
 			// 
-			_tpRowsColumns.Controls.Add(_rcRowsColumns);
-			_tpRowsColumns.Name = "_tpRowsColumns";
-			_tpRowsColumns.Size = new System.Drawing.Size(600, 75);
-			_tpRowsColumns.ResourceID = "DesignerPage_tpRowsColumns_Text";
+			grpData.Controls.Add(rcData);
+			grpData.Name = "_tpRowsColumns";
+			grpData.Size = new System.Drawing.Size(600, 75);
+			grpData.ResourceID = "DesignerPage_tpRowsColumns_Text";
 			// 
-			// _rcRowsColumns
+			// rcData
 			// 
-			_rcRowsColumns.Dock = System.Windows.Forms.DockStyle.Fill;
-			_rcRowsColumns.Location = new System.Drawing.Point(0, 0);
-			_rcRowsColumns.Name = "_rcRowsColumns";
-			_rcRowsColumns.Size = new System.Drawing.Size(600, 75);
-			_rcRowsColumns.TabIndex = 1;
-			_rcRowsColumns.XmlDocument = null;
-			_rcRowsColumns.EventChangedConfiguration += OnEventChangedConfiguration;
-			_rcRowsColumns.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
-			_rcRowsColumns.EventDragableControlAction += OnEventDragableControlAction;
-			_rcRowsColumns.EventDragDropOver += (Control e, OlapDragDropObject args) => { return !ContainsHierarchyCheck(_odcItems, (IOlapDimension)args.MetadataObject); };
-			_rcRowsColumns.EventFormattingChange += rowsColumns_EventFormattingChange;
-			_rcRowsColumns.EventLockControls += LockControl;
-			_rcRowsColumns.EventMeasurePropertiesChanged += _MeasurePropertiesChanged;
-			_rcRowsColumns.EventObjectIndexChanged += rowsColumns_EventObjectIndexChanged;
-			_rcRowsColumns.EventObjectRemoved += (e, args) =>
+			rcData.Dock = System.Windows.Forms.DockStyle.Fill;
+			rcData.Location = new System.Drawing.Point(0, 0);
+			rcData.Name = "_rcRowsColumns";
+			rcData.Size = new System.Drawing.Size(600, 75);
+			rcData.TabIndex = 1;
+			rcData.XmlDocument = null;
+			rcData.EventChangedConfiguration += OnEventChangedConfiguration;
+			rcData.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
+			rcData.EventDragableControlAction += OnEventDragableControlAction;
+			rcData.EventDragDropOver += (Control e, OlapDragDropObject args) => { return !ContainsHierarchyCheck(grcColumns, (IOlapDimension)args.MetadataObject); };
+			rcData.EventFormattingChange += rowsColumns_EventFormattingChange;
+			rcData.EventLockControls += LockControl;
+			rcData.EventMeasurePropertiesChanged += _MeasurePropertiesChanged;
+			rcData.EventObjectIndexChanged += rowsColumns_EventObjectIndexChanged;
+			rcData.EventObjectRemoved += (e, args) =>
 				{
 					if (args is RowsColumnsDragableControl || args is SetDragableControl) _Refresh(RefreshFlag.rfGrid);
 					else if (args is MeasuresDragableControl)
 					{
-						if (_odcParameters.ItemControls.Count > 1)
-							_DragableControlRemove(args, _odcParameters, false);
+						if (grcRows.ItemControls.Count > 1)
+							_DragableControlRemove(args, grcRows, false);
 						_Refresh(RefreshFlag.rfMeasures);
 					}
 				};
-			_rcRowsColumns.EventObjectAdded += rowsColumns_EventObjectAdded;
+			rcData.EventObjectAdded += rowsColumns_EventObjectAdded;
 			// 
-			// _tpFilter
+			// grpAnalisys
 			// 
-			_tpFilter.Controls.Add(_filter);
-			_tpFilter.Name = "_tpFilter";
-			_tpFilter.Size = new System.Drawing.Size(600, 75);
-			_tpFilter.ResourceID = "DesignerPage_tpFilter_Text";
+			grpAnalisys.Controls.Add(flAnalisys);
+			grpAnalisys.Name = "_tpFilter";
+			grpAnalisys.Size = new System.Drawing.Size(600, 75);
+			grpAnalisys.ResourceID = "DesignerPage_tpFilter_Text";
 			// 
-			// _filter
+			// flAnalisys
 			// 
-			_filter.BarManager = null;
-			_filter.Dock = DockStyle.Fill;
-			_filter.Location = new System.Drawing.Point(0, 0);
-			_filter.Name = "_filter";
-			_filter.Size = new System.Drawing.Size(600, 75);
-			_filter.TabIndex = 1;
-			_filter.EventChangedConfiguration += _filter_ConfigurationChanged;
-			_filter.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
-			_filter.EventControlAdd += e =>
+			flAnalisys.BarManager = null;
+			flAnalisys.Dock = DockStyle.Fill;
+			flAnalisys.Location = new System.Drawing.Point(0, 0);
+			flAnalisys.Name = "_filter";
+			flAnalisys.Size = new System.Drawing.Size(600, 75);
+			flAnalisys.TabIndex = 1;
+			flAnalisys.EventChangedConfiguration += _filter_ConfigurationChanged;
+			flAnalisys.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
+			flAnalisys.EventControlAdd += e =>
 				{
-					FilterDragableControl fdc = new FilterDragableControl(Dimensions, Measures,_rcRowsColumns, Configuration.XmlDocument.DocumentElement);
+					FilterDragableControl fdc = new FilterDragableControl(Dimensions, Measures,rcData, Configuration.XmlDocument.DocumentElement);
 					fdc.CanDrag = fdc.CanClose = CanChangeStructure;
 					return fdc;
 				};
 			// 
-			// _tpSorting
+			// grpSorting
 			// 
-			_tpSorting.Controls.Add(_sorting);
-			_tpSorting.Name = "_tpSorting";
-			_tpSorting.Size = new System.Drawing.Size(600, 75);
-			_tpSorting.ResourceID = "DesignerPage_tpSorting_Text";
+			grpSorting.Controls.Add(srSorting);
+			grpSorting.Name = "_tpSorting";
+			grpSorting.Size = new System.Drawing.Size(600, 75);
+			grpSorting.ResourceID = "DesignerPage_tpSorting_Text";
 			// 
-			// _sorting
+			// srSorting
 			// 
-			_sorting.BarManager = null;
-			_sorting.Dock = DockStyle.Fill;
-			_sorting.Location = new System.Drawing.Point(0, 0);
-			_sorting.Name = "_sorting";
-			_sorting.Size = new System.Drawing.Size(600, 75);
-			_sorting.TabIndex = 1;
-			_sorting.EventChangedConfiguration += _sorting_ConfigurationChanged;
-			_sorting.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
-			_sorting.EventControlAdd += e =>
+			srSorting.BarManager = null;
+			srSorting.Dock = DockStyle.Fill;
+			srSorting.Location = new System.Drawing.Point(0, 0);
+			srSorting.Name = "_sorting";
+			srSorting.Size = new System.Drawing.Size(600, 75);
+			srSorting.TabIndex = 1;
+			srSorting.EventChangedConfiguration += _sorting_ConfigurationChanged;
+			srSorting.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
+			srSorting.EventControlAdd += e =>
 				{
-					SortingDragableControl sdc = new SortingDragableControl(Dimensions, Measures, _rcRowsColumns, Configuration.XmlDocument.DocumentElement);
+					SortingDragableControl sdc = new SortingDragableControl(Dimensions, Measures, rcData, Configuration.XmlDocument.DocumentElement);
 					sdc.CanClose = sdc.CanDrag = CanChangeStructure;
 					return sdc;
 				};
 			// 
-			// _ovGrid
+			// ovChart
 			// 
-			_ovGrid.Dock = DockStyle.Fill;
-			_ovGrid.Location = new System.Drawing.Point(154, 90);
-			_ovGrid.Name = "_ovGrid";
-			_ovGrid.Size = new System.Drawing.Size(200, 200);
-			_ovGrid.TabIndex = 12;
-			_ovGrid.EventControlRequired += _ovGrid_EventControlRequired;
-			_ovGrid.EventPanelSizeChanged += (e, args) => ((IUpdatable)this).UpdateDone(false);
-			_ovGrid.EventMeasuresListRequired += new EventHandlerMeasuresListRequired(toolStripDropDownButtonProperties_MeasusListRequired);
-			_ovGrid.Panel.EventActionGrid += OnEventActionGrid;
-			_ovGrid.Panel.EventAction += OnEventGridTreeAction;
-			_ovGrid.Panel.EventGridSelectionChanged += new EventHandlerGridSelectionChanged(_ovGrid_EventGridSelectionChanged);
-			_ovGrid.Panel.EventLabelAction += new EventHandlerLabelAction(_ovGrid_EventLabelAction);
-			_ovGrid.Panel.EventWriteBack += (e, args) =>
+			ovChart.Dock = DockStyle.Fill;
+			ovChart.Location = new System.Drawing.Point(154, 90);
+			ovChart.Name = "_ovGrid";
+			ovChart.Size = new System.Drawing.Size(200, 200);
+			ovChart.TabIndex = 12;
+			ovChart.EventControlRequired += _ovGrid_EventControlRequired;
+			ovChart.EventPanelSizeChanged += (e, args) => ((IUpdatable)this).UpdateDone(false);
+			ovChart.EventMeasuresListRequired += new EventHandlerMeasuresListRequired(toolStripDropDownButtonProperties_MeasusListRequired);
+			ovChart.Panel.EventActionGrid += OnEventActionGrid;
+			ovChart.Panel.EventAction += OnEventGridTreeAction;
+			ovChart.Panel.EventGridSelectionChanged += new EventHandlerGridSelectionChanged(_ovGrid_EventGridSelectionChanged);
+			ovChart.Panel.EventLabelAction += new EventHandlerLabelAction(_ovGrid_EventLabelAction);
+			ovChart.Panel.EventWriteBack += (e, args) =>
 				{
 					if (args.Item == null) return;
 					if (_GridSave(args.Item, args.Value))
@@ -423,7 +423,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					}
 					else args.Cancel = true;
 				};
-			_ovGrid.Chart.EventAction += (e, args) =>
+			ovChart.Chart.EventAction += (e, args) =>
 				{
 					if (e.Equals("ExportToOpenXmlExcel"))
 						((IActionListener)this).ActionPerform("ExportToExcel2007", null);
@@ -436,18 +436,18 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					else if (e.Equals("UpdateProperties"))
 						((IActionListener)this).ActionPerform("UpdateProperties", args);
 				};
-			_ovGrid.Chart.EventGridAction += OnEventActionGrid;
-			_ovGrid.Chart.EventGridTreeAction += OnEventGridTreeAction;
+			ovChart.Chart.EventGridAction += OnEventActionGrid;
+			ovChart.Chart.EventGridTreeAction += OnEventGridTreeAction;
 			// 
-			// _scGrid
+			// splBottomSplitter
 			// 
-			_scGrid.Location = new System.Drawing.Point(150, 90);
-			_scGrid.MinExtra = 200;
-			_scGrid.MinSize = 140;
-			_scGrid.Name = "_scGrid";
-			_scGrid.Size = new System.Drawing.Size(4, 510);
-			_scGrid.TabIndex = 11;
-			_scGrid.TabStop = false;
+			splBottomSplitter.Location = new System.Drawing.Point(150, 90);
+			splBottomSplitter.MinExtra = 200;
+			splBottomSplitter.MinSize = 140;
+			splBottomSplitter.Name = "_scGrid";
+			splBottomSplitter.Size = new System.Drawing.Size(4, 510);
+			splBottomSplitter.TabIndex = 11;
+			splBottomSplitter.TabStop = false;
 			// 
 			// _lblSelectionStatistics
 			// 
@@ -462,29 +462,42 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// DesignerPage
 			// 
 			Controls.Add(_lblSelectionStatistics);
-			Controls.Add(_ovGrid);
-			Controls.Add(_scGrid);
+			Controls.Add(ovChart);
+			Controls.Add(splBottomSplitter);
 			Controls.Add(_pnlSelectionParametersProperties);
-			Controls.Add(_tcFunctions);
+			Controls.Add(tabSplitter);
 			Name = "DesignerPage";
 			Size = new System.Drawing.Size(600, 600);
 			((System.ComponentModel.ISupportInitialize)(_pnlSelectionParametersProperties)).EndInit();
 			_pnlSelectionParametersProperties.ResumeLayout(false);
-			((System.ComponentModel.ISupportInitialize)(_gcSelection)).EndInit();
-			_gcSelection.ResumeLayout(false);
-			((System.ComponentModel.ISupportInitialize)(_odcItems)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(_gcParameters)).EndInit();
-			_gcParameters.ResumeLayout(false);
-			((System.ComponentModel.ISupportInitialize)(_odcParameters)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(_pnlHighlight)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(_gcProperties)).EndInit();
-			_gcProperties.ResumeLayout(false);
-			((System.ComponentModel.ISupportInitialize)(_tcFunctions)).EndInit();
-			_tcFunctions.ResumeLayout(false);
-			_tpRowsColumns.ResumeLayout(false);
-			_tpFilter.ResumeLayout(false);
-			_tpSorting.ResumeLayout(false);
+			((System.ComponentModel.ISupportInitialize)(grcTop)).EndInit();
+			grcTop.ResumeLayout(false);
+			((System.ComponentModel.ISupportInitialize)(grcColumns)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(grcDMCPanel)).EndInit();
+			grcDMCPanel.ResumeLayout(false);
+			((System.ComponentModel.ISupportInitialize)(grcRows)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(actDMCPanel)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(grcGridProperties)).EndInit();
+			grcGridProperties.ResumeLayout(false);
+			((System.ComponentModel.ISupportInitialize)(tabSplitter)).EndInit();
+			tabSplitter.ResumeLayout(false);
+			grpData.ResumeLayout(false);
+			grpAnalisys.ResumeLayout(false);
+			grpSorting.ResumeLayout(false);
 			ResumeLayout(false);
 		}
+	
+		#region Fields
+		private AdvancedPanel _pnlSelectionParametersProperties;
+		private AdvancedLabel _lblSelectionStatistics;
+		private AdvancedBarSubItem MnuData, MnuTable, MnuViewMode;
+		private AdvancedBarButtonItem MnuDataRefresh, MnuDataAutoUpdate, MnuDataShowMDX, MnuViewSearch;
+		private AdvancedBarButtonItem MnuToolbarRefresh, MnuToolbarAutoUpdate, MnuToolbarTableSwap, MnuToolbarSelectionMode, MnuToolbarDragMode, MnuToolbarWriteMode, MnuToolbarWriteModeAutoUpdate;
+		private static readonly object EventStatusBarChangedKey = new object();
+		private bool ReverseDataValue;
+		private bool MeasurePropertiesMessageSuppress;
+		private bool HighlightRulesReadOnly;
+		private int[] RowsLevelsMin, RowsLevelsMax, RowsLevelsTop, ColumnsLevelsMin, ColumnsLevelsMax, ColumnsLevelsTop;
+		#endregion
 	}
 }

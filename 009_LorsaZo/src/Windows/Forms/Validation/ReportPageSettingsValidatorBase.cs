@@ -6,15 +6,12 @@ using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 using OlapFramework.Business.Filter;
 using OlapFramework.Business.Sorting;
-using OlapFramework.Envir;
 using OlapFramework.Olap;
 using OlapFramework.Olap.MDX.Configuration;
 using OlapFramework.Olap.Metadata;
-using OlapFramework.Olap.Olap9.CalcView;
 using LorsaZo.Business.Settings;
 using LorsaZo.Olap.Designer;
 using LorsaZo.Olap.Selector;
-using LorsaZo.Collections;
 
 namespace LorsaZo.Windows.Forms.Validation
 {

@@ -39,7 +39,7 @@ namespace LorsaZo.Windows.Forms.Validation
                 {
                     if (!Sets.Contains(xItemSettings.ID))
                     {
-                        ValidationResultList.Add(xItemSettings.ID, ValidationObject.voSet, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
+                        ValidationResults.Add(xItemSettings.ID, ValidationObject.voSet, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
                         aTreeMapPageSettings.TreeMapLevels.RemoveAt(i);
                         // TreeMapGroupCount counts leading levels, so it shrinks only when the
                         // removed level lay inside that prefix. With levels [A, B, C] and a count
@@ -52,7 +52,7 @@ namespace LorsaZo.Windows.Forms.Validation
                     }
                     else if (xItemSettings.Hierarchy != Sets[xItemSettings.ID].Hierarchy)
                     {
-                        ValidationResultList.Add(xItemSettings.ID + " (" + xItemSettings.Hierarchy + ")", ValidationObject.voSet, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
+                        ValidationResults.Add(xItemSettings.ID + " (" + xItemSettings.Hierarchy + ")", ValidationObject.voSet, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
                         aTreeMapPageSettings.TreeMapLevels.RemoveAt(i);
                         if (aTreeMapPageSettings.TreeMapGroupCount > i)
                         {
@@ -67,7 +67,7 @@ namespace LorsaZo.Windows.Forms.Validation
                 }
                 else if (!Dimensions.Contains(xItemSettings.Dimension))
                 {
-                    ValidationResultList.Add(xItemSettings.Dimension, ValidationObject.voDimension, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
+                    ValidationResults.Add(xItemSettings.Dimension, ValidationObject.voDimension, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
                     aTreeMapPageSettings.TreeMapLevels.RemoveAt(i);
                     if (aTreeMapPageSettings.TreeMapGroupCount > i)
                     {
@@ -76,7 +76,7 @@ namespace LorsaZo.Windows.Forms.Validation
                 }
                 else if (!Dimensions[xItemSettings.Dimension].Children.Contains(xItemSettings.Hierarchy))
                 {
-                    ValidationResultList.Add(xItemSettings.Hierarchy, ValidationObject.voHierarchy, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
+                    ValidationResults.Add(xItemSettings.Hierarchy, ValidationObject.voHierarchy, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
                     aTreeMapPageSettings.TreeMapLevels.RemoveAt(i);
                     if (aTreeMapPageSettings.TreeMapGroupCount > i)
                     {
@@ -85,7 +85,7 @@ namespace LorsaZo.Windows.Forms.Validation
                 }
                 else if (!Dimensions[xItemSettings.Dimension].Children[xItemSettings.Hierarchy].Children.Contains(xItemSettings.ID) || !LevelsValidate(xItemSettings.XmlConfiguration, xItemSettings.Dimension, xItemSettings.Hierarchy))
                 {
-                    ValidationResultList.Add(xItemSettings.ID, ValidationObject.voLevel, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
+                    ValidationResults.Add(xItemSettings.ID, ValidationObject.voLevel, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
                     aTreeMapPageSettings.TreeMapLevels.RemoveAt(i);
                     if (aTreeMapPageSettings.TreeMapGroupCount > i)
                     {
@@ -115,13 +115,13 @@ namespace LorsaZo.Windows.Forms.Validation
         {
             if (aTreeMapPageSettings.TreeMapMeasureSize != null && !Measures.Contains(aTreeMapPageSettings.TreeMapMeasureSize))
             {
-                ValidationResultList.Add(aTreeMapPageSettings.TreeMapMeasureSize, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
+                ValidationResults.Add(aTreeMapPageSettings.TreeMapMeasureSize, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
                 aTreeMapPageSettings.TreeMapMeasureSize = null;
             }
 
             if (aTreeMapPageSettings.TreeMapMeasureColor != null && !Measures.Contains(aTreeMapPageSettings.TreeMapMeasureColor))
             {
-                ValidationResultList.Add(aTreeMapPageSettings.TreeMapMeasureColor, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
+                ValidationResults.Add(aTreeMapPageSettings.TreeMapMeasureColor, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
                 aTreeMapPageSettings.TreeMapMeasureColor = null;
             }
 
@@ -131,7 +131,7 @@ namespace LorsaZo.Windows.Forms.Validation
                 var measureName = aTreeMapPageSettings.TreeMapTextMeasures[i];
                 if (!Measures.Contains(measureName))
                 {
-                    ValidationResultList.Add(measureName, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
+                    ValidationResults.Add(measureName, ValidationObject.voMeasure, ValidationAction.vaDeleted, ValidationLocation.vlMeasures);
                     aTreeMapPageSettings.TreeMapTextMeasures.RemoveAt(i);
                     continue;
                 }
@@ -153,7 +153,7 @@ namespace LorsaZo.Windows.Forms.Validation
                 FormatRuleClass formatRule = treeMapMeasuresFormatRules[i];
                 if (formatRule.ItemID != string.Empty && !Measures.Contains(formatRule.ItemID))
                 {
-                    ValidationResultList.Add(formatRule.ItemID, ValidationObject.voFormatRule, ValidationAction.vaDeleted, ValidationLocation.vlFormat);
+                    ValidationResults.Add(formatRule.ItemID, ValidationObject.voFormatRule, ValidationAction.vaDeleted, ValidationLocation.vlFormat);
                     treeMapMeasuresFormatRules.RemoveAt(i);
                 }
                 else

@@ -152,8 +152,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
 		private void SyncBackColor()
 		{
-			if (BackColor != aar.Appearance.ColorBack)
-				BackColor = aar.Appearance.ColorBack;
+			if (BackColor != fSettings.Appearance.ColorBack)
+				BackColor = fSettings.Appearance.ColorBack;
 		}
 
 		private static int GetNumberOfPointArguments(OlapChartType chartType)
@@ -206,14 +206,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			// Clearing first keeps at most one title, and an empty text leaves none.
 			Titles.Clear();
 
-			string text = aar.Appearance.ChartTitle;
+			string text = fSettings.Appearance.ChartTitle;
 
 			if (!String.IsNullOrEmpty(text))
 			{
 				ChartTitle newTitle = new ChartTitle();
 				newTitle.Text = text;
 				// An unlisted position leaves the default Dock unchanged.
-				switch (aar.Appearance.TitlePosition)
+				switch (fSettings.Appearance.TitlePosition)
 				{
 					case OlapChartTitlePosition.octpTop:
 						newTitle.Dock = ChartTitleDockStyle.Top;
@@ -347,7 +347,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			// Only XY diagrams of XY chart types get shortened labels.
 			if (cad == null || !ChartTypeIsXYChart(Type)) return;
 					
-			double originalSizeAngle = aar.XAxis.MaximumSize / 100d;
+			double originalSizeAngle = fSettings.XAxis.MaximumSize / 100d;
 			// Сколько можно вывести символов.
 			int maxChars;
 			double denominator = 5;
@@ -355,14 +355,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			{ // Это горизонтальная ось
 				// The legend width is capped at MaxHorizontalPercentage of the control width.
 				int legendSize = (int)Math.Min(Width * Legend.MaxHorizontalPercentage / 100, 
-					Legend.MarkerSize.Width + 3*Legend.SpacingHorizontal + 5.5*acy);
+					Legend.MarkerSize.Width + 3*Legend.SpacingHorizontal + 5.5*fMaxSeriesTitleLength);
 				// For example, Width 800, no legend and MaximumSize 50 give 800 * 0.5 / 5 = 80
 				// characters. The limit never drops below the length of " ... ".
 				maxChars = Math.Max(" ... ".Length, (int)((Width - (ShowLegend?legendSize:0))*originalSizeAngle/denominator));
 			}
 			else
 			{ // Это вертикальная ось
-				double angle = aar.XAxis.Orientation;
+				double angle = fSettings.XAxis.Orientation;
 				// The sine is zero at 0 and 180 degrees, so these angles skip the division and
 				// impose no limit.
 				if (angle == 0 || angle == 180)
@@ -377,16 +377,16 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 				}
 			}
 			CustomAxisLabelCollection ccl = cad.AxisX.CustomLabels;
-			// When the limit reaches act, the custom labels are removed and nothing is shortened.
-			if (maxChars >= act)
+			// When the limit reaches fMaxArgumentLength, the custom labels are removed and nothing is shortened.
+			if (maxChars >= fMaxArgumentLength)
 			{
 				ccl.Clear();
 				return;
 			}
 
 			bool columnX = Argument == OlapChartArgument.ocaColumns;
-			string[] categories = columnX ? aad : aae;
-			int count = columnX ? aab.ColumnsCount : aab.RowsCount;
+			string[] categories = columnX ? fChartColumnHierchies : fChartRowHierchies;
+			int count = columnX ? fDataArray.ColumnsCount : fDataArray.RowsCount;
 
 			// Labels are created only when the collection is empty. Later calls only rename the
 			// existing ones.

@@ -1,3 +1,4 @@
+#if OLAPCHART_DUPLICATE
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -828,3 +829,4 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
     	#endregion
     }
 }
+#endif

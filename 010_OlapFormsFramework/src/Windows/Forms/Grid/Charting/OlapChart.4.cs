@@ -21,7 +21,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 
 	public partial class OlapChart : ChartControl, IActionListener, FormsFramework.Common.IMultiLanguage {
 		private void DataSettingsInit() {
-			acp = true;
+			fHasData = true;
 			Cursor cursorOld = Cursor.Current; Cursor.Current = Cursors.WaitCursor;
 			// lineNumber only records the last step reached, so a wrapped exception shows where
 			// DataSettingsInit failed. Keep the markers in step order.
@@ -30,21 +30,21 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 			try {
 				try {
 					base.BeginInit();
-					acz.Clear();
+					fClickedPoints.Clear();
 					// When the argument is columns, each row becomes a series and each column a
-					// point, and the reverse otherwise. ach starts as the series count and is
+					// point, and the reverse otherwise. fSeriesCount starts as the series count and is
 					// decremented for every series that is skipped.
 					bool isColumns = Argument == OlapChartArgument.ocaColumns;
-					ach = isColumns ? aab.RowsCount : aab.ColumnsCount;
-					int seriesCount = ach;
-					int pointsCount = isColumns ? aab.ColumnsCount : aab.RowsCount;
+					fSeriesCount = isColumns ? fDataArray.RowsCount : fDataArray.ColumnsCount;
+					int seriesCount = fSeriesCount;
+					int pointsCount = isColumns ? fDataArray.ColumnsCount : fDataArray.RowsCount;
 					lineNumber = 1;
-					aaq = Argument;
-					string[] seriesTitles = isColumns ? aae : aad;
-					string[] pointTitles = isColumns ? aad : aae;
+					fArgument = Argument;
+					string[] seriesTitles = isColumns ? fChartRowHierchies : fChartColumnHierchies;
+					string[] pointTitles = isColumns ? fChartColumnHierchies : fChartRowHierchies;
 					lineNumber = 3;
-					acu = null;
-					acs = 0;
+					fLabelText = null;
+					fMaxPointTitleLength = 0;
 					string[] measureIDs = new string[seriesCount];
 					string[] measureCaptions = new string[seriesCount];
 					OlapChartType[] chartTypes = new OlapChartType[seriesCount];
@@ -64,7 +64,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 							for (int pointIndex = 0; pointIndex < pointsCount; ++pointIndex) {
 								if (!String.IsNullOrEmpty(pointTitles[pointIndex])) {
 									lineNumber = 9;
-									OlapDataItem item = isColumns ? aab[seriesIndex, pointIndex] : aab[pointIndex, seriesIndex];
+									OlapDataItem item = isColumns ? fDataArray[seriesIndex, pointIndex] : fDataArray[pointIndex, seriesIndex];
 									lineNumber = 10;
 									if (item != null && item.State == OlapDataItemState.odisNumber) {
 										lineNumber = 12;
@@ -72,10 +72,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 										// cell's measure and caption win for the whole series.
 										measureIDs[seriesIndex] = item.MeasureID;
 										measureCaptions[seriesIndex] = item.MeasureCaption;
-										// acs counts only point titles that have a valid cell;
-										// act, below, counts every non-empty point title.
-										if (pointTitles[pointIndex].Length > acs) {
-											acs = pointTitles[pointIndex].Length;
+										// fMaxPointTitleLength counts only point titles that have a valid cell;
+										// fMaxArgumentLength, below, counts every non-empty point title.
+										if (pointTitles[pointIndex].Length > fMaxPointTitleLength) {
+											fMaxPointTitleLength = pointTitles[pointIndex].Length;
 										}
 										hasData[seriesIndex] = true;
 									}
@@ -93,22 +93,22 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 							}
 						}
 						else {
-							ach -= 1;
+							fSeriesCount -= 1;
 							panes[seriesIndex] = -1;
 							hasData[seriesIndex] = false;
 						}
 					}
 					lineNumber = 18;
-					abx = null;
+					fXAxisLabelFormatting = null;
 					if (panesAllowed) {
 						lineNumber = 19;
 						// This renumbers panes in place so they run 0, 1, 2... with no gaps, while
 						// -1 stays -1. For example, panes {-1, 0, 3, 3} become {-1, 0, 1, 1}, and
-						// abx gets (0, captions) and (3, captions). abx[k] describes compacted
+						// fXAxisLabelFormatting gets (0, captions) and (3, captions). fXAxisLabelFormatting[k] describes compacted
 						// pane k and keeps its original number in First. Every entry must be -1 or
 						// greater, or it is never matched and assignedCount never reaches
 						// seriesCount.
-						abx = new List<Pair<int, List<string>>>();
+						fXAxisLabelFormatting = new List<Pair<int, List<string>>>();
 						{
 							int assignedCount = 0;
 							int paneOld = -1;
@@ -134,7 +134,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 								if (paneSeriesCount > 0 || paneNew == -1) {
 									if (paneNew != -1) {
 										paneInfo.First = paneOld;
-										abx.Add(paneInfo);
+										fXAxisLabelFormatting.Add(paneInfo);
 									}
 									paneNew += 1;
 								}
@@ -143,23 +143,23 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 						}
 					}
 					lineNumber = 22;
-					acy = 0;
+					fMaxSeriesTitleLength = 0;
 					for (int seriesIndex = 0; seriesIndex < seriesCount; ++seriesIndex) {
 						if (!String.IsNullOrEmpty(seriesTitles[seriesIndex])) {
-							// acy counts only series that are shown.
+							// fMaxSeriesTitleLength counts only series that are shown.
 							if (!panesAllowed || panes[seriesIndex] != -1) {
-								if (seriesTitles[seriesIndex].Length > acy) {
-									acy = seriesTitles[seriesIndex].Length;
+								if (seriesTitles[seriesIndex].Length > fMaxSeriesTitleLength) {
+									fMaxSeriesTitleLength = seriesTitles[seriesIndex].Length;
 								}
 							}
 						}
 					}
 					lineNumber = 23;
-					act = 0;
+					fMaxArgumentLength = 0;
 					for (int pointIndex = 0; pointIndex < pointsCount; ++pointIndex) {
 						if (!String.IsNullOrEmpty(pointTitles[pointIndex])) {
-							if (pointTitles[pointIndex].Length > act) {
-								act = pointTitles[pointIndex].Length;
+							if (pointTitles[pointIndex].Length > fMaxArgumentLength) {
+								fMaxArgumentLength = pointTitles[pointIndex].Length;
 							}
 						}
 					}
@@ -167,26 +167,26 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 					afz();
 					lineNumber = 242;
 					int chartSeriesIndex = 0;
-					// Series are taken by aen rank 0 to 4, then by source index. chartSeriesIndex
+					// Series are taken by SeriesOrderGet rank 0 to 4, then by source index. chartSeriesIndex
 					// advances only for drawn series, so base.Series is read in that order. A
 					// series whose rank falls outside 0 to 4 is never drawn and never counted off
-					// ach.
+					// fSeriesCount.
 					for (int typeOrder = 0; typeOrder < 5; ++typeOrder) {
 						for (int seriesIndex = 0; seriesIndex < seriesCount; ++seriesIndex) {
-							if (!String.IsNullOrEmpty(seriesTitles[seriesIndex]) && hasData[seriesIndex] && typeOrder == aen(chartTypes[seriesIndex])) {
+							if (!String.IsNullOrEmpty(seriesTitles[seriesIndex]) && hasData[seriesIndex] && typeOrder == SeriesOrderGet(chartTypes[seriesIndex])) {
 								if (panesAllowed && panes[seriesIndex] == -1) {
-									ach -= 1;
+									fSeriesCount -= 1;
 								}
 								else {
 									lineNumber = 25;
 									Series series = base.Series[chartSeriesIndex];
-									// The label setting is inherited from aar.ShowLabels when
+									// The label setting is inherited from fSettings.ShowLabels when
 									// there is no measure, when measures are on the X axis, or
 									// when the measure says ocslInherit. Otherwise labels show
 									// only for ocslShowAlways.
-									series.Label.Visible = measureIDs[seriesIndex] == null || Settings.MeasuresAreOnXAxis || Settings.MeasureChartShowLabelsGet(measureIDs[seriesIndex]) == OlapChartShowLabels.ocslDefault ? aar.ShowLabels : Settings.MeasureChartShowLabelsGet(measureIDs[seriesIndex]) == OlapChartShowLabels.ocslShowAlways;
-									if (aar.LabelsFont != null) {
-										series.Label.Font = FontFromFontClass(aar.LabelsFont);
+									series.Label.Visible = measureIDs[seriesIndex] == null || Settings.MeasuresAreOnXAxis || Settings.MeasureChartShowLabelsGet(measureIDs[seriesIndex]) == OlapChartShowLabels.ocslDefault ? fSettings.ShowLabels : Settings.MeasureChartShowLabelsGet(measureIDs[seriesIndex]) == OlapChartShowLabels.ocslShowAlways;
+									if (fSettings.LabelsFont != null) {
+										series.Label.Font = FontFromFontClass(fSettings.LabelsFont);
 									}
 									chartSeriesIndex += 1;
 									lineNumber = 29;
@@ -195,7 +195,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 										// Compacted pane 0 is the default pane; pane k maps to
 										// diagram.Panes[k - 1].
 										XYDiagramPaneBase pane = panes[seriesIndex] == 0 ? (XYDiagramPaneBase) diagram.DefaultPane : diagram.Panes[panes[seriesIndex] - 1];
-										pane.BackColor = aar.Appearance.ChartPaneGet(measureIDs[seriesIndex] == null ? OlapChartPane.ocpNotShow : Settings.MeasureChartPaneGet(measureIDs[seriesIndex])).ColorBack;
+										pane.BackColor = fSettings.Appearance.ChartPaneGet(measureIDs[seriesIndex] == null ? OlapChartPane.ocpNotShow : Settings.MeasureChartPaneGet(measureIDs[seriesIndex])).ColorBack;
 									}
 								}
 							}
@@ -205,7 +205,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 					XYDiagram xyDiagram = base.Diagram as XYDiagram;
 					if (xyDiagram != null) {
 						lineNumber = 33;
-						OlapChartXAxisSettings xAxis = aar.XAxis;
+						OlapChartXAxisSettings xAxis = fSettings.XAxis;
 						// Rotated charts tilt labels a further -90 degrees. Antialiasing is on
 						// only for angles that are not multiples of 90: 45 gives true, 90 gives
 						// false.
@@ -216,16 +216,16 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 							xyDiagram.AxisX.Label.Font = FontFromFontClass(xAxis.Font);
 						}
 						xyDiagram.AxisX.CustomLabels.Clear();
-						aeu();
+						SyncXAxisLabels();
 						lineNumber = 35;
-						if (aal != null) {
-							foreach (KeyValuePair<List<string>, AxisYBase> axis in aal) {
+						if (fMeasureAxesMapping != null) {
+							foreach (KeyValuePair<List<string>, AxisYBase> axis in fMeasureAxesMapping) {
 								axis.Value.GridLines.Visible = true;
 								axis.Value.GridLines.MinorVisible = true;
 								// An axis with no measures counts as axis 0. Otherwise the first
 								// measure's Y-axis setting decides.
 								int axisIndex = axis.Key.Count == 0 ? 0 : Settings.MeasureChartYAxisGet(axis.Key[0]);
-								ads(axis.Value, axisIndex, axis.Key);
+								RecalcAxisRange(axis.Value, axisIndex, axis.Key);
 							}
 						}
 						else {
@@ -237,14 +237,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 							foreach (OlapMetadataObjectBase measure in measures) {
 								measureIDsAll.Add(measure.ID);
 							}
-							ads(xyDiagram.AxisY, 0, measureIDsAll);
+							RecalcAxisRange(xyDiagram.AxisY, 0, measureIDsAll);
 						}
 						lineNumber = 36;
-						if (ach > 0 && xyDiagram.Panes.Count > 0) {
-							// Approximate label width per character: act = 10 gives 42, or 56 when
+						if (fSeriesCount > 0 && xyDiagram.Panes.Count > 0) {
+							// Approximate label width per character: fMaxArgumentLength = 10 gives 42, or 56 when
 							// rotated.
 							double labelWidthFactor = Rotate ? 5.6 : 4.2;
-							acq = act * labelWidthFactor;
+							fPanesTextWidth = fMaxArgumentLength * labelWidthFactor;
 							aga();
 						}
 					}
@@ -262,7 +262,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 					// EndInit runs only after every series, pane and axis is set. On an exception,
 					// the finally block still resumes layout and restores the cursor.
 					base.EndInit();
-					abq = aeq(Type);
+					fCursorRequired = ChartTypeIsXYChart(Type);
 					base.ClearSelection();
 				}
 				catch (Exception exception) {
@@ -278,36 +278,36 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 		/// Returns null when no handler is attached.
 		/// </summary>
 		private OlapActionCollectionBase EventActionsRequiredRaise(OlapActionType aActionType, OlapCoordinateType aCoordinateType, String aCoordinate) {
-			if (Events[adf] != null) {
+			if (Events[EventKey2] != null) {
 				EventArgsActionsRequired args = new EventArgsActionsRequired(aActionType, aCoordinateType, aCoordinate);
-				((EventHandlerActionsRequired) Events[adf])(this, args);
+				((EventHandlerActionsRequired) Events[EventKey2])(this, args);
 				return args.Actions;
 			}
 			return null;
 		}
 		private ControlType EventControlRequiredRaise(String aName, bool aIsColumns) {
-			if (Events[adh] != null) {
+			if (Events[EventKey4] != null) {
 				EventArgsControlRequired args = new EventArgsControlRequired(aName);
 				args.IsColumns = aIsColumns;
-				((EventHandler<EventArgsControlRequired>) Events[adh])(this, args);
+				((EventHandler<EventArgsControlRequired>) Events[EventKey4])(this, args);
 				return args.ControlType;
 			}
 			// Without a handler, every name is treated as a hierarchy.
 			return ControlType.ctHierarchy;
 		}
 		private void EventGridActionRaise(ToolTipItem aItem, Object aAction, Object aState) {
-			if (Events[adj] != null) {
-				EventHandlerOlapGridAction handler = (EventHandlerOlapGridAction) Events[adj];
+			if (Events[EventKey6] != null) {
+				EventHandlerOlapGridAction handler = (EventHandlerOlapGridAction) Events[EventKey6];
 				handler(aItem, aAction, aState);
 			}
 		}
 		private void EventGridTreeActionRaise(OlapDataTree aData, Object aAction, Object aState) {
-			EventGridTreeActionRaise(aData, aAction, aState, agq());
+			EventGridTreeActionRaise(aData, aAction, aState, IsInHeaders());
 		}
 		private void EventGridTreeActionRaise(OlapDataTree aData, Object aAction, Object aState, bool aIsColumnsArgument) {
 			try {
-				if (Events[adk] != null) {
-					EventHandlerOlapGridTreeAction handler = (EventHandlerOlapGridTreeAction) Events[adk];
+				if (Events[EventKey7] != null) {
+					EventHandlerOlapGridTreeAction handler = (EventHandlerOlapGridTreeAction) Events[EventKey7];
 					// The handler receives the negated flag, not aIsColumnsArgument as passed.
 					handler(aData, aAction, aState, !aIsColumnsArgument);
 				}
@@ -380,9 +380,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 			}
 		}
 		private List<Pair<String, List<Pair<String, Object>>>> EventDrillByRequiredRaise() {
-			if (Events[adi] != null) {
+			if (Events[EventKey5] != null) {
 				EventArgsDrillByRequired args = new EventArgsDrillByRequired();
-				EventHandlerDrillByRequired handler = (EventHandlerDrillByRequired) Events[adi];
+				EventHandlerDrillByRequired handler = (EventHandlerDrillByRequired) Events[EventKey5];
 				handler(this, args);
 				return args.DrillByList;
 			}
@@ -393,8 +393,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 		/// without a null check.
 		/// </summary>
 		private Triplet<List<OlapMetadataObjectBase>, bool, bool> EventMeasuresListRequiredRaise() {
-			if (Events[adm] != null) {
-				return ((EventHandlerMeasuresListRequired) Events[adm])();
+			if (Events[EventKey8] != null) {
+				return ((EventHandlerMeasuresListRequired) Events[EventKey8])();
 			}
 			return new Triplet<List<OlapMetadataObjectBase>, bool, bool>(new List<OlapMetadataObjectBase>(), false, false);
 		}
@@ -419,9 +419,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 		/// or throws.
 		/// </summary>
 		private String CaptionDiminutiveGet(String aHierarchy) {
-			if (Events[adg] != null) {
+			if (Events[EventKey3] != null) {
 				try {
-					String caption = (String) ((OlapFramework.EventHandlerCaptionsRequired) Events[adg]).Invoke(this, OlapFramework.CaptionsRequest.Diminutive, aHierarchy);
+					String caption = (String) ((OlapFramework.EventHandlerCaptionsRequired) Events[EventKey3]).Invoke(this, OlapFramework.CaptionsRequest.Diminutive, aHierarchy);
 					if (!String.IsNullOrEmpty(caption)) {
 						return caption;
 					}
@@ -474,49 +474,49 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 		}
 		private void LabelsCreate() {
 			// The three overlay labels start hidden and take the control's width at creation time.
-			adc = new FormsFramework.Windows.Forms.AdvancedLabel();
-			adc.AutoSize = false;
-			adc.BackColor = Color.Transparent;
-			adc.Font = FormsFramework.Utils.FontUtils.FontCreate("Verdana", 14);
-			adc.ForeColor = Color.Red;
-			adc.Location = new Point(0, 0);
-			adc.Size = new Size(base.Width, 30);
-			adc.TextAlign = ContentAlignment.TopCenter;
-			adc.Visible = false;
-			adb = new LinkLabel();
-			adb.AutoSize = false;
-			adb.BackColor = Color.Transparent;
-			adb.Font = FormsFramework.Utils.FontUtils.FontCreate("Verdana", 10);
-			adb.Location = new Point(0, 0);
-			adb.Size = new Size(base.Width, 20);
-			adb.TextAlign = ContentAlignment.TopCenter;
-			adb.Visible = false;
-			adb.Click += new EventHandler(afn);
-			ada = new LinkLabel();
-			ada.AutoSize = false;
-			ada.BackColor = Color.Transparent;
-			ada.Font = FormsFramework.Utils.FontUtils.FontCreate("Verdana", 10);
-			ada.Location = new Point(0, 0);
-			ada.Size = new Size(base.Width, 20);
-			ada.TextAlign = ContentAlignment.TopCenter;
-			ada.Visible = false;
-			ada.Click += new EventHandler((sender, e) => {
+			fInfoLabel = new FormsFramework.Windows.Forms.AdvancedLabel();
+			fInfoLabel.AutoSize = false;
+			fInfoLabel.BackColor = Color.Transparent;
+			fInfoLabel.Font = FormsFramework.Utils.FontUtils.FontCreate("Verdana", 14);
+			fInfoLabel.ForeColor = Color.Red;
+			fInfoLabel.Location = new Point(0, 0);
+			fInfoLabel.Size = new Size(base.Width, 30);
+			fInfoLabel.TextAlign = ContentAlignment.TopCenter;
+			fInfoLabel.Visible = false;
+			fLinkLabel = new LinkLabel();
+			fLinkLabel.AutoSize = false;
+			fLinkLabel.BackColor = Color.Transparent;
+			fLinkLabel.Font = FormsFramework.Utils.FontUtils.FontCreate("Verdana", 10);
+			fLinkLabel.Location = new Point(0, 0);
+			fLinkLabel.Size = new Size(base.Width, 20);
+			fLinkLabel.TextAlign = ContentAlignment.TopCenter;
+			fLinkLabel.Visible = false;
+			fLinkLabel.Click += new EventHandler(afn);
+			fAdditionalLinkLabel = new LinkLabel();
+			fAdditionalLinkLabel.AutoSize = false;
+			fAdditionalLinkLabel.BackColor = Color.Transparent;
+			fAdditionalLinkLabel.Font = FormsFramework.Utils.FontUtils.FontCreate("Verdana", 10);
+			fAdditionalLinkLabel.Location = new Point(0, 0);
+			fAdditionalLinkLabel.Size = new Size(base.Width, 20);
+			fAdditionalLinkLabel.TextAlign = ContentAlignment.TopCenter;
+			fAdditionalLinkLabel.Visible = false;
+			fAdditionalLinkLabel.Click += new EventHandler((sender, e) => {
 				bool accepted = false;
-				// acr records whether the dialog has already previewed settings on the chart. It
+				// fDisplayPending records whether the dialog has already previewed settings on the chart. It
 				// decides whether a cancel must undo them.
-				acr = false;
+				fDisplayPending = false;
 				OlapChartSettings settingsOld = Settings;
-				OlapVisualizationLayout layoutOld = aco.VisualizationLayout;
+				OlapVisualizationLayout layoutOld = fVisualizer.VisualizationLayout;
 				using (OlapChartSettingsForm form = new OlapChartSettingsForm(Settings, OlapChartSettingsForm.SettingsPage.ocspGeneral, ChartTypeIsXYChart(Type) ? OlapChartSettingsForm.SettingsPage.ocspXAxis : OlapChartSettingsForm.SettingsPage.ocspAll, delegate (OlapChartSettings aSettings, OlapChartSettingsChanged aChanged) {
-					acr = true;
-					if (aco != null) {
-						aco.VisualizationLayout = aSettings.Layout;
+					fDisplayPending = true;
+					if (fVisualizer != null) {
+						fVisualizer.VisualizationLayout = aSettings.Layout;
 					}
 					if (aChanged != OlapChartSettingsChanged.ocscNone) {
 						Settings = aSettings;
 						DataUpdate(aChanged);
 					}
-				}, EventMeasuresListRequiredRaise(), RibbonControl, base.PointToScreen(new Point(0, 0)), Rotate, aco.VisualizationMode)) {
+				}, EventMeasuresListRequiredRaise(), RibbonControl, base.PointToScreen(new Point(0, 0)), Rotate, fVisualizer.VisualizationMode)) {
 					// On OK the form's settings are kept and the host is told twice: properties
 					// first, then configuration.
 					if (form.ShowDialog(this) == DialogResult.OK) {
@@ -525,33 +525,33 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 					}
 				}
 				if (accepted) {
-					if (Events[ade] != null) {
-						((EventHandlerOlapChartAction) Events[ade]).Invoke(OlapChart.ACTION_UPDATE_PROPERTIES, null);
+					if (Events[EventKey1] != null) {
+						((EventHandlerOlapChartAction) Events[EventKey1]).Invoke(OlapChart.ACTION_UPDATE_PROPERTIES, null);
 					}
-					if (Events[ade] != null) {
-						((EventHandlerOlapChartAction) Events[ade]).Invoke(OlapChart.ACTION_UPDATE_CONFIGURATION, null);
+					if (Events[EventKey1] != null) {
+						((EventHandlerOlapChartAction) Events[EventKey1]).Invoke(OlapChart.ACTION_UPDATE_CONFIGURATION, null);
 					}
 				}
-				else if (acr) {
+				else if (fDisplayPending) {
 					// On cancel after a preview, the old layout and settings are restored and the
 					// chart is redrawn.
-					aco.VisualizationLayout = layoutOld;
+					fVisualizer.VisualizationLayout = layoutOld;
 					Settings = settingsOld;
 					DataUpdate();
 				}
 			});
-			base.Controls.Add(adc);
-			base.Controls.Add(adb);
-			base.Controls.Add(ada);
+			base.Controls.Add(fInfoLabel);
+			base.Controls.Add(fLinkLabel);
+			base.Controls.Add(fAdditionalLinkLabel);
 			afl();
 		}
 		private void LabelsTextUpdate() {
-			// All three labels are created together, so checking adc covers all of them and allows
+			// All three labels are created together, so checking fInfoLabel covers all of them and allows
 			// a call before LabelsCreate.
-			if (adc != null) {
-				adc.Text = ResourceUtils.StringFormat(ResourceAssembly, "OlapChart_lblTooMuchData_Text", aap);
-				adb.Text = ResourceUtils.StringGet("OlapChart_lblDrawChart_Text", ResourceAssembly);
-				ada.Text = ResourceUtils.StringGet("OlapChart_lblChangeSettings_Text", ResourceAssembly);
+			if (fInfoLabel != null) {
+				fInfoLabel.Text = ResourceUtils.StringFormat(ResourceAssembly, "OlapChart_lblTooMuchData_Text", fDataItemsCount);
+				fLinkLabel.Text = ResourceUtils.StringGet("OlapChart_lblDrawChart_Text", ResourceAssembly);
+				fAdditionalLinkLabel.Text = ResourceUtils.StringGet("OlapChart_lblChangeSettings_Text", ResourceAssembly);
 			}
 		}
 	}

@@ -58,17 +58,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private void afl()
         {
-            // All three controls are positioned together, so only adc is checked for creation.
-            if (adc == null)
+            // All three controls are positioned together, so only fInfoLabel is checked for creation.
+            if (fInfoLabel == null)
             {
                 return;
             }
-            // Stacks adc above the middle, adb just above the middle and ada 10 pixels below it;
-            // with Height 400, adb 30 and adc 20 the tops are 140, 170 and 210.
-            adc.Top = (Height / 2) - adc.Height - (adb.Height + 10);
-            adb.Top = (Height / 2) - adb.Height;
-            ada.Top = (Height / 2) + 10;
-            adc.Width = adb.Width = ada.Width = Width;
+            // Stacks fInfoLabel above the middle, fLinkLabel just above the middle and fAdditionalLinkLabel 10 pixels below it;
+            // with Height 400, fLinkLabel 30 and fInfoLabel 20 the tops are 140, 170 and 210.
+            fInfoLabel.Top = (Height / 2) - fInfoLabel.Height - (fLinkLabel.Height + 10);
+            fLinkLabel.Top = (Height / 2) - fLinkLabel.Height;
+            fAdditionalLinkLabel.Top = (Height / 2) + 10;
+            fInfoLabel.Width = fLinkLabel.Width = fAdditionalLinkLabel.Width = Width;
         }
         /// <summary>
         /// Refreshes the chart.
@@ -81,8 +81,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                agy(false);
-                aev();
+                TooMuchDataSet(false);
+                ResetSeries();
                 Invalidate();
             }
             finally
@@ -105,7 +105,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             // Estimated width of a legend entry; if it exceeds an eighth of the control width (100
             // pixels at 800), the legend moves to the bottom.
             var legendWidth = Legend.MarkerSize.Width + 3 * Legend.SpacingHorizontal +
-                    5.5 * acy;
+                    5.5 * fMaxSeriesTitleLength;
             if (legendWidth > Width / 8.0)
             {
                 afr(OlapChartLegendPosition.oclpBottom);
@@ -120,11 +120,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private void afp()
         {
-            if (aar.LegendFont is FontClass font)
+            if (fSettings.LegendFont is FontClass font)
             {
                 Legend.BackColor = font.ColorBack;
                 Legend.TextColor = font.ColorText;
-                Legend.Font = afe(font);
+                Legend.Font = FontFromFontClass(font);
             }
         }
         /// <summary>
@@ -132,12 +132,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private void afq()
         {
-            if (aar.LegendPosition == OlapChartLegendPosition.oclpAuto)
+            if (fSettings.LegendPosition == OlapChartLegendPosition.oclpAuto)
             {
                 afo();
                 return;
             }
-            afr(aar.LegendPosition);
+            afr(fSettings.LegendPosition);
         }
         /// <summary>
         /// Sets position of legend.
@@ -191,11 +191,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         {
             #region find a formatting rule and representation
             // The rule and the presentation are looked up again only when itemName differs from
-            // the previous call; otherwise acv and acw from the cache are reused.
-            if (acu != itemName)
+            // the previous call; otherwise fXAxisFormatRule and fCurrentMeasure from the cache are reused.
+            if (fLabelText != itemName)
             {
-                acu = itemName;
-                acv = null;
+                fLabelText = itemName;
+                fXAxisFormatRule = null;
                 FormatRuleClass defaultRule = null;
                 if (MeasuresFormatRules != null)
                 {
@@ -205,7 +205,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         // rule with an empty ItemID seen is the fallback.
                         if (rule.ItemID == itemName)
                         {
-                            acv = rule;
+                            fXAxisFormatRule = rule;
                             break;
                         }
                         if (rule.ItemID.Length == 0)
@@ -214,26 +214,26 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         }
                     }
                 }
-                acv ??= defaultRule;
-                acw = aam.ContainsKey(itemName) ? aam[itemName] : null;
+                fXAxisFormatRule ??= defaultRule;
+                fCurrentMeasure = fMeasures.ContainsKey(itemName) ? fMeasures[itemName] : null;
             }
             #endregion
             #region use format rule
-            if (acv != null)
+            if (fXAxisFormatRule != null)
             {
                 // A rule is applied only when it sets a date or number category; otherwise
                 // formatting falls through to the percentage, text and default cases.
-                if (acv.Format.FormatType == FormatType.ftDate && acv.Format.DateCategory != 0 ||
-                    acv.Format.FormatType == FormatType.ftNumber && acv.Format.NumberCategory != 0)
+                if (fXAxisFormatRule.Format.FormatType == FormatType.ftDate && fXAxisFormatRule.Format.DateCategory != 0 ||
+                    fXAxisFormatRule.Format.FormatType == FormatType.ftNumber && fXAxisFormatRule.Format.NumberCategory != 0)
                 {
                     // The decimal cast throws OverflowException for NaN, infinity or values
                     // outside the decimal range.
-                    return acv.Format.Format((decimal)value);
+                    return fXAxisFormatRule.Format.Format((decimal)value);
                 }
             }
             #endregion
             #region use presentation as percentage
-            if (acw != null && acw.aid())
+            if (fCurrentMeasure != null && fCurrentMeasure.IsPercent())
             {
                 // Two decimals as a percentage; 0.1234 becomes 12.34 % in the current culture.
                 return value.ToString(string.Format("P{0}", 2), CultureInfo.CurrentCulture);
@@ -273,11 +273,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         {
             var button = BarManagerHolder.AdvancedBarButtonItemCreate();
             button.ResourceID = resourceId;
-            // Enum values of u index the aas image list directly, so their order must match it;
+            // Enum values of u index the fImages image list directly, so their order must match it;
             // u.none adds no glyph.
             if (image != u.none)
             {
-                button.Glyph = aas[(int) image];
+                button.Glyph = fImages[(int) image];
             }
             Actions.Add(new FormsFramework.Common.Actions.Action(actionCallersId, new ActionItemBarItem(button)));
             return button;
@@ -384,13 +384,13 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             {
                 return;
             }
-            if (diagram.Panes.Count <= 0 || aby == null)
+            if (diagram.Panes.Count <= 0 || fAttributes == null)
             {
                 return;
             }
-            for (int i = 0; i < aby.Count; i++)
+            for (int i = 0; i < fAttributes.Count; i++)
             {
-                // Title 0 belongs to the default pane and title i to Panes[i - 1], so aby may hold
+                // Title 0 belongs to the default pane and title i to Panes[i - 1], so fAttributes may hold
                 // at most Panes.Count + 1 entries.
                 XYDiagramPaneBase pane = i != 0 ? diagram.Panes[i - 1] : diagram.DefaultPane;
                 Rectangle? bounds = afx(pane);
@@ -399,13 +399,13 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 {
                     continue;
                 }
-                string title = aby[i];
+                string title = fAttributes[i];
                 int width = bounds.Value.Width;
-                if (graphics.MeasureString(title, zx).Width > width)
+                if (graphics.MeasureString(title, fFontBold).Width > width)
                 {
                     // Drops characters until the title plus "..." fits; if not even one character
                     // fits, the title becomes empty and gets no ellipsis.
-                    for (; title.Length > 0 && graphics.MeasureString(title + "...", zx).Width > width; title = title.Substring(0, title.Length - 1))
+                    for (; title.Length > 0 && graphics.MeasureString(title + "...", fFontBold).Width > width; title = title.Substring(0, title.Length - 1))
                     {
                     }
                     if (title.Length > 0)
@@ -413,7 +413,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         title += "...";
                     }
                 }
-                graphics.DrawString(title, zx, Brushes.Black, bounds.Value.Left, (float)(bounds.Value.Top - 20));
+                graphics.DrawString(title, fFontBold, Brushes.Black, bounds.Value.Left, (float)(bounds.Value.Top - 20));
             }
         }
         /// <summary>
@@ -421,15 +421,15 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private void afz()
         {
-            if (abx == null)
+            if (fXAxisLabelFormatting == null)
             {
-                aby = null;
+                fAttributes = null;
                 return;
             }
-            aby = new List<string>(abx.Count);
-            for (int i = 0; i < abx.Count; i++)
+            fAttributes = new List<string>(fXAxisLabelFormatting.Count);
+            for (int i = 0; i < fXAxisLabelFormatting.Count; i++)
             {
-                Pair<int, List<string>> item = abx[i];
+                Pair<int, List<string>> item = fXAxisLabelFormatting[i];
                 var pane = OlapChartPane.ocpPane0;
                 // Values outside 0 to 3 use the settings of ocpPane0, while the resource name
                 // still uses item.First.
@@ -448,10 +448,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         pane = OlapChartPane.ocpPane3;
                         break;
                 }
-                OlapChartPaneSettings paneSettings = aar.Appearance.ChartPaneGet(pane);
+                OlapChartPaneSettings paneSettings = fSettings.Appearance.ChartPaneGet(pane);
                 // A custom pane title replaces the comma-joined names of the series in the pane.
                 string title = paneSettings.ChangeTitle ? paneSettings.TitleName : string.Join(", ", item.Second.ToArray());
-                aby.Add(aar.Appearance.ShowPaneX ? ResourceUtils.StringGet("OlapChart_PaneName" + item.First, ResourceAssembly) + ": " + title : title);
+                fAttributes.Add(fSettings.Appearance.ShowPaneX ? ResourceUtils.StringGet("OlapChart_PaneName" + item.First, ResourceAssembly) + ": " + title : title);
             }
         }
         /// <summary>
@@ -472,25 +472,25 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             diagram.PaneDistance = Rotate ? 0 : 20;
             // The extra weight goes to the default pane when rotated and to the last pane
             // otherwise; Math.Max keeps the weight at least 1 when the space left is smaller than
-            // acq.
+            // fPanesTextWidth.
             if (Rotate)
             {
                 // The legend estimate is capped by the share of width the legend may take.
                 int legendWidth =
                     (int)
                         Math.Min(Width * Legend.MaxHorizontalPercentage / 100.0,
-                            Legend.MarkerSize.Width + 3 * Legend.SpacingHorizontal + 5.5 * acs);
+                            Legend.MarkerSize.Width + 3 * Legend.SpacingHorizontal + 5.5 * fMaxPointTitleLength);
                 ((XYDiagramPaneBase) diagram.DefaultPane).Weight =
                     1 + Math.Max(
-                        acq*(diagram.Panes.Count + 1)/
-                        (Width - legendWidth - diagram.PaneDistance*diagram.Panes.Count - acq), 0);
+                        fPanesTextWidth*(diagram.Panes.Count + 1)/
+                        (Width - legendWidth - diagram.PaneDistance*diagram.Panes.Count - fPanesTextWidth), 0);
             }
             else
             {
                 ((XYDiagramPaneBase) diagram.Panes[diagram.Panes.Count - 1]).Weight =
                     1 + Math.Max(
-                        acq*(diagram.Panes.Count + 1)/
-                        (Height - diagram.PaneDistance*diagram.Panes.Count - acq), 0);
+                        fPanesTextWidth*(diagram.Panes.Count + 1)/
+                        (Height - diagram.PaneDistance*diagram.Panes.Count - fPanesTextWidth), 0);
             }
         }
         /// <summary>
@@ -504,28 +504,28 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             {
                 return;
             }
-            // With ach 0 the series and the layout are left as they are.
-            if (ach != 0)
+            // With fSeriesCount 0 the series and the layout are left as they are.
+            if (fSeriesCount != 0)
             {
-                // Series beyond ach are dropped first, so the grid is computed for exactly ach
+                // Series beyond fSeriesCount are dropped first, so the grid is computed for exactly fSeriesCount
                 // pies.
-                while (Series.Count > ach)
+                while (Series.Count > fSeriesCount)
                 {
                     Series.RemoveAt(Series.Count - 1);
                 }
                 int legendWidth = (int)Math.Min(Width * Legend.MaxHorizontalPercentage / 100.0,
-                            Legend.MarkerSize.Width + 3 * Legend.SpacingHorizontal + 5.5 * acs);
+                            Legend.MarkerSize.Width + 3 * Legend.SpacingHorizontal + 5.5 * fMaxPointTitleLength);
                 int bestDimension = 1;
                 int bestSize = 0;
                 // With Rotate the two spaces swap, and the legend takes width from the side that
                 // holds it.
                 int horizontalSpace = Rotate ? Height : Width - (ShowLegend ? legendWidth : 0);
                 int verticalSpace = Rotate ? Width - (ShowLegend ? legendWidth : 0) : Height;
-                for (int dimension = 1; dimension <= ach; dimension++)
+                for (int dimension = 1; dimension <= fSeriesCount; dimension++)
                 {
-                    // Tries every column count; rows are rounded up, so with ach 5, 600 wide and
+                    // Tries every column count; rows are rounded up, so with fSeriesCount 5, 600 wide and
                     // 300 high, 3 columns give min(200, 150) = 150, the largest size.
-                    int size = Math.Min(horizontalSpace / dimension, verticalSpace / ((ach + dimension - 1) / dimension));
+                    int size = Math.Min(horizontalSpace / dimension, verticalSpace / ((fSeriesCount + dimension - 1) / dimension));
                     // Strict comparison keeps the smaller column count on ties (4 columns also
                     // give 150 above).
                     if (size > bestSize)
@@ -544,7 +544,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 }
                 // Fills the last row with placeholder pies so that every cell has the same size;
                 // with 5 series in 3 columns, one is added.
-                int emptyCount = bestDimension - (ach % bestDimension);
+                int emptyCount = bestDimension - (fSeriesCount % bestDimension);
                 if (emptyCount == bestDimension)
                 {
                     emptyCount = 0;
@@ -569,16 +569,16 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         {
             try
             {
-                // aca.InitPrint returns the cancel flag for the whole print job.
-                e.Cancel = aca.InitPrint(Width, Height);
+                // fPrintData.InitPrint returns the cancel flag for the whole print job.
+                e.Cancel = fPrintData.InitPrint(Width, Height);
                 if (IsChart3D)
                 {
-                    // 3D charts are snapshotted once as a bitmap through agu, and each page draws
-                    // it back through agt.
+                    // 3D charts are snapshotted once as a bitmap through SetViewImage, and each page draws
+                    // it back through GetViewImage.
                     using (Stream ms = new MemoryStream())
                     {
                         ExportToImage(ms, ImageFormat.Bmp);
-                        agu(new Bitmap(ms));
+                        SetViewImage(new Bitmap(ms));
                     }
                 }
             }
@@ -597,9 +597,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <param name="e">Event args.</param>
         private void PrintData_PrintPage(object sender, PrintPageEventArgs e)
         {
-            // When acm is set the page is left blank; HasMorePages stays false, so printing stops
+            // When fTrialEnd is set the page is left blank; HasMorePages stays false, so printing stops
             // after this page.
-            if (acm)
+            if (fTrialEnd)
             {
                 return;
             }
@@ -609,29 +609,29 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 // hard margins are subtracted to place the margin box in drawing coordinates.
                 var pageBounds = new Rectangle(e.MarginBounds.Left - (int)e.PageSettings.HardMarginX,
                     e.MarginBounds.Top - (int)e.PageSettings.HardMarginY, e.MarginBounds.Width, e.MarginBounds.Height);
-                var boundsFolio = new Rectangle(pageBounds.Left, pageBounds.Bottom, pageBounds.Width, aca.FolioFont.Height);
+                var boundsFolio = new Rectangle(pageBounds.Left, pageBounds.Bottom, pageBounds.Width, fPrintData.FolioFont.Height);
                 Graphics gr = e.Graphics;
                 Region oldClipRegion = gr.Clip;
                 Matrix oldTransMatrix = gr.Transform;
                 gr.Clip = new Region(pageBounds);
 
-                // Header, chart and signature are laid out on one document surface of aca.Size;
-                // aca.PageRectangle is the part of it shown on the current page, and only sections
+                // Header, chart and signature are laid out on one document surface of fPrintData.Size;
+                // fPrintData.PageRectangle is the part of it shown on the current page, and only sections
                 // that intersect it are drawn.
-                var pageHeaderBounds = new Rectangle(0, 0, aca.HeaderWidth, aca.HeaderHeight);
-                if (pageHeaderBounds.IntersectsWith(aca.PageRectangle))
+                var pageHeaderBounds = new Rectangle(0, 0, fPrintData.HeaderWidth, fPrintData.HeaderHeight);
+                if (pageHeaderBounds.IntersectsWith(fPrintData.PageRectangle))
                 {
-                    pageHeaderBounds.Intersect(aca.PageRectangle);
+                    pageHeaderBounds.Intersect(fPrintData.PageRectangle);
                     // Shifts the document so that PageRectangle's corner lands on the margin box's
                     // corner.
-                    gr.TranslateTransform(pageBounds.Left - aca.PageRectangle.Left, pageBounds.Top - aca.PageRectangle.Top);
-                    aca.PrintHeader(gr, pageHeaderBounds);
+                    gr.TranslateTransform(pageBounds.Left - fPrintData.PageRectangle.Left, pageBounds.Top - fPrintData.PageRectangle.Top);
+                    fPrintData.PrintHeader(gr, pageHeaderBounds);
                     gr.Transform = oldTransMatrix;
                 }
 
-                var pageMainBounds = new Rectangle(0, aca.HeaderHeight, aca.Size.Width, 
-                    aca.Size.Height - aca.HeaderHeight - aca.SignatureHeight);
-                if (pageMainBounds.IntersectsWith(aca.PageRectangle))
+                var pageMainBounds = new Rectangle(0, fPrintData.HeaderHeight, fPrintData.Size.Width, 
+                    fPrintData.Size.Height - fPrintData.HeaderHeight - fPrintData.SignatureHeight);
+                if (pageMainBounds.IntersectsWith(fPrintData.PageRectangle))
                 {
                     // The inner Chart object is reached through reflection to draw the 2D chart
                     // onto the printer Graphics; the lookup throws if the property is absent.
@@ -640,17 +640,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                             typeof(ChartControl).GetProperty("Chart",
                                     BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic)
                                 .GetValue(this, null);
-                    // The chart is drawn at control size and then scaled by aca.Scale, below the
+                    // The chart is drawn at control size and then scaled by fPrintData.Scale, below the
                     // header band.
                     pageMainBounds = new Rectangle(0, 0, Width, Height);
-                    gr.TranslateTransform(pageBounds.Left - aca.PageRectangle.Left,
-                        pageBounds.Top + (aca.HeaderHeight - aca.PageRectangle.Top));
-                    gr.ScaleTransform(aca.Scale, aca.Scale);
+                    gr.TranslateTransform(pageBounds.Left - fPrintData.PageRectangle.Left,
+                        pageBounds.Top + (fPrintData.HeaderHeight - fPrintData.PageRectangle.Top));
+                    gr.ScaleTransform(fPrintData.Scale, fPrintData.Scale);
                     // 3D charts are drawn from the bitmap taken in BeginPrint; other charts are
                     // drawn as vectors and get their pane titles drawn again.
                     if (IsChart3D)
                     {
-                        gr.DrawImage(agt(), pageMainBounds);
+                        gr.DrawImage(GetViewImage(), pageMainBounds);
                     }
                     else
                     {
@@ -661,17 +661,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 }
 
                 // The signature band starts 10 pixels above the bottom of the main area.
-                var pageSignatureBounds = new Rectangle(0, aca.Size.Height - (aca.SignatureHeight - 10), aca.SignatureWidth,
-                    aca.SignatureHeight);
-                if (pageSignatureBounds.IntersectsWith(aca.PageRectangle))
+                var pageSignatureBounds = new Rectangle(0, fPrintData.Size.Height - (fPrintData.SignatureHeight - 10), fPrintData.SignatureWidth,
+                    fPrintData.SignatureHeight);
+                if (pageSignatureBounds.IntersectsWith(fPrintData.PageRectangle))
                 {
-                    pageSignatureBounds.Intersect(aca.PageRectangle);
-                    gr.TranslateTransform(pageBounds.Left - aca.PageRectangle.Left,
-                        pageBounds.Top + (pageSignatureBounds.Top - aca.PageRectangle.Top));
+                    pageSignatureBounds.Intersect(fPrintData.PageRectangle);
+                    gr.TranslateTransform(pageBounds.Left - fPrintData.PageRectangle.Left,
+                        pageBounds.Top + (pageSignatureBounds.Top - fPrintData.PageRectangle.Top));
                     // Moves the clipped bounds back into the signature's own coordinates after the
                     // translate.
-                    pageSignatureBounds.Offset(0, -(aca.Size.Height - (aca.SignatureHeight - 10)));
-                    aca.PrintSignature(gr, pageSignatureBounds);
+                    pageSignatureBounds.Offset(0, -(fPrintData.Size.Height - (fPrintData.SignatureHeight - 10)));
+                    fPrintData.PrintSignature(gr, pageSignatureBounds);
                     gr.Transform = oldTransMatrix;
                 }
                 // The clip is restored before the fill so the white covers the whole page outside
@@ -688,10 +688,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 });
                 #endregion
                 // Format item {0} gets Page.Y and {1} gets Page.X.
-                gr.DrawString(string.Format(aca.FolioText, aca.Page.Y, aca.Page.X), aca.FolioFont, aca.FolioBrush, boundsFolio,
-                    aca.FolioFormat);
-                // aca.InitPage decides whether another page follows.
-                e.HasMorePages = aca.InitPage();
+                gr.DrawString(string.Format(fPrintData.FolioText, fPrintData.Page.Y, fPrintData.Page.X), fPrintData.FolioFont, fPrintData.FolioBrush, boundsFolio,
+                    fPrintData.FolioFormat);
+                // fPrintData.InitPage decides whether another page follows.
+                e.HasMorePages = fPrintData.InitPage();
             }
             catch (Exception ex)
             {
@@ -712,7 +712,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             {
                 if (Settings.AutomaticScrolling)
                 {
-                    adq();
+                    DiagramViewRecalc();
                     return;
                 }
                 diagram.EnableScrolling = true;

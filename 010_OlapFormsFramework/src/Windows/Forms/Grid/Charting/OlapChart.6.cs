@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DevExpress.XtraCharts;
 using DevExpress.Data;
 using System.Drawing;
-using DevExpress.XtraPrinting;
 using FormsFramework.Common;
 using FormsFramework.Common.Actions;
 using FrameworkBase;
@@ -12,7 +11,6 @@ using OlapFramework.Olap.Metadata;
 using OlapFramework.Data;
 using OlapFormsFramework.Utils;
 using OlapFormsFramework.Windows.Forms.Common.Forms;
-using DevExpress.XtraCharts.Printing;
 using FormsFramework.Windows.Forms.Documents;
 using DevExpress.XtraEditors;
 using FormsFramework.Windows.Forms.Documents.Forms.Editors;
@@ -38,10 +36,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         private void SeriesSetHighlight(Series aSeries, Boolean aHighlight)
         {
             // Only acts when the cell's highlight flag differs from the requested state, so asking
-            // for the current state again is a no-op. Series without an OlapChartCell tag are
+            // for the current state again is a no-op. Series without an SeriesTag tag are
             // never touched.
-            OlapChartCell olapChartCell = aSeries.Tag as OlapChartCell;
-            if (olapChartCell != null && olapChartCell.IsHighlightingCell() != aHighlight)
+            SeriesTag olapChartCell = aSeries.Tag as SeriesTag;
+            if (olapChartCell != null && olapChartCell.HighlightGet() != aHighlight)
             {
                 // Un-highlighting saves each point's values into its tag and blanks the point.
                 // Highlighting writes the saved values back. Points without a tag are left alone.
@@ -53,7 +51,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     }
                     if (aHighlight)
                     {
-                        double[] oldValues = ((OlapChartTag)point.Tag).ValuesOriginal;
+                        double[] oldValues = ((SeriesPointTag)point.Tag).ValuesOriginal;
                         if (oldValues != null)
                         {
                             // Copies only as many values as both arrays hold, so a length mismatch
@@ -72,14 +70,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         // when highlighted again.
                         if (!point.IsEmpty)
                         {
-                            ((OlapChartTag)point.Tag).ValuesOriginal = new Double[point.Values.Length];
-                            point.Values.CopyTo(((OlapChartTag)point.Tag).ValuesOriginal, 0);
+                            ((SeriesPointTag)point.Tag).ValuesOriginal = new Double[point.Values.Length];
+                            point.Values.CopyTo(((SeriesPointTag)point.Tag).ValuesOriginal, 0);
                             point.IsEmpty = true;
                         }
                     }
                 }
                 // Series that are not highlighted are drawn in black.
-                aSeries.View.Color = (aHighlight) ? olapChartCell.GetHighlightColor() : Color.Black;
+                aSeries.View.Color = (aHighlight) ? olapChartCell.ColorGet() : Color.Black;
                 PointSeriesView viewPoint = aSeries.View as PointSeriesView;
                 if (viewPoint != null)
                 {
@@ -92,7 +90,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     {
                         // Only line, step line and spline get a distinct marker. Other types keep
                         // their marker, and un-highlighting never resets it.
-                        switch (olapChartCell.GetChartType())
+                        switch (olapChartCell.ChartTypeGet())
                         {
                             case OlapChartType.octLine:
                                 viewLine.LineMarkerOptions.Kind = MarkerKind.Triangle;
@@ -118,7 +116,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         if (optionsBar != null)
                         {
                             optionsBar.GradientMode = RectangleGradientMode.RightToLeft;
-                            optionsBar.Color2 = GradientUtils.LighterColorGet(olapChartCell.GetHighlightColor());
+                            optionsBar.Color2 = GradientUtils.LighterColorGet(olapChartCell.ColorGet());
                         }
                     }
                     else
@@ -128,7 +126,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         if (HatchOptionsBar != null)
                         {
                             HatchOptionsBar.HatchStyle = System.Drawing.Drawing2D.HatchStyle.DiagonalCross;
-                            HatchOptionsBar.Color2 = olapChartCell.GetHighlightColor();
+                            HatchOptionsBar.Color2 = olapChartCell.ColorGet();
                         }
                     }
                 }
@@ -155,14 +153,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         if (optionsArea != null)
                         {
                             optionsArea.HatchStyle = System.Drawing.Drawing2D.HatchStyle.DiagonalCross;
-                            optionsArea.Color2 = olapChartCell.GetHighlightColor();
+                            optionsArea.Color2 = olapChartCell.ColorGet();
                         }
                     }
                     else
                     {
                         // Only plain and spline areas get a highlight marker. Other area types
                         // keep theirs.
-                        switch (olapChartCell.GetChartType())
+                        switch (olapChartCell.ChartTypeGet())
                         {
                             case OlapChartType.octArea:
                                 viewArea.MarkerOptions.Kind = MarkerKind.Pentagon;
@@ -176,7 +174,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 }
                 // The guard above ensures the flag differs from aHighlight, so toggling it leaves
                 // it equal to aHighlight.
-                olapChartCell.SetHighlightingCell(!olapChartCell.IsHighlightingCell());
+                olapChartCell.HighlightSet(!olapChartCell.HighlightGet());
             }
         }
 
@@ -189,74 +187,74 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             switch (aResult)
             {
                 case OlapChartSettingsChanged.ocscChartTitle:
-                    ChartTitleUpdate();
+                    SyncTitle();
                     break;
                 case OlapChartSettingsChanged.ocscChartBackColor:
-                    SetBackColor();
+                    SyncBackColor();
                     break;
                 case OlapChartSettingsChanged.ocscPaneTitle:
-                    PaneTitleUpdate();
+                    afz();
                     // The pane title is redrawn at once rather than waiting for the next paint.
                     this.Refresh();
                     break;
                 case OlapChartSettingsChanged.ocscPaneBackColor:
-                    SetAppearance();
+                    DataSettingsInit();
                     break;
                 case OlapChartSettingsChanged.ocscLegendShow:
                     // BeginInit and EndInit batch the legend and diagram changes into one layout
                     // pass.
                     BeginInit();
-                    Legend.Visible = mSettings.ShowLegend;
-                    if (mSettings.LegendPosition == OlapChartLegendPosition.oclpAuto)
+                    Legend.Visible = fSettings.ShowLegend;
+                    if (fSettings.LegendPosition == OlapChartLegendPosition.oclpAuto)
                     {
-                        SetLegendPositionAuto();
+                        afo();
                     }
-                    UpdateChartArea();
-                    SetDiagramPN();
+                    aga();
+                    agb();
                     EndInit();
                     // The scroll range is recomputed after EndInit because showing or hiding the
                     // legend changes the plot area.
-                    if (mSettings.EnableXScrolling && mSettings.AutomaticScrolling)
+                    if (fSettings.EnableXScrolling && fSettings.AutomaticScrolling)
                     {
-                        Range();
+                        DiagramViewRecalc();
                     }
                     break;
                 case OlapChartSettingsChanged.ocscLegendPosition:
                     BeginInit();
-                    SetLegendPosition();
-                    UpdateChartArea();
+                    afq();
+                    aga();
                     EndInit();
-                    if (mSettings.EnableXScrolling && mSettings.AutomaticScrolling)
+                    if (fSettings.EnableXScrolling && fSettings.AutomaticScrolling)
                     {
-                        Range();
+                        DiagramViewRecalc();
                     }
                     break;
                 case OlapChartSettingsChanged.ocscLegendFont:
-                    SetLegendFont();
+                    afp();
                     break;
                 case OlapChartSettingsChanged.ocscLabelsShow:
-                    SetAppearance();
+                    DataSettingsInit();
                     break;
                 case OlapChartSettingsChanged.ocscLabelsFont:
                     BeginInit();
                     foreach (Series iSeries in Series)
                     {
                         // A null labels font leaves every series label font unchanged.
-                        if (mSettings.LabelsFont != null)
+                        if (fSettings.LabelsFont != null)
                         {
-                            iSeries.Label.Font = GetFontPN(mSettings.LabelsFont);
+                            iSeries.Label.Font = FontFromFontClass(fSettings.LabelsFont);
                         }
                     }
                     EndInit();
                     break;
                 case OlapChartSettingsChanged.ocscXAxisScrolling:
-                    XAxisScrollingUpdate();
+                    age();
                     break;
                 case OlapChartSettingsChanged.ocscXAxisFont:
                 case OlapChartSettingsChanged.ocscXAxisOrientation:
                 case OlapChartSettingsChanged.ocscMeasureLabels:
                 case OlapChartSettingsChanged.ocscYAxis:
-                    SetAppearance();
+                    DataSettingsInit();
                     break;
                 // These settings need no immediate chart update here.
                 case OlapChartSettingsChanged.ocscXAxisLabelsHeight:
@@ -266,7 +264,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     break;
                 case OlapChartSettingsChanged.ocscAll:
                     // Reapplies every setting, for changes that affect the whole chart.
-                    SettingsToChart();
+                    ResetSeries();
                     break;
             }
         }
@@ -277,7 +275,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
         private void InitMeasureSums(OlapDataGrid aGrid, OlapMeasureCollectionBase aMeasures)
         {
-            mMeasureHeaderTop = false;
+            fSeparateAxesRows = false;
             OlapDataTree aTree = aGrid.HeaderTop;
             // Follows only the first child at each level. Measures are found only when they lie on
             // that first-child path, and the name must equal "[Measures]" exactly.
@@ -286,45 +284,45 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 aTree = aTree.Children[0];
                 if (aTree.NameHierchy == "[Measures]")
                 {
-                    mMeasureHeaderTop = true;
+                    fSeparateAxesRows = true;
                     break;
                 }
             }
-            mMeasureHeaderLeft = false;
+            fSeparateAxesColumns = false;
             aTree = aGrid.HeaderLeft;
             while (aTree.ChildrenCount > 0)
             {
                 aTree = aTree.Children[0];
                 if (aTree.NameHierchy == "[Measures]")
                 {
-                    mMeasureHeaderLeft = true;
+                    fSeparateAxesColumns = true;
                     break;
                 }
             }
             // Rebuilt from scratch on each call, so earlier sums are dropped.
-            mMeasureSums = new Dictionary<string, MeasureSum>();
-            mMeasureSumCount = 0;
-            for (int i = 0; i < mCellSet.RowsCount; i++)
+            fMeasures = new Dictionary<string, MeasureInfo>();
+            fDataItemsCount = 0;
+            for (int i = 0; i < fDataArray.RowsCount; i++)
             {
-                for (int j = 0; j < mCellSet.ColumnsCount; j++)
+                for (int j = 0; j < fDataArray.ColumnsCount; j++)
                 {
-                    OlapDataItem aItem = mCellSet[i, j];
+                    OlapDataItem aItem = fDataArray[i, j];
                     if (aItem != null && aItem.State == OlapDataItemState.odisNumber)
                     {
                         // Counts every cell in the OK state, including cells whose measure is
                         // unknown or when aMeasures is null. The count can therefore exceed the
                         // number of values actually summed.
-                        mMeasureSumCount++;
+                        fDataItemsCount++;
                         OlapMeasureObjectBase aMeasureObject = (aMeasures != null) ? aMeasures[aItem.MeasureID] as OlapMeasureObjectBase : null;
                         if (aMeasureObject != null)
                         {
-                            // Each measure gets one MeasureSum, created from the first cell that
+                            // Each measure gets one MeasureInfo, created from the first cell that
                             // carries that measure ID.
-                            if (!mMeasureSums.ContainsKey((aMeasureObject).ID))
+                            if (!fMeasures.ContainsKey((aMeasureObject).ID))
                             {
-                                mMeasureSums.Add(aMeasureObject.ID, new MeasureSum(aMeasureObject.ID, aMeasureObject.FormatString));
+                                fMeasures.Add(aMeasureObject.ID, new MeasureInfo(aMeasureObject.ID, aMeasureObject.FormatString));
                             }
-                            mMeasureSums[aMeasureObject.ID].Sum((decimal)aItem.Value);
+                            fMeasures[aMeasureObject.ID].Sum((decimal)aItem.Value);
                         }
                     }
                 }
@@ -338,14 +336,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private AdvancedBarButtonItem GetBarActionNoActions()
         {
-            if (mBarActionNoActions == null)
+            if (fNoActionsItem == null)
             {
-                mBarActionNoActions = BarManagerHolder.AdvancedBarButtonItemCreate();
-                mBarActionNoActions.Name = "NoActions";
-                mBarActionNoActions.Enabled = false;
-                mBarActionNoActions.ResourceID = "Common_PopUpMenu_NoActions";
+                fNoActionsItem = BarManagerHolder.AdvancedBarButtonItemCreate();
+                fNoActionsItem.Name = "NoActions";
+                fNoActionsItem.Enabled = false;
+                fNoActionsItem.ResourceID = "Common_PopUpMenu_NoActions";
             }
-            return mBarActionNoActions;
+            return fNoActionsItem;
         }
 
 
@@ -355,88 +353,88 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private AdvancedBarButtonItem GetBarActionNoActions2()
         {
-            if (mBarActionNoActions2 == null)
+            if (fNoActionsItem2 == null)
             {
-                mBarActionNoActions2 = BarManagerHolder.AdvancedBarButtonItemCreate();
-                mBarActionNoActions2.Name = "NoActions";
-                mBarActionNoActions2.Enabled = false;
-                mBarActionNoActions2.ResourceID = "Common_PopUpMenu_NoActions";
+                fNoActionsItem2 = BarManagerHolder.AdvancedBarButtonItemCreate();
+                fNoActionsItem2.Name = "NoActions";
+                fNoActionsItem2.Enabled = false;
+                fNoActionsItem2.ResourceID = "Common_PopUpMenu_NoActions";
             }
-            return mBarActionNoActions2;
+            return fNoActionsItem2;
         }
 
 
         private AdvancedBarSubItem GetBASISeriesActions()
         {
-            if (mBASISeriesActions == null)
+            if (fActionsSubItem == null)
             {
-                mBASISeriesActions = BarManagerHolder.AdvancedBarSubItemCreate();
-                mBASISeriesActions.ResourceID = "Common_PopUpMenu_Actions";
-                mBASISeriesActions.CloseUp += new EventHandler(delegate(object sender, EventArgs e)
+                fActionsSubItem = BarManagerHolder.AdvancedBarSubItemCreate();
+                fActionsSubItem.ResourceID = "Common_PopUpMenu_Actions";
+                fActionsSubItem.CloseUp += new EventHandler(delegate(object sender, EventArgs e)
                 {
                     // Each close makes the placeholder visible again.
                     GetBarActionNoActions().Visibility = BarItemVisibility.Always;
                 });
-                mBASISeriesActions.Popup += new EventHandler(BASISeriesActions_Popup);
+                fActionsSubItem.Popup += new EventHandler(ActionMgrSubMenuShow);
             }
-            return mBASISeriesActions;
+            return fActionsSubItem;
         }
 
 
         private AdvancedBarSubItem GetBASISeriesDrillBy()
         {
-            if (mBASISeriesDrillBy == null)
+            if (fDrillBySubItem == null)
             {
-                mBASISeriesDrillBy = BarManagerHolder.AdvancedBarSubItemCreate();
-                mBASISeriesDrillBy.ResourceID = "OlapChart_PopUpMenu_DrillBy";
+                fDrillBySubItem = BarManagerHolder.AdvancedBarSubItemCreate();
+                fDrillBySubItem.ResourceID = "OlapChart_PopUpMenu_DrillBy";
             }
-            return mBASISeriesDrillBy;
+            return fDrillBySubItem;
         }
 
 
         private AdvancedBarSubItem GetBASISeriesDrillByOnNewPage()
         {
-            if (mBASISeriesDrillByOnNewPage == null)
+            if (fDrillByOnNewPageSubItem == null)
             {
-                mBASISeriesDrillByOnNewPage = BarManagerHolder.AdvancedBarSubItemCreate();
-                mBASISeriesDrillByOnNewPage.ResourceID = "Common_PopUpMenu_DrillByOnNewPage";
+                fDrillByOnNewPageSubItem = BarManagerHolder.AdvancedBarSubItemCreate();
+                fDrillByOnNewPageSubItem.ResourceID = "Common_PopUpMenu_DrillByOnNewPage";
             }
-            return mBASISeriesDrillByOnNewPage;
+            return fDrillByOnNewPageSubItem;
         }
 
 
         private AdvancedBarSubItem GetBASIPointsActions()
         {
-            if (mBASIPointsActions == null)
+            if (fPointsActionsSubItem == null)
             {
-                mBASIPointsActions = BarManagerHolder.AdvancedBarSubItemCreate();
-                mBASIPointsActions.ResourceID = "Common_PopUpMenu_Actions";
-                mBASIPointsActions.CloseUp += new EventHandler(EventToDo);
-                mBASIPointsActions.Popup += new EventHandler(BASIPointsActions_Popup);
+                fPointsActionsSubItem = BarManagerHolder.AdvancedBarSubItemCreate();
+                fPointsActionsSubItem.ResourceID = "Common_PopUpMenu_Actions";
+                fPointsActionsSubItem.CloseUp += new EventHandler(ActionMgrDrillSubMenuHide);
+                fPointsActionsSubItem.Popup += new EventHandler(ActionMgrDrillSubMenuShow);
             }
-            return mBASIPointsActions;
+            return fPointsActionsSubItem;
         }
 
 
         private AdvancedBarSubItem GetBASIPointsDrillBy()
         {
-            if (mBASIPointsDrillBy == null)
+            if (fPointsDrillBySubItem == null)
             {
-                mBASIPointsDrillBy = BarManagerHolder.AdvancedBarSubItemCreate();
-                mBASIPointsDrillBy.ResourceID = "OlapChart_PopUpMenu_DrillBy";
+                fPointsDrillBySubItem = BarManagerHolder.AdvancedBarSubItemCreate();
+                fPointsDrillBySubItem.ResourceID = "OlapChart_PopUpMenu_DrillBy";
             }
-            return mBASIPointsDrillBy;
+            return fPointsDrillBySubItem;
         }
 
 
         private AdvancedBarSubItem GetBASIPointsDrillByOnNewPage()
         {
-            if (mBASIPointsDrillByOnNewPage == null)
+            if (fPointsDrillByOnNewPageSubItem == null)
             {
-                mBASIPointsDrillByOnNewPage = BarManagerHolder.AdvancedBarSubItemCreate();
-                mBASIPointsDrillByOnNewPage.ResourceID = "Common_PopUpMenu_DrillByOnNewPage";
+                fPointsDrillByOnNewPageSubItem = BarManagerHolder.AdvancedBarSubItemCreate();
+                fPointsDrillByOnNewPageSubItem.ResourceID = "Common_PopUpMenu_DrillByOnNewPage";
             }
-            return mBASIPointsDrillByOnNewPage;
+            return fPointsDrillByOnNewPageSubItem;
         }
 
 
@@ -450,9 +448,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private Boolean IsZoomActionEnabled()
         {
-            if (mSettings != null)
+            if (fSettings != null)
             {
-                return mSettings.EnableXScrolling;
+                return fSettings.EnableXScrolling;
             }
             else
             {
@@ -461,58 +459,58 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         }
 
         /// <summary>
-        /// Built once and cached. mDisplayActionsInChart and IsViewMode are read only on this first
+        /// Built once and cached. fPointActionsEnabled and IsViewMode are read only on this first
         /// build, so later changes to them do not affect the menu.
         /// </summary>
         private PopupMenu GetPopUpMenuChart()
         {
-            if (mPopUpMenuChart == null)
+            if (fChartPopupMenu == null)
             {
-                mPopUpMenuChart = new PopupMenu(BarManager);
-                mPopUpMenuChart.AddItem(GetBASISeriesDrillBy());
+                fChartPopupMenu = new PopupMenu(BarManager);
+                fChartPopupMenu.AddItem(GetBASISeriesDrillBy());
                 // The drill-by submenus are filled only when actions are shown and the control is
                 // not in view mode. Otherwise they stay empty.
-                if (mDisplayActionsInChart && !IsViewMode)
+                if (fPointActionsEnabled && !IsViewMode)
                 {
-                    // The handler reads mSeriesActionsToolTip at click time, not when the menu is
+                    // The handler reads fToolTipItem at click time, not when the menu is
                     // built.
-                    ControlUtils.BSIDrillByCreate(GetBASISeriesDrillBy(), GetConnection(), (sender, e) => DrillBy(mSeriesActionsToolTip, ACTION_DRILL_BY, e.Item.Tag), BarManagerHolder);
+                    ControlUtils.BSIDrillByCreate(GetBASISeriesDrillBy(), EventDrillByRequiredRaise(), (sender, e) => EventGridActionRaise(fToolTipItem, ACTION_DRILL_BY, e.Item.Tag), BarManagerHolder);
                 }
-                mPopUpMenuChart.AddItem(GetBASISeriesDrillByOnNewPage());
-                if (mDisplayActionsInChart && !IsViewMode)
+                fChartPopupMenu.AddItem(GetBASISeriesDrillByOnNewPage());
+                if (fPointActionsEnabled && !IsViewMode)
                 {
-                    ControlUtils.BSIDrillByCreate(GetBASISeriesDrillByOnNewPage(), GetConnection(), (sender, e) => DrillBy(mSeriesActionsToolTip, ACTION_DRILL_BY_ON_NEW_PAGE, e.Item.Tag), BarManagerHolder);
+                    ControlUtils.BSIDrillByCreate(GetBASISeriesDrillByOnNewPage(), EventDrillByRequiredRaise(), (sender, e) => EventGridActionRaise(fToolTipItem, ACTION_DRILL_BY_ON_NEW_PAGE, e.Item.Tag), BarManagerHolder);
                 }
-                mPopUpMenuChart.AddItem(GetBarActionDisplayHtml(ACTION_DRILL_UP,
+                fChartPopupMenu.AddItem(aft(ACTION_DRILL_UP,
                                                           "OlapChart_PopUpMenu_DrillUp")).BeginGroup = true;
-                mPopUpMenuChart.AddItem(GetBarActionDisplayHtml(ACTION_DRILL_DOWN,
+                fChartPopupMenu.AddItem(aft(ACTION_DRILL_DOWN,
                                                           "OlapChart_PopUpMenu_DrillDown"));
-                mPopUpMenuChart.AddItem(GetBarActionDrillThrough(ACTION_DRILLTHROUGH,
+                fChartPopupMenu.AddItem(afu(ACTION_DRILLTHROUGH,
                                                                     "OlapChart_PopUpMenu_Drillthrough",
-                                                                    ImageIndexesEnum.iieDrillthrough)).BeginGroup = true;
-                mPopUpMenuChart.AddItem(GetBASISeriesActions());
+                                                                    u.pr)).BeginGroup = true;
+                fChartPopupMenu.AddItem(GetBASISeriesActions());
                 GetBASISeriesActions().AddItem(GetBarActionNoActions());
                 // The hide/show series item is kept in a field so it can be reached after the menu
                 // is built.
-                mBarItemActionsPopUp = mPopUpMenuChart.AddItem(GetBarActionDrillThrough(ACTION_HIDE_SHOW_SERIES,
-                                                                    "OlapChart_PopUpMenu_HideSeries", ImageIndexesEnum.iieNone));
-                mBarItemActionsPopUp.BeginGroup = true;
-                mPopUpMenuChart.AddItem(GetBarActionDrillThrough(ACTION_EXPORT_OPEN_XML_EXCEL,
+                fHideSeriesLink = fChartPopupMenu.AddItem(afu(ACTION_HIDE_SHOW_SERIES,
+                                                                    "OlapChart_PopUpMenu_HideSeries", u.none));
+                fHideSeriesLink.BeginGroup = true;
+                fChartPopupMenu.AddItem(afu(ACTION_EXPORT_OPEN_XML_EXCEL,
                                                                     "OlapChart_PopUpMenu_ExportToOpenXmlExcel",
-                                                                   ImageIndexesEnum.iieExportExcel)).BeginGroup = true;
-                mPopUpMenuChart.AddItem(GetBarActionDrillThrough(ACTION_EXPORT_PNG,
+                                                                   u.up1)).BeginGroup = true;
+                fChartPopupMenu.AddItem(afu(ACTION_EXPORT_PNG,
                                                                     "OlapChart_PopUpMenu_ExportPNG",
-                                                                    ImageIndexesEnum.iiePNGExport));
-                mPopUpMenuChart.AddItem(GetBarActionDrillThrough(ACTION_PRINT,
+                                                                    u.pp));
+                fChartPopupMenu.AddItem(afu(ACTION_PRINT,
                                                                     "OlapChart_PopUpMenu_Print",
-                                                                    ImageIndexesEnum.iiePrint)).BeginGroup = true;
+                                                                    u.print)).BeginGroup = true;
             }
-            return mPopUpMenuChart;
+            return fChartPopupMenu;
         }
 
         private System.Drawing.Image GetViewImage()
         {
-            return mImageView;
+            return fPrintImage;
         }
 
         /// <summary>
@@ -521,9 +519,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private void SetViewImage(Image aNewValue)
         {
-            if (mImageView != null)
-            { mImageView.Dispose(); }
-            mImageView = aNewValue;
+            if (fPrintImage != null)
+            { fPrintImage.Dispose(); }
+            fPrintImage = aNewValue;
         }
 
         /// <summary>
@@ -531,50 +529,50 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private PopupMenu GetPopUpMenuTreeList()
         {
-            if (mPopUpMenuTreeList == null)
+            if (fSeriesPopupMenu == null)
             {
-                mPopUpMenuTreeList = new PopupMenu(BarManager);
-                mPopUpMenuTreeList.AddItem(GetBarActionDrillThrough(ACTION_EXPAND,
-                                                          "OlapChart_PopUpMenu_Expand", ImageIndexesEnum.iieExpand));
-                mPopUpMenuTreeList.AddItem(GetBarActionDrillThrough(ACTION_COLLAPSE,
-                                                          "OlapChart_PopUpMenu_Collapse", ImageIndexesEnum.iieCollapse));
-                mPopUpMenuTreeList.AddItem(GetBASIPointsDrillBy()).BeginGroup = true;
-                if (mDisplayActionsInChart && !IsViewMode)
+                fSeriesPopupMenu = new PopupMenu(BarManager);
+                fSeriesPopupMenu.AddItem(afu(ACTION_EXPAND,
+                                                          "OlapChart_PopUpMenu_Expand", u.up));
+                fSeriesPopupMenu.AddItem(afu(ACTION_COLLAPSE,
+                                                          "OlapChart_PopUpMenu_Collapse", u.cp));
+                fSeriesPopupMenu.AddItem(GetBASIPointsDrillBy()).BeginGroup = true;
+                if (fPointActionsEnabled && !IsViewMode)
                 {
-                    // mHeaderActionsNode is read when the item is clicked.
-                    ControlUtils.BSIDrillByCreate(GetBASIPointsDrillBy(), GetConnection(), (sender, e) => DrillBy(mHeaderActionsNode, ACTION_DRILL_BY, e.Item.Tag), BarManagerHolder);
+                    // fActionMember is read when the item is clicked.
+                    ControlUtils.BSIDrillByCreate(GetBASIPointsDrillBy(), EventDrillByRequiredRaise(), (sender, e) => EventGridTreeActionRaise(fActionMember, ACTION_DRILL_BY, e.Item.Tag), BarManagerHolder);
                 }
-                mPopUpMenuTreeList.AddItem(GetBASIPointsDrillByOnNewPage());
-                if (mDisplayActionsInChart && !IsViewMode)
+                fSeriesPopupMenu.AddItem(GetBASIPointsDrillByOnNewPage());
+                if (fPointActionsEnabled && !IsViewMode)
                 {
-                    ControlUtils.BSIDrillByCreate(GetBASIPointsDrillByOnNewPage(), GetConnection(), new ItemClickEventHandler(BasiDrillby_OnNewPage_ItemClick), BarManagerHolder);
+                    ControlUtils.BSIDrillByCreate(GetBASIPointsDrillByOnNewPage(), EventDrillByRequiredRaise(), new ItemClickEventHandler(DrillthroughItemClick), BarManagerHolder);
                 }
-                mPopUpMenuTreeList.AddItem(GetBarActionDisplayHtml(ACTION_DRILL_UP,
+                fSeriesPopupMenu.AddItem(aft(ACTION_DRILL_UP,
                                                                     "OlapChart_PopUpMenu_DrillUp")).BeginGroup = true;
-                mPopUpMenuTreeList.AddItem(GetBarActionDisplayHtml(ACTION_DRILL_DOWN,
+                fSeriesPopupMenu.AddItem(aft(ACTION_DRILL_DOWN,
                                                                     "OlapChart_PopUpMenu_DrillDown"));
-                mPopUpMenuTreeList.AddItem(GetBarActionDisplayHtml(ACTION_HIDE_ITEM,
+                fSeriesPopupMenu.AddItem(aft(ACTION_HIDE_ITEM,
                                                                     "OlapChart_PopUpMenu_HideItems")).BeginGroup = true;
-                mPopUpMenuTreeList.AddItem(GetBarActionDisplayHtml(ACTION_HIDE_SIBLINGS,
+                fSeriesPopupMenu.AddItem(aft(ACTION_HIDE_SIBLINGS,
                                                                     "OlapChart_PopUpMenu_HideSiblings"));
-                mPopUpMenuTreeList.AddItem(GetBarActionDisplayHtml(ACTION_SHOW_ALL_CHILDREN,
+                fSeriesPopupMenu.AddItem(aft(ACTION_SHOW_ALL_CHILDREN,
                                                                     "OlapChart_PopUpMenu_ShowAllChildren"));
-                mPopUpMenuTreeList.AddItem(GetBASIPointsActions()).BeginGroup = true;
+                fSeriesPopupMenu.AddItem(GetBASIPointsActions()).BeginGroup = true;
                 GetBASIPointsActions().AddItem(GetBarActionNoActions2());
-                mBarItemActionsCellsPopUp = mPopUpMenuTreeList.AddItem(GetBarActionDrillThrough(ACTION_HIDE_SHOW_SERIES,
-                                                                    "OlapChart_PopUpMenu_HideSeries", ImageIndexesEnum.iieNone));
-                mBarItemActionsCellsPopUp.BeginGroup = true;
-                mPopUpMenuTreeList.AddItem(GetBarActionDrillThrough(ACTION_EXPORT_OPEN_XML_EXCEL,
+                fHideSeriesCellsLink = fSeriesPopupMenu.AddItem(afu(ACTION_HIDE_SHOW_SERIES,
+                                                                    "OlapChart_PopUpMenu_HideSeries", u.none));
+                fHideSeriesCellsLink.BeginGroup = true;
+                fSeriesPopupMenu.AddItem(afu(ACTION_EXPORT_OPEN_XML_EXCEL,
                                                                     "OlapChart_PopUpMenu_ExportToOpenXmlExcel",
-                                                                   ImageIndexesEnum.iieExportExcel)).BeginGroup = true;
-                mPopUpMenuTreeList.AddItem(GetBarActionDrillThrough(ACTION_EXPORT_PNG,
+                                                                   u.up1)).BeginGroup = true;
+                fSeriesPopupMenu.AddItem(afu(ACTION_EXPORT_PNG,
                                                                     "OlapChart_PopUpMenu_ExportPNG",
-                                                                    ImageIndexesEnum.iiePNGExport));
-                mPopUpMenuTreeList.AddItem(GetBarActionDrillThrough(ACTION_PRINT,
+                                                                    u.pp));
+                fSeriesPopupMenu.AddItem(afu(ACTION_PRINT,
                                                                     "OlapChart_PopUpMenu_Print",
-                                                                    ImageIndexesEnum.iiePrint)).BeginGroup = true;
+                                                                    u.print)).BeginGroup = true;
             }
-            return mPopUpMenuTreeList;
+            return fSeriesPopupMenu;
         }
 
         private SeriesTitle CreateSeriesTitle()
@@ -595,16 +593,16 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 // Only managed resources are released, and only on an explicit dispose.
                 if (aDisposing)
                 {
-                    mTimer.Dispose();
-                    if (mImageView != null)
-                    { mImageView.Dispose(); }
-                    if (mBarManagerInternal != null)
+                    fToolTipController.Dispose();
+                    if (fPrintImage != null)
+                    { fPrintImage.Dispose(); }
+                    if (fBarManagerHolder != null)
                     {
-                        ((IDisposable)mBarManagerInternal).Dispose();
+                        ((IDisposable)fBarManagerHolder).Dispose();
                     }
-                    if (mPopUpMenu != null)
+                    if (fDrillByMenu != null)
                     {
-                        ((IDisposable)mPopUpMenu).Dispose();
+                        ((IDisposable)fDrillByMenu).Dispose();
                     }
                 }
             }

@@ -31,11 +31,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		/// </summary>
 		protected virtual void LanguageUpdate()
 		{
-			if (_barManagerHolder != null)
-				((IMultiLanguage)_barManagerHolder).LanguageUpdate();
+			if (fBarManagerHolder != null)
+				((IMultiLanguage)fBarManagerHolder).LanguageUpdate();
 
-			BarItemsLanguageUpdate();
-			ChartTextsUpdate();
+			afz();
+			LabelsTextUpdate();
 		}
 #endregion
 
@@ -68,19 +68,19 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			
             // Each legend text is claimed by the first non-empty point drawn with it. Later points
             // with the same text get no legend entry unless they are already recorded in
-            // m_drawSeriesList. OnPaint clears the claimed texts, so the claiming starts over on
+            // fClickedPoints. OnPaint clears the claimed texts, so the claiming starts over on
             // every paint.
-            if (m_drawSeriesLegenda.Contains(aEventArgs.LegendText))
+            if (fSelectedItems.Contains(aEventArgs.LegendText))
             {
-                if (!m_drawSeriesList.Exists(delegate(SeriesPoint seriesPoint) { return ReferenceEquals(seriesPoint, aEventArgs.SeriesPoint); }))
+                if (!fClickedPoints.Exists(delegate(SeriesPoint seriesPoint) { return ReferenceEquals(seriesPoint, aEventArgs.SeriesPoint); }))
                     aEventArgs.LegendText = null;
             }
             else if(!aEventArgs.SeriesPoint.IsEmpty)
             {
-                m_drawSeriesLegenda.Add(aEventArgs.LegendText);
-                if (!m_drawSeriesList.Exists(delegate(SeriesPoint seriesPoint) { return ReferenceEquals(seriesPoint, aEventArgs.SeriesPoint); }))
+                fSelectedItems.Add(aEventArgs.LegendText);
+                if (!fClickedPoints.Exists(delegate(SeriesPoint seriesPoint) { return ReferenceEquals(seriesPoint, aEventArgs.SeriesPoint); }))
                 {
-                    m_drawSeriesList.Add(aEventArgs.SeriesPoint);
+                    fClickedPoints.Add(aEventArgs.SeriesPoint);
                 }
             }
 		}
@@ -90,7 +90,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			// The cursor is hidden around the base handler and then reset to the default arrow.
 			// Cursor.Hide and Cursor.Show must stay paired, because Windows keeps a display
 			// counter for them.
-			bool isCursorRequired = ChartTypeIsXYChart(Type) && IsCursorRequired();
+			bool isCursorRequired = ChartTypeIsXYChart(Type) && fCursorRequired;
 			
 			if (isCursorRequired)
 				Cursor.Hide();
@@ -108,7 +108,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
 		protected override void OnMouseMove(MouseEventArgs aEventArgs)
 		{
-			bool isCursorRequired = ChartTypeIsXYChart(Type) && IsCursorRequired();
+			bool isCursorRequired = ChartTypeIsXYChart(Type) && fCursorRequired;
 			
 			if (isCursorRequired)
 				Cursor.Hide();
@@ -126,7 +126,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
 		protected override void OnMouseUp(MouseEventArgs aEventArgs)
 		{
-			bool isCursorRequired = ChartTypeIsXYChart(Type) && IsCursorRequired();
+			bool isCursorRequired = ChartTypeIsXYChart(Type) && fCursorRequired;
 			
 			if (isCursorRequired)
 				Cursor.Hide();
@@ -148,66 +148,66 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			if (TooMuchData)
 				return;
 
-			m_toolTipController.HideHint();
+			fToolTipController.HideHint();
 
-			enSeriesType seriesType = m_hitSeriesPoint != null
+			enSeriesType seriesType = fClickedPoint != null
 				? enSeriesType.stSeriesPoint
-				: m_hitSeries != null
+				: fSelectedSeriesBase != null
 					? enSeriesType.stSeries
 					: enSeriesType.stOutOfDiagram;
 
-			bool isXYChart = ChartTypeIsXYDiagram(Type);
-			bool isTop = ArgumentsOnTopGet();
+			bool isXYChart = ThisIsXYDiagramChart(Type);
+			bool isTop = IsInHeaders();
 			
 			SeriesPointTag seriesPointTag;
 			// The point tag is taken to be a SeriesPointTag. Its measure index selects the row of
-			// m_data and of the left leafs, and its item index selects the column and the top
+			// fDataArray and of the left leafs, and its item index selects the column and the top
 			// leafs.
-			if (isXYChart && m_hitSeriesPoint != null)
+			if (isXYChart && fClickedPoint != null)
 			{
-				seriesPointTag = (SeriesPointTag)m_hitSeriesPoint.Tag;
-	            m_toolTipItem = new OlapFormsFramework.Common.ToolTipItem(new RectangleF(), m_data[seriesPointTag.MeasureIndexGet(), seriesPointTag.ItemIndexGet()], m_headerLeftLeafs[seriesPointTag.MeasureIndexGet()], m_headerTopLeafs[seriesPointTag.ItemIndexGet()], seriesPointTag.MeasureIndexGet(), seriesPointTag.ItemIndexGet(), null);
+				seriesPointTag = (SeriesPointTag)fClickedPoint.Tag;
+	            fToolTipItem = new OlapFormsFramework.Common.ToolTipItem(new RectangleF(), fDataArray[seriesPointTag.MeasureIndexGet(), seriesPointTag.ItemIndexGet()], fRowTrees[seriesPointTag.MeasureIndexGet()], fColumnTrees[seriesPointTag.ItemIndexGet()], seriesPointTag.MeasureIndexGet(), seriesPointTag.ItemIndexGet(), null);
 			}
 			else
 			{
-				m_toolTipItem = null;
+				fToolTipItem = null;
 			}
 
 			SeriesTag seriesTag;
 
-			if (seriesType == enSeriesType.stSeries && isXYChart && m_hitSeries != null)
+			if (seriesType == enSeriesType.stSeries && isXYChart && fSelectedSeriesBase != null)
 			{
-				seriesTag = (SeriesTag)((Series)m_hitSeries).Tag;
+				seriesTag = (SeriesTag)((Series)fSelectedSeriesBase).Tag;
 				// With arguments on top, a series maps to a left-header leaf. Otherwise it maps to
 				// a top-header leaf.
-				m_measuresOrDimensionsItemTree = isTop ? m_headerLeftLeafs[seriesTag.MeasureIndexGet()] : m_headerTopLeafs[seriesTag.MeasureIndexGet()];
+				fActionMember = isTop ? fRowTrees[seriesTag.MeasureIndexGet()] : fColumnTrees[seriesTag.MeasureIndexGet()];
 			}
 			else
 			{
-				m_measuresOrDimensionsItemTree = null;
+				fActionMember = null;
 			}
 
             // The Open XML Excel export is shown only when allowed and the data is current. It is
             // enabled only if the chart also has at least one series.
-            Actions.Visible(ACTION_EXPORT_OPEN_XML_EXCEL, m_exportSettings.Excel2007Allowed && IsActual);
-            Actions.Enable(ACTION_EXPORT_OPEN_XML_EXCEL, m_exportSettings.Excel2007Allowed && IsActual && Series.Count > 0);
+            Actions.Visible(ACTION_EXPORT_OPEN_XML_EXCEL, fExportsAllowed.Excel2007Allowed && IsActual);
+            Actions.Enable(ACTION_EXPORT_OPEN_XML_EXCEL, fExportsAllowed.Excel2007Allowed && IsActual && Series.Count > 0);
 
             Actions.Enable(ACTION_EXPORT_PNG, (Series.Count > 0));
             Actions.Enable(ACTION_PRINT, (Series.Count > 0));
             
-            Actions.Visible(ACTION_HIDE_SHOW_SERIES, ChartTypeIsSeriesHidingAllowed(Type));
-			Actions.Enable(ACTION_HIDE_SHOW_SERIES, ChartTypeIsSeriesHidingAllowed(Type) && m_hitSeries != null);
+            Actions.Visible(ACTION_HIDE_SHOW_SERIES, ChartTypeIsXYChart(Type));
+			Actions.Enable(ACTION_HIDE_SHOW_SERIES, ChartTypeIsXYChart(Type) && fSelectedSeriesBase != null);
 			
             // True when the series under the cursor is currently hidden, so the menu item reads
             // "Show" instead of "Hide".
-            bool showSeries = ChartTypeIsSeriesHidingAllowed(Type) && m_hitSeries != null && !((SeriesTag)((Series)m_hitSeries).Tag).VisibleGet();
+            bool showSeries = ChartTypeIsXYChart(Type) && fSelectedSeriesBase != null && !((SeriesTag)((Series)fSelectedSeriesBase).Tag).VisibleGet();
 
             if (seriesType == enSeriesType.stSeries)
 			{
-                bool expandCollapseVisible = !IsViewMode && IsActual && m_measuresOrDimensionsItemTree != null && m_measuresOrDimensionsItemTree.Visible;
+                bool expandCollapseVisible = !IsViewMode && IsActual && fActionMember != null && fActionMember.Visible;
                 // A null exclusion list excludes nothing. A hierarchy named in the list for its
                 // axis blocks expand and collapse even when the axis allows them.
-                bool expandCollapseEnabled = expandCollapseVisible && (isTop ? (m_canCollapseExpandLeft && (m_canCollapseExpandDimensionUnique == null || !m_canCollapseExpandDimensionUnique.Contains(m_measuresOrDimensionsItemTree.NameHierchy))) : (m_canCollapseExpandTop && (m_canCollapseExpandMeasureUnique == null || !m_canCollapseExpandMeasureUnique.Contains(m_measuresOrDimensionsItemTree.NameHierchy))));
+                bool expandCollapseEnabled = expandCollapseVisible && (isTop ? (fCanCollapseExpandLeft && (fCanCollapseExpandDimensions == null || !fCanCollapseExpandDimensions.Contains(fActionMember.NameHierchy))) : (fCanCollapseExpandTop && (fCanCollapseExpandMeasures == null || !fCanCollapseExpandMeasures.Contains(fActionMember.NameHierchy))));
 
                 bool expandVisible = expandCollapseEnabled;
                 bool collapseVisible = expandCollapseEnabled;
@@ -216,17 +216,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 {
                     // A "[Measures]" node takes its expand and collapse state from its parent. A
                     // root measures node offers neither.
-                    if (m_measuresOrDimensionsItemTree.NameHierchy != "[Measures]")
+                    if (fActionMember.NameHierchy != "[Measures]")
                     {
-                        expandVisible = m_measuresOrDimensionsItemTree.CanExpand;
-                        collapseVisible = m_measuresOrDimensionsItemTree.CanCollapse;
+                        expandVisible = fActionMember.CanExpand;
+                        collapseVisible = fActionMember.CanCollapse;
                     }
                     else
                     {
-                        if (m_measuresOrDimensionsItemTree.Parent != null)
+                        if (fActionMember.Parent != null)
                         {
-                            expandVisible = m_measuresOrDimensionsItemTree.Parent.CanExpand;
-                            collapseVisible = m_measuresOrDimensionsItemTree.Parent.CanCollapse;
+                            expandVisible = fActionMember.Parent.CanExpand;
+                            collapseVisible = fActionMember.Parent.CanCollapse;
                         }
                         else
                         {
@@ -238,23 +238,23 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 				Actions.Visible(ACTION_EXPAND, expandVisible);
 				Actions.Visible(ACTION_COLLAPSE, collapseVisible);
 
-                bool drillByEnabled = expandCollapseVisible && DrillByEnable;
+                bool drillByEnabled = expandCollapseVisible && CanDrillBy;
                 
                 Actions.Visible(ACTION_DRILL_BY, drillByEnabled);
                 Actions.Enable(ACTION_DRILL_BY, drillByEnabled);
                 Actions.Visible(ACTION_DRILL_BY_ON_NEW_PAGE, drillByEnabled);
                 Actions.Enable(ACTION_DRILL_BY_ON_NEW_PAGE, drillByEnabled);
 
-				SeriesDrillByBarSubItemGet().Visibility = SeriesDrillByOnNewPageBarSubItemGet().Visibility = drillByEnabled ? BarItemVisibility.Always : BarItemVisibility.Never;
-				SeriesDrillByBarSubItemGet().Enabled = SeriesDrillByOnNewPageBarSubItemGet().Enabled = drillByEnabled;
+				GetBASIPointsDrillBy().Visibility = GetBASIPointsDrillByOnNewPage().Visibility = drillByEnabled ? BarItemVisibility.Always : BarItemVisibility.Never;
+				GetBASIPointsDrillBy().Enabled = GetBASIPointsDrillByOnNewPage().Enabled = drillByEnabled;
 
-				bool isLevelsDrillUpDownVisible =  expandCollapseVisible && DrillUpDownEnable;
+				bool isLevelsDrillUpDownVisible =  expandCollapseVisible && CanNavigate;
                 
 				if (isLevelsDrillUpDownVisible)
 				{
 					// Level drilling acts on the parent of a measures node only when that parent
 					// is not the root.
-					OlapDataTree dataTree = (m_measuresOrDimensionsItemTree.NameHierchy == "[Measures]" && m_measuresOrDimensionsItemTree.Parent != null && m_measuresOrDimensionsItemTree.Parent.Parent != null) ? m_measuresOrDimensionsItemTree.Parent : m_measuresOrDimensionsItemTree;
+					OlapDataTree dataTree = (fActionMember.NameHierchy == "[Measures]" && fActionMember.Parent != null && fActionMember.Parent.Parent != null) ? fActionMember.Parent : fActionMember;
 
 					Actions.Enable(ACTION_DRILL_DOWN, (dataTree.CanCollapse || dataTree.CanExpand));
 					Actions.Enable(ACTION_DRILL_UP, (dataTree.NumberLevel > 0));
@@ -262,12 +262,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 					// Measures can never be hidden or selected. Otherwise a subscribed handler can
 					// veto selection for the hierarchy.
 					bool isSelectionAllowed = dataTree.NameHierchy != "[Measures]";
-					if (isSelectionAllowed && Events[EVENT_HIERARCHY_SELECTION_NOTIFY] != null)
+					if (isSelectionAllowed && Events[EventKey9] != null)
 					{
-						isSelectionAllowed = ((EventHandlerHierarchySelectionNotify)Events[EVENT_HIERARCHY_SELECTION_NOTIFY])(dataTree.NameHierchy);
+						isSelectionAllowed = ((EventHandlerHierarchySelectionNotify)Events[EventKey9])(dataTree.NameHierchy);
 					}
-					Actions.Enable(ACTION_HIDE_ITEM, isSelectionAllowed && ExistUnselectableParent(dataTree) && ExistSelectableChild(dataTree));
-					Actions.Enable(ACTION_HIDE_SIBLINGS, isSelectionAllowed && ExistUnselectableSibling(dataTree));
+					Actions.Enable(ACTION_HIDE_ITEM, isSelectionAllowed && HasOtherChild(dataTree) && HasOtherChildHierchy(dataTree));
+					Actions.Enable(ACTION_HIDE_SIBLINGS, isSelectionAllowed && HasOtherChildHierchy(dataTree));
 					// Show all children is allowed when the first child belongs to the same
 					// hierarchy or the node can collapse.
 					bool showAllChildrenEnable = (dataTree.ChildrenCount > 0 && dataTree.Children[0].NameHierchy == dataTree.NameHierchy) || dataTree.CanCollapse;
@@ -280,48 +280,48 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 				Actions.Visible(ACTION_HIDE_SIBLINGS, isLevelsDrillUpDownVisible);
 				Actions.Visible(ACTION_SHOW_ALL_CHILDREN, isLevelsDrillUpDownVisible);
 
-				bool isOlapActionVisible = expandCollapseVisible && OlapActionEnable;
+				bool isOlapActionVisible = expandCollapseVisible && CanOlapActions;
 				Actions.Visible(ACTION_OLAP_ACTION, isOlapActionVisible);
-				Actions.Enable(ACTION_OLAP_ACTION, isOlapActionVisible && m_measuresOrDimensionsItemTree.NameHierchy != "[Measures]");
-				SeriesOlapActionBarSubItemGet().Visibility = isOlapActionVisible ? BarItemVisibility.Always : BarItemVisibility.Never;
+				Actions.Enable(ACTION_OLAP_ACTION, isOlapActionVisible && fActionMember.NameHierchy != "[Measures]");
+				GetBASIPointsActions().Visibility = isOlapActionVisible ? BarItemVisibility.Always : BarItemVisibility.Never;
 
-				m_seriesPopupMenu = GetSeriesPopupMenu();
+				fSeriesPopupMenu = GetPopUpMenuTreeList();
 
-				m_barButtonItemSeries.Caption = ResourceUtils.StringGet(showSeries ? "OlapChart_PopUpMenu_ShowSeries" : "OlapChart_PopUpMenu_HideSeries", ResourceAssembly);
-				GetSeriesPopupMenu().ShowPopup(BarManager, PointToScreen(new Point(aEventArgs.X, aEventArgs.Y)));
+				fHideSeriesCellsLink.Caption = ResourceUtils.StringGet(showSeries ? "OlapChart_PopUpMenu_ShowSeries" : "OlapChart_PopUpMenu_HideSeries", ResourceAssembly);
+				GetPopUpMenuTreeList().ShowPopup(BarManager, PointToScreen(new Point(aEventArgs.X, aEventArgs.Y)));
             }
             else
             {
-                // m_toolTipItem is set only for XY diagrams with a hit point, so for other chart
+                // fToolTipItem is set only for XY diagrams with a hit point, so for other chart
                 // types this menu offers no drill items.
-                bool isVisibleItem = !m_suppressSelection && IsActual && m_toolTipItem != null;
+                bool isVisibleItem = !fPrintScreenMode && IsActual && fToolTipItem != null;
 
-				LegendDrillByBarSubItemGet().Enabled = LegendDrillByOnNewPageBarSubItemGet().Enabled = isVisibleItem && DrillByEnable;
-				LegendDrillByBarSubItemGet().Visibility = LegendDrillByOnNewPageBarSubItemGet().Visibility = isVisibleItem && DrillByEnable ? BarItemVisibility.Always : BarItemVisibility.Never;
+				GetBASISeriesDrillBy().Enabled = GetBASISeriesDrillByOnNewPage().Enabled = isVisibleItem && CanDrillBy;
+				GetBASISeriesDrillBy().Visibility = GetBASISeriesDrillByOnNewPage().Visibility = isVisibleItem && CanDrillBy ? BarItemVisibility.Always : BarItemVisibility.Never;
 
-				bool isLevelsDrillUpDownVisible = isVisibleItem && DrillUpDownEnable;
+				bool isLevelsDrillUpDownVisible = isVisibleItem && CanNavigate;
                 
                 if (isLevelsDrillUpDownVisible)
                 {
-                    m_measuresOrDimensionsItemTree = isTop ? m_toolTipItem.ItemTreeLeft : m_toolTipItem.ItemTreeTop;
+                    fActionMember = isTop ? fToolTipItem.ItemTreeLeft : fToolTipItem.ItemTreeTop;
 					
-                    m_measure_oppositeAxis_ItemTree = isTop ? m_toolTipItem.ItemTreeTop : m_toolTipItem.ItemTreeLeft;
+                    fDrillthroughNode = isTop ? fToolTipItem.ItemTreeTop : fToolTipItem.ItemTreeLeft;
 
-                    OlapDataTree itemTree = m_measuresOrDimensionsItemTree;
+                    OlapDataTree itemTree = fActionMember;
                     if (itemTree != null && itemTree.Visible)
                     {
                         // For a measures node whose parent is the root, drill up and down are
-                        // enabled from the opposite axis item. m_measuresOrDimensionsItemTree
+                        // enabled from the opposite axis item. fActionMember
                         // itself stays on the measures node.
                         if (itemTree.NameHierchy == "[Measures]" && itemTree.Parent != null)
                         {
                             if (itemTree.Parent.Parent != null)
                             {
-                                m_measuresOrDimensionsItemTree = itemTree = itemTree.Parent;
+                                fActionMember = itemTree = itemTree.Parent;
                             }
-                            else if (m_measure_oppositeAxis_ItemTree != null && m_measure_oppositeAxis_ItemTree.Visible)
+                            else if (fDrillthroughNode != null && fDrillthroughNode.Visible)
                             {
-                                itemTree = m_measure_oppositeAxis_ItemTree;
+                                itemTree = fDrillthroughNode;
                             }
                         }
 
@@ -337,17 +337,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 Actions.Visible(ACTION_DRILL_DOWN, isLevelsDrillUpDownVisible);
                 Actions.Visible(ACTION_DRILL_UP, isLevelsDrillUpDownVisible);
 
-				Actions.Enable(ACTION_DRILLTHROUGH, isVisibleItem && DrillThroughEnable);
-				Actions.Visible(ACTION_DRILLTHROUGH, isVisibleItem && DrillThroughEnable);
+				Actions.Enable(ACTION_DRILLTHROUGH, isVisibleItem && CanDrillthrough);
+				Actions.Visible(ACTION_DRILLTHROUGH, isVisibleItem && CanDrillthrough);
 
-				Actions.Enable(ACTION_OLAP_ACTION, isVisibleItem && OlapActionEnable);
-				Actions.Visible(ACTION_OLAP_ACTION, isVisibleItem && OlapActionEnable);
-				LegendOlapActionBarSubItemGet().Visibility = isVisibleItem && OlapActionEnable ? BarItemVisibility.Always : BarItemVisibility.Never;
+				Actions.Enable(ACTION_OLAP_ACTION, isVisibleItem && CanOlapActions);
+				Actions.Visible(ACTION_OLAP_ACTION, isVisibleItem && CanOlapActions);
+				GetBASISeriesActions().Visibility = isVisibleItem && CanOlapActions ? BarItemVisibility.Always : BarItemVisibility.Never;
             
-				m_legendPopupMenu = GetLegendPopupMenu();
+				fChartPopupMenu = GetPopUpMenuChart();
 				
-				m_barButtonItemLegend.Caption = ResourceUtils.StringGet(showSeries ? "OlapChart_PopUpMenu_ShowSeries" : "OlapChart_PopUpMenu_HideSeries", ResourceAssembly);
-				GetLegendPopupMenu().ShowPopup(BarManager, PointToScreen(new Point(aEventArgs.X, aEventArgs.Y)));
+				fHideSeriesLink.Caption = ResourceUtils.StringGet(showSeries ? "OlapChart_PopUpMenu_ShowSeries" : "OlapChart_PopUpMenu_HideSeries", ResourceAssembly);
+				GetPopUpMenuChart().ShowPopup(BarManager, PointToScreen(new Point(aEventArgs.X, aEventArgs.Y)));
             }
         }
 
@@ -361,15 +361,15 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			{
 				// Hot tracking is ignored while either popup is open, so the hit series and point
 				// stay as they were when the menu was opened.
-				if (!GetLegendPopupMenu().Visible && !GetSeriesPopupMenu().Visible && !TooMuchData && aEventArgs.HitInfo != null)
+				if (!GetPopUpMenuChart().Visible && !GetPopUpMenuTreeList().Visible && !TooMuchData && aEventArgs.HitInfo != null)
 				{
 					line = 1001;
-					if (m_needHideSeriesCursor)
+					if (fHotTrackSeries)
 					{
 						line = 1002;
 						bool isHitSeriesChanged = aEventArgs.HitInfo.InSeries
-							? !object.ReferenceEquals(m_hitSeries, aEventArgs.HitInfo.Series)
-							: m_hitSeries != null;
+							? !object.ReferenceEquals(fSelectedSeriesBase, aEventArgs.HitInfo.Series)
+							: fSelectedSeriesBase != null;
 						if (isHitSeriesChanged)
 						{
 							line = 1003;
@@ -384,18 +384,18 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 									XYDiagramSeriesViewBase view = aEventArgs.HitInfo.Series.View as XYDiagramSeriesViewBase;
 									// Axis highlighting applies only when the diagram has more
 									// than one Y axis.
-									if (view != null && view.AxisY != null && m_axesY != null && this.m_axesY.Count > 1)
-										view.AxisY.Color = m_axisHiglightColor;
+									if (view != null && view.AxisY != null && fMeasureAxesMapping != null && this.fMeasureAxesMapping.Count > 1)
+										view.AxisY.Color = fColorRed;
 								}
 							}
 							else
 							{
 								line = 1006;
-								if (this.m_axesY != null && this.m_axesY.Count > 1)
+								if (this.fMeasureAxesMapping != null && this.fMeasureAxesMapping.Count > 1)
 								{
-									foreach (AxisYBase axisY in this.m_axesY.Values)
+									foreach (AxisYBase axisY in this.fMeasureAxesMapping.Values)
 										if (axisY != null)
-											axisY.Color = m_axisColor;
+											axisY.Color = fColorBrown;
 								}
 
 								line = 1007;
@@ -406,12 +406,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
 					line = 1008;
 					if (aEventArgs.HitInfo.InSeries)
-						m_hitSeries = aEventArgs.HitInfo.Series;
+						fSelectedSeriesBase = aEventArgs.HitInfo.Series;
 					else
-						m_hitSeries = null;
+						fSelectedSeriesBase = null;
 
 					line = 1009;
-					if (m_allowMultipoints && m_allowMultipointsToolTips)
+					if (fShowHints && fToolTipsShow)
 					{
 						line = 1010;
 						if (aEventArgs.HitInfo.SeriesPoint != null)
@@ -420,9 +420,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 							// The hint is shown again only after the mouse has moved since the
 							// last hint. Repeated hot-track events at the same spot therefore do
 							// not re-show it.
-							if (this.m_hintMousePosition != Control.MousePosition)
+							if (this.fMousePosition != Control.MousePosition)
 							{
-								if (m_multipointsToolTipDelay == 0)
+								if (fToolTipDelay == 0)
 								{
 									line = 1012;
 									ToolTipControllerShowEventArgs toolTipControllerShowEventArgs = new ToolTipControllerShowEventArgs();
@@ -437,7 +437,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 									toolTipControllerShowEventArgs.SuperTip = superTip;
 									toolTipControllerShowEventArgs.ToolTipType = ToolTipType.SuperTip;
 									line = 1016;
-									m_toolTipController.ShowHint(toolTipControllerShowEventArgs, m_hintMousePosition = Control.MousePosition);
+									fToolTipController.ShowHint(toolTipControllerShowEventArgs, fMousePosition = Control.MousePosition);
 								}
 								else
 								{
@@ -448,24 +448,24 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 									toolTipItem.Text = tag != null ? tag.ToolTipGet() : string.Empty;
 									line = 1019;
 									ToolTipControlInfo toolTipControlInfo = new ToolTipControlInfo(toolTipItem, toolTipItem.Text);
-									toolTipControlInfo.ToolTipPosition = m_hintMousePosition = Control.MousePosition;
+									toolTipControlInfo.ToolTipPosition = fMousePosition = Control.MousePosition;
 									// The delay is held in seconds and the interval in
 									// milliseconds, so 2 becomes 2000.
-									toolTipControlInfo.Interval = m_multipointsToolTipDelay * 1000;
+									toolTipControlInfo.Interval = fToolTipDelay * 1000;
 									line = 1020;
-									m_toolTipController.ShowHint(toolTipControlInfo);
+									fToolTipController.ShowHint(toolTipControlInfo);
 								}
 							}
 						}
 						else
 						{
 							line = 1021;
-							m_toolTipController.HideHint();
+							fToolTipController.HideHint();
 						}
 					}
 
 					line = 1022;
-					m_hitSeriesPoint = aEventArgs.HitInfo.SeriesPoint;
+					fClickedPoint = aEventArgs.HitInfo.SeriesPoint;
 				}
 			}
 			catch (Exception exception)
@@ -481,15 +481,15 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		protected override void OnPaint(PaintEventArgs aEventArgs)
 		{
 			// The cursor is saved so the wait cursor set during a resize paint can be restored in
-			// finally. m_onResize is cleared after every paint.
+			// finally. fUpdateOnResize is cleared after every paint.
 			Cursor cursor = Cursor.Current;
 
-			if (m_onResize)
+			if (fUpdateOnResize)
 				Cursor.Current = Cursors.WaitCursor;
 
 			try
 			{
-				m_drawSeriesLegenda.Clear();
+				fSelectedItems.Clear();
 
 				// With too much data, the chart is replaced by plain background.
 				if (TooMuchData)
@@ -500,7 +500,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 				else
 				{
 					base.OnPaint(aEventArgs);
-					OnChartPaint(aEventArgs.Graphics);
+					afy(aEventArgs.Graphics);
 				}
 				
 				// Stale data is shaded over the chart. The trial notice is drawn last and covers
@@ -510,7 +510,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 					aEventArgs.Graphics.FillRectangle(OlapFormsFrameworkDefs.NotActualBrushGet(), aEventArgs.ClipRectangle);
 				}
 				
-				if (m_trialExpired)
+				if (fTrialEnd)
 				{
 					Rectangle clipper = new Rectangle(0, 0, Width, Height);
 					aEventArgs.Graphics.FillRectangle(new SolidBrush(BackColor), clipper);
@@ -524,9 +524,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			}
 			finally
 			{
-				if (m_onResize)
+				if (fUpdateOnResize)
 					Cursor.Current = cursor;
-				m_onResize = false;
+				fUpdateOnResize = false;
 			}
 		}
 
@@ -537,17 +537,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			base.BeginInit();
 
 			if (Settings.LegendPosition != OlapChartLegendPosition.oclpAuto)
-				LegendPositionAdjust();
+				afq();
 
-			ChartSettingsApply();
-			XAxisAdjust();
-			AxisLabelsAdjust();
-			ScrollBarsAdjust();
+			afl();
+			SyncXAxisLabels();
+			aga();
+			age();
 
 			base.EndInit();
 			
 			if (Settings.EnableXScrolling && Settings.AutomaticScrolling)
-				StartAutoScroling();
+				DiagramViewRecalc();
 			
 			base.OnSizeChanged(aEventArgs);
 		}
@@ -557,10 +557,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			get 
 			{ 
 				// The holder is created on first use and reused after that.
-				FormsFramework.Windows.Forms.BarManagerHolder result = _barManagerHolder;
+				FormsFramework.Windows.Forms.BarManagerHolder result = fBarManagerHolder;
 				if (result == null)
 				{
-					result = _barManagerHolder = new FormsFramework.Windows.Forms.BarManagerHolder(BarManager, ResourceAssembly);
+					result = fBarManagerHolder = new FormsFramework.Windows.Forms.BarManagerHolder(BarManager, ResourceAssembly);
 				}
 				return result;
 			}
@@ -568,21 +568,21 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
 		protected Assembly ResourceAssembly
 		{
-			get { return _resourceAssembly; }
+			get { return fResourceAssembly; }
 		}
 
 #region внутренние переменные и методы
 		private void ResoureAssemblySet(Assembly aValue)
 		{
-			_resourceAssembly = aValue;
+			fResourceAssembly = aValue;
 		}
 #endregion
 
 #region методы
 		public void CanCollapseExpandSet(Boolean aTop, Boolean aLeft)
 		{
-			m_canCollapseExpandTop = aTop;
-			m_canCollapseExpandLeft = aLeft;
+			fCanCollapseExpandTop = aTop;
+			fCanCollapseExpandLeft = aLeft;
 		}
 
 		/// <summary>
@@ -591,8 +591,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		/// </summary>
 		public void CanCollapseExpandSet(List<string> aTop, List<string> aLeft)
 		{
-			m_canCollapseExpandMeasureUnique = aTop;
-			m_canCollapseExpandDimensionUnique= aLeft;
+			fCanCollapseExpandMeasures = aTop;
+			fCanCollapseExpandDimensions= aLeft;
 		}
 
 		public static Boolean CanRotateGet(OlapChartType aType)
@@ -628,41 +628,41 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
 		public void DataInit(OlapDataGrid aData, OlapMeasureCollectionBase aMeasures)
         {
-            if (!ReferenceEquals(m_data, aData))
-                m_dataMeasureDimensionUnique = true;
-            m_data = aData.Grid;
+            if (!ReferenceEquals(fDataArray, aData))
+                fDataChanged = true;
+            fDataArray = aData.Grid;
 
-			CalculateMaxMeasureValue(aData, aMeasures);
+			InitMeasureSums(aData, aMeasures);
 
-			m_drawing_headerTop_DrawingItems = DataTreeDrawingItemGet(aData.HeaderTop);
-			m_drawing_headerLeft_DrawingItems = DataTreeDrawingItemGet(aData.HeaderLeft);
-            m_measureNames = GetMeasuresNames(aData.HeaderTop, false);
-            m_dimensionNames = GetMeasuresNames(aData.HeaderLeft, false);
-            m_headerTop_DrawingItems = GetMeasureDimensionTree(aData.HeaderTop);
-            m_headerLeft_DrawingItems = GetMeasureDimensionTree(aData.HeaderLeft);
-            m_headerTopLeafs = aData.HeaderTop.Leafs;
-			m_headerLeftLeafs = aData.HeaderLeft.Leafs;
+			fColumnTitles = LeafTitlesGet(aData.HeaderTop);
+			fRowTitles = LeafTitlesGet(aData.HeaderLeft);
+            fChartColumnHierchies = GetCategoriesOneliner(aData.HeaderTop);
+            fChartRowHierchies = GetCategoriesOneliner(aData.HeaderLeft);
+            fSourceColumnHierchies = GetMeasureDimensionTree(aData.HeaderTop);
+            fSourceRowHierchies = GetMeasureDimensionTree(aData.HeaderLeft);
+            fColumnTrees = aData.HeaderTop.Leafs;
+			fRowTrees = aData.HeaderLeft.Leafs;
 			
-            m_axesY = GetYAxes();
+            fMeasureAxesMapping = CreateMeasureAxesMapping();
 
 			// Past Settings.MaxDataItems the series are not rebuilt. The chart is then painted as
 			// too much data.
-			bool newAutoScaleNeeded = Settings != null && m_dataCellsCount > Settings.MaxDataItems;
-			DataTooMuchProcess(newAutoScaleNeeded);
+			bool newAutoScaleNeeded = Settings != null && fDataItemsCount > Settings.MaxDataItems;
+			TooMuchDataSet(newAutoScaleNeeded);
 			if (!newAutoScaleNeeded)
 				ResetSeries();
 
-            ChartTextsUpdate();
+            LabelsTextUpdate();
 		}
 
 		public void DataUpdate()
 		{
 			// This does nothing until DataInit has supplied data.
-			if (m_data != null)
+			if (fDataArray != null)
 			{
-				m_axesY = GetYAxes();
-				bool autoScaleNeeded = (m_dataCellsCount > Settings.MaxDataItems);
-				DataTooMuchProcess(autoScaleNeeded);
+				fMeasureAxesMapping = CreateMeasureAxesMapping();
+				bool autoScaleNeeded = (fDataItemsCount > Settings.MaxDataItems);
+				TooMuchDataSet(autoScaleNeeded);
 				
 				if (!autoScaleNeeded)
 				{
@@ -673,29 +673,29 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 					Series.Clear();
 				}
 				
-				ChartTextsUpdate();
+				LabelsTextUpdate();
 			}
 		}
 
         public void DataUpdate(OlapChartSettingsChanged aSettingsChanged)
 		{
-			if (m_data == null)
+			if (fDataArray == null)
 				return;
 
 			// A new MaxDataItems value matters only if it moves the cell count across the limit.
 			// While the limit is still exceeded, the series stay cleared.
 			if (aSettingsChanged == OlapChartSettingsChanged.ocscMaxDataItems)
 			{
-				if (!TooMuchData && m_dataCellsCount <= Settings.MaxDataItems)
+				if (!TooMuchData && fDataItemsCount <= Settings.MaxDataItems)
 					return;
 				
 				if (TooMuchData)
 				{
-					m_axesY = GetYAxes();
+					fMeasureAxesMapping = CreateMeasureAxesMapping();
 
-					if (m_dataCellsCount <= Settings.MaxDataItems)
+					if (fDataItemsCount <= Settings.MaxDataItems)
 					{
-						DataTooMuchProcess(false);
+						TooMuchDataSet(false);
 					}
 					else
 					{
@@ -703,36 +703,36 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 					}
 				}
 
-				ChartTextsUpdate();
+				LabelsTextUpdate();
 				return;
 			}
 
 			// Y axes are rebuilt only when all settings changed.
 			if (aSettingsChanged == OlapChartSettingsChanged.ocscAll)
-				m_axesY = GetYAxes();
+				fMeasureAxesMapping = CreateMeasureAxesMapping();
 
-			bool newAutoScaleNeeded = m_dataCellsCount > Settings.MaxDataItems;
-			DataTooMuchProcess(newAutoScaleNeeded);
+			bool newAutoScaleNeeded = fDataItemsCount > Settings.MaxDataItems;
+			TooMuchDataSet(newAutoScaleNeeded);
 			if (!newAutoScaleNeeded)
-				SettingsApply(aSettingsChanged);
+				OlapChartSettingsChangedEvent(aSettingsChanged);
 			else
 			{
 				Series.Clear();
 			}
 			
-			ChartTextsUpdate();
+			LabelsTextUpdate();
 		}
 
 		public void DataUpdateResume()
 		{
 			// This is a counter, so nested suspends need the same number of resumes. Nothing stops
 			// the count from going below zero.
-			m_updateDataSuspended--;
+			fUpdateDataSuspended--;
 		}
 
 		public void DataUpdateSuspend()
 		{
-			m_updateDataSuspended++;
+			fUpdateDataSuspended++;
 		}
 
 #endregion

@@ -137,7 +137,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public OlapChartArgument Argument
 		{
-			get { return aar.ChartArgument; }
+			get { return fSettings.ChartArgument; }
 			set
 			{
 				// An unchanged value returns early, so no rebuild or redraw happens.
@@ -146,22 +146,22 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 					return;
 				}
 
-				aar.ChartArgument = value;
+				fSettings.ChartArgument = value;
 
 				// Se i dati sono caricati allora ricalcolo la visualizzazione
-				if(aab != null)
+				if(fDataArray != null)
 				{
-					// aal is rebuilt by adr before the size check, and aev runs only when the data
+					// fMeasureAxesMapping is rebuilt by CreateMeasureAxesMapping before the size check, and ResetSeries runs only when the data
 					// stays within MaxDataItems.
-					aal = adr();
+					fMeasureAxesMapping = CreateMeasureAxesMapping();
 
-					// The limit is exclusive. With MaxDataItems at 1000, an aap of 1000 still
+					// The limit is exclusive. With MaxDataItems at 1000, an fDataItemsCount of 1000 still
 					// draws, while 1001 switches to the too-much-data state.
-					bool tooMuchData = aap > this.Settings.MaxDataItems;
+					bool tooMuchData = fDataItemsCount > this.Settings.MaxDataItems;
 					TooMuchDataSet(tooMuchData);
 					if (!tooMuchData)
 					{
-						aev();
+						ResetSeries();
 					}
 				}
 			}
@@ -170,12 +170,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public FormatRulesClass MeasuresFormatRules
 		{
-			get { return abv; }
+			get { return fMeasuresFormatRules; }
 			set
 			{
-				abv = value;
+				fMeasuresFormatRules = value;
 				// With no format rules, tooltips default to shown.
-				ack = abv != null ? abv.ToolTipsShow : true;
+				fToolTipsShow = fMeasuresFormatRules != null ? fMeasuresFormatRules.ToolTipsShow : true;
 			}
 		}
 
@@ -184,7 +184,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[DefaultValue(false)]
 		public bool Rotate
 		{
-			get { return aar.ChartRotate; }
+			get { return fSettings.ChartRotate; }
 			set
 			{
 				if (Rotate == value)
@@ -192,17 +192,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 					return;
 				}
 
-				aar.ChartRotate = value;
+				fSettings.ChartRotate = value;
 
-				if(aab != null)
+				if(fDataArray != null)
 				{
-					// Unlike Argument and Type, adr is not rerun here, so the check uses the
-					// current aap.
-					bool tooMuchData = aap > this.Settings.MaxDataItems;
+					// Unlike Argument and Type, CreateMeasureAxesMapping is not rerun here, so the check uses the
+					// current fDataItemsCount.
+					bool tooMuchData = fDataItemsCount > this.Settings.MaxDataItems;
 					TooMuchDataSet(tooMuchData);
 					if (!tooMuchData)
 					{
-						aev();
+						ResetSeries();
 					}
 				}
 			}
@@ -213,15 +213,15 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public bool ShowLabels
 		{
-			get { return aar.ShowLabels; }
+			get { return fSettings.ShowLabels; }
 			set
 			{
-				// There is no equality guard, so every assignment calls agg once data is loaded,
+				// There is no equality guard, so every assignment calls OlapChartSettingsChangedEvent once data is loaded,
 				// even when the value is the same.
-				aar.ShowLabels = value;
-				if (aab != null)
+				fSettings.ShowLabels = value;
+				if (fDataArray != null)
 				{
-					agg(OlapChartSettingsChanged.ocscLabelsShow);
+					OlapChartSettingsChangedEvent(OlapChartSettingsChanged.ocscLabelsShow);
 				}
 			}
 		}
@@ -231,14 +231,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public bool ShowLegend
 		{
-			get { return aar.ShowLegend; }
+			get { return fSettings.ShowLegend; }
 			set
 			{
-				// As with ShowLabels, every assignment notifies agg once data is loaded.
-				aar.ShowLegend = value;
-				if (aab != null)
+				// As with ShowLabels, every assignment notifies OlapChartSettingsChangedEvent once data is loaded.
+				fSettings.ShowLegend = value;
+				if (fDataArray != null)
 				{
-					agg(OlapChartSettingsChanged.ocscLegendShow);
+					OlapChartSettingsChangedEvent(OlapChartSettingsChanged.ocscLegendShow);
 				}
 			}
 		}
@@ -256,19 +256,19 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 					return;
 				}
 
-				// Type and Settings share aar, so replacing Settings also changes Type, Argument,
+				// Type and Settings share fSettings, so replacing Settings also changes Type, Argument,
 				// Rotate, ShowLabels and ShowLegend.
 				Settings.ChartType = value;
 
-				if(aab != null)
+				if(fDataArray != null)
 				{
-					aal = adr();
+					fMeasureAxesMapping = CreateMeasureAxesMapping();
 
-					bool tooMuchData = aap > this.Settings.MaxDataItems;
+					bool tooMuchData = fDataItemsCount > this.Settings.MaxDataItems;
 					TooMuchDataSet(tooMuchData);
 					if (!tooMuchData)
 					{
-						aev();
+						ResetSeries();
 					}
 				}
 			}
@@ -279,12 +279,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		{
 			get
 			{
-				return aar;
+				return fSettings;
 			}
 			set
 			{
-				// Replacing aar does not redraw or rerun the size check.
-				aar = value;
+				// Replacing fSettings does not redraw or rerun the size check.
+				fSettings = value;
 			}
 		}
 
@@ -293,7 +293,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		#region Actions
 
 		[Browsable(false)]
-		public ActionCollection Actions { get { return aat; } }
+		public ActionCollection Actions { get { return fActions; } }
 
 		/// <summary>
 		/// Oggetto BarManager in esecuzione.
@@ -301,10 +301,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public virtual BarManager BarManager
 		{
-			get { return ado; }
+			get { return fBarManager; }
 			set
 			{
-				ado = value;
+				fBarManager = value;
 			}
 		}
 
@@ -314,10 +314,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		{
 			get
 			{
-				// Reads false whenever abn is false, whatever was last stored in abi.
-				if (abn)
+				// Reads false whenever fCanCollapseExpandLeft is false, whatever was last stored in fCanCollapseExpandTop.
+				if (fCanCollapseExpandLeft)
 				{
-					return abi;
+					return fCanCollapseExpandTop;
 				}
 
 				return false;
@@ -332,10 +332,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public bool CanDrillBy
 		{
-			get { return abf; }
+			get { return fDrillByAllowed; }
 			set
 			{
-				abf = value;
+				fDrillByAllowed = value;
 			}
 		}
 
@@ -343,10 +343,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public bool CanDrillthrough
 		{
-			get { return abg; }
+			get { return fDrillthroughAllowed; }
 			set
 			{
-				abg = value;
+				fDrillthroughAllowed = value;
 			}
 		}
 
@@ -356,19 +356,19 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		{
 			get
 			{
-				return abh;
+				return fExportsAllowed;
 			}
 			set
 			{
-				abh = value;
+				fExportsAllowed = value;
 
 				// Visibility is computed from IsActual at the moment this setter runs. The
 				// IsActual setter only repaints, so set IsActual first. The value must not be
 				// null, because its members are read at once.
-				Actions.Visible(ACTION_EXPORT_OPEN_XML_EXCEL, abh.Excel2007Allowed
+				Actions.Visible(ACTION_EXPORT_OPEN_XML_EXCEL, fExportsAllowed.Excel2007Allowed
 					&& IsActual);
 				// The PNG action depends only on ImagesAllowed, not on IsActual.
-				Actions.Visible(ACTION_EXPORT_PNG, abh.ImagesAllowed);
+				Actions.Visible(ACTION_EXPORT_PNG, fExportsAllowed.ImagesAllowed);
 			}
 		}
 
@@ -376,10 +376,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public bool CanNavigate
 		{
-			get { return abj; }
+			get { return fNavigationAllowed; }
 			set
 			{
-				abj = value;
+				fNavigationAllowed = value;
 
 				// Navigation actions are shown only when both this value and IsActual are true at
 				// the time of the call. A later change to IsActual does not update them.
@@ -397,18 +397,18 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public bool CanOlapActions
 		{
-			get { return abk; }
-			set { abk = value; }
+			get { return fOlapActionsAllowed; }
+			set { fOlapActionsAllowed = value; }
 		}
 
 		/// <summary>Usato per attivare o disattivare la stampa: <c>True</c> per attivarlo, <c>False</c> per disattivarlo.</summary>
 		[Browsable(false)]
 		public bool CanPrint
 		{
-			get { return abl; }
+			get { return fPrintAllowed; }
 			set
 			{
-				abl = value;
+				fPrintAllowed = value;
 
 				Actions.Visible(ACTION_PRINT, value);
 			}
@@ -421,18 +421,18 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public int HintDelay
 		{
-			get { return abp; }
-			set { abp = value; }
+			get { return fHintDelay; }
+			set { fHintDelay = value; }
 		}
 
 		/// <summary>Se <c>true</c>, l'utente può agire sui dati visualizzati nel controllo, altrimenti l'utente non può modificare il layout, compiere azioni di smart client sui dati stessi.</summary>
 		[Browsable(false)]
 		public bool IsActual
 		{
-			get { return abr; }
+			get { return fIsActual; }
 			set
 			{
-				abr = value;
+				fIsActual = value;
 				// Only repaints; action visibility set by CanNavigate and CanExport is not
 				// recomputed.
 				Refresh();
@@ -509,50 +509,50 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public bool IsViewMode
 		{
-			get { return abs; }
-			set { abs = value; }
+			get { return fViewMode; }
+			set { fViewMode = value; }
 		}
 
 		[Browsable(false)]
-		public PrintData PrintData { get { return aca; } }
+		public PrintData PrintData { get { return fPrintData; } }
 
 		/// <summary>Ribbon Control associato al controllo.</summary>
 		[Browsable(false)]
 		public RibbonControl RibbonControl
 		{
-			get { return adp; }
-			set { adp = value; }
+			get { return fRibbon; }
+			set { fRibbon = value; }
 		}
 
 		/// <summary>Le descrizioni possono essere visualizzate quando si punta con il mouse sulla griglia stessa se è <c>True</c>.</summary>
 		[Browsable(false)]
 		public bool ShowHints
 		{
-			get { return acg; }
-			set {	acg = value; }
+			get { return fShowHints; }
+			set {	fShowHints = value; }
 		}
 
 		[Browsable(false)]
 		public bool TrialEnd
 		{
-			get { return acm; }
+			get { return fTrialEnd; }
 			set
 			{
-				acm = value;
+				fTrialEnd = value;
 			}
 		}
 
 		private void TooMuchDataSet(bool aTooMuchData)
 		{
-			if(acl == aTooMuchData)
+			if(fTooMuchData == aTooMuchData)
 			{
 				return;
 			}
 
 			bool visible;
-			if (!acm)
+			if (!fTrialEnd)
 			{
-				acl = aTooMuchData;
+				fTooMuchData = aTooMuchData;
 				visible = aTooMuchData;
 			}
 			else
@@ -560,19 +560,19 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 				visible = false;
 			}
 
-			// While acm is set, acl keeps its old value and all three controls stay hidden. A
+			// While fTrialEnd is set, fTooMuchData keeps its old value and all three controls stay hidden. A
 			// later call with the same flag is therefore not skipped by the guard above.
-			adc.Visible = adb.Visible = ada.Visible = visible;
+			fInfoLabel.Visible = fLinkLabel.Visible = fAdditionalLinkLabel.Visible = visible;
 			if(visible)
 			{
-				// ada is shown only outside view mode, while adb and adc follow the flag alone.
-				ada.Visible = ada.Visible && !IsViewMode;
+				// fAdditionalLinkLabel is shown only outside view mode, while fLinkLabel and fInfoLabel follow the flag alone.
+				fAdditionalLinkLabel.Visible = fAdditionalLinkLabel.Visible && !IsViewMode;
 				// With the controls shown, no series is left to draw behind them.
 				this.Series.Clear();
 			}
 			else
 			{
-				aev();
+				ResetSeries();
 			}
 
 			// Aggiorno la visualizzazione
@@ -582,7 +582,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		[Browsable(false)]
 		public bool TooMuchData
 		{
-			get { return acl; }
+			get { return fTooMuchData; }
 		}
 
 		#endregion
@@ -590,49 +590,49 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		#region Events
 
 		/// <summary>
-		/// Handlers live in the component's Events list, keyed by ade through adk. Each key must be
+		/// Handlers live in the component's Events list, keyed by EventKey1 through EventKey7. Each key must be
 		/// a distinct object, or handlers of different events would be shared.
 		/// </summary>
 		public event EventHandlerOlapChartAction EventAction
 		{
-			add { Events.AddHandler(ade, value); }
-			remove { Events.RemoveHandler(ade, value); }
+			add { Events.AddHandler(EventKey1, value); }
+			remove { Events.RemoveHandler(EventKey1, value); }
 		}
 
 		public event EventHandlerActionsRequired EventActionsRequired
 		{
-			add { Events.AddHandler(adf, value); }
-			remove { Events.RemoveHandler(adf, value); }
+			add { Events.AddHandler(EventKey2, value); }
+			remove { Events.RemoveHandler(EventKey2, value); }
 		}
 
 		public event EventHandlerCaptionsRequired EventCaptionsRequired
 		{
-			add { Events.AddHandler(adg, value); }
-			remove { Events.RemoveHandler(adg, value); }
+			add { Events.AddHandler(EventKey3, value); }
+			remove { Events.RemoveHandler(EventKey3, value); }
 		}
 
 		public event EventHandler<EventArgsControlRequired> EventControlRequired
 		{
-			add { Events.AddHandler(adh, value); }
-			remove { Events.RemoveHandler(adh, value); }
+			add { Events.AddHandler(EventKey4, value); }
+			remove { Events.RemoveHandler(EventKey4, value); }
 		}
 
 		public event EventHandlerDrillByRequired EventDrillByRequired
 		{
-			add { Events.AddHandler(adi, value); }
-			remove { Events.RemoveHandler(adi, value); }
+			add { Events.AddHandler(EventKey5, value); }
+			remove { Events.RemoveHandler(EventKey5, value); }
 		}
 
 		public event EventHandlerOlapGridAction EventGridAction
 		{
-			add { Events.AddHandler(adj, value); }
-			remove { Events.RemoveHandler(adj, value); }
+			add { Events.AddHandler(EventKey6, value); }
+			remove { Events.RemoveHandler(EventKey6, value); }
 		}
 
 		public event EventHandlerOlapGridTreeAction EventGridTreeAction
 		{
-			add { Events.AddHandler(adk, value); }
-			remove { Events.RemoveHandler(adk, value); }
+			add { Events.AddHandler(EventKey7, value); }
+			remove { Events.RemoveHandler(EventKey7, value); }
 		}
 
 		#endregion

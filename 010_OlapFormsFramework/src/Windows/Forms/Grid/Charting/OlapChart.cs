@@ -536,6 +536,75 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
         private RibbonControl fRibbon;
 
+        /// <summary>
+        /// Number of data cells in the source, compared with Settings.MaxDataItems.
+        /// </summary>
+        private int fDataItemsCount;
+
+        /// <summary>
+        /// Captions of the column and row leafs, with their hierarchy captions (tooltips of the points).
+        /// </summary>
+        private string[] fColumnTitles, fRowTitles;
+
+        /// <summary>
+        /// Longest series title, longest point title with data, longest point title.
+        /// </summary>
+        private int fMaxSeriesTitleLength, fMaxPointTitleLength, fMaxArgumentLength;
+
+        /// <summary>
+        /// Estimated width of the X axis labels in a multi-pane layout.
+        /// </summary>
+        private double fPanesTextWidth;
+
+        // Behaviour flags set through the public properties.
+        private bool fDrillByAllowed = true;
+        private bool fOlapActionsAllowed = true;
+        private bool fPrintAllowed = true;
+        private bool fCanCollapseExpandTop = true;
+        private bool fCanCollapseExpandLeft = true;
+        private List<string> fCanCollapseExpandMeasures;
+        private List<string> fCanCollapseExpandDimensions;
+        private int fHintDelay;
+        private bool fIsActual = true;
+        private bool fViewMode;
+        private bool fShowHints = true;
+        private bool fToolTipsShow = true;
+        private bool fTooMuchData;
+        private bool fTrialEnd;
+        private FormatRulesClass fMeasuresFormatRules;
+
+        /// <summary>
+        /// Determines, whether the vertical line cursor is drawn (XY chart types).
+        /// </summary>
+        private bool fCursorRequired;
+
+        /// <summary>
+        /// Determines, whether the hot tracked series is highlighted together with its Y axis.
+        /// </summary>
+        private bool fHotTrackSeries = true;
+
+        /// <summary>
+        /// Delay of the point tooltips, in seconds.
+        /// </summary>
+        private int fToolTipDelay;
+
+        /// <summary>
+        /// Counter of DataUpdateSuspend calls.
+        /// </summary>
+        private int fUpdateDataSuspended;
+
+        // Popup menus and their items.
+        private PopupMenu fChartPopupMenu;
+        private PopupMenu fSeriesPopupMenu;
+        private AdvancedBarSubItem fDrillByOnNewPageSubItem;
+        private AdvancedBarSubItem fPointsActionsSubItem;
+        private AdvancedBarSubItem fPointsDrillBySubItem;
+        private AdvancedBarSubItem fPointsDrillByOnNewPageSubItem;
+        private AdvancedBarButtonItem fNoActionsItem;
+        private AdvancedBarButtonItem fNoActionsItem2;
+        private BarItemLink fHideSeriesLink;
+        private BarItemLink fHideSeriesCellsLink;
+
         #endregion
 
         #region Static readonly variables
@@ -558,6 +627,16 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
         private static readonly object EventKey9 = new object();
 
+        /// <summary>
+        /// Kind of the chart object under the mouse.
+        /// </summary>
+        private enum enSeriesType
+        {
+            stSeriesPoint,
+            stSeries,
+            stOutOfDiagram
+        }
+
         #endregion
 
         #region Constructors, destructors
@@ -577,16 +656,16 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <param name="aVisualizer">Parent OLAP Visualizer.</param>
         public OlapChart(OlapVisualizer aVisualizer)
         {
-            ManifestResourceLoad(typeof(OlapChart).Assembly);
+            ResoureAssemblySet(typeof(OlapChart).Assembly);
             fVisualizer = aVisualizer;
             PaletteName = fPalette.Name;
             fActions = new ActionCollection(this);
-            fPrintData.BeginPrint += this.BeginPrint;
-            fPrintData.PrintPage += this.PrintPage;
+            fPrintData.BeginPrint += this.PrintData_BeginPrint;
+            fPrintData.PrintPage += this.PrintData_PrintPage;
             fToolTipController = new ToolTipController();
             fToolTipController.ToolTipType = ToolTipType.SuperTip;
             fToolTipController.SetSuperTip(this, null);
-            ContextMenuInitialize();
+            LabelsCreate();
         }
 
         #endregion
@@ -683,7 +762,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         {
             // Null is returned when there are no measures or when the chart type allows no
             // secondary axes.
-            if (fMeasures == null || !SecondaryAxesAllowed(Type)) return null;
+            if (fMeasures == null || !ChartTypeIsXYChart(Type)) return null;
             bool b;
             // When either separate-axes flag is set, the flag for the current argument decides.
             // When neither is set, separate axes are used.
@@ -829,7 +908,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             if (axisFont != null)
             {
                 axis.Label.TextColor = axisFont.ColorText;
-                axis.Label.Font = FontCreate(axisFont);
+                axis.Label.Font = FontFromFontClass(axisFont);
             }
         }
 
@@ -841,7 +920,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         private void CellActionItemClick(object sender, ItemClickEventArgs e)
         {
             // Uses fToolTipItem and fOlapActions as they are at click time.
-            ActionRaise(fToolTipItem, ACTION_OLAP_ACTION, fOlapActions[e.Item.Name]);
+            EventGridActionRaise(fToolTipItem, ACTION_OLAP_ACTION, fOlapActions[e.Item.Name]);
         }
 
         /// <summary>
@@ -854,12 +933,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
             // The loop runs backward, so removing a link does not shift the links still to be
             // visited. The placeholder item is kept.
-            for (int i = CellActionsSubItemGet().ItemLinks.Count - 1; i >= 0; i--)
+            for (int i = GetBASISeriesActions().ItemLinks.Count - 1; i >= 0; i--)
             {
-                lnk = CellActionsSubItemGet().ItemLinks[i];
+                lnk = GetBASISeriesActions().ItemLinks[i];
                 BarItem itm = lnk.Item;
-                if (!itm.Equals(CellActionsEmptyItemGet()))
-                    CellActionsSubItemGet().RemoveLink(lnk);
+                if (!itm.Equals(GetBarActionNoActions()))
+                    GetBASISeriesActions().RemoveLink(lnk);
             }
 
             bool bItemsCreated = false;
@@ -898,7 +977,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 string strCoord = String.Join(",", coordinates.ToArray());
                 // fOlapActions is replaced here. The click handlers look actions up in it by item
                 // name, so it must still hold this collection when an item is clicked.
-                if (Actions.IsAllowed(ACTION_OLAP_ACTION) && (fOlapActions = GetActions(OlapActionType.oatAll, OlapCoordinateType.octCell, strCoord)) != null)
+                if (Actions.IsAllowed(ACTION_OLAP_ACTION) && (fOlapActions = EventActionsRequiredRaise(OlapActionType.oatAll, OlapCoordinateType.octCell, strCoord)) != null)
                 {
                     if (fOlapActions.Count > 0)
                     {
@@ -912,10 +991,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                             item.ItemClick += new ItemClickEventHandler(
                                 delegate(object o, ItemClickEventArgs args)
                                 {
-                                    ActionRaise(fToolTipItem, ACTION_OLAP_ACTION, fOlapActions[args.Item.Name]);
+                                    EventGridActionRaise(fToolTipItem, ACTION_OLAP_ACTION, fOlapActions[args.Item.Name]);
                                 });
 
-                            CellActionsSubItemGet().AddItem(item);
+                            GetBASISeriesActions().AddItem(item);
                             bItemsCreated = true;
                         }
                     }
@@ -923,7 +1002,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             }
             // The placeholder shows whenever no item was added: no tooltip data, actions not
             // allowed, or a null or empty result.
-            CellActionsEmptyItemGet().Visibility = bItemsCreated ? BarItemVisibility.Never : BarItemVisibility.Always;
+            GetBarActionNoActions().Visibility = bItemsCreated ? BarItemVisibility.Never : BarItemVisibility.Always;
         }
 
         /// <summary>
@@ -935,7 +1014,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         {
             // Raises the drill-by-on-new-page action for fActionMember, with the clicked item's
             // Tag as its argument.
-            ActionRaise(fActionMember, ACTION_DRILL_BY_ON_NEW_PAGE, e.Item.Tag);
+            EventGridTreeActionRaise(fActionMember, ACTION_DRILL_BY_ON_NEW_PAGE, e.Item.Tag);
         }
 
         /// <summary>
@@ -946,7 +1025,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         private void ActionMgrItemClick(object sender, ItemClickEventArgs e)
         {
             // Uses fActionMember and fOlapActions as they are at click time.
-            ActionRaise(fActionMember, ACTION_OLAP_ACTION, fOlapActions[e.Item.Name]);
+            EventGridTreeActionRaise(fActionMember, ACTION_OLAP_ACTION, fOlapActions[e.Item.Name]);
         }
 
         /// <summary>
@@ -955,7 +1034,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private void ActionMgrDrillSubMenuHide(object sender, EventArgs e)
         {
-            MemberActionsEmptyItemGet().Visibility = BarItemVisibility.Always;
+            GetBarActionNoActions2().Visibility = BarItemVisibility.Always;
         }
 
         /// <summary>
@@ -964,14 +1043,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         private void ActionMgrDrillSubMenuShow(object sender, EventArgs e)
         {
-            for (int i1 = MemberActionsSubItemGet().ItemLinks.Count - 1; i1 >= 0; i1--)
+            for (int i1 = GetBASIPointsActions().ItemLinks.Count - 1; i1 >= 0; i1--)
             {
-                BarItemLink itemLink = MemberActionsSubItemGet().ItemLinks[i1];
-                if (!itemLink.Item.Equals(MemberActionsEmptyItemGet()))
-                    MemberActionsSubItemGet().RemoveLink(itemLink);
+                BarItemLink itemLink = GetBASIPointsActions().ItemLinks[i1];
+                if (!itemLink.Item.Equals(GetBarActionNoActions2()))
+                    GetBASIPointsActions().RemoveLink(itemLink);
             }
             bool bItemsCreated = false;
-            if (fActionMember != null && Actions.IsAllowed(ACTION_OLAP_ACTION) && (fOlapActions = GetActions(OlapActionType.oatAll, OlapCoordinateType.octMember, fActionMember.Name)) != null &&
+            if (fActionMember != null && Actions.IsAllowed(ACTION_OLAP_ACTION) && (fOlapActions = EventActionsRequiredRaise(OlapActionType.oatAll, OlapCoordinateType.octMember, fActionMember.Name)) != null &&
                 fOlapActions.Count > 0)
             {
                 foreach (OlapActionObjectBase actionObjectBase in fOlapActions.Values)
@@ -980,11 +1059,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     n1.Caption = actionObjectBase.Caption;
                     n1.Name = actionObjectBase.ID;
                     n1.ItemClick += new ItemClickEventHandler(ActionMgrItemClick);
-                    MemberActionsSubItemGet().AddItem(n1);
+                    GetBASIPointsActions().AddItem(n1);
                     bItemsCreated = true;
                 }
             }
-            MemberActionsEmptyItemGet().Visibility = bItemsCreated ? BarItemVisibility.Never : BarItemVisibility.Always;
+            GetBarActionNoActions2().Visibility = bItemsCreated ? BarItemVisibility.Never : BarItemVisibility.Always;
         }
 
         /// <summary>
