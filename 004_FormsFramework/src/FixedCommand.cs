@@ -40,6 +40,14 @@ namespace FormsFramework
     /// <summary>
     /// Команда на отмену редактирования.
     /// </summary>
-		Cancel
+		Cancel,
+    /// <summary>
+    /// Confirms a dialog.
+    /// </summary>
+		OK,
+    /// <summary>
+    /// Closes a dialog.
+    /// </summary>
+		Close
 	};
 }

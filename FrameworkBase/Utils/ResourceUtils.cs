@@ -55,6 +55,12 @@ namespace FrameworkBase.Utils
 			return Lookup(aAssembly, STRINGS, aResourceID, null) ?? aResourceID;
 		}
 
+		/// <summary>The string <paramref name="aResourceID"/> of the assembly's string table in the given culture, or the ID itself when missing.</summary>
+		public static string StringGet(string aResourceID, Assembly aAssembly, CultureInfo aCulture)
+		{
+			return Lookup(aAssembly, STRINGS, aResourceID, aCulture) ?? aResourceID;
+		}
+
 		/// <summary>The string <paramref name="aResourceID"/> of the calling assembly.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string StringGet(string aResourceID)

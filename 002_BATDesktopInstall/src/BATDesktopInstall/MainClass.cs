@@ -195,7 +195,7 @@ namespace BATDesktopInstall
         Install.Utils.ResourceManager.DefaultNamespace = PROCESS_UID;
         Install.Utils.ResourceManager.EmbeddedAssemblies.AddRange(new string[] {
           "InstallFramework.dll",
-          "ZipLib.dll",
+          "ICSharpCode.SharpZipLib.dll",
           "BATClientSetupWizard.dll"
           });
         TYPE_MainClass.GetMethod(METHODNAME_SECURITY_OMIT, 

@@ -82,7 +82,7 @@ namespace LorsaZo.Business
 			set	{ this._ByPassOnLocal = value; }
 		}
 
-		[DefaultValue(WebProxyKind.IExplorer)]
+		[DefaultValue(WebProxyKind.InternetExplorer)]
 		public WebProxyKind Kind
 		{
 			get { return this._Kind; }

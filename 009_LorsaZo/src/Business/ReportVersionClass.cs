@@ -177,7 +177,7 @@ namespace LorsaZo.Business
         /// </summary>
         [AllowNull(false)]
         [DBFieldAttribute("rverStatus")]
-        [DefaultValue(ReportVersionStatus.Other)]
+        [DefaultValue(ReportVersionStatus.rvsActive)]
         public ReportVersionStatus Status
         {
             get { return _Status; }

@@ -332,7 +332,7 @@ namespace LorsaZo.Business
 
                 switch (Format)
                 {
-                    case ScheduleFormatType.FormatNrp:
+                    case ScheduleFormatType.sftNRP:
                         return ScheduleBroadcastType.sbtNrp;
                     // Every format other than FormatNrp, including unlisted values, is treated as
                     // XLSX.

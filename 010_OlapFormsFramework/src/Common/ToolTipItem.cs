@@ -114,7 +114,7 @@ namespace OlapFormsFramework.Common
 
 						// No format or the General category keeps the item's own Text; otherwise
 						// the cast needs Value to be a boxed decimal.
-						result = (format == null || format.NumberCategory == OlapFramework.Olap.Metadata.Formatting.DotNetFormatsNumber.General) ? aItem.Text : format.Format((decimal)aItem.Value);
+						result = (format == null || format.NumberCategory == FormatNumberCategory.fcDefault) ? aItem.Text : format.Format((decimal)aItem.Value);
 					}
 					break;
 
@@ -123,7 +123,7 @@ namespace OlapFormsFramework.Common
 						FormatSettings format = FormatGet(aItem, aFormatRules, aDefaultFormat);
 
 						// Same rule for dates; the cast needs Value to be a boxed DateTime.
-						result = (format == null || format.DateCategory == OlapFramework.Olap.Metadata.Formatting.PredefinedFormatsDate.General) ? aItem.Text : format.Format((DateTime)aItem.Value);
+						result = (format == null || format.DateCategory == FormatDateCategory.fdcDefault) ? aItem.Text : format.Format((DateTime)aItem.Value);
 					}
 					break;
 
@@ -190,7 +190,7 @@ namespace OlapFormsFramework.Common
 						// a null or empty caption.
 						try
 						{
-							caption = _captionsRequest(this, OlapFramework.CaptionsRequest.Hierarchy, previous);
+							caption = _captionsRequest(this, OlapFramework.CaptionsRequest.Hierarchy, previous) as string;
 						}
 						catch { }
 					}

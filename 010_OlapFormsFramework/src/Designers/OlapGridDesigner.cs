@@ -52,7 +52,7 @@ namespace OlapFormsFramework.Designers
             vODT0.ChildAdd(vODT1);
             // A clip rectangle of int.MaxValue on both sides sets no practical bound, and the
             // empty rule list applies no formatting rules.
-            vControl.Paint(aEventArgs.Graphics, vODT0, new System.Drawing.Rectangle(0, 0, int.MaxValue, int.MaxValue), new System.Collections.Generic.List<OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatRuleClass>(0), 1, false);
+            vControl.OlapGridTreeDraw(aEventArgs.Graphics, vODT0, new System.Drawing.Rectangle(0, 0, int.MaxValue, int.MaxValue), new System.Collections.Generic.List<OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatRuleClass>(0), 1, false);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DevExpress.XtraBars;
 using FormsFramework.Windows.Forms;
 using FrameworkBase.Utils;
+using OlapFramework.Business.CalculatedMembers;
 using OlapFramework.Olap.Metadata;
 
 namespace OlapFormsFramework.Utils

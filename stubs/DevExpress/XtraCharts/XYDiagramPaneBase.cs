@@ -11,5 +11,8 @@ namespace DevExpress.XtraCharts
         public string Name { get; set; }
         public System.Drawing.Color BackColor { get; set; }
         public double Weight { get; set; }
+
+        /// <summary>Bounds the pane was last drawn in; read by name through reflection, as in DevExpress.</summary>
+        internal System.Drawing.Rectangle? lastMappingBounds;
     }
 }

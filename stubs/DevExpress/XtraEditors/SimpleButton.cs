@@ -22,6 +22,8 @@ namespace DevExpress.XtraEditors
     public bool AllowFocus { get => fAllowFocus; set { fAllowFocus = value; SetStyle(ControlStyles.Selectable, value); TabStop = value; } }
     public Controls.BorderStyles ButtonStyle { get; set; }
     public Controls.BorderStyles BorderStyle { get => ButtonStyle; set => ButtonStyle = value; }
+    /// <summary>An ImageCollection or ImageList the ImageIndex points into, as in DevExpress.</summary>
+    public new object ImageList { get => base.ImageList; set => base.ImageList = value is ImageCollection lCollection ? lCollection.ImageList : (ImageList)value; }
 
     public virtual Size CalcBestSize()
     {

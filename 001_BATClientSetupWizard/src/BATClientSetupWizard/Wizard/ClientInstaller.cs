@@ -250,7 +250,7 @@ namespace BATClientSetupWizard.Wizard
 
             // Closes the running client, and its child processes, by name without the extension,
             // so its files are not locked during install or uninstall.
-            ProcessClose(_mStartingAssemblyFileNameWithoutExt, SearchOptions.IncludeChilds);
+            ProcessClose(_mStartingAssemblyFileNameWithoutExt, SearchOptions.soAll);
         }
 
         /// <summary>

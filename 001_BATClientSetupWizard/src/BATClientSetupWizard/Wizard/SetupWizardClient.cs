@@ -34,20 +34,20 @@ namespace BATClientSetupWizard.Wizard
             // Installed gives CurrentVersion, an older version gives Upgrading, and anything else
             // gives NewInstall. The version is shown with two parts, for example "3.16".
             Wizard.PageAdd(new StepWelcome(IsInstalled ?
-                StepWelcome.WelcomeModeEnum.CurrentVersion : aInstaller.IsOlderVersionInstalled ?
-                StepWelcome.WelcomeModeEnum.Upgrading : StepWelcome.WelcomeModeEnum.NewInstall,
-                aInstaller.Version.ToString(2)), PageType.Body);
+                (int)WizardStepClient.wsRemoveOrRepair : aInstaller.IsOlderVersionInstalled ?
+                (int)WizardStepClient.wsPreviousRemove : (int)WizardStepClient.wsDirectory,
+                aInstaller.Version.ToString(2)), PageType.ptStart);
             
             if (aInstaller.IsOlderVersionInstalled)
             {
-                Wizard.PageAdd(new StepPreviousUninstall(aInstaller), PageType.Other);
+                Wizard.PageAdd(new StepPreviousUninstall(aInstaller), PageType.ptNormal);
             }
 
             // An installed product offers remove or repair instead of a folder choice.
-            Wizard.PageAdd(IsInstalled ? (WizardPage)new StepRemoveOrRepair() : new StepDirectory(aInstaller), PageType.Other);
-            Wizard.PageAdd(new StepSetup(), PageType.Other);
-            Wizard.PageAdd(new StepFinish(), PageType.Final);
-            Wizard.PageAdd(new StepCancel(), PageType.Cancel);
+            Wizard.PageAdd(IsInstalled ? (WizardPage)new StepRemoveOrRepair() : new StepDirectory(aInstaller), PageType.ptNormal);
+            Wizard.PageAdd(new StepSetup(), PageType.ptNormal);
+            Wizard.PageAdd(new StepFinish(), PageType.ptFinish);
+            Wizard.PageAdd(new StepCancel(), PageType.ptCancel);
 
             Wizard.Text = ResourceUtils.CustomStringGet(@"000114", InstallFrameworkDefs.RESOURCE_ASSEMBLY);
 

@@ -36,8 +36,8 @@ namespace BATClientSetupWizard.Wizard
         {
             InitializeComponent();
 
-            radioGroup1.Properties.Items.Add(new RadioGroupItem(InstallType.CurrentUser, ResourceUtils.StringGet(InstallType.CurrentUser)));
-            radioGroup1.Properties.Items.Add(new RadioGroupItem(InstallType.AllUsers, ResourceUtils.StringGet(InstallType.AllUsers)));
+            radioGroup1.Properties.Items.Add(new RadioGroupItem(InstallType.itMeOnly, ResourceUtils.StringGet(InstallType.itMeOnly)));
+            radioGroup1.Properties.Items.Add(new RadioGroupItem(InstallType.itAllUsers, ResourceUtils.StringGet(InstallType.itAllUsers)));
 
             MandatoryControlsPrepare(buttonEditDirectory);
         }
@@ -152,16 +152,16 @@ namespace BATClientSetupWizard.Wizard
             // typed path. Unknown values fall back to CurrentUser.
             switch ((InstallType)radioGroup1.Properties.Items[radioGroup1.SelectedIndex].Value)
             {
-                case InstallType.AllUsers:
-                    WizardState.Destination.InstallationType = InstallType.AllUsers;
+                case InstallType.itAllUsers:
+                    WizardState.Destination.InstallationType = InstallType.itAllUsers;
                     buttonEditDirectory.Text = WizardState.Destination.DefaultAdminsDirectory;
                     break;
-                case InstallType.CurrentUser:
-                    WizardState.Destination.InstallationType = InstallType.CurrentUser;
+                case InstallType.itMeOnly:
+                    WizardState.Destination.InstallationType = InstallType.itMeOnly;
                     buttonEditDirectory.Text = WizardState.Destination.DefaultUsersDirectory;
                     break;
                 default:
-                    WizardState.Destination.InstallationType = InstallType.CurrentUser;
+                    WizardState.Destination.InstallationType = InstallType.itMeOnly;
                     buttonEditDirectory.Text = WizardState.Destination.DefaultUsersDirectory;
                     break;
             }

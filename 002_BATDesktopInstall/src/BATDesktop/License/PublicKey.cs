@@ -1,5 +1,5 @@
-using CryptoFramework.Math;
-using CryptoFramework.Crypto.Parameters;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Crypto.Parameters;
 
 namespace BATDesktop.License
 {

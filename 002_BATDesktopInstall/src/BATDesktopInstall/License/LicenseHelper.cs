@@ -1,6 +1,6 @@
 using System.IO;
 using BATDesktopLicenser.License;
-using CryptoFramework.Crypto.Parameters;
+using Org.BouncyCastle.Crypto.Parameters;
 using BATDesktop.License;
 using BATDesktopInstall.Wizard;
 

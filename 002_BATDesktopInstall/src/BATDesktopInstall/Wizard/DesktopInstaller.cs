@@ -141,7 +141,7 @@ namespace BATDesktopInstall.Wizard
 	
 			  BATDesktop.AppSettings.BATDesktopRegSettings settings = BATDesktop.AppSettings.BATDesktopRegSettings.Instance;
         License.LicenseHelper helper= License.LicenseHelper.Instance;
-        BATDesktopLicenser.LicenseType lt = this.InstallType == InstallType.itAllUsers ? BATDesktopLicenser.LicenseType.ltPlatform : BATDesktopLicenser.LicenseType.ltEmployee;
+        BATDesktopLicenser.LicenseType lt = this.InstallType == InstallType.itAllUsers ? BATDesktopLicenser.LicenseType.ltAllUsers : BATDesktopLicenser.LicenseType.ltCurrentUser;
 			  helper.LicenseType = lt;
 			  settings.LicenseType = lt;
 			  settings.Save();
@@ -181,7 +181,7 @@ namespace BATDesktopInstall.Wizard
         try
         {
           // Same install-type mapping as LicenseInstall; failures on uninstall are only logged.
-          License.LicenseHelper.Instance.LicenseType = this.InstallType == InstallType.itAllUsers ? BATDesktopLicenser.LicenseType.ltPlatform : BATDesktopLicenser.LicenseType.ltEmployee; 
+          License.LicenseHelper.Instance.LicenseType = this.InstallType == InstallType.itAllUsers ? BATDesktopLicenser.LicenseType.ltAllUsers : BATDesktopLicenser.LicenseType.ltCurrentUser; 
           License.LicenseHelper.Instance.LicenseRemove();
         }
         catch( Exception ex )

@@ -48,7 +48,7 @@ namespace BATDesktopInstall.Wizard
     {
       get
       {
-        return (int)BATClientSetupWizard.Wizard.WinStep.LicenseAgreement; 
+        return (int)WizardStepDesktop.wsLicenseAgreement; 
       }
     }
 
@@ -64,7 +64,7 @@ namespace BATDesktopInstall.Wizard
 		{
 			get
       {
-        return (int)BATClientSetupWizard.Wizard.WinStep.Destination; 
+        return (int)WizardStepDesktop.wsdPrerequisites; 
 			}
 		}
 

@@ -61,8 +61,8 @@ namespace BATDesktopInstall.Wizard
                         ResourceAssembly,
                         StepNewVersionCheck_Message_CannotWriteToDirectory, 
                         Folder),
-                    messageType: MessageBoxIcon.Error,
-                    description: ex.Message
+                    null, MessageBoxButtons.OK, MessageBoxIcon.Error,
+                    ex.Message
                 );
                 return false;
             }
@@ -276,8 +276,8 @@ namespace BATDesktopInstall.Wizard
                                 {
                                     AdvancedMessageBox.Show(this,
                                         StringGet(StepNewVersionCheck_Message_CannotStartInstaller),
-                                        messageType: MessageBoxIcon.Error,
-                                        description: ex.Message);
+                                        null, MessageBoxButtons.OK, MessageBoxIcon.Error,
+                                        ex.Message);
                                     _ceNewVersionLoad.Checked = false;
                                 }
                             }
@@ -285,7 +285,7 @@ namespace BATDesktopInstall.Wizard
                             {
                                 AdvancedMessageBox.Show(this,
                                     StringGet(StepNewVersionCheck_Message_CannotStartInstaller),
-                                    messageType: MessageBoxIcon.Error);
+                                    null, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 _ceNewVersionLoad.Checked = false;
                             }
                         }
@@ -300,7 +300,7 @@ namespace BATDesktopInstall.Wizard
                     {
                         AdvancedMessageBox.Show(this,
                             StringGet(StepNewVersionCheck_Message_VersionIsNew),
-                            messageType: MessageBoxIcon.Information);
+                            null, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
                 catch (Exception e)
@@ -310,9 +310,8 @@ namespace BATDesktopInstall.Wizard
                     {
                         if (AdvancedMessageBox.Show(this,
                                 StringGet(StepNewVersionCheck_Message_ErrorLoadVersion),
-                                messageType: MessageBoxIcon.Error,
-                                buttons: MessageBoxButtons.RetryCancel,
-                                description: description) == DialogResult.Retry)
+                                null, MessageBoxButtons.RetryCancel, MessageBoxIcon.Error,
+                                description) == DialogResult.Retry)
                             return AcceptProcess();
                         
                         _ceNewVersionLoad.Checked = false;

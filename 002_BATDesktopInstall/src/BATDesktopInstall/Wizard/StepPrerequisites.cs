@@ -367,7 +367,7 @@ namespace BATDesktopInstall.Wizard
 			WizardCommand nextCommand = Wizard.PreviousPage is StepSerialKey ||
 											Wizard.PreviousPage is BATClientSetupWizard.Wizard.StepDirectory
 					? WizardCommand.Accept
-					: WizardCommand.Finish;
+					: WizardCommand.Accept;
 
 			Wizard.Actions.Enable(nextCommand);
 

@@ -102,9 +102,9 @@ namespace Install.Utils
     {
       // Looks in the archive for aEntryName, either as a nested "<name>.dll.zip"/".exe.zip" or as
       // a plain dll/exe. The first match in archive order wins.
-      using( ZipLib.Zip.ZipInputStream s = new ZipLib.Zip.ZipInputStream( aStream ) )
+      using( ICSharpCode.SharpZipLib.Zip.ZipInputStream s = new ICSharpCode.SharpZipLib.Zip.ZipInputStream( aStream ) )
       {
-        ZipLib.Zip.ZipEntry theEntry;
+        ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry;
         // The pattern is neither anchored nor escaped. Any entry whose name contains aEntryName,
         // then one character, then dll or exe, matches.
         System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex( string.Format( "{0}.(dll|exe)", aEntryName ), System.Text.RegularExpressions.RegexOptions.IgnoreCase );
@@ -121,8 +121,8 @@ namespace Install.Utils
             StreamCopy( s, mStream );
             mStream.Position = 0;
             // Only the first entry of the nested archive is loaded.
-            stream1 = new ZipLib.Zip.ZipInputStream( mStream );
-            (stream1 as ZipLib.Zip.ZipInputStream).GetNextEntry();
+            stream1 = new ICSharpCode.SharpZipLib.Zip.ZipInputStream( mStream );
+            (stream1 as ICSharpCode.SharpZipLib.Zip.ZipInputStream).GetNextEntry();
             break;
           }
           if( regex.IsMatch( System.IO.Path.GetFileName( theEntry.Name ) ) )
@@ -142,9 +142,9 @@ namespace Install.Utils
 		{
 			// Lists file entries in archive order; directory entries are skipped.
 			StringCollection fileList = new StringCollection();
-			using( ZipLib.Zip.ZipInputStream s = new ZipLib.Zip.ZipInputStream( aArhiveStream ) )
+			using( ICSharpCode.SharpZipLib.Zip.ZipInputStream s = new ICSharpCode.SharpZipLib.Zip.ZipInputStream( aArhiveStream ) )
 			{
-				ZipLib.Zip.ZipEntry theEntry;
+				ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry;
 				while( ( theEntry = s.GetNextEntry() ) != null )
 				{
 					if( theEntry.IsDirectory )
@@ -307,9 +307,9 @@ namespace Install.Utils
       string resourceName = FullResourceNameGet( INSTALL_RESOURCES_FOLDER, INSTALL_ARCHIVE );
       using( System.IO.Stream s = _executingAssembly.GetManifestResourceStream( resourceName ) )
       {
-        using( ZipLib.Zip.ZipInputStream stream = new ZipLib.Zip.ZipInputStream( s ) )
+        using( ICSharpCode.SharpZipLib.Zip.ZipInputStream stream = new ICSharpCode.SharpZipLib.Zip.ZipInputStream( s ) )
         {
-          ZipLib.Zip.ZipEntry theEntry;
+          ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry;
           while( ( theEntry = stream.GetNextEntry()  ) != null )
           {
             if( theEntry.Name == aAssemblyName )
@@ -330,9 +330,9 @@ namespace Install.Utils
       string resName = FullResourceNameGet( INSTALL_RESOURCES_FOLDER, aResourceName );
       using( System.IO.Stream resStream = _executingAssembly.GetManifestResourceStream( resName ) )
       {
-        using( ZipLib.Zip.ZipInputStream stream = new ZipLib.Zip.ZipInputStream( resStream ) )
+        using( ICSharpCode.SharpZipLib.Zip.ZipInputStream stream = new ICSharpCode.SharpZipLib.Zip.ZipInputStream( resStream ) )
         {
-          ZipLib.Zip.ZipEntry theEntry;
+          ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry;
           while( ( theEntry = stream.GetNextEntry()  ) != null )
           {
             // Example: "C:\Dest" and entry "lib/x.dll" give "C:\Dest\lib\x.dll". Existing files

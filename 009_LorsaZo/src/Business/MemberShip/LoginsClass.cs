@@ -1,4 +1,5 @@
 using System;
+using FrameworkBase.Utils;
 using FrameworkBase.Business.Attributes;
 
 namespace LorsaZo.Business.MemberShip

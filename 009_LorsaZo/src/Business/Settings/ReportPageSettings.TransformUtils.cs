@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Xml;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using FrameworkBase.Exceptions;
+using FrameworkBase.Utils;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using OlapFramework.Olap.Metadata;

@@ -7,6 +7,7 @@ using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
 using OlapFramework.Olap.LocalCubes.InitStructs;
 using OlapFramework.Olap.MDX.Configuration;
+using OlapFramework.Business.Filter;
 using OlapFormsFramework.Utils;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
@@ -68,7 +69,7 @@ namespace LorsaZo.Business.Settings
         /// <summary>
         /// Значение по умолчанию для объединения фильтров.
         /// </summary>
-        private const FiltersJoinType DEFAULT_FILTER_JOIN_TYPE = FiltersJoinType.OR;
+        private const FilterJoinType DEFAULT_FILTER_JOIN_TYPE = FilterJoinType.fjtOr;
         /// <summary>
         /// Имя атрибута, содержащего описание для кэширования высоты.
         /// </summary>
@@ -137,7 +138,7 @@ namespace LorsaZo.Business.Settings
         /// <summary>
         /// Используемая операция для объединения фильтров столбцов.
         /// </summary>
-        private FiltersJoinType _ColumnFiltersJoinType;
+        private FilterJoinType _ColumnFiltersJoinType;
         /// <summary>
         /// Правила форматирования для колонок.
         /// </summary>
@@ -185,7 +186,7 @@ namespace LorsaZo.Business.Settings
         /// <summary>
         /// Используемая операция для объединения фильтров строк.
         /// </summary>
-        private FiltersJoinType _RowFiltersJoinType;
+        private FilterJoinType _RowFiltersJoinType;
         /// <summary>
         /// Правила форматирования для строк.
         /// </summary>
@@ -213,7 +214,7 @@ namespace LorsaZo.Business.Settings
         /// <summary>
         /// Режим визуализации отчета.
         /// </summary>
-        private OlapVisualizationMode _Mode = OlapVisualizationMode.Pivot;
+        private OlapVisualizationMode _Mode = OlapVisualizationMode.ovmPanel;
         /// <summary>
         /// Способ расположения графика с таблицей при визуализации.
         /// </summary>
@@ -264,13 +265,13 @@ namespace LorsaZo.Business.Settings
         /// <param name="e">Узел с описанием фильтров.</param>
         /// <param name="aFiltersJoinType">Тип объединения фильтров.</param>
         /// <returns>Список фильтров.</returns>
-        private static List<FilterSettings> FilterSettingsLoad(XmlNode e, ref FiltersJoinType aFiltersJoinType)
+        private static List<FilterSettings> FilterSettingsLoad(XmlNode e, ref FilterJoinType aFiltersJoinType)
         {
             if ((e != null) && (e.HasChildNodes))
             {
                 // The join type is read only when the Filters node has children. A Filters node
                 // with a JoinType attribute but no filters loads as OR.
-                aFiltersJoinType = (FiltersJoinType) XmlUtils.AttributeEnumGet(e, XML_ATTRIBUTE_JOIN_TYPE, typeof (FiltersJoinType), DEFAULT_FILTER_JOIN_TYPE);
+                aFiltersJoinType = (FilterJoinType) XmlUtils.AttributeEnumGet(e, XML_ATTRIBUTE_JOIN_TYPE, typeof (FilterJoinType), DEFAULT_FILTER_JOIN_TYPE);
                 List<FilterSettings> result = new List<FilterSettings>();
                 foreach (XmlNode node in e.ChildNodes)
                     if (node.Name == XML_FILTER)
@@ -290,7 +291,7 @@ namespace LorsaZo.Business.Settings
         /// <param name="e">Узел в котором будет происходить сохранение.</param>
         /// <param name="aFilters">Сохраняемые фильтры.</param>
         /// <param name="aFiltersJoinType">Способ объединения фильрлов.</param>
-        private static void FilterSettingsSave(XmlNode e, List<FilterSettings> aFilters, FiltersJoinType aFiltersJoinType)
+        private static void FilterSettingsSave(XmlNode e, List<FilterSettings> aFilters, FilterJoinType aFiltersJoinType)
         {
             XmlNode filters = XmlUtils.ChildNodeAdd(e, XML_FILTERS);
             // The default join type (OR) is omitted. This relies on FilterSettingsLoad falling
@@ -311,7 +312,7 @@ namespace LorsaZo.Business.Settings
         /// <param name="aFilters">Параметры фильтрации.</param>
         /// <param name="aFiltersJoinType">Способ объединения фильтров.</param>
         /// <param name="aSortOrders">Параметры сортировки.</param>
-        private void AxisSettingsLoad(ref List<ItemSettings> aItems, ref List<FilterSettings> aFilters, ref FiltersJoinType aFiltersJoinType, ref List<SortOrderSettings> aSortOrders, XmlNode e)
+        private void AxisSettingsLoad(ref List<ItemSettings> aItems, ref List<FilterSettings> aFilters, ref FilterJoinType aFiltersJoinType, ref List<SortOrderSettings> aSortOrders, XmlNode e)
         {
             // When the axis node is missing or empty, items, filters and sort orders become new
             // empty lists rather than null, so later loops over them do not fail.
@@ -340,7 +341,7 @@ namespace LorsaZo.Business.Settings
         /// <param name="aFiltersJoinType">Способ объединения фильтров.</param>
         /// <param name="aSortOrders">Параметры сортировки.</param>
         /// <returns>Узел с настройками осей(строк,колонок) отчета.</returns>
-        private XmlNode AxisSettingsSave(List<ItemSettings> aItems, List<FilterSettings> aFilters, FiltersJoinType aFiltersJoinType, List<SortOrderSettings> aSortOrders, XmlNode e)
+        private XmlNode AxisSettingsSave(List<ItemSettings> aItems, List<FilterSettings> aFilters, FilterJoinType aFiltersJoinType, List<SortOrderSettings> aSortOrders, XmlNode e)
         {
             // Filters and SortOrders nodes are always written, even when empty, and the loader
             // accepts both the empty and the missing form.
@@ -499,11 +500,11 @@ namespace LorsaZo.Business.Settings
 
                 #endregion
                 // получаем режим визуализации отчета
-                _Mode = (OlapVisualizationMode)XmlUtils.AttributeEnumGet(xmlDocument.DocumentElement, XML_ATTRIBUTE_MODE, typeof(OlapVisualizationMode), OlapVisualizationMode.Pivot);
+                _Mode = (OlapVisualizationMode)XmlUtils.AttributeEnumGet(xmlDocument.DocumentElement, XML_ATTRIBUTE_MODE, typeof(OlapVisualizationMode), OlapVisualizationMode.ovmPanel);
                 // Layout has to be read before the chart node is loaded, because ChartSettingsLoad
                 // copies Layout into the chart settings. Moving this line below the chart block
                 // would give the chart the layout left over from a previous load.
-                _Layout = (OlapVisualizationLayout)XmlUtils.AttributeEnumGet(xmlDocument.DocumentElement, XML_ATTRIBUTE_LAYOUT, typeof(OlapVisualizationLayout), OlapVisualizationLayout.Horizontal);
+                _Layout = (OlapVisualizationLayout)XmlUtils.AttributeEnumGet(xmlDocument.DocumentElement, XML_ATTRIBUTE_LAYOUT, typeof(OlapVisualizationLayout), OlapVisualizationLayout.ovlHorizontal);
                 // 256 is the panel width default. Save omits the value when it equals 256, so both
                 // places must use the same number.
                 _PanelSize = XmlUtils.AttributeIntGet(xmlDocument.DocumentElement, XML_ATTRIBUTE_PANEL_SIZE, 256);
@@ -553,8 +554,8 @@ namespace LorsaZo.Business.Settings
                 // Two entries as well: [0] for non-leaf columns, [1] for leaf columns.
                 _CellWidth.Add(new ColSize());
                 _CellWidth.Add(new ColSize());
-                _Mode = OlapVisualizationMode.Pivot;
-                _Layout = OlapVisualizationLayout.Horizontal;
+                _Mode = OlapVisualizationMode.ovmPanel;
+                _Layout = OlapVisualizationLayout.ovlHorizontal;
                 _PanelSize = 256;
                 _ChartSettings = new OlapChartSettings();
             }
@@ -637,14 +638,14 @@ namespace LorsaZo.Business.Settings
 
                 // Mode, Layout and PanelSize are written only outside Pivot mode. In Pivot mode a
                 // non-default Layout or PanelSize is not saved and reloads as Horizontal and 256.
-                if (Mode != OlapVisualizationMode.Pivot)
+                if (Mode != OlapVisualizationMode.ovmPanel)
                     // если мы в режиме визуализации то необходимо сохранить параметры:
                 {
                     place = 13;
                     XmlUtils.AttributeValueSet(node, XML_ATTRIBUTE_MODE, Mode); // режим отображения отчета
 
                     place = 14;
-                    if (Layout != OlapVisualizationLayout.Horizontal)
+                    if (Layout != OlapVisualizationLayout.ovlHorizontal)
                         XmlUtils.AttributeValueSet(node, XML_ATTRIBUTE_LAYOUT, Layout); // расположение отчета
 
                     place = 15;
@@ -862,7 +863,7 @@ namespace LorsaZo.Business.Settings
         /// <summary>
         /// Используемая операция для объединения фильтров столбцов.
         /// </summary>
-        public FiltersJoinType ColumnFiltersJoinType
+        public FilterJoinType ColumnFiltersJoinType
         {
             get { return _ColumnFiltersJoinType; }
             set { _ColumnFiltersJoinType = value; }
@@ -952,7 +953,7 @@ namespace LorsaZo.Business.Settings
         /// <summary>
         /// Используемая операция для объединения фильтров строк.
         /// </summary>
-        public FiltersJoinType RowFiltersJoinType
+        public FilterJoinType RowFiltersJoinType
         {
             get { return _RowFiltersJoinType; }
             set { _RowFiltersJoinType = value; }

@@ -95,7 +95,7 @@ namespace LorsaZo.Business.Settings {
 		public ScatterReportPageSettings(bool aSaveToNRP) {
 			_saveToNRP = aSaveToNRP;
 			DEFAULT_GRADIENT = new GradientKindClass();
-			DEFAULT_GRADIENT.GradientType = OlapFormsFramework.Windows.Forms.Grid.HighlightRules.GradientType.Rainbow;
+			DEFAULT_GRADIENT.GradientType = OlapFormsFramework.Windows.Forms.Grid.HighlightRules.GradientType.gtRainbow;
 			DEFAULT_GRADIENT.RainbowColorsCount = 3;
 		}
 

@@ -29,7 +29,7 @@ namespace LorsaZo.Business.Settings
 		static TreeMapReportPageSettings()
 		{
 			GradientKindClass gradientClass = new GradientKindClass();
-			gradientClass.GradientType = GradientType.Linear;
+			gradientClass.GradientType = GradientType.gtTwoColors;
 			DEFAULT_GRADIENT = gradientClass;
 		}
 

@@ -141,7 +141,7 @@ namespace LorsaZo.Windows.Forms
         this.PopupMenu = new DevExpress.XtraBars.PopupMenu(BarManager);
         // Items that create on the cube or move between cube and report are added only when
         // NewOnCube holds.
-        NewOnCube = MideLia.ModuleType == ZenveRix.Admininstrator && MideLia.IsAdminUser;
+        NewOnCube = MideLia.ModuleType == ModuleType.mtAdmin && MideLia.IsAdminUser;
         if (fCalculatedMembersTree)
         {
           this.PopupMenu.AddItem(BarButtonItemCreate(ACTION_MEMBER_NEW_ON_REPORT,

@@ -86,21 +86,21 @@ namespace LorsaZo.Windows.Forms
       {
         l_FilterForm.Active = base.IsActive;
         l_FilterForm.Name = this.Text;
-        l_FilterForm.QuickSearchSet(true);
+        l_FilterForm.InputLowSelected = true;
         if (l_MeasureObjectBase != null) 
-            l_FilterForm.SelectedMeasureSet(l_MeasureObjectBase.ID);
+            l_FilterForm.oeMeasure_Set(l_MeasureObjectBase.ID);
         this.Hierarchies = null;
         l_Changed = false;
         if (l_PairState.IsCustomCondition == false)
         {
-          l_FilterForm.SelectedFunctionSet(l_PairState.Function);
+          l_FilterForm.InputFunction = l_PairState.Function;
           l_FilterForm.XSelect();
           // A positive value is applied without showing the dialog and sets the item caption. Zero
           // or less opens the dialog.
           if (l_PairState.Value > 0)
           {
             this.Text = l_PairState.Caption;
-            l_FilterForm.tbCVSourceValuesSet((decimal)l_PairState.Value);
+            l_FilterForm.XValue = (decimal)l_PairState.Value;
             l_Changed = true;
           }
           else if (l_FilterForm.ShowDialog(this) == DialogResult.OK) l_Changed = true;

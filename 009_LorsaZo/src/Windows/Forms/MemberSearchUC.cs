@@ -32,6 +32,11 @@ using LorsaZo.Olap.Selector;
 namespace LorsaZo.Windows.Forms
 {
   /// <summary>
+  /// Returns the found elements (First) and the checked elements (Second) of the search.
+  /// </summary>
+  public delegate Pair<IList, IList> EventHandlerSearchMembersGet();
+
+  /// <summary>
   /// User control for searching elements by caption.
   /// </summary>
   public class MemberSearchUC : AdvancedUserControl

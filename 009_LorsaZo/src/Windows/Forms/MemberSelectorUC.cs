@@ -480,7 +480,7 @@ namespace LorsaZo.Windows.Forms
          ceOfflineMode.Enabled = true;
         break;
 
-        case (HierarchySelectionKindEnum.skTree) :
+        case (HierarchySelectionKindEnum.skTreeBranch) :
          // Tree selection kind is rejected with a fatal exception.
          throw new ExceptionFramework(SystemUtils.ExceptionMethodNameGet(MethodInfo.GetCurrentMethod()) + "SelectionKind=" + aHierarchySelectionKind +
                                                                     " is still not supported by member selector", ExceptionKind.Fatal);

@@ -18,6 +18,11 @@ using OlapFramework.Olap.Metadata;
 namespace LorsaZo.Windows.Forms
 {
   /// <summary>
+  /// Raised when the formatting of a member changes; aArea is 0 for rows, 1 for columns, 2 for measures.
+  /// </summary>
+  public delegate void EventHandlerDesignerPageFormattingChange(int aArea, string aCell);
+
+  /// <summary>
   /// Represents user control with 2 drag-n-drop containers (for rows and columns).
   /// </summary>
   /// <remarks>

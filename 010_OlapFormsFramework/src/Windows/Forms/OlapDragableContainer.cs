@@ -57,7 +57,7 @@ namespace OlapFormsFramework.Windows.Forms
          //
          InitializeComponent();
          scrollBarHelper = new ScrollBarEditorsAPIHelper();
-         scrollBarHelper.Init(pnlContent, this);
+         scrollBarHelper.Init(pnlContent, LookAndFeel);
          scrollBarHelper.LookAndFeel = LookAndFeel;
          // Showing or hiding the vertical bar changes the display rectangle the marker spans.
          scrollBarHelper.VScroll.VisibleChanged += delegate(object sender, EventArgs e) {
@@ -97,10 +97,10 @@ namespace OlapFormsFramework.Windows.Forms
          itemControls.Add(aControl);
          if (Events[EventObjectAddedKey] != null)
             ((EventHandlerObjectAdded)Events[EventObjectAddedKey])(this, aControl);
-         aControl.EventActiveChanged += new EventHandler(ActiveChanged);
-         aControl.EventCloseButtonClick += new EventHandler(nonMDXActiveChanged);
+         aControl.EventChangedConfigurationAdd(new EventHandler(ActiveChanged));
+         aControl.EventChangedNonMDXConfigurationAdd(new EventHandler(nonMDXActiveChanged));
          aControl.EventCaptionsRequired += new EventHandlerCaptionsRequired(EventCaptionsRequiredRaise);
-         aControl.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(EventDragableControlActionRaise);
+         aControl.EventDragableControlActionAdd(new EventHandler<EventArgsDragableControlAction>(EventDragableControlActionRaise));
          aControl.EventMembersFormattingChange += new EventHandlerMembersFormattingChange(DragableControlMembersFormattingChange);
          aControl.EventPropertiesChanged += new EventHandlerMeasurePropertiesChanged(DragableControlPropertiesChanged);
          aControl.BarManager = BarManager;
@@ -203,10 +203,10 @@ namespace OlapFormsFramework.Windows.Forms
             ((EventHandlerObjectRemoved)Events[EventObjectRemovedKey])(this, aControl);
          // Removal with fresh delegate instances works because delegates compare equal by target
          // and method.
-         aControl.EventActiveChanged -= new EventHandler(this.ActiveChanged);
-         aControl.EventCloseButtonClick -= new EventHandler(this.nonMDXActiveChanged);
+         aControl.EventChangedConfigurationRemove(new EventHandler(this.ActiveChanged));
+         aControl.EventChangedNonMDXConfigurationRemove(new EventHandler(this.nonMDXActiveChanged));
          aControl.EventCaptionsRequired -= new EventHandlerCaptionsRequired(EventCaptionsRequiredRaise);
-         aControl.EventDragableControlAction -= new EventHandler<EventArgsDragableControlAction>(EventDragableControlActionRaise);
+         aControl.EventDragableControlActionRemove(new EventHandler<EventArgsDragableControlAction>(EventDragableControlActionRaise));
          aControl.EventMembersFormattingChange -= new EventHandlerMembersFormattingChange(DragableControlMembersFormattingChange);
          aControl.EventPropertiesChanged -= new EventHandlerMeasurePropertiesChanged(DragableControlPropertiesChanged);
          if (aControl.IsActive)
@@ -406,7 +406,7 @@ namespace OlapFormsFramework.Windows.Forms
          // 
          // OlapDragableContainer
          // 
-         this.BorderStyle = FormsFramework.AdvancedBorderStyle.FixedSingle;
+         this.BorderStyle = FormsFramework.AdvancedBorderStyle.Simple;
          this.Controls.Add(this.hsb);
          this.Controls.Add(this.pnlContent);
          this.Size = new System.Drawing.Size(30, 30);

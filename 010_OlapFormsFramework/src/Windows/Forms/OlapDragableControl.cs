@@ -12,6 +12,7 @@ namespace OlapFormsFramework.Windows.Forms
 
     using DevExpress.XtraEditors;
     using DevExpress.XtraEditors.Controls;
+    using DevExpress.XtraEditors.ViewInfo;
 
     using FormsFramework.Common;
     using FormsFramework.Windows.Forms;
@@ -249,7 +250,7 @@ namespace OlapFormsFramework.Windows.Forms
 
                 if (this._BarManagerHolder != null)
                 {
-                    this._BarManagerHolder.Dispose();
+                    ((IDisposable) this._BarManagerHolder).Dispose();
                 }
 
                 this._RibbonControl = null;

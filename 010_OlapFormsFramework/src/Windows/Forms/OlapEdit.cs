@@ -90,12 +90,12 @@ namespace OlapFormsFramework.Windows.Forms
             // the OK button and double-click cannot commit it.
             if (CurentObjFlag)
                 FCurrentItem = (OlapMetadataObjectBase)e.Node.Tag;
-            _apButtons.Actions.Enable(FormsFramework.FixedCommand.cmOK, CurentObjFlag);
+            _apButtons.Actions.Enable(FormsFramework.FixedCommand.OK, CurentObjFlag);
         }
         private void _treeSelect_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             // Double-click follows the OK state, so it never commits a node that OK would reject.
-            if (_apButtons.Actions.IsAllowed(FormsFramework.FixedCommand.cmOK))
+            if (_apButtons.Actions.IsAllowed(FormsFramework.FixedCommand.OK))
                 SelectNode();
         }
         private void OlapEdit_ButtonClick(object sender, ButtonPressedEventArgs e)
@@ -119,10 +119,10 @@ namespace OlapFormsFramework.Windows.Forms
             _apButtons.ResourceAssembly = GetType().Assembly;
             _apButtons.EventButtonClick += new FormsFramework.EventHandlerCustomButtonClick(delegate(FormsFramework.Common.EventArguments.EventArgsCustomButtonClick e)
             {
-                if (e.CommandKey.Equals(FormsFramework.FixedCommand.cmOK))
+                if (e.CommandKey.Equals(FormsFramework.FixedCommand.OK))
                     SelectNode();
                 else
-                    if (e.CommandKey.Equals(FormsFramework.FixedCommand.cmClose))
+                    if (e.CommandKey.Equals(FormsFramework.FixedCommand.Close))
                         ClosePopup();
                 return null;
             });

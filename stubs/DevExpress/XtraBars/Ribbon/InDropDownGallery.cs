@@ -23,7 +23,7 @@ namespace DevExpress.XtraBars.Ribbon
         public object Images { get; set; }
 
         public bool AllowFilter { get; set; }
-        public bool AutoSize { get; set; }
+        public GallerySizeMode AutoSize { get; set; }
         public int ColumnCount { get; set; }
         public int RowCount { get; set; }
         public Locations ItemImageLocation { get; set; }

@@ -292,6 +292,7 @@ namespace DevExpress.XtraCharts.Native
                     ? new Rectangle(plot.Left + (int)(offset * length) + i * distance, plot.Top, (int)(share * length), plot.Height)
                     : new Rectangle(plot.Left, plot.Top + (int)(offset * length) + i * distance, plot.Width, (int)(share * length));
                 offset += share;
+                panes[i].lastMappingBounds = bounds;
                 PaneDraw(aGraphics, bounds, panes[i], panes[0], axisX, axesY, arguments, xMin, xMax, rotated, i == panes.Count - 1 || paneHorizontal);
             }
         }

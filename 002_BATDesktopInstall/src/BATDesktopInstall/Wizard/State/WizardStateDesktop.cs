@@ -20,7 +20,7 @@ namespace BATDesktopInstall.Wizard.State
           string dir = String.Format( @"{0}\{1}\{2}\{3}", Environment.GetFolderPath( Environment.SpecialFolder.ProgramFiles ), DesktopInstaller.Instance.ProductGroupName, DesktopInstaller.Instance.Version, DesktopInstaller.Instance.ProductShortName );
           string dirAppData = string.Format( @"{0}\{1}\{2}\{3}", Environment.GetFolderPath( Environment.SpecialFolder.LocalApplicationData ), DesktopInstaller.Instance.ProductGroupName, DesktopInstaller.Instance.Version, DesktopInstaller.Instance.ProductShortName );
           // Admins get an all-users install; everyone else installs for the current user.
-          _Destination = new Destination( dir, dirAppData, DesktopInstaller.Instance.IsLoggedAsAdmin ? InstallType.itAllUsers : InstallType.itCurrent );
+          _Destination = new Destination( dir, dirAppData, DesktopInstaller.Instance.IsLoggedAsAdmin ? InstallType.itAllUsers : InstallType.itMeOnly );
         }
         return _Destination;
       }

@@ -222,7 +222,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				_lblNotExistsTimeHierarchy.Visible = true;
 
 				// With no time hierarchies the MDX cannot be built, so Next stays disabled.
-				_apMain.Actions.Enable(WizardCommand.Accept, false);
+				_apMain.Actions.Enable(FixedCommand.Save, false);
 			}
 
 			// Selecting index 0 fires the growth handler. For Growth this switches the format to
@@ -247,7 +247,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				return null;
 			}
 
-			if (e.CommandKey.Equals(WizardCommand.Accept))
+			if (e.CommandKey.Equals(FixedCommand.Save))
 			{
 				ErrorsHide();
 

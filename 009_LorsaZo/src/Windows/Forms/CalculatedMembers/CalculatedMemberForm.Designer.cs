@@ -16,7 +16,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers {
             panelMain.ResourceAssembly = this.ResourceAssembly;
             panelMain.DataBind();
             panelMain.Actions.Enable("Back", false);
-            panelMain.Actions.Enable(FormsFramework.WizardCommand.Accept, false);
+            panelMain.Actions.Enable(FormsFramework.FixedCommand.Save, false);
             rgType.SelectedIndex = 0;
 
             this.AcceptButton = panelMain.AcceptButton;

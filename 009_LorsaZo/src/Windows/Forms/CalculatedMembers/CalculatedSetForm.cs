@@ -39,7 +39,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
             // This is the first step, and Next only closes the dialog, so Back and Finish stay
             // disabled.
             _apMain.Actions.Enable("Back", false);
-            _apMain.Actions.Enable(WizardCommand.Accept, false);
+            _apMain.Actions.Enable(FixedCommand.Save, false);
 
             // Each item's value is the enum itself, so EditValue holds what WizardType casts back.
             _rgType.Properties.Items.AddRange(new[]

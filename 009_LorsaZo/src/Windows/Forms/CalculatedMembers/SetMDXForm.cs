@@ -257,7 +257,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					DialogResult = DialogResult.Cancel;
 					Close();
 				}
-				else if (e.CommandKey.Equals(WizardCommand.Accept))
+				else if (e.CommandKey.Equals(FixedCommand.Save))
 				{
 					if (!_viewOnly)
 					{

@@ -220,7 +220,7 @@ namespace LorsaZo.Windows.Forms.Charting
                         cngSettingsOldPropertiesChangingResult = false;
                         OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettings settings = visualizer.Chart.Settings;
                         OlapFormsFramework.Windows.Forms.Grid.OlapVisualizationLayout layout = visualizer.VisualizationLayout;
-                        using (OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm frm = new OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm(visualizer.Chart.Settings, OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm.SettingsPage.Preview, (OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChart.ChartTypeIsXYChart(visualizer.Chart.Type)) ? OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm.SettingsPage.XyChart : OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm.SettingsPage.Properties1, (settings1, changed) =>
+                        using (OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm frm = new OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm(visualizer.Chart.Settings, OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm.SettingsPage.ocspGeneral, (OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChart.ChartTypeIsXYChart(visualizer.Chart.Type)) ? OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm.SettingsPage.ocspXAxis : OlapFormsFramework.Windows.Forms.Grid.Charting.OlapChartSettingsForm.SettingsPage.ocspAll, (settings1, changed) =>
                             {
                                 if (cngSettingsOld != null)
                                 {

@@ -16,6 +16,11 @@ using System.ComponentModel;
 namespace LorsaZo.Windows.Forms.Charting
 {
     /// <summary>
+    /// Asks the subscriber for the visualizer whose chart the changed properties go to; null to drop the change.
+    /// </summary>
+    public delegate OlapFormsFramework.Windows.Forms.Grid.OlapVisualizer EventHandlerPropertiesChanging(object aSender, EventArgs aEventArgs);
+
+    /// <summary>
     /// Class UC with properties of OLAP Chart.
     /// </summary>
 	public partial class OlapChartPropertiesUC : AdvancedUserControl, IMultiLanguage

@@ -20,7 +20,6 @@ using FormsFramework.Windows.Forms.DMC;
 using FrameworkBase.Collections;
 using FrameworkBase.Utils;
 
-using OlapFormsFramework.Windows.Forms.Grid.FilterBrowser;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 
 using OlapFramework.Olap.Metadata;
@@ -90,14 +89,14 @@ namespace LorsaZo.Windows.Forms.Formatting
                         {
                             // Row and column rules treat all measures and KPIs as one level, so
                             // such members select the single "[Measures]" entry added above.
-                            _fFormattingRows.Select( memberUniqueName.StartsWith( "[Measures]" ) || memberUniqueName.StartsWith( "KPI" )
+                            _fFormattingRows.SelectNode( memberUniqueName.StartsWith( "[Measures]" ) || memberUniqueName.StartsWith( "KPI" )
                                                          ? "[Measures]"
                                                          : memberUniqueName );
                             break;
                         }
                     case 1:
                         {
-                            _fFormattingColumns.Select( memberUniqueName.StartsWith( "[Measures]" ) || memberUniqueName.StartsWith( "KPI" )
+                            _fFormattingColumns.SelectNode( memberUniqueName.StartsWith( "[Measures]" ) || memberUniqueName.StartsWith( "KPI" )
                                                             ? "[Measures]"
                                                             : memberUniqueName );
                             break;
@@ -106,7 +105,7 @@ namespace LorsaZo.Windows.Forms.Formatting
                         {
                             // Data formatting is per measure, so the member name is passed through
                             // unchanged.
-                            _fFormattingData.Select( memberUniqueName );
+                            _fFormattingData.SelectNode( memberUniqueName );
                             break;
                         }
                 }
@@ -134,7 +133,7 @@ namespace LorsaZo.Windows.Forms.Formatting
             InitUsage();
             _fFormattingData.Initialize( aMeasures , aDataFormatRules , f , false ,aShowFont );
             // A null or empty ID becomes "", which selects the default measure added by InitUsage.
-            _fFormattingData.Select( !String.IsNullOrEmpty( aSelectedMeasureID ) ? aSelectedMeasureID : "" );
+            _fFormattingData.SelectNode( !String.IsNullOrEmpty( aSelectedMeasureID ) ? aSelectedMeasureID : "" );
         }
         #endregion
 

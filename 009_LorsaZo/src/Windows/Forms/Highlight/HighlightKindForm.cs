@@ -1,6 +1,7 @@
 namespace LorsaZo.Windows.Forms.Highlight
 {
 	using FormsFramework;
+	using FormsFramework.Common.Actions;
 	using FormsFramework.Common.EventArguments;
 	using FormsFramework.Windows.Forms;
 	using FormsFramework.Windows.Forms.DMC;
@@ -144,7 +145,7 @@ namespace LorsaZo.Windows.Forms.Highlight
 			_dmcKind.TabIndex = 3;
 			_dmcKind.EventAfterSave += new EventHandlerBOAfter(_dmcKind_EventAfterSave);
 			_dmcKind.EventBeforeSave += delegate(EventArgsBOBefore e) {_HighlightKindOriginial = _HighlightKind;};
-			_dmcKind.EventValueChanged += delegate(EventArgsBOValueChanged e)
+			_dmcKind.EventValueChanged += delegate(EventArgsEditFormBOValueChanged e)
 				{
 					switch (e.Column)
 					{
@@ -196,7 +197,7 @@ namespace LorsaZo.Windows.Forms.Highlight
 			_pnlKind.Text = "actionPanel1";
 			_pnlKind.EventButtonClick += new EventHandlerCustomButtonClick(delegate(EventArgsCustomButtonClick e)
 				{
-					return _dmcKind.ActionPerform(e.CommandKey, null);
+					return ((IActionListener)_dmcKind).ActionPerform(e.CommandKey, null);
 				});
 			// 
 			// HighlightKindForm

@@ -1264,10 +1264,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             aXmlWriter.WriteAttributeString("CellWidth", XmlUtils.AttributeStringGet(aXmlDocument.DocumentElement, "CellWidth",
                 OlapGridProperties.DefaultCollapsedWidth.ToString(CultureInfo.InvariantCulture)));
             OlapVisualizationMode lMode = (OlapVisualizationMode)XmlUtils.AttributeEnumGet(aXmlDocument.DocumentElement, "Mode", typeof(OlapVisualizationMode),
-                OlapVisualizationMode.Grid);
+                OlapVisualizationMode.ovmPanel);
             // Visualization attributes are written only for non-grid modes, and only while the
             // chart trial has not ended. Otherwise the page exports as a plain grid.
-            if (lMode != OlapVisualizationMode.Grid && !lTrialEnd)
+            if (lMode != OlapVisualizationMode.ovmPanel && !lTrialEnd)
             {
                 aXmlWriter.WriteAttributeString("Mode", lMode.ToString());
                 aXmlWriter.WriteAttributeString("Layout", XmlUtils.AttributeEnumGet(aXmlDocument.DocumentElement, "Layout", typeof(OlapVisualizationLayout),

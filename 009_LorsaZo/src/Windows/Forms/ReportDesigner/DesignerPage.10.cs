@@ -277,11 +277,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 MnuToolbarTableSwap.Visibility = Actions["RowColumnsSwap"].Visible
                     ? BarItemVisibility.Always : BarItemVisibility.Never;
                 Actions.Visible("DragMode", ( ovChart.VisualizationMode !=
-                    OlapVisualizationMode.vmChart ));
+                    OlapVisualizationMode.ovmChart ));
                 Actions.Visible("SelectionMode", ( ovChart.VisualizationMode !=
-                    OlapVisualizationMode.vmChart ));
+                    OlapVisualizationMode.ovmChart ));
                 Actions.Visible("WriteMode", ( MideLia.WriteBackAllowed &&
-                    ( ovChart.VisualizationMode != OlapVisualizationMode.vmChart ) ));
+                    ( ovChart.VisualizationMode != OlapVisualizationMode.ovmChart ) ));
                 // WriteMode's visibility must be set before this line, because auto update depends
                 // on it being both visible and selected.
                 Actions.Visible("WriteModeAutoUpdate", ( Actions["WriteMode"].Visible &&

@@ -637,7 +637,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							ovChart.Panel.Redraw(true);
 							// The chart is refreshed only when the mode includes the chart flag,
 							// meaning chart or table-and-chart.
-							if ((ovChart.VisualizationMode & OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)
+							if ((ovChart.VisualizationMode & OlapVisualizationMode.ovmChart) == OlapVisualizationMode.ovmChart)
 								ovChart.Chart.DataUpdate();
 						}
 					}
@@ -890,15 +890,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					OlapActionPerform((OlapActionObjectBase)statePair2.Second, aState);
 					break;
 				case "Chart":
-					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR;
+					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.ovmChart;
 					ChartWisdomChange(ChangeState.First = false, ChangeState.Second, ChangeState.Third);
 					break;
 				case "Table":
-					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID;
+					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.ovmPanel;
 					ChartWisdomChange(ChangeState.First = true, ChangeState.Second, ChangeState.Third);
 					break;
 				case "TableAndChart":
-					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID_CHAR;
+					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.ovmPanelAndChart;
 					ChartWisdomChange(ChangeState.First = true, ChangeState.Second, ChangeState.Third);
 					break;
 				case "ViewMode":
@@ -908,33 +908,33 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 					// Scale has no meaning for a chart alone, so its editor is hidden in
 					// chart-only mode.
-					MnuViewPercentage.Visibility = (newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) ? BarItemVisibility.Never : BarItemVisibility.Always;
+					MnuViewPercentage.Visibility = (newVizualizationMode == OlapVisualizationMode.ovmChart) ? BarItemVisibility.Never : BarItemVisibility.Always;
 					foreach (BarItemLink link in MnuToolbarTableSwap.Links)
-						link.BeginGroup = (newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR);
+						link.BeginGroup = (newVizualizationMode == OlapVisualizationMode.ovmChart);
 
 					// Change visualization
 					ovChart.VisualizationMode = newVizualizationMode;
 					_pnlSelectionParametersProperties.Visible = true;
-					bool chartMode = (newVizualizationMode & OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) != 0;
+					bool chartMode = (newVizualizationMode & OlapVisualizationMode.ovmChart) != 0;
 					grcGridProperties.Visible = chartMode && Actions["ChartProperties"].Selected; 
 					Actions.Enable("ChartProperties", chartMode);
 					// The button of the current mode becomes disabled and selected, and the other
 					// two enabled and unselected.
-					Actions["Chart"].Selected = !(Actions["Chart"].Enabled = !(newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR));
-					Actions["Table"].Selected = !(Actions["Table"].Enabled = !(newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID));
-					Actions["TableAndChart"].Selected = !(Actions["TableAndChart"].Enabled = !(newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID_CHAR));
+					Actions["Chart"].Selected = !(Actions["Chart"].Enabled = !(newVizualizationMode == OlapVisualizationMode.ovmChart));
+					Actions["Table"].Selected = !(Actions["Table"].Enabled = !(newVizualizationMode == OlapVisualizationMode.ovmPanel));
+					Actions["TableAndChart"].Selected = !(Actions["TableAndChart"].Enabled = !(newVizualizationMode == OlapVisualizationMode.ovmPanelAndChart));
 					PanelsVisibleUpdate();
 					ToolbarButtonsVisibilityChange(newVizualizationMode);
 					// Search, drag and selection apply to the grid only, so they are hidden in
 					// chart-only mode.
-					Actions.Visible("Search", !(newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)); // Neither visible nor accessible in chart
-					Actions.Visible("DragMode", !(newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)); // Neither visible nor accessible in chart
-					Actions.Visible("SelectionMode", !(newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)); // Neither visible nor accessible in chart
+					Actions.Visible("Search", !(newVizualizationMode == OlapVisualizationMode.ovmChart)); // Neither visible nor accessible in chart
+					Actions.Visible("DragMode", !(newVizualizationMode == OlapVisualizationMode.ovmChart)); // Neither visible nor accessible in chart
+					Actions.Visible("SelectionMode", !(newVizualizationMode == OlapVisualizationMode.ovmChart)); // Neither visible nor accessible in chart
 					// Write mode also needs the write-back right from MideLia.
-					Actions.Visible("WriteMode", MideLia.WriteBackAllowed && !(newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)); // Neither visible nor accessible in chart
+					Actions.Visible("WriteMode", MideLia.WriteBackAllowed && !(newVizualizationMode == OlapVisualizationMode.ovmChart)); // Neither visible nor accessible in chart
 					Actions.Visible("WriteModeAutoUpdate", Actions["WriteMode"].Visible && Actions["WriteMode"].Selected); // Neither visible nor accessible in chart
 
-					if (newVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID_CHAR)
+					if (newVizualizationMode == OlapVisualizationMode.ovmPanelAndChart)
 					{
 						// 21 pixels per placed item plus 22. For example, 3 items need 85. The
 						// splitter is moved only when the items panel is shorter than that.
@@ -947,10 +947,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					}
 
 					// Only when leaving pure grid mode does the chart get fitted and refreshed.
-					if (oldVizualizationMode == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_GRID)
+					if (oldVizualizationMode == OlapVisualizationMode.ovmPanel)
 					{
 						ChartWisdom();
-						if ((ovChart.VisualizationMode & OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR) == OlapVisualizationMode.OLAP_VIZUALIZATION_MODE_CHAR)
+						if ((ovChart.VisualizationMode & OlapVisualizationMode.ovmChart) == OlapVisualizationMode.ovmChart)
 							ovChart.Chart.DataUpdate();
 					}
 
@@ -1021,23 +1021,23 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					switch (gradientInfo)
 					{
 						case "0":
-							rule.GradientKind.GradientType = GradientType.TWO_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorEnd = 0;
 							break;
 						case "1":
-							rule.GradientKind.GradientType = GradientType.TWO_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorEnd = 42;
 							break;
 						case "2":
-							rule.GradientKind.GradientType = GradientType.TWO_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorEnd = 85;
 							break;
 						case "3":
-							rule.GradientKind.GradientType = GradientType.TWO_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorEnd = 127;
 							break;
 						case "4":
-							rule.GradientKind.GradientType = GradientType.TWO_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorEnd = 170;
 							break;
 						case "5":
@@ -1066,23 +1066,23 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							rule.GradientKind.ColorEnd = 0;
 							break;
 						case "A":
-							rule.GradientKind.GradientType = GradientType.RAINBOW;
+							rule.GradientKind.GradientType = GradientType.gtRainbow;
 							rule.GradientKind.RainbowColorsCount = 2;
 							break;
 						case "B":
-							rule.GradientKind.GradientType = GradientType.RAINBOW;
+							rule.GradientKind.GradientType = GradientType.gtRainbow;
 							rule.GradientKind.RainbowColorsCount = 3;
 							break;
 						case "C":
-							rule.GradientKind.GradientType = GradientType.RAINBOW;
+							rule.GradientKind.GradientType = GradientType.gtRainbow;
 							rule.GradientKind.RainbowColorsCount = 4;
 							break;
 						case "D":
-							rule.GradientKind.GradientType = GradientType.RAINBOW;
+							rule.GradientKind.GradientType = GradientType.gtRainbow;
 							rule.GradientKind.RainbowColorsCount = 5;
 							break;
 						case "E":
-							rule.GradientKind.GradientType = GradientType.RAINBOW;
+							rule.GradientKind.GradientType = GradientType.gtRainbow;
 							rule.GradientKind.RainbowColorsCount = 6;
 							break;
 					}
@@ -1158,12 +1158,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (Actions["DragMode"].Selected)
 					{
 						Actions.Selected("SelectionMode", false);
-						ovChart.Panel.GridSelectionMode = GridSelectionMode.DRAG;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.gsmDrag;
 					}
 					else
 					{
 						Actions.Selected("SelectionMode", true);
-						ovChart.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.gsmSelect;
 					}
 					break;
 				case "SelectionMode":
@@ -1172,12 +1172,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (Actions["SelectionMode"].Selected)
 					{
 						Actions.Selected("DragMode", false);
-						ovChart.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.gsmSelect;
 					}
 					else
 					{
 						Actions.Selected("DragMode", true);
-						ovChart.Panel.GridSelectionMode = GridSelectionMode.DRAG;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.gsmDrag;
 					}
 					break;
 				// Write mode uses column selection and is the only mode that shows the auto-update
@@ -1194,7 +1194,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					{
 						Actions.Visible("WriteModeAutoUpdate", false);
 						Actions.Selected("SelectionMode", true);
-						ovChart.Panel.GridSelectionMode = GridSelectionMode.SELECTION;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.gsmSelect;
 					}
 					break;
 				case "WriteModeAutoUpdate":

@@ -229,8 +229,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     measures = control as MeasuresDragableControl;
                     if (measures != null)
                         measures.MeasureProperties =
-                            (mode == OlapVisualizationMode.vmChart ? MeasureProperties.View :
-                            mode == OlapVisualizationMode.vmTable ? MeasureProperties.None : MeasureProperties.View);
+                            (mode == OlapVisualizationMode.ovmChart ? MeasureProperties.View :
+                            mode == OlapVisualizationMode.ovmPanel ? MeasureProperties.None : MeasureProperties.View);
                 }
 			}
 		}
@@ -294,7 +294,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     // the lists hold the chart type and pane each measure carried until now.
                     if (!chartPropertiesEnabled && measures.ChartType != null)
                         chartTypeMeasures.Add(measures.Item.Caption);
-                    if (!chartPropertiesEnabled && measures.ChartPane != OlapChartPane.None)
+                    if (!chartPropertiesEnabled && measures.ChartPane != OlapChartPane.ocpNotShow)
                         paneMeasures.Add(measures.Item.Caption);
                     measures.ChartPropertiesEnable(chartPropertiesEnabled);
                     if (chartPropertiesEnabled) measures.ChartSettingsUpdate(ovChart.Chart.Settings);
@@ -355,7 +355,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             bool columnsEmpty = this.rcData.Columns.ItemControls.Count == 0;
             bool rowsEmpty = this.rcData.Rows.ItemControls.Count == 0;
             if (rowsEmpty) return this.rcData.Rows; else if (columnsEmpty) return this.rcData.Columns;
-            if (((int)ovChart.VisualizationMode & (int)OlapVisualizationMode.vmChart) == (int)OlapVisualizationMode.vmChart &&
+            if (((int)ovChart.VisualizationMode & (int)OlapVisualizationMode.ovmChart) == (int)OlapVisualizationMode.ovmChart &&
                 ovChart.Chart.Settings.ChartWisdom &&
                 IsOnlyDimensionAllowsBuildAndExport(rcData.Columns.ItemControls) && !IsOnlyDimensionAllowsBuildAndExport(rcData.Rows.ItemControls))
                 return this.rcData.Rows;

@@ -220,7 +220,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // order is Both, Chart, Grid.
             this.CmbPrecision.Items.Clear();
             DevExpress.XtraEditors.Controls.ImageComboBoxItemCollection items = this.CmbPrecision.Items;
-            DevExpress.XtraEditors.Controls.ImageComboBoxItem[] items2 = new DevExpress.XtraEditors.Controls.ImageComboBoxItem[]{new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.Both, this.ResourceAssembly), OlapVisualizationMode.Both), new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.Chart, this.ResourceAssembly), OlapVisualizationMode.Chart), new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.Grid, this.ResourceAssembly), OlapVisualizationMode.Grid)};
+            DevExpress.XtraEditors.Controls.ImageComboBoxItem[] items2 = new DevExpress.XtraEditors.Controls.ImageComboBoxItem[]{new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.ovmPanelAndChart, this.ResourceAssembly), OlapVisualizationMode.ovmPanelAndChart), new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.ovmChart, this.ResourceAssembly), OlapVisualizationMode.ovmChart), new DevExpress.XtraEditors.Controls.ImageComboBoxItem(FrameworkBase.Utils.ResourceUtils.StringGet(OlapVisualizationMode.ovmPanel, this.ResourceAssembly), OlapVisualizationMode.ovmPanel)};
             items.AddRange(items2);
         }
 

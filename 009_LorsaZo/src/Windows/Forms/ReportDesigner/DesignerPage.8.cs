@@ -56,7 +56,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
           // with no exception and no grid. WaitOne(0) polls without blocking.
           if (par.CancelDownloadEvent != null && par.CancelDownloadEvent.WaitOne(0, false))
             return;
-          if (this.MideLia.TestMDX)
+          if (MideLia.TestMDX)
           {
             // ResultGet leaves the stream at its end, so it is rewound before each copy.
             par.Stream.Position = 0L;
@@ -415,7 +415,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     {
       // Each permission is a bit in AllowedActions. A missing bit hides or disables the matching
       // features.
-      if ((this.MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation)
+      if ((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation)
       {
         this.Actions.Visible("Formatting", false);
         this.HighlightRulesReadOnly = true;
@@ -432,7 +432,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         this.Actions.Visible("Items", false);
         this.Actions.Visible("ChartProperties", false);
       }
-      if ((this.MideLia.AllowedActions & DesignerAction.daStructureChange) != DesignerAction.daStructureChange)
+      if ((MideLia.AllowedActions & DesignerAction.daStructureChange) != DesignerAction.daStructureChange)
       {
         this.Actions.Visible(ACTION_VIEV_ALL_SHOW, false);
         this.Actions.Visible(ACTION_VIEV_ALL_HIDE, false);
@@ -445,33 +445,33 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         this.ovChart.CanDrillBy = false;
         this.ovChart.Panel.CanSortFilter = false;
       }
-      if (!this.MideLia.CalculationsAllowed)
+      if (!MideLia.CalculationsAllowed)
         this.ovChart.CanCalculations = false;
-      if (!this.MideLia.DrillthroughAllowed)
+      if (!MideLia.DrillthroughAllowed)
         this.ovChart.CanDrillthrough = false;
-      if (!this.MideLia.OlapActionsAllowed)
+      if (!MideLia.OlapActionsAllowed)
         this.ovChart.CanOlapActions = false;
-      if (!this.MideLia.WriteBackAllowed)
+      if (!MideLia.WriteBackAllowed)
       {
         this.Actions.Visible("WriteMode", false);
         this.Actions.Visible("WriteModeAutoUpdate", false);
         this.MnuToolbarWriteModeAutoUpdate.Visibility = this.MnuToolbarWriteMode.Visibility = BarItemVisibility.Never;
         this.ovChart.Panel.CanWriteBack = false;
       }
-      this.ovChart.CanExport = this.MideLia.ExportsAllowed;
-      if (!this.MideLia.ExportsAllowed.WordAllowed)
+      this.ovChart.CanExport = MideLia.ExportsAllowed;
+      if (!MideLia.ExportsAllowed.WordAllowed)
         this.Actions.Visible("ExportToRTF", false);
-      if (!this.MideLia.ExportsAllowed.Excel2000Allowed)
+      if (!MideLia.ExportsAllowed.Excel2000Allowed)
         this.Actions.Visible("ExportToExcel", false);
-      if (!this.MideLia.ExportsAllowed.Excel2007Allowed)
+      if (!MideLia.ExportsAllowed.Excel2007Allowed)
         this.Actions.Visible("ExportToExcel2007", false);
-      if (!this.MideLia.ExportsAllowed.OpenOfficeAllowed)
+      if (!MideLia.ExportsAllowed.OpenOfficeAllowed)
         this.Actions.Visible("ExportToODS", false);
-      if (!this.MideLia.ExportsAllowed.PDFAllowed)
+      if (!MideLia.ExportsAllowed.PDFAllowed)
         this.Actions.Visible("ExportToPDF", false);
-      if (!this.MideLia.ExportsAllowed.ImagesAllowed)
+      if (!MideLia.ExportsAllowed.ImagesAllowed)
         this.Actions.Visible("ChartExportPNG", false);
-      if (!this.MideLia.PrintAllowed)
+      if (!MideLia.PrintAllowed)
       {
         this.Actions.Visible("Print", false);
         this.Actions.Visible("ChartPrint", false);
@@ -479,14 +479,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       }
       // ChartProperties can also be hidden by the navigation check above. Charts need both the
       // custom setting and the permission.
-      if (!this.CustomSettings.ChartingEnabled || !this.MideLia.ChartsAllowed)
+      if (!this.CustomSettings.ChartingEnabled || !MideLia.ChartsAllowed)
       {
         this.Actions.Visible("ChartProperties", false);
         this.Actions.Visible("ViewMode", false);
         this.MnuViewMode.Visibility = this.MnuViewModifyRibbon.Visibility = BarItemVisibility.Never;
       }
       // Runs after all visibility changes, so the designers start hidden.
-      if (this.MideLia.HideDesigners)
+      if (MideLia.HideDesigners)
         ((IActionListener) this).ActionPerform(ACTION_VIEV_ALL_HIDE, null);
       this.ovChart.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.ego);
     }

@@ -467,13 +467,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			switch (OlapVisualizer.VisualizationMode)
 			{
-					case OlapVisualizationMode.vmTable:
+					case OlapVisualizationMode.ovmPanel:
 					aPrintData = OlapVisualizer.Panel.PrintData;
 					break;
-					case OlapVisualizationMode.vmChart:
+					case OlapVisualizationMode.ovmChart:
 					aPrintData = OlapVisualizer.Chart.PrintData;
 					break;
-					case OlapVisualizationMode.vmChartAndTable:
+					case OlapVisualizationMode.ovmPanelAndChart:
 					// A DesignerPagePrintObject argument picks the target without a dialog. The
 					// break exits the outer switch so the chooser is not shown.
 					if (aArgument is DesignerPagePrintChooseForm.DesignerPagePrintObject)

@@ -497,6 +497,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private bool ReverseDataValue;
 		private bool MeasurePropertiesMessageSuppress;
 		private bool HighlightRulesReadOnly;
+		/// <summary>What changed in the page, for the automatic chart view.</summary>
+		private enum ChangeInfoKind { Any, Columns, Measures, Hierarchy }
 		private int[] RowsLevelsMin, RowsLevelsMax, RowsLevelsTop, ColumnsLevelsMin, ColumnsLevelsMax, ColumnsLevelsTop;
 		#endregion
 	}

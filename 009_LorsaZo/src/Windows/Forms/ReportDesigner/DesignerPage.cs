@@ -251,13 +251,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					// side. Without either, the argument follows which hierarchies exist.
 					if (lColumnsColumnsTested)
 					{
-						lSettings.ChartArgument = OlapChartArgument.RowNames;
+						lSettings.ChartArgument = OlapChartArgument.ocaRows;
 						if (lRowHierarchyNode != null)
 							lChartReport = true;
 					}
 					else if (lRowsColumnsTested)
 					{
-						lSettings.ChartArgument = OlapChartArgument.ColumnNames;
+						lSettings.ChartArgument = OlapChartArgument.ocaColumns;
 						if (lColumnHierarchyNode != null)
 							lChartReport = true;
 					}
@@ -269,14 +269,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							// column children against 3 row children gives ColumnNames. A tie
 							// gives RowNames.
 							lSettings.ChartArgument = (lColumnHierarchyNode.Children.Count > lRowHierarchyNode.Children.Count) ?
-								OlapChartArgument.ColumnNames : OlapChartArgument.RowNames;
+								OlapChartArgument.ocaColumns : OlapChartArgument.ocaRows;
 						}
 						else
 						{
 							if (lColumnHierarchyNode != null)
-								lSettings.ChartArgument = OlapChartArgument.ColumnNames;
+								lSettings.ChartArgument = OlapChartArgument.ocaColumns;
 							else
-								lSettings.ChartArgument = OlapChartArgument.RowNames;
+								lSettings.ChartArgument = OlapChartArgument.ocaRows;
 						}
 						lChartReport = (lRowHierarchyNode != null) || (lColumnHierarchyNode != null);
 					}
@@ -287,12 +287,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (lChartReport)
 					{
 						if (!(OlapChart.ChartTypeIsLineType(lSettings.ChartType) || OlapChart.ChartTypeIsAreaType(lSettings.ChartType)))
-							lSettings.ChartType = OlapChartType.Bar;
+							lSettings.ChartType = OlapChartType.octBar;
 					}
 					else
 					{
 						if (OlapChart.ChartTypeIsLineType(lSettings.ChartType) || OlapChart.ChartTypeIsAreaType(lSettings.ChartType))
-							lSettings.ChartType = OlapChartType.Automatic;
+							lSettings.ChartType = OlapChartType.octNone;
 					}
 
 					// A change in columns leaves the measure pane assignment as it was.
@@ -334,14 +334,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// container must hold only measures.
 			foreach (OlapMeasureObjectBase FMeasure in grcRows.Items)
 			{
-				if (lChart.MeasureChartPaneGet(FMeasure.ID) != OlapChartPane.None)
+				if (lChart.MeasureChartPaneGet(FMeasure.ID) != OlapChartPane.ocpNotShow)
 				{
 					// Panes go to measures in the order they appear in grcRows, and only measures
 					// whose current pane is not None are counted. The count is cast straight to
 					// OlapChartPane, so this relies on that enum's numeric values. For example,
 					// with measures A (None), B, C, D, E, F: A is skipped, B to E get values 0 to
 					// 3, and F is set to None. After that F is skipped on every later run.
-					lChart.MeasureChartPaneSet(FMeasure.ID, ((lMeasureCount <= 3) ? (OlapChartPane)lMeasureCount : OlapChartPane.None));
+					lChart.MeasureChartPaneSet(FMeasure.ID, ((lMeasureCount <= 3) ? (OlapChartPane)lMeasureCount : OlapChartPane.ocpNotShow));
 					lMeasureCount++;
 				}
 			}

@@ -1920,7 +1920,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
           ConfigurationPrepare();
           configInfo = ConfigInformationGet();
         }
-        XmlNode configuration = OlapConfiguratorBase.ConfigurationGet(aControl, configInfo, FirstMeasure, ReportVersion.SubSelect, ReportPage.PageType == PageType.ptDynamic, aActionType, aState);
+        XmlNode configuration = OlapConfiguratorBase.ConfigurationGet(aControl, configInfo, FirstMeasure, ReportVersion.SubSelect, ReportPage.PageType == PageType.Table, aActionType, aState);
         if (configuration == null)
         {
           AdvancedMessageBox.Show(this, new string[] { StringGet(ReportPageBase_MSG_SetConvertToSelectionError), StringGet(ReportPageBase_MSG_SetConvertToSelectionError_EmptySet) }, null, MessageBoxButtons.OK, MessageBoxIcon.Hand);

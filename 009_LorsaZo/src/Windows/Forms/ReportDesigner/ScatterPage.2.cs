@@ -27,19 +27,6 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 {
     public partial class ScatterPage
     {
-        private ScatterSelectionUC _sScatterSelection;
-        private AdvancedTabControl _tcParametersSelection;
-        private AdvancedTabPage _tpParameters;
-        private AdvancedTabPage _tpSelection;
-        private AdvancedPanel _pnlSelectionParameters;
-        private OlapDragableContainer _odcItems;
-        private ScatterParametersUC _spParameters;
-        private ScatterUC _sScatterUC;
-        private OlapDragableContainer _odcDetails;
-        private Splitter _scSelectionParameters1;
-        private AdvancedPanel _pnlParameters;
-        private Splitter _scSelectionParameters2;
-        private Splitter _scGrid;
 
         /// <summary>
         /// Docking resolves in reverse add order, so the chart, added first, fills whatever the
@@ -49,131 +36,131 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         /// </summary>
         private void InitializeComponent()
         {
-            this._sScatterSelection = new ScatterSelectionUC();
-            this._tcParametersSelection = new FormsFramework.Windows.Forms.AdvancedTabControl();
-            this._tpParameters = new FormsFramework.Windows.Forms.AdvancedTabPage();
-            this._tpSelection = new FormsFramework.Windows.Forms.AdvancedTabPage();
-            this._pnlSelectionParameters = new FormsFramework.Windows.Forms.AdvancedPanel();
-            this._gcSlice = new FormsFramework.Windows.Forms.AdvancedGroupControl();
-            this._odcItems = new OlapFormsFramework.Windows.Forms.OlapDragableContainer();
-            this._gcDetails = new FormsFramework.Windows.Forms.AdvancedGroupControl();
-            this._odcDetails = new OlapFormsFramework.Windows.Forms.OlapDragableContainer();
-            this._scSelectionParameters1 = new DevExpress.XtraEditors.SplitterControl();
-            this._scSelectionParameters2 = new DevExpress.XtraEditors.SplitterControl();
-            this._pnlParameters = new FormsFramework.Windows.Forms.AdvancedPanel();
-            this._spParameters = new LorsaZo.Windows.Forms.Scatter.ScatterParametersUC();
-            this._sScatterUC = new LorsaZo.Windows.Forms.Scatter.ScatterUC();
-            this._sppScatterPages = new LorsaZo.Windows.Forms.Scatter.ScatterPagesPlayUC(this._sScatterUC);
-            this._scGrid = new DevExpress.XtraEditors.SplitterControl();
-            ((System.ComponentModel.ISupportInitialize)(this._pnlSelectionParameters)).BeginInit();
-            this._pnlSelectionParameters.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this._gcSlice)).BeginInit();
-            this._gcSlice.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this._gcDetails)).BeginInit();
-            this._gcDetails.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this._odcItems)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this._odcDetails)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this._pnlParameters)).BeginInit();
-            this._pnlParameters.SuspendLayout();
-            this._sppScatterPages.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this._tcParametersSelection)).BeginInit();
-            this._tcParametersSelection.SuspendLayout();
-            this._tpParameters.SuspendLayout();
-            this._tpSelection.SuspendLayout();
-            this._sScatterSelection.SuspendLayout();
+            this.scatterSelection = new ScatterSelectionUC();
+            this.tabContent = new FormsFramework.Windows.Forms.AdvancedTabControl();
+            this.pageScatterParameters = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.pageScatter = new FormsFramework.Windows.Forms.AdvancedTabPage();
+            this.containerSplitPanel = new FormsFramework.Windows.Forms.AdvancedPanel();
+            this.containerColor = new FormsFramework.Windows.Forms.AdvancedGroupControl();
+            this.containerRowsColumns = new OlapFormsFramework.Windows.Forms.OlapDragableContainer();
+            this.containerPages = new FormsFramework.Windows.Forms.AdvancedGroupControl();
+            this.containerPages2 = new OlapFormsFramework.Windows.Forms.OlapDragableContainer();
+            this.splitter1 = new DevExpress.XtraEditors.SplitterControl();
+            this.splitter2 = new DevExpress.XtraEditors.SplitterControl();
+            this.containerSplitPanel2 = new FormsFramework.Windows.Forms.AdvancedPanel();
+            this.scatterParameters = new LorsaZo.Windows.Forms.Scatter.ScatterParametersUC();
+            this.scatter = new LorsaZo.Windows.Forms.Scatter.ScatterUC();
+            this.scatterPages = new LorsaZo.Windows.Forms.Scatter.ScatterPagesPlayUC(this.scatter);
+            this.splitterMain = new DevExpress.XtraEditors.SplitterControl();
+            ((System.ComponentModel.ISupportInitialize)(this.containerSplitPanel)).BeginInit();
+            this.containerSplitPanel.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.containerColor)).BeginInit();
+            this.containerColor.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.containerPages)).BeginInit();
+            this.containerPages.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.containerRowsColumns)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.containerPages2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.containerSplitPanel2)).BeginInit();
+            this.containerSplitPanel2.SuspendLayout();
+            this.scatterPages.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.tabContent)).BeginInit();
+            this.tabContent.SuspendLayout();
+            this.pageScatterParameters.SuspendLayout();
+            this.pageScatter.SuspendLayout();
+            this.scatterSelection.SuspendLayout();
             this.SuspendLayout();
             // 
-            // _tcParametersSelection
+            // tabContent
             // 
-            this._tcParametersSelection.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-            this._tcParametersSelection.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-            this._tcParametersSelection.Controls.Add(this._tpParameters);
-            this._tcParametersSelection.Dock = System.Windows.Forms.DockStyle.Left;
-            this._tcParametersSelection.HeaderLocation = DevExpress.XtraTab.TabHeaderLocation.Bottom;
-            this._tcParametersSelection.Location = new System.Drawing.Point(0, 90);
-            this._tcParametersSelection.Name = "_tcParametersSelection";
-            this._tcParametersSelection.SelectedPageChanged += delegate(object e, DevExpress.XtraTab.TabPageChangedEventArgs a)
+            this.tabContent.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.tabContent.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.tabContent.Controls.Add(this.pageScatterParameters);
+            this.tabContent.Dock = System.Windows.Forms.DockStyle.Left;
+            this.tabContent.HeaderLocation = DevExpress.XtraTab.TabHeaderLocation.Bottom;
+            this.tabContent.Location = new System.Drawing.Point(0, 90);
+            this.tabContent.Name = "_tcParametersSelection";
+            this.tabContent.SelectedPageChanged += delegate(object e, DevExpress.XtraTab.TabPageChangedEventArgs a)
             {
-                bool canShow = (a.Page == this._tpParameters) && this._spParameters.Visible;
+                bool canShow = (a.Page == this.pageScatterParameters) && this.scatterParameters.Visible;
 
-                this._spParameters.ColorHint.CanShow = canShow;
-                this._spParameters.SizeHint.CanShow = canShow;
+                this.scatterParameters.ColorHint.CanShow = canShow;
+                this.scatterParameters.SizeHint.CanShow = canShow;
 
-                this._sScatterUC.Redraw();
+                this.scatter.Redraw();
             };
-            this._tcParametersSelection.SelectedTabPage = this._tpParameters;
-            this._tcParametersSelection.ShowTabHeader = FormsFramework.TabHeaderShow.Never;
-            this._tcParametersSelection.Size = new System.Drawing.Size(150, 150);
-            this._tcParametersSelection.TabIndex = 10;
-            this._tcParametersSelection.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
-            this._tpParameters,
-            this._tpSelection});
+            this.tabContent.SelectedTabPage = this.pageScatterParameters;
+            this.tabContent.ShowTabHeader = FormsFramework.TabHeaderShow.Never;
+            this.tabContent.Size = new System.Drawing.Size(150, 150);
+            this.tabContent.TabIndex = 10;
+            this.tabContent.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
+            this.pageScatterParameters,
+            this.pageScatter});
             // 
-            // _tpParameters
+            // pageScatterParameters
             // 
-            this._tpParameters.Controls.Add(this._pnlSelectionParameters);
-            this._tpParameters.Name = "_tpParameters";
-            this._tpParameters.ResourceID = "ScatterPage_TabPage_StructureCaption";
-            this._tpParameters.Size = new System.Drawing.Size(600, 65);
-            this._tpParameters.Visible = true;
+            this.pageScatterParameters.Controls.Add(this.containerSplitPanel);
+            this.pageScatterParameters.Name = "_tpParameters";
+            this.pageScatterParameters.ResourceID = "ScatterPage_TabPage_StructureCaption";
+            this.pageScatterParameters.Size = new System.Drawing.Size(600, 65);
+            this.pageScatterParameters.Visible = true;
             // 
-            // _tpSelection
+            // pageScatter
             // 
-            this._tpSelection.Controls.Add(this._sScatterSelection);
-            this._tpSelection.Name = "_tpSelection";
-            this._tpSelection.ResourceID = "ScatterPage_TabPage_SelectionCaption";
-            this._tpSelection.Size = new System.Drawing.Size(600, 65);
+            this.pageScatter.Controls.Add(this.scatterSelection);
+            this.pageScatter.Name = "_tpSelection";
+            this.pageScatter.ResourceID = "ScatterPage_TabPage_SelectionCaption";
+            this.pageScatter.Size = new System.Drawing.Size(600, 65);
             // 
-            // _pnlSelectionParameters
+            // containerSplitPanel
             // 
-            this._pnlSelectionParameters.Controls.Add(this._gcSlice);
-            this._pnlSelectionParameters.Controls.Add(this._scSelectionParameters1);
-            this._pnlSelectionParameters.Controls.Add(this._gcDetails);
-            this._pnlSelectionParameters.Controls.Add(this._scSelectionParameters2);
-            this._pnlSelectionParameters.Controls.Add(this._pnlParameters);
-            this._pnlSelectionParameters.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._pnlSelectionParameters.Location = new System.Drawing.Point(0, 90);
-            this._pnlSelectionParameters.Name = "_pnlSelectionParameters";
-            this._pnlSelectionParameters.Size = new System.Drawing.Size(150, 510);
-            this._pnlSelectionParameters.TabIndex = 10;
-            this._pnlSelectionParameters.Text = "advancedPanel1";
+            this.containerSplitPanel.Controls.Add(this.containerColor);
+            this.containerSplitPanel.Controls.Add(this.splitter1);
+            this.containerSplitPanel.Controls.Add(this.containerPages);
+            this.containerSplitPanel.Controls.Add(this.splitter2);
+            this.containerSplitPanel.Controls.Add(this.containerSplitPanel2);
+            this.containerSplitPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.containerSplitPanel.Location = new System.Drawing.Point(0, 90);
+            this.containerSplitPanel.Name = "_pnlSelectionParameters";
+            this.containerSplitPanel.Size = new System.Drawing.Size(150, 510);
+            this.containerSplitPanel.TabIndex = 10;
+            this.containerSplitPanel.Text = "advancedPanel1";
             // 
-            // _gcSlice
+            // containerColor
             // 
-            this._gcSlice.Controls.Add(this._odcItems);
-            this._gcSlice.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._gcSlice.Location = new System.Drawing.Point(0, 0);
-            this._gcSlice.Name = "_gcSlice";
-            this._gcSlice.ResourceID = "ScatterPage_gcSelection_Text";
-            this._gcSlice.Size = new System.Drawing.Size(175, 210);
-            this._gcSlice.TabIndex = 14;
+            this.containerColor.Controls.Add(this.containerRowsColumns);
+            this.containerColor.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.containerColor.Location = new System.Drawing.Point(0, 0);
+            this.containerColor.Name = "_gcSlice";
+            this.containerColor.ResourceID = "ScatterPage_gcSelection_Text";
+            this.containerColor.Size = new System.Drawing.Size(175, 210);
+            this.containerColor.TabIndex = 14;
             // 
-            // _gcDetails
+            // containerPages
             // 
-            this._gcDetails.Controls.Add(this._odcDetails);
-            this._gcDetails.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this._gcDetails.Location = new System.Drawing.Point(0, 0);
-            this._gcDetails.Name = "_gcDetails";
-            this._gcDetails.ResourceID = "ScatterPage_gcDetails_Text";
-            this._gcDetails.Size = new System.Drawing.Size(175, 90);
-            this._gcDetails.TabIndex = 14;
+            this.containerPages.Controls.Add(this.containerPages2);
+            this.containerPages.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.containerPages.Location = new System.Drawing.Point(0, 0);
+            this.containerPages.Name = "_gcDetails";
+            this.containerPages.ResourceID = "ScatterPage_gcDetails_Text";
+            this.containerPages.Size = new System.Drawing.Size(175, 90);
+            this.containerPages.TabIndex = 14;
             // 
-            // _odcItems
+            // containerRowsColumns
             // 
-            this._odcItems.AllowDrop = true;
-            this._odcItems.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
-            this._odcItems.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._odcItems.Horizontal = false;
-            this._odcItems.Location = new System.Drawing.Point(3, 17);
-            this._odcItems.Name = "_odcItems";
-            this._odcItems.Size = new System.Drawing.Size(144, 258);
-            this._odcItems.TabIndex = 2;
-            this._odcItems.EventChangedConfiguration += new System.EventHandler(this.OnEventChangedConfiguration);
-            this._odcItems.EventChangedNonMDXConfiguration += new System.EventHandler(this.OnEventChangedNonMDXConfiguration);
-            this._odcItems.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OdcItems_EventDragableControlAction);
-            this._odcItems.EventDragDropOver += delegate(System.Windows.Forms.Control sender, OlapDragDropObject dragDrop)
+            this.containerRowsColumns.AllowDrop = true;
+            this.containerRowsColumns.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+            this.containerRowsColumns.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.containerRowsColumns.Horizontal = false;
+            this.containerRowsColumns.Location = new System.Drawing.Point(3, 17);
+            this.containerRowsColumns.Name = "_odcItems";
+            this.containerRowsColumns.Size = new System.Drawing.Size(144, 258);
+            this.containerRowsColumns.TabIndex = 2;
+            this.containerRowsColumns.EventChangedConfiguration += new System.EventHandler(this.OnEventChangedConfiguration);
+            this.containerRowsColumns.EventChangedNonMDXConfiguration += new System.EventHandler(this.OnEventChangedNonMDXConfiguration);
+            this.containerRowsColumns.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OdcItems_EventDragableControlAction);
+            this.containerRowsColumns.EventDragDropOver += delegate(System.Windows.Forms.Control sender, OlapDragDropObject dragDrop)
             {
-                if (dragDrop.Control is RowsColumnsDragableControl && dragDrop.Control.ParentContainer != this._spParameters.OdcColor)
+                if (dragDrop.Control is RowsColumnsDragableControl && dragDrop.Control.ParentContainer != this.scatterParameters.OdcColor)
                 {
                     return true;
                 }
@@ -189,26 +176,26 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
                 return false;
             };
-            this._odcItems.EventDragDrop += this._odcItems_EventDragDrop;
-            this._odcItems.EventLockControls += this._odcItems_EventLockControls;
-            this._odcItems.EventObjectAdded += delegate(OlapFormsFramework.Windows.Forms.OlapDragableContainer sender, OlapDragableControl dragableControl)
+            this.containerRowsColumns.EventDragDrop += this._odcItems_EventDragDrop;
+            this.containerRowsColumns.EventLockControls += this._odcItems_EventLockControls;
+            this.containerRowsColumns.EventObjectAdded += delegate(OlapFormsFramework.Windows.Forms.OlapDragableContainer sender, OlapDragableControl dragableControl)
             {
                 if (dragableControl is DimensionsDragableControl)
                 {
                     DimensionsDragableControl control = (DimensionsDragableControl)dragableControl;
                     if (control.XmlConfiguration == null)
                     {
-                        this._odcItems.EventChangedConfiguration -= this.OnEventChangedConfiguration;
-                        this._odcItems.EventChangedNonMDXConfiguration -= this.OnEventChangedNonMDXConfiguration;
+                        this.containerRowsColumns.EventChangedConfiguration -= this.OnEventChangedConfiguration;
+                        this.containerRowsColumns.EventChangedNonMDXConfiguration -= this.OnEventChangedNonMDXConfiguration;
                         control.SelectionShow();
-                        this._odcItems.EventChangedConfiguration += this.OnEventChangedConfiguration;
-                        this._odcItems.EventChangedNonMDXConfiguration += this.OnEventChangedNonMDXConfiguration;
+                        this.containerRowsColumns.EventChangedConfiguration += this.OnEventChangedConfiguration;
+                        this.containerRowsColumns.EventChangedNonMDXConfiguration += this.OnEventChangedNonMDXConfiguration;
                     }
                 }
                 else if (dragableControl is SetDragableControl)
                 {
-                    if ((dragableControl.ParentContainerOld == this._odcDetails) 
-                        || (dragableControl.ParentContainerOld == this._sppScatterPages.OdcPages))
+                    if ((dragableControl.ParentContainerOld == this.containerPages2) 
+                        || (dragableControl.ParentContainerOld == this.scatterPages.OdcPages))
                     {
                         SetDragableControl setControl = (SetDragableControl)dragableControl;
                         setControl.CanLevels = false;
@@ -217,22 +204,22 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 }
             };
             // 
-            // _odcDetails
+            // containerPages2
             // 
-            this._odcDetails.AllowDrop = true;
-            this._odcDetails.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
-            this._odcDetails.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._odcDetails.Horizontal = false;
-            this._odcDetails.Location = new System.Drawing.Point(3, 17);
-            this._odcDetails.MeasuresFormattingCanChange = false;
-            this._odcDetails.Name = "_odcDetails";
-            this._odcDetails.Size = new System.Drawing.Size(144, 258);
-            this._odcDetails.TabIndex = 2;
-            this._odcDetails.EventChangedConfiguration += new System.EventHandler(this.OnEventChangedConfiguration);
-            this._odcDetails.EventChangedNonMDXConfiguration += new System.EventHandler(this.OnEventChangedNonMDXConfiguration);
-            this._odcDetails.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
-            this._odcDetails.EventDragDropOver += this._odcDetails_EventDragDropOver;
-            this._odcDetails.EventDragDrop += delegate(OlapDragDropObject dragDrop)
+            this.containerPages2.AllowDrop = true;
+            this.containerPages2.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+            this.containerPages2.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.containerPages2.Horizontal = false;
+            this.containerPages2.Location = new System.Drawing.Point(3, 17);
+            this.containerPages2.MeasuresFormattingCanChange = false;
+            this.containerPages2.Name = "_odcDetails";
+            this.containerPages2.Size = new System.Drawing.Size(144, 258);
+            this.containerPages2.TabIndex = 2;
+            this.containerPages2.EventChangedConfiguration += new System.EventHandler(this.OnEventChangedConfiguration);
+            this.containerPages2.EventChangedNonMDXConfiguration += new System.EventHandler(this.OnEventChangedNonMDXConfiguration);
+            this.containerPages2.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
+            this.containerPages2.EventDragDropOver += this._odcDetails_EventDragDropOver;
+            this.containerPages2.EventDragDrop += delegate(OlapDragDropObject dragDrop)
             {
                 if (dragDrop.Control is DimensionsDragableControl)
                 {
@@ -270,78 +257,78 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
                 return this.RowsColumnsDragableControlCreate(item);
             };
-            this._odcDetails.EventLockControls += this._odcItems_EventLockControls;
-            this._odcDetails.EventObjectAdded += new EventHandlerObjectAdded(this._odcDetails_EventObjectAdded);
+            this.containerPages2.EventLockControls += this._odcItems_EventLockControls;
+            this.containerPages2.EventObjectAdded += new EventHandlerObjectAdded(this._odcDetails_EventObjectAdded);
             // 
-            // _scSelectionParameters1
+            // splitter1
             // 
-            this._scSelectionParameters1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this._scSelectionParameters1.Location = new System.Drawing.Point(0, 100);
-            this._scSelectionParameters1.MinExtra = 100;
-            this._scSelectionParameters1.MinSize = 50;
-            this._scSelectionParameters1.Name = "_scSelectionParameters1";
-            this._scSelectionParameters1.Size = new System.Drawing.Size(175, 4);
-            this._scSelectionParameters1.TabIndex = 13;
-            this._scSelectionParameters1.TabStop = false;
+            this.splitter1.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.splitter1.Location = new System.Drawing.Point(0, 100);
+            this.splitter1.MinExtra = 100;
+            this.splitter1.MinSize = 50;
+            this.splitter1.Name = "_scSelectionParameters1";
+            this.splitter1.Size = new System.Drawing.Size(175, 4);
+            this.splitter1.TabIndex = 13;
+            this.splitter1.TabStop = false;
             // 
-            // _scSelectionParameters2
+            // splitter2
             // 
-            this._scSelectionParameters2.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this._scSelectionParameters2.Location = new System.Drawing.Point(0, 100);
-            this._scSelectionParameters2.MinExtra = 50;
-            this._scSelectionParameters2.MinSize = 180;
-            this._scSelectionParameters2.Name = "_scSelectionParameters2";
-            this._scSelectionParameters2.Size = new System.Drawing.Size(175, 4);
-            this._scSelectionParameters2.TabIndex = 13;
-            this._scSelectionParameters2.TabStop = false;
+            this.splitter2.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.splitter2.Location = new System.Drawing.Point(0, 100);
+            this.splitter2.MinExtra = 50;
+            this.splitter2.MinSize = 180;
+            this.splitter2.Name = "_scSelectionParameters2";
+            this.splitter2.Size = new System.Drawing.Size(175, 4);
+            this.splitter2.TabIndex = 13;
+            this.splitter2.TabStop = false;
             // 
-            // _pnlParameters
+            // containerSplitPanel2
             // 
-            this._pnlParameters.Controls.Add(this._spParameters);
-            this._pnlParameters.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this._pnlParameters.Location = new System.Drawing.Point(0, 263);
-            this._pnlParameters.Name = "_pnlParameters";
-            this._pnlParameters.MinimumSize = new System.Drawing.Size(0, 180);
-            this._pnlParameters.Size = new System.Drawing.Size(175, 180);
-            this._pnlParameters.TabIndex = 12;
+            this.containerSplitPanel2.Controls.Add(this.scatterParameters);
+            this.containerSplitPanel2.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.containerSplitPanel2.Location = new System.Drawing.Point(0, 263);
+            this.containerSplitPanel2.Name = "_pnlParameters";
+            this.containerSplitPanel2.MinimumSize = new System.Drawing.Size(0, 180);
+            this.containerSplitPanel2.Size = new System.Drawing.Size(175, 180);
+            this.containerSplitPanel2.TabIndex = 12;
             // 
-            // _spParameters
+            // scatterParameters
             // 
-            this._spParameters.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._spParameters.Location = new System.Drawing.Point(3, 17);
-            this._spParameters.Name = "_spParameters";
-            this._spParameters.Size = new System.Drawing.Size(175, 164);
-            this._spParameters.TabIndex = 6;
-            this._spParameters.Text = "_spParameters";
-            this._spParameters.EventAction += this.OnEventScatterAction;
-            this._spParameters.EventChangedConfiguration += this.OnEventChangedConfiguration;
-            this._spParameters.EventColorAdded += this._spParameters_EventColorChanged;
-            this._spParameters.EventColorDragDrop += delegate(OlapDragDropObject dragDrop)
+            this.scatterParameters.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.scatterParameters.Location = new System.Drawing.Point(3, 17);
+            this.scatterParameters.Name = "_spParameters";
+            this.scatterParameters.Size = new System.Drawing.Size(175, 164);
+            this.scatterParameters.TabIndex = 6;
+            this.scatterParameters.Text = "_spParameters";
+            this.scatterParameters.EventAction += this.OnEventScatterAction;
+            this.scatterParameters.EventChangedConfiguration += this.OnEventChangedConfiguration;
+            this.scatterParameters.EventColorAdded += this._spParameters_EventColorChanged;
+            this.scatterParameters.EventColorDragDrop += delegate(OlapDragDropObject dragDrop)
             {
                 OlapMetadataObjectBase level;
                 bool add;
 
                 if ((dragDrop.Control is DimensionsDragableControl)
-                    || ((dragDrop.Control is RowsColumnsDragableControl) && (dragDrop.Control.ParentContainer != this._odcDetails)))
+                    || ((dragDrop.Control is RowsColumnsDragableControl) && (dragDrop.Control.ParentContainer != this.containerPages2)))
                 {
                     OlapDragableContainer container = dragDrop.Control.ParentContainer;
-                    if ((container != null) && (container != this._odcDetails))
+                    if ((container != null) && (container != this.containerPages2))
                     {
                         container.DragableControlRemove(dragDrop.Control, false);
                     }
 
                     level = OlapMetadataObjectSink(dragDrop.Control.Item);
-                    if (!ContainsHierarchyCheck(this._odcDetails, (IOlapDimension)level))
+                    if (!ContainsHierarchyCheck(this.containerPages2, (IOlapDimension)level))
                     {
                         RowsColumnsDragableControl rcControl = this.RowsColumnsDragableControlCreate(level);
                         rcControl.XmlConfiguration = ((OlapDragableXmlControl)dragDrop.Control).XmlConfiguration;
-                        this._odcDetails.DragableControlAdd(rcControl, false);
+                        this.containerPages2.DragableControlAdd(rcControl, false);
                     }
                 }
                 else if (dragDrop.Control is SetDragableControl)
                 {
                     OlapDragableContainer container = dragDrop.Control.ParentContainer;
-                    if ((container != null) && (container != this._odcDetails))
+                    if ((container != null) && (container != this.containerPages2))
                     {
                         container.DragableControlRemove(dragDrop.Control, false);
                     }
@@ -354,9 +341,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         SetDragableControlAdded(this, setControl, setObject.Levels);
                         level = setControl.Level;
                     }
-                    if (!ContainsHierarchyCheck(this._odcDetails, (IOlapDimension)level))
+                    if (!ContainsHierarchyCheck(this.containerPages2, (IOlapDimension)level))
                     {
-                        this._odcDetails.DragableControlAdd(setControl, false);
+                        this.containerPages2.DragableControlAdd(setControl, false);
                     }
                 }
                 else if (dragDrop.MetadataObject is OlapSetObjectBase)
@@ -367,7 +354,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         OlapSetObjectBase setObject = (OlapSetObjectBase)dragDrop.MetadataObject;
                         SetDragableControl setControl = this.SetDragableControlCreate(setObject);
                         SetDragableControlAdded(this, setControl, setObject.Levels);
-                        this._odcDetails.DragableControlAdd(setControl, false);
+                        this.containerPages2.DragableControlAdd(setControl, false);
                         level = setControl.Level;
                     }
                 }
@@ -376,7 +363,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     level = ColorMetadataLevelGet(dragDrop.MetadataObject, out add);
                     if (add)
                     {
-                        this._odcDetails.DragableControlAdd(this.RowsColumnsDragableControlCreate(level), false);
+                        this.containerPages2.DragableControlAdd(this.RowsColumnsDragableControlCreate(level), false);
                     }
                 }
 
@@ -384,7 +371,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 colorControl.CanUseSlice = colorControl.CanDrag = colorControl.CanClose = this.CanChangeStructure;
                 return colorControl;
             };
-            this._spParameters.EventColorDragDropOver += delegate(System.Windows.Forms.Control sender, OlapDragDropObject dragDrop)
+            this.scatterParameters.EventColorDragDropOver += delegate(System.Windows.Forms.Control sender, OlapDragDropObject dragDrop)
             {
                 OlapDragableContainer container = sender as OlapDragableContainer;
 
@@ -419,14 +406,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
                 return false;
             };
-            this._spParameters.EventColorRemoved += this._spParameters_EventColorChanged;
-            this._spParameters.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
-            this._spParameters.EventNonMDXConfigurationChanged += delegate(object e, EventArgs a)
+            this.scatterParameters.EventColorRemoved += this._spParameters_EventColorChanged;
+            this.scatterParameters.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
+            this.scatterParameters.EventNonMDXConfigurationChanged += delegate(object e, EventArgs a)
             {
-                this._sScatterUC.VisualSettingsInit(this._spParameters.Gradient, this._spParameters.MinValue, this._spParameters.MaxValue);
+                this.scatter.VisualSettingsInit(this.scatterParameters.Gradient, this.scatterParameters.MinValue, this.scatterParameters.MaxValue);
                 UpdateDone(false);
             };
-            this._spParameters.EventScatterFullRepaint += delegate(object e, EventArgs a)
+            this.scatterParameters.EventScatterFullRepaint += delegate(object e, EventArgs a)
             {
                 if ((TmpFileNameStream != null) && this.ScatterDataReusable() && this.IsActual)
                 {
@@ -449,30 +436,30 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 }
             };
             // 
-            // _sScatterSelection
+            // scatterSelection
             // 
-            this._sScatterSelection.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._sScatterSelection.Location = new System.Drawing.Point(3, 17);
-            this._sScatterSelection.Name = "_sScatterSelection";
-            this._sScatterSelection.Size = new System.Drawing.Size(175, 164);
-            this._sScatterSelection.TabIndex = 6;
-            this._sScatterSelection.Text = "_sScatterSelection";
-            this._sScatterSelection.EventSequencingConfigChangingBegin += new EventHandler(this.OnEventSequencingConfigChangingBegin);
-            this._sScatterSelection.EventSequencingConfigChangingEnd += new EventHandler(this.OnEventSequencingConfigChangingEnd);
+            this.scatterSelection.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.scatterSelection.Location = new System.Drawing.Point(3, 17);
+            this.scatterSelection.Name = "_sScatterSelection";
+            this.scatterSelection.Size = new System.Drawing.Size(175, 164);
+            this.scatterSelection.TabIndex = 6;
+            this.scatterSelection.Text = "_sScatterSelection";
+            this.scatterSelection.EventSequencingConfigChangingBegin += new EventHandler(this.OnEventSequencingConfigChangingBegin);
+            this.scatterSelection.EventSequencingConfigChangingEnd += new EventHandler(this.OnEventSequencingConfigChangingEnd);
             // 
-            // _sppScatterPages
+            // scatterPages
             // 
-            this._sppScatterPages.Dock = System.Windows.Forms.DockStyle.Top;
-            this._sppScatterPages.Location = new System.Drawing.Point(0, 0);
-            this._sppScatterPages.Name = "_sppScatterPages";
-            this._sppScatterPages.Size = new System.Drawing.Size(600, 62);
-            this._sppScatterPages.TabIndex = 6;
-            this._sppScatterPages.Text = "_sppScatterPages";
-            this._sppScatterPages.EventChangedConfiguration += new System.EventHandler(this.OnEventChangedConfiguration);
-            this._sppScatterPages.EventChangedNonMDXConfiguration += new System.EventHandler(this.OnEventChangedNonMDXConfiguration);
-            this._sppScatterPages.EventDragDropOver += delegate(System.Windows.Forms.Control e, OlapDragDropObject dragDrop)
+            this.scatterPages.Dock = System.Windows.Forms.DockStyle.Top;
+            this.scatterPages.Location = new System.Drawing.Point(0, 0);
+            this.scatterPages.Name = "_sppScatterPages";
+            this.scatterPages.Size = new System.Drawing.Size(600, 62);
+            this.scatterPages.TabIndex = 6;
+            this.scatterPages.Text = "_sppScatterPages";
+            this.scatterPages.EventChangedConfiguration += new System.EventHandler(this.OnEventChangedConfiguration);
+            this.scatterPages.EventChangedNonMDXConfiguration += new System.EventHandler(this.OnEventChangedNonMDXConfiguration);
+            this.scatterPages.EventDragDropOver += delegate(System.Windows.Forms.Control e, OlapDragDropObject dragDrop)
             {
-                if ((dragDrop.Control is RowsColumnsDragableControl) && !object.ReferenceEquals(dragDrop.Control.ParentContainer, this._spParameters.OdcColor))
+                if ((dragDrop.Control is RowsColumnsDragableControl) && !object.ReferenceEquals(dragDrop.Control.ParentContainer, this.scatterParameters.OdcColor))
                 {
                     return true;
                 }
@@ -487,26 +474,26 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     return true;
                 }
 
-                return !ContainsHierarchyCheck(this._odcItems, (IOlapDimension)dragDrop.MetadataObject)
-                    && !ContainsHierarchyCheck(this._odcDetails, (IOlapDimension)dragDrop.MetadataObject);
+                return !ContainsHierarchyCheck(this.containerRowsColumns, (IOlapDimension)dragDrop.MetadataObject)
+                    && !ContainsHierarchyCheck(this.containerPages2, (IOlapDimension)dragDrop.MetadataObject);
             };
-            this._sppScatterPages.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
-            this._sppScatterPages.EventSequencingConfigChangingBegin += new EventHandler(this.OnEventSequencingConfigChangingBegin);
-            this._sppScatterPages.EventSequencingConfigChangingEnd += new EventHandler(this.OnEventSequencingConfigChangingEnd);
-            this._sppScatterPages.OdcPages.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
+            this.scatterPages.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
+            this.scatterPages.EventSequencingConfigChangingBegin += new EventHandler(this.OnEventSequencingConfigChangingBegin);
+            this.scatterPages.EventSequencingConfigChangingEnd += new EventHandler(this.OnEventSequencingConfigChangingEnd);
+            this.scatterPages.OdcPages.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
             // 
-            // _sScatterUC
+            // scatter
             // 
-            this._sScatterUC.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._sScatterUC.Location = new System.Drawing.Point(154, 90);
-            this._sScatterUC.Name = "_sScatterUC";
-            this._sScatterUC.Size = new System.Drawing.Size(200, 200);
-            this._sScatterUC.TabIndex = 12;
-            this._sScatterUC.EventAction += this.OnEventScatterAction;
-            this._sScatterUC.EventConfigurationChanged += this.OnEventChangedConfiguration;
-            this._sScatterUC.EventControlRequired += delegate(object sender, EventArgsControlRequired pea)
+            this.scatter.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.scatter.Location = new System.Drawing.Point(154, 90);
+            this.scatter.Name = "_sScatterUC";
+            this.scatter.Size = new System.Drawing.Size(200, 200);
+            this.scatter.TabIndex = 12;
+            this.scatter.EventAction += this.OnEventScatterAction;
+            this.scatter.EventConfigurationChanged += this.OnEventChangedConfiguration;
+            this.scatter.EventControlRequired += delegate(object sender, EventArgsControlRequired pea)
             {
-                OlapDragableContainer container = this._odcDetails;
+                OlapDragableContainer container = this.containerPages2;
                 OlapDragableXmlControl control = ScatterDraggableControlCreate(container, pea.Level);
 
                 if (control is RowsColumnsDragableControl)
@@ -522,43 +509,43 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     pea.ControlType = OlapFormsFramework.ControlType.Dimension;
                 }
             };
-            this._sScatterUC.EventDragableObjectAdded += delegate(object sender, EventArgs pea) { this._spParameters.StateUpdate(); };
-            this._sScatterUC.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
+            this.scatter.EventDragableObjectAdded += delegate(object sender, EventArgs pea) { this.scatterParameters.StateUpdate(); };
+            this.scatter.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
             // 
-            // _scGrid
+            // splitterMain
             // 
-            this._scGrid.Location = new System.Drawing.Point(150, 90);
-            this._scGrid.MinExtra = 200;
-            this._scGrid.MinSize = 140;
-            this._scGrid.Name = "_scGrid";
-            this._scGrid.Size = new System.Drawing.Size(4, 510);
-            this._scGrid.TabIndex = 11;
-            this._scGrid.TabStop = false;
+            this.splitterMain.Location = new System.Drawing.Point(150, 90);
+            this.splitterMain.MinExtra = 200;
+            this.splitterMain.MinSize = 140;
+            this.splitterMain.Name = "_scGrid";
+            this.splitterMain.Size = new System.Drawing.Size(4, 510);
+            this.splitterMain.TabIndex = 11;
+            this.splitterMain.TabStop = false;
             // 
             // ScatterPage
             // 
-            this.Controls.Add(this._sScatterUC);
-            this.Controls.Add(this._scGrid);
-            this.Controls.Add(this._tcParametersSelection);
-            this.Controls.Add(this._sppScatterPages);
+            this.Controls.Add(this.scatter);
+            this.Controls.Add(this.splitterMain);
+            this.Controls.Add(this.tabContent);
+            this.Controls.Add(this.scatterPages);
             this.Name = "ScatterPage";
             this.Size = new System.Drawing.Size(600, 600);
-            ((System.ComponentModel.ISupportInitialize)(this._pnlSelectionParameters)).EndInit();
-            this._pnlSelectionParameters.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this._gcDetails)).EndInit();
-            this._gcDetails.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this._gcSlice)).EndInit();
-            this._gcSlice.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this._odcDetails)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this._odcItems)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this._pnlParameters)).EndInit();
-            this._pnlParameters.ResumeLayout(false);
-            this._sppScatterPages.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this._tcParametersSelection)).EndInit();
-            this._sScatterSelection.ResumeLayout(false);
-            this._tcParametersSelection.ResumeLayout(false);
-            this._tpParameters.ResumeLayout(false);
-            this._tpSelection.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.containerSplitPanel)).EndInit();
+            this.containerSplitPanel.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.containerPages)).EndInit();
+            this.containerPages.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.containerColor)).EndInit();
+            this.containerColor.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.containerPages2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.containerRowsColumns)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.containerSplitPanel2)).EndInit();
+            this.containerSplitPanel2.ResumeLayout(false);
+            this.scatterPages.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.tabContent)).EndInit();
+            this.scatterSelection.ResumeLayout(false);
+            this.tabContent.ResumeLayout(false);
+            this.pageScatterParameters.ResumeLayout(false);
+            this.pageScatter.ResumeLayout(false);
             this.ResumeLayout(false);
         }
     }

@@ -63,7 +63,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 			// The array order sets the slot order that MeasureIDsGet and DataApply's Measures rely
 			// on.
-			foreach (OlapDragableContainer container in new OlapDragableContainer[] { evr.OdcMeasureX, evr.OdcMeasureY, evp.OdcSize, evp.OdcColor })
+			foreach (OlapDragableContainer container in new OlapDragableContainer[] { scatter.OdcMeasureX, scatter.OdcMeasureY, scatterParameters.OdcSize, scatterParameters.OdcColor })
 			{
 				IEnumerator enumerator = container.Items.GetEnumerator();
 				OlapMeasureObjectBase measure = null;
@@ -107,7 +107,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			abbi.ResourceID = resID;
 			abbi.ButtonStyle = style;
 			if (ci != ScatterPage.ColoringImage.None)
-				abbi.Glyph = eup[(int)ci];
+				abbi.Glyph = images[(int)ci];
 			// BeginGroup is set on the link returned by AddItem, so the separator appears in this
 			// popup only.
 			popup.AddItem(abbi).BeginGroup = groupped;
@@ -119,21 +119,21 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// </summary>
 		private void ScatterMenuCreate()
 		{
-			eut = BarManagerHolder.AdvancedBarSubItemCreate();
-			eut.ResourceID = "ScatterPage_Menu_Scatter";
-			BarButtonItemAdd("ScatterPage_Menu_AxesSwap", eut, "AxesSwap", BarButtonStyle.Default, ScatterPage.ColoringImage.AxesSwap);
+			menuDesignersRibbon = BarManagerHolder.AdvancedBarSubItemCreate();
+			menuDesignersRibbon.ResourceID = "ScatterPage_Menu_Scatter";
+			BarButtonItemAdd("ScatterPage_Menu_AxesSwap", menuDesignersRibbon, "AxesSwap", BarButtonStyle.Default, ScatterPage.ColoringImage.AxesSwap);
 
-			BarButtonItemAdd("ScatterPage_Menu_EmptyPagesHide", eut, ScatterPage.ACTION_SCATTER_EMPTY_PAGES_HIDE, BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_EmptyPagesHide", menuDesignersRibbon, ScatterPage.ACTION_SCATTER_EMPTY_PAGES_HIDE, BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
 
 			// Only the caption changes with the advanced-navigation permission; both variants run
 			// the same "Highlight" action.
-			BarButtonItemAdd((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation ? "ScatterPage_Menu_ScatterHighlightView" : "ScatterPage_Menu_ScatterHighlight", eut, "Highlight", BarButtonStyle.Default, true, ScatterPage.ColoringImage.Highligth);
+			BarButtonItemAdd((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation ? "ScatterPage_Menu_ScatterHighlightView" : "ScatterPage_Menu_ScatterHighlight", menuDesignersRibbon, "Highlight", BarButtonStyle.Default, true, ScatterPage.ColoringImage.Highligth);
 
-			BarButtonItemAdd("ScatterPage_Menu_ScatterFormatting", eut, "Format", BarButtonStyle.Default, ScatterPage.ColoringImage.Format);
+			BarButtonItemAdd("ScatterPage_Menu_ScatterFormatting", menuDesignersRibbon, "Format", BarButtonStyle.Default, ScatterPage.ColoringImage.Format);
 
-			BarButtonItemAdd("ScatterPage_Menu_ScatterExportPNG", eut, "ExportPNG", BarButtonStyle.Default, true, ScatterPage.ColoringImage.ExportPNG);
+			BarButtonItemAdd("ScatterPage_Menu_ScatterExportPNG", menuDesignersRibbon, "ExportPNG", BarButtonStyle.Default, true, ScatterPage.ColoringImage.ExportPNG);
 
-			BarButtonItemAdd("ScatterPage_Menu_ScatterPrint", eut, "Print", BarButtonStyle.Default, true, ScatterPage.ColoringImage.Print);
+			BarButtonItemAdd("ScatterPage_Menu_ScatterPrint", menuDesignersRibbon, "Print", BarButtonStyle.Default, true, ScatterPage.ColoringImage.Print);
 		}
 		#endregion
 
@@ -143,13 +143,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// </summary>
 		private void ViewMenuCreate()
 		{
-			BarButtonItemAdd("ScatterPage_Menu_ViewAllShow", eus, ACTION_VIEV_ALL_SHOW, BarButtonStyle.Default, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewAllHide", eus, ACTION_VIEV_ALL_HIDE, BarButtonStyle.Default, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewItems", eus, "Items", BarButtonStyle.DropDown, true, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewDetails", eus, "Details", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewParameters", eus, "Parameters", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewSelection", eus, "Selection", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewData", eus, "TimeScale", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewAllShow", menuDesigners, ACTION_VIEV_ALL_SHOW, BarButtonStyle.Default, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewAllHide", menuDesigners, ACTION_VIEV_ALL_HIDE, BarButtonStyle.Default, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewItems", menuDesigners, "Items", BarButtonStyle.DropDown, true, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewDetails", menuDesigners, "Details", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewParameters", menuDesigners, "Parameters", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewSelection", menuDesigners, "Selection", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewData", menuDesigners, "TimeScale", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
 		}
 		#endregion
 		#endregion
@@ -171,7 +171,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				// A row/column control dragged out of the colour container is refused; from any
 				// other container it is accepted.
 				if (dragDropObject.Control is RowsColumnsDragableControl)
-					return !(dragDropObject.Control.ParentContainer == evp.OdcColor);
+					return !(dragDropObject.Control.ParentContainer == scatterParameters.OdcColor);
 				if (dragDropObject.Control is DimensionsDragableControl)
 					return ((DimensionsDragableControl)dragDropObject.Control).OneLevelSelectCheck();
 				if (dragDropObject.Control is SetDragableControl)
@@ -224,22 +224,22 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private object CaptionsRequiredRaise(object sender, CaptionsRequest captionsRequest, string localization)
 		{
 			// Without a subscriber no captions are produced, and null is returned.
-			if (Events[evx] == null)
+			if (Events[eventKey] == null)
 				return null;
-			return ((EventHandlerCaptionsRequired)Events[evx])(sender, captionsRequest, localization);
+			return ((EventHandlerCaptionsRequired)Events[eventKey])(sender, captionsRequest, localization);
 		}
 
 		private void ContainersLock(object sender, bool value)
 		{
 			// All seven containers are locked and unlocked together so no drop target stays open
 			// while the others are locked.
-			evh.Lock(value);
-			evi.Lock(value);
-			evp.OdcColor.Lock(value);
-			evp.OdcSize.Lock(value);
-			evq.OdcPages.Lock(value);
-			evr.OdcMeasureX.Lock(value);
-			evr.OdcMeasureY.Lock(value);
+			containerPages2.Lock(value);
+			containerRowsColumns.Lock(value);
+			scatterParameters.OdcColor.Lock(value);
+			scatterParameters.OdcSize.Lock(value);
+			scatterPages.OdcPages.Lock(value);
+			scatter.OdcMeasureX.Lock(value);
+			scatter.OdcMeasureY.Lock(value);
 		}
 
 		private void LabelDragDrop(LabelControl control, LabelAction action, DragEventArgs drgevent)
@@ -254,7 +254,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private bool HierarchyIsTree(string id)
 		{
 			IXmlConfiguration node = null;
-			foreach (IXmlConfiguration control in evh.ItemControls)
+			foreach (IXmlConfiguration control in containerPages2.ItemControls)
 				if (control.XmlConfiguration != null && control.XmlConfiguration.Name == "Hierarchy" && control.XmlConfiguration.Attributes["ID"] != null && control.XmlConfiguration.Attributes["ID"].Value == id)
 				{
 					node = control;
@@ -275,74 +275,74 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// action states or options are touched.
 			if (!CanChangeStructure)
 			{
-				evm.Visible = false;
-				evt.Visible = false;
+				splitterMain.Visible = false;
+				tabContent.Visible = false;
 				return;
 			}
 			// A panel shows only when its own flag and its menu action are both visible.
-			evq.Visible = evq.VisibleInternal ? Actions["TimeScale"].Visible : false;
-			evg.Visible = evg.VisibleInternal ? Actions["Items"].Visible : false;
-			evf.Visible = evf.VisibleInternal && Actions["Details"].Visible;
-			evj.Visible = evj.VisibleInternal && Actions["Parameters"].Visible;
-			// evn is shown only when evg and evf are both on; evo is shown when evj shares space
-			// with evg or evf.
-			evn.Visible = evg.VisibleInternal && evf.VisibleInternal;
-			evo.Visible = (evg.VisibleInternal || evf.VisibleInternal) && evj.VisibleInternal;
+			scatterPages.Visible = scatterPages.VisibleInternal ? Actions["TimeScale"].Visible : false;
+			containerColor.Visible = containerColor.VisibleInternal ? Actions["Items"].Visible : false;
+			containerPages.Visible = containerPages.VisibleInternal && Actions["Details"].Visible;
+			containerSplitPanel2.Visible = containerSplitPanel2.VisibleInternal && Actions["Parameters"].Visible;
+			// splitter1 is shown only when containerColor and containerPages are both on; splitter2 is shown when containerSplitPanel2 shares space
+			// with containerColor or containerPages.
+			splitter1.Visible = containerColor.VisibleInternal && containerPages.VisibleInternal;
+			splitter2.Visible = (containerColor.VisibleInternal || containerPages.VisibleInternal) && containerSplitPanel2.VisibleInternal;
 			// The lowest panel that remains fills the space; it docks to the bottom only when a
 			// panel above it is on.
-			evf.Dock = evg.VisibleInternal ? DockStyle.Bottom : DockStyle.Fill;
-			evj.Dock = evg.VisibleInternal || evf.VisibleInternal ? DockStyle.Bottom : DockStyle.Fill;
+			containerPages.Dock = containerColor.VisibleInternal ? DockStyle.Bottom : DockStyle.Fill;
+			containerSplitPanel2.Dock = containerColor.VisibleInternal || containerPages.VisibleInternal ? DockStyle.Bottom : DockStyle.Fill;
 			
-			bool gridVisible = evf.VisibleInternal || evg.VisibleInternal || evj.VisibleInternal || evs.VisibleInternal;
+			bool gridVisible = containerPages.VisibleInternal || containerColor.VisibleInternal || containerSplitPanel2.VisibleInternal || scatterSelection.VisibleInternal;
 
 			// Remember the selected tab before tabs are added or removed so it can be reselected
 			// below. A null selection keeps the earlier value.
-			if (evt.Visible)
-				evu = (AdvancedTabPage)evt.SelectedTabPage ?? evu;
+			if (tabContent.Visible)
+				pageDesigners = (AdvancedTabPage)tabContent.SelectedTabPage ?? pageDesigners;
 			
-			if (evs.VisibleInternal)
+			if (scatterSelection.VisibleInternal)
 			{
-				if (!evt.TabPages.Contains(evw))
-					evt.TabPages.Add(evw);
+				if (!tabContent.TabPages.Contains(pageScatter))
+					tabContent.TabPages.Add(pageScatter);
 			}
-			else if (evt.TabPages.Contains(evw))
-				evt.TabPages.Remove(evw);
+			else if (tabContent.TabPages.Contains(pageScatter))
+				tabContent.TabPages.Remove(pageScatter);
 
-			if (evg.VisibleInternal || evj.VisibleInternal || evf.VisibleInternal)
+			if (containerColor.VisibleInternal || containerSplitPanel2.VisibleInternal || containerPages.VisibleInternal)
 			{
-				if (!evt.TabPages.Contains(evv))
-					evt.TabPages.Insert(0, evv);
+				if (!tabContent.TabPages.Contains(pageScatterParameters))
+					tabContent.TabPages.Insert(0, pageScatterParameters);
 			}
-			else if (evt.TabPages.Contains(evv))
-				evt.TabPages.Remove(evv);
+			else if (tabContent.TabPages.Contains(pageScatterParameters))
+				tabContent.TabPages.Remove(pageScatterParameters);
 			
-			evm.Visible = gridVisible;
-			evt.Visible = gridVisible;
+			splitterMain.Visible = gridVisible;
+			tabContent.Visible = gridVisible;
 			
 			if (gridVisible)
 			{
-				// Keeps evm ahead of evt in the Controls collection, because that order decides
+				// Keeps splitterMain ahead of tabContent in the Controls collection, because that order decides
 				// docking in Windows Forms.
-				if (Controls.IndexOf(evm) > Controls.IndexOf(evt))
-					Controls.SetChildIndex(evm, Controls.IndexOf(evt));
-				if (evu != null)
-					if (evt.TabPages.Contains(evu))
-						evt.SelectedTabPage = evu;
+				if (Controls.IndexOf(splitterMain) > Controls.IndexOf(tabContent))
+					Controls.SetChildIndex(splitterMain, Controls.IndexOf(tabContent));
+				if (pageDesigners != null)
+					if (tabContent.TabPages.Contains(pageDesigners))
+						tabContent.SelectedTabPage = pageDesigners;
 			}
 
 			// Hide-all is available while the timeline or the tab control is showing.
-			Actions.Enable(ACTION_VIEV_ALL_HIDE, evq.VisibleInternal || evt.Visible);
+			Actions.Enable(ACTION_VIEV_ALL_HIDE, scatterPages.VisibleInternal || tabContent.Visible);
 			
 			// Show-all is available when any panel whose action is visible is hidden. For example,
-			// with the Parameters action visible and evj hidden, it is enabled.
-			Actions.Enable(ACTION_VIEV_ALL_SHOW, !(evj.VisibleInternal || !Actions["Parameters"].Visible) || !(evg.VisibleInternal || !Actions["Items"].Visible) || !(evf.VisibleInternal || !Actions["Details"].Visible) || !(evs.VisibleInternal || !Actions["Selection"].Visible) || !(evq.VisibleInternal || !Actions["TimeScale"].Visible));
-			Actions.Selected("Items", evg.VisibleInternal);
-			Actions.Selected("Details", evf.VisibleInternal);
-			Actions.Selected("Parameters", evj.VisibleInternal);
-			Actions.Selected("Selection", evs.VisibleInternal);
-			Actions.Selected("TimeScale", evq.VisibleInternal);
-			// The colour and size hints are allowed only on the evv tab while evj is shown.
-			evp.ColorHint.CanShow = evp.SizeHint.CanShow = evt.SelectedTabPage == evv && evj.VisibleInternal;
+			// with the Parameters action visible and containerSplitPanel2 hidden, it is enabled.
+			Actions.Enable(ACTION_VIEV_ALL_SHOW, !(containerSplitPanel2.VisibleInternal || !Actions["Parameters"].Visible) || !(containerColor.VisibleInternal || !Actions["Items"].Visible) || !(containerPages.VisibleInternal || !Actions["Details"].Visible) || !(scatterSelection.VisibleInternal || !Actions["Selection"].Visible) || !(scatterPages.VisibleInternal || !Actions["TimeScale"].Visible));
+			Actions.Selected("Items", containerColor.VisibleInternal);
+			Actions.Selected("Details", containerPages.VisibleInternal);
+			Actions.Selected("Parameters", containerSplitPanel2.VisibleInternal);
+			Actions.Selected("Selection", scatterSelection.VisibleInternal);
+			Actions.Selected("TimeScale", scatterPages.VisibleInternal);
+			// The colour and size hints are allowed only on the pageScatterParameters tab while containerSplitPanel2 is shown.
+			scatterParameters.ColorHint.CanShow = scatterParameters.SizeHint.CanShow = tabContent.SelectedTabPage == pageScatterParameters && containerSplitPanel2.VisibleInternal;
 
 			ScatterPageOptions spo = (ScatterPageOptions)ReportPage.Options;
 			bool opchange = false;
@@ -390,7 +390,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			OlapLevelObjectBase level = null;
 			
 			// ищем соответствующий уровень
-			foreach (OlapDragableControl control in evh.ItemControls)
+			foreach (OlapDragableControl control in containerPages2.ItemControls)
 			{
 				// The first control of the same dimension gives a level. A later one on the
 				// requested hierarchy replaces it, and the search stops at that match, or at once
@@ -404,7 +404,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						break;
 				}
 			}
-			// When nothing matching is placed in evh, ewi's result is used. The out flag reports
+			// When nothing matching is placed in containerPages2, ewi's result is used. The out flag reports
 			// whether it found one.
 			if (level == null || (hImp != null && level.Hierarchy != hImp.Hierarchy))
 			{
@@ -439,7 +439,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			
 			OlapSetObjectBase oolsoImp = (OlapSetObjectBase)metadataObject;
 
-			foreach (OlapDragableControl control in evh.ItemControls)
+			foreach (OlapDragableControl control in containerPages2.ItemControls)
 			{
 				// The first control on the same hierarchy decides: the same set gives its level,
 				// and any other control gives null.
@@ -469,20 +469,20 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			iold.ColorLevel = olo == null ? null : new Pair<string, string>(olo.ID, olo.Caption);
 			iold.SelectionSet(Selection);
 			// Read after SelectionSet so the total reflects the current selection.
-			euu = iold.TotalSelection;
+			selection = iold.TotalSelection;
 			// Colours are computed only after ColorLevel and the selection are set.
 			if (iold.ColorsFromLevel)
 				iold.ColorsCalculate();
 			// Detach from the old data before replacing it so the old instance no longer calls
 			// ewe.
-			if (evs.Data != null)
-				evs.Data.EventNonMDXConfigurationChanged -= ewe;
-			evs.Data = iold;
-			evp.Data = iold;
-			evr.DataInit(iold, evp.Gradient, evp.MinValue, evp.MaxValue);
-			evq.PagesSet(iold.PagesMemberItems);
+			if (scatterSelection.Data != null)
+				scatterSelection.Data.EventNonMDXConfigurationChanged -= ewe;
+			scatterSelection.Data = iold;
+			scatterParameters.Data = iold;
+			scatter.DataInit(iold, scatterParameters.Gradient, scatterParameters.MinValue, scatterParameters.MaxValue);
+			scatterPages.PagesSet(iold.PagesMemberItems);
 			// Playback needs valid minimum X and Y values; the OK flag must be set on both.
-			evq.CanPlay = iold != null && ((iold.Min.MX.ValueType & OlapScatterSimpleValue.ValueTypes.OK) != 0) && ((iold.Min.MY.ValueType & OlapScatterSimpleValue.ValueTypes.OK) != 0);
+			scatterPages.CanPlay = iold != null && ((iold.Min.MX.ValueType & OlapScatterSimpleValue.ValueTypes.OK) != 0) && ((iold.Min.MY.ValueType & OlapScatterSimpleValue.ValueTypes.OK) != 0);
 		}
 
 		/// <summary>
@@ -497,21 +497,21 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 		private void ColorControlsUpdate()
 		{
-			IList items = evp.OdcColor.Items;
+			IList items = scatterParameters.OdcColor.Items;
 			// A colour counts as a measure only if the first item is one; a dimension in the
 			// colour container disables Highlight.
 			bool colorSelected = items.Count > 0 && items[0] is OlapMeasureObjectBase;
-			evp.OdcColor.MeasuresFormattingCanChange = colorSelected;
+			scatterParameters.OdcColor.MeasuresFormattingCanChange = colorSelected;
 
 			Actions.Enable("Highlight", colorSelected);
 
-			// With a dimension for colour, evj grows by 120 over its minimum (for example, 40
-			// becomes 160) and evf is capped at 120. Otherwise evj returns to its minimum.
-			evj.Size = new Size(evj.Size.Width, items.Count == 0 || colorSelected ? evj.MinimumSize.Height : evj.MinimumSize.Height + 120);
+			// With a dimension for colour, containerSplitPanel2 grows by 120 over its minimum (for example, 40
+			// becomes 160) and containerPages is capped at 120. Otherwise containerSplitPanel2 returns to its minimum.
+			containerSplitPanel2.Size = new Size(containerSplitPanel2.Size.Width, items.Count == 0 || colorSelected ? containerSplitPanel2.MinimumSize.Height : containerSplitPanel2.MinimumSize.Height + 120);
 			if (items.Count > 0 && !colorSelected)
 			{
-				if (evf.Size.Height > 120)
-					evf.Size = new Size(evf.Size.Width, 120);
+				if (containerPages.Size.Height > 120)
+					containerPages.Size = new Size(containerPages.Size.Width, 120);
 			}
 		}
 		#endregion

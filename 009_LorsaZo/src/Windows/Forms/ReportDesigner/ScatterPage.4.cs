@@ -103,7 +103,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			MemberItem knownMember = knownMembers[(int)state];
 			// For member commands, state is an index into knownMembers, and the control is found
 			// by that member's level name.
-			OlapDragableXmlControl rowsAreaControl = GetAsOlapDragableXmlControl(evh, knownMember.LevelName);
+			OlapDragableXmlControl rowsAreaControl = GetAsOlapDragableXmlControl(containerPages2, knownMember.LevelName);
 
 			switch (action as string)
 			{
@@ -139,7 +139,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void OnDeserializeClick(object sender, EventArgs e)
 		{
 			// Applies the editor text directly, with no file involved.
-			this.SettingsLoad(evb.Text);
+			this.SettingsLoad(editorDataXml.Text);
 		}
 		#endregion
 
@@ -147,62 +147,62 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// <summary>
 		/// Инициализация контейнера и добавление в него вспомогательных контролов. Вызывается инициализация формы объекта
 		/// </summary>
-		private void InitializeComponent()
+		private void TestMDXInitialize()
 		{
-			this.euv = new AdvancedTabControl();
-			this.euw = new AdvancedTabPage();
+			this.dynamicTabControl = new AdvancedTabControl();
+			this.pageXmlData = new AdvancedTabPage();
 			AdvancedPanel advancedPanel1 = new AdvancedPanel();
 			AdvancedButton buttonOk = new AdvancedButton();
-			this.evb = new XmlEditor();
-			this.eux = new AdvancedTabPage();
-			this.evc = new XmlEditor();
-			this.euy = new AdvancedTabPage();
-			this.evd = new XmlEditor();
-			this.euz = new AdvancedTabPage();
-			this.eve = new MDXEditor();
-			this.eva = new AdvancedTabPage();
+			this.editorDataXml = new XmlEditor();
+			this.pageXmlPage = new AdvancedTabPage();
+			this.editorPageXml = new XmlEditor();
+			this.pageProperties = new AdvancedTabPage();
+			this.editorConfigurationXml = new XmlEditor();
+			this.pageXmlMDX = new AdvancedTabPage();
+			this.editorMDX = new MDXEditor();
+			this.pagePreview = new AdvancedTabPage();
 
-			((System.ComponentModel.ISupportInitialize)(this.euv)).BeginInit();
-			this.euv.SuspendLayout();
-			this.euw.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(this.dynamicTabControl)).BeginInit();
+			this.dynamicTabControl.SuspendLayout();
+			this.pageXmlData.SuspendLayout();
 			advancedPanel1.SuspendLayout();
-			this.eux.SuspendLayout();
-			this.euy.SuspendLayout();
-			this.euz.SuspendLayout();
-			this.eva.SuspendLayout();
+			this.pageXmlPage.SuspendLayout();
+			this.pageProperties.SuspendLayout();
+			this.pageXmlMDX.SuspendLayout();
+			this.pagePreview.SuspendLayout();
 
 			// 
-			// euv
+			// dynamicTabControl
 			// 
-			this.euv.Controls.Add(this.euw);
-			this.euv.Controls.Add(this.eux);
-			this.euv.Controls.Add(this.euy);
-			this.euv.Controls.Add(this.euz);
-			this.euv.Controls.Add(this.eva);
-			this.euv.Dock = DockStyle.Fill;
-			this.euv.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-			this.euv.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-			this.euv.Location = new System.Drawing.Point(154, 88);
-			this.euv.Name = "advancedTabControl1";
-			this.euv.SelectedTabPage = this.eva;
-			this.euv.ShowTabHeader = TabHeaderShow.False;
-			this.euv.Size = new System.Drawing.Size(489, 354);
-			this.euv.TabPages.AddRange(new AdvancedTabPage[] {
-														 this.euw,
-														 this.eux,
-														 this.euy,
-														 this.euz,
-														 this.eva});
-			this.euv.Text = "TestMDX";
-			this.euv.Visible = true;
+			this.dynamicTabControl.Controls.Add(this.pageXmlData);
+			this.dynamicTabControl.Controls.Add(this.pageXmlPage);
+			this.dynamicTabControl.Controls.Add(this.pageProperties);
+			this.dynamicTabControl.Controls.Add(this.pageXmlMDX);
+			this.dynamicTabControl.Controls.Add(this.pagePreview);
+			this.dynamicTabControl.Dock = DockStyle.Fill;
+			this.dynamicTabControl.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+			this.dynamicTabControl.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+			this.dynamicTabControl.Location = new System.Drawing.Point(154, 88);
+			this.dynamicTabControl.Name = "advancedTabControl1";
+			this.dynamicTabControl.SelectedTabPage = this.pagePreview;
+			this.dynamicTabControl.ShowTabHeader = TabHeaderShow.False;
+			this.dynamicTabControl.Size = new System.Drawing.Size(489, 354);
+			this.dynamicTabControl.TabPages.AddRange(new AdvancedTabPage[] {
+														 this.pageXmlData,
+														 this.pageXmlPage,
+														 this.pageProperties,
+														 this.pageXmlMDX,
+														 this.pagePreview});
+			this.dynamicTabControl.Text = "TestMDX";
+			this.dynamicTabControl.Visible = true;
 			// 
-			// euw
+			// pageXmlData
 			// 
-			this.euw.Controls.Add(advancedPanel1);
-			this.euw.Controls.Add(this.evb);
-			this.euw.Name = "xtraTabPage1";
-			this.euw.Size = new System.Drawing.Size(485, 328);
-			this.euw.ResourceID = "Common_TestMDXPage1_Text";
+			this.pageXmlData.Controls.Add(advancedPanel1);
+			this.pageXmlData.Controls.Add(this.editorDataXml);
+			this.pageXmlData.Name = "xtraTabPage1";
+			this.pageXmlData.Size = new System.Drawing.Size(485, 328);
+			this.pageXmlData.ResourceID = "Common_TestMDXPage1_Text";
 			// 
 			// buttonOk
 			// 
@@ -217,80 +217,80 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			advancedPanel1.Size = new System.Drawing.Size(485, 25);
 			advancedPanel1.Controls.Add(buttonOk);
 			// 
-			// evb
+			// editorDataXml
 			// 
-			this.evb.Dock = DockStyle.Fill;
-			this.evb.Location = new System.Drawing.Point(0, 0);
-			this.evb.Name = "_memoModified";
-			this.evb.ScrollBars = RichTextBoxScrollBars.Both;
-			this.evb.Size = new System.Drawing.Size(485, 328);
+			this.editorDataXml.Dock = DockStyle.Fill;
+			this.editorDataXml.Location = new System.Drawing.Point(0, 0);
+			this.editorDataXml.Name = "_memoModified";
+			this.editorDataXml.ScrollBars = RichTextBoxScrollBars.Both;
+			this.editorDataXml.Size = new System.Drawing.Size(485, 328);
 			// 
-			// eux
+			// pageXmlPage
 			// 
-			this.eux.Controls.Add(this.evc);
-			this.eux.Name = "xtraTabPage2";
-			this.eux.Size = new System.Drawing.Size(485, 328);
-			this.eux.ResourceID = "Common_TestMDXPage2_Text";
+			this.pageXmlPage.Controls.Add(this.editorPageXml);
+			this.pageXmlPage.Name = "xtraTabPage2";
+			this.pageXmlPage.Size = new System.Drawing.Size(485, 328);
+			this.pageXmlPage.ResourceID = "Common_TestMDXPage2_Text";
 			// 
-			// evc
+			// editorPageXml
 			// 
-			this.evc.Dock = DockStyle.Fill;
-			this.evc.Location = new System.Drawing.Point(0, 0);
-			this.evc.Name = "_memoSaved";
-			this.evc.ReadOnly = true;
-			this.evc.ScrollBars = RichTextBoxScrollBars.Both;
-			this.evc.Size = new System.Drawing.Size(485, 328);
+			this.editorPageXml.Dock = DockStyle.Fill;
+			this.editorPageXml.Location = new System.Drawing.Point(0, 0);
+			this.editorPageXml.Name = "_memoSaved";
+			this.editorPageXml.ReadOnly = true;
+			this.editorPageXml.ScrollBars = RichTextBoxScrollBars.Both;
+			this.editorPageXml.Size = new System.Drawing.Size(485, 328);
 			// 
-			// euy
+			// pageProperties
 			// 
-			this.euy.Controls.Add(this.evd);
-			this.euy.Name = "xtraTabPage3";
-			this.euy.Size = new System.Drawing.Size(485, 328);
-			this.euy.ResourceID = "Common_TestMDXPage3_Text";
+			this.pageProperties.Controls.Add(this.editorConfigurationXml);
+			this.pageProperties.Name = "xtraTabPage3";
+			this.pageProperties.Size = new System.Drawing.Size(485, 328);
+			this.pageProperties.ResourceID = "Common_TestMDXPage3_Text";
 			// 
-			// evd
+			// editorConfigurationXml
 			// 
-			this.evd.Dock = DockStyle.Fill;
-			this.evd.Location = new System.Drawing.Point(0, 0);
-			this.evd.Name = "_memoExecuted";
-			this.evd.ReadOnly = true;
-			this.evd.ScrollBars = RichTextBoxScrollBars.Both;
-			this.evd.Size = new System.Drawing.Size(485, 328);
+			this.editorConfigurationXml.Dock = DockStyle.Fill;
+			this.editorConfigurationXml.Location = new System.Drawing.Point(0, 0);
+			this.editorConfigurationXml.Name = "_memoExecuted";
+			this.editorConfigurationXml.ReadOnly = true;
+			this.editorConfigurationXml.ScrollBars = RichTextBoxScrollBars.Both;
+			this.editorConfigurationXml.Size = new System.Drawing.Size(485, 328);
 			// 
-			// euz
+			// pageXmlMDX
 			// 
-			this.euz.Controls.Add(this.eve);
-			this.euz.Name = "xtraTabPage4";
-			this.euz.Size = new System.Drawing.Size(485, 328);
-			this.euz.ResourceID = "Common_TestMDXPage4_Text";
+			this.pageXmlMDX.Controls.Add(this.editorMDX);
+			this.pageXmlMDX.Name = "xtraTabPage4";
+			this.pageXmlMDX.Size = new System.Drawing.Size(485, 328);
+			this.pageXmlMDX.ResourceID = "Common_TestMDXPage4_Text";
 			// 
-			// eve
+			// editorMDX
 			// 
-			this.eve.Dock = DockStyle.Fill;
-			this.eve.Location = new System.Drawing.Point(0, 0);
-			this.eve.Name = "_richMDX";
-			this.eve.ReadOnly = true;
-			this.eve.ScrollBars = RichTextBoxScrollBars.ForcedBoth;
-			this.eve.Size = new System.Drawing.Size(485, 328);
+			this.editorMDX.Dock = DockStyle.Fill;
+			this.editorMDX.Location = new System.Drawing.Point(0, 0);
+			this.editorMDX.Name = "_richMDX";
+			this.editorMDX.ReadOnly = true;
+			this.editorMDX.ScrollBars = RichTextBoxScrollBars.ForcedBoth;
+			this.editorMDX.Size = new System.Drawing.Size(485, 328);
 			// 
-			// eva
+			// pagePreview
 			// 
-			this.eva.Controls.Add(this.evr);
-			this.eva.Name = "xtraTabPage5";
-			this.eva.Size = new System.Drawing.Size(485, 328);
-			this.eva.ResourceID = "ScatterPage_xtraTabPage5_Text";
+			this.pagePreview.Controls.Add(this.scatter);
+			this.pagePreview.Name = "xtraTabPage5";
+			this.pagePreview.Size = new System.Drawing.Size(485, 328);
+			this.pagePreview.ResourceID = "ScatterPage_xtraTabPage5_Text";
 			// 
 			// ScatterPage
 			// 
-			this.Controls.Add(this.euv);
-			((System.ComponentModel.ISupportInitialize)(this.euv)).EndInit();
-			this.euv.ResumeLayout(false);
-			this.euw.ResumeLayout(false);
+			this.Controls.Add(this.dynamicTabControl);
+			((System.ComponentModel.ISupportInitialize)(this.dynamicTabControl)).EndInit();
+			this.dynamicTabControl.ResumeLayout(false);
+			this.pageXmlData.ResumeLayout(false);
 			advancedPanel1.ResumeLayout(false);
-			this.eux.ResumeLayout(false);
-			this.euy.ResumeLayout(false);
-			this.euz.ResumeLayout(false);
-			this.eva.ResumeLayout(false);
+			this.pageXmlPage.ResumeLayout(false);
+			this.pageProperties.ResumeLayout(false);
+			this.pageXmlMDX.ResumeLayout(false);
+			this.pagePreview.ResumeLayout(false);
 		}
 
 		/// <summary>
@@ -524,10 +524,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			OlapDragableContainer[] container = new OlapDragableContainer[4];
 			// The list order is X, Y, size, color, and the configuration receives the controls in
 			// that position.
-			container[0] = evr.OdcMeasureX;
-			container[1] = evr.OdcMeasureY;
-			container[2] = evp.OdcSize;
-			container[3] = evp.OdcColor;
+			container[0] = scatter.OdcMeasureX;
+			container[1] = scatter.OdcMeasureY;
+			container[2] = scatterParameters.OdcSize;
+			container[3] = scatterParameters.OdcColor;
 
 			//Из каждого контейнера берём первый элемент
 			foreach (OlapDragableContainer odcMeasure in container)
@@ -542,16 +542,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			ArrayList pageControls = new ArrayList();
 
 			//Элементы зоны страниц и уровня цвета
-			ICollection tempPageControls = evq.OdcPages.ItemControls;
-			// Page-area controls go before the evh controls, while the "has pages" flag counts
+			ICollection tempPageControls = scatterPages.OdcPages.ItemControls;
+			// Page-area controls go before the containerPages2 controls, while the "has pages" flag counts
 			// only the page-area controls.
 			pageControls.AddRange(tempPageControls);
-			pageControls.AddRange(evh.ItemControls);
+			pageControls.AddRange(containerPages2.ItemControls);
 
 			//Конфигурация кросс-диаграммы
 			Configuration.ConfigurationGet(
 				pageControls, 
-				evi.ItemControls,
+				containerRowsColumns.ItemControls,
 				listOfUniqueControls,
 				this.Actions[ACTION_SCATTER_EMPTY_PAGES_HIDE].Selected,
 				tempPageControls.Count > 0, 
@@ -634,11 +634,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// <returns>Возвращает флаг указывающий на наличие необходимых данных для запроса в элементах управления графика</returns>
 		private bool CheckCorrectSelection()
 		{
-			// A query needs at least one evh item and one item in both the X and Y containers.
+			// A query needs at least one containerPages2 item and one item in both the X and Y containers.
 			// Size and color are not required here.
-			return (evh.ItemControls.Count > 0 &&
-				evr.OdcMeasureX.ItemControls.Count > 0 &&
-				evr.OdcMeasureY.ItemControls.Count > 0);
+			return (containerPages2.ItemControls.Count > 0 &&
+				scatter.OdcMeasureX.ItemControls.Count > 0 &&
+				scatter.OdcMeasureY.ItemControls.Count > 0);
 		}
 
 		/// <summary>

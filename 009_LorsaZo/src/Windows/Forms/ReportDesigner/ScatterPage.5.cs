@@ -52,14 +52,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             if ((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation)
             {
                 Actions.Visible("Format", false);
-                euq = true;
-                evp.CanFormatting = false;
-                evp.IsHighlightViewMode = true;
-                evr.CanFormatting = false;
-                evr.IsHighlightViewMode = true;
+                highlightViewOnly = true;
+                scatterParameters.CanFormatting = false;
+                scatterParameters.IsHighlightViewMode = true;
+                scatter.CanFormatting = false;
+                scatter.IsHighlightViewMode = true;
                 Actions.Visible(ACTION_SCATTER_EMPTY_PAGES_HIDE, false);
-                evr.CanNavigate = false;
-                evq.CanNavigate = false;
+                scatter.CanNavigate = false;
+                scatterPages.CanNavigate = false;
                 Actions.Visible("Items", false);
             }
 
@@ -71,31 +71,31 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 Actions.Visible("Parameters", false);
                 Actions.Visible("Selection", false);
                 Actions.Visible("AxesSwap", false);
-                evr.CanDrillBy = false;
-                evr.IsViewMode = true;
-                evq.IsViewMode = true;
+                scatter.CanDrillBy = false;
+                scatter.IsViewMode = true;
+                scatterPages.IsViewMode = true;
             }
 
             if (!MideLia.DrillthroughAllowed)
             {
-                evr.CanDrillthrough = false;
+                scatter.CanDrillthrough = false;
             }
 
             if (!MideLia.OlapActionsAllowed)
             {
-                evr.CanOlapActions = false;
+                scatter.CanOlapActions = false;
             }
 
             if (!MideLia.ExportsAllowed.ImagesAllowed)
             {
                 Actions.Visible("ExportPNG", false);
-                evr.CanExport = false;
+                scatter.CanExport = false;
             }
 
             if (!MideLia.PrintAllowed)
             {
                 Actions.Visible("Print", false);
-                evr.CanPrint = false;
+                scatter.CanPrint = false;
             }
             // Hiding goes through the action handler, so it takes the same path as the user's hide
             // action.
@@ -112,8 +112,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         protected override OlapDragableContainer[] DragableContainersGet(bool aIsMeasure)
         {
             return (aIsMeasure
-                        ? new[] { evr.OdcMeasureX, evr.OdcMeasureY, evp.OdcSize, evp.OdcColor }
-                        : new[] { evq.OdcPages, evh, evi });
+                        ? new[] { scatter.OdcMeasureX, scatter.OdcMeasureY, scatterParameters.OdcSize, scatterParameters.OdcColor }
+                        : new[] { scatterPages.OdcPages, containerPages2, containerRowsColumns });
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             OlapLevelObjectBase lLevelObject = (OlapLevelObjectBase)pair.Second;
             OlapLevelObjectBase lLevel = lLevelObject;
             RowsColumnsDragableControl lDrillControl = ewj(lLevel, aAdd);
-            OlapDragableContainer lContainer = evi;
+            OlapDragableContainer lContainer = containerRowsColumns;
             //Удаляем контролы
             DrillByContextPrepare(lContainer, lLevelObject);
 
@@ -135,7 +135,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             RowsColumnsDragableControl lColor = null;
             // Only the first level control in the colour area is examined. The break right after a
             // removal means the loop never advances over a changed collection.
-            foreach (OlapDragableControl lControl in evp.OdcColor.ItemControls)
+            foreach (OlapDragableControl lControl in scatterParameters.OdcColor.ItemControls)
             {
                 //Ищем первый контрол-измерение для определения необходимости добавления контрола с цветом.
                 if (lControl.Item is OlapLevelObjectBase)
@@ -148,16 +148,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         break;
                     }
                     //иначе удаляем найденное измерение из области 'Visual'
-                    evp.OdcColor.DragableControlRemove(lControl, false);
+                    scatterParameters.OdcColor.DragableControlRemove(lControl, false);
                     break;
                 }
 
             }
 
             //Добавляем контролы.
-            foreach (OlapDragableXmlControl lDragableControl in evh.ItemControls)
+            foreach (OlapDragableXmlControl lDragableControl in containerPages2.ItemControls)
             {
-                evh.DragableControlRemove(lDragableControl, false);
+                containerPages2.DragableControlRemove(lDragableControl, false);
 
                 OlapLevelObjectBase lItem = ControlLevelGet(lDragableControl);
                 if (lItem.Hierarchy != lLevel.Hierarchy)
@@ -171,12 +171,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             break;
                         }
                     }
-                    DrillByContextControlAdd(evi, lDragableControl.XmlConfiguration, lItem,
+                    DrillByContextControlAdd(containerRowsColumns, lDragableControl.XmlConfiguration, lItem,
                                              lMemberItem.UniqueName, lMemberItem.EstimatedChildrenCount > 0);
                 }
             }
             //Добавление измерения для отсечения полученным значением
-            evh.DragableControlAdd(lDrillControl, false);
+            containerPages2.DragableControlAdd(lDrillControl, false);
             //Обновляем список возможных отсечений
             if (lMeasuresContains)
             {
@@ -188,7 +188,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     lColor = new RowsColumnsDragableControl(lLevel, Configuration.XmlDocument.DocumentElement, CalculatedMembers, true, false);
                     lColor.CanUseSlice = lColor.CanDrag = lColor.CanClose = CanChangeStructure;
                     lColor.IsSelectedStateSet(false);
-                    evp.OdcColor.DragableControlAdd(lColor, false);
+                    scatterParameters.OdcColor.DragableControlAdd(lColor, false);
                 }
                 List<OlapMetadataObjectBase> lSlices = new List<OlapMetadataObjectBase>();
                 // Levels deeper than the drilled level are denied to the colour control. Drilling
@@ -208,12 +208,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
         protected override void EventActionsRequiredAdd(EventHandlerActionsRequired aValue)
         {
-            evr.EventActionsRequired += aValue;
+            scatter.EventActionsRequired += aValue;
         }
 
         protected override void EventActionsRequiredRemove(EventHandlerActionsRequired aValue)
         {
-            evr.EventActionsRequired -= aValue;
+            scatter.EventActionsRequired -= aValue;
         }
 
         /// <summary>
@@ -234,11 +234,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             var lOptions = ((ScatterPageOptions)ReportPage.Options);
             IsAutoUpdate = lOptions.AutoUpdate;
-            evq.Visible = lOptions.ShowTimeScale;
-            evf.Visible = lOptions.ShowDetails;
-            evj.Visible = lOptions.ShowParameters;
-            evs.Visible = lOptions.ShowSelection;
-            evg.Visible = lOptions.ShowContext;
+            scatterPages.Visible = lOptions.ShowTimeScale;
+            containerPages.Visible = lOptions.ShowDetails;
+            containerSplitPanel2.Visible = lOptions.ShowParameters;
+            scatterSelection.Visible = lOptions.ShowSelection;
+            containerColor.Visible = lOptions.ShowContext;
             Actions.Selected("TimeScale", lOptions.ShowTimeScale);
             Actions.Selected("Details", lOptions.ShowDetails);
             Actions.Selected("Items", lOptions.ShowContext);
@@ -275,9 +275,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     lContainers = 
                     new OlapDragableContainer[]
                                    {
-                                       evr.OdcMeasureX,
-                                       evr.OdcMeasureY,
-                                       evp.OdcSize,evp.OdcColor
+                                       scatter.OdcMeasureX,
+                                       scatter.OdcMeasureY,
+                                       scatterParameters.OdcSize,scatterParameters.OdcColor
                                    };
                 foreach (OlapDragableContainer lContainer in lContainers)
                 {
@@ -304,7 +304,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             {
                 Actions.Selected(ACTION_DATA_AUTO, value);
                 ReportPage.Options.AutoUpdate = value;
-                eul.Glyph = euj.Glyph = eup[value ? 0 : 1];
+                viewAutoRibbon.Glyph = viewAuto.Glyph = images[value ? 0 : 1];
                 EventOptionsChangedRaise();
             }
         }
@@ -314,7 +314,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             get
             {
                 // True when the context area holds at least one control.
-                return evi.ItemControls.Count > 0;
+                return containerRowsColumns.ItemControls.Count > 0;
             }
         }
 
@@ -434,13 +434,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				string lCaption = "ScatterPage_PageDescription_Measure";
 				switch (aSettings.Gradient.GradientType)
 				{
-					case GradientType.OneColor:
+					case GradientType.gtOneColor:
 						lCaption = "ScatterPage_PageDescription_Gradient_OneColor";
 						break;
-					case GradientType.TwoColors:
+					case GradientType.gtTwoColors:
 						lCaption = "ScatterPage_PageDescription_Gradient_TwoColor";
 						break;
-					case GradientType.Rainbow:
+					case GradientType.gtRainbow:
 						lCaption = "ScatterPage_PageDescription_Gradient_Rainbow";
 						break;
 				}
@@ -492,7 +492,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 bool lHierarchyIsSet = false;
                 // Areas are searched in this order and the first control with the matching
                 // hierarchy wins. The flag stops the outer loop once the inner loop breaks.
-                OlapDragableContainer[] lContainers = {evq.OdcPages, evh, evi};
+                OlapDragableContainer[] lContainers = {scatterPages.OdcPages, containerPages2, containerRowsColumns};
                 foreach (OlapDragableContainer lContainer in lContainers)
                 {
                     if (lHierarchyIsSet)
@@ -506,7 +506,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             bool lIsSet = lDController is SetDragableControl;
                             
                             //Если контрол лежит в области контекста, передаем иерархию
-                            if (ReferenceEquals(lContainer, evi))
+                            if (ReferenceEquals(lContainer, containerRowsColumns))
                             {
                                 // A context control passes the hierarchy itself as the parameter
                                 // target; other areas pass the set's level or the item.
@@ -516,7 +516,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             }
 
                             //Если контрол лежит в области 'Время', устанавливаем бит-флаг IsTimeScale
-                            if (ReferenceEquals(lContainer, evh))
+                            if (ReferenceEquals(lContainer, containerPages2))
                             {
                                 lInitParams.Add(new InitParamsInfo(lDController.Item,
                                                                    lIsSet
@@ -558,7 +558,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             string lHierarchyID = ((IOlapHierarchy)lSelectedInitParam.First).Hierarchy;
                             XmlNode lConfigurationNode = lSelectedInitParam.Second;
                             bool lParamSync = false;
-                            OlapDragableContainer[] lContainers = { evq.OdcPages, evh, evi };
+                            OlapDragableContainer[] lContainers = { scatterPages.OdcPages, containerPages2, containerRowsColumns };
                             foreach (OlapDragableContainer lContainer in lContainers)
                             {
                                 if (lParamSync)
@@ -571,7 +571,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                         // takes the new value; in other areas only a control
                                         // holding the same item does. A set control counts as
                                         // synced, but its configuration is left as it is.
-                                        if (ReferenceEquals(lContainer, evi) || lDController.Item == lSelectedInitParam.First)
+                                        if (ReferenceEquals(lContainer, containerRowsColumns) || lDController.Item == lSelectedInitParam.First)
                                         {
                                             lParamSync = true;
                                             if(lDController is SetDragableControl)
@@ -592,7 +592,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                     lDragableControl.CanClose = lDragableControl.CanDrag = false;
                                 }
                                 lDragableControl.XmlConfiguration = lConfigurationNode;
-                                evi.DragableControlAdd(lDragableControl, false);
+                                containerRowsColumns.DragableControlAdd(lDragableControl, false);
                             }
                         }
                         // The configuration is rebuilt once, after all parameter controls are

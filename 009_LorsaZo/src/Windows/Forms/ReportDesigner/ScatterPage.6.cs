@@ -50,7 +50,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			get
 			{
-				return evr;
+				return scatter;
 			}
 		}
 
@@ -61,10 +61,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		public OlapLevelObjectBase ColorLevelGet()
 		{
 			// Returns null when the colour container is empty or its first item is not a level.
-			if (evp.OdcColor.Items.Count == 0)
+			if (scatterParameters.OdcColor.Items.Count == 0)
 				return null;
 
-			return evp.OdcColor.Items[0] as OlapLevelObjectBase;
+			return scatterParameters.OdcColor.Items[0] as OlapLevelObjectBase;
 		}
 
 		#endregion Свойства
@@ -79,7 +79,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			// The copy bundles the configuration XML, the temporary file name and the chart's
 			// export data. CopyDataSet reads back the same three parts.
-			return new PageCopyData(Configuration.XmlDocument.InnerXml, this.TmpFileName, this.evr.ExportDataGet());
+			return new PageCopyData(Configuration.XmlDocument.InnerXml, this.TmpFileName, this.scatter.ExportDataGet());
 		}
 
 		/// <summary>
@@ -100,17 +100,17 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					// The handler is attached only when the copied data is scatter data. Pages are
 					// filled from that data.
 					scatterData.EventNonMDXConfigurationChanged += new EventHandler(DataNonMDXConfigurationChanged);
-					evq.PagesSet(scatterData.PagesMemberItems);
+					scatterPages.PagesSet(scatterData.PagesMemberItems);
 				}
 
 				// A null scatterData is still assigned, which clears both views, and playback is
 				// then disabled.
-				evs.Data = scatterData;
-				evp.Data = scatterData;
+				scatterSelection.Data = scatterData;
+				scatterParameters.Data = scatterData;
 
-				evq.CanPlay = scatterData != null;
+				scatterPages.CanPlay = scatterData != null;
 
-				evr.ExportDataSet(aCopyData.ScatterExportData);
+				scatter.ExportDataSet(aCopyData.ScatterExportData);
 
 				// The temporary file is copied only when a source name is given and the file
 				// exists. File.Copy does not overwrite, so TmpFileName must not exist yet.
@@ -127,7 +127,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// <summary>
 		/// Деинициализация  окна. Удаление своих кнопок
 		/// </summary>
-		public new void Deinitialize()
+		public override void Deinitialize()
 		{
 			FrameworkBase.Log.Tracer.EnterMethod("ScatterPage.Deinitialize");
 
@@ -139,14 +139,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			{
 				this.IsSelected = false;
 
-				this.eus.Visibility = BarItemVisibility.Never;
-				this.eul.Visibility = this.euj.Visibility = BarItemVisibility.Never;
-				this.eum.Visibility = this.euk.Visibility = BarItemVisibility.Never;
-				this.euo.Visibility = BarItemVisibility.Never;
+				this.menuDesigners.Visibility = BarItemVisibility.Never;
+				this.viewAutoRibbon.Visibility = this.viewAuto.Visibility = BarItemVisibility.Never;
+				this.viewRefreshRibbon.Visibility = this.viewRefresh.Visibility = BarItemVisibility.Never;
+				this.viewAxesSwap.Visibility = BarItemVisibility.Never;
 
 				// These removals undo the two ItemInsert calls made in Initialize.
-				this.ShowInfo.BarInfo.ItemRemove(this.eur);
-				this.ShowInfo.BarInfo.ItemRemove(this.eut);
+				this.ShowInfo.BarInfo.ItemRemove(this.viewData);
+				this.ShowInfo.BarInfo.ItemRemove(this.menuDesignersRibbon);
 			}
 			finally
 			{
@@ -166,15 +166,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 			// With no pages, a null placeholder is added, so the first entry always stands for the
 			// pages slot and the detail levels always start at index 1.
-			if (this.evq.OdcPages.ItemControls.Count <= 0)
+			if (this.scatterPages.OdcPages.ItemControls.Count <= 0)
 				result.Add(null);
 			else
 			{
-				foreach (OlapDragableControl control in this.evq.OdcPages.ItemControls)
+				foreach (OlapDragableControl control in this.scatterPages.OdcPages.ItemControls)
 					result.Add(ReportPageBase.ControlLevelGet(control));
 			}
 
-			foreach (OlapDragableControl control in this.evh.ItemControls)
+			foreach (OlapDragableControl control in this.containerPages2.ItemControls)
 				result.Add(ReportPageBase.ControlLevelGet(control));
 
 			return result;
@@ -193,7 +193,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			OlapLevelObjectBase levelDrillBy = (OlapLevelObjectBase)((Pair)aState).Second;
 
 			// Если DrillBy замерения в любом из контейнеров
-			foreach (OlapDragableControl control in evq.OdcPages.ItemControls)
+			foreach (OlapDragableControl control in scatterPages.OdcPages.ItemControls)
 				if (((IOlapHierarchy)control.Item).Hierarchy == levelDrillBy.Hierarchy)
 				{
 					AdvancedMessageBox.Show(this, StringGet("ScatterPage_DrillBy_NotImpossible"), null, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
@@ -234,7 +234,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         /// <summary>
         /// Инициализация окна листа
         /// </summary>
-        public new void Initialize()
+        public override void Initialize()
         {
             FrameworkBase.Log.Tracer.EnterMethod("ScatterPage.Initialize");
 
@@ -247,7 +247,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             
                 // Printing, MDX display, saving and PNG export are enabled only when the chart
                 // holds data.
-                bool actual = this.evr.HasData;
+                bool actual = this.scatter.HasData;
 
                 this.Designer.Actions.Enable("Print", actual);
                 this.Actions.Enable(ACTION_DATA_SHOW_MDX, actual);
@@ -257,14 +257,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
                 // Each toolbar item is shown only while its matching action is visible.
                 // Deinitialize hides them again.
-                this.eus.Visibility = this.Actions[ACTION_VIEV_ALL_SHOW].Visible || this.Actions["Items"].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
-                this.eul.Visibility = this.euj.Visibility = this.Actions[ACTION_DATA_AUTO].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
-                this.eum.Visibility = this.euk.Visibility = this.Actions[ACTION_DATA_UPDATE].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
-                this.euo.Visibility = this.Actions["AxesSwap"].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
+                this.menuDesigners.Visibility = this.Actions[ACTION_VIEV_ALL_SHOW].Visible || this.Actions["Items"].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
+                this.viewAutoRibbon.Visibility = this.viewAuto.Visibility = this.Actions[ACTION_DATA_AUTO].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
+                this.viewRefreshRibbon.Visibility = this.viewRefresh.Visibility = this.Actions[ACTION_DATA_UPDATE].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
+                this.viewAxesSwap.Visibility = this.Actions["AxesSwap"].Visible ? BarItemVisibility.Always : BarItemVisibility.Never;
 
                 // These items must be removed again in Deinitialize.
-                this.ShowInfo.BarInfo.ItemInsert(this.eur);
-                this.ShowInfo.BarInfo.ItemInsert(this.eut);
+                this.ShowInfo.BarInfo.ItemInsert(this.viewData);
+                this.ShowInfo.BarInfo.ItemInsert(this.menuDesignersRibbon);
             }
             finally
             {
@@ -282,7 +282,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			// The measure goes into the first empty container, in the order X, Y, size, colour. If
 			// all four are filled, nothing is added.
-			foreach (OlapDragableContainer container in new OlapDragableContainer[]{evr.OdcMeasureX, evr.OdcMeasureY, evp.OdcSize, evp.OdcColor})
+			foreach (OlapDragableContainer container in new OlapDragableContainer[]{scatter.OdcMeasureX, scatter.OdcMeasureY, scatterParameters.OdcSize, scatterParameters.OdcColor})
 				if (container.ItemControls.Count == 0)
 				{
 					container.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
@@ -298,43 +298,43 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			PageDescription description = new PageDescription();
 
 			// Если контейнер деталей не пуст
-			if (this.evh.ItemControls.Count > 0)
+			if (this.containerPages2.ItemControls.Count > 0)
 			{
 				// Создаем описание деталей
 				DescriptionSegment segment = new DescriptionSegment(DescriptionSegmentName.dsnDetails);
 
-				foreach (OlapDragableControl odc in this.evh.ItemControls)
+				foreach (OlapDragableControl odc in this.containerPages2.ItemControls)
 					segment.Items.Add(ReportPageBase.PageDescriptionItemGet(odc, false));
 
 				description.Segments.Add(segment);
 			}
 
 			// Если контейнер страниц не пуст
-			if (this.evq.OdcPages.ItemControls.Count > 0)
+			if (this.scatterPages.OdcPages.ItemControls.Count > 0)
 			{
 				// Создаем описание страниц
 				DescriptionSegment segment = new DescriptionSegment(DescriptionSegmentName.dsnScatterPages);
 
-				foreach (OlapDragableControl odc in this.evq.OdcPages.ItemControls)
+				foreach (OlapDragableControl odc in this.scatterPages.OdcPages.ItemControls)
 					segment.Items.Add(ReportPageBase.PageDescriptionItemGet(odc, false));
 
 				description.Segments.Add(segment);
 			}
 
 			// Если контекст не пуст
-			if (this.evi.ItemControls.Count > 0)
+			if (this.containerRowsColumns.ItemControls.Count > 0)
 			{
 				// Создаем описание контекста
 				DescriptionSegment segment = new DescriptionSegment(DescriptionSegmentName.dsnContext);
 
-				foreach (OlapDragableControl odc in this.evi.ItemControls)
+				foreach (OlapDragableControl odc in this.containerRowsColumns.ItemControls)
 					segment.Items.Add(ReportPageBase.PageDescriptionItemGet(odc, true));
 
 				description.Segments.Add(segment);
 			}
 
 			// Создаем описание заполнения контейнеров
-			OlapDragableContainer[] containers = new OlapDragableContainer[] { this.evr.OdcMeasureX, this.evr.OdcMeasureY, this.evp.OdcSize, this.evp.OdcColor };
+			OlapDragableContainer[] containers = new OlapDragableContainer[] { this.scatter.OdcMeasureX, this.scatter.OdcMeasureY, this.scatterParameters.OdcSize, this.scatterParameters.OdcColor };
 			DescriptionSegmentName[] containersSegments = new DescriptionSegmentName[] { DescriptionSegmentName.dsnScatterMeasureX, DescriptionSegmentName.dsnScatterMeasureY, DescriptionSegmentName.dsnScatterMeasureSize, DescriptionSegmentName.dsnScatterMeasureColor };
 
 			// The bound 4 matches both arrays. Index i pairs each container with its segment name.
@@ -382,26 +382,26 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				}
 
 			// Добавление описания последнего контейнера
-			if ((this.evp.OdcColor.ItemControls.Count > 0) &&											// Контейнер не пуст
-				(this.evp.Gradient != null) &&														// Установлен цветовой градиент
-				(this.evp.OdcColor.Items[0].ParentObject == null))									// Установленный элемент является непосредственно логическим уровнем, не обрабатывается из кросстаблицы
+			if ((this.scatterParameters.OdcColor.ItemControls.Count > 0) &&											// Контейнер не пуст
+				(this.scatterParameters.Gradient != null) &&														// Установлен цветовой градиент
+				(this.scatterParameters.OdcColor.Items[0].ParentObject == null))									// Установленный элемент является непосредственно логическим уровнем, не обрабатывается из кросстаблицы
 			{
 				// If the gradient type is not one of the three handled below, the resource stays
 				// at the measure key.
 				DescriptionSegment segment = new DescriptionSegment(DescriptionSegmentName.dsnColorSettings);
 				string resource = "ScatterPage_PageDescription_Measure";
 
-				switch (this.evp.Gradient.GradientType)
+				switch (this.scatterParameters.Gradient.GradientType)
 				{
-					case GradientType.OneColor:
+					case GradientType.gtOneColor:
 						resource = "ScatterPage_PageDescription_Gradient_OneColor";
 						break;
 
-					case GradientType.TwoColors:
+					case GradientType.gtTwoColors:
 						resource = "ScatterPage_PageDescription_Gradient_TwoColor";
 						break;
 
-					case GradientType.Rainbow:
+					case GradientType.gtRainbow:
 						resource = "ScatterPage_PageDescription_Gradient_Rainbow";
 						break;
 				}
@@ -439,13 +439,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			get
 			{
-				return evr.IsActual;
+				return scatter.IsActual;
 			}
 			set
 			{
-				this.evr.IsActual = value;
+				this.scatter.IsActual = value;
 				// Setting the flag also switches page playback on or off.
-				this.evq.CanPlay = value;
+				this.scatterPages.CanPlay = value;
 			}
 		}
 
@@ -456,11 +456,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			get
 			{
-				return this.euu;
+				return this.selection;
 			}
 			set
 			{
-				this.euu = value;
+				this.selection = value;
 			}
 		}
 
@@ -479,19 +479,19 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			{
 				// Handlers are stored on the page and forwarded to the pages, context and details
 				// containers. Remove mirrors the same three.
-				this.Events.AddHandler(ScatterPage.evx, value);
+				this.Events.AddHandler(ScatterPage.eventKey, value);
 
-				evq.EventCaptionsRequired += value;
-				evi.EventCaptionsRequired += value;
-				evh.EventCaptionsRequired += value;
+				scatterPages.EventCaptionsRequired += value;
+				containerRowsColumns.EventCaptionsRequired += value;
+				containerPages2.EventCaptionsRequired += value;
 			}
 			remove
 			{
-				Events.RemoveHandler(ScatterPage.evx, value);
+				Events.RemoveHandler(ScatterPage.eventKey, value);
 
-				evq.EventCaptionsRequired -= value;
-				evi.EventCaptionsRequired -= value;
-				evh.EventCaptionsRequired -= value;
+				scatterPages.EventCaptionsRequired -= value;
+				containerRowsColumns.EventCaptionsRequired -= value;
+				containerPages2.EventCaptionsRequired -= value;
 			}
 		}
 
@@ -502,11 +502,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			add
 			{
-				this.evr.EventDrillByRequired += value;
+				this.scatter.EventDrillByRequired += value;
 			}
 			remove
 			{
-				this.evr.EventDrillByRequired -= value;
+				this.scatter.EventDrillByRequired -= value;
 			}
 		}
 
@@ -517,11 +517,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			add
 			{
-				this.evr.EventLevelsRequired += value;
+				this.scatter.EventLevelsRequired += value;
 			}
 			remove
 			{
-				this.evr.EventLevelsRequired -= value;
+				this.scatter.EventLevelsRequired -= value;
 			}
 		}
 

@@ -435,7 +435,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 										OlapScatterData scatterData = (OlapScatterData)((ReportPageBase.ExecuteRequestResult)executeRequestResult).Data;
 										if (scatterData != null)
 										{
-											FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Info, "ScatterPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before _sScatterUC.DataInit");
+											FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Info, "ScatterPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before scatter.DataInit");
 											this.DataInit(scatterData);
 											FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Info, "ScatterPage.ActionPerform.ACTION_DATA_UPDATE.label.19", "_sScatterUC.DataInit finished");
 											IsActual = true;
@@ -469,8 +469,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									TmpFileNameStream = null;
 								}
 								_pScatterTotalSelection.Data = null;
-								_sScatterUC.Data = null;
-								_rScatterResults.DataInit(null, _sScatterUC.Gradient, _sScatterUC.MinValue, _sScatterUC.MaxValue);
+								scatter.Data = null;
+								_rScatterResults.DataInit(null, scatter.Gradient, scatter.MinValue, scatter.MaxValue);
 								IsActual = true;
 								_pScatterPages.PagesSet(new List<MemberItem>());
 								_pScatterPages.CanPlay = false;
@@ -588,7 +588,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							OnEventChangedConfiguration(null, EventArgs.Empty);
 							break;
 						case "Highlight":
-							_sScatterUC.HighlightShow(this._tsHighlight);
+							scatter.HighlightShow(this._tsHighlight);
 							break;
 						case "Format":
 							using (FormattingForm formattingForm = new FormattingForm(this.Measures, this._rScatterResults.MeasuresFormatRules, (string)aState, false))

@@ -69,19 +69,19 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // The cast throws if settings of another page type are passed in.
             LorsaZo.Business.Settings.ScatterReportPageSettings scatterReportPageSettings = (LorsaZo.Business.Settings.ScatterReportPageSettings)aSettings;
             scatterReportPageSettings.InitParams = InitParams;
-            scatterReportPageSettings.Items = ItemsSettingsGet(evi.ItemControls);
-            scatterReportPageSettings.Details = ItemsSettingsGet(evh.ItemControls);
-            scatterReportPageSettings.PagesItem = FirstItemSettingsGet(evq.OdcPages);
-            scatterReportPageSettings.ColorItem = FirstItemSettingsGet(evp.OdcColor);
-            scatterReportPageSettings.SizeItem = FirstItemSettingsGet(evp.OdcSize);
-            scatterReportPageSettings.XItem = FirstItemSettingsGet(evr.OdcMeasureX);
-            scatterReportPageSettings.YItem = FirstItemSettingsGet(evr.OdcMeasureY);
-            scatterReportPageSettings.Gradient = evp.Gradient;
-            scatterReportPageSettings.MaxSize = evp.MaxSize;
-            scatterReportPageSettings.MinSize = evp.MinSize;
-            scatterReportPageSettings.SingleSize = evp.SingleSize;
-            scatterReportPageSettings.Selection = euu;
-            scatterReportPageSettings.ScatterMeasuresFormatRules = evr.MeasuresFormatRules;
+            scatterReportPageSettings.Items = ItemsSettingsGet(containerRowsColumns.ItemControls);
+            scatterReportPageSettings.Details = ItemsSettingsGet(containerPages2.ItemControls);
+            scatterReportPageSettings.PagesItem = FirstItemSettingsGet(scatterPages.OdcPages);
+            scatterReportPageSettings.ColorItem = FirstItemSettingsGet(scatterParameters.OdcColor);
+            scatterReportPageSettings.SizeItem = FirstItemSettingsGet(scatterParameters.OdcSize);
+            scatterReportPageSettings.XItem = FirstItemSettingsGet(scatter.OdcMeasureX);
+            scatterReportPageSettings.YItem = FirstItemSettingsGet(scatter.OdcMeasureY);
+            scatterReportPageSettings.Gradient = scatterParameters.Gradient;
+            scatterReportPageSettings.MaxSize = scatterParameters.MaxSize;
+            scatterReportPageSettings.MinSize = scatterParameters.MinSize;
+            scatterReportPageSettings.SingleSize = scatterParameters.SingleSize;
+            scatterReportPageSettings.Selection = selection;
+            scatterReportPageSettings.ScatterMeasuresFormatRules = scatter.MeasuresFormatRules;
             scatterReportPageSettings.EmptyPagesHide = Actions[ACTION_SCATTER_EMPTY_PAGES_HIDE].Selected;
             return scatterReportPageSettings;
         }
@@ -100,75 +100,75 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 InitParams = ReportPage.ScatterSettings.InitParams;
                 // Containers are cleared before they are refilled, so a repeated load does not
                 // duplicate items.
-                evi.DragableControlsClear(false);
-                evh.DragableControlsClear(false);
-                evq.OdcPages.DragableControlsClear(false);
+                containerRowsColumns.DragableControlsClear(false);
+                containerPages2.DragableControlsClear(false);
+                scatterPages.OdcPages.DragableControlsClear(false);
                 foreach (LorsaZo.Business.Settings.ItemSettings itemSettings in ReportPage.ScatterSettings.Items)
                 {
                     if (itemSettings.IsSet)
                     {
-                        SetDragableControlAdd(itemSettings, evi);
+                        SetDragableControlAdd(itemSettings, containerRowsColumns);
                     }
                     else
                     {
                         // Row items go through DimensionsDragableControlAdd. Details, pages and
                         // colour use DimensionItemAdd with their own option flags.
-                        DimensionsDragableControlAdd(itemSettings, evi);
+                        DimensionsDragableControlAdd(itemSettings, containerRowsColumns);
                     }
                 }
                 foreach (LorsaZo.Business.Settings.ItemSettings itemSettings in ReportPage.ScatterSettings.Details)
                 {
                     if (itemSettings.IsSet)
                     {
-                        SetDragableControlAdd(itemSettings, evh, true);
+                        SetDragableControlAdd(itemSettings, containerPages2, true);
                     }
                     else
                     {
-                        DimensionItemAdd(itemSettings, evh, true, true);
+                        DimensionItemAdd(itemSettings, containerPages2, true, true);
                     }
                 }
                 if (ReportPage.ScatterSettings.PagesItem != null)
                 {
                     if (ReportPage.ScatterSettings.PagesItem.IsSet)
                     {
-                        SetDragableControlAdd(ReportPage.ScatterSettings.PagesItem, evq.OdcPages, true);
+                        SetDragableControlAdd(ReportPage.ScatterSettings.PagesItem, scatterPages.OdcPages, true);
                     }
                     else
                     {
-                        DimensionItemAdd(ReportPage.ScatterSettings.PagesItem, evq.OdcPages, true, false);
+                        DimensionItemAdd(ReportPage.ScatterSettings.PagesItem, scatterPages.OdcPages, true, false);
                     }
                 }
                 Actions.Selected(ACTION_SCATTER_EMPTY_PAGES_HIDE, ReportPage.ScatterSettings.EmptyPagesHide);
-                evp.OdcColor.DragableControlsClear(false);
-                evp.OdcSize.DragableControlsClear(false);
-                evr.OdcMeasureX.DragableControlsClear(false);
-                evr.OdcMeasureY.DragableControlsClear(false);
+                scatterParameters.OdcColor.DragableControlsClear(false);
+                scatterParameters.OdcSize.DragableControlsClear(false);
+                scatter.OdcMeasureX.DragableControlsClear(false);
+                scatter.OdcMeasureY.DragableControlsClear(false);
                 // Colour may hold a measure or a dimension, while size and X take only measures.
                 if (ReportPage.ScatterSettings.ColorItem != null)
                 {
                     if (ReportPage.ScatterSettings.ColorItem.IsMeasure)
                     {
-                        MeasureItemAdd(ReportPage.ScatterSettings.ColorItem, evp.OdcColor);
+                        MeasureItemAdd(ReportPage.ScatterSettings.ColorItem, scatterParameters.OdcColor);
                     }
                     else
                     {
-                        DimensionItemAdd(ReportPage.ScatterSettings.ColorItem, evp.OdcColor, false, false);
+                        DimensionItemAdd(ReportPage.ScatterSettings.ColorItem, scatterParameters.OdcColor, false, false);
                     }
                 }
-                MeasureItemAdd(ReportPage.ScatterSettings.SizeItem, evp.OdcSize);
-                MeasureItemAdd(ReportPage.ScatterSettings.XItem, evr.OdcMeasureX);
+                MeasureItemAdd(ReportPage.ScatterSettings.SizeItem, scatterParameters.OdcSize);
+                MeasureItemAdd(ReportPage.ScatterSettings.XItem, scatter.OdcMeasureX);
                 if (ReportPage.ScatterSettings.YItem != null)
                 {
                     // Y uses the vertical measure control, unlike X.
                     MeasuresDragableControlVertical measuresDragableControlVertical = new MeasuresDragableControlVertical(OlapMetadataObjectGet(ReportPage.ScatterSettings.YItem), Configuration.XmlDocument.DocumentElement);
                     measuresDragableControlVertical.CanClose = (measuresDragableControlVertical.CanDrag = CanChangeStructure);
-                    evr.OdcMeasureY.DragableControlAdd(measuresDragableControlVertical, false);
+                    scatter.OdcMeasureY.DragableControlAdd(measuresDragableControlVertical, false);
                 }
-                evp.Gradient = ReportPage.ScatterSettings.Gradient;
+                scatterParameters.Gradient = ReportPage.ScatterSettings.Gradient;
                 // The last argument is true only when no size measure is set.
-                evp.MinMaxValuesSet(ReportPage.ScatterSettings.MinSize, ReportPage.ScatterSettings.MaxSize, ReportPage.ScatterSettings.SingleSize, ReportPage.ScatterSettings.SizeItem == null);
+                scatterParameters.MinMaxValuesSet(ReportPage.ScatterSettings.MinSize, ReportPage.ScatterSettings.MaxSize, ReportPage.ScatterSettings.SingleSize, ReportPage.ScatterSettings.SizeItem == null);
                 // The colour/size panel and the measure panel share one rule list.
-                evp.FormatRules = (evr.MeasuresFormatRules = ReportPage.ScatterSettings.ScatterMeasuresFormatRules);
+                scatterParameters.FormatRules = (scatter.MeasuresFormatRules = ReportPage.ScatterSettings.ScatterMeasuresFormatRules);
                 Selection = ReportPage.ScatterSettings.Selection;
                 // The Items action is toggled only when structure changes are denied and advanced
                 // navigation is allowed. It is then shown only if row items exist; otherwise its
@@ -198,12 +198,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             LorsaZo.Business.Settings.ScatterReportPageSettings settings = (LorsaZo.Business.Settings.ScatterReportPageSettings)aSettings;
             DesignerDimensionCollection dimensionCollection = Dimensions;
             DesignerMeasureCollection measureCollection = Measures;
-            DesignerCalculatedMemberCollection calcMemberCollection = CalculatedMembers;
-            DesignerOlapSetCollection setCollection = Sets;
+            SelectorCalculatedMemberCollection calcMemberCollection = CalculatedMembers;
+            DesignerSetCollection setCollection = Sets;
             
             // The validator checks the settings against the page's current dimensions, measures,
             // sets, calculated members and properties.
-            return new global::ScatterPageSettingsValidator(settings, dimensionCollection, measureCollection, setCollection, calcMemberCollection, Properties, CalculatedMembersValidate);
+            return new LorsaZo.Controls.myScatterReportPageSettingsValidator(settings, dimensionCollection, measureCollection, setCollection, calcMemberCollection, Properties, CalculatedMembersValidate);
         }
     }
 }

@@ -60,6 +60,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 		/// <summary>Is change allowed</summary>
 		private bool changeAllowed;
+		private bool highlightViewOnly;
 		/// <summary>Menu containing information entries (menu entries for OLAP designers)</summary>
 		private AdvancedBarSubItem viewData;
 		/// <summary>Menu for designers</summary>

@@ -26,150 +26,150 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
     public partial class TreeMapPage : ReportPageBase, IDesignerPage, IUpdatable, IActionListener {
         /// <summary>
         /// Designer-built layout. The controls are docked in reverse order of Controls.Add, so
-        /// _otmTreeMap, added first with Fill, takes what is left after the top tabs, left panel
-        /// and splitter. Drop rules: _odcItems accepts row/column and set controls, and metadata
-        /// only if a hierarchy is found for it. _tmdData takes a dimension control from _odcItems
-        /// only if OneLevelSelectCheck passes, and otherwise refuses hierarchies _odcItems already
+        /// olapTreeMap, added first with Fill, takes what is left after the top tabs, left panel
+        /// and splitter. Drop rules: olapDragableContainerHierarchy accepts row/column and set controls, and metadata
+        /// only if a hierarchy is found for it. tmuc_TreeMapData takes a dimension control from olapDragableContainerHierarchy
+        /// only if OneLevelSelectCheck passes, and otherwise refuses hierarchies olapDragableContainerHierarchy already
         /// holds. Highlight is enabled only while the colour area has at least one item.
         /// </summary>
         private void InitializeComponent() {
-            this._pnlSelectionParameters = new AdvancedPanel();
-            this._gcSelection = new AdvancedGroupControl();
-            this._odcItems = new OlapDragableContainer();
-            this._scSelectionParameters = new SplitterControl();
-            this._pnlParameters = new AdvancedPanel();
-            this._tmpParameters = new TreeMapParametersUC();
-            this._tcFunctions = new AdvancedTabControl();
-            this._tpData = new AdvancedTabPage();
-            this._tmdData = new TreeMapDataUC();
-            this._otmTreeMap = new OlapTreeMap();
-            this._scGrid = new SplitterControl();
-            this._pnlSelectionParameters.BeginInit();
-            this._pnlSelectionParameters.SuspendLayout();
-            this._gcSelection.BeginInit();
-            this._gcSelection.SuspendLayout();
-            this._odcItems.BeginInit();
-            this._pnlParameters.BeginInit();
-            this._pnlParameters.SuspendLayout();
-            this._tcFunctions.BeginInit();
-            this._tcFunctions.SuspendLayout();
-            this._tpData.SuspendLayout();
+            this.panelData = new AdvancedPanel();
+            this.advancedGroupControl = new AdvancedGroupControl();
+            this.olapDragableContainerHierarchy = new OlapDragableContainer();
+            this.splitterControl = new SplitterControl();
+            this.panelTreeMap = new AdvancedPanel();
+            this.tmpuc_TreeMapParameters = new TreeMapParametersUC();
+            this.advancedTabControl = new AdvancedTabControl();
+            this.atp_TreeMapData = new AdvancedTabPage();
+            this.tmuc_TreeMapData = new TreeMapDataUC();
+            this.olapTreeMap = new OlapTreeMap();
+            this.splitterControlPage = new SplitterControl();
+            this.panelData.BeginInit();
+            this.panelData.SuspendLayout();
+            this.advancedGroupControl.BeginInit();
+            this.advancedGroupControl.SuspendLayout();
+            this.olapDragableContainerHierarchy.BeginInit();
+            this.panelTreeMap.BeginInit();
+            this.panelTreeMap.SuspendLayout();
+            this.advancedTabControl.BeginInit();
+            this.advancedTabControl.SuspendLayout();
+            this.atp_TreeMapData.SuspendLayout();
             base.SuspendLayout();
-            this._pnlSelectionParameters.Controls.Add(this._gcSelection);
-            this._pnlSelectionParameters.Controls.Add(this._scSelectionParameters);
-            this._pnlSelectionParameters.Controls.Add(this._pnlParameters);
-            this._pnlSelectionParameters.Dock = DockStyle.Left;
-            this._pnlSelectionParameters.Location = new Point(0, 90);
-            this._pnlSelectionParameters.Name = "_pnlSelectionParameters";
-            this._pnlSelectionParameters.Size = new Size(150, 510);
-            this._pnlSelectionParameters.TabIndex = 10;
-            this._pnlSelectionParameters.Text = "advancedPanel1";
-            this._gcSelection.Controls.Add(this._odcItems);
-            this._gcSelection.Dock = DockStyle.Fill;
-            this._gcSelection.Location = new Point(0, 0);
-            this._gcSelection.Name = "_gcSelection";
-            this._gcSelection.ResourceID = "TreeMapPage_gcSelection_Text";
-            this._gcSelection.Size = new Size(0xaf, 0x116);
-            this._gcSelection.TabIndex = 14;
-            this._odcItems.AllowDrop = true;
-            this._odcItems.BorderStyle = AdvancedBorderStyle.None;
-            this._odcItems.Dock = DockStyle.Fill;
-            this._odcItems.Horizontal = false;
-            this._odcItems.Location = new Point(3, 0x11);
-            this._odcItems.Name = "_odcItems";
-            this._odcItems.Size = new Size(0x90, 258);
-            this._odcItems.TabIndex = 2;
-            this._odcItems.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
-            this._odcItems.EventChangedNonMDXConfiguration += new EventHandler(this.OnEventChangedNonMDXConfiguration);
-            this._odcItems.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OdcItems_EventDragableControlAction);
-            this._odcItems.EventDragDropOver += delegate (Control e, OlapDragDropObject @do) {
+            this.panelData.Controls.Add(this.advancedGroupControl);
+            this.panelData.Controls.Add(this.splitterControl);
+            this.panelData.Controls.Add(this.panelTreeMap);
+            this.panelData.Dock = DockStyle.Left;
+            this.panelData.Location = new Point(0, 90);
+            this.panelData.Name = "_pnlSelectionParameters";
+            this.panelData.Size = new Size(150, 510);
+            this.panelData.TabIndex = 10;
+            this.panelData.Text = "advancedPanel1";
+            this.advancedGroupControl.Controls.Add(this.olapDragableContainerHierarchy);
+            this.advancedGroupControl.Dock = DockStyle.Fill;
+            this.advancedGroupControl.Location = new Point(0, 0);
+            this.advancedGroupControl.Name = "_gcSelection";
+            this.advancedGroupControl.ResourceID = "TreeMapPage_gcSelection_Text";
+            this.advancedGroupControl.Size = new Size(0xaf, 0x116);
+            this.advancedGroupControl.TabIndex = 14;
+            this.olapDragableContainerHierarchy.AllowDrop = true;
+            this.olapDragableContainerHierarchy.BorderStyle = AdvancedBorderStyle.None;
+            this.olapDragableContainerHierarchy.Dock = DockStyle.Fill;
+            this.olapDragableContainerHierarchy.Horizontal = false;
+            this.olapDragableContainerHierarchy.Location = new Point(3, 0x11);
+            this.olapDragableContainerHierarchy.Name = "_odcItems";
+            this.olapDragableContainerHierarchy.Size = new Size(0x90, 258);
+            this.olapDragableContainerHierarchy.TabIndex = 2;
+            this.olapDragableContainerHierarchy.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
+            this.olapDragableContainerHierarchy.EventChangedNonMDXConfiguration += new EventHandler(this.OnEventChangedNonMDXConfiguration);
+            this.olapDragableContainerHierarchy.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OdcItems_EventDragableControlAction);
+            this.olapDragableContainerHierarchy.EventDragDropOver += delegate (Control e, OlapDragDropObject @do) {
                 if ((@do.Control is RowsColumnsDragableControl) || (@do.Control is SetDragableControl)) {
                     return true;
                 }
                 return ((@do.Control == null) && (@do.MetadataObject != null)) && (this.OlapHierarchyFindAny(@do.MetadataObject) != null);
             };
-            this._odcItems.EventDragDrop += new EventHandlerDragDrop(this._odcItems_EventDragDrop);
-            this._odcItems.EventLockControls += new EventHandlerLockControls(this._LockControls);
-            this._odcItems.EventObjectAdded += new EventHandlerObjectAdded(this._odcItems_EventObjectAdded);
-            this._scSelectionParameters.Dock = DockStyle.Bottom;
-            this._scSelectionParameters.Location = new Point(0, 100);
-            this._scSelectionParameters.MinExtra = 100;
-            this._scSelectionParameters.MinSize = 0x9d;
-            this._scSelectionParameters.Name = "_scSelectionParameters";
-            this._scSelectionParameters.Size = new Size(0xaf, 4);
-            this._scSelectionParameters.TabIndex = 13;
-            this._scSelectionParameters.TabStop = false;
-            this._pnlParameters.Controls.Add(this._tmpParameters);
-            this._pnlParameters.Dock = DockStyle.Bottom;
-            this._pnlParameters.Location = new Point(0, 0x11a);
-            this._pnlParameters.Name = "_pnlParameters";
-            this._pnlParameters.Size = new Size(0xaf, 0xc7);
-            this._pnlParameters.TabIndex = 12;
-            this._tmpParameters.Dock = DockStyle.Fill;
-            this._tmpParameters.Location = new Point(3, 0x11);
-            this._tmpParameters.Name = "_tmpParameters";
-            this._tmpParameters.Size = new Size(0xaf, 0xa4);
-            this._tmpParameters.TabIndex = 6;
-            this._tmpParameters.Text = "olapDragableContainer2";
-            this._tmpParameters.EventAction += new EventHandlerOlapTreeMapAction(this.AdvancedTreeMap_EventAction);
-            this._tmpParameters.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
-            this._tmpParameters.EventColorChanged += delegate (object e, EventArgs @do) {
-                this.Actions.Enable("Highlight", this._tmpParameters.OdcColor.ItemControls.Count > 0);
+            this.olapDragableContainerHierarchy.EventDragDrop += new EventHandlerDragDrop(this._odcItems_EventDragDrop);
+            this.olapDragableContainerHierarchy.EventLockControls += new EventHandlerLockControls(this._LockControls);
+            this.olapDragableContainerHierarchy.EventObjectAdded += new EventHandlerObjectAdded(this._odcItems_EventObjectAdded);
+            this.splitterControl.Dock = DockStyle.Bottom;
+            this.splitterControl.Location = new Point(0, 100);
+            this.splitterControl.MinExtra = 100;
+            this.splitterControl.MinSize = 0x9d;
+            this.splitterControl.Name = "_scSelectionParameters";
+            this.splitterControl.Size = new Size(0xaf, 4);
+            this.splitterControl.TabIndex = 13;
+            this.splitterControl.TabStop = false;
+            this.panelTreeMap.Controls.Add(this.tmpuc_TreeMapParameters);
+            this.panelTreeMap.Dock = DockStyle.Bottom;
+            this.panelTreeMap.Location = new Point(0, 0x11a);
+            this.panelTreeMap.Name = "_pnlParameters";
+            this.panelTreeMap.Size = new Size(0xaf, 0xc7);
+            this.panelTreeMap.TabIndex = 12;
+            this.tmpuc_TreeMapParameters.Dock = DockStyle.Fill;
+            this.tmpuc_TreeMapParameters.Location = new Point(3, 0x11);
+            this.tmpuc_TreeMapParameters.Name = "_tmpParameters";
+            this.tmpuc_TreeMapParameters.Size = new Size(0xaf, 0xa4);
+            this.tmpuc_TreeMapParameters.TabIndex = 6;
+            this.tmpuc_TreeMapParameters.Text = "olapDragableContainer2";
+            this.tmpuc_TreeMapParameters.EventAction += new EventHandlerOlapTreeMapAction(this.AdvancedTreeMap_EventAction);
+            this.tmpuc_TreeMapParameters.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
+            this.tmpuc_TreeMapParameters.EventColorChanged += delegate (object e, EventArgs @do) {
+                this.Actions.Enable("Highlight", this.tmpuc_TreeMapParameters.OdcColor.ItemControls.Count > 0);
             };
-            this._tmpParameters.EventLockControls += new EventHandlerLockControls(this._LockControls);
-            this._tmpParameters.EventNonMDXConfigurationChanged += new EventHandler(this._StateUpdate);
-            this._scGrid.Location = new Point(150, 90);
-            this._scGrid.MinExtra = 200;
-            this._scGrid.MinSize = 140;
-            this._scGrid.Name = "_scGrid";
-            this._scGrid.Size = new Size(4, 510);
-            this._scGrid.TabIndex = 11;
-            this._scGrid.TabStop = false;
-            this._tcFunctions.BorderStyle = BorderStyles.NoBorder;
-            this._tcFunctions.Controls.Add(this._tpData);
-            this._tcFunctions.BorderStylePage = BorderStyles.NoBorder;
-            this._tcFunctions.Dock = DockStyle.Top;
-            this._tcFunctions.HeaderLocation = TabHeaderLocation.Bottom;
-            this._tcFunctions.Location = new Point(0, 0);
-            this._tcFunctions.Name = "_tcFunctions";
-            this._tcFunctions.SelectedTabPage = this._tpData;
-            this._tcFunctions.ShowTabHeader = TabHeaderShow.Never;
-            this._tcFunctions.Size = new Size(600, 0x40);
-            this._tcFunctions.TabIndex = 6;
-            this._tcFunctions.TabPages.AddRange(new AdvancedTabPage[] { this._tpData });
-            this._tcFunctions.Text = "advancedTabControl2";
-            this._tcFunctions.CloseButtonClick += new EventHandler(this._tcFunctions_CloseButtonClick);
-            this._tpData.Controls.Add(this._tmdData);
-            this._tpData.Name = "_tpData";
-            this._tpData.Size = new Size(600, 0x41);
-            this._tpData.ResourceID = "TreeMapPage_tpData_Text";
-            this._tmdData.Dock = DockStyle.Fill;
-            this._tmdData.Location = new Point(0, 0);
-            this._tmdData.Name = "_tmdData";
-            this._tmdData.Size = new Size(600, 0x41);
-            this._tmdData.TabIndex = 1;
-            this._tmdData.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
-            this._tmdData.EventChangedNonMDXConfiguration += new EventHandler(this.OnEventChangedNonMDXConfiguration);
-            this._tmdData.EventDragDropOver += delegate (Control e, OlapDragDropObject @do) {
+            this.tmpuc_TreeMapParameters.EventLockControls += new EventHandlerLockControls(this._LockControls);
+            this.tmpuc_TreeMapParameters.EventNonMDXConfigurationChanged += new EventHandler(this._StateUpdate);
+            this.splitterControlPage.Location = new Point(150, 90);
+            this.splitterControlPage.MinExtra = 200;
+            this.splitterControlPage.MinSize = 140;
+            this.splitterControlPage.Name = "_scGrid";
+            this.splitterControlPage.Size = new Size(4, 510);
+            this.splitterControlPage.TabIndex = 11;
+            this.splitterControlPage.TabStop = false;
+            this.advancedTabControl.BorderStyle = BorderStyles.NoBorder;
+            this.advancedTabControl.Controls.Add(this.atp_TreeMapData);
+            this.advancedTabControl.BorderStylePage = BorderStyles.NoBorder;
+            this.advancedTabControl.Dock = DockStyle.Top;
+            this.advancedTabControl.HeaderLocation = TabHeaderLocation.Bottom;
+            this.advancedTabControl.Location = new Point(0, 0);
+            this.advancedTabControl.Name = "_tcFunctions";
+            this.advancedTabControl.SelectedTabPage = this.atp_TreeMapData;
+            this.advancedTabControl.ShowTabHeader = TabHeaderShow.Never;
+            this.advancedTabControl.Size = new Size(600, 0x40);
+            this.advancedTabControl.TabIndex = 6;
+            this.advancedTabControl.TabPages.AddRange(new AdvancedTabPage[] { this.atp_TreeMapData });
+            this.advancedTabControl.Text = "advancedTabControl2";
+            this.advancedTabControl.CloseButtonClick += new EventHandler(this._tcFunctions_CloseButtonClick);
+            this.atp_TreeMapData.Controls.Add(this.tmuc_TreeMapData);
+            this.atp_TreeMapData.Name = "_tpData";
+            this.atp_TreeMapData.Size = new Size(600, 0x41);
+            this.atp_TreeMapData.ResourceID = "TreeMapPage_tpData_Text";
+            this.tmuc_TreeMapData.Dock = DockStyle.Fill;
+            this.tmuc_TreeMapData.Location = new Point(0, 0);
+            this.tmuc_TreeMapData.Name = "_tmdData";
+            this.tmuc_TreeMapData.Size = new Size(600, 0x41);
+            this.tmuc_TreeMapData.TabIndex = 1;
+            this.tmuc_TreeMapData.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
+            this.tmuc_TreeMapData.EventChangedNonMDXConfiguration += new EventHandler(this.OnEventChangedNonMDXConfiguration);
+            this.tmuc_TreeMapData.EventDragDropOver += delegate (Control e, OlapDragDropObject @do) {
                 if (@do.Control is DimensionsDragableControl) {
                     OlapDragableContainer parentContainer = @do.Control.ParentContainer;
-                    if (ReferenceEquals(parentContainer, this._odcItems)) {
+                    if (ReferenceEquals(parentContainer, this.olapDragableContainerHierarchy)) {
                         return ((DimensionsDragableControl) @do.Control).OneLevelSelectCheck();
                     }
                 }
-                return !ReportPageBase.ContainsHierarchyCheck(this._odcItems, (IOlapDimension) @do.MetadataObject);
+                return !ReportPageBase.ContainsHierarchyCheck(this.olapDragableContainerHierarchy, (IOlapDimension) @do.MetadataObject);
             };
-            this._tmdData.EventGroupCountChanged += new EventHandler(this._StateUpdate);
-            this._tmdData.EventLockControls += new EventHandlerLockControls(this._LockControls);
-            this._tmdData.OdcLevels.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
-            this._otmTreeMap.Dock = DockStyle.Fill;
-            this._otmTreeMap.Location = new Point(0x9a, 90);
-            this._otmTreeMap.Name = "_otmTreeMap";
-            this._otmTreeMap.Size = new Size(200, 200);
-            this._otmTreeMap.TabIndex = 12;
-            this._otmTreeMap.EventAction += new EventHandlerOlapTreeMapAction(this.AdvancedTreeMap_EventAction);
-            this._otmTreeMap.EventControlRequired += delegate (object e, EventArgsControlRequired @do) {
-                OlapDragableXmlControl control = this.DragableControlFindByLevel(this._tmdData.OdcLevels, @do.Level);
+            this.tmuc_TreeMapData.EventGroupCountChanged += new EventHandler(this._StateUpdate);
+            this.tmuc_TreeMapData.EventLockControls += new EventHandlerLockControls(this._LockControls);
+            this.tmuc_TreeMapData.OdcLevels.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
+            this.olapTreeMap.Dock = DockStyle.Fill;
+            this.olapTreeMap.Location = new Point(0x9a, 90);
+            this.olapTreeMap.Name = "_otmTreeMap";
+            this.olapTreeMap.Size = new Size(200, 200);
+            this.olapTreeMap.TabIndex = 12;
+            this.olapTreeMap.EventAction += new EventHandlerOlapTreeMapAction(this.AdvancedTreeMap_EventAction);
+            this.olapTreeMap.EventControlRequired += delegate (object e, EventArgsControlRequired @do) {
+                OlapDragableXmlControl control = this.DragableControlFindByLevel(this.tmuc_TreeMapData.OdcLevels, @do.Level);
                 if (control is RowsColumnsDragableControl) {
                     @do.ControlType = ControlType.Function;
                 } else if (control is SetDragableControl) {
@@ -178,37 +178,37 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                     @do.ControlType = ControlType.Unknown;
                 }
             };
-            this._otmTreeMap.EventDragDropAction += delegate (LabelControl e, LabelAction @do, DragEventArgs @in) {
+            this.olapTreeMap.EventDragDropAction += delegate (LabelControl e, LabelAction @do, DragEventArgs @in) {
                 LabelAction action = @do;
                 if (action != LabelAction.Over) {
                     if (action != LabelAction.Leave) {
                         if (action != LabelAction.Drop) {
                             return;
                         }
-                        this._tmdData.OdcLevels.DragDropPerform(@in);
+                        this.tmuc_TreeMapData.OdcLevels.DragDropPerform(@in);
                     } else {
-                        this._tmdData.OdcLevels.DragLeavePerform();
+                        this.tmuc_TreeMapData.OdcLevels.DragLeavePerform();
                     }
                 } else {
-                    this._tmdData.OdcLevels.DragOverPerform(@in);
+                    this.tmuc_TreeMapData.OdcLevels.DragOverPerform(@in);
                 }
             };
-            base.Controls.Add(this._otmTreeMap);
-            base.Controls.Add(this._scGrid);
-            base.Controls.Add(this._pnlSelectionParameters);
-            base.Controls.Add(this._tcFunctions);
+            base.Controls.Add(this.olapTreeMap);
+            base.Controls.Add(this.splitterControlPage);
+            base.Controls.Add(this.panelData);
+            base.Controls.Add(this.advancedTabControl);
             base.Name = "DesignerPage";
             base.Size = new Size(600, 600);
-            this._pnlSelectionParameters.EndInit();
-            this._pnlSelectionParameters.ResumeLayout(false);
-            this._gcSelection.EndInit();
-            this._gcSelection.ResumeLayout(false);
-            this._odcItems.EndInit();
-            this._pnlParameters.EndInit();
-            this._pnlParameters.ResumeLayout(false);
-            this._tcFunctions.EndInit();
-            this._tcFunctions.ResumeLayout(false);
-            this._tpData.ResumeLayout(false);
+            this.panelData.EndInit();
+            this.panelData.ResumeLayout(false);
+            this.advancedGroupControl.EndInit();
+            this.advancedGroupControl.ResumeLayout(false);
+            this.olapDragableContainerHierarchy.EndInit();
+            this.panelTreeMap.EndInit();
+            this.panelTreeMap.ResumeLayout(false);
+            this.advancedTabControl.EndInit();
+            this.advancedTabControl.ResumeLayout(false);
+            this.atp_TreeMapData.ResumeLayout(false);
             base.ResumeLayout(false);
         }
 
@@ -221,9 +221,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             item.ResourceID = resourceId;
             item.ButtonStyle = style;
             if (image != MenuImage.None) {
-                // The MenuImage value is used as an index into _images, so the enum order must
+                // The MenuImage value is used as an index into images, so the enum order must
                 // match the image order.
-                item.Glyph = _images[(int) image];
+                item.Glyph = images[(int) image];
             }
             subItem.AddItem(item).BeginGroup = beginGroup;
             // The action key links the menu item to Actions, so calls such as
@@ -232,28 +232,28 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         }
 
         private void InitializeManageToolStripItems() {
-            this._lmi = base.BarManagerHolder.AdvancedBarSubItemCreate();
-            this._lmi.ResourceID = "TreeMapPage_Menu_TreeMap";
-            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_EmptyItemsHide", this._lmi, ACTION_TREEMAP_EMPTY_ITEMS_HIDE, BarButtonStyle.Check, MenuImage.None);
+            this.barSubItemViewSettings = base.BarManagerHolder.AdvancedBarSubItemCreate();
+            this.barSubItemViewSettings.ResourceID = "TreeMapPage_Menu_TreeMap";
+            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_EmptyItemsHide", this.barSubItemViewSettings, ACTION_TREEMAP_EMPTY_ITEMS_HIDE, BarButtonStyle.Check, MenuImage.None);
             // Only the label depends on daAdvancedNavigation; both labels share the "Highlight"
             // action.
-            this.InitializeManageToolStripItemsCreateItem((base.MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation ? "TreeMapPage_Menu_TreeMapHighlight" : "TreeMapPage_Menu_TreeMapHighlightView", this._lmi, "Highlight", BarButtonStyle.Default, true, MenuImage.Highlight);
-            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_TreeMapFormatting", this._lmi, "Format", BarButtonStyle.Default, MenuImage.Format);
-            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_TreeMapExportPNG", this._lmi, "ExportPNG", BarButtonStyle.Default, true, MenuImage.ExportPng);
-            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_TreeMapPrint", this._lmi, "Print", BarButtonStyle.Default, true, MenuImage.Print);
+            this.InitializeManageToolStripItemsCreateItem((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation ? "TreeMapPage_Menu_TreeMapHighlight" : "TreeMapPage_Menu_TreeMapHighlightView", this.barSubItemViewSettings, "Highlight", BarButtonStyle.Default, true, MenuImage.Highlight);
+            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_TreeMapFormatting", this.barSubItemViewSettings, "Format", BarButtonStyle.Default, MenuImage.Format);
+            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_TreeMapExportPNG", this.barSubItemViewSettings, "ExportPNG", BarButtonStyle.Default, true, MenuImage.ExportPng);
+            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_TreeMapPrint", this.barSubItemViewSettings, "Print", BarButtonStyle.Default, true, MenuImage.Print);
         }
 
         private void InitializeViewToolStripItems() {
             string id = "TreeMapPage_Menu_ViewAllShow";
-            this.InitializeManageToolStripItemsCreateItem(id, this._lmiView, ACTION_VIEV_ALL_SHOW, BarButtonStyle.Default, MenuImage.None);
-            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_ViewAllHide", this._lmiView, ACTION_VIEV_ALL_HIDE, BarButtonStyle.Default, MenuImage.None);
-            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_ViewItems", this._lmiView, "Items", BarButtonStyle.Check, true, MenuImage.None);
-            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_ViewParameters", this._lmiView, "Parameters", BarButtonStyle.Check, MenuImage.None);
-            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_ViewData", this._lmiView, "RowsColumns", BarButtonStyle.Check, MenuImage.None);
+            this.InitializeManageToolStripItemsCreateItem(id, this.barSubItemDesignersMeasure, ACTION_VIEV_ALL_SHOW, BarButtonStyle.Default, MenuImage.None);
+            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_ViewAllHide", this.barSubItemDesignersMeasure, ACTION_VIEV_ALL_HIDE, BarButtonStyle.Default, MenuImage.None);
+            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_ViewItems", this.barSubItemDesignersMeasure, "Items", BarButtonStyle.Check, true, MenuImage.None);
+            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_ViewParameters", this.barSubItemDesignersMeasure, "Parameters", BarButtonStyle.Check, MenuImage.None);
+            this.InitializeManageToolStripItemsCreateItem("TreeMapPage_Menu_ViewData", this.barSubItemDesignersMeasure, "RowsColumns", BarButtonStyle.Check, MenuImage.None);
         }
 
         /// <summary>
-        /// Returns the control to add to _odcItems, or null to refuse the drop.
+        /// Returns the control to add to olapDragableContainerHierarchy, or null to refuse the drop.
         /// </summary>
         private OlapDragableControl _odcItems_EventDragDrop(OlapDragDropObject value) {
             if (value.Control is DimensionsDragableControl) {
@@ -269,7 +269,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                             value.Control.ParentContainer.DragableControlRemove(item, false);
                         }
                     }
-                    this._tmdData.StateUpdate();
+                    this.tmuc_TreeMapData.StateUpdate();
                 }
                 return value.Control;
             }
@@ -286,7 +286,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                         control2.ParentContainer.DragableControlRemove(control3, false);
                     }
                 }
-                this._tmdData.StateUpdate();
+                this.tmuc_TreeMapData.StateUpdate();
                 return control;
             }
             if (value.MetadataObject is OlapSetObjectBase) {
@@ -308,13 +308,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                     // These handlers are detached while SelectionShow runs, so its changes to a
                     // control without configuration do not raise configuration updates for the
                     // page.
-                    this._odcItems.EventChangedConfiguration -= new EventHandler(this.OnEventChangedConfiguration);
-                    this._odcItems.EventChangedNonMDXConfiguration -= new EventHandler(this.OnEventChangedNonMDXConfiguration);
+                    this.olapDragableContainerHierarchy.EventChangedConfiguration -= new EventHandler(this.OnEventChangedConfiguration);
+                    this.olapDragableContainerHierarchy.EventChangedNonMDXConfiguration -= new EventHandler(this.OnEventChangedNonMDXConfiguration);
                     control.SelectionShow();
-                    this._odcItems.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
-                    this._odcItems.EventChangedNonMDXConfiguration += new EventHandler(this.OnEventChangedNonMDXConfiguration);
+                    this.olapDragableContainerHierarchy.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
+                    this.olapDragableContainerHierarchy.EventChangedNonMDXConfiguration += new EventHandler(this.OnEventChangedNonMDXConfiguration);
                 }
-            } else if ((e is SetDragableControl) && (e.ParentContainerOld == this._tmdData.OdcLevels)) {
+            } else if ((e is SetDragableControl) && (e.ParentContainerOld == this.tmuc_TreeMapData.OdcLevels)) {
                 // A set leaving the levels area loses its level binding.
                 SetDragableControl control2 = (SetDragableControl) e;
                 control2.CanLevels = false;
@@ -332,18 +332,18 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         /// One lock call covers all five drop areas together.
         /// </summary>
         private void _LockControls(object sender, bool e) {
-            this._odcItems.Lock(e);
-            this._tmpParameters.OdcColor.Lock(e);
-            this._tmpParameters.OdcSize.Lock(e);
-            this._tmpParameters.OdcText.Lock(e);
-            this._tmdData.OdcLevels.Lock(e);
+            this.olapDragableContainerHierarchy.Lock(e);
+            this.tmpuc_TreeMapParameters.OdcColor.Lock(e);
+            this.tmpuc_TreeMapParameters.OdcSize.Lock(e);
+            this.tmpuc_TreeMapParameters.OdcText.Lock(e);
+            this.tmuc_TreeMapData.OdcLevels.Lock(e);
         }
 
         private void _StateUpdate(object sender, EventArgs e) {
             // The map is rebuilt only when auto-update or actual is set, but UpdateDone is
             // reported either way.
             if (this.IsAutoUpdate || this.IsActual) {
-                this._otmTreeMap.DataInit(null, this._tmpParameters.Gradient, null, null, null, null, null, null, this._tmdData.GroupCount, null, null, false);
+                this.olapTreeMap.DataInit(null, this.tmpuc_TreeMapParameters.Gradient, null, null, null, null, null, null, this.tmuc_TreeMapData.GroupCount, null, null, false);
             }
             ((IUpdatable) this).UpdateDone(false);
         }

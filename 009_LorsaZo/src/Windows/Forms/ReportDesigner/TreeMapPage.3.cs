@@ -79,7 +79,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			else
 			{
 				// All remaining commands act on the sender's member within its level.
-				OlapDragableXmlControl level = GetLevel(ezc.OdcLevels, sender.MemberItem.LevelName);
+				OlapDragableXmlControl level = GetLevel(tmuc_TreeMapData.OdcLevels, sender.MemberItem.LevelName);
 				if (args.Equals("DrillUp"))
 				{
 					DrillUpDownPerform(level, sender.MemberItem.UniqueName, true);
@@ -122,7 +122,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private bool IsTreeExpanded(string id)
 		{
 			IXmlConfiguration configure = null;
-			foreach (IXmlConfiguration config in this.ezc.OdcLevels.ItemControls)
+			foreach (IXmlConfiguration config in this.tmuc_TreeMapData.OdcLevels.ItemControls)
 			{
 				if (config.XmlConfiguration != null)
 				{
@@ -175,24 +175,24 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		}
 		private void AvailabilityUpdate()
 		{
-			eyl.Visible = eyl.VisibleInternal && CanChangeStructure && Actions["Items"].Visible;
-			eyw.Visible = eyw.VisibleInternal && CanChangeStructure && Actions["Parameters"].Visible;
+			advancedGroupControl.Visible = advancedGroupControl.VisibleInternal && CanChangeStructure && Actions["Items"].Visible;
+			panelTreeMap.Visible = panelTreeMap.VisibleInternal && CanChangeStructure && Actions["Parameters"].Visible;
 			// The &= can only turn the levels page off here; it never turns it back on.
-			ezb.PageVisible &= Actions["RowsColumns"].Visible;
+			atp_TreeMapData.PageVisible &= Actions["RowsColumns"].Visible;
 
-			eyy.Visible = eyl.VisibleInternal && eyw.VisibleInternal;
+			splitterControl.Visible = advancedGroupControl.VisibleInternal && panelTreeMap.VisibleInternal;
 			// When the items panel is hidden, the parameters panel takes the whole area.
-			eyw.Dock = eyl.VisibleInternal ? DockStyle.Bottom : DockStyle.Fill;
+			panelTreeMap.Dock = advancedGroupControl.VisibleInternal ? DockStyle.Bottom : DockStyle.Fill;
 
-			eyx.Visible = eyz.Visible = eyl.VisibleInternal || eyw.VisibleInternal;
-			eza.Visible = ezb.PageVisible;
+			panelData.Visible = splitterControlPage.Visible = advancedGroupControl.VisibleInternal || panelTreeMap.VisibleInternal;
+			advancedTabControl.Visible = atp_TreeMapData.PageVisible;
 
-			Actions.Enable(ACTION_VIEV_ALL_HIDE, (eyw.VisibleInternal || eyl.VisibleInternal || ezb.PageVisible));
-			Actions.Enable(ACTION_VIEV_ALL_SHOW, (eyw.VisibleInternal == false && Actions["Parameters"].Visible) || (eyl.VisibleInternal == false && Actions["Items"].Visible) || (ezb.PageVisible == false && Actions["RowsColumns"].Visible));
+			Actions.Enable(ACTION_VIEV_ALL_HIDE, (panelTreeMap.VisibleInternal || advancedGroupControl.VisibleInternal || atp_TreeMapData.PageVisible));
+			Actions.Enable(ACTION_VIEV_ALL_SHOW, (panelTreeMap.VisibleInternal == false && Actions["Parameters"].Visible) || (advancedGroupControl.VisibleInternal == false && Actions["Items"].Visible) || (atp_TreeMapData.PageVisible == false && Actions["RowsColumns"].Visible));
 
-			Actions.Selected("Items", eyl.VisibleInternal);
-			Actions.Selected("Parameters", eyw.VisibleInternal);
-			Actions.Selected("RowsColumns", ezb.PageVisible);
+			Actions.Selected("Items", advancedGroupControl.VisibleInternal);
+			Actions.Selected("Parameters", panelTreeMap.VisibleInternal);
+			Actions.Selected("RowsColumns", atp_TreeMapData.PageVisible);
 
 			TreeMapPageOptions options = (TreeMapPageOptions)ReportPage.Options;
 			bool isOptionsChanged = false;
@@ -251,11 +251,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				List<string> measureIDs;
 				List<string> measureCaptions;
 				UniqueIDsGet(out measureIDs, out measureCaptions);
-				eyv.DataInit(olapTreeMapTree, ezd.Gradient, dictionaryNames, measureIDs, measureCaptions, null, null, null, ezc.GroupCount, LevelIDsGet(true), LevelIDsGet(false), false);
+				olapTreeMap.DataInit(olapTreeMapTree, tmpuc_TreeMapParameters.Gradient, dictionaryNames, measureIDs, measureCaptions, null, null, null, tmuc_TreeMapData.GroupCount, LevelIDsGet(true), LevelIDsGet(false), false);
 
 				// The color range is read back only after DataInit has computed it from the data.
-				ezd.ColorMeasureMin = eyv.MinColor;
-				ezd.ColorMeasureMax = eyv.MaxColor;
+				tmpuc_TreeMapParameters.ColorMeasureMin = olapTreeMap.MinColor;
+				tmpuc_TreeMapParameters.ColorMeasureMax = olapTreeMap.MaxColor;
 				break;
 			}
 		}
@@ -270,7 +270,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				// placeholder when empty, so index 0 is always size and index 1 is always color.
 				// Text adds all its measures and no placeholder. For example, empty size, color M1
 				// and text T1, T2 give [null, M1, T1, T2].
-				OlapDragableContainer[] containers = new OlapDragableContainer[] { this.ezd.OdcSize, this.ezd.OdcColor, this.ezd.OdcText };
+				OlapDragableContainer[] containers = new OlapDragableContainer[] { this.tmpuc_TreeMapParameters.OdcSize, this.tmpuc_TreeMapParameters.OdcColor, this.tmpuc_TreeMapParameters.OdcText };
 				foreach (OlapDragableContainer dataItems in containers)
 				{
 					haveFounded = false;
@@ -279,12 +279,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						measureIDs.Add(measure.ID);
 						measureCaptions.Add(measure.Caption);
 						haveFounded = true;
-						if (!object.ReferenceEquals(dataItems, ezd.OdcText))
+						if (!object.ReferenceEquals(dataItems, tmpuc_TreeMapParameters.OdcText))
 						{
 							break;
 						}
 					}
-					if (!haveFounded && !object.ReferenceEquals(dataItems, ezd.OdcText))
+					if (!haveFounded && !object.ReferenceEquals(dataItems, tmpuc_TreeMapParameters.OdcText))
 					{
 						measureIDs.Add(null);
 						measureCaptions.Add(null);
@@ -297,64 +297,64 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void _buttonModifyXml_Click(object sender, EventArgs e)
 		{
 			// Applies the XML edited in the modified-settings tab.
-			SettingsLoad(ezg.Text);
+			SettingsLoad(xmlEditorData.Text);
 		}
 
-		private void InitializeComponent()
+		private void InitializeMdxAcceptContextMenu()
 		{
-			this.ezf = new FormsFramework.Windows.Forms.AdvancedTabControl();
-			this.ezk = new FormsFramework.Windows.Forms.AdvancedTabPage();
+			this.atc_Data = new FormsFramework.Windows.Forms.AdvancedTabControl();
+			this.atp_TreeMapParameters = new FormsFramework.Windows.Forms.AdvancedTabPage();
 			AdvancedPanel panel = new AdvancedPanel();
 			AdvancedButton button1 = new AdvancedButton();
-			this.ezg = new FormsFramework.Windows.Forms.Editors.XmlEditor();
-			this.ezl = new FormsFramework.Windows.Forms.AdvancedTabPage();
-			this.ezh = new FormsFramework.Windows.Forms.Editors.XmlEditor();
-			this.ezm = new FormsFramework.Windows.Forms.AdvancedTabPage();
-			this.ezi = new FormsFramework.Windows.Forms.Editors.XmlEditor();
-			this.ezn = new FormsFramework.Windows.Forms.AdvancedTabPage();
-			this.ezj = new OlapFormsFramework.Windows.Forms.MDXEditor.MDXEditor();
-			this.ezo = new FormsFramework.Windows.Forms.AdvancedTabPage();
-			((System.ComponentModel.ISupportInitialize)(this.ezf)).BeginInit();
-			this.ezf.SuspendLayout();
-			this.ezk.SuspendLayout();
+			this.xmlEditorData = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+			this.atp_TreeMap = new FormsFramework.Windows.Forms.AdvancedTabPage();
+			this.xmlEditorDesign = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+			this.atp_ShowMDXData = new FormsFramework.Windows.Forms.AdvancedTabPage();
+			this.xmlEditorParameters = new FormsFramework.Windows.Forms.Editors.XmlEditor();
+			this.atp_MDX = new FormsFramework.Windows.Forms.AdvancedTabPage();
+			this.mdxEditor = new OlapFormsFramework.Windows.Forms.MDXEditor.MDXEditor();
+			this.atp_ShowMDXDesign = new FormsFramework.Windows.Forms.AdvancedTabPage();
+			((System.ComponentModel.ISupportInitialize)(this.atc_Data)).BeginInit();
+			this.atc_Data.SuspendLayout();
+			this.atp_TreeMapParameters.SuspendLayout();
 			panel.SuspendLayout();
-			this.ezl.SuspendLayout();
-			this.ezm.SuspendLayout();
-			this.ezn.SuspendLayout();
-			this.ezo.SuspendLayout();
+			this.atp_TreeMap.SuspendLayout();
+			this.atp_ShowMDXData.SuspendLayout();
+			this.atp_MDX.SuspendLayout();
+			this.atp_ShowMDXDesign.SuspendLayout();
 			// 
-			// ezf
+			// atc_Data
 			// 
-			this.ezf.Controls.Add(this.ezk);
-			this.ezf.Controls.Add(this.ezl);
-			this.ezf.Controls.Add(this.ezm);
-			this.ezf.Controls.Add(this.ezn);
-			this.ezf.Controls.Add(this.ezo);
-			this.ezf.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.ezf.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-			this.ezf.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-			this.ezf.Location = new System.Drawing.Point(154, 88);
-			this.ezf.Name = "advancedTabControl1";
-			this.ezf.SelectedTabPage = this.ezo;
-			this.ezf.ShowTabHeader = FormsFramework.TabHeaderShow.SingleTab;
-			this.ezf.Size = new System.Drawing.Size(489, 354);
-			this.ezf.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
-            this.ezk,
-			this.ezl,
-			this.ezm,
-			this.ezn,
-			this.ezo});
-			this.ezf.Text = "TestMDX";
-			this.ezf.Visible = true;
+			this.atc_Data.Controls.Add(this.atp_TreeMapParameters);
+			this.atc_Data.Controls.Add(this.atp_TreeMap);
+			this.atc_Data.Controls.Add(this.atp_ShowMDXData);
+			this.atc_Data.Controls.Add(this.atp_MDX);
+			this.atc_Data.Controls.Add(this.atp_ShowMDXDesign);
+			this.atc_Data.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.atc_Data.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+			this.atc_Data.BorderStylePage = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+			this.atc_Data.Location = new System.Drawing.Point(154, 88);
+			this.atc_Data.Name = "advancedTabControl1";
+			this.atc_Data.SelectedTabPage = this.atp_ShowMDXDesign;
+			this.atc_Data.ShowTabHeader = FormsFramework.TabHeaderShow.SingleTab;
+			this.atc_Data.Size = new System.Drawing.Size(489, 354);
+			this.atc_Data.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
+            this.atp_TreeMapParameters,
+			this.atp_TreeMap,
+			this.atp_ShowMDXData,
+			this.atp_MDX,
+			this.atp_ShowMDXDesign});
+			this.atc_Data.Text = "TestMDX";
+			this.atc_Data.Visible = true;
 			// 
 			// xtraTabPage1
 			// 
-			this.ezk.Controls.Add(panel);
-			this.ezk.Controls.Add(this.ezg);
-			this.ezk.Name = "xtraTabPage1";
-			this.ezk.Size = new System.Drawing.Size(485, 328);
-			this.ezk.ResourceID = "Common_TestMDXPage1_Text";
-			this.ezk.ResourceID = "Common_TestMDXPage1_Text";
+			this.atp_TreeMapParameters.Controls.Add(panel);
+			this.atp_TreeMapParameters.Controls.Add(this.xmlEditorData);
+			this.atp_TreeMapParameters.Name = "xtraTabPage1";
+			this.atp_TreeMapParameters.Size = new System.Drawing.Size(485, 328);
+			this.atp_TreeMapParameters.ResourceID = "Common_TestMDXPage1_Text";
+			this.atp_TreeMapParameters.ResourceID = "Common_TestMDXPage1_Text";
 			// 
 			// button1
 			// 
@@ -371,78 +371,78 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// 
 			// _memoModified
 			// 
-			this.ezg.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.ezg.Location = new System.Drawing.Point(0, 0);
-			this.ezg.Name = "_memoModified";
-			this.ezg.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
-			this.ezg.Size = new System.Drawing.Size(485, 328);
+			this.xmlEditorData.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.xmlEditorData.Location = new System.Drawing.Point(0, 0);
+			this.xmlEditorData.Name = "_memoModified";
+			this.xmlEditorData.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+			this.xmlEditorData.Size = new System.Drawing.Size(485, 328);
 			// 
 			// xtraTabPage2
 			// 
-			this.ezl.Controls.Add(this.ezh);
-			this.ezl.Name = "xtraTabPage2";
-			this.ezl.Size = new System.Drawing.Size(485, 328);
-			this.ezl.ResourceID = "Common_TestMDXPage2_Text";
+			this.atp_TreeMap.Controls.Add(this.xmlEditorDesign);
+			this.atp_TreeMap.Name = "xtraTabPage2";
+			this.atp_TreeMap.Size = new System.Drawing.Size(485, 328);
+			this.atp_TreeMap.ResourceID = "Common_TestMDXPage2_Text";
 			// 
 			// _memoSaved
 			// 
-			this.ezh.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.ezh.Location = new System.Drawing.Point(0, 0);
-			this.ezh.Name = "_memoSaved";
-			this.ezh.ReadOnly = true;
-			this.ezh.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
-			this.ezh.Size = new System.Drawing.Size(485, 328);
+			this.xmlEditorDesign.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.xmlEditorDesign.Location = new System.Drawing.Point(0, 0);
+			this.xmlEditorDesign.Name = "_memoSaved";
+			this.xmlEditorDesign.ReadOnly = true;
+			this.xmlEditorDesign.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+			this.xmlEditorDesign.Size = new System.Drawing.Size(485, 328);
 			// 
 			// xtraTabPage3
 			// 
-			this.ezm.Controls.Add(this.ezi);
-			this.ezm.Name = "xtraTabPage3";
-			this.ezm.Size = new System.Drawing.Size(485, 328);
-			this.ezm.ResourceID = "Common_TestMDXPage3_Text";
+			this.atp_ShowMDXData.Controls.Add(this.xmlEditorParameters);
+			this.atp_ShowMDXData.Name = "xtraTabPage3";
+			this.atp_ShowMDXData.Size = new System.Drawing.Size(485, 328);
+			this.atp_ShowMDXData.ResourceID = "Common_TestMDXPage3_Text";
 			// 
 			// _memoExecuted
 			// 
-			this.ezi.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.ezi.Location = new System.Drawing.Point(0, 0);
-			this.ezi.Name = "_memoExecuted";
-			this.ezi.ReadOnly = true;
-			this.ezi.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
-			this.ezi.Size = new System.Drawing.Size(485, 328);
+			this.xmlEditorParameters.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.xmlEditorParameters.Location = new System.Drawing.Point(0, 0);
+			this.xmlEditorParameters.Name = "_memoExecuted";
+			this.xmlEditorParameters.ReadOnly = true;
+			this.xmlEditorParameters.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.Both;
+			this.xmlEditorParameters.Size = new System.Drawing.Size(485, 328);
 			// 
 			// xtraTabPage4
 			// 
-			this.ezn.Controls.Add(this.ezj);
-			this.ezn.Name = "xtraTabPage4";
-			this.ezn.Size = new System.Drawing.Size(485, 328);
-			this.ezn.ResourceID = "Common_TestMDXPage4_Text";
+			this.atp_MDX.Controls.Add(this.mdxEditor);
+			this.atp_MDX.Name = "xtraTabPage4";
+			this.atp_MDX.Size = new System.Drawing.Size(485, 328);
+			this.atp_MDX.ResourceID = "Common_TestMDXPage4_Text";
 			// 
 			// _richMDX
 			// 
-			this.ezj.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.ezj.Location = new System.Drawing.Point(0, 0);
-			this.ezj.Name = "_richMDX";
-			this.ezj.ReadOnly = true;
-			this.ezj.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.ForcedBoth;
-			this.ezj.Size = new System.Drawing.Size(485, 328);
+			this.mdxEditor.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.mdxEditor.Location = new System.Drawing.Point(0, 0);
+			this.mdxEditor.Name = "_richMDX";
+			this.mdxEditor.ReadOnly = true;
+			this.mdxEditor.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.ForcedBoth;
+			this.mdxEditor.Size = new System.Drawing.Size(485, 328);
 			// 
 			// xtraTabPage5
 			//
-			this.ezo.Controls.Add(this.eyv);
-			this.ezo.Name = "xtraTabPage5";
-			this.ezo.Size = new System.Drawing.Size(485, 328);
-			this.ezo.ResourceID = "TreeMapPage_xtraTabPage5_Text";
+			this.atp_ShowMDXDesign.Controls.Add(this.olapTreeMap);
+			this.atp_ShowMDXDesign.Name = "xtraTabPage5";
+			this.atp_ShowMDXDesign.Size = new System.Drawing.Size(485, 328);
+			this.atp_ShowMDXDesign.ResourceID = "TreeMapPage_xtraTabPage5_Text";
 			// 
 			// TreeMapPage
 			// 
-			this.Controls.Add(this.ezf);
-			((System.ComponentModel.ISupportInitialize)(this.ezf)).EndInit();
-			this.ezf.ResumeLayout(false);
-			this.ezk.ResumeLayout(false);
+			this.Controls.Add(this.atc_Data);
+			((System.ComponentModel.ISupportInitialize)(this.atc_Data)).EndInit();
+			this.atc_Data.ResumeLayout(false);
+			this.atp_TreeMapParameters.ResumeLayout(false);
 			panel.ResumeLayout(false);
-			this.ezl.ResumeLayout(false);
-			this.ezm.ResumeLayout(false);
-			this.ezn.ResumeLayout(false);
-			this.ezo.ResumeLayout(false);
+			this.atp_TreeMap.ResumeLayout(false);
+			this.atp_ShowMDXData.ResumeLayout(false);
+			this.atp_MDX.ResumeLayout(false);
+			this.atp_ShowMDXDesign.ResumeLayout(false);
 		}
 
 		private void _pageData_TestMDXPropertyChanged(object sender, EventArgsTestMDXPropertyChanged args)
@@ -461,22 +461,22 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						// reader would return an empty string.
 						memory.Position = 0;
 						StreamReader reader = new StreamReader(memory);
-						this.ezi.Text = reader.ReadToEnd();
+						this.xmlEditorParameters.Text = reader.ReadToEnd();
 					}
 
 					Tracer.Write(System.Diagnostics.TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.2", "get time");
 
 					string mdx = MDXInformationGet();
 					Tracer.Write(System.Diagnostics.TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.3", "get time");
-					this.ezj.Text = mdx;
+					this.mdxEditor.Text = mdx;
 					Tracer.Write(System.Diagnostics.TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.4", "get time");
 										
 					break;
 				case TestMDXProperty.tmpConfigurationModified:					
-					this.ezg.Text = XmlUtils.Format(SettingsSave());
+					this.xmlEditorData.Text = XmlUtils.Format(SettingsSave());
 					break;
 				case TestMDXProperty.tmpConfigurationSaved:
-					this.ezh.Text = XmlUtils.Format(ReportPage.SettingsData);
+					this.xmlEditorDesign.Text = XmlUtils.Format(ReportPage.SettingsData);
 					break;
 			}
 		}

@@ -195,7 +195,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// adds null so each role keeps its position. Size and color contribute only their
 			// first measure; text contributes all of them. Example: size empty, color holding A
 			// and B, text holding C and D gives [null, A, C, D].
-			OlapDragableContainer[] containers = new OlapDragableContainer[3] { ezd.OdcSize, ezd.OdcColor, ezd.OdcText };
+			OlapDragableContainer[] containers = new OlapDragableContainer[3] { tmpuc_TreeMapParameters.OdcSize, tmpuc_TreeMapParameters.OdcColor, tmpuc_TreeMapParameters.OdcText };
 			for (int i = 0; i < containers.Length; i++)
 			{
 				OlapDragableContainer container = containers[i];
@@ -204,14 +204,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					foreach (MeasuresDragableControl item in container.ItemControls)
 					{
 						measures.Add(item);
-						if (!ReferenceEquals(container, this.ezd.OdcText))
+						if (!ReferenceEquals(container, this.tmpuc_TreeMapParameters.OdcText))
 							break;
 					}
 				}
 				else
 					measures.Add(null);
 			}
-			Configuration.ConfigurationGet(this.ezc.OdcLevels.ItemControls, this.eyu.ItemControls, measures, TreeMapStructureIsEmptyHide());
+			Configuration.ConfigurationGet(this.tmuc_TreeMapData.OdcLevels.ItemControls, this.olapDragableContainerHierarchy.ItemControls, measures, TreeMapStructureIsEmptyHide());
 		}
 		#endregion
 
@@ -246,7 +246,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// Empty items are hidden only when the action is selected and at least one measure is
 			// placed in size, color or text.
 			return this.Actions[TreeMapPage.ACTION_TREEMAP_EMPTY_ITEMS_HIDE].Selected &&
-				(this.ezd.OdcSize.ItemControls.Count > 0 || this.ezd.OdcColor.ItemControls.Count > 0 || this.ezd.OdcText.ItemControls.Count > 0);
+				(this.tmpuc_TreeMapParameters.OdcSize.ItemControls.Count > 0 || this.tmpuc_TreeMapParameters.OdcColor.ItemControls.Count > 0 || this.tmpuc_TreeMapParameters.OdcText.ItemControls.Count > 0);
 		}
 		#endregion
 
@@ -326,14 +326,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			{
 				this.Actions.Visible("Format", false);
 				eyn = true;
-				eyv.CanFormatting = false;
-				this.eyv.IsHighlightViewMode = true;
-				this.ezd.CanFormatting = false;
-				this.ezd.IsHighlightViewMode = true;
+				olapTreeMap.CanFormatting = false;
+				this.olapTreeMap.IsHighlightViewMode = true;
+				this.tmpuc_TreeMapParameters.CanFormatting = false;
+				this.tmpuc_TreeMapParameters.IsHighlightViewMode = true;
 
 				this.Actions.Visible(TreeMapPage.ACTION_TREEMAP_EMPTY_ITEMS_HIDE, false);
 
-				this.eyv.CanNavigate = false;
+				this.olapTreeMap.CanNavigate = false;
 				this.Actions.Visible("Items", false);
 			}
 			if ((MideLia.AllowedActions & DesignerAction.daStructureChange) != DesignerAction.daStructureChange)
@@ -342,25 +342,25 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				this.Actions.Visible(ReportPageBase.ACTION_VIEV_ALL_HIDE, false);
 				this.Actions.Visible("Parameters", false);
 				this.Actions.Visible("RowsColumns", false);
-				eyv.CanDrillBy = false;
+				olapTreeMap.CanDrillBy = false;
 			}
 			if (!MideLia.DrillthroughAllowed)
-				this.eyv.CanDrillthrough = false;
+				this.olapTreeMap.CanDrillthrough = false;
 			if (!MideLia.OlapActionsAllowed)
-				this.eyv.CanOlapActions = false;
+				this.olapTreeMap.CanOlapActions = false;
 			if (!MideLia.ExportsAllowed.ImagesAllowed)
 			{
 				this.Actions.Visible("ExportPNG", false);
-				this.eyv.CanExport = false;
+				this.olapTreeMap.CanExport = false;
 			}
 			if (!MideLia.PrintAllowed)
 			{
 				this.Actions.Visible("Print", false);
-				this.eyv.CanPrint = false;
+				this.olapTreeMap.CanPrint = false;
 			}
 			if (MideLia.HideDesigners)
 				((IActionListener)this).ActionPerform(ReportPageBase.ACTION_VIEV_ALL_HIDE, null);
-			this.eyv.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.fap);
+			this.olapTreeMap.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.fap);
 		}
 		#endregion
 
@@ -368,9 +368,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		protected override OlapDragableContainer[] DragableContainersGet(bool aIsMeasure)
 		{
 			if (aIsMeasure)
-				return new OlapDragableContainer[] { this.ezd.OdcSize, this.ezd.OdcColor, this.ezd.OdcText };
+				return new OlapDragableContainer[] { this.tmpuc_TreeMapParameters.OdcSize, this.tmpuc_TreeMapParameters.OdcColor, this.tmpuc_TreeMapParameters.OdcText };
 			else
-				return new OlapDragableContainer[] { this.ezc.OdcLevels, this.eyu };
+				return new OlapDragableContainer[] { this.tmuc_TreeMapData.OdcLevels, this.olapDragableContainerHierarchy };
 		}
 		#endregion
 		#region DrillByPerform
@@ -380,25 +380,25 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			OlapLevelObjectBase oldDrillbyLevel = (OlapLevelObjectBase)((Pair)aState).Second;
 			bool isDrillByDoneIntheSameHierarchy = false;
 
-			XmlNode drillByContext = ReportPageBase.DrillByContextPrepare(this.eyu, oldDrillbyLevel);
+			XmlNode drillByContext = ReportPageBase.DrillByContextPrepare(this.olapDragableContainerHierarchy, oldDrillbyLevel);
 
 			int cnt = 1;
 			// When the clicked node lies within the grouped levels, levels deeper than the node's
 			// height are removed. The counter is 1-based.
-			if (item.VerticeHeight <= this.ezc.GroupCount)
+			if (item.VerticeHeight <= this.tmuc_TreeMapData.GroupCount)
 			{
-				foreach (OlapDragableControl levelControl in this.ezc.OdcLevels.ItemControls)
+				foreach (OlapDragableControl levelControl in this.tmuc_TreeMapData.OdcLevels.ItemControls)
 				{
 					if (cnt > item.VerticeHeight)
-						this.ezc.OdcLevels.DragableControlRemove(levelControl, false);
+						this.tmuc_TreeMapData.OdcLevels.DragableControlRemove(levelControl, false);
 					cnt++;
 				}
-				this.ezc.StateUpdate();
+				this.tmuc_TreeMapData.StateUpdate();
 			}
 
 			OlapLevelObjectBase lastMemberToDrilled = null;
 			cnt = 1;
-			foreach (OlapDragableControl dragableLevel in this.ezc.OdcLevels.ItemControls)
+			foreach (OlapDragableControl dragableLevel in this.tmuc_TreeMapData.OdcLevels.ItemControls)
 			{
 				OlapLevelObjectBase levelDragable = ReportPageBase.ControlLevelGet(dragableLevel);
 				// Levels of the drilled hierarchy are dropped: within the grouped levels only
@@ -409,13 +409,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					isDrillByDoneIntheSameHierarchy = true;
 					if (lastMemberToDrilled == null || levelDragable.LevelNumber > lastMemberToDrilled.LevelNumber)
 						lastMemberToDrilled = levelDragable;
-					if (cnt <= this.ezc.GroupCount)
+					if (cnt <= this.tmuc_TreeMapData.GroupCount)
 					{
 						if (levelDragable.LevelNumber >= oldDrillbyLevel.LevelNumber)
-							this.ezc.OdcLevels.DragableControlRemove(dragableLevel, false);
+							this.tmuc_TreeMapData.OdcLevels.DragableControlRemove(dragableLevel, false);
 					}
 					else
-						this.ezc.OdcLevels.DragableControlRemove(dragableLevel, false);
+						this.tmuc_TreeMapData.OdcLevels.DragableControlRemove(dragableLevel, false);
 				}
 				cnt++;
 			}
@@ -423,9 +423,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			cnt = 1;
 			// Only grouped levels are pinned. Each one's configuration is set to the member on the
 			// clicked path for that level, when such a member exists.
-			foreach (OlapDragableXmlControl lastItem in this.ezc.OdcLevels.ItemControls)
+			foreach (OlapDragableXmlControl lastItem in this.tmuc_TreeMapData.OdcLevels.ItemControls)
 			{
-				if (cnt > this.ezc.GroupCount)
+				if (cnt > this.tmuc_TreeMapData.GroupCount)
 					break;
 				OlapLevelObjectBase lastLevel = ReportPageBase.ControlLevelGet(lastItem);
 				OlapTreeMapTree lastMemberItem = this.fas(item, lastLevel);
@@ -440,9 +440,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						lastItem.ParentContainer.DragableControlReplace(lastItem, newcontrol, false);
 						// GroupCount is saved and restored around StateUpdate so replacing the
 						// control keeps the number of grouped levels.
-						int gc = this.ezc.GroupCount;
-						this.ezc.StateUpdate();
-						this.ezc.GroupCount = gc;
+						int gc = this.tmuc_TreeMapData.GroupCount;
+						this.tmuc_TreeMapData.StateUpdate();
+						this.tmuc_TreeMapData.GroupCount = gc;
 					}
 					else
 						lastItem.XmlConfiguration = configuration;
@@ -458,21 +458,21 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			else
 				if (drillByContext != null)
 					rows.XmlConfiguration = ReportPageDrillByConfigurator.ContextPrepare(oldDrillbyLevel, drillByContext, this.ConfigInformationGet(), this.FirstMeasure, this.CalculatedMembersMDXInfo, false);
-			this.ezc.OdcLevels.DragableControlAdd(rows, false);
-			this.ezc.StateUpdate();
+			this.tmuc_TreeMapData.OdcLevels.DragableControlAdd(rows, false);
+			this.tmuc_TreeMapData.StateUpdate();
 		}
 		#endregion
 		#region DrillUpDownAfter
 		protected override void DrillUpDownAfter()
 		{
-			this.ezc.StateUpdate();
+			this.tmuc_TreeMapData.StateUpdate();
 		}
 		#endregion
 
 		#region EventActionsRequiredAdd
 		protected override void EventActionsRequiredAdd(EventHandlerActionsRequired aValue)
 		{
-			OlapTreeMap treemap = this.eyv;
+			OlapTreeMap treemap = this.olapTreeMap;
 			EventHandlerActionsRequired delegateTreeMap = aValue;
 			treemap.EventActionsRequired += delegateTreeMap;
 		}
@@ -480,7 +480,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		#region EventActionsRequiredRemove
 		protected override void EventActionsRequiredRemove(EventHandlerActionsRequired aValue)
 		{
-			OlapTreeMap treemap = this.eyv;
+			OlapTreeMap treemap = this.olapTreeMap;
 			EventHandlerActionsRequired delegateTreeMap = aValue;
 			treemap.EventActionsRequired -= delegateTreeMap;
 		}
@@ -491,9 +491,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			PageSettingsBase options = ReportPage.Options;
 			TreeMapPageOptions settings = (TreeMapPageOptions)options;
 			this.IsAutoUpdate = settings.AutoUpdate;
-			this.eyl.Visible = settings.ShowContext;
-			this.eyw.Visible = settings.ShowParameters;
-			this.ezb.PageVisible = settings.ShowLevels;
+			this.advancedGroupControl.Visible = settings.ShowContext;
+			this.panelTreeMap.Visible = settings.ShowParameters;
+			this.atp_TreeMapData.PageVisible = settings.ShowLevels;
 			this.far();
 		}
 		#endregion
@@ -516,7 +516,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		#region SetActionPerformAfter
 		protected override void SetActionPerformAfter()
 		{
-			this.ezc.StateUpdate();
+			this.tmuc_TreeMapData.StateUpdate();
 		}
 		#endregion
 
@@ -527,7 +527,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			{
 				// Returns the ID of the first item in the first non-empty container, searched in
 				// the order size, color, text. Returns null when all three are empty.
-				OlapDragableContainer[] containers = new OlapDragableContainer[3] { this.ezd.OdcSize, this.ezd.OdcColor, this.ezd.OdcText };
+				OlapDragableContainer[] containers = new OlapDragableContainer[3] { this.tmpuc_TreeMapParameters.OdcSize, this.tmpuc_TreeMapParameters.OdcColor, this.tmpuc_TreeMapParameters.OdcText };
 				foreach (OlapDragableContainer container in containers)
 				{
 					IList items = container.Items;

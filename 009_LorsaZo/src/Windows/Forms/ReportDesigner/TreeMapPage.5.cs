@@ -72,8 +72,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         // means on and glyph 1 means off.
         Actions.Selected(ACTION_DATA_AUTO, value);
         ReportPage.Options.AutoUpdate = value;
-        eyo.Glyph = eyj.Glyph =
-          eym[value ? 0 : 1];
+        barButtonItemMenuAutoUpdate.Glyph = barButtonItemAutoUpdate.Glyph =
+          images[value ? 0 : 1];
         // Raised after every change so listeners see the new option.
         EventOptionsChangedRaise();
       }
@@ -85,7 +85,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     protected override bool IsContext {
       get {
         // True when the context container has at least one control.
-        return eyu.ItemControls.Count > 0;
+        return olapDragableContainerHierarchy.ItemControls.Count > 0;
       }
     }
 
@@ -167,13 +167,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         // Stays empty for gradient types not listed below.
         string lGradientType = string.Empty;
         switch (aSettingsNew.TreeMapGradient.GradientType) {
-          case GradientType.OneColor:
+          case GradientType.gtOneColor:
             lGradientType = "TreeMapPage_PageDescription_Gradient_OneColor";
             break;
-          case GradientType.TwoColor:
+          case GradientType.gtTwoColors:
             lGradientType = "TreeMapPage_PageDescription_Gradient_TwoColor";
             break;
-          case GradientType.Multicolor:
+          case GradientType.gtRainbow:
             lGradientType = "TreeMapPage_PageDescription_Gradient_Rainbow";
             break;
           default:
@@ -216,7 +216,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// </summary>
     /// <returns>Данные для копирования.</returns>
     public override PageCopyData CopyDataGet() {
-      return new PageCopyData(Configuration.XmlDocument.InnerXml, TmpFileName, eyv.ExportDataGet());
+      return new PageCopyData(Configuration.XmlDocument.InnerXml, TmpFileName, olapTreeMap.ExportDataGet());
     }
 
     /// <summary>
@@ -228,7 +228,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       if (aCopyData != null) {
         // The configuration is replaced before the map export data is restored.
         Configuration.XmlDocument.InnerXml = aCopyData.Configuration;
-        eyv.ExportDataSet(aCopyData.TreeMapExportData);
+        olapTreeMap.ExportDataSet(aCopyData.TreeMapExportData);
         if ((!string.IsNullOrEmpty(aCopyData.TmpFileName)) && File.Exists(aCopyData.TmpFileName)) {
           // File.Copy does not overwrite, so it throws if TmpFileName already exists.
           File.Copy(aCopyData.TmpFileName, TmpFileName);
@@ -242,19 +242,19 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// <summary>
     /// Деинициализация страницы.
     /// </summary>
-    public void Deinitialize() {
+    public override void Deinitialize() {
       Tracer.EnterMethod("DesignerPage.Deinitialize");
       base.Deinitialize();
       // Layout is always resumed in finally, even if hiding items throws.
       SuspendLayout();
       try {
         IsSelected = false;
-        eyq.Visibility = BarItemVisibility.Never;
-        eyo.Visibility = eyj.Visibility = BarItemVisibility.Never;
-        eyt.Visibility = eyk.Visibility = BarItemVisibility.Never;
+        barSubItemDesignersMeasure.Visibility = BarItemVisibility.Never;
+        barButtonItemMenuAutoUpdate.Visibility = barButtonItemAutoUpdate.Visibility = BarItemVisibility.Never;
+        barButtonItemData.Visibility = barButtonItemUpdate.Visibility = BarItemVisibility.Never;
         // This undoes the ItemInsert calls in Initialize. The two must stay paired.
-        ShowInfo.BarInfo.ItemRemove(eyp);
-        ShowInfo.BarInfo.ItemRemove(eys);
+        ShowInfo.BarInfo.ItemRemove(barSubItemData);
+        ShowInfo.BarInfo.ItemRemove(barSubItemViewSettings);
       } finally {
         ResumeLayout(false);
       }
@@ -278,12 +278,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       // Position of each control among the page levels, starting at 1, so it can be compared with
       // the node depth.
       int lIndex = 1;
-      foreach (OlapDragableControl lControl in ezc.OdcLevels.ItemControls) {
+      foreach (OlapDragableControl lControl in tmuc_TreeMapData.OdcLevels.ItemControls) {
         OlapLevelObjectBase lLevelCurrent = ControlLevelGet(lControl);
         // Only levels of the clicked hierarchy count. When the node is no deeper than GroupCount,
         // only the first VerticeHeight levels are considered; for example, with GroupCount 2 and
         // VerticeHeight 1, only the first control is checked.
-        if (lLevelCurrent.Hierarchy == lLevel.Hierarchy && (lTree.VerticeHeight > ezc.GroupCount || lIndex <= lTree.VerticeHeight)) {
+        if (lLevelCurrent.Hierarchy == lLevel.Hierarchy && (lTree.VerticeHeight > tmuc_TreeMapData.GroupCount || lIndex <= lTree.VerticeHeight)) {
           // Keeps the deepest matching level, meaning the one with the highest LevelNumber.
           if ((lLevelDrilled == null) || (lLevelCurrent.LevelNumber > lLevelDrilled.LevelNumber)) {
             lLevelDrilled = lLevelCurrent;
@@ -310,7 +310,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// </summary>
     public List<OlapLevelObjectBase> DragedLevelsGet() {
       List<OlapLevelObjectBase> lResult = new List<OlapLevelObjectBase>();
-      foreach (OlapDragableControl lControl in ezc.OdcLevels.ItemControls) {
+      foreach (OlapDragableControl lControl in tmuc_TreeMapData.OdcLevels.ItemControls) {
         lResult.Add(ControlLevelGet(lControl));
       }
       return lResult;
@@ -319,7 +319,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// <summary>
     /// Инициализация страницы.
     /// </summary>
-    public void Initialize() {
+    public override void Initialize() {
       Tracer.EnterMethod("DesignerPage.Initialize");
       base.Initialize();
       SuspendLayout();
@@ -333,16 +333,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         Actions.Enable("SaveNRP", lHasData);
         Actions.Enable("ExportPNG", lHasData);
         Actions.Enable("Print", lHasData);
-        eyq.Visibility = Actions[ACTION_VIEV_ALL_SHOW].Visible || Actions["Items"].Visible?
+        barSubItemDesignersMeasure.Visibility = Actions[ACTION_VIEV_ALL_SHOW].Visible || Actions["Items"].Visible?
           BarItemVisibility.Always : BarItemVisibility.Never;
-        eyo.Visibility = eyj.Visibility = Actions[ACTION_DATA_AUTO].Visible?
+        barButtonItemMenuAutoUpdate.Visibility = barButtonItemAutoUpdate.Visibility = Actions[ACTION_DATA_AUTO].Visible?
           BarItemVisibility.Always : BarItemVisibility.Never;
-        eyt.Visibility = eyk.Visibility = Actions[ACTION_DATA_UPDATE].Visible ?
+        barButtonItemData.Visibility = barButtonItemUpdate.Visibility = Actions[ACTION_DATA_UPDATE].Visible ?
           BarItemVisibility.Always : BarItemVisibility.Never;
 
         // Removed again in Deinitialize.
-        ShowInfo.BarInfo.ItemInsert(eyp);
-        ShowInfo.BarInfo.ItemInsert(eys);
+        ShowInfo.BarInfo.ItemInsert(barSubItemData);
+        ShowInfo.BarInfo.ItemInsert(barSubItemViewSettings);
 
       } finally {
         ResumeLayout(false);
@@ -371,7 +371,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         // The levels container is searched before the context container. lFlag stops the search
         // after the first container that holds the hierarchy.
         foreach (OlapDragableContainer lContainer in
-          new OlapDragableContainer[] { ezc.OdcLevels, eyu }) {
+          new OlapDragableContainer[] { tmuc_TreeMapData.OdcLevels, olapDragableContainerHierarchy }) {
           if (lFlag) {
             break;
           }
@@ -381,7 +381,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
               // In the context container, only the first matching control is taken. In the levels
               // container, there is no break, so every control of that hierarchy becomes a
               // separate parameter.
-              if (!ReferenceEquals(lContainer, ezc.OdcLevels)) {
+              if (!ReferenceEquals(lContainer, tmuc_TreeMapData.OdcLevels)) {
                 lParams.Add(new InitParamsInfo(
                   lControlNew.Item,
                   lHierarchy,
@@ -435,7 +435,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 string lHierarchy = ((IOlapHierarchy)lPair.First).Hierarchy;
                 XmlNode lXml = lPair.Second;
                 bool lFlag = false;
-                foreach (OlapDragableContainer lCntr in new OlapDragableContainer[] { ezc.OdcLevels, eyu }) {
+                foreach (OlapDragableContainer lCntr in new OlapDragableContainer[] { tmuc_TreeMapData.OdcLevels, olapDragableContainerHierarchy }) {
                   if (lFlag) {
                     break;
                   }
@@ -443,7 +443,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     // A context control matches on hierarchy alone. A levels control must also be
                     // the same item that was selected.
                     if (((IOlapHierarchy)lControlNew.Item).Hierarchy == lHierarchy &&
-                      (!ReferenceEquals(lCntr, ezc.OdcLevels) || lControlNew.Item == lPair.First)) {
+                      (!ReferenceEquals(lCntr, tmuc_TreeMapData.OdcLevels) || lControlNew.Item == lPair.First)) {
                       lFlag = true;
                       // Set controls keep their own XML. They still count as found, so no
                       // duplicate control is added.
@@ -463,11 +463,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     lControlNew.CanClose = lControlNew.CanDrag = false;
                   }
                   lControlNew.XmlConfiguration = lXml;
-                  eyu.DragableControlAdd(lControlNew, false);
+                  olapDragableContainerHierarchy.DragableControlAdd(lControlNew, false);
                 }
               }
               // The levels container state is refreshed once, after all selections are applied.
-              ezc.StateUpdate();
+              tmuc_TreeMapData.StateUpdate();
             }
           }
         }
@@ -485,17 +485,17 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     public override void MeasureAdd(OlapMeasureObjectBase aMeasure) {
       // A new measure fills size first, then colour, then text. Duplicates are checked only
       // against the text container.
-      if (ezd.OdcSize.ItemControls.Count == 0) {
-        ezd.OdcSize.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
-      } else if (ezd.OdcColor.ItemControls.Count == 0) {
-        ezd.OdcColor.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
+      if (tmpuc_TreeMapParameters.OdcSize.ItemControls.Count == 0) {
+        tmpuc_TreeMapParameters.OdcSize.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
+      } else if (tmpuc_TreeMapParameters.OdcColor.ItemControls.Count == 0) {
+        tmpuc_TreeMapParameters.OdcColor.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
       } else {
-        foreach (OlapDragableControl lControl in ezd.OdcText.ItemControls) { //проверяем на наличие идентичных показателей
+        foreach (OlapDragableControl lControl in tmpuc_TreeMapParameters.OdcText.ItemControls) { //проверяем на наличие идентичных показателей
           if (lControl.Item.ID == aMeasure.ID) {
             return;
           }
         }
-        ezd.OdcText.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
+        tmpuc_TreeMapParameters.OdcText.DragableControlAdd(MeasuresDragableControlCreate(aMeasure));
       }
     }
 
@@ -503,8 +503,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// Применение настроек подсказок облачной карты.
     /// </summary>
     public override void SettingsChange() {
-      eyv.ShowHints = MideLia.ShowHints;
-      eyv.HintDelay = MideLia.HintDelay;
+      olapTreeMap.ShowHints = MideLia.ShowHints;
+      olapTreeMap.HintDelay = MideLia.HintDelay;
     }
 
     /// <summary>
@@ -517,12 +517,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       // without changing the stored settings.
       SettingsSave(lRSettings);
       Dictionary<OdcTypes, OlapDragableContainer> lContainers = new Dictionary<OdcTypes, OlapDragableContainer>();
-      lContainers.Add(OdcTypes.odcColor, ezd.OdcColor);
-      lContainers.Add(OdcTypes.odcSize, ezd.OdcSize);
-      lContainers.Add(OdcTypes.odcText, ezd.OdcText);
+      lContainers.Add(OdcTypes.odcColor, tmpuc_TreeMapParameters.OdcColor);
+      lContainers.Add(OdcTypes.odcSize, tmpuc_TreeMapParameters.OdcSize);
+      lContainers.Add(OdcTypes.odcText, tmpuc_TreeMapParameters.OdcText);
       // The page levels are described as the floor filter, which is split into groups and details.
-      lContainers.Add(OdcTypes.odcFloorFilter, ezc.OdcLevels);
-      lContainers.Add(OdcTypes.odcContextLevels, eyu);
+      lContainers.Add(OdcTypes.odcFloorFilter, tmuc_TreeMapData.OdcLevels);
+      lContainers.Add(OdcTypes.odcContextLevels, olapDragableContainerHierarchy);
       return GeneratePageDescription(lRSettings, lContainers);
     }
     #endregion
@@ -552,13 +552,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// </summary>
     public override bool IsActual {
       get {
-        return eyv.IsActual;
+        return olapTreeMap.IsActual;
       }
       set {
         // Grouping on the levels container is allowed only while the data is actual.
         bool isBool = value;
-        eyv.IsActual = value;
-        this.ezc.CanGroup = isBool;
+        olapTreeMap.IsActual = value;
+        this.tmuc_TreeMapData.CanGroup = isBool;
       }
     }
     #endregion
@@ -569,7 +569,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// </summary>
     public OlapTreeMap OlapTreeMap {
       get {
-        return eyv;
+        return olapTreeMap;
       }
     }
     #endregion
@@ -580,7 +580,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// </summary>
     public OlapFormsFramework.Windows.Forms.Grid.TreeMap.OlapTreeMap TreeMap {
       get {
-        return eyv;
+        return olapTreeMap;
       }
     }
     #endregion
@@ -593,24 +593,24 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       add {
         // The handler is stored in the page event list and added to both containers. Removal must
         // undo all three.
-        Events.AddHandler(ezp, value);
-        ezc.EventCaptionsRequired += value;
-        eyu.EventCaptionsRequired += value;
+        Events.AddHandler(eventCaptionsRequired, value);
+        tmuc_TreeMapData.EventCaptionsRequired += value;
+        olapDragableContainerHierarchy.EventCaptionsRequired += value;
       }
       remove {
-        Events.RemoveHandler(ezp, value);
-        ezc.EventCaptionsRequired -= value;
-        eyu.EventCaptionsRequired -= value;
+        Events.RemoveHandler(eventCaptionsRequired, value);
+        tmuc_TreeMapData.EventCaptionsRequired -= value;
+        olapDragableContainerHierarchy.EventCaptionsRequired -= value;
       }
     }
     #endregion
 
     public event EventHandlerDrillByRequired EventDrillByRequired {
       add {
-        eyv.EventDrillByRequired += value;
+        olapTreeMap.EventDrillByRequired += value;
       }
       remove {
-        eyv.EventDrillByRequired -= value;
+        olapTreeMap.EventDrillByRequired -= value;
       }
     }
   }

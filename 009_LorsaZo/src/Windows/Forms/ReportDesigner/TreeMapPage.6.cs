@@ -13,21 +13,21 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 	public partial class TreeMapPage:ReportPageBase, IDesignerPage, IUpdatable, IActionListener
 	{
 		/// <summary>
-		/// No handler list is kept on this page. Subscribers attach directly to eyv's event, so eyv
-		/// must be assigned before anyone subscribes or unsubscribes. If eyv is replaced later,
+		/// No handler list is kept on this page. Subscribers attach directly to olapTreeMap's event, so olapTreeMap
+		/// must be assigned before anyone subscribes or unsubscribes. If olapTreeMap is replaced later,
 		/// earlier handlers stay on the old instance.
 		/// </summary>
 		public event EventHandlerLevelsRequired EventLevelsRequired
 		{
 			add
 			{
-				eyv.EventLevelsRequired += value;
+				olapTreeMap.EventLevelsRequired += value;
 			}
-			// Unsubscribing must reach the same eyv instance used when subscribing, or the handler
+			// Unsubscribing must reach the same olapTreeMap instance used when subscribing, or the handler
 			// stays attached.
 			remove
 			{
-				eyv.EventLevelsRequired -= value;
+				olapTreeMap.EventLevelsRequired -= value;
 			}
 		}
 	}

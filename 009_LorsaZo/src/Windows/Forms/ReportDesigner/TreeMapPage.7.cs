@@ -499,7 +499,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                         if (odcTreeMap != null)
                                         {
 #region Tracer
-                                            Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before _otmTreeMap.DataInit");
+                                            Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before olapTreeMap.DataInit");
 #endregion 									
                                             this.TreeMapDataInit(odcTreeMap);
 #region Tracer
@@ -540,7 +540,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                     this.TmpFileNameStream.Dispose();
                                     this.TmpFileNameStream = null;
                                 }
-                                this._otmTreeMap.DataInit(null, (GradientKindClass)null, null, null, null, null, null, null, 0, null, null, true);
+                                this.olapTreeMap.DataInit(null, (GradientKindClass)null, null, null, null, null, null, null, 0, null, null, true);
                                 // MinValue and MaxValue give the legend the widest possible range
                                 // while there is no data.
                                 this._gradientLegend.ColorMeasureMin = double.MinValue;
@@ -563,9 +563,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         {
                             // When data cannot be updated, the tree map is rebuilt from the tree
                             // it already holds, and the pending update is resumed.
-                            if (this._otmTreeMap.Tree != null)
+                            if (this.olapTreeMap.Tree != null)
                             {
-                                this.TreeMapDataInit(this._otmTreeMap.Tree);
+                                this.TreeMapDataInit(this.olapTreeMap.Tree);
                             }
                             ((LorsaZo.Windows.Forms.ReportDesigner.Interface.IUpdatable)this).UpdateDataResume();
                         }
@@ -599,7 +599,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         try
                         {
                             // The chained assignment sets the tab page and both panels to false.
-                            this._tpRowsColumns.PageVisible = this._pnlItems.Visible = this._pnlParameters.Visible = false;
+                            this.atp_TreeMapData.PageVisible = this.advancedGroupControl.Visible = this.panelTreeMap.Visible = false;
                             this.PanelsLayoutUpdate();
                         }
                         finally
@@ -615,10 +615,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         try
                         {
                             this.SuspendLayout();
-                            this._pnlSettings.Visible = true;
+                            this.panelData.Visible = true;
                             // Unlike the hide case, the settings panel is made visible as well, so
                             // the shown panels have a visible container.
-                            this._tpRowsColumns.PageVisible = this._pnlParameters.Visible = this._pnlItems.Visible = true;
+                            this.atp_TreeMapData.PageVisible = this.panelTreeMap.Visible = this.advancedGroupControl.Visible = true;
                             this.PanelsLayoutUpdate();
                         }
                         finally
@@ -635,8 +635,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     {
                         // The settings panel is forced visible before the sub-panel follows its
                         // action's Selected state. Unselecting never hides the settings panel.
-                        this._pnlSettings.Visible = true;
-                        this._pnlItems.Visible = this.Actions[aKey].Selected;
+                        this.panelData.Visible = true;
+                        this.advancedGroupControl.Visible = this.Actions[aKey].Selected;
                         this.PanelsLayoutUpdate();
                         break;
                     }
@@ -644,8 +644,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 //----------
                 case "Parameters":
                     {
-                        this._pnlSettings.Visible = true;
-                        this._pnlParameters.Visible = this.Actions[aKey].Selected;
+                        this.panelData.Visible = true;
+                        this.panelTreeMap.Visible = this.Actions[aKey].Selected;
                         this.PanelsLayoutUpdate();
                         break;
                     }
@@ -654,7 +654,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 case "RowsColumns":
                     {
                         // The tab page visibility follows the action's Selected state.
-                        this._tpRowsColumns.PageVisible = this.Actions[aKey].Selected;
+                        this.atp_TreeMapData.PageVisible = this.Actions[aKey].Selected;
                         this.PanelsLayoutUpdate();
                         break;
                     }
@@ -670,12 +670,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 case "Format":
                     {
                         // aState must be a String or null. Any other type makes this cast throw.
-                        using (FormattingForm form = new FormattingForm(this.Measures, this._otmTreeMap.MeasuresFormatRules, (String)aState, true))
+                        using (FormattingForm form = new FormattingForm(this.Measures, this.olapTreeMap.MeasuresFormatRules, (String)aState, true))
                         {
                             if (form.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                             {
-                                this._otmTreeMap.MeasuresFormatRules = form.DataFormatRulesGet();
-                                this._otmTreeMap.ForceRedraw();
+                                this.olapTreeMap.MeasuresFormatRules = form.DataFormatRulesGet();
+                                this.olapTreeMap.ForceRedraw();
                             }
                         }
 
@@ -692,7 +692,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 case "ExportPNG":
                     {
                         // When TrialEnd is set, the export is skipped without any message.
-                        if (!this._otmTreeMap.TrialEnd)
+                        if (!this.olapTreeMap.TrialEnd)
                         {
                             using (SaveFileDialog dlg = new SaveFileDialog())
                             {
@@ -711,7 +711,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                         // dialog's area repaints before the export starts.
                                         Application.DoEvents();
                                         Cursor.Current = Cursors.WaitCursor;
-                                        this._otmTreeMap.ExportToImage(dlg.FileName, ImageFormat.Png);
+                                        this.olapTreeMap.ExportToImage(dlg.FileName, ImageFormat.Png);
                                         // The cursor is restored before the question box, so the
                                         // box does not show a wait cursor.
                                         Cursor.Current = oldCursor;

@@ -44,7 +44,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             RowsColumnsDragableControl lControl = new RowsColumnsDragableControl(lObject,
                 Configuration.XmlDocument.DocumentElement,
                 CalculatedMembers,
-                object.Equals(aContainer, ezc.OdcLevels),
+                object.Equals(aContainer, tmuc_TreeMapData.OdcLevels),
                 Measures,
                 Dimensions,
                 Properties,
@@ -65,15 +65,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // InvalidCastException here.
             TreeMapReportPageSettings lResult = (TreeMapReportPageSettings)aSettings;
             lResult.InitParams = InitParams;
-            lResult.Items = ItemsSettingsGet(eyu.ItemControls);
-            lResult.TreeMapLevels = ItemsSettingsGet(ezc.OdcLevels.ItemControls);
-            lResult.TreeMapGroupCount = ezc.GroupCount;
+            lResult.Items = ItemsSettingsGet(olapDragableContainerHierarchy.ItemControls);
+            lResult.TreeMapLevels = ItemsSettingsGet(tmuc_TreeMapData.OdcLevels.ItemControls);
+            lResult.TreeMapGroupCount = tmuc_TreeMapData.GroupCount;
             // An empty size or colour slot is saved as null, which the loader then skips.
-            lResult.TreeMapMeasureSize = ezd.MeasureSize != null ? ezd.MeasureSize.Memeber : null;
-            lResult.TreeMapMeasureColor = ezd.MeasureColor != null ? ezd.MeasureColor.Memeber : null;
-            lResult.TreeMapTextMeasures = ezd.TextMeasures;
-            lResult.TreeMapGradient = ezd.Gradient;
-            lResult.TreeMapMeasuresFormatRules = eyv.MeasuresFormatRules;
+            lResult.TreeMapMeasureSize = tmpuc_TreeMapParameters.MeasureSize != null ? tmpuc_TreeMapParameters.MeasureSize.Memeber : null;
+            lResult.TreeMapMeasureColor = tmpuc_TreeMapParameters.MeasureColor != null ? tmpuc_TreeMapParameters.MeasureColor.Memeber : null;
+            lResult.TreeMapTextMeasures = tmpuc_TreeMapParameters.TextMeasures;
+            lResult.TreeMapGradient = tmpuc_TreeMapParameters.Gradient;
+            lResult.TreeMapMeasuresFormatRules = olapTreeMap.MeasuresFormatRules;
             lResult.EmptyItemsHide = Actions[ACTION_TREEMAP_EMPTY_ITEMS_HIDE].Selected;
 
             return lResult;
@@ -99,49 +99,49 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
                 // Containers are cleared first so that reloading does not leave duplicate
                 // controls.
-                eyu.DragableControlsClear(false);
-                ezc.OdcLevels.DragableControlsClear(false);
+                olapDragableContainerHierarchy.DragableControlsClear(false);
+                tmuc_TreeMapData.OdcLevels.DragableControlsClear(false);
 
                 foreach (ItemSettings lItem in ReportPage.TreeMapSettings.Items)
                 {
                     if (lItem.IsSet)
-                        SetDragableControlAdd(lItem, eyu);
+                        SetDragableControlAdd(lItem, olapDragableContainerHierarchy);
                     else
-                        DimensionsDragableControlAdd(lItem, eyu);
+                        DimensionsDragableControlAdd(lItem, olapDragableContainerHierarchy);
                 }
                 foreach (ItemSettings lItem in ReportPage.TreeMapSettings.TreeMapLevels)
                 {
                     if (lItem.IsSet)
-                        SetDragableControlAdd(lItem, ezc.OdcLevels, true);
+                        SetDragableControlAdd(lItem, tmuc_TreeMapData.OdcLevels, true);
                     else
-                        TreeMapLevelDragableControlAdd(lItem, ezc.OdcLevels);
+                        TreeMapLevelDragableControlAdd(lItem, tmuc_TreeMapData.OdcLevels);
                 }
 
                 // The group count is applied only after the levels are rebuilt and StateUpdate has
                 // run.
-                ezc.StateUpdate();
-                ezc.GroupCount = ReportPage.TreeMapSettings.TreeMapGroupCount;
+                tmuc_TreeMapData.StateUpdate();
+                tmuc_TreeMapData.GroupCount = ReportPage.TreeMapSettings.TreeMapGroupCount;
 
                 Actions.Selected(ACTION_TREEMAP_EMPTY_ITEMS_HIDE, ReportPage.TreeMapSettings.EmptyItemsHide);
 
-                ezd.OdcColor.DragableControlsClear(false);
-                ezd.OdcSize.DragableControlsClear(false);
-                ezd.OdcText.DragableControlsClear(false);
+                tmpuc_TreeMapParameters.OdcColor.DragableControlsClear(false);
+                tmpuc_TreeMapParameters.OdcSize.DragableControlsClear(false);
+                tmpuc_TreeMapParameters.OdcText.DragableControlsClear(false);
 
                 // Colour and size hold at most one measure each; text may hold several.
-                TreeMapMeasureDragableControlAdd(ReportPage.TreeMapSettings.TreeMapMeasureColor, ezd.OdcColor);
-                TreeMapMeasureDragableControlAdd(ReportPage.TreeMapSettings.TreeMapMeasureSize, ezd.OdcSize);
+                TreeMapMeasureDragableControlAdd(ReportPage.TreeMapSettings.TreeMapMeasureColor, tmpuc_TreeMapParameters.OdcColor);
+                TreeMapMeasureDragableControlAdd(ReportPage.TreeMapSettings.TreeMapMeasureSize, tmpuc_TreeMapParameters.OdcSize);
                 foreach (string lName in ReportPage.TreeMapSettings.TreeMapTextMeasures)
                 {
-                    TreeMapMeasureDragableControlAdd(lName, ezd.OdcText);
+                    TreeMapMeasureDragableControlAdd(lName, tmpuc_TreeMapParameters.OdcText);
                 }
-                ezd.Gradient = ReportPage.TreeMapSettings.TreeMapGradient;
+                tmpuc_TreeMapParameters.Gradient = ReportPage.TreeMapSettings.TreeMapGradient;
                 
                 // The same rules object is handed to both views.
-                ezd.FormatRules = eyv.MeasuresFormatRules = ReportPage.TreeMapSettings.TreeMapMeasuresFormatRules;
-                ezd.StateUpdate();
+                tmpuc_TreeMapParameters.FormatRules = olapTreeMap.MeasuresFormatRules = ReportPage.TreeMapSettings.TreeMapMeasuresFormatRules;
+                tmpuc_TreeMapParameters.StateUpdate();
                 // Highlighting is only possible once a colour measure is set.
-                Actions.Enable("Highlight", ezd.OdcColor.ItemControls.Count > 0);
+                Actions.Enable("Highlight", tmpuc_TreeMapParameters.OdcColor.ItemControls.Count > 0);
 
                 // Only when structure changes are denied but advanced navigation is allowed;
                 // otherwise the Items visibility stays as it was.

@@ -108,6 +108,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private static readonly DevExpress.Utils.Images images;
 
 		private static readonly object eventTrialEnd = new object();
+		private static readonly object eventCaptionsRequired = new object();
 		#endregion Private static fields
 		//---------------------------------------------
 		#region Public static methods

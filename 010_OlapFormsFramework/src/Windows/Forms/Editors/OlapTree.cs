@@ -156,12 +156,12 @@ namespace OlapFormsFramework.Windows.Forms.Editors
 
 					if ( this._Actions != null )
 					{
-						this._Actions.Dispose();
+						((IDisposable) this._Actions).Dispose();
 					}
 
 					if ( this._BarManagerHolder != null )
 					{
-						this._BarManagerHolder.Dispose();
+						((IDisposable) this._BarManagerHolder).Dispose();
 					}
 
 					// Unhooks and disposes the find form so its events no longer reference this
@@ -243,7 +243,7 @@ namespace OlapFormsFramework.Windows.Forms.Editors
 
 				if ( this._BarManagerHolder != null )
 				{
-					this._BarManagerHolder.LanguageUpdate();
+					((IMultiLanguage) this._BarManagerHolder).LanguageUpdate();
 				}
 			}
 			finally

@@ -1130,7 +1130,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 					// gets horizontal text. Otherwise the caption width is measured, and the
 					// choice waits until the icon's space is known. lPosForText stays 0 in the
 					// first case.
-					if(lStringPropetries.Orientation == Orientation.oNone)
+					if(lStringPropetries.Orientation == Orientation.oAuto)
 						{
 						if(region.Width >= region.Height)
 							{
@@ -1154,7 +1154,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 							{
 							Int32 iconSize = (int)(13 * aScale);
 							Rectangle expandRegion = new Rectangle(region.Left + 2, region.Top + 2, iconSize, iconSize);
-							if(lStringPropetries.Orientation == Orientation.oNone)
+							if(lStringPropetries.Orientation == Orientation.oAuto)
 								lStringPropetries.Orientation = (Math.Max(region.Width - iconSize - 2, 1) >= lPosForText) ? Orientation.oHorizontal : Orientation.oVertical;
 
 							lTextRegion = (lStringPropetries.Orientation == Orientation.oVertical) ?
@@ -1168,7 +1168,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 							}
 						else
 							{
-							if(lStringPropetries.Orientation == Orientation.oNone)
+							if(lStringPropetries.Orientation == Orientation.oAuto)
 								lStringPropetries.Orientation = (region.Width >= lPosForText) ? Orientation.oHorizontal : Orientation.oVertical;
 
 							lTextRegion = region;
@@ -1176,7 +1176,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 						}
 					else
 						{
-						if(lStringPropetries.Orientation == Orientation.oNone)
+						if(lStringPropetries.Orientation == Orientation.oAuto)
 							lStringPropetries.Orientation = (region.Width >= lPosForText) ? Orientation.oHorizontal : Orientation.oVertical;
 
 						lTextRegion = region;

@@ -138,10 +138,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid
       InitializeComponent();
 
       _scrollHelperLeft = new ScrollBarEditorsAPIHelper();
-      _scrollHelperLeft.Init(_pnlHeaderLeft, this);
+      _scrollHelperLeft.Init(_pnlHeaderLeft, LookAndFeel);
       _scrollHelperLeft.LookAndFeel = LookAndFeel;
       _scrollHelperTop = new ScrollBarEditorsAPIHelper();
-      _scrollHelperTop.Init(_pnlHeaderTop, this);
+      _scrollHelperTop.Init(_pnlHeaderTop, LookAndFeel);
       _scrollHelperTop.LookAndFeel = LookAndFeel;
 
       InitAndAttachPanelLabel(_pnlNortheast, this, "OlapPanel_label_Text");
@@ -440,7 +440,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
         SystemColors.WindowText,  // ForeColor
         true,                     // IsAutoBestColSizeMode
         new Font("Verdana", 8),   // Font
-        Formatting.Orientation.Horizontal,   // Orientation
+        Formatting.Orientation.oHorizontal,   // Orientation
         StringAlignment.Far,      // HorizontalAlignment
         StringAlignment.Center,   // VerticalAlignment
         StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoWrap,                    // StringFormatFlags
@@ -498,7 +498,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
         SystemColors.WindowText,     // ForeColor
         true,                        // IsAutoBestColSizeMode
         new Font("Verdana", 8),      // Font
-        Formatting.Orientation.Horizontal,      // Orientation
+        Formatting.Orientation.oHorizontal,      // Orientation
         StringAlignment.Near,        // HorizontalAlignment
         StringAlignment.Near,        // VerticalAlignment
         StringFormatFlags.LineLimit | StringFormatFlags.MeasureTrailingSpaces,                       // StringFormatFlags
@@ -534,7 +534,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
         SystemColors.WindowText,     // ForeColor
         true,                        // IsAutoBestColSizeMode
         new Font("Verdana", 8),      // Font
-        Formatting.Orientation.Horizontal,      // Orientation
+        Formatting.Orientation.oHorizontal,      // Orientation
         StringAlignment.Near,        // HorizontalAlignment
         StringAlignment.Near,        // VerticalAlignment
         StringFormatFlags.LineLimit | StringFormatFlags.MeasureTrailingSpaces,                       // StringFormatFlags
@@ -591,7 +591,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
       // The panel starts hidden. CalculateLayoutAndPaint shows it when its header or grid is
       // empty.
       aPanel.Anchor = AnchorStyles.None;
-      aPanel.BorderStyle = AdvancedBorderStyle.Outset;
+      aPanel.BorderStyle = AdvancedBorderStyle.Style3D;
       var aLabel = new AdvancedLabel();
       //
       // Label.
@@ -1075,7 +1075,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
         FindFormField.EventFindNext -= OlapPanel_FindFormEventFindNext;
         FindFormField.Dispose();
         FindFormField = null;
-        OlapSearchField.Dispose();
+        ((IDisposable) OlapSearchField).Dispose();
         OlapSearchField = null;
         Redraw(false);
       }
@@ -1776,13 +1776,13 @@ namespace OlapFormsFramework.Windows.Forms.Grid
           {
             switch (aMeasureValueType)
             {
-              case OlapMeasureValueType.Double:
+              case OlapMeasureValueType.mvtNumber:
                 GridEditStyleField = GridEditStyle.geDouble;
                 break;
-              case OlapMeasureValueType.DateTime:
+              case OlapMeasureValueType.mvtDateTime:
                 GridEditStyleField = GridEditStyle.geDateTime;
                 break;
-              case OlapMeasureValueType.String:
+              case OlapMeasureValueType.mvtText:
                 GridEditStyleField = GridEditStyle.geString;
                 break;
               default:

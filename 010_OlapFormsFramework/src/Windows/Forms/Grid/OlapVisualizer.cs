@@ -573,7 +573,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 			// _splitter
 			// 
 			this._splitter.Dock = System.Windows.Forms.DockStyle.Fill;
-			this._splitter.FixedPanel = FormsFramework.FixedPanelSplit.FixedPanel1;
+			this._splitter.FixedPanel = FormsFramework.FixedPanelSplit.Panel1;
 			this._splitter.Horizontal = false;
 			this._splitter.Location = new System.Drawing.Point(0, 0);
 			this._splitter.Name = "_splitter";

@@ -15,7 +15,7 @@ namespace OlapFramework.Olap.Remoting {
     private OlapProcessPool OlapProcessPool_Get() {
       // Without remoting, each call builds a new in-process pool. The OlapProcessPool property
       // calls this only once per client.
-      if (!UseRemoting) return new OlapProcessPool();
+      if (!UseRemoting) return new OlapProcessPool() { UseRemoting = false };
 
       int idprocess = Process.GetCurrentProcess().Id;
       IChannel channel = FrameworkBase.Utils.RemotingUtils.ChannelGet(idprocess, idprocess, "w3wp");

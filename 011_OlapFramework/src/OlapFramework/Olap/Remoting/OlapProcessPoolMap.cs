@@ -30,6 +30,7 @@ namespace OlapFramework.Olap.Remoting {
     /// </summary>
     protected override void PostDeserialize() {
       base.PostDeserialize();
+      if (!AllowPostDeserializeActions) return;
 
       // WebAppBinPath takes priority. Otherwise the entry assembly's directory is used, with a
       // trailing backslash.

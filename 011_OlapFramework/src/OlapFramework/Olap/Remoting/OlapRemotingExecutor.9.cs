@@ -75,8 +75,8 @@ namespace OlapFramework.Olap.Remoting
 		{
 			try
 			{
-				_connectionOleDb.Open();
-				return new Version(_connectionOleDb.ServerVersion).Major <= 8 ? ASServerVersion.as2000 : ASServerVersion.as2005;
+				_connectionAdoMd.Open();
+				return new Version(_connectionAdoMd.ServerVersion).Major <= 8 ? ASServerVersion.as2000 : ASServerVersion.as2005;
 			}
 			catch (Exception exception)
 			{
@@ -85,7 +85,7 @@ namespace OlapFramework.Olap.Remoting
 			}
 			finally
 			{
-				_connectionOleDb.Close();
+				_connectionAdoMd.Close();
 			}
 		}
 

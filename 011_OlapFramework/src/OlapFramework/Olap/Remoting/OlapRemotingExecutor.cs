@@ -249,29 +249,29 @@ namespace OlapFramework.Olap.Remoting
       {
         case ASServerVersion.as2000:
           OleDbProvider.CurrentProviderSet(_SurposedServerVersion = 8);
-          _provider = OleDbProvider.CurrentProvider.Name;
+          _provider = OleDbProvider.CurrentProvider?.Name ?? _provider;
           break;
         case ASServerVersion.as2005:
           OleDbProvider.CurrentProviderSet(_SurposedServerVersion = 10);
-          _provider = OleDbProvider.CurrentProvider.Name;
+          _provider = OleDbProvider.CurrentProvider?.Name ?? _provider;
           break;
         case ASServerVersion.asUnknown:
           if (_provider == "MSOLAP.4")
           {
-            // The OLE DB connection is opened here only to read the server version. The finally
+            // The connection is opened here only to read the server version. The finally
             // block leaves it closed whether or not that succeeds.
             try
             {
-              _connectionOleDb.Open();
-              v = new Version(_connectionOleDb.ServerVersion);
+              _connectionAdoMd.Open();
+              v = new Version(_connectionAdoMd.ServerVersion);
               _SurposedServerVersion = v.Major;
               OleDbProvider.CurrentProviderSet(v);
             }
             finally
             {
-              if (_connectionOleDb != null)
+              if (_connectionAdoMd != null)
               {
-                _connectionOleDb.Close();
+                _connectionAdoMd.Close();
               }
             }
           }
@@ -285,7 +285,7 @@ namespace OlapFramework.Olap.Remoting
           }
           // Both unknown-version branches leave _provider set to the name of the provider that was
           // actually selected.
-          _provider = OleDbProvider.CurrentProvider.Name;
+          _provider = OleDbProvider.CurrentProvider?.Name ?? _provider;
           break;
       }
     }
@@ -350,7 +350,8 @@ namespace OlapFramework.Olap.Remoting
 
       Tracer.Write(TraceLevel.Verbose, "OlapRemotingExecutor.InitializeMD", string.Format("Before creating new OleDb connection. Connection string : {0}", strAS2005ConnectionString));
 
-      _connectionOleDb = new OleDbConnection(strAS2005ConnectionString);
+      // Mono has no OLE DB (the constructor throws); the ADOMD connection then serves alone.
+      try { _connectionOleDb = new OleDbConnection(strAS2005ConnectionString); } catch (NotImplementedException) { }
 
       // Resolve the local cube version first
       if (_connectionType == OlapConnectionType.octLocalCube && version == ASServerVersion.asUnknown)

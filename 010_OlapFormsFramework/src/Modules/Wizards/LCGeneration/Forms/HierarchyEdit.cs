@@ -125,7 +125,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms
 			_apButtons = new ActionPanel();
 
 			// action panel setup
-			((XtraPanel)_apButtons).AutoSizeMode = AutoSizeMode.GrowAndShrink;
+			((PanelControl)_apButtons).AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			_apButtons.Border = new Rectangle(8,0,0,0);
 			_apButtons.ConfigurationFile = "Modules.Wizards.LCGeneration.Config.HierarchyEdit.xml";
 			_apButtons.Dock = DockStyle.Bottom;

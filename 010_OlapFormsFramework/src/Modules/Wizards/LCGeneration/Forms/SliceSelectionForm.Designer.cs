@@ -67,7 +67,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms
       this._tcMain.TabIndex = 0;
       this._tcMain.TabPages.AddRange(new DevExpress.XtraTab.XtraTabPage[] {
             this._tpMembers});
-      this._tcMain.ShowTabHeader = FormsFramework.TabHeaderShow.No;
+      this._tcMain.ShowTabHeader = FormsFramework.TabHeaderShow.False;
       // 
       // _tcMain._tpMembers
       // 
@@ -80,7 +80,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms
       // 
       // _pnlKind
       // 
-      this._pnlKind.BorderStyle = FormsFramework.AdvancedBorderStyle.FixedSingle;
+      this._pnlKind.BorderStyle = FormsFramework.AdvancedBorderStyle.Simple;
       this._pnlKind.Controls.Add(this._rgKind);
       this._pnlKind.Location = new System.Drawing.Point(0, 0);
       this._pnlKind.Name = "_pnlKind";

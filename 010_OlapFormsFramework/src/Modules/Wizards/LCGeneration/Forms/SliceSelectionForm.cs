@@ -117,7 +117,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms
       _treeSlice.DataSource = aHierarchy;
       _treeSlice.DataBind();
 
-      if (aHierarchy.IsDateRange == false)
+      if (((IDateRangeHierarchy)aHierarchy).IsDateRange == false)
       {
         _rgKind.SelectedIndex = 1;
         _pnlKind.Visible = false;

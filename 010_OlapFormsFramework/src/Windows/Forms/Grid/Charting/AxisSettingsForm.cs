@@ -66,7 +66,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             this._pnlButtons.TabIndex = 1;
             this._pnlButtons.EventButtonClick += new global::FormsFramework.EventHandlerCustomButtonClick(delegate(global::FormsFramework.Common.EventArguments.EventArgsCustomButtonClick aE)
             {
-                if (aE.CommandKey.Equals(global::FormsFramework.FixedCommand.cmdSave))
+                if (aE.CommandKey.Equals(global::FormsFramework.FixedCommand.Save))
                 {
                     DialogResult = DialogResult.OK;
                 }

@@ -86,7 +86,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             this._ocYAxisOrientation.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this._ocYAxisOrientation.Location = new System.Drawing.Point(322, 58);
             this._ocYAxisOrientation.Name = @"_ocYAxisOrientation";
-            this._ocYAxisOrientation.OrientationType = global::FormsFramework.Windows.Forms.OrientationControlType.RightLeft;
+            this._ocYAxisOrientation.OrientationType = global::FormsFramework.Windows.Forms.OrientationControlType.octLeft;
             this._ocYAxisOrientation.TabIndex = 5;
             this._ocYAxisOrientation.EventEditValueChanged += new System.EventHandler(this.OnEditValueChanged);
             // 

@@ -62,7 +62,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             if (object.ReferenceEquals(sender, _ceStartFromMinimal))
             {
                 // Checked maps to best fit, unchecked to the standard range.
-                _settings.RangeType = _ceStartFromMinimal.Checked ? OlapChartAxisRangeType.ocartBestFit : OlapChartAxisRangeType.ocartStandart;
+                _settings.RangeType = _ceStartFromMinimal.Checked ? OlapChartAxisRangeType.ocartBestFit : OlapChartAxisRangeType.ocartFull;
             }
             else if (object.ReferenceEquals(sender, _cbYAxisDisplay))
             {
@@ -74,7 +74,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 {
                     // On an unrotated axis the orientation control's direction follows the side
                     // the axis is shown on.
-                    _ocYAxisOrientation.OrientationType = det == OlapChartAxisDisplay.ocadRight ? OrientationControlType.LeftRight : OrientationControlType.RightLeft;
+                    _ocYAxisOrientation.OrientationType = det == OlapChartAxisDisplay.ocadRight ? OrientationControlType.octRight : OrientationControlType.octLeft;
                 }
             }
             else if (object.ReferenceEquals(sender, _ceVisibleGridLines))
@@ -146,7 +146,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             _fucYAxisFont.DataSource = _settings.Font ?? new OlapFormsFramework.Business.FontClass();
             _fucYAxisFont.DataBind();
 
-            _ocYAxisOrientation.OrientationType = IsRotate ? OrientationControlType.Unused : (_settings.Display == OlapChartAxisDisplay.ocadRight ? OrientationControlType.LeftRight : OrientationControlType.RightLeft);
+            _ocYAxisOrientation.OrientationType = IsRotate ? OrientationControlType.octBottom : (_settings.Display == OlapChartAxisDisplay.ocadRight ? OrientationControlType.octRight : OrientationControlType.octLeft);
             // Inverse of the save step in OnEditValueChanged: rotated axes show the stored angle
             // plus 90.
             _ocYAxisOrientation.Degrees = IsRotate ? _settings.Orientation + 90 : _settings.Orientation;

@@ -16,8 +16,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 	using OlapFormsFramework.Business;
 	using OlapFormsFramework.Common;
 	using OlapFormsFramework.Common.EventArguments;
-	using OlapFramework.A2007;
-	using OlapFormsFramework.Windows.Forms.Grid.Settings;
+	using OlapFormsFramework.Windows.Forms.Grid.Charting.Settings;
 
 	public partial class OlapChart : ChartControl, IActionListener, FormsFramework.Common.IMultiLanguage {
 		private void DataSettingsInit() {

@@ -29,7 +29,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		/// The bar manager holder is relabelled first, then the bar items and chart texts, so
 		/// everything shown picks up the current language.
 		/// </summary>
-		protected virtual void LanguageUpdate()
+		public virtual void LanguageUpdate()
 		{
 			if (fBarManagerHolder != null)
 				((IMultiLanguage)fBarManagerHolder).LanguageUpdate();
@@ -287,7 +287,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
 				fSeriesPopupMenu = GetPopUpMenuTreeList();
 
-				fHideSeriesCellsLink.Caption = ResourceUtils.StringGet(showSeries ? "OlapChart_PopUpMenu_ShowSeries" : "OlapChart_PopUpMenu_HideSeries", ResourceAssembly);
+				fHideSeriesCellsLink.Item.Caption = ResourceUtils.StringGet(showSeries ? "OlapChart_PopUpMenu_ShowSeries" : "OlapChart_PopUpMenu_HideSeries", ResourceAssembly);
 				GetPopUpMenuTreeList().ShowPopup(BarManager, PointToScreen(new Point(aEventArgs.X, aEventArgs.Y)));
             }
             else
@@ -346,7 +346,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             
 				fChartPopupMenu = GetPopUpMenuChart();
 				
-				fHideSeriesLink.Caption = ResourceUtils.StringGet(showSeries ? "OlapChart_PopUpMenu_ShowSeries" : "OlapChart_PopUpMenu_HideSeries", ResourceAssembly);
+				fHideSeriesLink.Item.Caption = ResourceUtils.StringGet(showSeries ? "OlapChart_PopUpMenu_ShowSeries" : "OlapChart_PopUpMenu_HideSeries", ResourceAssembly);
 				GetPopUpMenuChart().ShowPopup(BarManager, PointToScreen(new Point(aEventArgs.X, aEventArgs.Y)));
             }
         }
@@ -566,7 +566,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			}
 		}
 
-		protected Assembly ResourceAssembly
+		public Assembly ResourceAssembly
 		{
 			get { return fResourceAssembly; }
 		}

@@ -635,6 +635,18 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			remove { Events.RemoveHandler(EventKey7, value); }
 		}
 
+		public event EventHandlerHierarchySelectionNotify EventHierarchySelectionNotify
+		{
+			add { Events.AddHandler(EventKey9, value); }
+			remove { Events.RemoveHandler(EventKey9, value); }
+		}
+
+		public event EventHandlerMeasuresListRequired EventMeasuresListRequired
+		{
+			add { Events.AddHandler(EventKey8, value); }
+			remove { Events.RemoveHandler(EventKey8, value); }
+		}
+
 		#endregion
 	}
 

@@ -17,9 +17,7 @@ using DevExpress.Utils;
 
 using FormsFramework.Common;
 using FormsFramework.Common.Actions;
-using FormsFramework.Common.Actions.EventArgs;
 using FormsFramework.Windows.Forms;
-using FormsFramework.Windows.Forms.Special;
 using FormsFramework.Utils;
 
 using OlapFramework.Common;
@@ -29,7 +27,6 @@ using OlapFramework.Olap.Metadata;
 using OlapFormsFramework.Windows.Forms.Grid.Printing;
 using OlapFormsFramework.Business;
 using OlapFormsFramework.Common;
-using OlapFormsFramework.Common.DataGridConfig;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 
 using FrameworkBase.Exceptions;
@@ -1115,6 +1112,198 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 return true;
             }
             return false;
+        }
+        /// <summary>
+        /// Rebuilds the series from the data array: one series per row (columns argument) or per column,
+        /// with one point per member of the other axis, in the order DataSettingsInit reads them.
+        /// </summary>
+        private void ResetSeries()
+        {
+            if (fDataArray == null || fChartRowHierchies == null || fChartColumnHierchies == null)
+                return;
+            bool isColumns = Argument == OlapChartArgument.ocaColumns;
+            string[] seriesTitles = isColumns ? fChartRowHierchies : fChartColumnHierchies;
+            string[] pointTitles = isColumns ? fChartColumnHierchies : fChartRowHierchies;
+            int seriesCount = isColumns ? fDataArray.RowsCount : fDataArray.ColumnsCount;
+            int pointsCount = isColumns ? fDataArray.ColumnsCount : fDataArray.RowsCount;
+            bool measureSettings = Settings.MeasureSettingsAllowed;
+            // Measure, chart type and pane of every series with data; series without data stay null.
+            string[] measureIDs = new string[seriesCount];
+            OlapChartType[] types = new OlapChartType[seriesCount];
+            List<int> panes = new List<int>();
+            for (int i = 0; i < seriesCount; i++)
+            {
+                if (String.IsNullOrEmpty(seriesTitles[i])) continue;
+                for (int j = 0; j < pointsCount; j++)
+                {
+                    OlapDataItem item = isColumns ? fDataArray[i, j] : fDataArray[j, i];
+                    if (!String.IsNullOrEmpty(pointTitles[j]) && item != null && item.State == OlapDataItemState.odisNumber)
+                        measureIDs[i] = item.MeasureID;
+                }
+                if (measureIDs[i] == null) continue;
+                types[i] = measureSettings && Settings.MeasureChartTypeGet(measureIDs[i]) != OlapChartType.octNone ? Settings.MeasureChartTypeGet(measureIDs[i]) : Type;
+                int pane = (int)Settings.MeasureChartPaneGet(measureIDs[i]);
+                if (!panes.Contains(pane)) panes.Add(pane);
+            }
+            panes.Remove((int)OlapChartPane.ocpNotShow);
+            panes.Sort();
+
+            BeginInit();
+            Series.Clear();
+            int colorIndex = 0;
+            for (int order = 0; order < 5; order++)
+            {
+                for (int i = 0; i < seriesCount; i++)
+                {
+                    if (measureIDs[i] == null || SeriesOrderGet(types[i]) != order) continue;
+                    if (measureSettings && Settings.MeasureChartPaneGet(measureIDs[i]) == OlapChartPane.ocpNotShow) continue;
+                    Series series = new Series(seriesTitles[i], (ViewType)types[i]);
+                    Color color = OlapFormsFramework.Utils.GradientUtils.DifferentColorGet(colorIndex++);
+                    series.Tag = new SeriesTag(i, types[i], color);
+                    series.View.Color = color;
+                    for (int j = 0; j < pointsCount; j++)
+                    {
+                        if (String.IsNullOrEmpty(pointTitles[j])) continue;
+                        int row = isColumns ? i : j, column = isColumns ? j : i;
+                        OlapDataItem item = fDataArray[row, column];
+                        SeriesPoint point;
+                        string caption = null;
+                        string toolTip = (fRowTitles != null && row < fRowTitles.Length ? fRowTitles[row] : null) + (fColumnTitles != null && column < fColumnTitles.Length ? fColumnTitles[column] : null);
+                        if (item != null && item.State == OlapDataItemState.odisNumber)
+                        {
+                            double value = Decimal.ToDouble((decimal)item.Value);
+                            point = new SeriesPoint(pointTitles[j], value);
+                            caption = afs(value, item.MeasureID, item.Text);
+                            toolTip += item.MeasureCaption + ": " + caption;
+                        }
+                        else
+                            point = new SeriesPoint(pointTitles[j]);
+                        point.Tag = new SeriesPointTag(row, column, OlapFormsFramework.Utils.GradientUtils.DifferentColorGet(j), caption, toolTip);
+                        series.Points.Add(point);
+                    }
+                    Series.Add(series);
+                    XYDiagram diagram = Diagram as XYDiagram;
+                    if (diagram == null) continue;
+                    if (Series.Count == 1)
+                    {
+                        diagram.Panes.Clear();
+                        diagram.SecondaryAxesY.Clear();
+                        diagram.Rotated = Rotate;
+                    }
+                    XYDiagramSeriesViewBase view = series.View as XYDiagramSeriesViewBase;
+                    if (view == null) continue;
+                    // Pane k of the used panes is the default pane for k = 0 and diagram.Panes[k - 1] after it.
+                    int paneIndex = measureSettings ? Math.Max(0, panes.IndexOf((int)Settings.MeasureChartPaneGet(measureIDs[i]))) : 0;
+                    while (diagram.Panes.Count < paneIndex)
+                        diagram.Panes.Add(new XYDiagramPane());
+                    view.Pane = paneIndex == 0 ? (XYDiagramPaneBase)diagram.DefaultPane : diagram.Panes[paneIndex - 1];
+                    if (fMeasureAxesMapping != null)
+                        foreach (KeyValuePair<List<string>, AxisYBase> p in fMeasureAxesMapping)
+                            if (p.Key.Contains(measureIDs[i]))
+                            {
+                                SecondaryAxisY axis = (SecondaryAxisY)p.Value;
+                                if (!diagram.SecondaryAxesY.Contains(axis))
+                                    diagram.SecondaryAxesY.Add(axis);
+                                view.AxisY = axis;
+                                break;
+                            }
+                }
+            }
+            Legend.Visible = ShowLegend;
+            SyncTitle();
+            SyncBackColor();
+            afq();
+            afp();
+            EndInit();
+            DataSettingsInit();
+            age();
+        }
+
+        /// <summary>
+        /// Returns the drawing order of a chart type: areas first, then bars, lines, points and the other types.
+        /// </summary>
+        private static int SeriesOrderGet(OlapChartType aChartType)
+        {
+            if (ChartTypeIsAreaType(aChartType))
+                return 0;
+            if (aChartType == OlapChartType.octPoint)
+                return 3;
+            if (ChartTypeIsLineType(aChartType))
+                return 2;
+            if (aChartType == OlapChartType.octBar || aChartType == OlapChartType.octStackedBar || aChartType == OlapChartType.octFullStackedBar)
+                return 1;
+            return 4;
+        }
+
+        /// <summary>
+        /// Returns the hierarchies of a header tree, from the root down its first children.
+        /// </summary>
+        private static string[] GetMeasureDimensionTree(OlapDataTree aTree)
+        {
+            List<string> hierarchies = new List<string>();
+            for (OlapDataTree node = aTree; node.ChildrenCount > 0; )
+            {
+                node = node.Children[0];
+                if (!hierarchies.Contains(node.NameHierchy))
+                    hierarchies.Add(node.NameHierchy);
+            }
+            return hierarchies.ToArray();
+        }
+        #endregion
+
+        #region IActionListener
+
+        /// <summary>
+        /// Performs a menu action: series hiding and PNG export here, member actions through EventGridTreeAction,
+        /// cell actions through EventGridAction and the others through EventAction.
+        /// </summary>
+        object IActionListener.ActionPerform(object aKey, object aState)
+        {
+            if (!Actions.IsAllowed(aKey))
+                return null;
+            switch (aKey as string)
+            {
+                case ACTION_HIDE_SHOW_SERIES:
+                    Series series = fSelectedSeriesBase as Series;
+                    SeriesTag tag = series != null ? series.Tag as SeriesTag : null;
+                    if (tag != null)
+                    {
+                        tag.VisibleSet(!tag.VisibleGet());
+                        series.Visible = tag.VisibleGet();
+                        fHiddenSeriesCount += tag.VisibleGet() ? -1 : 1;
+                    }
+                    break;
+                case ACTION_EXPORT_PNG:
+                    using (SaveFileDialog dialog = new SaveFileDialog())
+                    {
+                        dialog.Filter = "PNG (*.png)|*.png";
+                        if (dialog.ShowDialog(this) == DialogResult.OK)
+                            ExportToImage(dialog.FileName, ImageFormat.Png);
+                    }
+                    break;
+                case ACTION_EXPAND:
+                case ACTION_COLLAPSE:
+                case ACTION_DRILL_UP:
+                case ACTION_DRILL_DOWN:
+                case ACTION_HIDE_ITEM:
+                case ACTION_HIDE_SIBLINGS:
+                case ACTION_SHOW_ALL_CHILDREN:
+                    EventGridTreeActionRaise(fActionMember, aKey, aState);
+                    break;
+                case ACTION_DRILLTHROUGH:
+                    EventGridActionRaise(fToolTipItem, aKey, aState);
+                    break;
+                default:
+                    if (Events[EventKey1] != null)
+                        ((EventHandlerOlapChartAction)Events[EventKey1])(aKey, aState);
+                    break;
+            }
+            return null;
+        }
+
+        bool IActionListener.ReadOnly
+        {
+            get { return !Enabled; }
         }
         #endregion
     }

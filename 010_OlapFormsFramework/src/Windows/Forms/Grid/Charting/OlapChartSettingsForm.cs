@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
@@ -518,7 +519,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       _fucXAxisFont.DataBind();
 
       // orientation control
-      _ocXAxisOrientation.OrientationType = settings.ChartRotate ? OrientationControlType.ocvhHorizontal : OrientationControlType.ocvhVertical;
+      _ocXAxisOrientation.OrientationType = settings.ChartRotate ? OrientationControlType.octLeft : OrientationControlType.octBottom;
       // Rotated charts show the stored orientation minus 90, so a stored 90 appears as 0. The
       // EditValueChanged handler adds the 90 back.
       _ocXAxisOrientation.Degrees = settings.ChartRotate ? lXAxis.Orientation - 90 : lXAxis.Orientation;
@@ -1053,7 +1054,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       _ocXAxisOrientation.EventEditValueChanged -= new EventHandler(onAdvancedChartSettingsUC_EditValueChanged);
       // The handler is detached around these assignments. Otherwise loading the converted
       // orientation into the control would write it back and emit a change.
-      _ocXAxisOrientation.OrientationType = settings.ChartRotate ? OrientationControlType.ocvhHorizontal : OrientationControlType.ocvhVertical;
+      _ocXAxisOrientation.OrientationType = settings.ChartRotate ? OrientationControlType.octLeft : OrientationControlType.octBottom;
       _ocXAxisOrientation.Degrees = settings.ChartRotate ? settings.XAxis.Orientation - 90 : settings.XAxis.Orientation;
       _ocXAxisOrientation.EventEditValueChanged += new EventHandler(onAdvancedChartSettingsUC_EditValueChanged);
     }
@@ -1162,10 +1163,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       this._ceShowLegend = new FormsFramework.Windows.Forms.Editors.AdvancedCheckEdit();
       this._lblLegendPosition = new FormsFramework.Windows.Forms.AdvancedLabel();
       this._cbLegendPosition = new FormsFramework.Windows.Forms.Editors.AdvancedComboBox();
-      this._fucLegendFont = new OlapFormsFramework.Windows.Forms.Grid.Charting.FontUC(OlapFormsFramework.Business.FontMode.fmFull);
+      this._fucLegendFont = new OlapFormsFramework.Windows.Forms.FontUC(OlapFormsFramework.Business.FontMode.fmFull);
       this._tpLabels = new FormsFramework.Windows.Forms.AdvancedTabPage();
       this._ceShowLabels = new FormsFramework.Windows.Forms.Editors.AdvancedCheckEdit();
-      this._fucLabelsFont = new OlapFormsFramework.Windows.Forms.Grid.Charting.FontUC(OlapFormsFramework.Business.FontMode.fmFont);
+      this._fucLabelsFont = new OlapFormsFramework.Windows.Forms.FontUC(OlapFormsFramework.Business.FontMode.fmFont);
       this._lblLabelCaption = new FormsFramework.Windows.Forms.AdvancedLabel();
       this._rgLabelCaption = new DevExpress.XtraEditors.RadioGroup();
       this._tpXAxis = new FormsFramework.Windows.Forms.AdvancedTabPage();
@@ -1176,7 +1177,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       this._lblXAxisMaximumSizePrefix = new FormsFramework.Windows.Forms.AdvancedLabel();
       this._seXAxisMaximumSize = new DevExpress.XtraEditors.SpinEdit();
       this._lblXAxisMaximumSizeSufix = new FormsFramework.Windows.Forms.AdvancedLabel();
-      this._fucXAxisFont = new OlapFormsFramework.Windows.Forms.Grid.Charting.FontUC(OlapFormsFramework.Business.FontMode.fmFontTextColor);
+      this._fucXAxisFont = new OlapFormsFramework.Windows.Forms.FontUC(OlapFormsFramework.Business.FontMode.fmFontTextColor);
       this._ocXAxisOrientation = new FormsFramework.Windows.Forms.OrientationControl();
       this._tpMeasures = new FormsFramework.Windows.Forms.AdvancedTabPage();
       this._lblSelectMeasure = new FormsFramework.Windows.Forms.AdvancedLabel();
@@ -1187,7 +1188,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       this._lblMeasureOverrideType = new FormsFramework.Windows.Forms.AdvancedLabel();
       this._ceMeasureOverrideType = new FormsFramework.Windows.Forms.Editors.AdvancedCheckEdit();
       this._ddbMeasureType = new DevExpress.XtraEditors.DropDownButton();
-      this._agcMeasureType = new OlapFormsFramework.Windows.Forms.Grid.Charting.AdvancedGalleryControl();
+      this._agcMeasureType = new OlapFormsFramework.Windows.Forms.AdvancedGalleryControl();
       this._lblMeasureShowLabels = new FormsFramework.Windows.Forms.AdvancedLabel();
       this._rgMeasureShowLabels = new DevExpress.XtraEditors.RadioGroup();
       this._lblMeasureYAxis = new FormsFramework.Windows.Forms.AdvancedLabel();
@@ -1257,7 +1258,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       this._tcMain.Location = new System.Drawing.Point(0, 0);
       this._tcMain.Name = "_tcMain";
       this._tcMain.SelectedTabPage = this._tpGeneral;
-      this._tcMain.ShowTabHeader = FormsFramework.TabHeaderShow.tcdthsNever;
+      this._tcMain.ShowTabHeader = FormsFramework.TabHeaderShow.False;
       this._tcMain.Size = new System.Drawing.Size(493, 348);
       this._tcMain.TabIndex = 1;
       this._tcMain.TabPages.AddRange(new DevExpress.XtraTab.XtraTabPage[] {
@@ -1554,7 +1555,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       this._ocXAxisOrientation.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
       this._ocXAxisOrientation.Location = new System.Drawing.Point(324, 115);
       this._ocXAxisOrientation.Name = "_ocXAxisOrientation";
-      this._ocXAxisOrientation.OrientationType = FormsFramework.Windows.Forms.OrientationControlType.ocvhVertical;
+      this._ocXAxisOrientation.OrientationType = FormsFramework.Windows.Forms.OrientationControlType.octBottom;
       this._ocXAxisOrientation.TabIndex = 8;
       this._ocXAxisOrientation.EventEditValueChanged += new System.EventHandler(onAdvancedChartSettingsUC_EditValueChanged);
       // 
@@ -1823,6 +1824,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       ocspXAxis = 0x10,
       ocspMeasures = 0x20,
       ocspYAxes = 0x40,
+      ocspAll = 0x7F,
     };
   }
 }

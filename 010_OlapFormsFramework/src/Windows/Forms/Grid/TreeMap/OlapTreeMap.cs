@@ -410,7 +410,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 		    string tvar;
 			switch (otmTree.MeasuresFlags[j])
 			{
-				case MeasureValueType.vtGIVEN:
+				case MeasureValueType.mvtNumber:
 					FormatRuleClass foundRule = null;
 					FormatRuleClass zeroAllRule = null;
 					// An exact ItemID match wins. Otherwise the last rule with an empty ItemID
@@ -426,11 +426,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 					FormatSettings frs = foundRule.Format;
 					// Number category keeps the server's formatted string. Other categories
 					// reformat the raw value, whose cast to decimal throws for NaN or infinity.
-					tvar = (frs == null || frs.NumberCategory == FormatNumberCategory.fncNumber)
+					tvar = (frs == null || frs.NumberCategory == FormatNumberCategory.fcNumber)
 					       	? otmTree.FormattedMeasures[j]
 					       	: frs.Format((decimal) otmTree.Measures[j]);
 					break;
-				case MeasureValueType.vtNULL:
+				case MeasureValueType.mvtNull:
 					tvar = ResourceUtils.StringGet("OlapTreeMap_MeasureNullString", ResourceAssembly);
 					break;
 				default:
@@ -476,15 +476,15 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 			if (node != null)
 				switch (node.MeasuresFlags[measureNumber])
 				{
-					case MeasureValueType.vtGIVEN:
-						result = formatSettings == null || formatSettings.NumberCategory == FormatNumberCategory.fncNumber
+					case MeasureValueType.mvtNumber:
+						result = formatSettings == null || formatSettings.NumberCategory == FormatNumberCategory.fcNumber
 						         	? node.FormattedMeasures[measureNumber]
 						         	: formatSettings.Format((decimal) node.Measures[measureNumber]);
 						break;
-					case MeasureValueType.vtERROR:
+					case MeasureValueType.mvtError:
 						result = "#ERR";
 						break;
-					case MeasureValueType.vtNULL:
+					case MeasureValueType.mvtNull:
 						result = ResourceUtils.StringGet("OlapTreeMap_MeasureNullString", ResourceAssembly);
 						break;
 					default:
@@ -579,7 +579,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 
 		private void drag(object x, DragEventArgs y)
 		{
-			onDragAction(LabelAction.laDrag, y);
+			onDragAction(LabelAction.laOver, y);
 		} // drag
 
         /// <summary>
@@ -1115,7 +1115,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 						                                          heightLessWidth
 						                                          	? new RectangleF((float) left, (float) top, (float) thickness, (float) height)
 						                                          	: new RectangleF((float) left, (float) top, (float) width, (float) thickness),
-						                                          heightLessWidth ? OTMToolTipItemType.itColumn : OTMToolTipItemType.itRow);
+						                                          heightLessWidth ? OTMToolTipItemType.itLineVertical : OTMToolTipItemType.itLineHorizontal);
 						parent.Add(strip);
 
 						for (int l = numberOfRect; l < i; l++)
@@ -1256,8 +1256,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 				// A gradient colour is used only when the colour measure has a value and a
 				// gradient is set. Otherwise the plain hot colour is used, or a hatch when the
 				// size measure is flagged incomplete.
-				if ((otmTree.MeasuresFlags[OlapTreeMapTree.M_COLOR_ID] == MeasureValueType.vtGIVEN ||
-				     otmTree.MeasuresFlags[OlapTreeMapTree.M_COLOR_ID] == MeasureValueType.vtCALCULATED)
+				if ((otmTree.MeasuresFlags[OlapTreeMapTree.M_COLOR_ID] == MeasureValueType.mvtNumber ||
+				     otmTree.MeasuresFlags[OlapTreeMapTree.M_COLOR_ID] == MeasureValueType.mvtDateTime)
 				    && _gradient != null)
 				{
 					Color color = OlapFormsFramework.Utils.GradientUtils.GradientColorGet(_gradient,
@@ -1266,7 +1266,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 					                                                                      (decimal) _maximumMeasuresValue, false);
 					fill = new SolidBrush(color);
 				} // if
-				else if ((otmTree.MeasuresFlags[OlapTreeMapTree.M_SIZE_ID] & MeasureValueType.vtINCOMPLETE) != MeasureValueType.vtINCOMPLETE
+				else if ((otmTree.MeasuresFlags[OlapTreeMapTree.M_SIZE_ID] & MeasureValueType.mvtNegative) != MeasureValueType.mvtNegative
 				         || _gradient == null)
 				{
 					fill = new SolidBrush(_groupFormatLineHotColor);
@@ -1374,7 +1374,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 			lock (this)
 			{
 				if (_tree.Measures[OlapTreeMapTree.M_SIZE_ID] != 0 &&
-				    ((_tree.MeasuresFlags[OlapTreeMapTree.M_SIZE_ID] & MeasureValueType.vtGIVEN) != 0 ||
+				    ((_tree.MeasuresFlags[OlapTreeMapTree.M_SIZE_ID] & MeasureValueType.mvtNumber) != 0 ||
 				     _measuresCaptions[OlapTreeMapTree.M_SIZE_ID] == null))
 				{
 					// The root item is 1 px smaller than the area, so its right and bottom borders
@@ -1395,7 +1395,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 
 				string text;
 				MeasureValueType flags = _tree.MeasuresFlags[OlapTreeMapTree.M_SIZE_ID];
-				if (flags == MeasureValueType.vtEMPTY)
+				if (flags == MeasureValueType.mvtNotSet)
 				{
 					text = ResourceUtils.StringGet("OlapTreeMap_EmptyXMLAResult", ResourceAssembly);
 				}
@@ -1404,37 +1404,37 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 					StringBuilder sb = new StringBuilder(string.Format(
 						ResourceUtils.StringGet("OlapTreeMap_label_BadResultContains", ResourceAssembly),
 						_measuresCaptions[OlapTreeMapTree.M_SIZE_ID]));
-					if ((flags & MeasureValueType.vtGIVEN) == MeasureValueType.vtGIVEN)
+					if ((flags & MeasureValueType.mvtNumber) == MeasureValueType.mvtNumber)
 					{
 						sb.Append(ResourceUtils.StringGet("OlapTreeMap_label_0", ResourceAssembly));
 						sb.Append(", ");
 					}
-					if ((flags & MeasureValueType.vtNULL) == MeasureValueType.vtNULL)
+					if ((flags & MeasureValueType.mvtNull) == MeasureValueType.mvtNull)
 					{
 						sb.Append(ResourceUtils.StringGet("OlapTreeMap_label_Null", ResourceAssembly));
 						sb.Append(", ");
 					}
-					if ((flags & MeasureValueType.vtERROR) == MeasureValueType.vtERROR)
+					if ((flags & MeasureValueType.mvtError) == MeasureValueType.mvtError)
 					{
 						sb.Append("#ERR");
 						sb.Append(", ");
 					}
-					if ((flags & MeasureValueType.vtNEGATIVE_INFINITY) == MeasureValueType.vtNEGATIVE_INFINITY)
+					if ((flags & MeasureValueType.mvtNegativeInfinity) == MeasureValueType.mvtNegativeInfinity)
 					{
 						sb.Append("-1.#INF");
 						sb.Append(", ");
 					}
-					if ((flags & MeasureValueType.vtPOSITIVE_INFINITY) == MeasureValueType.vtPOSITIVE_INFINITY)
+					if ((flags & MeasureValueType.mvtPositiveInfinity) == MeasureValueType.mvtPositiveInfinity)
 					{
 						sb.Append("1.#INF");
 						sb.Append(", ");
 					}
-					if ((flags & MeasureValueType.vtNOT_SUPPORTED) == MeasureValueType.vtNOT_SUPPORTED)
+					if ((flags & MeasureValueType.mvtNotSupported) == MeasureValueType.mvtNotSupported)
 					{
 						sb.Append(ResourceUtils.StringGet("OlapTreeMap_label_NotSupported", ResourceAssembly));
 						sb.Append(", ");
 					}
-					if ((flags & MeasureValueType.vtINDETERMINATE) == MeasureValueType.vtINDETERMINATE)
+					if ((flags & MeasureValueType.mvtNaN) == MeasureValueType.mvtNaN)
 					{
 						sb.Append("-1.#IND");
 						sb.Append(", ");

@@ -9,5 +9,13 @@ namespace OlapFramework.Olap.MDX.Configuration
 		krkDaysPeriod,
 		krkWeeksAgo,
 		krkQuartersAgo,
+		/// <summary>
+		/// Date level codes of the range editor (low word); they index its per-unit resource lists.
+		/// </summary>
+		Day = 0,
+		Month = 1,
+		Year = 2,
+		Week = 3,
+		Quarter = 4,
 	}
 }

@@ -79,7 +79,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.SliceTree
     {
       // Ticking a node proves at least one member is ticked, so no scan is needed. Unticking has
       // to rescan, because another node may still be ticked.
-      if (e.Checked)
+      if (e.Checked != CheckState.Unchecked)
       {
         EventNodeCheckedRaise(true);
       }
@@ -97,7 +97,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.SliceTree
     {
       foreach (TreeNodeAdv node in nodes)
       {
-        if (((SliceTreeNode) node.Tag).Checked)
+        if (((SliceTreeNode) node.Tag).Checked != CheckState.Unchecked)
         {
           return true;
         }
@@ -187,7 +187,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.SliceTree
       {
         // A ticked node settles the answer. Otherwise only the top-level nodes are scanned, as
         // with a null node.
-        if (((SliceTreeNode)aNode.Tag).Checked)
+        if (((SliceTreeNode)aNode.Tag).Checked != CheckState.Unchecked)
         {
           return true;
         }

@@ -136,6 +136,11 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
         #region Implementation of IMeasureObject
 
+    	string IMeasureObject.Group { get { return (((IMeasureObject) this).DisplayFolders != null && ((IMeasureObject) this).DisplayFolders.Count > 0 ? ((IMeasureObject) this).DisplayFolders[0] : null); } }
+    	string IMeasureObject.SubGroup { get { return (((IMeasureObject) this).DisplayFolders != null && ((IMeasureObject) this).DisplayFolders.Count > 1 ? ((IMeasureObject) this).DisplayFolders[1] : null); } }
+    	List<IMeasureObject> IMeasureObject.Childs { get { return new List<IMeasureObject>(0); } }
+    	string IMeasureObject.DataType { get { return Type.ToString(); } }
+
     	List<string> IMeasureObject.DisplayFolders
     	{
     		get { return this.SourceKpi != null ? this.SourceKpi.DisplayFolders : null; }

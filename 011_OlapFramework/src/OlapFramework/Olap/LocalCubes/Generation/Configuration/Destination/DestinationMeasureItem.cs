@@ -327,6 +327,11 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
     #region IMeasureObject Members
 
+    string IMeasureObject.Group { get { return DestinationMeasureGroup.Caption; } }
+    string IMeasureObject.SubGroup { get { return (((IMeasureObject) this).DisplayFolders != null && ((IMeasureObject) this).DisplayFolders.Count > 0 ? ((IMeasureObject) this).DisplayFolders[0] : null); } }
+    List<IMeasureObject> IMeasureObject.Childs { get { return new List<IMeasureObject>(0); } }
+    string IMeasureObject.DataType { get { return SourceMeasure != null ? SourceMeasure.Measure.DataType.ToString() : string.Empty; } }
+
     List<string> IMeasureObject.DisplayFolders
     {
       get

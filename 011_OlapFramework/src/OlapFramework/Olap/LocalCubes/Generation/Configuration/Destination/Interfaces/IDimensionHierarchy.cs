@@ -9,5 +9,8 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Int
         string Name { get; }
         DestinationDimensionItem ParentDimension { get; }
         DateRangeSliceConfiguration SliceConfig { get; set; }
+        string Caption { get; }
+        bool HasSliceDefined { get; set; }
+        void MembersFetch();
     }
 }
