@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Runs parts of the product on this machine: ./start.sh <what>  (one function per case below)
 #   services  the desktop web service site (008), the licence service stand-in and an SMTP receiver, until Ctrl-C
+#   install   the installer wizard (002) under Mono, inside Xvfb when there is no display
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -36,7 +37,15 @@ TXT
   wait
 }
 
+install() {
+  build 002_BATDesktopInstall/BATDesktopInstall.csproj
+  local exe=002_BATDesktopInstall/bin/Debug/net48/BATDesktopInstall.exe
+  if [ -n "${DISPLAY:-}" ]; then exec mono "$exe" "$@"; fi
+  exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$exe" "$@"
+}
+
 case "${1:-}" in
   services) services ;;
-  *) echo "usage: ./start.sh services" >&2; exit 2 ;;
+  install) shift; install "$@" ;;
+  *) echo "usage: ./start.sh services|install" >&2; exit 2 ;;
 esac

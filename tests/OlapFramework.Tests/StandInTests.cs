@@ -21,7 +21,8 @@ namespace OlapFramework.Tests
     public static OlapConnectionInfo Connection { get { return new OlapConnectionInfo(Server); } }
     /// <summary>The test domain has no entry assembly to find OlapExecutor.exe beside; the pool runs in process anyway.</summary>
     static StandInTests() { FrameworkBase.Config.ConfigMapBase.AllowPostDeserializeActions = false; }
-    static XElement CubeXml { get { return XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(MDXExecuter).Assembly.Location), "Data/localhost.xml")).Descendants("Cube").First(); } }
+    static string DataFile { get { return Path.Combine(Path.GetDirectoryName(typeof(MDXExecuter).Assembly.Location), "Data/localhost.xml"); } }
+    static XElement CubeXml { get { return XDocument.Load(DataFile).Descendants("Cube").First(); } }
 
     [Fact]
     public void TestPassesForTheSampleServerAndFailsForAnUnknownOne()
@@ -31,7 +32,102 @@ namespace OlapFramework.Tests
       Assert.True(MDXExecuter.Instance.Test(Connection, Database, Cube, out lProperties, out lError), "" + lError);
       Assert.Equal(ServerPropertiesValidationResult.spvrSuccess, lProperties.ServerVersionValidate());
       Assert.False(MDXExecuter.Instance.Test(new OlapConnectionInfo(new ASServerInfo("nosuchserver", ASServerVersion.as2005)), Database, Cube, out lProperties, out lError));
-      Assert.Contains("nosuchserver", lError.Message);
+      Assert.IsType<OlapFramework.AdomdClient.AdomdConnectionException>(lError);
     }
+
+    [Fact]
+    public void CollectionsFetchWhatTheDataFileHolds()
+    {
+      XElement lCube = CubeXml;
+      Assert.Equal(new[] { Database }, Fetched(new Dbs(Connection)));
+      Assert.Equal(new[] { Cube }, Fetched(new Cubes(Connection, Database)));
+      Assert.Equal(lCube.Elements("Dimension").Select(d => "[" + d.Attribute("Name").Value + "]").Concat(new[] { "[Measures]" }).OrderBy(n => n), Fetched(new Dims(Connection, Database, Cube)).OrderBy(n => n));
+      Assert.Equal(new[] { "[Time].[Calendar]" }, Fetched(new Hiers(Connection, Database, Cube, "[Time]")));
+      Assert.Equal(new[] { "(All)" }.Concat(lCube.Element("Dimension").Elements("Level").Select(l => l.Attribute("Name").Value)).Select(n => "[Time].[Calendar].[" + n + "]"), Fetched(new Levels(Connection, Database, Cube, "[Time]", "[Time].[Calendar]")));
+      Assert.Equal(lCube.Descendants("Measure").Select(m => "[Measures].[" + m.Attribute("Name").Value + "]").OrderBy(n => n), Fetched(new Measures(Connection, Database, Cube)).OrderBy(n => n));
+      Members lCities = new Members(Connection, "[Geography].[Locations]", "[Geography].[Locations].[City]", null);
+      Assert.Equal(lCube.Elements("Dimension").Single(d => d.Attribute("Name").Value == "Geography").Descendants("Member").Where(m => !m.HasElements).Select(m => m.Attribute("Name").Value), Fetched(lCities).Select(id => lCities[id].Caption));
+    }
+
+    [Fact]
+    public void DrillDownReturnsTheChildrenOfTheMember()
+    {
+      Members lYears = new Members(Connection, "[Time].[Calendar]", "[Time].[Calendar].[Year]", null);
+      string l2023 = Fetched(lYears).Single(id => lYears[id].Caption == "2023");
+      Members lQuarters = new Members(Connection, "[Time].[Calendar]", null, l2023);
+      Assert.Equal(new[] { "Q1 2023", "Q2 2023", "Q3 2023", "Q4 2023" }, Fetched(lQuarters).Select(id => lQuarters[id].Caption));
+    }
+
+    [Fact]
+    public void SecurityManagerReadsTheSampleRole()
+    {
+      RoleInfo lRole = SecurityManager.Instance.RoleInfoGet(Server, Database, Cube, "Sales Readers");
+      Assert.Equal("Sales Readers", lRole.Name);
+      Assert.True(lRole.DrillthroughEnabled);
+      Assert.False(lRole.WriteBackEnabled);
+      XElement lPermission = XDocument.Load(DataFile).Descendants("DimensionPermission").Single();
+      Assert.Equal(lPermission.Attribute("AllowedSet").Value.Trim('{', '}').Split(',').Select(m => m.Trim()), (string[])lRole.Restrictions["[Geography].[City]"]);
+    }
+
+    [Fact]
+    public void PageQueryReturnsTheSumsOfTheFactRows()
+    {
+      OlapRequestInfo lRequest = new OlapRequestInfo(RequestKind.rkComplex);
+      string lFile = Path.GetTempFileName();
+      string lID = MDXExecuter.Instance.Queue(Connection, Database, Cube, OfflineTests.PageXml("", "[Measures].[Sales Amount]"), null, false, false, lFile, 0, ref lRequest);
+      MDXExecuter.Instance.ResultGet(lID, null, new MemoryStream(), null);
+      XNamespace lMd = "urn:schemas-microsoft-com:xml-analysis:mddataset";
+      XDocument lResult = XDocument.Load(lFile);
+      List<List<string>> lAxes = lResult.Descendants(lMd + "Axis").Where(a => (string)a.Attribute("name") != "SlicerAxis").Select(a => a.Descendants(lMd + "Caption").Select(c => c.Value).ToList()).ToList();
+      Dictionary<int, double> lCells = lResult.Descendants(lMd + "Cell").ToDictionary(c => (int)c.Attribute("CellOrdinal"), c => double.Parse(c.Element(lMd + "Value").Value, CultureInfo.InvariantCulture));
+
+      Dictionary<string, string> lYears = TopMembers(CubeXml, "Time"), lCategories = TopMembers(CubeXml, "Product");
+      Dictionary<string, double> lSums = new Dictionary<string, double>();
+      foreach (XElement lFact in CubeXml.Descendants("F"))
+      {
+        string[] lKeys = lFact.Attribute("k").Value.Split(' ');
+        string lCell = lYears[lKeys[0]] + "|" + lCategories[lKeys[1]];
+        lSums[lCell] = (lSums.ContainsKey(lCell) ? lSums[lCell] : 0) + double.Parse(lFact.Attribute("m").Value.Split(' ')[0], CultureInfo.InvariantCulture);
+      }
+      Assert.Equal(lYears.Values.Distinct(), lAxes[0]);
+      Assert.Equal(lCategories.Values.Distinct(), lAxes[1]);
+      for (int lRow = 0; lRow < lAxes[1].Count; lRow++)
+        for (int lColumn = 0; lColumn < lAxes[0].Count; lColumn++)
+          Assert.Equal(lSums[lAxes[0][lColumn] + "|" + lAxes[1][lRow]], lCells[lRow * lAxes[0].Count + lColumn], 6);
+    }
+
+    /// <summary>The caption of the top level member above each leaf key of a dimension of the data file.</summary>
+    static Dictionary<string, string> TopMembers(XElement aCube, string aDimension)
+    {
+      return aCube.Elements("Dimension").Single(d => d.Attribute("Name").Value == aDimension).Descendants("Member").Where(m => !m.HasElements)
+        .ToDictionary(m => m.Attribute("Key").Value, m => m.Ancestors("Member").Last().Attribute("Name").Value);
+    }
+
+    static List<string> Fetched(OlapMetadataCollectionBase aCollection)
+    {
+      aCollection.Fetch();
+      return aCollection.Keys.Cast<string>().ToList();
+    }
+
+    #region The metadata classes a program derives from 011's bases
+    class Db : OlapDatabaseObjectBase { public Db(string aID, string aCaption) : base(aID, aCaption) { } protected override OlapMetadataCollectionBase ChildCollectionCreate() { return null; } }
+    class CubeObject : OlapCubeObjectBase { public CubeObject(string aID, string aCaption) : base(aID, aCaption) { } protected override OlapMetadataCollectionBase ChildCollectionCreate() { return null; } }
+    class Dim : OlapDimensionObjectBase { public Dim(string aID, string aCaption) : base(aID, aCaption) { } protected override OlapMetadataCollectionBase ChildCollectionCreate() { return null; } }
+    class Hier : OlapHierarchyObjectBase { public Hier(string aID, string aCaption) : base(aID, aCaption) { } protected override OlapMetadataCollectionBase ChildCollectionCreate() { return null; } }
+    class Measure : OlapMeasureObjectBase { public Measure(string aID, string aCaption) : base(aID, aCaption) { } protected override OlapMetadataCollectionBase ChildCollectionCreate() { return null; } }
+    class Member : OlapMemberObjectBase { public Member(string aID, string aCaption) : base(aID, aCaption) { } protected override OlapMetadataCollectionBase ChildCollectionCreate() { return null; } }
+    class Dbs : OlapDatabaseCollectionBase { public Dbs(OlapConnectionInfo aConnection) : base(aConnection, typeof(Db)) { } }
+    class Cubes : OlapCubeCollectionBase { public Cubes(OlapConnectionInfo aConnection, string aDatabase) : base(aConnection, typeof(CubeObject), aDatabase) { } }
+    class Dims : OlapDimensionCollectionBase { public Dims(OlapConnectionInfo aConnection, string aDatabase, string aCube) : base(aConnection, typeof(Dim), aDatabase, aCube) { } }
+    class Hiers : OlapHierarchyCollectionBase { public Hiers(OlapConnectionInfo aConnection, string aDatabase, string aCube, string aDimension) : base(aConnection, typeof(Hier), aDatabase, aCube, aDimension) { } }
+    class Levels : OlapLevelCollectionBase { public Levels(OlapConnectionInfo aConnection, string aDatabase, string aCube, string aDimension, string aHierarchy) : base(aConnection, typeof(OlapLevelObjectBase), aDatabase, aCube, aDimension, aHierarchy) { } }
+    class Measures : OlapMeasureCollectionBase { public Measures(OlapConnectionInfo aConnection, string aDatabase, string aCube) : base(aConnection, typeof(Measure), aDatabase, aCube) { } }
+    class Members : OlapMemberCollectionBase
+    {
+      public Members(OlapConnectionInfo aConnection, string aHierarchy, string aLevel, string aParentMember)
+        : base(aConnection, typeof(Member), StandInTests.Database, StandInTests.Cube, aHierarchy.Substring(0, aHierarchy.IndexOf(']') + 1), aHierarchy, aLevel, aParentMember) { }
+      protected override OlapMemberObjectBase MemberGet(string aID, string aCaption) { return new Member(aID, aCaption); }
+    }
+    #endregion
   }
 }

@@ -14,10 +14,7 @@ using FrameworkBase;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Business.Interface;
 using FrameworkBase.Collections;
-using FrameworkBase.Helpers;
-using FrameworkBase.Types;
 
 namespace LorsaZo.Business{
 [global::System.Serializable()]

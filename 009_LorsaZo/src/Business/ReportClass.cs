@@ -8,8 +8,6 @@ using FrameworkBase;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Xml.XPath;
-using FrameworkBase.Xml.XPath.Filters;
 
 using LorsaZo.Business.Interface;
 using LorsaZo.Windows.Forms;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Business.ValidationRules;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
 

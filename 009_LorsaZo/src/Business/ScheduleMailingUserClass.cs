@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 using FrameworkBase.Business.Attributes;
 using FrameworkBase.Collections;
@@ -34,25 +35,25 @@ namespace LorsaZo.Business {
       set { _Email = value; }
     }
 
-    [DBField("usrIsBindedToWindowsAccount"), AllowNull(false), DefaultValue(false), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("usrIsBindedToWindowsAccount"), AllowNull(false), DefaultValue(false), Updatable(UpdateType.None)]
     public bool IsBindedToWindowsAccount {
       get { return _IsBindedToWindowsAccount; }
       set { _IsBindedToWindowsAccount = value; }
     }
 
-    [AllowNull(false), DBField("rverID"), Updatable(Business.Attributes.UpdateType.None)]
+    [AllowNull(false), DBField("rverID"), Updatable(UpdateType.None)]
     public int ScheduleReportVersionID {
       get { return _ScheduleReportVersionID; }
       set { _ScheduleReportVersionID = value; }
     }
 
-    [DBField("usrWindowsLogin"), MaxLength(50), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("usrWindowsLogin"), MaxLength(50), Updatable(UpdateType.None)]
     public string WindowsLogin {
       get { return _WindowsLogin; }
       set { _WindowsLogin = value; }
     }
 
-    [DBField("usrWindowsDomain"), MaxLength(50), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("usrWindowsDomain"), MaxLength(50), Updatable(UpdateType.None)]
     public string WindowsDomain {
       get { return _WindowsDomain; }
       set { _WindowsDomain = value; }

@@ -43,7 +43,7 @@ namespace LorsaZo.Business {
     /// <summary>
     /// Indicates if the schedule role is bound to a Windows group
     /// </summary>
-    [DBField("roleIsBindedToWindowsGroup"), AllowNull(false), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("roleIsBindedToWindowsGroup"), AllowNull(false), Updatable(UpdateType.None)]
     public bool IsBindedToWindowsGroup {
       get { return _IsBindedToWindowsGroup; }
       set { _IsBindedToWindowsGroup = value; }
@@ -52,7 +52,7 @@ namespace LorsaZo.Business {
     /// <summary>
     /// Schedule role's name
     /// </summary>
-    [DBField("schr_roleName"), MaxLength(128), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("schr_roleName"), MaxLength(128), Updatable(UpdateType.None)]
     public string RoleName {
       get { return _RoleName; }
       set { _RoleName = value; }
@@ -70,7 +70,7 @@ namespace LorsaZo.Business {
     /// <summary>
     /// Windows domain name
     /// </summary>
-    [AllowNull(false), DBField("roleWindowsDomain"), CaptionResourceID("RoleClass_WindowsDomain"), MaxLength(50), Updatable(Business.Attributes.UpdateType.None)]
+    [AllowNull(false), DBField("roleWindowsDomain"), CaptionResourceID("RoleClass_WindowsDomain"), MaxLength(50), Updatable(UpdateType.None)]
     public string WindowsDomain {
       get { return _WindowsDomain; }
       set { _WindowsDomain = value; }
@@ -79,7 +79,7 @@ namespace LorsaZo.Business {
     /// <summary>
     /// Windows group name
     /// </summary>
-    [AllowNull(false), DBField("roleWindowsGroupName"), MaxLength(50), CaptionResourceID("RoleClass_WindowsGroupName"), Updatable(Business.Attributes.UpdateType.None)]
+    [AllowNull(false), DBField("roleWindowsGroupName"), MaxLength(50), CaptionResourceID("RoleClass_WindowsGroupName"), Updatable(UpdateType.None)]
     public string WindowsGroupName {
       get { return _WindowsGroupName; }
       set { _WindowsGroupName = value; }

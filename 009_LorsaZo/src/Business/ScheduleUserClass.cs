@@ -47,7 +47,7 @@ namespace LorsaZo.Business {
     /// <summary>
     /// Is the user bound to a windows account
     /// </summary>
-    [DBField("usrIsBindedToWindowsAccount"), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("usrIsBindedToWindowsAccount"), Updatable(UpdateType.None)]
     public bool IsBound {
       get { return _IsBound; }
       set { _IsBound = value; }
@@ -65,7 +65,7 @@ namespace LorsaZo.Business {
     /// <summary>
     /// User's full name
     /// </summary>
-    [DBField("schu_rusrFullName"), MaxLength(160), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("schu_rusrFullName"), MaxLength(160), Updatable(UpdateType.None)]
     public string UserFullName {
       get { return _UserFullName; }
       set { _UserFullName = value; }
@@ -74,7 +74,7 @@ namespace LorsaZo.Business {
     /// <summary>
     /// Windows domain name <seealso cref="tblUsers.usrWindowsDomain"/>
     /// </summary>
-    [DBField("usrWindowsDomain"), MaxLength(50), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("usrWindowsDomain"), MaxLength(50), Updatable(UpdateType.None)]
     public string WindowsDomain {
       get { return _WindowsDomain; }
       set { _WindowsDomain = value; }
@@ -83,7 +83,7 @@ namespace LorsaZo.Business {
     /// <summary>
     /// Windows login name <seealso cref="tblUsers.usrWindowsLogin"/>
     /// </summary>
-    [DBField("usrWindowsLogin"), MaxLength(50), Updatable(Business.Attributes.UpdateType.None)]
+    [DBField("usrWindowsLogin"), MaxLength(50), Updatable(UpdateType.None)]
     public string WindowsLogin {
       get { return _WindowsLogin; }
       set { _WindowsLogin = value; }

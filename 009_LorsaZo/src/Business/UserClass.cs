@@ -11,15 +11,12 @@ using FrameworkBase;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 using FrameworkBase.Business.DataPortal;
-using FrameworkBase.Business.UserInterface;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
 
-using FormsFramework.UserInterface;
 
 using LorsaZo.Log;
-using LorsaZo.Properties;
 using LorsaZo.Utils;
 
 namespace LorsaZo.Business

@@ -9,12 +9,10 @@ using LorsaZo.Windows.Forms;
 
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
-using FrameworkBase.Business.Exceptions;
 using FrameworkBase.Utils;
 using FrameworkBase.Collections;
 
 using OlapFramework.Common;
-using OlapFramework.Olap.Exceptions;
 
 namespace LorsaZo.Business
 {

@@ -1,5 +1,4 @@
 using System;
-using LorsaZo.Css;
 using LorsaZo.Business.Settings;
 using LorsaZo.Olap.Designer;
 using LorsaZo.Res;
@@ -7,7 +6,6 @@ using LorsaZo.Windows.Forms.Validation;
 using FrameworkBase.Utils;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using OlapFramework.Data;
-using OlapFramework.Query;
 using FrameworkBase.Collections;
 using System.Collections.Generic;
 using LorsaZo.Olap.Selector;

@@ -33,7 +33,6 @@ using FormsFramework.Utils;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FormsFramework;
-using FormsFramework.Common.ActionSubs;
 using OlapFramework;
 using OlapFramework.Olap.DataPortal;
 using OlapFramework.Utils.Download;
@@ -288,14 +287,14 @@ namespace LorsaZo.Modules
             #region Buttons
 
             DMCLogin.DataBind();
-            DMCLogin.Actions.Enable(FixedCommand.SendToLogin);
-            DMCLogin.Actions.Enable(FixedCommand.UnRegisterAsUser);
+            DMCLogin.Actions.Enable(FixedCommand.Save);
+            DMCLogin.Actions.Enable(FixedCommand.Cancel);
 
             #endregion Buttons
 
             IsRunAsUser = true;
             DMCLogin.EditorGet("Password").Enabled = false;
-            ((IActionListener)DMCLogin).ActionPerform(FixedCommand.SendToLogin, null);
+            ((IActionListener)DMCLogin).ActionPerform(FixedCommand.Save, null);
             DMCLogin.EditorGet("Password").Enabled = true;
 
             return;
@@ -311,13 +310,13 @@ namespace LorsaZo.Modules
             #region Buttons
 
             DMCLogin.DataBind();
-            DMCLogin.Actions.Enable(FixedCommand.SendToLogin);
-            DMCLogin.Actions.Enable(FixedCommand.UnRegisterAsUser);
+            DMCLogin.Actions.Enable(FixedCommand.Save);
+            DMCLogin.Actions.Enable(FixedCommand.Cancel);
 
             #endregion Buttons
 
             IsRunAsUser = true;
-            ((IActionListener)DMCLogin).ActionPerform(FixedCommand.SendToLogin, null);
+            ((IActionListener)DMCLogin).ActionPerform(FixedCommand.Save, null);
 
             return;
           }
@@ -530,7 +529,7 @@ namespace LorsaZo.Modules
       _dmcLogin.Location = new Point(0, 67);
       _dmcLogin.Name = "_dmcLogin";
       _dmcLogin.Size = new Size(359, 140);
-      _dmcLogin.SizeMode = FormsFramework.SizeMode.Large;
+      _dmcLogin.SizeMode = FormsFramework.SizeMode.Strech;
       _dmcLogin.TabIndex = 7;
       _dmcLogin.RaiseValueChangedOnDataBind = true;
       _dmcLogin.EventValueChanged += new EventHandlerEditFormBOValueChanged(DmcLogin_EventValueChanged);

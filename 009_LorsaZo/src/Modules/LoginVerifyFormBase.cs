@@ -40,7 +40,7 @@ namespace LorsaZo.Modules
 			dmcLoginVerify.Location = new Point(0, 0);
 			dmcLoginVerify.Name = "_dmcLoginVerify";
 			dmcLoginVerify.Size = new Size(320, 94);
-			dmcLoginVerify.SizeMode = FormsFramework.SizeMode.PopupForm;
+			dmcLoginVerify.SizeMode = FormsFramework.SizeMode.Auto;
 			dmcLoginVerify.TabIndex = 0;
 
 			dmcLoginVerify.EventAfterSave += new FormsFramework.EventHandlerBOAfter(DmcLoginVerify_AfterSave);

@@ -546,7 +546,7 @@ namespace LorsaZo.Modules
 			this._tcMain.HeaderOrientation = DevExpress.XtraTab.TabOrientation.Horizontal;
 			this._tcMain.Location = new System.Drawing.Point(0, 48);
 			this._tcMain.Name = "_tcMain";
-			this._tcMain.ShowTabHeader = TabHeaderShow.DependsOnChildrenCount;
+			this._tcMain.ShowTabHeader = TabHeaderShow.Default;
 			this._tcMain.Size = new System.Drawing.Size(980, 677);
 			this._tcMain.TabIndex = 8;
 			this._tcMain.Tag = "";
@@ -797,7 +797,7 @@ namespace LorsaZo.Modules
 
 		private void PrivateWindowActivated(WindowHookAction aAction)
 		{
-			if (aAction == WindowHookAction.Load && this.BarManager != null)
+			if (aAction == WindowHookAction.whaActivated && this.BarManager != null)
 				this.BarManager.Activate();
 		}
 
@@ -861,7 +861,7 @@ namespace LorsaZo.Modules
 			// the NT platform.
 			foreach (SkinStyle skinStyle in Enum.GetValues(typeof(SkinStyle)))
 			{
-				if (isLonghornSupported || skinStyle != SkinStyle.Longhorn)
+				if (isLonghornSupported || skinStyle != SkinStyle.WindowsXP)
 					_riStyle.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ResourceUtils.StringGet(skinStyle), skinStyle));
 			}
 			_riStyle.EndInit();

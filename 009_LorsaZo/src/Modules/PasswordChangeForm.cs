@@ -30,7 +30,7 @@ namespace LorsaZo.Modules
 			this._dmcPasswordChange.DataSource = _passwordChange;
 			this._dmcPasswordChange.DataBind();
 			// Only the No command is enabled on the bound control before the dialog opens.
-			this._dmcPasswordChange.Actions.Enable(FixedCommand.No);
+			this._dmcPasswordChange.Actions.Enable(FixedCommand.Cancel);
 			
 			this.SuspendLayout();
 			try
@@ -85,7 +85,7 @@ namespace LorsaZo.Modules
 			this._dmcPasswordChange.Location = new System.Drawing.Point(0, 0);
 			this._dmcPasswordChange.Name = "_dmcPasswordChange";
 			this._dmcPasswordChange.Size = new System.Drawing.Size(280, 182);
-			this._dmcPasswordChange.SizeMode = SizeMode.Adapt;
+			this._dmcPasswordChange.SizeMode = SizeMode.Auto;
 			this._dmcPasswordChange.TabIndex = 9;
 			this._dmcPasswordChange.EventAfterSave += new EventHandlerBOAfter(this.befEventAfterSave);
 			this._dmcPasswordChange.EventClose += new EventHandlerBOAfter(this.befEventClose);

@@ -166,7 +166,7 @@ namespace LorsaZo.Modules
 			this._dmcProxy.Location = new Point(0, 0);
 			this._dmcProxy.Name = "_dmcProxy";
 			this._dmcProxy.Size = new Size(370, 342);
-			this._dmcProxy.SizeMode = SizeMode.Fill;
+			this._dmcProxy.SizeMode = SizeMode.Strech;
 			this._dmcProxy.TabIndex = 0;
 			this._dmcProxy.EventAfterSave += new EventHandlerBOAfter(this.befEventAfterSave);
 			this._dmcProxy.EventValueChanged += new EventHandlerEditFormBOValueChanged(this.befEventValueChanged);

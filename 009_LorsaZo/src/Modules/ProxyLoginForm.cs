@@ -58,7 +58,7 @@ namespace LorsaZo.Modules
 
 				switch (command)
 				{
-					case FixedCommand.Control:
+					case FixedCommand.OK:
 						// Earlier error marks are cleared before the mandatory fields are checked
 						// again.
 						this.ErrorsHide();
@@ -73,7 +73,7 @@ namespace LorsaZo.Modules
 						}
 						break;
 
-					case FixedCommand.No:
+					case FixedCommand.Cancel:
 						this.DialogResult = DialogResult.Cancel;
 						this.Close();
 						break;

@@ -11,9 +11,7 @@ using System.Threading;
 using System.Xml;
 using System.Xml.Xsl;
 using LorsaZo.Business;
-using LorsaZo.Business.CustomReportVersionProperties;
 using LorsaZo.Business.Interface;
-using LorsaZo.Business.ReportPageDataProcessing;
 using LorsaZo.Business.Settings;
 using LorsaZo.Olap.Designer;
 using LorsaZo.Olap.Selector;
@@ -26,17 +24,14 @@ using FrameworkBase.Collections;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
-using OlapFormsFramework.Data.Providers;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFramework;
 using OlapFramework.Common.AbortableThreadPools;
 using OlapFramework.Data;
-using OlapFramework.Events;
 using OlapFramework.Exceptions;
 using OlapFramework.Olap;
 using OlapFramework.Olap.MDX;
-using OlapFramework.Olap.MDX.Filters;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Utils.Download;
 using ICSharpCode.SharpZipLib.Zip;
@@ -763,7 +758,7 @@ namespace LorsaZo.Utils
 			aXmlWriter.WriteAttributeString("CellWidth", OlapFormsFramework.Utils.ListUtils.ListToString(aReportPage.Settings.CellWidth, true));
 			// Chart mode, layout and panel size are written only for non-pivot modes, and only
 			// while CustomSettings.ChartingTrialPeriodEnd has not passed.
-			if (aReportPage.Settings.Mode != OlapVisualizationMode.vmPivotTable && CustomSettings.ChartingTrialPeriodEnd >= DateTime.Now)
+			if (aReportPage.Settings.Mode != OlapVisualizationMode.ovmPanel && CustomSettings.ChartingTrialPeriodEnd >= DateTime.Now)
 			{
 				aXmlWriter.WriteAttributeString("Mode", aReportPage.Settings.Mode.ToString());
 				aXmlWriter.WriteAttributeString("Layout", aReportPage.Settings.Layout.ToString());
@@ -1457,7 +1452,7 @@ namespace LorsaZo.Utils
 				this.Clear();
 				Tracer.Write(System.Diagnostics.TraceLevel.Info, "NrpGenerator.Execute.AfterClear", "TmpFileName should be null");
 				aExecuteException = null;
-				OlapRequestInfo olapRequestInfo = new OlapRequestInfo(RequestKind.Report);
+				OlapRequestInfo olapRequestInfo = new OlapRequestInfo(RequestKind.rkComplex);
 				string requestID;
 				bool result;
 				try

@@ -21,8 +21,6 @@ using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 
 using OlapFormsFramework.Utils;
-using OlapFormsFramework.Settings;
-using OlapFormsFramework.DataSource;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
@@ -31,7 +29,6 @@ using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using OlapFormsFramework.Windows.Forms.Grid.Scatter;
 
 using LorsaZo.Olap.Designer;
-using LorsaZo.Olap.Designer.Interfaces;
 
 using LorsaZo.Business.Settings;
 
@@ -126,7 +123,7 @@ namespace LorsaZo.Viewer
                             string lDisplayFolder = XmlUtils.AttributeStringGet( lNode, @"DisplayFolder", null );
                             OlapMeasureType lType = ( OlapMeasureType ) XmlUtils.AttributeEnumGet( lNode, @"MeasureType", typeof( OlapMeasureType ), OlapMeasureType.mtSum );
 
-                            OlapMeasureValueType lValueType = ( OlapMeasureValueType ) XmlUtils.AttributeEnumGet( lNode, @"MeasureValueType", typeof( OlapMeasureValueType ), OlapMeasureValueType.ValueNone );
+                            OlapMeasureValueType lValueType = ( OlapMeasureValueType ) XmlUtils.AttributeEnumGet( lNode, @"MeasureValueType", typeof( OlapMeasureValueType ), OlapMeasureValueType.mvtUnknown );
 
                             string lFormat = XmlUtils.AttributeStringGet( lNode, @"MeasureFormat", null );
 
@@ -599,8 +596,8 @@ namespace LorsaZo.Viewer
                     // come from the measure, not from the TreeMap element.
                     lMeasuresIDs.Add( lID == null ? null : lMeasures[ lID ].ID );
                     lMeasureCaptions.Add( lID == null ? null : lMeasures[ lID ].Caption );
-                    lFormats.Add( lID == null ? OlapMeasureFormat.mfNone : ((DesignerMeasureObject) lMeasures[ lID ]).MeasureFormat );
-                    lValueTypes.Add( lID == null ? OlapMeasureValueType.ValueNone : ((DesignerMeasureObject) lMeasures[ lID ]).MeasureValueType );
+                    lFormats.Add( lID == null ? OlapMeasureFormat.mfUnknown : ((DesignerMeasureObject) lMeasures[ lID ]).MeasureFormat );
+                    lValueTypes.Add( lID == null ? OlapMeasureValueType.mvtUnknown : ((DesignerMeasureObject) lMeasures[ lID ]).MeasureValueType );
                 }
                 foreach ( string lID in lTextMeasureIDs )
                 {
@@ -707,7 +704,7 @@ namespace LorsaZo.Viewer
                         throw new ExceptionNrpReader( ExceptionNrpReaderType.enrtWrongSignature );
 
                     // Files up to the supported version are read; only a newer version is refused.
-                    if ( lVersion > ( byte ) LorsaZoDefs.NRP_VERSION.Tack )
+                    if ( lVersion > ( byte ) LorsaZoDefs.NRP_VERSION )
                         throw new ExceptionNrpReader( ExceptionNrpReaderType.enrtWrongVersion );
 
                     bool lHeaderWorm = true;

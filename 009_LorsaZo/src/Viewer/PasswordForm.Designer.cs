@@ -27,7 +27,7 @@ namespace LorsaZo.Viewer
 			this._dmcPassword.Location = new System.Drawing.Point(0, 0);
 			this._dmcPassword.Name = "_dmcPassword";
 			this._dmcPassword.Size = new System.Drawing.Size(292, 150);
-			this._dmcPassword.SizeMode = FormsFramework.SizeMode.AutoSize;
+			this._dmcPassword.SizeMode = FormsFramework.SizeMode.Auto;
 			this._dmcPassword.TabIndex = 0;
 			this._dmcPassword.EventAfterSave += new FormsFramework.EventHandlerBOAfter(this._dmcPassword_EventAfterSave);
 			this._dmcPassword.EventClose += new FormsFramework.EventHandlerBOAfter(this._dmcPassword_EventClose);

@@ -32,7 +32,7 @@ namespace LorsaZo.Viewer
 			// after binding.
 			this.ClientSize = this._dmcPassword.Size;
 
-			this._dmcPassword.Actions.Enable(FormsFramework.FixedCommand.ResetControl);
+			this._dmcPassword.Actions.Enable(FormsFramework.FixedCommand.Save);
 		}
 
 		//нажатие кнопки "ОК"

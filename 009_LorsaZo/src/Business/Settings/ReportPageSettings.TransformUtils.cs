@@ -53,8 +53,8 @@ namespace LorsaZo.Business.Settings
 		{
 			var tHierarchyConfig = XmlRoot.ChildNodeCreate("Hierarchy");
 			tHierarchyConfig.AttributeValueSet("ID", aHierarchyID);
-			tHierarchyConfig.AttributeValueSet("Kind", HierarchyKindEnum.Normal);
-			tHierarchyConfig.AttributeValueSet("SelectionKind", HierarchySelectionKindEnum.All);
+			tHierarchyConfig.AttributeValueSet("Kind", HierarchyKindEnum.hkRegular);
+			tHierarchyConfig.AttributeValueSet("SelectionKind", HierarchySelectionKindEnum.skTree);
 			if (getHierarchyIsParentChild(aHierarchyID))
 				tHierarchyConfig.AttributeValueSet("IsParentChild", true);
 			var tDimensionSelection = tHierarchyConfig.ChildNodeAdd("Selection");
@@ -76,10 +76,10 @@ namespace LorsaZo.Business.Settings
 						tSelection = tSelection.Clone();
 						var tDim1Kind = (HierarchySelectionKindEnum)tParameter.XmlConfiguration.
 							AttributeEnumGet("SelectionKind", typeof(HierarchySelectionKindEnum),
-								HierarchySelectionKindEnum.All);
+								HierarchySelectionKindEnum.skTree);
 						// A Members selection is replaced by a whole-level set down to the
 						// selection's level.
-						if (tDim1Kind == HierarchySelectionKindEnum.Members)
+						if (tDim1Kind == HierarchySelectionKindEnum.skKeyRange)
 						{
 							var tLevelID = tSelection.AttributeStringGet("LevelID");
 							tSelection = createXmlSet(aHierarchyID, tLevelID);

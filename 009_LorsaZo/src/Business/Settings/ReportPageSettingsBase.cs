@@ -291,7 +291,7 @@ namespace LorsaZo.Business.Settings
 					// Conditions sit two levels under Filter. Only those whose ConditionType is
 					// Condition, or which have no ConditionType, register a measure and recurse.
 					foreach (XmlNode litNode in node.ChildNodes)
-						if ((FilterConditionType)XmlUtils.AttributeEnumGet(litNode, "ConditionType", typeof(FilterConditionType), FilterConditionType.Condition) == FilterConditionType.Condition)
+						if ((FilterConditionType)XmlUtils.AttributeEnumGet(litNode, "ConditionType", typeof(FilterConditionType), FilterConditionType.fctMeasureValue) == FilterConditionType.fctMeasureValue)
 						{
 							string measure = XmlUtils.AttributeStringGet(litNode, "Measure", string.Empty);
 							aCubeStructure.MeasureAdd(measure);
@@ -323,7 +323,7 @@ namespace LorsaZo.Business.Settings
 				{
 					// Only a MeasureDesc sort needs a measure. Other sort types register just the
 					// owner's hierarchy.
-					if ((SortOrderType)XmlUtils.AttributeEnumGet(node, "Type", typeof(SortOrderType), SortOrderType.Nothing) == SortOrderType.MeasureDesc)
+					if ((SortOrderType)XmlUtils.AttributeEnumGet(node, "Type", typeof(SortOrderType), SortOrderType.sotProperty) == SortOrderType.sotMeasure)
 					{
 						string measure = XmlUtils.AttributeStringGet(node, "Measure", string.Empty);
 						aCubeStructure.MeasureAdd(measure);

@@ -8,13 +8,11 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 
-using FrameworkBase.Interface;
 using FrameworkBase.Collections;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 using FrameworkBase.Business.EventArgs;
 using FrameworkBase.Utils;
-using FrameworkBase.Executor;
 using FrameworkBase.Exceptions;
 
 using OlapFramework.Exceptions;
@@ -383,7 +381,7 @@ namespace LorsaZo.Business.XML
 					(
 					this.ServerInfoGet(),
 					aAccessInfo,
-					OlapConnectionMode.ocmPooled,
+					OlapConnectionMode.ocmSpecified,
 					_MDXUniqueNameStyle
 					);
 			//

@@ -5,15 +5,10 @@ using System.Web.UI.WebControls;
 using System.Xml.Serialization;
 
 using FrameworkBase;
-using FrameworkBase.Executor;
-using FrameworkBase.Interface;
 using FrameworkBase.Utils;
-using FrameworkBase.Utils.Serialization;
-using FrameworkBase.IO;
 using FrameworkBase.Business;
 using FrameworkBase.Business.Attributes;
 using FrameworkBase.Business.EventArgs;
-using FrameworkBase.Business.Validation;
 using FrameworkBase.Exceptions;
 
 namespace LorsaZo.Business.XML

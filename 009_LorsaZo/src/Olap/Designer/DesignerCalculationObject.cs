@@ -206,8 +206,8 @@ namespace LorsaZo.Olap.Designer
 		{
 			get
 			{
-				if (this.wizardState != null && this.wizardState.WizardType == CalculatedMemberWizard.ParallelPeriod)
-					return ((RelationshipType)this.wizardState.RelationshipType == RelationshipType.Dynamic);
+				if (this.wizardState != null && this.wizardState.WizardType == CalculatedMemberWizard.cmwParallelPeriod)
+					return ((RelationshipType)this.wizardState.RelationshipType == RelationshipType.rtRatioOfSumOver);
 				else
 					return false;
 			}

@@ -25,8 +25,8 @@ namespace LorsaZo.Olap.Designer {
                 levels = (levels == string.Empty) ? level : (levels + '\u0002' + level);
             }
             propertyObject.Level = levels;
-            propertyObject.PropertyType = OlapFramework.Olap.Metadata.OlapPropertyType.CAPTION;
-            propertyObject.PropertyValueType = OlapFramework.Olap.Metadata.OlapPropertyValueType.STRING;
+            propertyObject.PropertyType = OlapFramework.Olap.Metadata.OlapPropertyType.ptNone;
+            propertyObject.PropertyValueType = OlapFramework.Olap.Metadata.OlapPropertyValueType.pvtText;
             // Inserted at position 0 so the member caption always comes first.
             base.Insert(0, "CAPTION", propertyObject);
         }
@@ -106,7 +106,7 @@ namespace LorsaZo.Olap.Designer {
                 if (toReturn.Find(id, out existingPropertyAsObject)) {
                     DesignerPropertyObject existingProperty = ((DesignerPropertyObject)(existingPropertyAsObject));
                     if ((((DesignerPropertyObject)(item.Value)).PropertyValueType != existingProperty.PropertyValueType)) {
-                        existingProperty.PropertyValueType = OlapFramework.Olap.Metadata.OlapPropertyValueType.STRING;
+                        existingProperty.PropertyValueType = OlapFramework.Olap.Metadata.OlapPropertyValueType.pvtText;
                     }
                     existingProperty.Level = (existingProperty.Level + ('\u0002' + ((DesignerPropertyObject)(item.Value)).Level));
                     continue;
@@ -320,7 +320,7 @@ namespace LorsaZo.Olap.Formatting {
         public const string MEASURES_ID = "[Measures]";
         
         public FormattingMeasuresLevelObject(string aCaption) : 
-                base("[Measures]", aCaption, OlapMemberType.MEMBER_MEASURE) {
+                base("[Measures]", aCaption, (int)OlapFramework.Olap.Metadata.OlapMemberTypeEnum.Measure) {
         }
         
         /// <summary>
@@ -488,7 +488,7 @@ namespace LorsaZo.Olap.MemberEdit {
                 // With aIsDate false every dimension is copied. With true, only dimensions of type
                 // DATE are copied.
                 if ((!(aIsDate) 
-                            || (tempDimension.DimensionType == OlapDimensionTypeEnum.DATE))) {
+                            || (tempDimension.DimensionType == OlapDimensionTypeEnum.Time))) {
                     this.CopyDimension(tempDimension);
                 }
             }
@@ -517,7 +517,7 @@ namespace LorsaZo.Olap.MemberEdit {
         /// </summary>
         public OlapHierarchyObjectBase FirstTimeHierarchyGet() {
             foreach (OlapDimensionObjectBase tempDimension in this.Values) {
-                if ((tempDimension.DimensionType == OlapDimensionTypeEnum.DATE)) {
+                if ((tempDimension.DimensionType == OlapDimensionTypeEnum.Time)) {
                     foreach (OlapHierarchyObjectBase tempHierarchy in tempDimension.Children.Values) {
                         return tempHierarchy;
                     }
@@ -604,7 +604,7 @@ namespace LorsaZo.Olap.MemberEdit {
             }
         }
         
-        [MetadataObjectProperty(InitSource.Copy, "MaxLevelNumber")]
+        [MetadataObjectProperty(InitSource.srcOwnerCollection, "MaxLevelNumber")]
         public int MaxLevelNumber {
             get {
                 return this.m_MaxLevelNumber;

@@ -249,7 +249,7 @@ namespace LorsaZo.Olap.Selector {
 				// The cache stores only whether children exist, so the estimate becomes 1 or 0
 				// rather than a real count.
 				element.EstimatedChildrenCount = XmlUtils.AttributeBoolGet(xmlNode, "HasChildNodes", false) ? 1 : 0;
-				element.MemberType = (OlapMemberTypeEnum)XmlUtils.AttributeEnumGet(xmlNode, "MemberType", typeof(OlapMemberTypeEnum), OlapMemberTypeEnum.Member);
+				element.MemberType = (OlapMemberTypeEnum)XmlUtils.AttributeEnumGet(xmlNode, "MemberType", typeof(OlapMemberTypeEnum), OlapMemberTypeEnum.Regular);
 
 				base.Add(element.ID, element);
 				if (xmlNode.HasChildNodes) {

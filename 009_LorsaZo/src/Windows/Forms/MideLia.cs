@@ -422,7 +422,7 @@ namespace LorsaZo.Windows.Forms
                         // _Server. It is logged at emergency level.
                         LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (activation exception)",
                             LogLevel.Stop, string.Format("Activation exception: {0}(On server - {1})",
-                            exceptionA.Message, _Server), null);
+                            exceptionA.Message, _Server), (Exception)null);
                         
                         if (aWriteLogToFile)
                             AlviRen.Instance.LocalWrite(logRecord);
@@ -644,7 +644,7 @@ namespace LorsaZo.Windows.Forms
 
                 {
                     // Если ничего не нашлось - то общая ошибка
-                    LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (unhandled exception)",
+                    LogRecord logRecord = new LogRecord("MideLia.ExceptionShow (unhandled exception)", LogLevel.Fatal,
                         aException.Message, aException);
                     // A custom handler replaces the screenshots, the log write and the message box
                     // entirely. The application still exits afterwards.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
 using System.Windows.Forms;
+using OlapFormsFramework;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Common;
 using FrameworkBase.Collections;

@@ -86,9 +86,9 @@ namespace LorsaZo.Windows.Forms
 				frm.Active = IsActive;
 				frm.Name = Text;
 
-				frm.RowsChecked = (bool) ASort.First;
+				frm.isAscendingSet((bool) ASort.First);
 				// The columns flag is the inverse of the second bool.
-				frm.ColumnsChecked = !(bool) ASort.Second;
+				frm.isSaveHierarchySet(!(bool) ASort.Second);
 
 				Hierarchies = null;
 				// The dialog is never shown here and no change event is raised.

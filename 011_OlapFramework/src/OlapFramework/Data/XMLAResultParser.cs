@@ -2952,6 +2952,96 @@ namespace OlapFramework.Data
         }
         #endregion
 
+		/// <summary>
+		/// Parses a page result (root: parents, childrenCounts, highlights, main) into the grid of
+		/// the main query; aHighlights receives the highlight grids by rule ID.
+		/// </summary>
+		public static OlapDataGrid DataGridGet(XmlTextReader aReader, ref Hashtable aHighlights, int[] aColumnsLevelsMin, int[] aColumnsLevelsMax, int[] aRowsLevelsMin, int[] aRowsLevelsMax, int[] aColumnsLevelsTop, int[] aRowsLevelsTop, bool aHasColumns, bool aHasRows, string aMeasureID, string aMeasureCaption, Dictionary<string, string> aMeasures, Hashtable aPropertyNodes, Hashtable aLevelNodes, bool aSwapAxes)
+		{
+			lock (mSyncRoot)
+			{
+				try
+				{
+					aReader.WhitespaceHandling = WhitespaceHandling.None;
+					aReader.MoveToContent();
+					aReader.ReadStartElement(XML_NODE_RESULT_ROOT);
+					mKPILevels = aMeasures;
+					mParentLevels = new Hashtable();
+					mCachedChildrenCounts = new Hashtable();
+					aHighlights = new Hashtable();
+					if (aReader.IsStartElement(XML_NODE_RESULT_PARENTS))
+					{
+						if (aReader.IsEmptyElement) aReader.Skip(); else mParentLevels = ParentsParse(aReader);
+					}
+					if (aReader.IsStartElement(XML_NODE_RESULT_CHILDREN_COUNTS))
+					{
+						if (aReader.IsEmptyElement) aReader.Skip();
+						else
+						{
+							aReader.ReadStartElement(XML_NODE_RESULT_CHILDREN_COUNTS);
+							mCachedChildrenCounts = ChildrenCountsParse(aReader);
+							aReader.ReadEndElement();
+						}
+					}
+					if (aReader.IsStartElement(XML_NODE_RESULT_HIGHLIGHTS))
+					{
+						if (aReader.IsEmptyElement) aReader.Skip();
+						else aHighlights = HighlightsParse(aReader, aColumnsLevelsMin, aColumnsLevelsMax, aRowsLevelsMin, aRowsLevelsMax, aColumnsLevelsTop, aRowsLevelsTop, aHasColumns, aHasRows, aSwapAxes);
+					}
+					OlapDataGrid ret = null;
+					if (aReader.IsStartElement(XML_NODE_RESULT_MAIN) && !aReader.IsEmptyElement)
+					{
+						aReader.ReadStartElement(XML_NODE_RESULT_MAIN);
+						ret = DataGridParse(aReader, aMeasureID == null, aMeasureID, aMeasureCaption, aColumnsLevelsMin, aColumnsLevelsMax, aRowsLevelsMin, aRowsLevelsMax, aColumnsLevelsTop, aRowsLevelsTop, aHasColumns, aHasRows, aPropertyNodes, aLevelNodes, XML_NODE_RESULT_MAIN, aSwapAxes);
+						aReader.ReadEndElement();
+						if (aSwapAxes)
+							ret.Reverse();
+					}
+					return ret;
+				}
+				catch (ExceptionASReturnedErrorsInMDDataSet)
+				{
+					throw;
+				}
+				catch (XmlException e)
+				{
+					throw new ExceptionASReturnedErrorsInMDDataSet("Xml errors was in MDDataSet during MDX.", null, e);
+				}
+				catch (Exception e)
+				{
+					throw new FrameworkBase.Exceptions.ExceptionFramework(string.Format("Failed DataGridGet(). Called with parameters: {0} \n {1} \n {2} \n {3}", IntArrayToString("aColumnsLevelsMin", aColumnsLevelsMin), IntArrayToString("aColumnsLevelsMax", aColumnsLevelsMax), IntArrayToString("aRowsLevelsMin", aRowsLevelsMin), IntArrayToString("aRowsLevelsMax", aRowsLevelsMax)), e);
+				}
+				finally
+				{
+					mKPILevels = null;
+					mParentLevels = null;
+					mCachedChildrenCounts = null;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Captions of the members on the first axis of an MDDataSet, KPI measures named by aMeasures.
+		/// </summary>
+		public static List<string> CaptionsGet(string aMDDataSet, Dictionary<string, string> aMeasures)
+		{
+			lock (mSyncRoot)
+			{
+				mKPILevels = aMeasures;
+				try
+				{
+					List<string> ret = new List<string>();
+					foreach (MemberItem lMember in MembersGet(new XmlTextReader(new StringReader(aMDDataSet))))
+						ret.Add(KpiMemberGet(lMember).Caption);
+					return ret;
+				}
+				finally
+				{
+					mKPILevels = null;
+				}
+			}
+		}
+
         #region MDresult Parsing
 
             public static IList<string> CalculatedSetHierarchiesGet(XmlTextReader aReader)

@@ -797,9 +797,9 @@ namespace LorsaZo.Windows.Forms.Printing
             case "Setup":
               try
               {
-                using (global::h setupDialog = new global::h(this._printData.PrinterSettings))
+                using (System.Windows.Forms.PrintDialog setupDialog = new System.Windows.Forms.PrintDialog { PrinterSettings = this._printData.PrinterSettings })
                 {
-                  setupDialog.dx(this);
+                  setupDialog.ShowDialog(this);
                 }
               }
               catch (Exception ex)

@@ -95,6 +95,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         private LorsaZo.Business.Interface.IReportVersion _ReportVersion;
         private Boolean _IsPageChanging;
         private Boolean _IsPageLoading;
+
+        /// <summary>Indexes into _Images (Designer.png, 16 px); None leaves an item without a glyph.</summary>
+        private enum Images
+        {
+            None = -1, Undo, Redo, Save, Reload, InitParams, Add, Copy, TransformToTable, Rename, Delete, Print, MaximizeView, MinimizeView,
+            SaveToNRP, SaveToCUB, AdminTablePage, CustomTablePage, AdminTreeMapPage, CustomTreeMapPage, AdminEntryAllPage, CustomEntryAllPage,
+            AdminUnknownPage, CustomUnknownPage
+        }
         #endregion
 
         #region Constructor
@@ -116,7 +124,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             this._ColumnsCount.Visibility = BarItemVisibility.Never;
             // One-page mode hides the tab headers; in this mode the page menu and the
             // page-management buttons are also left out.
-            this._TabControl.ShowTabHeader = (_IsOnePageMode = aIsOnePageMode) ? TabHeaderShow.Never : TabHeaderShow.Always;
+            this._TabControl.ShowTabHeader = (_IsOnePageMode = aIsOnePageMode) ? TabHeaderShow.False : TabHeaderShow.True;
             // Without structure-change rights, the dimensions panel and its splitter start hidden.
             this._SplitterControl.Visible = this._DimensionsMeasures.Visible = _CanChangeStructure = aCanChangeStructure;
         }
@@ -164,7 +172,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             this._TabControl.HeaderLocation = DevExpress.XtraTab.TabHeaderLocation.Bottom;
             this._TabControl.Location = new System.Drawing.Point(174, 0);
             this._TabControl.Name = "_tabControl";
-            this._TabControl.ShowTabHeader = FormsFramework.TabHeaderShow.Auto;
+            this._TabControl.ShowTabHeader = FormsFramework.TabHeaderShow.Default;
             this._TabControl.Size = new System.Drawing.Size(626, 600);
             this._TabControl.TabIndex = 7;
             this._TabControl.Text = "advancedTabControl1";
@@ -402,7 +410,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 aEventArgs.ActionType, aEventArgs.CoordinateType, "(" + aEventArgs.Coordinate + ")");
             // Actions are fetched and cached for sv2005 servers only. Other versions get an
             // unfetched collection on every request.
-            if (this._CubeInfo.ServerVersion == ASServerVersion.sv2005)
+            if (this._CubeInfo.ServerVersion == ASServerVersion.as2005)
             {
                 try
                 {
@@ -449,7 +457,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         private void CubeInit()
         {
             // Local cube generation is supported only for OLAP connections to sv2005 servers.
-            if (_CubeInfo.ConnectionType != LorsaZoDefs.DataProviderType.dptOlap || _CubeInfo.ServerVersion != ASServerVersion.sv2005)
+            if (_CubeInfo.ConnectionType != OlapConnectionType.octAS || _CubeInfo.ServerVersion != ASServerVersion.as2005)
             {
                 AdvancedMessageBox.Show(this, ResourceUtils.StringFormat(typeof(LorsaZoDefs).Assembly, "LC_Error_IncompatibleServerVersion"),
                     null, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -570,7 +578,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             lCubeStructure.CalculatedMeasures.Add(lCalculatedMeasureStructure = new CalculatedMeasureStructure()
                             {
                                 ID = lDesignerCalculationObject.ID,
-                                Type = CalculatedMeasureType.WithFormula,
+                                Type = CalculatedMeasureType.cmtCustom,
                                 Visible = false
                             });
 
@@ -1171,7 +1179,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
             // KPI restrictions are not merged for sv2000 servers. The KPI list then stays empty
             // rather than null.
-            Boolean lHasKPIsRestrictionSupport = !(aCubeInfo.ServerInfoGet().ServerVersion == ASServerVersion.sv2000);
+            Boolean lHasKPIsRestrictionSupport = !(aCubeInfo.ServerInfoGet().ServerVersion == ASServerVersion.as2000);
 
             Boolean lHierarchiesUnrestricted = false,
                 lMeasuresUnrestricted = false,

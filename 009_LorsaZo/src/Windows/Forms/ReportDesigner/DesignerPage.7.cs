@@ -297,7 +297,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             this.TabControl.Location = new System.Drawing.Point(154, 88);
             this.TabControl.Name = "advancedTabControl1";
             this.TabControl.SelectedTabPage = this.TabHtml;
-            this.TabControl.ShowTabHeader = FormsFramework.TabHeaderShow.TabsDefault;
+            this.TabControl.ShowTabHeader = FormsFramework.TabHeaderShow.Default;
             this.TabControl.Size = new System.Drawing.Size(489, 354);
             this.TabControl.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
             this.TabConfiguration,

@@ -93,7 +93,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// grcColumns
 			// 
 			grcColumns.AllowDrop = true;
-			grcColumns.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+			grcColumns.BorderStyle = FormsFramework.AdvancedBorderStyle.NoBorder;
 			grcColumns.Dock = DockStyle.Fill;
 			grcColumns.Horizontal = false;
 			grcColumns.Location = new System.Drawing.Point(3, 17);
@@ -149,7 +149,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// 
 			// grcRows
 			// 
-			grcRows.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+			grcRows.BorderStyle = FormsFramework.AdvancedBorderStyle.NoBorder;
 			grcRows.Dock = DockStyle.Fill;
 			grcRows.Horizontal = false;
 			grcRows.Location = new System.Drawing.Point(3, 17);
@@ -301,12 +301,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			tabSplitter.Location = new System.Drawing.Point(0, 0);
 			tabSplitter.Name = "_tcFunctions";
 			tabSplitter.SelectedTabPage = grpData;
-			tabSplitter.ShowTabHeader = FormsFramework.TabHeaderShow.OnMouseHover;
+			tabSplitter.ShowTabHeader = FormsFramework.TabHeaderShow.Default;
 			tabSplitter.Size = new System.Drawing.Size(600, 97);
 			tabSplitter.TabIndex = 6;
 			tabSplitter.TabPages.AddRange(new AdvancedTabPage[] { grpData, grpAnalisys, grpSorting });
 			tabSplitter.Text = "advancedTabControl2";
-			tabSplitter.CloseButtonClick += (e, args) =>
+			tabSplitter.EventPageCloseClick += (e, args) =>
 				{
 					if (tabSplitter.SelectedTabPage == null) return;
 					tabSplitter.SelectedTabPage.PageVisible = false;

@@ -49,7 +49,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						// Consecutive parameters of the same hierarchy get no gap, and a change of
 						// hierarchy adds a 6-pixel group gap. Each Item must implement
 						// IOlapHierarchy, or the cast throws.
-						separatorSize = ((OlapInterfaces.IOlapHierarchy)aHierarchies[i - 1].Item).Hierarchy == ((OlapInterfaces.IOlapHierarchy)aHierarchies[i].Item).Hierarchy ?
+						separatorSize = ((OlapFramework.Olap.Metadata.OlapInterfaces.IOlapHierarchy)aHierarchies[i - 1].Item).Hierarchy == ((OlapFramework.Olap.Metadata.OlapInterfaces.IOlapHierarchy)aHierarchies[i].Item).Hierarchy ?
 									(/*Обычный разделитель*/0) :
 									(/*Групповой разделитель*/6);
 

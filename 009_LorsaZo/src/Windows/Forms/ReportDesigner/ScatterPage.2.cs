@@ -13,6 +13,7 @@ using FormsFramework.Common.Actions;
 using OlapFramework;
 using OlapFramework.Data;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
+using LorsaZo.Windows.Forms.ReportDesigner.Interface;
 using OlapFramework.Olap.Metadata;
 
 using OlapFormsFramework;
@@ -171,13 +172,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 if (dragDrop.Control == null && dragDrop.MetadataObject != null)
                 {
 
-                    return (ItemsMetadataObjectGet(dragDrop.MetadataObject) != null);
+                    return (ControlLevelSink(dragDrop.MetadataObject) != null);
                 }
 
                 return false;
             };
-            this.containerRowsColumns.EventDragDrop += this._odcItems_EventDragDrop;
-            this.containerRowsColumns.EventLockControls += this._odcItems_EventLockControls;
+            this.containerRowsColumns.EventDragDrop += this.DimensionControlGet;
+            this.containerRowsColumns.EventLockControls += this.ContainersLock;
             this.containerRowsColumns.EventObjectAdded += delegate(OlapFormsFramework.Windows.Forms.OlapDragableContainer sender, OlapDragableControl dragableControl)
             {
                 if (dragableControl is DimensionsDragableControl)
@@ -218,7 +219,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             this.containerPages2.EventChangedConfiguration += new System.EventHandler(this.OnEventChangedConfiguration);
             this.containerPages2.EventChangedNonMDXConfiguration += new System.EventHandler(this.OnEventChangedNonMDXConfiguration);
             this.containerPages2.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
-            this.containerPages2.EventDragDropOver += this._odcDetails_EventDragDropOver;
+            this.containerPages2.EventDragDropOver += this.DimensionDropAllowed;
             this.containerPages2.EventDragDrop += delegate(OlapDragDropObject dragDrop)
             {
                 if (dragDrop.Control is DimensionsDragableControl)
@@ -248,7 +249,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     return setControl;
                 }
 
-                OlapMetadataObjectBase item = DetailsMetadataObjectGet(dragDrop.MetadataObject);
+                OlapMetadataObjectBase item = ControlLevelSink2(dragDrop.MetadataObject);
 
                 if (item == null)
                 {
@@ -257,8 +258,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
                 return this.RowsColumnsDragableControlCreate(item);
             };
-            this.containerPages2.EventLockControls += this._odcItems_EventLockControls;
-            this.containerPages2.EventObjectAdded += new EventHandlerObjectAdded(this._odcDetails_EventObjectAdded);
+            this.containerPages2.EventLockControls += this.ContainersLock;
+            this.containerPages2.EventObjectAdded += new EventHandlerObjectAdded(this.ContainerControlAdded);
             // 
             // splitter1
             // 
@@ -300,9 +301,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             this.scatterParameters.Size = new System.Drawing.Size(175, 164);
             this.scatterParameters.TabIndex = 6;
             this.scatterParameters.Text = "_spParameters";
-            this.scatterParameters.EventAction += this.OnEventScatterAction;
+            this.scatterParameters.EventAction += this.HandleACTIONs;
             this.scatterParameters.EventChangedConfiguration += this.OnEventChangedConfiguration;
-            this.scatterParameters.EventColorAdded += this._spParameters_EventColorChanged;
+            this.scatterParameters.EventColorAdded += this.ContainerItemMoved;
             this.scatterParameters.EventColorDragDrop += delegate(OlapDragDropObject dragDrop)
             {
                 OlapMetadataObjectBase level;
@@ -348,7 +349,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 }
                 else if (dragDrop.MetadataObject is OlapSetObjectBase)
                 {
-                    level = ColorSetMetadataLevelGet(dragDrop.MetadataObject, out add);
+                    level = SetLevelCorrect(dragDrop.MetadataObject, out add);
                     if (add)
                     {
                         OlapSetObjectBase setObject = (OlapSetObjectBase)dragDrop.MetadataObject;
@@ -360,7 +361,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 }
                 else
                 {
-                    level = ColorMetadataLevelGet(dragDrop.MetadataObject, out add);
+                    level = DimensionLevelCorrect(dragDrop.MetadataObject, out add);
                     if (add)
                     {
                         this.containerPages2.DragableControlAdd(this.RowsColumnsDragableControlCreate(level), false);
@@ -379,39 +380,39 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 {
                     if (dragDrop.Control is RowsColumnsDragableControl)
                     {
-                        return !HierarchyContainsCheck(container, (IOlapHierarchy)dragDrop.Control.Item);
+                        return !ContainsHierarchy(container, (IOlapHierarchy)dragDrop.Control.Item);
                     }
                     if (dragDrop.Control is DimensionsDragableControl)
                     {
-                        return !HierarchyContainsCheck(container, (IOlapHierarchy)dragDrop.Control.Item)
+                        return !ContainsHierarchy(container, (IOlapHierarchy)dragDrop.Control.Item)
                             && ((DimensionsDragableControl)dragDrop.Control).OneLevelSelectCheck();
                     }
                     if (dragDrop.Control is SetDragableControl)
                     {
-                        return !HierarchyContainsCheck(container, (IOlapHierarchy)dragDrop.Control.Item)
+                        return !ContainsHierarchy(container, (IOlapHierarchy)dragDrop.Control.Item)
                             && ((((SetDragableControl)dragDrop.Control).Level != null)
                                 || (((OlapSetObjectBase)dragDrop.Control.Item).Levels.Count == 1));
                     }
 
                     bool add;
                     OlapMetadataObjectBase level = (dragDrop.MetadataObject is OlapSetObjectBase)
-                        ? ColorSetMetadataLevelGet(dragDrop.MetadataObject, out add)
-                        : ColorMetadataLevelGet(dragDrop.MetadataObject, out add);
+                        ? SetLevelCorrect(dragDrop.MetadataObject, out add)
+                        : DimensionLevelCorrect(dragDrop.MetadataObject, out add);
 
                     if (level != null)
                     {
-                        return !HierarchyContainsCheck(container, (IOlapHierarchy)level);
+                        return !ContainsHierarchy(container, (IOlapHierarchy)level);
                     }
                 }
 
                 return false;
             };
-            this.scatterParameters.EventColorRemoved += this._spParameters_EventColorChanged;
-            this.scatterParameters.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
+            this.scatterParameters.EventColorRemoved += this.ContainerItemMoved;
+            this.scatterParameters.EventLockControls += new EventHandlerLockControls(ContainersLock);
             this.scatterParameters.EventNonMDXConfigurationChanged += delegate(object e, EventArgs a)
             {
                 this.scatter.VisualSettingsInit(this.scatterParameters.Gradient, this.scatterParameters.MinValue, this.scatterParameters.MaxValue);
-                UpdateDone(false);
+                ((IUpdatable)this).UpdateDone(false);
             };
             this.scatterParameters.EventScatterFullRepaint += delegate(object e, EventArgs a)
             {
@@ -422,8 +423,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     {
                         this.ScatterClear();
                         TmpFileNameStream.Position = 0;
-                        this.ScatterDataSet(XMLAResultParser.ScatterDataGet(new System.Xml.XmlTextReader(TmpFileNameStream), DragedLevelsGet(), DetailLevelsGet(), ColorLevelGet()));
-                        UpdateDone(true);
+                        this.DataApply(XMLAResultParser.ScatterDataGet(new System.Xml.XmlTextReader(TmpFileNameStream), DragedLevelsGet(), DetailLevelsGet(), ColorLevelGet()));
+                        ((IUpdatable)this).UpdateDone(true);
                     }
                     finally
                     {
@@ -477,7 +478,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 return !ContainsHierarchyCheck(this.containerRowsColumns, (IOlapDimension)dragDrop.MetadataObject)
                     && !ContainsHierarchyCheck(this.containerPages2, (IOlapDimension)dragDrop.MetadataObject);
             };
-            this.scatterPages.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
+            this.scatterPages.EventLockControls += new EventHandlerLockControls(ContainersLock);
             this.scatterPages.EventSequencingConfigChangingBegin += new EventHandler(this.OnEventSequencingConfigChangingBegin);
             this.scatterPages.EventSequencingConfigChangingEnd += new EventHandler(this.OnEventSequencingConfigChangingEnd);
             this.scatterPages.OdcPages.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
@@ -489,28 +490,28 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             this.scatter.Name = "_sScatterUC";
             this.scatter.Size = new System.Drawing.Size(200, 200);
             this.scatter.TabIndex = 12;
-            this.scatter.EventAction += this.OnEventScatterAction;
+            this.scatter.EventAction += this.HandleACTIONs;
             this.scatter.EventConfigurationChanged += this.OnEventChangedConfiguration;
             this.scatter.EventControlRequired += delegate(object sender, EventArgsControlRequired pea)
             {
                 OlapDragableContainer container = this.containerPages2;
-                OlapDragableXmlControl control = ScatterDraggableControlCreate(container, pea.Level);
+                OlapDragableXmlControl control = DragableXmlControlGet(container, pea.Level);
 
                 if (control is RowsColumnsDragableControl)
                 {
-                    pea.ControlType = OlapFormsFramework.ControlType.RowsColumns;
+                    pea.ControlType = OlapFormsFramework.ControlType.ctHierarchy;
                 }
                 else if (control is SetDragableControl)
                 {
-                    pea.ControlType = OlapFormsFramework.ControlType.Set;
+                    pea.ControlType = OlapFormsFramework.ControlType.ctSet;
                 }
                 else
                 {
-                    pea.ControlType = OlapFormsFramework.ControlType.Dimension;
+                    pea.ControlType = OlapFormsFramework.ControlType.ctNone;
                 }
             };
             this.scatter.EventDragableObjectAdded += delegate(object sender, EventArgs pea) { this.scatterParameters.StateUpdate(); };
-            this.scatter.EventLockControls += new EventHandlerLockControls(_odcItems_EventLockControls);
+            this.scatter.EventLockControls += new EventHandlerLockControls(ContainersLock);
             // 
             // splitterMain
             // 

@@ -13,30 +13,19 @@ using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
-using DevExpress.XtraTab.Buttons;
 using FormsFramework.Common.Actions;
 using FormsFramework.Windows.Forms;
 using FrameworkBase;
-using FrameworkBase.Interfaces;
 using FrameworkBase.Utils;
+using OlapFormsFramework;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid.Scatter;
-using OlapFormsFramework.Windows.Forms.Interface;
 using OlapFramework;
-using OlapFramework.Aggregators;
-using OlapFramework.Core.Common;
 using OlapFramework.Data;
-using OlapFramework.Data.Common;
-using OlapFramework.Drawing;
 using OlapFramework.Olap.Metadata;
-using OlapFramework.Olap.Metadata.AMO;
-using OlapFramework.Olap.Metadata.Common;
-using OlapFramework.Olap.Metadata.MDX;
-using OlapFramework.Olap.Metadata.MDX.OlapCollections;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
 using OlapFramework.Olap.Server;
-using OlapFramework.Olap.Server.Common;
 #endregion
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
@@ -176,9 +165,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					return ((DimensionsDragableControl)dragDropObject.Control).OneLevelSelectCheck();
 				if (dragDropObject.Control is SetDragableControl)
 					return true;
-				// Any other metadata object is accepted only when ewh maps it to something
+				// Any other metadata object is accepted only when ControlLevelSink maps it to something
 				// non-null.
-				return ewh(dragDropObject.MetadataObject) != null;
+				return ControlLevelSink(dragDropObject.MetadataObject) != null;
 			}
 			return false;
 		}
@@ -215,7 +204,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			if (dragDropObject.MetadataObject is OlapSetObjectBase)
 				return SetDragableControlCreate(dragDropObject.MetadataObject);
 			
-			OlapMetadataObjectBase oolda = OlapMetadataObjectSink(ewh(dragDropObject.MetadataObject));
+			OlapMetadataObjectBase oolda = OlapMetadataObjectSink(ControlLevelSink(dragDropObject.MetadataObject));
 			if (oolda == null)
 				return null;
 			return DimensionsDragableControlCreate(oolda);
@@ -404,12 +393,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						break;
 				}
 			}
-			// When nothing matching is placed in containerPages2, ewi's result is used. The out flag reports
+			// When nothing matching is placed in containerPages2, ControlLevelSink2's result is used. The out flag reports
 			// whether it found one.
 			if (level == null || (hImp != null && level.Hierarchy != hImp.Hierarchy))
 			{
 				// если не нашли уровень, берем верних
-				OlapMetadataObjectBase result = ewi(metadataObject);
+				OlapMetadataObjectBase result = ControlLevelSink2(metadataObject);
 				findFirstParentIfColumnProperty = result != null;
 				return result;
 			}
@@ -452,7 +441,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				}
 			}
 
-			OlapMetadataObjectBase result = ewi(metadataObject);
+			OlapMetadataObjectBase result = ControlLevelSink2(metadataObject);
 			findFirstParentIfColumnProperty = result != null;
 			return result;
 		}
@@ -461,10 +450,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			int pagesSetted = olapData.PagesCount;
 			OlapScatterFormsData iold = new OlapScatterFormsData(pagesSetted, olapData.ItemsCount);
-			iold.EventNonMDXConfigurationChanged += ewe;
+			iold.EventNonMDXConfigurationChanged += OnEventChangedNonMDXConfiguration;
 			iold.Assign(olapData);
 			iold.Measures = MeasuresGet();
-			iold.DetailsCaptions = ewg();
+			iold.DetailsCaptions = RowsLevelsGet();
 			OlapLevelObjectBase olo = ColorLevelGet();
 			iold.ColorLevel = olo == null ? null : new Pair<string, string>(olo.ID, olo.Caption);
 			iold.SelectionSet(Selection);
@@ -474,9 +463,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			if (iold.ColorsFromLevel)
 				iold.ColorsCalculate();
 			// Detach from the old data before replacing it so the old instance no longer calls
-			// ewe.
+			// OnEventChangedNonMDXConfiguration.
 			if (scatterSelection.Data != null)
-				scatterSelection.Data.EventNonMDXConfigurationChanged -= ewe;
+				scatterSelection.Data.EventNonMDXConfigurationChanged -= OnEventChangedNonMDXConfiguration;
 			scatterSelection.Data = iold;
 			scatterParameters.Data = iold;
 			scatter.DataInit(iold, scatterParameters.Gradient, scatterParameters.MinValue, scatterParameters.MaxValue);

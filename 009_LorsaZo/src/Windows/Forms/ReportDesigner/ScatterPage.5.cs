@@ -9,7 +9,6 @@ using FormsFramework.Common.Actions;
 using FormsFramework.Windows.Forms;
 using LorsaZo.Windows.Forms.Scatter;
 using OlapFormsFramework;
-using OlapFormsFramework.Windows.Forms.Actions;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid.Printing;
@@ -17,21 +16,9 @@ using OlapFramework.Data;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
 using LorsaZo.Windows.Forms.Description;
-using LorsaZo.Windows.Forms.Interface;
-using LorsaZo.Windows.Forms.Parameters;
-using LorsaZo.Windows.Forms.Calculations;
-using LorsaZo.Windows.Forms.Maps;
-using LorsaZo.Windows.Forms.Controls;
-using LorsaZo.Windows.Forms.Reports;
-using LorsaZo.Windows.Forms.Properties;
 using FrameworkBase.Utils;
-using LorsaZo.Business.Enums;
 using LorsaZo.Business.Settings;
-using LorsaZo.Windows.Forms.Formuim;
-using LorsaZo.Windows.Forms.Diagrams;
-using LorsaZo.Windows.Forms.Diagrams.PopulationPyramid;
 using DevExpress.Utils;
-using LorsaZo.Windows.Forms.Scorecards;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
@@ -126,7 +113,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             MemberItem[] aAdd = (MemberItem[])pair.First;
             OlapLevelObjectBase lLevelObject = (OlapLevelObjectBase)pair.Second;
             OlapLevelObjectBase lLevel = lLevelObject;
-            RowsColumnsDragableControl lDrillControl = ewj(lLevel, aAdd);
+            RowsColumnsDragableControl lDrillControl = LevelControlCreate(lLevel, aAdd);
             OlapDragableContainer lContainer = containerRowsColumns;
             //Удаляем контролы
             DrillByContextPrepare(lContainer, lLevelObject);
@@ -221,7 +208,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         /// </summary>
         protected override void OnEventChangedConfiguration(object aSender, EventArgs aEventArgs)
         {
-            evz();
+            ConfigurationPrepare();
             base.OnEventChangedConfiguration(aSender, aEventArgs);
         }
 
@@ -245,13 +232,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             Actions.Selected("Parameters", lOptions.ShowParameters);
             Actions.Selected("Selection", lOptions.ShowSelection);
             // Runs after all visibility flags are set.
-            exf();
+            ControlsVisibilityUpdate();
         }
 
 
         protected override void PanelsVisibleUpdate()
         {
-            exf();
+            ControlsVisibilityUpdate();
         }
 
         protected override RowsColumnsDragableControl RowsColumnsDragableControlCreate(OlapMetadataObjectBase aItem)
@@ -597,7 +584,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         }
                         // The configuration is rebuilt once, after all parameter controls are
                         // updated.
-                        evz();
+                        ConfigurationPrepare();
                     }
                 }
             }

@@ -11,6 +11,7 @@ using FrameworkBase.Log;
 using LorsaZo.Utils;
 using LorsaZo.Windows.Forms.Formatting;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;
+using LorsaZo.Windows.Forms.ReportDesigner.HelpDialog;
 
 using FormsFramework.Common.Actions;
 using FormsFramework.Windows.Forms;
@@ -49,9 +50,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				{
 					// Any running action in the results control is stopped before a new action
 					// runs.
-					if (_rScatterResults.IsInAction)
+					if (scatter.IsInAction)
 					{
-						_rScatterResults.Stop();
+						scatter.Stop();
 					}
 					switch ((string)aKey)
 					{
@@ -60,13 +61,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							// data it already holds instead of querying the server.
 							if (!((IUpdatable)this).CanUpdateData)
 							{
-								if (this._pScatterTotalSelection.Data != null)
+								if (this.scatterSelection.Data != null)
 								{
-									this.DataInit(this._pScatterTotalSelection.Data);
+									this.DataApply(this.scatterSelection.Data);
 								}
 								((IUpdatable)this).UpdateDataResume();
 							}
-							else if (this.ConfigurationIsComplete())
+							else if (this.CheckCorrectSelection())
 							{
 								FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Info, "ScatterPage.ActionPerform.ACTION_DATA_UPDATE.label.0", "entered case ACTION_DATA_UPDATE");
 								ConfigurationPrepare();
@@ -435,8 +436,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 										OlapScatterData scatterData = (OlapScatterData)((ReportPageBase.ExecuteRequestResult)executeRequestResult).Data;
 										if (scatterData != null)
 										{
-											FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Info, "ScatterPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before scatter.DataInit");
-											this.DataInit(scatterData);
+											FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Info, "ScatterPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before _sScatterUC.DataInit");
+											this.DataApply(scatterData);
 											FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Info, "ScatterPage.ActionPerform.ACTION_DATA_UPDATE.label.19", "_sScatterUC.DataInit finished");
 											IsActual = true;
 										}
@@ -468,12 +469,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									TmpFileNameStream.Dispose();
 									TmpFileNameStream = null;
 								}
-								_pScatterTotalSelection.Data = null;
-								scatter.Data = null;
-								_rScatterResults.DataInit(null, scatter.Gradient, scatter.MinValue, scatter.MaxValue);
+								scatterSelection.Data = null;
+								scatterParameters.Data = null;
+								scatter.DataInit(null, scatterParameters.Gradient, scatterParameters.MinValue, scatterParameters.MaxValue);
 								IsActual = true;
-								_pScatterPages.PagesSet(new List<MemberItem>());
-								_pScatterPages.CanPlay = false;
+								scatterPages.PagesSet(new List<MemberItem>());
+								scatterPages.CanPlay = false;
 								this.Designer.Actions.Enable("Print", false);
 								Actions.Enable(ACTION_DATA_SHOW_MDX, false);
 								Actions.Enable("SaveNRP", false);
@@ -481,8 +482,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 								Actions.Enable("Print", false);
 								if (MideLia.TestMDX)
 								{
-									_tbQueryText.Text = string.Empty;
-									_tbTestMDX.Clear();
+									editorMDX.Text = string.Empty;
+									editorConfigurationXml.Clear();
 								}
 							}
 							break;
@@ -499,16 +500,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 						case ACTION_VIEV_ALL_HIDE:
 							// Layout is suspended so toggling five panels causes a single
-							// relayout. HideEmptyPages runs after all visibility changes.
+							// relayout. ControlsVisibilityUpdate runs after all visibility changes.
 							this.SuspendLayout();
 							try
 							{
-								this._pScatterPages.Visible = false;
-								this._pScatterParameters.Visible = false;
-								this._pScatterItems.Visible = false;
-								this._pScatterMeasures.Visible = false;
-								this._pScatterTotalSelection.Visible = false;
-								HideEmptyPages();
+								this.scatterPages.Visible = false;
+								this.containerSplitPanel2.Visible = false;
+								this.containerColor.Visible = false;
+								this.containerPages.Visible = false;
+								this.scatterSelection.Visible = false;
+								ControlsVisibilityUpdate();
 							}
 							finally
 							{
@@ -520,12 +521,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							this.SuspendLayout();
 							try
 							{
-								this._pScatterPages.Visible = true;
-								this._pScatterParameters.Visible = true;
-								this._pScatterItems.Visible = true;
-								this._pScatterMeasures.Visible = true;
-								this._pScatterTotalSelection.Visible = true;
-								HideEmptyPages();
+								this.scatterPages.Visible = true;
+								this.containerSplitPanel2.Visible = true;
+								this.containerColor.Visible = true;
+								this.containerPages.Visible = true;
+								this.scatterSelection.Visible = true;
+								ControlsVisibilityUpdate();
 							}
 							finally
 							{
@@ -534,69 +535,69 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							break;
 
 						case "Items":
-							this._pScatterItems.Visible = (bool)this.Actions[aKey].Selected;
+							this.containerColor.Visible = (bool)this.Actions[aKey].Selected;
 							if (this.Actions[aKey].Selected)
 							{
 								// Items, Parameters and Details select the parameters tab,
 								// Selection selects the setup tab, and TimeScale leaves the tab as
 								// it is.
-								this._tabSettings.SelectedTabPage = this._tPSParameters;
+								this.tabContent.SelectedTabPage = this.pageScatterParameters;
 							}
-							HideEmptyPages();
+							ControlsVisibilityUpdate();
 							break;
 
 						case "Parameters":
-							this._pScatterParameters.Visible = (bool)this.Actions[aKey].Selected;
+							this.containerSplitPanel2.Visible = (bool)this.Actions[aKey].Selected;
 							if (this.Actions[aKey].Selected)
 							{
-								this._tabSettings.SelectedTabPage = this._tPSParameters;
+								this.tabContent.SelectedTabPage = this.pageScatterParameters;
 							}
-							HideEmptyPages();
+							ControlsVisibilityUpdate();
 							break;
 
 						case "Details":
-							this._pScatterMeasures.Visible = (bool)this.Actions[aKey].Selected;
+							this.containerPages.Visible = (bool)this.Actions[aKey].Selected;
 							if (this.Actions[aKey].Selected)
 							{
-								this._tabSettings.SelectedTabPage = this._tPSParameters;
+								this.tabContent.SelectedTabPage = this.pageScatterParameters;
 							}
-							HideEmptyPages();
+							ControlsVisibilityUpdate();
 							break;
 
 						case "Selection":
-							this._pScatterTotalSelection.Visible= (bool)this.Actions[aKey].Selected;
+							this.scatterSelection.Visible= (bool)this.Actions[aKey].Selected;
 							if (this.Actions[aKey].Selected)
 							{
-								this._tabSettings.SelectedTabPage = this._tPSSetup;
+								this.tabContent.SelectedTabPage = this.pageScatter;
 							}
-							HideEmptyPages();
+							ControlsVisibilityUpdate();
 							break;
 
 						case "TimeScale":
-							this._pScatterPages.Visible = (bool)this.Actions[aKey].Selected;
-							HideEmptyPages();
+							this.scatterPages.Visible = (bool)this.Actions[aKey].Selected;
+							ControlsVisibilityUpdate();
 							break;
 
 						case "AxesSwap":
 							// The total selection is captured after the swap, so the configuration
 							// change below sees the swapped selection.
-							this._rScatterResults.SwapAxes(false);
-							if (this._pScatterTotalSelection.Data != null)
+							this.scatter.SwapAxes(false);
+							if (this.scatterSelection.Data != null)
 							{
-								this._tsTotalSelection = this._pScatterTotalSelection.Data.TotalSelection;
+								this.selection = this.scatterSelection.Data.TotalSelection;
 							}
 							OnEventChangedConfiguration(null, EventArgs.Empty);
 							break;
 						case "Highlight":
-							scatter.HighlightShow(this._tsHighlight);
+							scatterParameters.HighlightShow(this.highlightViewOnly);
 							break;
 						case "Format":
-							using (FormattingForm formattingForm = new FormattingForm(this.Measures, this._rScatterResults.MeasuresFormatRules, (string)aState, false))
+							using (FormattingForm formattingForm = new FormattingForm(this.Measures, this.scatter.MeasuresFormatRules, (string)aState, false))
 							{
 								if (formattingForm.ShowDialog(this) == DialogResult.OK)
 								{
-									this._rScatterResults.MeasuresFormatRules = formattingForm.DataFormatRulesGet();
-									this._rScatterResults.Redraw();
+									this.scatter.MeasuresFormatRules = formattingForm.DataFormatRulesGet();
+									this.scatter.Redraw();
 								}
 							}
 							((IUpdatable)this).UpdateDone(false);
@@ -621,7 +622,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 										// the UI thread.
 										System.Windows.Forms.Application.DoEvents();
 										Cursor.Current = Cursors.WaitCursor;
-										_rScatterResults.ExportToImage(dialog.FileName, System.Drawing.Imaging.ImageFormat.Png);
+										scatter.ExportToImage(dialog.FileName, System.Drawing.Imaging.ImageFormat.Png);
 										// The cursor is restored before the question box. The
 										// catch block restores it as well when the export throws.
 										Cursor.Current = oldCursor;
@@ -651,7 +652,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             // aState must be a Pair holding a MemberItem array and a string. Any
                             // other state makes the cast throw.
                             System.Web.UI.Pair pair = (System.Web.UI.Pair)aState;
-                            this.DoDrillthrough((MemberItem[])pair.First, (string)pair.Second);
+                            this.DrillThrough((MemberItem[])pair.First, (string)pair.Second);
 							break;
 						case "DrillBy":
 							// DrillByEnd runs only when DrillByBegin returns true.

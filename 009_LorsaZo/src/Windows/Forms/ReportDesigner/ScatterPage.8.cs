@@ -1,13 +1,8 @@
 using System.Xml;
 using System.Windows.Forms;
 
-using LorsaZo.Business.Provider;
-using LorsaZo.Business.Controller;
-using LorsaZo.Business.Controller.BatchMode;
 using LorsaZo.Business.Settings;
-using FormsFramework.Windows.Forms.Tree;
 using LorsaZo.Windows.Forms.Validation;
-using OlapFramework.CrossJoin;
 using OlapFramework.Data;
 using OlapFramework.Olap.Metadata;
 using DevExpress.XtraCharts;
@@ -16,11 +11,7 @@ using LorsaZo.Olap.Designer;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Common;
 using LorsaZo.Windows.Forms.Scatter;
-using LorsaZo.Windows.Forms.Tables;
-using OlapFormsFramework.Windows.Forms.TreeNode;
-using FormsFramework.Windows.Forms.Tree.TreeNodes;
-using FrameworkBase.Enums;
-using LorsaZo.Document;
+using LorsaZo.Olap.Selector;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
@@ -177,8 +168,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 {
                     Actions.Visible("Items", ReportPage.ScatterSettings.Items.Count > 0);
                 }
-                evz();
-                exn();
+                ConfigurationPrepare();
+                ColorControlsUpdate();
                 PanelsVisibleUpdate();
             }
             finally

@@ -174,7 +174,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						switch (@as.Property) {
 							case TestMDXProperty.tmpConfigurationExecuted:
 								// temporary code for testing: put generated MDX
-								Log.Tracer.Write(TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.1", "get time");
+								FrameworkBase.Log.Tracer.Write(TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.1", "get time");
 								using (MemoryStream memoryStream = new MemoryStream()) {
 									Configuration.XmlDocument.Save(memoryStream);
 									// The stream must be rewound after saving, or the reader
@@ -183,13 +183,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									StreamReader sr = new StreamReader(memoryStream);
 									editorConfigurationXml.Text = sr.ReadToEnd();
 								}
-								Log.Tracer.Write(TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.2", "get time");
+								FrameworkBase.Log.Tracer.Write(TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.2", "get time");
 								// The traces on both sides of this call measure how long MDX
 								// generation takes.
 								String mdxInformation = MDXInformationGet();
-								Log.Tracer.Write(TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.3", "get time");
+								FrameworkBase.Log.Tracer.Write(TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.3", "get time");
 								editorMDX.Text = mdxInformation;
-								Log.Tracer.Write(TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.4", "get time");
+								FrameworkBase.Log.Tracer.Write(TraceLevel.Info, "DesignerPage.TestMDXPropertyChanged.4", "get time");
 								break;
 
 							case TestMDXProperty.tmpConfigurationModified:

@@ -1,5 +1,6 @@
 namespace LorsaZo.Windows.Forms.ReportDesigner {
     using LorsaZo;
+    using LorsaZo.Windows.Forms.TreeMap;
     using LorsaZo.Windows.Forms.ReportDesigner.Interface;
     using DevExpress.XtraBars;
     using DevExpress.XtraEditors;

@@ -488,7 +488,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		#region OptionsLoad
 		protected override void OptionsLoad()
 		{
-			PageSettingsBase options = ReportPage.Options;
+			ReportPageOptionsBase options = ReportPage.Options;
 			TreeMapPageOptions settings = (TreeMapPageOptions)options;
 			this.IsAutoUpdate = settings.AutoUpdate;
 			this.advancedGroupControl.Visible = settings.ShowContext;

@@ -13,12 +13,8 @@ using OlapFramework.Data;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.Metadata.OlapInterfaces;
-using OlapFramework.MdxQuery;
-using OlapFramework.MdxQuery.Functions;
 
 using OlapFormsFramework;
-using OlapFormsFramework.Common.Data;
-using OlapFormsFramework.Common.CellsHierarchy;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using OlapFormsFramework.Windows.Forms.Grid.TreeMap;
@@ -26,29 +22,20 @@ using OlapFormsFramework.Windows.Forms.Grid.Printing;
 
 using FormsFramework.Common;
 using FormsFramework.Common.Actions;
-using FormsFramework.Common.ContextMenu;
-using FormsFramework.Common.Settings;
 using FormsFramework.Windows.Forms;
-using FormsFramework.Windows.Forms.TabController;
 
 using FrameworkBase;
 using FrameworkBase.Log;
 using FrameworkBase.Exceptions;
 using FrameworkBase.Utils;
-using FrameworkBase.Culture;
-using FrameworkBase.Settings;
 using FrameworkBase.Collections;
-using FrameworkBase.Dialogs;
-using FrameworkBase.Win32;
 
-using LorsaZo.DataSet;
 using LorsaZo.Business;
 using LorsaZo.Business.Settings;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;
 using LorsaZo.Windows.Forms.Description;
 using LorsaZo.Windows.Forms.TreeMap;
-using LorsaZo.Windows.Forms.OlapGrid;
 using LorsaZo.Olap.Designer;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner

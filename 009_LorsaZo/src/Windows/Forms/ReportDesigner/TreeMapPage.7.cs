@@ -32,6 +32,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     using LorsaZo.Utils;
     using LorsaZo.Windows.Forms.Formatting;
     using LorsaZo.Log;
+    using LorsaZo.Windows.Forms.ReportDesigner.HelpDialog;
 
     public partial class TreeMapPage : ReportPageBase, IDesignerPage, LorsaZo.Windows.Forms.ReportDesigner.Interface.IUpdatable, IActionListener
     {

@@ -72,7 +72,7 @@ namespace LorsaZo.Windows.Forms.Scatter
             this.InitializeComponent();
 
             // attach event handlers
-            this._odcPages.EventBeforeDragDrop += this._odcPages_EventBeforeDragDrop;
+            this._odcPages.EventBeforeDragDrop += _odcPages_EventBeforeDragDrop;
             // Refuses a hierarchy that is already present. Dimension controls must pass
             // OneLevelSelectCheck. Other controls and sets go to EventDragDropOver subscribers
             // through _Validate, and any other metadata goes through ObjectDragValidate.

@@ -91,6 +91,46 @@ namespace LorsaZo.Windows.Forms.SortFilter
 
       return null;
     }
+    /// <summary>
+    /// Fills both axis lists from the page's controls and the override context with the
+    /// hierarchies on neither axis. Saved settings come from aXmlConfiguration (the Hierarchies
+    /// node), otherwise from the page's current selection in aHierarchies. Only the axis picked by
+    /// aIsColumns is saved by ConfigurationGet.
+    /// </summary>
+    public void Initialize(XmlNode aParentNode, XmlNode aXmlConfiguration, OlapDimensionCollectionBase aDimensions, OlapMeasureCollectionBase aMeasures, System.Collections.ICollection aRowsControls, System.Collections.ICollection aColumnControls, NameValueCollectionEx aHierarchies, OlapMemberCollectionBase aCalculatedMembers, LorsaZo.Olap.Designer.DesignerPropertyCollection aProperties, bool aIsColumns, bool aIsFilter) {
+      _parentNode = aParentNode;
+      _calculatedMembers = aCalculatedMembers;
+      _isRows = !aIsColumns;
+      System.Collections.Generic.List<string> axisIDs = new System.Collections.Generic.List<string>();
+      ControlsFill(_odcRows, aRowsControls, aXmlConfiguration, aHierarchies, aProperties, axisIDs);
+      ControlsFill(_odcColumns, aColumnControls, aXmlConfiguration, aHierarchies, aProperties, axisIDs);
+      System.Collections.Generic.List<OlapHierarchyObjectBase> others = new System.Collections.Generic.List<OlapHierarchyObjectBase>();
+      foreach (OlapMetadataObjectBase dimension in aDimensions.Values)
+        foreach (OlapMetadataObjectBase hierarchy in dimension.Children.Values)
+          if (hierarchy is OlapHierarchyObjectBase && !axisIDs.Contains(hierarchy.ID))
+            others.Add((OlapHierarchyObjectBase)hierarchy);
+      _ocOverrideContext.Initialize(aParentNode, aXmlConfiguration, aDimensions, aMeasures, aCalculatedMembers, aProperties, others, false);
+    }
+
+    private void ControlsFill(OlapDragableContainer aContainer, System.Collections.ICollection aControls, XmlNode aXmlConfiguration, NameValueCollectionEx aHierarchies, LorsaZo.Olap.Designer.DesignerPropertyCollection aProperties, System.Collections.Generic.List<string> aIDs) {
+      aContainer.BeginUpdate();
+      try {
+        aContainer.DragableControlsClear();
+        foreach (OlapDragableControl i in aControls) {
+          OlapMetadataObjectBase item = i.Item;
+          bool isMeasure = item is OlapMeasureObjectBase || item.ID == "[Measures]";
+          string id = isMeasure ? "[Measures]" : item.ID;
+          OlapDragableXmlControl control = isMeasure ? (OlapDragableXmlControl)new MeasureControl(item, _parentNode) : new HierarchyControl(item, _parentNode, _calculatedMembers, aProperties);
+          control.XmlConfiguration = HierarchyConfigurationGet(id, aXmlConfiguration, aHierarchies, item);
+          aContainer.DragableControlAdd(control);
+          aIDs.Add(id);
+        }
+      }
+      finally {
+        aContainer.EndUpdate();
+      }
+    }
+
     #region Component Designer generated code
     /// <summary>
     /// Required method for Designer support - do not modify

@@ -60,6 +60,20 @@ namespace LorsaZo.Windows.Forms.Validation
 		#region Methods
 
 		/// <summary>
+		/// Checks the page settings against the cube and corrects them in place; what was removed is
+		/// listed in ValidationResults.
+		/// </summary>
+		internal void Validate()
+		{
+			_validateReportSettings();
+		}
+
+		/// <summary>
+		/// The checks of the page kind.
+		/// </summary>
+		internal abstract void _validateReportSettings();
+
+		/// <summary>
 		/// Removes selected calculated members that no longer exist from an Element tree. Children
 		/// are walked from the end so a removal never shifts an index still to be visited. aChanged
 		/// is only ever set, never cleared.
@@ -606,6 +620,22 @@ namespace LorsaZo.Windows.Forms.Validation
 					FValidationResults = new ReportPageSettingsValidationResultCollection();
 				return FValidationResults;
 			}
+		}
+	
+		/// <summary>
+		/// Validation messages (the entries of ValidationResults).
+		/// </summary>
+		internal ReportPageSettingsValidationResultCollection Messages
+		{
+			get { return ValidationResults; }
+		}
+
+		/// <summary>
+		/// The entries of ValidationResults as errors to report to the user.
+		/// </summary>
+		internal ReportPageSettingsValidationErrorCollection ValidationErrorsCollection
+		{
+			get { return new ReportPageSettingsValidationErrorCollection(ValidationResults); }
 		}
 	
 		#endregion Properties

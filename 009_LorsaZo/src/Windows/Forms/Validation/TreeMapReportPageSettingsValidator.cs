@@ -166,7 +166,7 @@ namespace LorsaZo.Windows.Forms.Validation
         /// <summary>
         /// Each step edits m_TreeMapPageSettings in place and reports what it removed.
         /// </summary>
-        internal override void Validate()
+        internal override void _validateReportSettings()
         {
             InitParamsValidate(m_TreeMapPageSettings.InitParams);
             SliceLevelsValidate(m_TreeMapPageSettings);

@@ -1248,7 +1248,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 		{
 			GridProperties.ColSizes[0].AutoSize = false;
 			GridProperties.ColSizes[0].Collapsed = aColSize;
-			GridProperties.avs(aDoRedraw);
+			GridProperties.OnPropertyChanged(aDoRedraw);
 		}
 
 		protected virtual int RowSizeGet(int aBottom)
@@ -1260,7 +1260,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 		{
 			GridProperties.RowSizes[0].AutoSize = false;
 			GridProperties.RowSizes[0].Collapsed = aRowSize;
-			GridProperties.avs(aDoRedraw);
+			GridProperties.OnPropertyChanged(aDoRedraw);
 		}
 
 		/// <summary>
@@ -2079,6 +2079,29 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 				}
 			}
 			DrawTooltip(aGraphics);
+		}
+
+		/// <summary>
+		/// The drawn item under the point (client coordinates), or null; with aDataOnly only data
+		/// cells count.
+		/// </summary>
+		protected ToolTipItem FindCaption(int aX, int aY, bool aDataOnly)
+		{
+			lock ( FShowedItems )
+			{
+				foreach ( ToolTipItem item in FShowedItems )
+				{
+					if ( item.Rectangle.Contains(aX, aY) && ( !aDataOnly || item.IsData ) )
+						return item;
+				}
+			}
+			return null;
+		}
+
+		public ToolTipControlInfo GetObjectInfo(Point aPoint)
+		{
+			ToolTipItem item = ToolTipShow ? FindCaption(aPoint.X, aPoint.Y, true) : null;
+			return item == null ? null : new ToolTipControlInfo(item, item.HintGet());
 		}
 
 		protected void ToolTipAdd(ToolTipItem aToolTipItem)

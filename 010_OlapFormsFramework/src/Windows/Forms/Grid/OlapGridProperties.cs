@@ -152,6 +152,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid
             mColorHotTrack = aColorHotTrack;
         }
 
+        /// <summary>
+        /// The grid's standard look: system colours, Verdana 8, one default row and column size.
+        /// </summary>
+        public OlapGridProperties()
+            : this(SystemColors.ControlDark, SystemColors.Window, SystemColors.WindowText, true, new Font("Verdana", 8),
+                   Orientation.oHorizontal, StringAlignment.Far, StringAlignment.Center,
+                   StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoWrap, StringTrimming.None,
+                   System.Drawing.Text.HotkeyPrefix.None, new ColRowSize[] { new RowSize() }, new ColRowSize[] { new ColSize() }, Color.Blue)
+        {
+        }
+
         ~OlapGridProperties()
         {
             Dispose();

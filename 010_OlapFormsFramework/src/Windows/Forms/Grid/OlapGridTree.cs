@@ -420,7 +420,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 						}
 					}
 
-				GridProperties.DoRedrawSet(aDoRedraw);
+				GridProperties.OnPropertyChanged(aDoRedraw);
 				}
 			}
 		#endregion
@@ -1987,7 +1987,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 						}
 					}
 
-				GridProperties.DoRedrawSet(aDoRedraw);
+				GridProperties.OnPropertyChanged(aDoRedraw);
 				}
 			}
 		#endregion

@@ -2073,6 +2073,31 @@ namespace OlapFormsFramework.Windows.Forms.Grid
       private int ScrollWidth;
       private Size Size;
       private int Scale;
+
+      /// <summary>
+      /// Snapshot of the scroll bar values with the panel size, zoom and header content sizes.
+      /// </summary>
+      public ScrollSize(int aScrollH, int aScrollV, Size aSize, int aScale, int aScrollHeight, int aScrollWidth)
+      {
+        ScrollH = aScrollH;
+        ScrollV = aScrollV;
+        Size = aSize;
+        Scale = aScale;
+        ScrollHeight = aScrollHeight;
+        ScrollWidth = aScrollWidth;
+      }
+
+      /// <summary>Horizontal offset in content pixels, kept within the top header's width.</summary>
+      public int GetHorizontalScroll()
+      {
+        return Math.Max(0, Math.Min(ScrollH, ScrollWidth));
+      }
+
+      /// <summary>Vertical offset in content pixels, kept within the left header's height.</summary>
+      public int GetVerticalScroll()
+      {
+        return Math.Max(0, Math.Min(ScrollV, ScrollHeight));
+      }
     }
 
     private void ScrollBarsSet(int aSmallChangeV, int aSmallChangeH, int aScrollMaxV, int aScrollMaxH,

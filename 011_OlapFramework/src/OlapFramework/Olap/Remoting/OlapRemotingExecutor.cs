@@ -350,8 +350,9 @@ namespace OlapFramework.Olap.Remoting
 
       Tracer.Write(TraceLevel.Verbose, "OlapRemotingExecutor.InitializeMD", string.Format("Before creating new OleDb connection. Connection string : {0}", strAS2005ConnectionString));
 
-      // Mono has no OLE DB (the constructor throws); the ADOMD connection then serves alone.
-      try { _connectionOleDb = new OleDbConnection(strAS2005ConnectionString); } catch (NotImplementedException) { }
+      // Without an installed MSOLAP provider (Mono has no OLE DB at all) the ADOMD connection serves alone.
+      if (OleDbProvider.NewestProvider != null)
+        _connectionOleDb = new OleDbConnection(strAS2005ConnectionString);
 
       // Resolve the local cube version first
       if (_connectionType == OlapConnectionType.octLocalCube && version == ASServerVersion.asUnknown)

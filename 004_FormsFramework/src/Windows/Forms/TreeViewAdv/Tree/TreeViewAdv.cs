@@ -42,6 +42,7 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
 		private bool _loadOnDemand = true;
 		private bool _useColumns;
 		private bool _showPlusMinus = true;
+		private BorderStyle _borderStyle = BorderStyle.None;
 		private int _indent = 19;
 		private int _columnHeaderHeight = 20;
 		private int _updateLocks;
@@ -135,6 +136,48 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
 			set { _useColumns = value; FullUpdate(); }
 		}
 
+		/// <summary>
+		/// Border of the control window, as on the Windows Forms tree view.
+		/// </summary>
+		public BorderStyle BorderStyle
+		{
+			get { return _borderStyle; }
+			set { _borderStyle = value; UpdateStyles(); RecreateHandleIfCreated(); }
+		}
+
+		protected override CreateParams CreateParams
+		{
+			get
+			{
+				CreateParams lParams = base.CreateParams;
+				if (_borderStyle == BorderStyle.FixedSingle)
+					lParams.Style |= 0x00800000; // WS_BORDER
+				else if (_borderStyle == BorderStyle.Fixed3D)
+					lParams.ExStyle |= 0x00000200; // WS_EX_CLIENTEDGE
+				return lParams;
+			}
+		}
+
+		private void RecreateHandleIfCreated()
+		{
+			if (IsHandleCreated)
+				RecreateHandle();
+		}
+
+		/// <summary>
+		/// Tooltip source for node controls that have none of their own.
+		/// </summary>
+		public IToolTipProvider DefaultToolTipProvider { get; set; }
+
+		/// <summary>
+		/// Colours of the drop mark and of the tree lines; ShowLines turns the lines on.
+		/// </summary>
+		public Color DragDropMarkColor { get; set; } = Color.Black;
+
+		public Color LineColor { get; set; } = SystemColors.ControlDark;
+
+		public bool ShowLines { get; set; } = true;
+
 		public bool ShowPlusMinus
 		{
 			get { return _showPlusMinus; }
@@ -220,7 +263,7 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
 		public TreeNodeAdv CurrentNode
 		{
 			get { return _currentNode; }
-			internal set { _currentNode = value; Invalidate(); }
+			set { _currentNode = value; Invalidate(); }
 		}
 
 		internal TreeNodeAdv SelectionStart

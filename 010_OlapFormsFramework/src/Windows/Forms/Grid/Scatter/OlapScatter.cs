@@ -218,6 +218,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Scatter
 
 		private void timer_Tick(object aSender, EventArgs aEventArgs)
 		{
+			if (_data == null)
+			{
+				Stop();
+				return;
+			}
 			float last = _stopAt >= 0 ? _stopAt : _data.PagesCount - 1;
 			PositionPaint(Math.Min(_currentPage + PLAY_STEP * Math.Max(1, Speed), last));
 			if (_currentPage >= last)

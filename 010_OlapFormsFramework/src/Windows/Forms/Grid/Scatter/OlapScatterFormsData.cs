@@ -55,6 +55,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Scatter
 
         private int selectedItemIndexGet(int aItemID)
         {
+            if (_selection.SelectedItems.Count == 0)
+                return -1;
             string[] id = itemIDGet(aItemID);
             return _selection.SelectedItems.FindIndex(x => string.Join("\n", x) == string.Join("\n", id));
         }
