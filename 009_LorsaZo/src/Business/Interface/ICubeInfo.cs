@@ -20,6 +20,7 @@ namespace LorsaZo.Business.Interface
 		bool UseIntegratedSecurity { get; set; }
 
 		OlapConnectionInfo ConnectionInfoGet();
+		OlapConnectionInfo ConnectionInfoGet(ASAccessInfo aAccessInfo);
 		ASServerInfo ServerInfoGet();
 	}
 }

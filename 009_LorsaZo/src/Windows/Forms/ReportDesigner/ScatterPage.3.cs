@@ -79,7 +79,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// <summary>
 		/// Создает AdvancedBarButtonItem с параметрами по умолчанию
 		/// </summary>
-		private void BarButtonItemAdd(string resID, BarSubItem popup, object action, BarButtonStyle style, ScatterPage.ColoringImage ci)
+		private void BarButtonItemAdd(string resID, BarSubItem popup, object action, BarButtonStyle style, MenuImage ci)
 		{
 			BarButtonItemAdd(resID, popup, action, style, false, ci);
 		}
@@ -90,12 +90,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// <param name="resID">Ключ локализации</param>
 		/// <param name="action">Событие при нажатии</param>
 		/// <param name="groupped">Начинать группу</param>
-		private void BarButtonItemAdd(string resID, BarSubItem popup, object action, BarButtonStyle style, bool groupped, ScatterPage.ColoringImage ci)
+		private void BarButtonItemAdd(string resID, BarSubItem popup, object action, BarButtonStyle style, bool groupped, MenuImage ci)
 		{
 			AdvancedBarButtonItem abbi = BarManagerHolder.AdvancedBarButtonItemCreate();
 			abbi.ResourceID = resID;
 			abbi.ButtonStyle = style;
-			if (ci != ScatterPage.ColoringImage.None)
+			if (ci != MenuImage.None)
 				abbi.Glyph = images[(int)ci];
 			// BeginGroup is set on the link returned by AddItem, so the separator appears in this
 			// popup only.
@@ -110,19 +110,19 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			menuDesignersRibbon = BarManagerHolder.AdvancedBarSubItemCreate();
 			menuDesignersRibbon.ResourceID = "ScatterPage_Menu_Scatter";
-			BarButtonItemAdd("ScatterPage_Menu_AxesSwap", menuDesignersRibbon, "AxesSwap", BarButtonStyle.Default, ScatterPage.ColoringImage.AxesSwap);
+			BarButtonItemAdd("ScatterPage_Menu_AxesSwap", menuDesignersRibbon, "AxesSwap", BarButtonStyle.Default, MenuImage.TableSwap);
 
-			BarButtonItemAdd("ScatterPage_Menu_EmptyPagesHide", menuDesignersRibbon, ScatterPage.ACTION_SCATTER_EMPTY_PAGES_HIDE, BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_EmptyPagesHide", menuDesignersRibbon, ScatterPage.ACTION_SCATTER_EMPTY_PAGES_HIDE, BarButtonStyle.DropDown, MenuImage.None);
 
 			// Only the caption changes with the advanced-navigation permission; both variants run
 			// the same "Highlight" action.
-			BarButtonItemAdd((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation ? "ScatterPage_Menu_ScatterHighlightView" : "ScatterPage_Menu_ScatterHighlight", menuDesignersRibbon, "Highlight", BarButtonStyle.Default, true, ScatterPage.ColoringImage.Highligth);
+			BarButtonItemAdd((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation ? "ScatterPage_Menu_ScatterHighlightView" : "ScatterPage_Menu_ScatterHighlight", menuDesignersRibbon, "Highlight", BarButtonStyle.Default, true, MenuImage.Highlight);
 
-			BarButtonItemAdd("ScatterPage_Menu_ScatterFormatting", menuDesignersRibbon, "Format", BarButtonStyle.Default, ScatterPage.ColoringImage.Format);
+			BarButtonItemAdd("ScatterPage_Menu_ScatterFormatting", menuDesignersRibbon, "Format", BarButtonStyle.Default, MenuImage.Format);
 
-			BarButtonItemAdd("ScatterPage_Menu_ScatterExportPNG", menuDesignersRibbon, "ExportPNG", BarButtonStyle.Default, true, ScatterPage.ColoringImage.ExportPNG);
+			BarButtonItemAdd("ScatterPage_Menu_ScatterExportPNG", menuDesignersRibbon, "ExportPNG", BarButtonStyle.Default, true, MenuImage.ExportPng);
 
-			BarButtonItemAdd("ScatterPage_Menu_ScatterPrint", menuDesignersRibbon, "Print", BarButtonStyle.Default, true, ScatterPage.ColoringImage.Print);
+			BarButtonItemAdd("ScatterPage_Menu_ScatterPrint", menuDesignersRibbon, "Print", BarButtonStyle.Default, true, MenuImage.Print);
 		}
 		#endregion
 
@@ -132,13 +132,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// </summary>
 		private void ViewMenuCreate()
 		{
-			BarButtonItemAdd("ScatterPage_Menu_ViewAllShow", menuDesigners, ACTION_VIEV_ALL_SHOW, BarButtonStyle.Default, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewAllHide", menuDesigners, ACTION_VIEV_ALL_HIDE, BarButtonStyle.Default, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewItems", menuDesigners, "Items", BarButtonStyle.DropDown, true, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewDetails", menuDesigners, "Details", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewParameters", menuDesigners, "Parameters", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewSelection", menuDesigners, "Selection", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
-			BarButtonItemAdd("ScatterPage_Menu_ViewData", menuDesigners, "TimeScale", BarButtonStyle.DropDown, ScatterPage.ColoringImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewAllShow", menuDesigners, ACTION_VIEV_ALL_SHOW, BarButtonStyle.Default, MenuImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewAllHide", menuDesigners, ACTION_VIEV_ALL_HIDE, BarButtonStyle.Default, MenuImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewItems", menuDesigners, "Items", BarButtonStyle.DropDown, true, MenuImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewDetails", menuDesigners, "Details", BarButtonStyle.DropDown, MenuImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewParameters", menuDesigners, "Parameters", BarButtonStyle.DropDown, MenuImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewSelection", menuDesigners, "Selection", BarButtonStyle.DropDown, MenuImage.None);
+			BarButtonItemAdd("ScatterPage_Menu_ViewData", menuDesigners, "TimeScale", BarButtonStyle.DropDown, MenuImage.None);
 		}
 		#endregion
 		#endregion

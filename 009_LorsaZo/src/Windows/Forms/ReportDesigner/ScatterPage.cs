@@ -260,14 +260,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 		#region MethodsPrivate
 		/// <summary>
-		/// Images.NONE leaves the button without a glyph. Otherwise the enum value is used as the
+		/// MenuImage.None leaves the button without a glyph. Otherwise the enum value is used as the
 		/// index into the image collection, so both must stay in the same order.
 		/// </summary>
-		private AdvancedBarButtonItem ToolbarButtonCreate(string aResourceID, Images Glyph)
+		private AdvancedBarButtonItem ToolbarButtonCreate(string aResourceID, MenuImage Glyph)
 		{
 			AdvancedBarButtonItem result = BarManagerHolder.AdvancedBarButtonItemCreate();
 			result.ResourceID = aResourceID;
-			if (Glyph != Images.NONE) {
+			if (Glyph != MenuImage.None) {
 				result.Glyph = images[(int) Glyph];
 			}
 			return result;
@@ -382,31 +382,31 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			viewData = BarManagerHolder.AdvancedBarSubItemCreate();
 			viewData.ResourceID = "ScatterPage_Menu_Data";
 		// refresh
-			viewRefresh = ToolbarButtonCreate("ScatterPage_ToolBar_Refresh", Images.Refresh);
+			viewRefresh = ToolbarButtonCreate("ScatterPage_ToolBar_Refresh", MenuImage.DataRefresh);
 			RefreshItemShortcutSet(viewRefresh);
 			// Refresh starts a new button group on the data toolbar.
 			toolbarData.InsertItem(null, viewRefresh).BeginGroup = true;
 			Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_UPDATE, new ActionItemBarItem(viewRefresh)));
-			viewRefreshRibbon = ToolbarButtonCreate("ScatterPage_Menu_Refresh", Images.Refresh);
+			viewRefreshRibbon = ToolbarButtonCreate("ScatterPage_Menu_Refresh", MenuImage.DataRefresh);
 			RefreshItemShortcutSet(viewRefreshRibbon);
 			viewData.AddItem(viewRefreshRibbon);
 			Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_UPDATE, new ActionItemBarItem(viewRefreshRibbon)));
 			// automatic update
-			viewAuto = ToolbarButtonCreate("ScatterPage_ToolBar_AutoUpdate", Images.AutomaticInquirySelection);
+			viewAuto = ToolbarButtonCreate("ScatterPage_ToolBar_AutoUpdate", MenuImage.DataRefreshAuto);
 			// With the check style, the button toggles automatic update on and off.
 			viewAuto.ButtonStyle = BarButtonStyle.Check;
 			toolbarData.InsertItem(null, viewAuto);
 			Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_AUTO, new ActionItemBarItem(viewAuto)));
-			viewAutoRibbon = ToolbarButtonCreate("ScatterPage_Menu_AutoUpdate", Images.AutomaticInquirySelection);
+			viewAutoRibbon = ToolbarButtonCreate("ScatterPage_Menu_AutoUpdate", MenuImage.DataRefreshAuto);
 			viewAutoRibbon.ButtonStyle = BarButtonStyle.Check;
 			viewData.AddItem(viewAutoRibbon);
 			Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_AUTO, new ActionItemBarItem(viewAutoRibbon)));
 			// show MDX
-			viewShowMDX = ToolbarButtonCreate("ScatterPage_Menu_ShowMDX", Images.ShowMDX);
+			viewShowMDX = ToolbarButtonCreate("ScatterPage_Menu_ShowMDX", MenuImage.DataMDX);
 			viewData.AddItem(viewShowMDX).BeginGroup = true;
 			Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_SHOW_MDX, new ActionItemBarItem(viewShowMDX)));
 			// axes swap
-			viewAxesSwap = ToolbarButtonCreate("ScatterPage_Toolbar_AxesSwap", Images.SwapXY);
+			viewAxesSwap = ToolbarButtonCreate("ScatterPage_Toolbar_AxesSwap", MenuImage.TableSwap);
 			toolbarData.AddItem(viewAxesSwap).BeginGroup = true;
 			Actions.Add(new FormsFramework.Common.Actions.Action("AxesSwap", new ActionItemBarItem(viewAxesSwap)));
 		}

@@ -263,13 +263,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		}
 
 		//---------------------------
-		private AdvancedBarButtonItem BarItemAdd(string aResourceId, MenuActionImageIndices aIconIndex)
+		private AdvancedBarButtonItem BarItemAdd(string aResourceId, MenuImage aIconIndex)
 		{
 			AdvancedBarButtonItem advancedBarButtonItem = this.BarManagerHolder.AdvancedBarButtonItemCreate();
 			advancedBarButtonItem.ResourceID = aResourceId;
 			// None leaves the item without a glyph. Any other value is used directly as an index
 			// into the shared 16x16 image collection.
-			if (aIconIndex != MenuActionImageIndices.None)
+			if (aIconIndex != MenuImage.None)
 			{
 				advancedBarButtonItem.Glyph = images[(int)aIconIndex];
 			}
@@ -307,7 +307,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 			this.barSubItemData = this.BarManagerHolder.AdvancedBarSubItemCreate();
 			this.barSubItemData.ResourceID = @"TreeMapPage_Menu_Data";
-			this.barButtonItemUpdate = this.BarItemAdd(@"TreeMapPage_ToolBar_Refresh", MenuActionImageIndices.refresh_16x16);
+			this.barButtonItemUpdate = this.BarItemAdd(@"TreeMapPage_ToolBar_Refresh", MenuImage.DataRefresh);
 			ReportPageBase.RefreshItemShortcutSet(this.barButtonItemUpdate);
 			// barData must already be assigned before this runs, because the buttons are inserted
 			// into it here.
@@ -315,21 +315,21 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// The toolbar and menu buttons share one action ID, so enabling or checking the action
 			// affects both.
 			this.Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_UPDATE, new FormsFramework.Common.Actions.ActionItemBarItem(this.barButtonItemUpdate)));
-			this.barButtonItemData = this.BarItemAdd(@"TreeMapPage_Menu_Refresh", MenuActionImageIndices.refresh_16x16);
+			this.barButtonItemData = this.BarItemAdd(@"TreeMapPage_Menu_Refresh", MenuImage.DataRefresh);
 			ReportPageBase.RefreshItemShortcutSet(this.barButtonItemData);
 			this.barSubItemData.AddItem(this.barButtonItemData);
 			this.Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_UPDATE, new FormsFramework.Common.Actions.ActionItemBarItem(this.barButtonItemData)));
-			this.barButtonItemAutoUpdate = this.BarItemAdd(@"TreeMapPage_ToolBar_AutoUpdate", MenuActionImageIndices.automaticRefresh_16x16);
+			this.barButtonItemAutoUpdate = this.BarItemAdd(@"TreeMapPage_ToolBar_AutoUpdate", MenuImage.DataRefreshAuto);
 			this.barButtonItemAutoUpdate.ButtonStyle = BarButtonStyle.Check;
 			this.barData.InsertItem(null, this.barButtonItemAutoUpdate);
 			this.Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_AUTO, new FormsFramework.Common.Actions.ActionItemBarItem(this.barButtonItemAutoUpdate)));
-			this.barButtonItemMenuAutoUpdate = this.BarItemAdd(@"TreeMapPage_Menu_AutoUpdate", MenuActionImageIndices.automaticRefresh_16x16);
+			this.barButtonItemMenuAutoUpdate = this.BarItemAdd(@"TreeMapPage_Menu_AutoUpdate", MenuImage.DataRefreshAuto);
 			this.barButtonItemMenuAutoUpdate.ButtonStyle = BarButtonStyle.Check;
 			this.barSubItemData.AddItem(this.barButtonItemMenuAutoUpdate);
 			this.Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_AUTO, new FormsFramework.Common.Actions.ActionItemBarItem(this.barButtonItemMenuAutoUpdate)));
 
 			this.barButtonItemShowMDX =
-				this.BarItemAdd(@"TreeMapPage_Menu_ShowMDX", MenuActionImageIndices.ShowMdx_16x16);
+				this.BarItemAdd(@"TreeMapPage_Menu_ShowMDX", MenuImage.DataMDX);
 			this.barSubItemData.AddItem(this.barButtonItemShowMDX).BeginGroup = true;
 			this.Actions.Add(new FormsFramework.Common.Actions.Action(ACTION_DATA_SHOW_MDX, new FormsFramework.Common.Actions.ActionItemBarItem(this.barButtonItemShowMDX)));
 			#endregion
