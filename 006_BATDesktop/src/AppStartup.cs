@@ -181,14 +181,14 @@ public sealed class AppStartup
                     {
                         tryAgain = false;
 
-                        while (((IntPtr)FormsFramework.Utils.NativeUtils.SendMessage(mainHwnd, AppPaths.WorkbookOpenMessage, (IntPtr)(Int32)BAT_DESKTOP_FILE_SEND_CODE.FILE_BEGIN, IntPtr.Zero)).ToInt32() != (Int32)BAT_DESKTOP_FILE_SEND_CODE.RESULT_OK)
+                        while (((IntPtr)FormsFramework.Utils.NativeUtils.SendMessage(mainHwnd, AppPaths.WorkbookOpenMessage, (IntPtr)(Int32)MainForm.IpcMessageKind.Start, IntPtr.Zero)).ToInt32() != (Int32)MainForm.IpcMessageKind.ResultOk)
                         {
                             Thread.Sleep(100);
                         }
 
                         for (Int32 i = 0; i < file.Length; i++)
                         {
-                            if (((IntPtr)FormsFramework.Utils.NativeUtils.SendMessage(mainHwnd, AppPaths.WorkbookOpenMessage, (IntPtr)(Int32)BAT_DESKTOP_FILE_SEND_CODE.CHAR, (IntPtr)file[i])).ToInt32() != (Int32)BAT_DESKTOP_FILE_SEND_CODE.RESULT_OK)
+                            if (((IntPtr)FormsFramework.Utils.NativeUtils.SendMessage(mainHwnd, AppPaths.WorkbookOpenMessage, (IntPtr)(Int32)MainForm.IpcMessageKind.Receive, (IntPtr)file[i])).ToInt32() != (Int32)MainForm.IpcMessageKind.ResultOk)
                             {
                                 tryAgain = true;
 
@@ -196,7 +196,7 @@ public sealed class AppStartup
                             }
                         }
 
-                        if (((IntPtr)FormsFramework.Utils.NativeUtils.SendMessage(mainHwnd, AppPaths.WorkbookOpenMessage, (IntPtr)(Int32)BAT_DESKTOP_FILE_SEND_CODE.FILE_END, IntPtr.Zero)).ToInt32() != (Int32)BAT_DESKTOP_FILE_SEND_CODE.RESULT_OK)
+                        if (((IntPtr)FormsFramework.Utils.NativeUtils.SendMessage(mainHwnd, AppPaths.WorkbookOpenMessage, (IntPtr)(Int32)MainForm.IpcMessageKind.Finish, IntPtr.Zero)).ToInt32() != (Int32)MainForm.IpcMessageKind.ResultOk)
                         {
                             tryAgain = true;
                         }
@@ -222,7 +222,7 @@ public sealed class AppStartup
 
         Application.EnableVisualStyles();
         Application.SetCompatibleTextRenderingDefault(false);
-        LorsaZo.Windows.Forms.MideLia.ModuleType = ModuleType.Desktop;
+        LorsaZo.Windows.Forms.MideLia.ModuleType = ModuleType.mtDesktop;
 
         _ApplicationInitializeEvents();
 

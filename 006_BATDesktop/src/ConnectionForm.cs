@@ -94,10 +94,10 @@ public sealed partial class ConnectionForm:AdvancedForm {
 			((WizardState)wizard.State).CubeInfo = newCube;
 
 			// Add the wizard pages
-			wizard.PageAdd(new ConnectionTypeStep(), FormsFramework.Windows.Forms.Wizards.PageType.Welcome);
-			wizard.PageAdd(new CubeConnectionPage(), FormsFramework.Windows.Forms.Wizards.PageType.Standard);
-			wizard.PageAdd(new CubeSelectionPage(), FormsFramework.Windows.Forms.Wizards.PageType.Standard);
-			wizard.PageAdd(new CubeInfoAliasStep(), FormsFramework.Windows.Forms.Wizards.PageType.Finished);
+			wizard.PageAdd(new ConnectionTypeStep(), FormsFramework.Windows.Forms.Wizards.PageType.ptStart);
+			wizard.PageAdd(new CubeConnectionPage(), FormsFramework.Windows.Forms.Wizards.PageType.ptNormal);
+			wizard.PageAdd(new CubeSelectionPage(), FormsFramework.Windows.Forms.Wizards.PageType.ptNormal);
+			wizard.PageAdd(new CubeInfoAliasStep(), FormsFramework.Windows.Forms.Wizards.PageType.ptFinish);
 
 			// Start the wizard
 			wizard.ShowDialog(parent);
@@ -135,10 +135,10 @@ public sealed partial class ConnectionForm:AdvancedForm {
 			((WizardState)wizard.State).CubeInfo.XmlFilePath = cube.XmlFilePath;
 
 			// Add the wizard pages
-			wizard.PageAdd(new ConnectionTypeStep(), FormsFramework.Windows.Forms.Wizards.PageType.Welcome);
-			wizard.PageAdd(new CubeConnectionPage(), FormsFramework.Windows.Forms.Wizards.PageType.Standard);
+			wizard.PageAdd(new ConnectionTypeStep(), FormsFramework.Windows.Forms.Wizards.PageType.ptStart);
+			wizard.PageAdd(new CubeConnectionPage(), FormsFramework.Windows.Forms.Wizards.PageType.ptNormal);
 			// Editing skips the alias step, so cube selection is the finishing page.
-			wizard.PageAdd(new CubeSelectionPage(), FormsFramework.Windows.Forms.Wizards.PageType.Finished);
+			wizard.PageAdd(new CubeSelectionPage(), FormsFramework.Windows.Forms.Wizards.PageType.ptFinish);
 
 			// Start the wizard
 			wizard.ShowDialog(parent);

@@ -6,6 +6,7 @@ using FrameworkBase.Utils;
 using FormsFramework.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using LorsaZo;
+using OlapFramework.Olap;
 using BATDesktop.Business;
 
 public sealed class ConnectionTypeStep : ConnectWizardPage
@@ -20,8 +21,8 @@ public sealed class ConnectionTypeStep : ConnectWizardPage
 
         // Item values are ConnectionType values that ShowProcess and AcceptProcess cast back. The
         // order added is the order shown.
-        _rgConnectionType.Properties.Items.Add(new RadioGroupItem(ConnectionType.Local, ResourceUtils.StringGet(ConnectionType.Local, this.ResourceAssembly)));
-        _rgConnectionType.Properties.Items.Add(new RadioGroupItem(ConnectionType.WCF, ResourceUtils.StringGet(ConnectionType.WCF, this.ResourceAssembly)));
+        _rgConnectionType.Properties.Items.Add(new RadioGroupItem(OlapConnectionType.octLocalCube, ResourceUtils.StringGet(OlapConnectionType.octLocalCube, this.ResourceAssembly)));
+        _rgConnectionType.Properties.Items.Add(new RadioGroupItem(OlapConnectionType.octAS, ResourceUtils.StringGet(OlapConnectionType.octAS, this.ResourceAssembly)));
     }
 
     #region Properties
@@ -57,7 +58,7 @@ public sealed class ConnectionTypeStep : ConnectWizardPage
         // Selects the item matching the stored type. If none matches, the current selection stays.
         for (Int32 i = 0; i < _rgConnectionType.Properties.Items.Count; i++)
         {
-            if ((ConnectionType)_rgConnectionType.Properties.Items[i].Value == this.GetWizardState().CubeInfo.ConnectionType)
+            if ((OlapConnectionType)_rgConnectionType.Properties.Items[i].Value == this.GetWizardState().CubeInfo.ConnectionType)
             {
                 _rgConnectionType.SelectedIndex = i;
                 break;
@@ -77,7 +78,7 @@ public sealed class ConnectionTypeStep : ConnectWizardPage
         cubeInfo = this.GetWizardState().CubeInfo;
 
         // Needs a selected item; with SelectedIndex -1 the indexer throws.
-        cubeInfo.ConnectionType = (ConnectionType)this._rgConnectionType.Properties.Items[this._rgConnectionType.SelectedIndex].Value;
+        cubeInfo.ConnectionType = (OlapConnectionType)this._rgConnectionType.Properties.Items[this._rgConnectionType.SelectedIndex].Value;
 
         return ret;
     }

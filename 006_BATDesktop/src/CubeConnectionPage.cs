@@ -144,7 +144,7 @@ public sealed class CubeConnectionPage : ConnectWizardPage
     private bool ValidateCubeInfoBackground(out Exception exc)
     {
         object result = null;
-        ThreadExecute(this.ValidateCubeInfoThread, null, false, ref result);
+        ThreadExecute(this.ValidateCubeInfoThread, null, false, out result);
         object[] threadResult = (object[])result;
         exc = (Exception)threadResult[1];
         return (bool)threadResult[0];
@@ -210,7 +210,7 @@ public sealed class CubeConnectionPage : ConnectWizardPage
         {
             // Test can report failure through the ref exception without throwing. Only
             // ExceptionOlapMDXBase is caught here.
-            resultSuccess = _cubeInfo.Test(_cubeInfo.ConnectionInfoGet(), null, null, ref exc, true);
+            resultSuccess = _cubeInfo.Test(_cubeInfo.ConnectionInfoGet(), null, null, out exc, true);
         }
         catch (ExceptionOlapMDXBase exception)
         {
@@ -238,9 +238,9 @@ public sealed class CubeConnectionPage : ConnectWizardPage
             return false;
         
         // The server version is set before the test on every accept.
-        _cubeInfo.ServerVersion = ASServerVersion.SSAS2005;
+        _cubeInfo.ServerVersion = ASServerVersion.as2005;
 
-        if (_cubeInfo.ConnectionType == ConnectionType.Local)
+        if (_cubeInfo.ConnectionType == OlapConnectionType.octLocalCube)
         {
             if (!File.Exists(_cubeInfo.FilePath))
             {
@@ -280,21 +280,21 @@ public sealed class CubeConnectionPage : ConnectWizardPage
 
         // When validation gives Warnings and the style is not Offset: Yes switches both the combo
         // and the cube info to Offset, No keeps the chosen style, and Cancel stays on the page.
-        if (_cubeInfo.ServerProperties.ServerVersionValidate() == ServerPropertiesValidationResult.Warnings)
+        if (_cubeInfo.ServerProperties.ServerVersionValidate() == ServerPropertiesValidationResult.spvrSQLSP2Needed)
         {
-            if (_cubeInfo.MDXUniqueNameStyle == MDXUniqueNameStyle.Offset)
+            if (_cubeInfo.MDXUniqueNameStyle == MDXUniqueNameStyle.unsAS2000Compatible)
                 AdvancedMessageBox.Show(this, LocalizedStrings.CubeInfoWarningSqlsp2(), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             else
             {
                 var res = AdvancedMessageBox.Show(this, LocalizedStrings.CubeInfoWarningSqlsp2Uns(), null, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
                 if (res == DialogResult.Yes)
-                    _cbMUNS.SelectedValue = _cubeInfo.MDXUniqueNameStyle = MDXUniqueNameStyle.Offset;
+                    _cbMUNS.SelectedValue = _cubeInfo.MDXUniqueNameStyle = MDXUniqueNameStyle.unsAS2000Compatible;
                 else if (res == DialogResult.Cancel)
                     return false;
             }
         }
 
-        if (_cubeInfo.ConnectionType == ConnectionType.AnalysisServices)
+        if (_cubeInfo.ConnectionType == OlapConnectionType.octAS)
         {
             // Only servers that connected successfully get remembered.
             SaveServerOnRegistry(_cubeInfo.Server);
@@ -357,13 +357,13 @@ public sealed class CubeConnectionPage : ConnectWizardPage
 
         switch (GetWizardState().CubeInfo.ConnectionType)
         {
-            case ConnectionType.AnalysisServices:
+            case OlapConnectionType.octAS:
                 {
                     this._pnlAS.Visible = true;
                     this._pnlLocalCube.Visible = false;
                     break;
                 }
-            case ConnectionType.Local:
+            case OlapConnectionType.octLocalCube:
                 {
                     this._pnlAS.Visible = false;
                     this._pnlLocalCube.Visible = true;
@@ -373,7 +373,7 @@ public sealed class CubeConnectionPage : ConnectWizardPage
 
         Databind();
 
-        base.Wizard.Actions.Enable(WizardCommand.Next, true);
+        base.Wizard.Actions.Enable(WizardCommand.Accept, true);
         _cbeServer.Focus();
     }
     #endregion

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using BATDesktop.Business;
 
 using LorsaZo;
+using OlapFramework.Olap;
 using LorsaZo.Business;
 using LorsaZo.Business.Interface;
 using LorsaZo.Business.XML;
@@ -69,7 +70,7 @@ public sealed class CubeSelectionPage : ConnectWizardPage
 
 		// The worker packs its outcome as [0] = test passed (bool), [1] = exception or null. Both
 		// sides must keep this layout.
-		bool boolResult = ThreadExecute(method, cubeInfo, false, ref objectResult);
+		bool boolResult = ThreadExecute(method, cubeInfo, false, out objectResult);
 		object[] listObjectsResult = (object[])objectResult;
 		ex = (Exception)listObjectsResult[1];
 		return (bool)listObjectsResult[0];
@@ -78,7 +79,7 @@ public sealed class CubeSelectionPage : ConnectWizardPage
 	{
 		// Do process in thread
 		ICubeInfo cubeInfo = (ICubeInfo)e.Argument;
-		Exception ex = null; bool boolResult = cubeInfo.Test(ref ex, true);
+		Exception ex = null; bool boolResult = cubeInfo.Test(out ex, true);
 		// Layout read back by GetCubesFromServerDBSelected: index 0 is the test result, index 1
 		// the exception. The failure is returned rather than thrown so the page can show it.
 		object[] objectResult = new object[2];
@@ -101,7 +102,7 @@ public sealed class CubeSelectionPage : ConnectWizardPage
 
 		// Update DataSource & DataBind
 		object objectResult = null; DoWorkEventHandlerEx method = new DoWorkEventHandlerEx(GetCubesFromServerWorkerDoWork);
-		ThreadExecute(method, _infoXbo, false, ref objectResult);
+		ThreadExecute(method, _infoXbo, false, out objectResult);
 		_dmcCubes.DataSource = (FrameworkBase.Business.IBusinessCollection)objectResult;
 		// When no cube collection comes back, an empty one is bound so the grid always has a
 		// source.
@@ -151,7 +152,7 @@ public sealed class CubeSelectionPage : ConnectWizardPage
 		}
 
 		// Check if CONNECT PROCESS is activated for construction is MANDATORY
-		if (this.GetWizardState().CubeInfo.ConnectionType == ConnectionType.Server)
+		if (this.GetWizardState().CubeInfo.ConnectionType == OlapConnectionType.octAS)
 		{
 			if (!base.MandatoryControlsCheck(
 				this._cbDatabase)) return false;
@@ -178,7 +179,7 @@ public sealed class CubeSelectionPage : ConnectWizardPage
 		this.Cursor = Cursors.Default;
 
 		// If is constructor whe needs save the connection information or change is creation
-		if (this.PageType == PageType.Constructor)
+		if (this.PageType == PageType.ptFinish)
 		{
 			// Marked dirty so Save writes the connection. With no file path, nothing is saved, but
 			// the wizard is still finished.
@@ -209,7 +210,7 @@ public sealed class CubeSelectionPage : ConnectWizardPage
 
 		switch (this.GetWizardState().CubeInfo.ConnectionType)
 		{
-			case ConnectionType.Server:
+			case OlapConnectionType.octAS:
 				// Bind the DataSource and DataMember to comboboxs
 				this.DataBindSource();
 				this.DataBind();
@@ -221,7 +222,7 @@ public sealed class CubeSelectionPage : ConnectWizardPage
 					_dmcCubes.DataBind();
 				}
 				break;
-			case ConnectionType.File:
+			case OlapConnectionType.octLocalCube:
 				// DB not enabled
 				_cbDatabase.Enabled = false;
 				// File connections have no database to pick, so cubes are loaded at once.
@@ -230,7 +231,7 @@ public sealed class CubeSelectionPage : ConnectWizardPage
 		}
 
 		// Enable Wizard Navigator
-		this.Wizard.Actions.Enable(WizardCommand.Next, true);
+		this.Wizard.Actions.Enable(WizardCommand.Accept, true);
 	}
 	#endregion
 

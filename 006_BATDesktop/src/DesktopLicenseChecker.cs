@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using CryptoFramework.Crypto.Parameters;
+using Org.BouncyCastle.Crypto.Parameters;
 using LorsaZo;
 using BATDesktopLicenser.License;
 using BATDesktop.AppSettings;

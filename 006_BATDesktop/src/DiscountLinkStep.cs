@@ -102,8 +102,8 @@ public sealed class DiscountLinkStep:EmailCheckPage
     protected override void BackProcess()
     {
         base.BackProcess();
-        Wizard.Actions.Visible(WizardCommand.Finish,true);
-        Wizard.Actions.Visible(WizardCommand.Next, true);
+        Wizard.Actions.Visible(WizardCommand.Accept,true);
+        Wizard.Actions.Visible(WizardCommand.Accept, true);
     }
 
     /// <summary>
@@ -113,8 +113,8 @@ public sealed class DiscountLinkStep:EmailCheckPage
     protected override void ShowProcess()
     {
         base.ShowProcess();
-        Wizard.Actions.Visible(WizardCommand.Finish, false);
-        Wizard.Actions.Visible(WizardCommand.Next, false);
+        Wizard.Actions.Visible(WizardCommand.Accept, false);
+        Wizard.Actions.Visible(WizardCommand.Accept, false);
         try
         {
             DoTheRefresh();

@@ -24,7 +24,7 @@ public class EmailCheckPage : FormsFramework.Windows.Forms.Wizards.WizardPage
         object
             obj = null;
         FrameworkBase.Utils.DoWorkEventHandlerEx method = new FrameworkBase.Utils.DoWorkEventHandlerEx(EmailCheckWork);
-        base.ThreadExecute(emailCheckCaption, method, email, false, ref obj);
+        base.ThreadExecute(emailCheckCaption, method, email, false, out obj);
         object[] results = (object[])obj;
         msgStr = results[1] as string;
         return (bool)results[0];
@@ -39,7 +39,7 @@ public class EmailCheckPage : FormsFramework.Windows.Forms.Wizards.WizardPage
         // order.
         object[] results = new object[2];
         BATDesktopServiceFramework.Proxy.DesktopWebServiceExecutor exec = BATDesktopServiceFramework.Proxy.DesktopWebServiceExecutor.Instance;
-        results[pos++] = exec.EmailCheck((string)ea.Argument, ref msgStr);
+        results[pos++] = exec.EmailCheck((string)ea.Argument, out msgStr);
         results[pos++] = msgStr;
 
         ea.Result = results;

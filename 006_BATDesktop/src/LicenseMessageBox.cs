@@ -178,10 +178,10 @@ public sealed class LicenseMessageBox : AdvancedForm
 
                     // Pages run in the order added: one start page, two intermediate pages, one
                     // end page.
-                    wizardForm.PageAdd(new PersonalInfoStep(), PageType.Start);
-                    wizardForm.PageAdd(new DiscountContactsStep(), PageType.Intermediate);
-                    wizardForm.PageAdd(new MailMessageStep(), PageType.Intermediate);
-                    wizardForm.PageAdd(new DiscountLinkStep(), PageType.End);
+                    wizardForm.PageAdd(new PersonalInfoStep(), PageType.ptStart);
+                    wizardForm.PageAdd(new DiscountContactsStep(), PageType.ptNormal);
+                    wizardForm.PageAdd(new MailMessageStep(), PageType.ptNormal);
+                    wizardForm.PageAdd(new DiscountLinkStep(), PageType.ptFinish);
                     wizardForm.ShowDialog(this);
 
                     break;

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using BATDesktop.Business;
 using LorsaZo;
+using OlapFramework.Olap;
 using DevExpress.XtraEditors;
 using FormsFramework.Common.EventArguments;
 using FormsFramework.Windows.Forms;
@@ -37,7 +38,7 @@ public sealed class PasswordVerifyForm : AdvancedForm
 		_cubeInfo = cubeInfo;
 		_memoConnection.Text = _cubeInfo.ConnectionDescription();
 		MandatoryControlsPrepare(new Control[] { _tbLogin, _tbPassword });
-		if (cubeInfo.ConnectionType == ConnectionType.XLCubeFile)
+		if (cubeInfo.ConnectionType == OlapConnectionType.octLocalCube)
 		{
 			_tbLogin.Visible = _lblLogin.Visible = false;
 			Height -= 23;

@@ -1,5 +1,5 @@
-using CryptoFramework.Crypto.Parameters;
-using CryptoFramework.Math;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Math;
 
 #region PublicKeyProvider (class)
 

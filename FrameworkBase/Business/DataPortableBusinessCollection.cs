@@ -44,6 +44,19 @@ namespace FrameworkBase.Business
 		protected string DeleteSP { get { return _DeleteSP; } set { _DeleteSP = value; } }
 		public bool IsAutoFetched { get { return _IsAutoFetched; } set { _IsAutoFetched = value; } }
 		public bool IsFetched { get { return _IsFetched; } set { _IsFetched = value; } }
+		public virtual bool SupportsNewFeatures { get { return false; } }
+
+		/// <summary>
+		/// True when an item is new, changed or marked deleted (what Save would write).
+		/// </summary>
+		public bool IsDirty
+		{
+			get
+			{
+				foreach (DataPortableBusinessObject tItem in base.Values) if (tItem.IsDirty || tItem.IsNew) return true;
+				return false;
+			}
+		}
 
 		/// <summary>
 		/// Items made by New and not saved yet.

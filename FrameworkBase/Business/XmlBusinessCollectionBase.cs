@@ -29,6 +29,18 @@ namespace FrameworkBase.Business
 		public Type ItemType { get { return _ItemType; } }
 		public bool IsFetched { get { return _IsFetched; } set { _IsFetched = value; } }
 		public virtual bool SupportsNewFeatures { get { return false; } }
+
+		/// <summary>
+		/// True when an item is new, changed or marked deleted (what Save would write).
+		/// </summary>
+		public bool IsDirty
+		{
+			get
+			{
+				foreach (BusinessObjectBase tItem in base.Values) if (tItem.IsDirty || tItem.IsNew) return true;
+				return false;
+			}
+		}
 		public BusinessObjectBase this[int aKey] { get { return (BusinessObjectBase)base[aKey]; } }
 		#endregion
 

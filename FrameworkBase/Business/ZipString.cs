@@ -50,6 +50,18 @@ namespace FrameworkBase.Business
 
 		public override string ToString() { return _Value; }
 
+		/// <summary>
+		/// Size of the compressed text in bytes; 0 for a null text.
+		/// </summary>
+		public long MemoryUsed
+		{
+			get
+			{
+				byte[] tBytes = BytesGet();
+				return tBytes == null ? 0 : tBytes.Length;
+			}
+		}
+
 		public static explicit operator ZipString(string aValue) { return new ZipString(aValue); }
 
 		public static explicit operator string(ZipString aValue) { return aValue == null ? null : aValue._Value; }

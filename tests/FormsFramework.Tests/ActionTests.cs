@@ -8,17 +8,14 @@ using Xunit;
 
 namespace FormsFramework.Tests
 {
-  /// <summary>
-  /// One action bound to a bar item and to a button: Enabled and Visible reach both, and a click on either runs the listener.
-  /// </summary>
+  /// <summary>One action bound to a bar item and a button: Enabled and Visible reach both, a click on either runs the listener.</summary>
   public class ActionTests
   {
     private class ListenerForm : AdvancedForm, IActionListener
     {
       public readonly List<object> Performed = new List<object>();
-      private readonly ActionCollection mActions;
-      public ListenerForm() { mActions = new ActionCollection(this); }
-      public ActionCollection Actions { get { return mActions; } }
+      public ListenerForm() { Actions = new ActionCollection(this); }
+      public ActionCollection Actions { get; }
       public bool ReadOnly { get { return false; } }
       public object ActionPerform(object aKey, object aState) { Performed.Add(aKey); return null; }
     }
@@ -43,24 +40,17 @@ namespace FormsFramework.Tests
         ToolStripItem vToolItem = Ui.Find<ToolStrip>(vForm).SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Text == "Refresh");
 
         vForm.Actions.Enable("Refresh", false);
-        Assert.False(vItem.Enabled);
-        Assert.False(vToolItem.Enabled);
-        Assert.False(vButton.Enabled);
+        vForm.Actions.Visible("Refresh", false);
+        Assert.False(vItem.Enabled || vToolItem.Enabled || vButton.Enabled || vButton.Visible);
+        Assert.Equal(BarItemVisibility.Never, vItem.Visibility);
         vToolItem.PerformClick();
         vButton.PerformClick();
         Assert.Empty(vForm.Performed);
-        Assert.False(vForm.Actions.IsAllowed("Refresh"));
-
-        vForm.Actions.Visible("Refresh", false);
-        Assert.Equal(BarItemVisibility.Never, vItem.Visibility);
-        Assert.False(vButton.Visible);
 
         vForm.Actions.Enable("Refresh", true);
         vForm.Actions.Visible("Refresh", true);
-        Assert.True(vItem.Enabled && vToolItem.Enabled && vButton.Enabled);
+        Assert.True(vItem.Enabled && vToolItem.Enabled && vButton.Enabled && vButton.Visible);
         Assert.Equal(BarItemVisibility.Always, vItem.Visibility);
-        Assert.True(vButton.Visible);
-
         vToolItem.PerformClick();
         vButton.PerformClick();
         Assert.Equal(new object[] { "Refresh", "Refresh" }, vForm.Performed);

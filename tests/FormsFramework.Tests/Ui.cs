@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using FrameworkBase.Business.Attributes;
-
-[assembly: DefaultNamespace("FormsFramework.Tests")]
 
 namespace FormsFramework.Tests
 {
-  /// <summary>Finds controls and answers modal dialogs the way a user would.</summary>
+  /// <summary>Finds controls and answers modal dialogs the way a user would (also linked into InstallFramework.Tests).</summary>
   internal static class Ui
   {
     public static IEnumerable<T> Find<T>(Control aParent) where T : Control
@@ -20,17 +17,12 @@ namespace FormsFramework.Tests
       }
     }
 
-    /// <summary>Once a form of type T is shown (under a modal loop), runs aAnswer on it.</summary>
+    /// <summary>Until disposed, runs aAnswer once on every form of type T that shows (under a modal loop).</summary>
     public static Timer When<T>(Action<T> aAnswer) where T : Form
     {
+      var vSeen = new HashSet<Form>();
       var vTimer = new Timer { Interval = 100 };
-      vTimer.Tick += (s, e) =>
-      {
-        T vForm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-        if (vForm == null) return;
-        vTimer.Stop();
-        aAnswer(vForm);
-      };
+      vTimer.Tick += (s, e) => { foreach (T vForm in Application.OpenForms.OfType<T>().Where(f => f.Visible && vSeen.Add(f)).ToList()) aAnswer(vForm); };
       vTimer.Start();
       return vTimer;
     }

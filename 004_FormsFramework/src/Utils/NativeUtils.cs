@@ -24,6 +24,9 @@ namespace FormsFramework.Utils
     [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
     private static extern IntPtr SendMessageNative(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
 
+    [DllImport("user32.dll", EntryPoint = "PostMessage", CharSet = CharSet.Auto)]
+    private static extern bool PostMessageNative(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
+
     [DllImport("user32.dll", EntryPoint = "RegisterWindowMessage", CharSet = CharSet.Auto)]
     private static extern int RegisterWindowMessageNative(string lpString);
 
@@ -66,6 +69,20 @@ namespace FormsFramework.Utils
       catch (DllNotFoundException) { }
       catch (EntryPointNotFoundException) { }
       return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// Puts the message in the window's queue without waiting; false when it cannot be posted.
+    /// </summary>
+    public static bool PostMessage(IntPtr aHandle, int aMessage, IntPtr aWParam, IntPtr aLParam)
+    {
+      try
+      {
+        return PostMessageNative(aHandle, aMessage, aWParam, aLParam);
+      }
+      catch (DllNotFoundException) { }
+      catch (EntryPointNotFoundException) { }
+      return false;
     }
 
     /// <summary>

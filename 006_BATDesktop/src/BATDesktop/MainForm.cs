@@ -98,12 +98,12 @@ namespace BATDesktop {
 			LorsaZo.Windows.Forms.MideLia.NRPAllowed = true;
 			LorsaZo.Windows.Forms.MideLia.ExportsAllowed = new ExportsAllowed();
 			LorsaZo.Windows.Forms.MideLia.AllowedActions =
-				LorsaZo.DesignerAction.MDX
-				| LorsaZo.DesignerAction.Grid
-				| LorsaZo.DesignerAction.GridProperties
-				| LorsaZo.DesignerAction.OrdinalOutputElement;
+				LorsaZo.DesignerAction.daStructureChange
+				| LorsaZo.DesignerAction.daBasicNavigation
+				| LorsaZo.DesignerAction.daLimitedNavigation
+				| LorsaZo.DesignerAction.daAdvancedNavigation;
 			LorsaZo.Windows.Forms.MideLia.PagesAllowed = true;
-			LorsaZo.Windows.Forms.MideLia.DefaultSettings = LorsaZo.DefaultSetting.AutoDesigner;
+			LorsaZo.Windows.Forms.MideLia.DefaultSettings = LorsaZo.DefaultSetting.dsShowDesigners;
 			LorsaZo.Windows.Forms.MideLia.CalculationsAllowed = true;
 			LorsaZo.Windows.Forms.MideLia.CubAllowed = true;
 			LorsaZo.Windows.Forms.MideLia.WriteBackAllowed = true;
@@ -182,7 +182,7 @@ namespace BATDesktop {
 			string zipPath = Path.Combine(folder,"BATDesktopInstall.zip");
 			Directory.CreateDirectory(folder);
 			try {
-				FileDownloader.IntoStreamDownload(aUri.ToString(),0L,zipPath,new EventHandlerDownloadProgressChanged(this.downloadOnDownloadProgressChanged),null,ref expectedSize,ref downloadedSize);
+				FileDownloader.IntoStreamDownload(aUri.ToString(),0L,zipPath,new EventHandlerDownloadProgressChanged(this.downloadOnDownloadProgressChanged),null,out expectedSize,out downloadedSize);
 				if (expectedSize > downloadedSize) {
 					throw new WebException(ResourceUtils.StringFormat(typeof(OlapFramework.OlapFrameworkDefs).Assembly,"WebException_MSG_DownloadFailed_Size",new object[] {downloadedSize,expectedSize}));
 				}
@@ -257,7 +257,7 @@ namespace BATDesktop {
 		/// <param name="aLatestVersion">Latest version.</param>
 		private void updatesShow(Version aCurrentVersion,Version aLatestVersion) {
 			using (UpdatesDialog updatesDialog = new UpdatesDialog(aCurrentVersion,aLatestVersion)) {
-				if (updatesDialog.ShowDialog(this) == DialogResult.OK && this.installerDownload(DownloadHelper.InstallerDownloadUriBuild(updatesDialog.GetSelectedVersion(),InstallationType.FileDownload)) && !string.IsNullOrEmpty(this.installerPath)) {
+				if (updatesDialog.ShowDialog(this) == DialogResult.OK && this.installerDownload(DownloadHelper.InstallerDownloadUriBuild(updatesDialog.GetSelectedVersion(),InstallationType.Light)) && !string.IsNullOrEmpty(this.installerPath)) {
 					try {
 						Process.Start(this.installerPath);
 						this.Close();
@@ -284,7 +284,7 @@ namespace BATDesktop {
 			try {
 				Version currentVersion = null;
 				Version latestVersion = null;
-				if (DesktopWebServiceExecutor.Instance.UpdateCheck(new Version("2.26.1.0"),ref currentVersion,ref latestVersion)) {
+				if (DesktopWebServiceExecutor.Instance.UpdateCheck(new Version("2.26.1.0"),out currentVersion,out latestVersion)) {
 					if (this.CanInvoke) {
 						if (this.InvokeRequired) {
 							this.Invoke(new MethodInvoker(delegate {
@@ -377,7 +377,7 @@ namespace BATDesktop {
 				}
 				return;
 			}
-			if (aWorkbook.CubeInfo.ServerProperties.ServerVersionValidate() == ServerPropertiesValidationResult.Sp2Missing) {
+			if (aWorkbook.CubeInfo.ServerProperties.ServerVersionValidate() == ServerPropertiesValidationResult.spvrSQLSP2Needed) {
 				AdvancedMessageBox.Show(this,LocalizedStrings.CubeInfoWarningSqlsp2(),null,MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
 			}
 
@@ -418,7 +418,7 @@ namespace BATDesktop {
 				try {
 					aExceptionOnException = null;
 					aExceptionOnSuccess = null;
-					aWorkbook.CubeInfo.Test(ref aExceptionOnSuccess);
+					aWorkbook.CubeInfo.Test(out aExceptionOnSuccess);
 				}
 				catch (Exception ex) {
 					aExceptionOnSuccess = null;
@@ -564,13 +564,13 @@ namespace BATDesktop {
 			this.statusCube.Visibility = this.statusServer.Visibility = this.statusServerVersion.Visibility = BarItemVisibility.Always;
 			this.statusCube.Hint = this.statusCube.Caption = MainForm.statusCaption(LocalizedStrings.MainFormStatusBarCube(),aCubeInfo.Cube);
 			switch (aCubeInfo.ConnectionType) {
-				case (ConnectionType.Server):
+				case (OlapConnectionType.octAS):
 					this.statusDatabase.Visibility = BarItemVisibility.Always;
 					this.statusDatabase.Hint = this.statusDatabase.Caption = MainForm.statusCaption(LocalizedStrings.MainFormStatusBarDataBase(),aCubeInfo.DB);
 					this.statusServer.Hint = this.statusServer.Caption = MainForm.statusCaption(LocalizedStrings.MainFormStatusBarServer(),aCubeInfo.Server);
 					this.statusServerVersion.Hint = this.statusServerVersion.Caption = MainForm.statusCaption(LocalizedStrings.MainFormStatusBarServerVersion(),ResourceUtils.StringGet(aCubeInfo.ServerVersion));
 					break;
-				case (ConnectionType.File):
+				case (OlapConnectionType.octLocalCube):
 					this.statusDatabase.Visibility = BarItemVisibility.Never;
 					this.statusServer.Hint = this.statusServer.Caption = MainForm.statusCaption(LocalizedStrings.MainFormStatusBarLocalCube(),aCubeInfo.FilePath);
 					this.statusServerVersion.Hint = this.statusServerVersion.Caption = MainForm.statusCaption(LocalizedStrings.MainFormStatusBarLocalCubeVersion(),ResourceUtils.StringGet(aCubeInfo.ServerVersion));
@@ -1250,24 +1250,23 @@ namespace BATDesktop {
 						case (".cub"):
 							// Initialise cube and report info
 							wbOpen.CubeInfo = new CubeInfoXBO();
-							wbOpen.CubeInfo.ConnectionType = ConnectionType.File;
+							wbOpen.CubeInfo.ConnectionType = OlapConnectionType.octLocalCube;
 							wbOpen.CubeInfo.FilePath = filePath;
 							wbOpen.Report = new ReportXBO();
 							// Test cube file connection when select cube file.
 							using (LocalCubeOpenForm connectionFormTemp = new LocalCubeOpenForm(wbOpen.CubeInfo,this)) {
 								switch (connectionFormTemp.GetOpenResult()) {
-									case (CubeCheckResult.BlockedBadLicense):
+									case (CubeCheckResult.LocalCubesNotFound):
 										if (AdvancedMessageBox.Show(this,string.Format(LocalizedStrings.MainFormMsgCubeAccessError(),filePath) + Environment.NewLine + LocalizedStrings.MainFormMsgCubeAccessErrorQuestionLc(),null,MessageBoxButtons.OKCancel,MessageBoxIcon.Hand) == DialogResult.OK) {
 											// Change the connection of the workbook
 											((IActionListener) this).ActionPerform("ChangeConnection",wbOpen);
 										}
 										return null;
-									case (CubeCheckResult.CancelOk):
-									case (CubeCheckResult.CancelDialogAbort):
+									case (CubeCheckResult.Canceled):
 										// Let the user decide
 										connectionFormTemp.ShowDialog(this);
 										// Quit this task on cancel
-										if (connectionFormTemp.GetOpenResult() == CubeCheckResult.CancelDialogAbort) {
+										if (connectionFormTemp.GetOpenResult() == CubeCheckResult.Canceled) {
 											return null;
 										}
 										break;

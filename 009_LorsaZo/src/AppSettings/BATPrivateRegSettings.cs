@@ -4,6 +4,7 @@ using System.Configuration;
 using FrameworkBase.Utils.Attributes;
 using LorsaZo.AppSettings.Providers;
 using OlapFramework;
+using OlapFormsFramework.Windows.Forms.Editors;
 
 namespace LorsaZo.AppSettings
 {

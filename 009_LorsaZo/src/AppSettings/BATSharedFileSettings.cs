@@ -28,7 +28,7 @@ namespace LorsaZo.AppSettings
                 BATSharedFileProvider xBATSharedFileProvider = xProviderBase as BATSharedFileProvider;
                 if (xBATSharedFileProvider != null)
                 {
-                    xBATSharedFileProvider.SetVersion(aVersion);
+                    xBATSharedFileProvider.SetInterfaceLanguage(aVersion);
                 }
             }
         }

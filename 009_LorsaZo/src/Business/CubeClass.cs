@@ -240,12 +240,12 @@ namespace LorsaZo.Business
         }
 
         /// <summary>
-        /// Always ASLinux whatever is assigned. ConnectionInfoGet passes this style to every
+        /// Always unsKeyPath whatever is assigned. ConnectionInfoGet passes this style to every
         /// connection.
         /// </summary>
         public MDXUniqueNameStyle MDXUniqueNameStyle
         {
-            get { return MDXUniqueNameStyle.ASLinux; }
+            get { return MDXUniqueNameStyle.unsKeyPath; }
             set
             {
                 return;

@@ -1,5 +1,6 @@
 using System;
 using OlapFramework;
+using LorsaZo.Res;
 
 namespace LorsaZo.Business
 {

@@ -194,9 +194,9 @@ namespace LorsaZo.Business
 
                 if (activeDirectoryException != null && activeDirectoryException.InnerException is AuthenticationException)
                 {
-                    this.ErrorMessageAdd("WindowsLogin", Localizer.GetString("UserDomainAuthFailed", LanguageID));
+                    this.ErrorMessageAdd("WindowsLogin", ResourceUtils.StringGet("UserDomainAuthFailed", typeof(LorsaZoDefs).Assembly));
 
-                    this.ErrorMessageAdd("WindowsDomain", Localizer.GetString("UserDomainAuthFailed", LanguageID));
+                    this.ErrorMessageAdd("WindowsDomain", ResourceUtils.StringGet("UserDomainAuthFailed", typeof(LorsaZoDefs).Assembly));
 
                     return false;
                 }

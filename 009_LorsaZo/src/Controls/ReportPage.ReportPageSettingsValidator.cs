@@ -6,6 +6,7 @@ using LorsaZo.Windows.Forms.Validation;
 using FrameworkBase.Utils;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using OlapFramework.Data;
+using OlapFramework.Olap.Metadata;
 using FrameworkBase.Collections;
 using System.Collections.Generic;
 using LorsaZo.Olap.Selector;
@@ -117,7 +118,7 @@ namespace LorsaZo.Controls
                     ValidationResults.Add(item.ID, ValidationObject.voSet, ValidationAction.vaDeleted, location);
                     return false;
                 }
-                if (item.Hierarchy != Sets[item.ID].Hierarchy)
+                if (item.Hierarchy != ((OlapSetObjectBase)Sets[item.ID]).Hierarchy)
                 {
                     ValidationResults.Add(item.ID + " (" + item.Hierarchy + ")", ValidationObject.voSet, ValidationAction.vaDeleted, location);
                     return false;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using LorsaZo.Olap.Selector;
 using OlapFramework;
+using OlapFormsFramework.Windows.Forms.Editors;
 
 namespace LorsaZo.EventArguments
 {

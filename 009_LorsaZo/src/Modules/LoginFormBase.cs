@@ -366,6 +366,23 @@ namespace LorsaZo.Modules
 
     #endregion DmcLogin_EventAfterSave
 
+    #region DmcLogin_EventBeforeSave
+
+    /// <summary>
+    /// Points the portals at the server entered before the login is sent to it.
+    /// </summary>
+    private void DmcLogin_EventBeforeSave(EventArgsBOBefore aEventArgs)
+    {
+      LoginBaseClass lLogin = (LoginBaseClass)aEventArgs.BusinessObject;
+      ServerFullPathForm(lLogin);
+      if (lLogin.Proxy != null && WebRequest.DefaultWebProxy != null)
+        WebProxyCredentialsSet(lLogin.Proxy, WebRequest.DefaultWebProxy);
+      LogDataPortalInit(ServerFullPath);
+      DataPortalsInit(ServerFullPath, lLogin.Server);
+    }
+
+    #endregion DmcLogin_EventBeforeSave
+
     #region DmcLogin_EventButtonClick
 
     private bool DmcLogin_EventButtonClick(EventArgsBOButtonClick aEventArgs)

@@ -21,7 +21,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Threading;
 using FormsFramework.Utils;
-using CommonUtils;
 using System.Text;
 using FormsFramework;
 using LorsaZo.AppSettings;
@@ -70,6 +69,16 @@ namespace LorsaZo.Modules
 			/// tell them apart from ModuleInfo, Pair and string keys.
 			/// </summary>
 			private readonly int _value;
+
+			public SkinStyleKey(int aValue)
+			{
+				_value = aValue;
+			}
+
+			public int ValueGet()
+			{
+				return _value;
+			}
 		}
 
 		#endregion Internal Types
@@ -933,7 +942,7 @@ namespace LorsaZo.Modules
 
 						_riStyle.EditValueChanged -= new EventHandler(RiStyle_EditValueChanged);
 
-						_Actions.Dispose();
+						((IDisposable)_Actions).Dispose();
 					}
 
 					if (_wndHook != null)

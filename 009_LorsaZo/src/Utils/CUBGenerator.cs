@@ -164,7 +164,8 @@ namespace LorsaZo.Utils
 		{
 			// The cube is parsed from aSchema, and the cube name from the cube record overrides
 			// any name the schema held.
-			DestinationCubeItem aCube = DestinationCubeItem.GetFromString(aSchema);
+			DestinationCubeItem aCube = new DestinationCubeItem();
+			((System.Xml.Serialization.IXmlSerializable)aCube).ReadXml(new System.Xml.XmlTextReader(new StringReader(aSchema)) { XmlResolver = null });
 			aCube.Selected = true;
 			aCube.SourceCube.CubeName = aCubeName;
 			DestinationDatabaseItem aDb = aServer.Items[0];

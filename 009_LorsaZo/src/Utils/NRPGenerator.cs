@@ -665,12 +665,12 @@ namespace LorsaZo.Utils
 			// This dictionary ends up holding all seven containers, because ScatterDescriptionGet
 			// adds filters, X, Y and size to it; the finally block disposes them all. Keys must
 			// stay distinct or Add throws.
-			Dictionary<ScatterPage.ScatterSection, OlapDragableContainer> dictionary = new Dictionary<ScatterPage.ScatterSection, OlapDragableContainer>();
+			Dictionary<PageBarType, OlapDragableContainer> dictionary = new Dictionary<PageBarType, OlapDragableContainer>();
 			try
 			{
-				dictionary.Add(ScatterPage.ScatterSection.sdDetails, olapDragableContainer);
-				dictionary.Add(ScatterPage.ScatterSection.sdColor, olapDragableContainer3);
-				dictionary.Add(ScatterPage.ScatterSection.sdPages, olapDragableContainer2);
+				dictionary.Add(PageBarType.rsDetail, olapDragableContainer);
+				dictionary.Add(PageBarType.rsColor, olapDragableContainer3);
+				dictionary.Add(PageBarType.rsTimeScale, olapDragableContainer2);
 				XmlNode xmlNode = this.ScatterDescriptionGet(aDoc, dictionary, aReportPage.ScatterSettings).XmlSave();
 				xmlNode.WriteTo(aXmlWriter);
 				// The executor has just written the result stream, so it is rewound before
@@ -753,7 +753,7 @@ namespace LorsaZo.Utils
 			settings.Load(aReportPage.SettingsData);
 			// Invariant culture keeps the scale's decimal separator independent of the machine's
 			// locale.
-			aXmlWriter.WriteAttributeString("Scale", aReportPage.Options.Scale.ToString(CultureInfo.InvariantCulture));
+			aXmlWriter.WriteAttributeString("Scale", ((DesignerPageOptions)aReportPage.Options).Scale.ToString(CultureInfo.InvariantCulture));
 			aXmlWriter.WriteAttributeString("CellHeight", OlapFormsFramework.Utils.ListUtils.ListToString(aReportPage.Settings.CellHeight, true));
 			aXmlWriter.WriteAttributeString("CellWidth", OlapFormsFramework.Utils.ListUtils.ListToString(aReportPage.Settings.CellWidth, true));
 			// Chart mode, layout and panel size are written only for non-pivot modes, and only
@@ -829,7 +829,7 @@ namespace LorsaZo.Utils
 		/// disposes. X and Y must be set, which CanNrpGenerate has already checked. Size is
 		/// optional, and its container stays empty without it.
 		/// </summary>
-		private PageDescription ScatterDescriptionGet(XmlDocument aDoc, IDictionary<ScatterPage.ScatterSection, OlapDragableContainer> aContainers, ScatterReportPageSettings aScatterSettings)
+		private PageDescription ScatterDescriptionGet(XmlDocument aDoc, IDictionary<PageBarType, OlapDragableContainer> aContainers, ScatterReportPageSettings aScatterSettings)
 		{
 			OlapDragableContainer olapDragableContainer = new OlapDragableContainer();
 			olapDragableContainer.EventCaptionsRequired += this.CaptionsRequired;
@@ -857,11 +857,11 @@ namespace LorsaZo.Utils
 			{
 				this.MeasureAdd(aDoc, aScatterSettings.SizeItem.ID, olapDragableContainer4);
 			}
-			aContainers.Add(ScatterPage.ScatterSection.sdFilters, olapDragableContainer);
-			aContainers.Add(ScatterPage.ScatterSection.sdXAxis, olapDragableContainer2);
-			aContainers.Add(ScatterPage.ScatterSection.sdYAxis, olapDragableContainer3);
-			aContainers.Add(ScatterPage.ScatterSection.sdSize, olapDragableContainer4);
-			return ScatterPage.PageDescriptionCreate(aContainers, aScatterSettings);
+			aContainers.Add(PageBarType.rsContext, olapDragableContainer);
+			aContainers.Add(PageBarType.rsX, olapDragableContainer2);
+			aContainers.Add(PageBarType.rsY, olapDragableContainer3);
+			aContainers.Add(PageBarType.rsSize, olapDragableContainer4);
+			return ScatterPage.PageDescriptionGet(aContainers, aScatterSettings);
 		}
 		/// <summary>
 		/// Rebuilds the designer containers from the settings. Rows and columns accept measures,
@@ -930,19 +930,19 @@ namespace LorsaZo.Utils
 				this.FiltersAdd(aDoc, aSettings.ColumnFilters, filter.Columns, rowsColumns);
 				this.SortingAdd(aDoc, aSettings.RowSorting, sorting.Rows, rowsColumns);
 				this.SortingAdd(aDoc, aSettings.ColumnSorting, sorting.Columns, rowsColumns);
-				Dictionary<DesignerPage.SectionKind, OlapDragableContainer> dictionary = new Dictionary<DesignerPage.SectionKind, OlapDragableContainer>();
-				dictionary.Add(DesignerPage.SectionKind.skFilterColumn, filter.Columns);
-				dictionary.Add(DesignerPage.SectionKind.skFilterRow, filter.Rows);
-				dictionary.Add(DesignerPage.SectionKind.skParameters, olapDragableContainer2);
-				dictionary.Add(DesignerPage.SectionKind.skColumns, rowsColumns.Columns);
-				dictionary.Add(DesignerPage.SectionKind.skRows, rowsColumns.Rows);
-				dictionary.Add(DesignerPage.SectionKind.skSortingColumn, sorting.Columns);
-				dictionary.Add(DesignerPage.SectionKind.skSortingRow, sorting.Rows);
-				dictionary.Add(DesignerPage.SectionKind.skPages, olapDragableContainer);
+				Dictionary<DragableControlType, OlapDragableContainer> dictionary = new Dictionary<DragableControlType, OlapDragableContainer>();
+				dictionary.Add(DragableControlType.FormFilterColumns, filter.Columns);
+				dictionary.Add(DragableControlType.FormFilterRow, filter.Rows);
+				dictionary.Add(DragableControlType.FormContextMeasure, olapDragableContainer2);
+				dictionary.Add(DragableControlType.FormContextColumn, rowsColumns.Columns);
+				dictionary.Add(DragableControlType.FormContextRow, rowsColumns.Rows);
+				dictionary.Add(DragableControlType.FormSortingColumns, sorting.Columns);
+				dictionary.Add(DragableControlType.FormSortingRows, sorting.Rows);
+				dictionary.Add(DragableControlType.FormContext, olapDragableContainer);
 				// Computed while the containers are still alive, because the finally block
 				// disposes them before the method returns.
 				aShouldReverseData = (rowsColumns.Columns.Items.Count == 0 && rowsColumns.Rows.Items.Count > 0 && olapDragableContainer2.Items.Count > 0);
-				result = DesignerPage.PageDescriptionCreate(aSettings, dictionary, this.MeasuresGet());
+				result = DesignerPage.DescriptionPageDataPrepare(aSettings, dictionary, this.MeasuresGet());
 			}
 			finally
 			{
@@ -1002,15 +1002,15 @@ namespace LorsaZo.Utils
 				{
 					this.MeasureAdd(aDoc, current, olapDragableContainer5);
 				}
-				Dictionary<TreeMapPage.SectionKind, OlapDragableContainer> dictionary = new Dictionary<TreeMapPage.SectionKind, OlapDragableContainer>();
-				dictionary.Add(TreeMapPage.SectionKind.skMeasureColor, olapDragableContainer3);
-				dictionary.Add(TreeMapPage.SectionKind.skMeasureSize, olapDragableContainer4);
-				dictionary.Add(TreeMapPage.SectionKind.skTextMembers, olapDragableContainer5);
-				dictionary.Add(TreeMapPage.SectionKind.skPages, olapDragableContainer2);
-				dictionary.Add(TreeMapPage.SectionKind.skLevels, olapDragableContainer);
+				Dictionary<OdcTypes, OlapDragableContainer> dictionary = new Dictionary<OdcTypes, OlapDragableContainer>();
+				dictionary.Add(OdcTypes.odcColor, olapDragableContainer3);
+				dictionary.Add(OdcTypes.odcSize, olapDragableContainer4);
+				dictionary.Add(OdcTypes.odcText, olapDragableContainer5);
+				dictionary.Add(OdcTypes.odcContextLevels, olapDragableContainer2);
+				dictionary.Add(OdcTypes.odcFloorFilter, olapDragableContainer);
 				// The description is created before the finally block disposes the containers it
 				// was built from.
-				result = TreeMapPage.PageDescriptionCreate(aSettings, dictionary);
+				result = TreeMapPage.GeneratePageDescription(aSettings, dictionary);
 			}
 			finally
 			{
@@ -1471,7 +1471,7 @@ namespace LorsaZo.Utils
 				{
 					NRPGenerator.fLogger.Write(new LogRecord[]
 					{
-						new LogRecord(this.LogContextGet(aReportPage, aReportUserID, "PageExecutor.Execute.1"), "MDXExecuter.Queue failed", ex)
+						new LogRecord(this.LogContextGet(aReportPage, aReportUserID, "PageExecutor.Execute.1"), LogLevel.Error, "MDXExecuter.Queue failed", ex)
 					});
 					aExecuteException = new ExceptionFramework("Exception occured during MDXExecuter.Instance.Queue().", ex);
 					result = false;

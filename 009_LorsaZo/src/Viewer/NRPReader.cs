@@ -375,7 +375,7 @@ namespace LorsaZo.Viewer
                 // Grid data may sit right after the Page start or after the settings blocks. When
                 // both appear, the later one replaces this one.
                 if ( aReader.IsStartElement( @"root" ) )
-                    lGrid = XMLAResultParser.DataGridGet( aReader, out lHighlightValues, new int[]{ int.MaxValue }, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MaxValue}, false, false, lMeasureID, lMeasureCaption );
+                    lGrid = XMLAResultParser.DataGridGet( aReader, ref lHighlightValues, new int[]{ int.MaxValue }, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MaxValue}, false, false, lMeasureID, lMeasureCaption, null, null, null, false );
 
                 DesignerMeasureCollection lMeasures = null;
                 // The reader is forward-only, so each IsStartElement check matches only if that
@@ -486,7 +486,7 @@ namespace LorsaZo.Viewer
                 // This second form also receives the measures, the visible properties and the
                 // ReverseData flag read above.
                 if ( aReader.IsStartElement( @"root" ) )
-                    lGrid = XMLAResultParser.DataGridGet( aReader, out lHighlightValues, new int[]{ int.MaxValue }, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MaxValue}, false, false, lMeasureID, lMeasureCaption, lMeasures.Measures, lPropertiesID, lPropertiesCaption, lReverseData );
+                    lGrid = XMLAResultParser.DataGridGet( aReader, ref lHighlightValues, new int[]{ int.MaxValue }, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MaxValue}, false, false, lMeasureID, lMeasureCaption, lMeasures.Measures, lPropertiesID, lPropertiesCaption, lReverseData );
 
                 lPage.DataGrid = lGrid;
                 lPage.HighlightValues = lHighlightValues;

@@ -19,6 +19,7 @@ namespace FrameworkBase.Business.Settings
   {
     private const string ELEMENT_ROOT = "Settings";
     private readonly Dictionary<string, object> _Values = new Dictionary<string, object>();
+    private bool _IsDirty;
 
     protected SettingsObjectBase() { }
 
@@ -35,7 +36,22 @@ namespace FrameworkBase.Business.Settings
 
     protected void PropertyValueSet<T>(string aName, T aValue)
     {
+      if (!Equals(PropertyValueGet<T>(aName), aValue)) _IsDirty = true;
       _Values[aName] = aValue;
+    }
+
+    /// <summary>True when a value has changed since the last Load or Save.</summary>
+    public bool IsDirty
+    {
+      get { return _IsDirty; }
+    }
+
+    /// <summary>Takes over all values of aSource.</summary>
+    public void Assign(SettingsObjectBase aSource)
+    {
+      _Values.Clear();
+      foreach (KeyValuePair<string, object> lValue in aSource._Values) _Values.Add(lValue.Key, lValue.Value);
+      _IsDirty = true;
     }
 
     private object DefaultValueGet(string aName)
@@ -56,6 +72,7 @@ namespace FrameworkBase.Business.Settings
     public void Load(string aXml)
     {
       _Values.Clear();
+      _IsDirty = false;
       if (string.IsNullOrEmpty(aXml)) return;
       using (XmlReader lReader = XmlReader.Create(new StringReader(aXml)))
       {
@@ -67,6 +84,7 @@ namespace FrameworkBase.Business.Settings
     /// <summary>Returns the set values as an XML text.</summary>
     public string Save()
     {
+      _IsDirty = false;
       StringWriter lText = new StringWriter(CultureInfo.InvariantCulture);
       using (XmlWriter lWriter = XmlWriter.Create(lText, new XmlWriterSettings { OmitXmlDeclaration = true }))
       {

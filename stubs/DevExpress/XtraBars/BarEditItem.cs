@@ -14,6 +14,9 @@ namespace DevExpress.XtraBars
 
         public RepositoryItem Edit { get; set; }
 
+        /// <summary>Width of the hosted editor in pixels; 0 keeps the editor's own width.</summary>
+        public int Width { get; set; }
+
         public object EditValue
         {
             get { return mEditValue; }
@@ -38,6 +41,7 @@ namespace DevExpress.XtraBars
             if (editor == null) return new ToolStripLabel();
             editor.EditValue = EditValue;
             editor.EditValueChanged += (s, e) => EditValue = editor.EditValue;
+            if (Width > 0) editor.Width = Width;
             return new ToolStripControlHost(editor);
         }
     }

@@ -540,6 +540,21 @@ namespace FormsFramework.Windows.Forms
             return Show(aOwner, aText, null);
         }
 
+        public static DialogResult Show(IWin32Window aOwner, string aText, MessageBoxIcon aIcon)
+        {
+            return Show(aOwner, aText, null, MessageBoxButtons.OK, aIcon);
+        }
+
+        public static DialogResult Show(IWin32Window aOwner, string aText, MessageBoxIcon aIcon, string aMoreInfo)
+        {
+            return Show(aOwner, aText, null, MessageBoxButtons.OK, aIcon, aMoreInfo);
+        }
+
+        public static DialogResult Show(IWin32Window aOwner, string[] aText, MessageBoxIcon aIcon)
+        {
+            return Show(aOwner, aText, null, MessageBoxButtons.OK, aIcon);
+        }
+
         public static DialogResult Show(IWin32Window aOwner, string aText, string aCaption)
         {
             return Show(aOwner, aText, aCaption, MessageBoxButtons.OK);

@@ -78,7 +78,7 @@ namespace BATDesktop.AppSettings
 		[UserScopedSetting]
 		public LicenseType LicenseType
 		{
-			get { return (LicenseType)EnumGet("LicenseType", typeof(LicenseType), LicenseType.None); }
+			get { return (LicenseType)EnumGet("LicenseType", typeof(LicenseType), LicenseType.ltCurrentUser); }
 			set { this["LicenseType"] = value; }
 		}
 

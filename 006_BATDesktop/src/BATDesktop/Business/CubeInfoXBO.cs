@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using BATDesktopLicenser;
 using LorsaZo;
 using LorsaZo.Business.XML;
+using OlapFramework.Olap;
 using FrameworkBase.Exceptions;
 
 namespace BATDesktop.Business
@@ -47,9 +48,9 @@ namespace BATDesktop.Business
         {
 	        switch (ConnectionType)
 	        {
-		        case ConnectionType.SSAS:
+		        case OlapConnectionType.octAS:
 			        return string.Format(LocalizedStrings.CubeInfoXboDatabaseAsDescription(), Server, DB);
-		        case ConnectionType.XLCubeFile:
+		        case OlapConnectionType.octLocalCube:
 			        return string.Format(LocalizedStrings.CubeInfoXboLocalCubeDescription(), FilePath);
 		        default:
 					throw new ExceptionFramework("ConnectionType is not supported", ExceptionKind.InvalidArgument);

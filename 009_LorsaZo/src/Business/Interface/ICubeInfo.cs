@@ -21,6 +21,7 @@ namespace LorsaZo.Business.Interface
 
 		OlapConnectionInfo ConnectionInfoGet();
 		OlapConnectionInfo ConnectionInfoGet(ASAccessInfo aAccessInfo);
+		bool IsEquel(ICubeInfo aCubeInfo);
 		ASServerInfo ServerInfoGet();
 	}
 }

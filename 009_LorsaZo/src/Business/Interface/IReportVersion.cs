@@ -6,7 +6,7 @@ namespace LorsaZo.Business.Interface
 	public interface IReportVersion
 	{
 		int ID { get; }
-		int Number { get; }
+		int Number { get; set; }
 		bool SubSelect { get; }
 
 		ICalculatedMembers CalculatedMembersGet(bool aIsCustom, int aUserID);

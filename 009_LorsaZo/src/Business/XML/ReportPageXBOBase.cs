@@ -126,7 +126,7 @@ namespace LorsaZo.Business.XML
           switch ( PageType )
           {
 
-            case PageType.Designer:
+            case PageType.Table:
               _Options = new DesignerPageOptions();
               break;
 

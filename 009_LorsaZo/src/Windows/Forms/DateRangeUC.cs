@@ -35,7 +35,7 @@ namespace LorsaZo.Windows.Forms {
 
             // All-range is the default when loading, so the kind is written only when it differs
             // from that.
-            if (odsc.Kind != SelectionKeyRangeKindEnum.srkAllRange) {
+            if (odsc.Kind != SelectionKeyRangeKindEnum.krkDaysPeriod) {
                 XmlUtils.AttributeValueSet(aNode, "KeyRangeKind", odsc.Kind);
             }
             if (odsc.From != null) {
@@ -75,7 +75,7 @@ namespace LorsaZo.Windows.Forms {
         public void ConfigurationSet(XmlNode aNode) {
             DateRangeSliceConfiguration odsc = new DateRangeSliceConfiguration();
 
-            odsc.Kind = (SelectionKeyRangeKindEnum)XmlUtils.AttributeEnumGet(aNode, "KeyRangeKind", typeof(SelectionKeyRangeKindEnum), SelectionKeyRangeKindEnum.srkAllRange);
+            odsc.Kind = (SelectionKeyRangeKindEnum)XmlUtils.AttributeEnumGet(aNode, "KeyRangeKind", typeof(SelectionKeyRangeKindEnum), SelectionKeyRangeKindEnum.krkDaysPeriod);
             odsc.From = XmlUtils.AttributeStringGet(aNode, "From", null);
             odsc.To = XmlUtils.AttributeStringGet(aNode, "To", null);
 

@@ -590,9 +590,9 @@ namespace LorsaZo.Windows.Forms
       // A copy stays on the cube only when an admin copies a cube measure. Whatever a non-admin
       // copies goes to the current report version.
       var vIsAdminUserAndMeasureIsOnCube = MideLia.IsAdminUser && pMeasure.IsOnCube;
-      var vMeasureType                   = !MideLia.IsAdminUser ? OlapMeasureType.CalculatedMeasure_ReportFixed
-                                                            : (pMeasure.IsOnCube ? OlapMeasureType.CalculatedMeasure_CubeMoveable
-                                                                                    : OlapMeasureType.CalculatedMeasure_CubeFixed);
+      var vMeasureType                   = !MideLia.IsAdminUser ? OlapMeasureType.CalculatedMeasureUserReport
+                                                            : (pMeasure.IsOnCube ? OlapMeasureType.CalculatedMeasureAdminCube
+                                                                                    : OlapMeasureType.CalculatedMeasureAdminReport);
 
       CalculatedMemberWizardSettings vSettings = pMeasure.WizardState;
       CalculatedMemberWizard vWizard = vSettings.WizardType;
@@ -825,8 +825,8 @@ namespace LorsaZo.Windows.Forms
       {
         if (! (vMeasure is DesignerCalculationObject)) continue;
 
-        if (vMeasure.ID == pMeasure.ID && vMeasure.UniqueID != pMeasure.UniqueID && (vMeasure.MeasureType == OlapMeasureType.CalculatedMeasure_CubeMoveable ||
-            vMeasure.MeasureType == OlapMeasureType.CalculatedMeasure_CubeFixed))
+        if (vMeasure.ID == pMeasure.ID && vMeasure.UniqueID != pMeasure.UniqueID && (vMeasure.MeasureType == OlapMeasureType.CalculatedMeasureAdminCube ||
+            vMeasure.MeasureType == OlapMeasureType.CalculatedMeasureAdminReport))
         {
           AdvancedMessageBox.Show(this, FrameworkBase.Utils.ResourceUtils.StringGet("DimensionsMeasures_Message_CalculatedMeasureNotMove", ResourceAssembly), null, MessageBoxButtons.OK, MessageBoxIcon.Warning);
           return;
@@ -838,7 +838,7 @@ namespace LorsaZo.Windows.Forms
       // After a move, exactly one of the two IDs is filled and the other is Int32.MinValue. The
       // same pair is written to the stored record below.
       pMeasure.CubeID          = pOnCube ? this._vCube.ID : Int32.MinValue;
-      pMeasure.MeasureType     = pOnCube ? OlapMeasureType.CalculatedMeasure_CubeMoveable : OlapMeasureType.CalculatedMeasure_CubeFixed;
+      pMeasure.MeasureType     = pOnCube ? OlapMeasureType.CalculatedMeasureAdminCube : OlapMeasureType.CalculatedMeasureAdminReport;
 
       //Update changes in DB.
       CalculatedMemberSettings vSettings = new CalculatedMemberSettings(pMeasure.Caption, pMeasure.FormatString, pMeasure.MDX, pMeasure.SolveOrder, pMeasure.WizardState);
@@ -2131,7 +2131,7 @@ namespace LorsaZo.Windows.Forms
               CalculatedMemberWizard   vWizard    = vSettings.WizardType;
               // Non-admins may only change ReportFixed measures. Any other measure opens
               // view-only, and OK then saves nothing.
-              Boolean                  vIsReadOnly   = ! MideLia.IsAdminUser  && ! (vDesignerCalculationObject.MeasureType == OlapMeasureType.CalculatedMeasure_ReportFixed);
+              Boolean                  vIsReadOnly   = ! MideLia.IsAdminUser  && ! (vDesignerCalculationObject.MeasureType == OlapMeasureType.CalculatedMeasureUserReport);
               switch (vWizard)
               {
                 case CalculatedMemberWizard.cmwRelationship:
@@ -2260,9 +2260,9 @@ namespace LorsaZo.Windows.Forms
               OlapMeasureObjectBase    vMeasure              = pState as OlapMeasureObjectBase;
               // Type rule used throughout this class: non-admins only ever get ReportFixed. Admins
               // get CubeMoveable on the cube and CubeFixed on a report version.
-              OlapMeasureType          vCalculatedMeasureType = ! MideLia.IsAdminUser ? OlapMeasureType.CalculatedMeasure_ReportFixed
-                                                                             : vOnCube ? OlapMeasureType.CalculatedMeasure_CubeMoveable
-                                                                                       : OlapMeasureType.CalculatedMeasure_CubeFixed;
+              OlapMeasureType          vCalculatedMeasureType = ! MideLia.IsAdminUser ? OlapMeasureType.CalculatedMeasureUserReport
+                                                                             : vOnCube ? OlapMeasureType.CalculatedMeasureAdminCube
+                                                                                       : OlapMeasureType.CalculatedMeasureAdminReport;
               CalculatedMemberWizard   vDefaultWizard        = CalculatedMemberWizard.cmwRelationship;
 
               // Wizard loop. The chooser opens with the last pick preselected. Cancelling the

@@ -177,7 +177,7 @@ namespace LorsaZo.Windows.Forms
       measure.DisplayFolder = "Calculations";
       // Custom takes precedence; otherwise a cube ID of int.MinValue marks the calculation as
       // shared.
-      measure.MeasureType = aIsCustom ? OlapMeasureType.CalculatedCustom : aCubeID == int.MinValue ? OlapMeasureType.CalculatedShared : OlapMeasureType.CalculatedCube;
+      measure.MeasureType = aIsCustom ? OlapMeasureType.CalculatedMeasureUserReport : aCubeID == int.MinValue ? OlapMeasureType.CalculatedMeasureAdminReport : OlapMeasureType.CalculatedMeasureAdminCube;
 
       measure.IsQuickCalculation = aIsQuickCalculation;
       measure.QuickCalculationType = aQuickCalculationType;

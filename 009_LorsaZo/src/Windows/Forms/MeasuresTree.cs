@@ -121,14 +121,14 @@ namespace LorsaZo.Windows.Forms
 
                     // Non-admins may only view calculations that are not ExtraMeasure; Tag keeps
                     // the resource key rather than the localized caption.
-                    string lText = (MideLia.IsAdminUser || (_MenuCalculation.MeasureType == OlapMeasureType.ExtraMeasure)) ? "MeasuresTree_PopUpMenu_Edit" : "MeasuresTree_PopUpMenu_View";
+                    string lText = (MideLia.IsAdminUser || (_MenuCalculation.MeasureType == OlapMeasureType.CalculatedMeasureUserReport)) ? "MeasuresTree_PopUpMenu_Edit" : "MeasuresTree_PopUpMenu_View";
                     _MI_Edit.Caption = ResourceUtils.StringGet(lText, ResourceAssembly);
                     _MI_Edit.Tag = lText;
 
                     Actions.Visible(ACTION_MEASURE_DELETE, true);
                     // Delete stays visible but is disabled under the same rule that switches Edit
                     // to View.
-                    Actions.Enable(ACTION_MEASURE_DELETE, MideLia.IsAdminUser || (_MenuCalculation.MeasureType == OlapMeasureType.ExtraMeasure));
+                    Actions.Enable(ACTION_MEASURE_DELETE, MideLia.IsAdminUser || (_MenuCalculation.MeasureType == OlapMeasureType.CalculatedMeasureUserReport));
 
                     // Exactly one move action is shown, chosen by where the calculation currently
                     // lives.

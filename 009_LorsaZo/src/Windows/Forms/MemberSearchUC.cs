@@ -22,6 +22,7 @@ using OlapFramework.AdomdClient;
 using OlapFramework.Data;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.MDX;
+using OlapFormsFramework.Windows.Forms.Editors;
 
 using LorsaZo.AppSettings;
 using LorsaZo.EventArguments;

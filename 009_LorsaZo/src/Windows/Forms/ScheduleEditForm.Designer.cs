@@ -139,14 +139,14 @@ namespace LorsaZo.Windows.Forms
             ControlErrorHide(_cblDays);
             if (_cblDays.CheckedItems.Count == 0)
             {
-                ControlErrorShow(_cblDays, FrameworkBase.M.Resource.GetString("ScheduleEditForm_Error_DayUnchecked"));
+                ControlErrorShow(_cblDays, StringGet("ScheduleEditForm_ERROR_DaysCount"));
                 return false;
             }
             if (_chbEvery.Checked)
             {
                 if (_teTill.Time < _teOccurrenceTime.Time)
                 {
-                    ControlErrorShow(_teTill, FrameworkBase.M.Resource.GetString("ScheduleNotValid_TillLessThanFrom"));
+                    ControlErrorShow(_teTill, StringGet("ScheduleEditForm_ERROR_TillLessThenFrom"));
                     return false;
                 }
             }

@@ -319,7 +319,7 @@ namespace LorsaZo.Windows.Forms
           if(this._pmColumns != null)
             this._pmColumns.Dispose();
           if(this._ActionCollection != null)
-            this._ActionCollection.Dispose();
+            ((IDisposable)this._ActionCollection).Dispose();
         }
       }
       finally

@@ -12,6 +12,10 @@ namespace OlapFramework.Olap {
 		/// </summary>
 		as2005,
 		/// <summary>
+		/// 2012 tabular model.
+		/// </summary>
+		Version2012Tabular,
+		/// <summary>
 		/// Server type is not detected.
 		/// </summary>
 		asUnknown = 15

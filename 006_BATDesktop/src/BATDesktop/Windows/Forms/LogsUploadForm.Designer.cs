@@ -199,7 +199,7 @@ namespace BATDesktop.Windows.Forms
 			m_tabControl.Location = new Point(3, 0);
             m_tabControl.Name = "advancedTabControl1";
 			m_tabControl.SelectedTabPage = m_tpDetails;
-			m_tabControl.ShowTabHeader = TabHeaderShow.OneOrMorePages;
+			m_tabControl.ShowTabHeader = TabHeaderShow.True;
             m_tabControl.Size = new Size(0x21e, 0x1df);
             m_tabControl.TabIndex = 7;
 			m_tabControl.TabPages.AddRange(new DevExpress.XtraTab.XtraTabPage[] { m_tpDetails, m_tpAttachments });

@@ -16,7 +16,7 @@ using FrameworkBase.Utils.Archivers;
 using DevExpress.XtraEditors.Controls;
 using FrameworkBase.Log;
 using FrameworkBase.Mail.MAPI;
-using ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 
 // ReSharper disable LocalizableElement
 namespace BATDesktop.Windows.Forms

@@ -240,7 +240,7 @@ namespace BATDesktop.Windows.Forms
 								{
 									if (theWorkbook.CubeInfo != null)
 									{
-										if (theWorkbook.CubeInfo.ConnectionType == LorsaZo.ConnectionType.OlapNoXmla)
+										if (theWorkbook.CubeInfo.ConnectionType == OlapConnectionType.octAS)
 										{
 											SecurityManager.Instance.ProcessesForConnectionClose(theWorkbook.CubeInfo.ConnectionInfoGet(), theWorkbook.CubeInfo.DB);
 										}

@@ -203,8 +203,8 @@ namespace LorsaZo.Windows.Forms.Highlight
       // While the counter is raised, setting the check boxes and values below does not call back
       // into RaiseEvent. UpdateControls then runs once at the end.
       _loadingCount ++;
-      // A centre can only be switched on for the Degrees type.
-      EnableCenter = aGradientType == GradientType.Degrees;
+      // A centre can only be switched on for the two-colour type.
+      EnableCenter = aGradientType == GradientType.gtTwoColors;
       _measureType = aGradientData.MeasureType;
 
       if (_measureType == MeasureDataType.mdtDateTime)
@@ -247,7 +247,7 @@ namespace LorsaZo.Windows.Forms.Highlight
         else
           BeginValue = aGradientData.DataBeginValue;
 
-        if (aGradientType == GradientType.Degrees)
+        if (aGradientType == GradientType.gtTwoColors)
         {
           if (aGradientKind.UseCenterValue)
           {
@@ -275,7 +275,7 @@ namespace LorsaZo.Windows.Forms.Highlight
       else
       {
         BeginValue = aGradientData.DataBeginValue;
-        if (aGradientType == GradientType.Degrees)
+        if (aGradientType == GradientType.gtTwoColors)
         {
           CenterValue = aGradientData.DataCenterValue;
         }

@@ -107,9 +107,9 @@ namespace LorsaZo.Windows.Forms.Highlight
 						}
 					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.ftDate:
 						return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtDateTime;
-					// Any custom display format is treated as a time span.
-					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.Custom:
-						return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.TimeSpan;
+					// A text display format makes the data text.
+					case OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.ftText:
+						return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtText;
 				}
 			}
 			switch (aOlapMeasureFormat)
@@ -126,8 +126,8 @@ namespace LorsaZo.Windows.Forms.Highlight
 					{
 						case OlapFramework.Olap.Metadata.OlapMeasureValueType.mvtDateTime:
 							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtDateTime;
-						case OlapFramework.Olap.Metadata.OlapMeasureValueType.TimeSpan:
-							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.TimeSpan;
+						case OlapFramework.Olap.Metadata.OlapMeasureValueType.mvtText:
+							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtText;
 						default:
 							return OlapFormsFramework.Windows.Forms.Grid.HighlightRules.MeasureDataType.mdtNumberDefault;
 					}

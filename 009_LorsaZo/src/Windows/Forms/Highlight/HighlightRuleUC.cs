@@ -317,7 +317,7 @@ namespace LorsaZo.Windows.Forms.Highlight
         /// </summary>
         private void ControlstailsPrepare(MeasureDataType lMeasureDataType)
         {
-            if (lMeasureDataType == MeasureDataType.Boolean)
+            if (lMeasureDataType == MeasureDataType.mdtText)
             {
                 _pnlGradient.Enabled = _pnlHighlight.Enabled = _cbNullType.Enabled = false;
                 _measureDataType = lMeasureDataType;

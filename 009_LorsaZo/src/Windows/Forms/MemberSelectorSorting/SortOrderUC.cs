@@ -343,7 +343,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorSorting
       // The empty-ID entry stands for the first measure. It is added after the real measures and
       // selected by default.
       DesignerMeasureObject defaultMeasure = new DesignerMeasureObject(string.Empty, ResourceUtils.StringGet("Common_Caption_FirstMeasure", this.ResourceAssembly));      
-      defaultMeasure.MeasureType = OlapMeasureType.Integer;
+      defaultMeasure.MeasureType = OlapMeasureType.mtMeasure;
       _measures.Add(string.Empty, defaultMeasure);
     
       _oeMeasure.DataInit(_measures, OlapEditMode.oemMeasures);

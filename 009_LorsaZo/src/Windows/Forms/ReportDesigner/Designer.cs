@@ -1289,10 +1289,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 aXmlWriter.WriteAttributeString("TotalColumn", lTotalColumn.ToString(CultureInfo.InvariantCulture));
             if (lTotalRow)
                 aXmlWriter.WriteAttributeString("TotalRow", lTotalRow.ToString(CultureInfo.InvariantCulture));
-            if (!String.IsNullOrEmpty(lTablePage.MeasureIDGet()))
+            if (!String.IsNullOrEmpty(lTablePage.OLAPFirstMeasureID_GET()))
             {
-                aXmlWriter.WriteAttributeString("MeasureID", lTablePage.MeasureIDGet());
-                aXmlWriter.WriteAttributeString("MeasureCaption", lTablePage.MeasureCaptionGet());
+                aXmlWriter.WriteAttributeString("MeasureID", lTablePage.OLAPFirstMeasureID_GET());
+                aXmlWriter.WriteAttributeString("MeasureCaption", lTablePage.DescriptionSelectedMeasureGet());
             }
             MeasuresWriteXML(aXmlWriter, aDesignerPage);
             XmlNode lHighlightRulesNode = XmlUtils.ChildNodeFind(aXmlDocument.DocumentElement, "HighlightRules");

@@ -8,12 +8,8 @@ using System.Xml;
 using DevExpress.XtraBars;
 using LorsaZo.Business.Settings;
 using LorsaZo.Controls;
-using LorsaZo.Design.Actions;
 using LorsaZo.EventArguments;
 using LorsaZo.Exceptions;
-using LorsaZo.Interfaces;
-using LorsaZo.Managers;
-using LorsaZo.Properties;
 using LorsaZo.Utils;
 using LorsaZo.Windows.Forms.Description;
 using FormsFramework.Windows.Forms;
@@ -23,7 +19,6 @@ using OlapFormsFramework;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
-using OlapFormsFramework.Resources;
 using OlapFramework.Data;
 using OlapFramework;
 using OlapFramework.Olap.Metadata;
@@ -71,7 +66,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 // of its first child level.
                 if( !found )
                     infos.Add(new InitParamsInfo(hierarchy_for_current, hierarchy_for_current,
-                        OlapDragableXmlControl.FullLevelSelectXmlGet(hierarchy_for_current.Children[0],
+                        OlapDragableXmlControl.FullLevelSelectXmlGet((OlapMetadataObjectBase)hierarchy_for_current.Children[0],
                         Configuration.XmlDocument.DocumentElement)));
             }
             if( infos.Count > 0 )

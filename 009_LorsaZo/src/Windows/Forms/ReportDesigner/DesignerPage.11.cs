@@ -37,6 +37,7 @@ using LorsaZo.Log;
 using LorsaZo.Utils;
 using LorsaZo.Windows.Forms.Formatting;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;
+using LorsaZo.Windows.Forms.ReportDesigner.HelpDialog;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
@@ -92,7 +93,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 								Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.0.4", "get time");
 								TmpFileNameStream = new FileStream(TmpFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 								Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.0.5", "get time");
-								OlapRequestInfo requestInfo = new OlapRequestInfo(RequestKind.Execute);
+								OlapRequestInfo requestInfo = new OlapRequestInfo(RequestKind.rkComplex);
 								Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.0.6", "get time");
 								string requestID = null;
 								bool queued = false;
@@ -274,17 +275,17 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 										// message, details and log text null.
 										switch (executeResult.ExceptionValidation.ErrorKind)
 										{
-											case PageValidationErrorKind.ValidationFailed:
+											case PageValidationErrorKind.vkValidationFailed:
 												showDetails = true;
 												validationMessage = ResourceUtils.StringGet("DesignerPage_MSG_Validation1", ResourceAssembly);
 												validationDetails = ResourceUtils.StringGet("DesignerPage_MSG_Validation2", ResourceAssembly);
 												logMessage = "Page validation failed.";
 												break;
-											case PageValidationErrorKind.ConnectionLost:
+											case PageValidationErrorKind.vkConnectionLost:
 												validationMessage = ResourceUtils.StringGet("DesignerPage_MSG_ConnectionLost", ResourceAssembly);
 												logMessage = "Connection is lost.";
 												break;
-											case PageValidationErrorKind.OtherErrorResponse:
+											case PageValidationErrorKind.vkOtherErrorResponse:
 												showDetails = true;
 												validationMessage = ResourceUtils.StringGet("DesignerPage_MSG_OtherErrorResponse", ResourceAssembly);
 												logMessage = "Other MDX execution error occured.";
@@ -427,7 +428,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 												ChartWisdomChange(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second = data.Grid.RowsCount,
 													ChangeState.Third = data.Grid.ColumnsCount);
 												Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before ovChart.DataInit");
-												ovChart.DataInit(data, _hierarchiesInfo, Measures, Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected, false);
+												ovChart.DataInit(data, DataGridResult, Measures, Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected, false);
 												// Collapse and expand are configured only with the
 												// advanced navigation right. The sorting panel's
 												// controls are applied first, then those of the
@@ -502,8 +503,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 								ovChart.Panel.ActionsGrid.Enable("Print", false);
 								if (MideLia.TestMDX)
 								{
-									_lblTestMDX.Text = string.Empty;
-									_txtTestMDX.Clear();
+									XmlEditorFilter.Text = string.Empty;
+									MdxEditor.Clear();
 								}
 							}
 						}
@@ -941,7 +942,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						int newColumnsRowsSplitPosition = this.grcColumns.ItemControls.Count * 21 + 22;
 						if (this.grcTop.Size.Height < newColumnsRowsSplitPosition)
 						{
-							int properiesHeight = this._pnlSelectionParametersProperties.Size.Height - (this.grcGridProperties.Size.Height + this._pnlPropertiesHeader.Size.Height);
+							int properiesHeight = this._pnlSelectionParametersProperties.Size.Height - (this.grcGridProperties.Size.Height + this.grcDMCPanel.Size.Height);
 							this.splTopSplitter.SplitPosition = properiesHeight - (newColumnsRowsSplitPosition + this.splTopSplitter.Size.Height);
 						}
 					}
@@ -1021,47 +1022,47 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					switch (gradientInfo)
 					{
 						case "0":
-							rule.GradientKind.GradientType = GradientType.gtTwoColors;
+							rule.GradientKind.GradientType = GradientType.gtOneColor;
 							rule.GradientKind.ColorEnd = 0;
 							break;
 						case "1":
-							rule.GradientKind.GradientType = GradientType.gtTwoColors;
+							rule.GradientKind.GradientType = GradientType.gtOneColor;
 							rule.GradientKind.ColorEnd = 42;
 							break;
 						case "2":
-							rule.GradientKind.GradientType = GradientType.gtTwoColors;
+							rule.GradientKind.GradientType = GradientType.gtOneColor;
 							rule.GradientKind.ColorEnd = 85;
 							break;
 						case "3":
-							rule.GradientKind.GradientType = GradientType.gtTwoColors;
+							rule.GradientKind.GradientType = GradientType.gtOneColor;
 							rule.GradientKind.ColorEnd = 127;
 							break;
 						case "4":
-							rule.GradientKind.GradientType = GradientType.gtTwoColors;
+							rule.GradientKind.GradientType = GradientType.gtOneColor;
 							rule.GradientKind.ColorEnd = 170;
 							break;
 						case "5":
-							rule.GradientKind.GradientType = GradientType.THREE_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorBegin = 0;
 							rule.GradientKind.ColorEnd = 85;
 							break;
 						case "6":
-							rule.GradientKind.GradientType = GradientType.THREE_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorBegin = 85;
 							rule.GradientKind.ColorEnd = 0;
 							break;
 						case "7":
-							rule.GradientKind.GradientType = GradientType.THREE_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorBegin = 42;
 							rule.GradientKind.ColorEnd = 170;
 							break;
 						case "8":
-							rule.GradientKind.GradientType = GradientType.THREE_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorBegin = 170;
 							rule.GradientKind.ColorEnd = 42;
 							break;
 						case "9":
-							rule.GradientKind.GradientType = GradientType.THREE_COLORS;
+							rule.GradientKind.GradientType = GradientType.gtTwoColors;
 							rule.GradientKind.ColorBegin = 127;
 							rule.GradientKind.ColorEnd = 0;
 							break;
@@ -1188,7 +1189,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					{
 						Actions.Selected("SelectionMode", false);
 						Actions.Visible("WriteModeAutoUpdate", true);
-						ovChart.Panel.GridSelectionMode = GridSelectionMode.COLUMNSELECTION;
+						ovChart.Panel.GridSelectionMode = GridSelectionMode.gsmWrite;
 					}
 					else
 					{

@@ -10,40 +10,20 @@ using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
-using FrameworkBase.ADO;
 using FrameworkBase.Collections;
-using FrameworkBase.DAO;
-using FrameworkBase.Drawing;
-using FrameworkBase.Printing;
 using FrameworkBase.Utils;
-using FrameworkBase.Validation;
-using FormsFramework.Windows.Execution;
 using FormsFramework.Windows.Forms;
-using FormsFramework.Windows.Forms.ADO;
-using OlapFormsFramework.LocalCubes.Generation.Configuration;
 using OlapFormsFramework.Utils;
 using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFramework.Olap;
-using OlapFramework.Olap.Filters;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.MDX;
-using OlapFramework.Olap.Placeholders;
-using LorsaZo.Windows.ADO;
 using LorsaZo.Windows.Forms.Charting;
-using LorsaZo.Windows.ADO.Execution;
-using LorsaZo.Windows.Execution;
-using LorsaZo.Windows.ReportDesigner.Process.Action;
-using LorsaZo.Properties;
-using LorsaZo.Business.Csv;
 using LorsaZo.Business.Settings;
-using LorsaZo.CSV.DataPortal;
 using LorsaZo.Olap.Designer;
-using LorsaZo.Staging.DataPortal;
-using LorsaZo.Windows.Forms.Execution;
 using LorsaZo.Windows.Forms.ReportDesigner.Interface;
 using LorsaZo.Windows.Forms.Validation;
-using BItem = OlapFormsFramework.Windows.Forms.Grid.OlapDragableCollection<OlapFormsFramework.Windows.Forms.Grid.OlapDragableXmlControl>;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
@@ -394,8 +374,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			if (FMGridSelectionChangedEventArgs.Count > 0)
 			{
 				_lblSelectionStatistics.Text = String.Format(StringGet("DesignerPage_lblSelectionStatistics_Text"),
-												 FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Sum, 2)), FMGridSelectionChangedEventArgs.Count, FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Sum / FMGridSelectionChangedEventArgs.Count, 2)),
-												 FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Min, 2)), FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Max, 2)));
+												 NumberFormat(Math.Round(FMGridSelectionChangedEventArgs.Sum, 2)), FMGridSelectionChangedEventArgs.Count, NumberFormat(Math.Round(FMGridSelectionChangedEventArgs.Sum / FMGridSelectionChangedEventArgs.Count, 2)),
+												 NumberFormat(Math.Round(FMGridSelectionChangedEventArgs.Min, 2)), NumberFormat(Math.Round(FMGridSelectionChangedEventArgs.Max, 2)));
 			}
 			else
 			{

@@ -51,7 +51,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 { // "Обновить данные отчета".
                     MnuDataRefresh = CreateMenuButton("DesignerPage_Menu_Refresh", MenuImage.DataRefresh);
                     RefreshItemShortcutSet(MnuDataRefresh);
-                    ((BarLinkContainerItem)MnuData).AddItem(MnuDataRefresh);
+                    MnuData.AddItem(MnuDataRefresh);
                     Actions.Add(new Action(ACTION_DATA_UPDATE, new ActionItemBarItem(MnuDataRefresh)));
                 }
                 // "Автоматическое обновление данных при любом изменении конфигурации отчета".
@@ -66,13 +66,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 { // "Обновить автоматически"
                     MnuDataAutoUpdate = CreateMenuButton("DesignerPage_Menu_AutoUpdate", MenuImage.DataRefreshAuto);
                     MnuDataAutoUpdate.ButtonStyle = BarButtonStyle.Check;
-                    ((BarLinkContainerItem)MnuData).AddItem(MnuDataAutoUpdate);
+                    MnuData.AddItem(MnuDataAutoUpdate);
                     Actions.Add(new Action(ACTION_DATA_AUTO, new ActionItemBarItem(MnuDataAutoUpdate)));
                 }
                 // "Показать MDX запрос".
                 {
                     MnuDataShowMDX = CreateMenuButton("DesignerPage_Menu_ShowMDX", MenuImage.DataMDX);
-                    ((BarLinkContainerItem)MnuData).AddItem(MnuDataShowMDX).BeginGroup = true;
+                    MnuData.AddItem(MnuDataShowMDX).BeginGroup = true;
                     Actions.Add(new Action(ACTION_DATA_SHOW_MDX, new ActionItemBarItem(MnuDataShowMDX)));
                 }
             }

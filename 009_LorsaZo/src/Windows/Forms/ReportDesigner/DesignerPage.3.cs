@@ -41,7 +41,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             
             foreach (SortingFilterDragableControl ctrl in container.ItemControls)
             {
-                if (ctrl.XmlConfiguration != null && IsFilterSortRuleExists(ctrl.XmlConfiguration, hierarchy))
+                if (ctrl.XmlConfiguration != null && HierarchyLinked(ctrl.XmlConfiguration, hierarchy))
                 {
                     isRemoved = true;
                     removedItems.AppendLine(ctrl.Text);
@@ -67,7 +67,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 foreach (OlapDragableXmlControl ctrl in container.ItemControls)
                 {
                     if (ctrl.XmlConfiguration != null)
-                        FilterDescriptionRemove(ctrl.XmlConfiguration, hierarchy);
+                        HierarchyUnlink(ctrl.XmlConfiguration, hierarchy);
                 }
             }
         }

@@ -38,7 +38,6 @@ using TextAlign         =   System.Drawing.ContentAlignment;
 using OlapHierarchyI    =   OlapFramework.Olap.Metadata.OlapInterfaces.IOlapHierarchy;
 using Action            =   FormsFramework.Common.Actions.Action;
 using MenuItem          =   FormsFramework.Windows.Forms.AdvancedBarButtonItem;
-using UERes             =   FrameworkBase.Res.UserExperienceRes;
 using Point             =   System.Drawing.Point;
 using MsDataSet         =   System.Data.DataSet;
 using TBControl         =   DevExpress.XtraTreeList.TreeList;
@@ -47,7 +46,6 @@ using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
-using GridStateHolder   =   OlapFormsFramework.Windows.Forms.Grid.OlapVisualizer.GridStateHolder;
 
 
 
@@ -61,7 +59,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         /// Swaps the contents of two containers. Both item lists are read before either container
         /// is cleared. The loops rely on them still holding the old items after the clears.
         /// </summary>
-        private static void ehp(OlapFormsFramework.Windows.Forms.OlapDragableContainer first, OlapFormsFramework.Windows.Forms.OlapDragableContainer second)
+        private static void SwapWithAllChilds(OlapFormsFramework.Windows.Forms.OlapDragableContainer first, OlapFormsFramework.Windows.Forms.OlapDragableContainer second)
         {
             ICollection firstItems = first.ItemControls;
             ICollection secondItems = second.ItemControls;
@@ -122,7 +120,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     // Stays Int32.MinValue if the control has no levels, and that value is stored
                     // as is.
                     int  maxLevel   = Int32.MinValue;
-                    foreach (OlapLevelObjectBase level in ((RowsColumnsDragableControl)control).fej().Values)
+                    foreach (OlapLevelObjectBase level in ((RowsColumnsDragableControl)control).SetLevels().Values)
                     {
                         if (level.ID == topLevelId) topLevel = level.LevelNumber;
                         if (maxLevel < level.LevelNumber) maxLevel = level.LevelNumber;
@@ -177,7 +175,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// <summary>
 		/// Reapplies the current visualization mode, then the chart settings, then the chart type.
 		/// </summary>
-		private void eht()
+		private void VisualizationModesSet()
 		{
             ehw(ovChart.VisualizationMode);
             ChartPropertiesSet(ovChart.Chart.Settings);
@@ -187,7 +185,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// Returns the position of the first measures control among all controls in the container,
 		/// or -1 when there is none.
 		/// </summary>
-		private static int ehu(OlapDragableContainer container)
+		private static int _DragableControlGetItemIndex(OlapDragableContainer container)
 		{
 			int index = -1;
 			foreach (OlapDragableControl control in container.ItemControls)
@@ -201,7 +199,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// Matches by Item.ID rather than by reference, so a different control for the same item is
 		/// still found. Returns the first match, or -1.
 		/// </summary>
-		private int ehv(OlapDragableControl control)
+		private int _DragableControlGetItemPosOffsetX(OlapDragableControl control)
 		{
             int index = -1;
             foreach (OlapDragableControl item in this.grcRows.ItemControls)
@@ -229,8 +227,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     measures = control as MeasuresDragableControl;
                     if (measures != null)
                         measures.MeasureProperties =
-                            (mode == OlapVisualizationMode.ovmChart ? MeasureProperties.View :
-                            mode == OlapVisualizationMode.ovmPanel ? MeasureProperties.None : MeasureProperties.View);
+                            (mode == OlapVisualizationMode.ovmChart ? MeasureProperties.mpChart :
+                            mode == OlapVisualizationMode.ovmPanel ? MeasureProperties.mpNone : MeasureProperties.mpChart);
                 }
 			}
 		}
@@ -238,7 +236,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// Returns the measure items held in grcRows and whether a measures control sits on rows and on
 		/// columns.
 		/// </summary>
-		private Triplet<List<OlapMetadataObjectBase>, bool, bool> ehx()
+		private Triplet<List<OlapMetadataObjectBase>, bool, bool> toolStripDropDownButtonProperties_MeasusListRequired()
 		{
 			List<OlapMetadataObjectBase>	measureItems       =   new List<OlapMetadataObjectBase>(this.grcRows.ItemControls.Count);
 			bool							measuresOnRows     =   false;
@@ -267,7 +265,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void ehy(bool showMessage)
 		{
             bool chartPropertiesEnabled = true;
-            if (this.ovChart.Chart.Argument == OlapChartArgument.Dimension)
+            if (this.ovChart.Chart.Argument == OlapChartArgument.ocaColumns)
             {
                 foreach (OlapDragableControl control in this.rcData.Columns.ItemControls)
                 {
@@ -282,7 +280,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 }
             }
             ovChart.Chart.Settings.MeasuresAreOnXAxis = !chartPropertiesEnabled;
-            ovChart.Chart.Settings.UnusedMeasuresRemove(ehx().First);
+            ovChart.Chart.Settings.UnusedMeasuresRemove(toolStripDropDownButtonProperties_MeasusListRequired().First);
             ArrayList chartTypeMeasures = new ArrayList();
             ArrayList paneMeasures = new ArrayList();
             foreach (OlapDragableControl control in this.grcRows.ItemControls)
@@ -350,7 +348,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// ChartWisdom is on, and IsOnlyDimensionAllowsBuildAndExport holds for columns but not for rows. Otherwise columns are
 		/// used. The mode is tested as a bit mask, so any mode carrying the chart bit passes.
 		/// </summary>
-		private OlapDragableContainer ehz()
+		private OlapDragableContainer _MeasuresContainerGet()
 		{
             bool columnsEmpty = this.rcData.Columns.ItemControls.Count == 0;
             bool rowsEmpty = this.rcData.Rows.ItemControls.Count == 0;
@@ -361,7 +359,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 return this.rcData.Rows;
             return this.rcData.Columns;
 		}
-        private MeasuresDragableControl eia(OlapDragableControl control)
+        private MeasuresDragableControl _MeasuresDragableControlClone(OlapDragableControl control)
         {
             return MeasuresDragableControlCreate(control.Item);
         }
@@ -397,7 +395,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // The caption depends on whether advanced navigation is allowed. This item is
             // registered in actDMCPanel's actions, not the page's own.
             FormsFramework.Windows.Forms.AdvancedBarButtonItem highlightItem = 
-                this.CreateMenuButton((this.MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation
+                this.CreateMenuButton((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation
                 ? "DesignerPage_Menu_Highlight" : "DesignerPage_Menu_HighlightView", MenuImage.Highlight);
             MnuTable.AddItem(highlightItem).BeginGroup = true;
             actDMCPanel.Actions.Add(new FormsFramework.Common.Actions.Action("Highlight", 
@@ -429,7 +427,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// object must be one of these: a set, a level, a hierarchy with children, or a dimension
 		/// whose first child has children of its own.
 		/// </summary>
-		private bool eie(System.Windows.Forms.Control target, OlapDragDropObject dragObject)
+		private bool odcItems_EventDragDropOver(System.Windows.Forms.Control target, OlapDragDropObject dragObject)
 		{
 			if ((dragObject.Control is RowsColumnsDragableControl) || (dragObject.Control is SetDragableControl))
 				return true;

@@ -34,6 +34,8 @@ using OlapFormsFramework.Windows.Forms.Grid.Charting;
 
 
 using LorsaZo.Log;
+using OlapFramework.Business.CalculatedMembers;
+using LorsaZo.Windows.Forms.ReportDesigner.Interface;
 
 
 
@@ -84,7 +86,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 // another type throws InvalidCastException.
                 foreach (SortingFilterDragableControl rule in restrictionsContainer.ItemControls) {
                     // Hierarchie hat im Filter mindestens eine Bedingung
-                    if ((rule.XmlConfiguration != null) && RestrictionRelatedToHierarchy(rule.XmlConfiguration, id)) {
+                    if ((rule.XmlConfiguration != null) && HierarchyLinked(rule.XmlConfiguration, id)) {
                         RemoveNecessary = true;
                         AffectedRulesReferences.AppendLine(rule.Text);
                     }
@@ -99,7 +101,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                         // on those listed; each call receives the hierarchy id.
                         foreach (OlapDragableXmlControl rule in restrictionsContainer.ItemControls) {
                             if (rule.XmlConfiguration != null) {
-                                RestricitonRelatedToHierarchyRemove(rule.XmlConfiguration, id);
+                                HierarchyUnlink(rule.XmlConfiguration, id);
                             }
                         }
                     }
@@ -124,7 +126,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 // by zero. The placeholders are sum, count, average, minimum and maximum, in that
                 // order. Math.Round defaults to round-half-to-even, so a sum of 10 over 3 cells
                 // shows an average of 3.33, and 0.125 shows as 0.12.
-                _lblSelectionStatistics.Text = FMGridSelectionChangedEventArgs.Count == 0 ? string.Empty : string.Format(StringGet("DesignerPage_lblSelectionStatistics_Text"), FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Sum, 2)), FMGridSelectionChangedEventArgs.Count, FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Sum / FMGridSelectionChangedEventArgs.Count, 2)), FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Min, 2)), FormatNumber(Math.Round(FMGridSelectionChangedEventArgs.Max, 2)));
+                _lblSelectionStatistics.Text = FMGridSelectionChangedEventArgs.Count == 0 ? string.Empty : string.Format(StringGet("DesignerPage_lblSelectionStatistics_Text"), NumberFormat(Math.Round(FMGridSelectionChangedEventArgs.Sum, 2)), FMGridSelectionChangedEventArgs.Count, NumberFormat(Math.Round(FMGridSelectionChangedEventArgs.Sum / FMGridSelectionChangedEventArgs.Count, 2)), NumberFormat(Math.Round(FMGridSelectionChangedEventArgs.Min, 2)), NumberFormat(Math.Round(FMGridSelectionChangedEventArgs.Max, 2)));
                 // Set after the text so the label is placed against the page's right edge using
                 // its current width.
                 _lblSelectionStatistics.Left = Width - _lblSelectionStatistics.Width;
@@ -135,13 +137,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             // The measures hierarchy is matched by its literal name and is never looked up in the
             // containers.
             if (aEventArgs.Hierarchy == "[Measures]") {
-                aEventArgs.ControlType = ControlType.ctMeasures;
+                aEventArgs.ControlType = ControlType.ctMeasure;
             }
             else {
-                OlapDragableXmlControl control = OlapDragableXmlControlGet(aEventArgs.IsColumns ? rcData.Columns : rcData.Rows, aEventArgs.Hierarchy);
+                OlapDragableXmlControl control = ItemControlGetByMemberName(aEventArgs.IsColumns ? rcData.Columns : rcData.Rows, aEventArgs.Hierarchy);
 
                 if (control is RowsColumnsDragableControl) {
-                    aEventArgs.ControlType = ControlType.ctNormal;
+                    aEventArgs.ControlType = ControlType.ctHierarchy;
                 }
                 else if (control is SetDragableControl) {
                     aEventArgs.ControlType = ControlType.ctSet;
@@ -149,7 +151,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 else {
                     // Anything that is neither a rows-columns nor a set control is treated as
                     // calculated, including a lookup that found nothing.
-                    aEventArgs.ControlType = ControlType.ctCalculated;
+                    aEventArgs.ControlType = ControlType.ctNone;
                 }
             }
         }
@@ -225,7 +227,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             }
             else if (aState.Equals("DrillByOnNewPage")) {
                 // Routed to the Designer instead of this page, with the same arguments as DrillBy.
-                Designer.ActionPerform("DrillBy", new Pair(aItem, aDetails));
+                ((IActionListener)Designer).ActionPerform("DrillBy", new Pair(aItem, aDetails));
             }
         }
 
@@ -233,7 +235,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             bool ToBackup = true;
             // The lookup is skipped when aData is null, so the guard below logs the case instead
             // of reading aData.
-            OlapDragableXmlControl control = aData == null ? null : OlapDragableXmlControlGet(aIsColumns ? rcData.Columns : rcData.Rows, aData.NameHierchy);
+            OlapDragableXmlControl control = aData == null ? null : ItemControlGetByMemberName(aIsColumns ? rcData.Columns : rcData.Rows, aData.NameHierchy);
 
             // Sort, filter and format actions work on the rule or format models and may run
             // without a control on the tree's axis. Every other action needs one. On a null data
@@ -538,7 +540,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                     }
                     else if (aAction.Equals("DrillByOnNewPage")) {
                         ToBackup = false;
-                        Designer.ActionPerform("DrillBy", new Triplet<OlapDataTree, object, bool>(aData, aState, aIsColumns));
+                        ((IActionListener)Designer).ActionPerform("DrillBy", new Triplet<OlapDataTree, object, bool>(aData, aState, aIsColumns));
                     }
                 }
 
@@ -558,25 +560,25 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         private void RowsColumnsControl_EventLabelActionRequired(OlapFormsFramework.LabelControl aSender, OlapFormsFramework.LabelAction aAction, System.Windows.Forms.DragEventArgs aArgs) {
             OlapDragableContainer container = null;
             switch (aSender) {
-                case LabelControl.lcMeasures:
+                case LabelControl.lcGrid:
                     container = grcRows;
                     break;
-                case LabelControl.lcRows:
+                case LabelControl.lcLeft:
                     container = rcData.Rows;
                     break;
-                case LabelControl.lcColumns:
+                case LabelControl.lcTop:
                     container = rcData.Columns;
                     break;
             }
             if (container != null) {
                 switch (aAction) {
-                    case LabelAction.laDragOver:
+                    case LabelAction.laOver:
                         container.DragOverPerform(aArgs);
                         break;
-                    case LabelAction.laDragLeave:
+                    case LabelAction.laLeave:
                         container.DragLeavePerform();
                         break;
-                    case LabelAction.laDragDrop:
+                    case LabelAction.laDrop:
                         container.DragDropPerform(aArgs);
                         break;
                 }
@@ -589,9 +591,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             // A missing chart type is passed as -1 cast to OlapChartType.
             ovChart.Chart.Settings.MeasureChartTypeSet(aE.MeasureID, aE.ChartType.HasValue ? aE.ChartType.Value : (OlapChartType)(-1));
             // Pane and type are both set before the chart update, the data refresh and UpdateDone.
-            UpdateChart(ovChart.Chart.Settings);
+            ChartPropertiesSet(ovChart.Chart.Settings);
             ovChart.Chart.DataUpdate();
-            UpdateDone(false);
+            ((IUpdatable)this).UpdateDone(false);
         }
     }
 }

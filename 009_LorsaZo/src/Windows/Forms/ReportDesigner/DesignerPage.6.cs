@@ -261,7 +261,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 {
                     foreach (SortingFilterDragableControl control in container1.ItemControls)
                     {
-                        if (control.XmlConfiguration != null && this.HierarchyLinked(control.XmlConfiguration, str) == true)
+                        if (control.XmlConfiguration != null && HierarchyLinked(control.XmlConfiguration, str) == true)
                         {
                             flag = true;
                             builder.AppendLine(control.Text);
@@ -281,7 +281,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         {
                             if (control2.XmlConfiguration != null)
                             {
-                                this.HierarchyUnlink(control2.XmlConfiguration, str);
+                                HierarchyUnlink(control2.XmlConfiguration, str);
                             }
                         }
                     }
@@ -327,7 +327,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             foreach (OlapFormsFramework.Windows.Forms.OlapDragableControl control5 in list1)
                             {
                                 parentContainerOld1.DragableControlRemove(control5, false);
-                                container.DragableControlInsert(this.eia(control5), ++num, false);
+                                container.DragableControlInsert(this._MeasuresDragableControlClone(control5), ++num, false);
                             }
                         }
                     }
@@ -342,11 +342,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     {
                         if (control6 is MeasuresDragableControl)
                         {
-                            this.grcRows.DragableControlAdd(this.eia(control6), false);
+                            this.grcRows.DragableControlAdd(this._MeasuresDragableControlClone(control6), false);
                         }
                     }
                     // The second argument is true only for the columns container.
-                    this.ehj(droppedControl, (container.Name == "_odcColumns" ? true : false));
+                    this._UpdateMeasurePositions(droppedControl, (container.Name == "_odcColumns" ? true : false));
                     this.OlapChartAutoViewChanged(DesignerPage.ChangeInfoKind.Measures, droppedControl.Item);
                 }
             }
@@ -365,7 +365,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 {
                     if (control is MeasuresDragableControl)
                     {
-                        this.grcRows.DragableControlAdd(this.eia(control), false);
+                        this.grcRows.DragableControlAdd(this._MeasuresDragableControlClone(control), false);
                     }
                 }
                 if (this.ovChart.Chart.Settings.ChartWisdom == true)
@@ -374,7 +374,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 }
                 else
                 {
-                    this.eht();
+                    this.VisualizationModesSet();
                 }
             }
         }
@@ -388,7 +388,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 // A configuration without a SelectionKind attribute counts as Selection and is
                 // skipped, as is a control without a configuration. Duplicate hierarchies are
                 // kept.
-                if (control.XmlConfiguration != null && (OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum)FrameworkBase.Utils.XmlUtils.AttributeEnumGet(control.XmlConfiguration, "SelectionKind", typeof(OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum), OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.Selection) == OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.SelectionMultiple)
+                if (control.XmlConfiguration != null && (OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum)FrameworkBase.Utils.XmlUtils.AttributeEnumGet(control.XmlConfiguration, "SelectionKind", typeof(OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum), OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skTreeBranch) == OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skTree)
                 {
                     list.Add(((OlapFramework.Olap.Metadata.OlapInterfaces.IOlapHierarchy)control.Item).Hierarchy);
                 }
@@ -451,7 +451,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     if (control2 != movedControl)
                     {
                         container.DragableControlRemove(control2, false);
-                        container.DragableControlInsert(this.eia(control2), (flag4 == true ? ++num : num), false);
+                        container.DragableControlInsert(this._MeasuresDragableControlClone(control2), (flag4 == true ? ++num : num), false);
                     }
                 }
             }
@@ -463,7 +463,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 {
                     if (control3 is MeasuresDragableControl && container.Items.Contains(control3.Item) == false)
                     {
-                        container.DragableControlInsert(this.eia(control3), ++num, false);
+                        container.DragableControlInsert(this._MeasuresDragableControlClone(control3), ++num, false);
                     }
                 }
             }

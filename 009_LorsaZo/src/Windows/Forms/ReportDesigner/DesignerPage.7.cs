@@ -25,7 +25,7 @@ using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Utils;
-using ST = FormsFramework.Windows.Forms.StylesXml;
+using LorsaZo.Res;
 
 
 namespace LorsaZo.Windows.Forms.ReportDesigner

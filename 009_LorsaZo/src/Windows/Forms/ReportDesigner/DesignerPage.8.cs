@@ -26,6 +26,7 @@ using OlapFramework.Utils.Download;
 using ICSharpCode.SharpZipLib.Zip;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
+using LorsaZo.Res;
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
   public partial class DesignerPage : ReportPageBase
@@ -34,7 +35,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// Runs on a pool thread. Whatever happens, exactly one result is posted through
     /// AbortableThreadPool.ResultSet.
     /// </summary>
-    private void ekd(object e)
+    private void ExecuteRequest(object e)
     {
       Tracer.EnterMethod("DesignerPage.ExecuteRequest");
       Exception ex = null;
@@ -94,7 +95,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
           Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.3", "Calling XMLAResultParser.DataGridGet");
           // A single measure is kept only when it is the only measure and ItemControlGetByMemberName finds no [Measures]
           // hierarchy on columns or rows. In every other case MeasureToModify is null.
-          this.MeasureToModify = this.grcRows.Items.Count == 1 && this.ItemControlGetByMemberName(this.rcData.Columns, "[Measures]") == null && this.ItemControlGetByMemberName(this.rcData.Rows, "[Measures]") == null ? this.grcRows.Items[0] as OlapMeasureObjectBase : null;
+          this.MeasureToModify = this.grcRows.Items.Count == 1 && ItemControlGetByMemberName(this.rcData.Columns, "[Measures]") == null && ItemControlGetByMemberName(this.rcData.Rows, "[Measures]") == null ? this.grcRows.Items[0] as OlapMeasureObjectBase : null;
           Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.4", "Calling XMLAResultParser.DataGridGet");
           Hashtable metadataPropertiesToShow = this.eke();
           Hashtable visibleCaptions = NRPGenerator.VisiblePropertiesCaptionsGet(metadataPropertiesToShow, this.Properties);
@@ -103,7 +104,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
           this.ReverseDataValue = this.rcData.Columns.Items.Count == 0 && this.rcData.Rows.Items.Count > 0 && this.grcRows.Items.Count > 0;
           // A null index array is passed as an empty one, so parsing also works when
           // ConfigurationPrepare has not filled these fields.
-          dataTarget = XMLAResultParser.DataGridGet(new XmlTextReader(par.Stream), ref this.DataGridResult, this.ColumnsLevelsMin ?? new int[0], this.ColumnsLevelsMax ?? new int[0], this.RowsLevelsMin ?? new int[0], this.RowsLevelsMax ?? new int[0], this.ColumnsLevelsTop ?? new int[0], this.RowsLevelsTop ?? new int[0], this.rcData.Columns.Items.Count > 0, this.rcData.Rows.Items.Count > 0, this.ekh(), this.ekg(), this.Measures.Measures, metadataPropertiesToShow, visibleCaptions, this.ReverseDataValue);
+          dataTarget = XMLAResultParser.DataGridGet(new XmlTextReader(par.Stream), ref this.DataGridResult, this.ColumnsLevelsMin ?? new int[0], this.ColumnsLevelsMax ?? new int[0], this.RowsLevelsMin ?? new int[0], this.RowsLevelsMax ?? new int[0], this.ColumnsLevelsTop ?? new int[0], this.RowsLevelsTop ?? new int[0], this.rcData.Columns.Items.Count > 0, this.rcData.Rows.Items.Count > 0, this.OLAPFirstMeasureID_GET(), this.DescriptionSelectedMeasureGet(), this.Measures.Measures, metadataPropertiesToShow, visibleCaptions, this.ReverseDataValue);
           Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.5", "XMLAResultParser.DataGridGet successfully parsed result");
         }
         catch (ExceptionOlapMDXBase mdxException)
@@ -243,10 +244,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       ICollection controlsColumns = this.rcData.Columns.ItemControls;
       ICollection controlsMeasures = this.grcRows.ItemControls;
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.2", "get time");
-      // ehq fills the row and column index arrays that ekd later passes to DataGridGet.
-      this.ehq(controlsRows, out this.RowsLevelsMin, out this.RowsLevelsMax, out this.RowsLevelsTop);
+      // ehq fills the row and column index arrays that ExecuteRequest later passes to DataGridGet.
+      ehq(controlsRows, out this.RowsLevelsMin, out this.RowsLevelsMax, out this.RowsLevelsTop);
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.3", "get time");
-      this.ehq(controlsColumns, out this.ColumnsLevelsMin, out this.ColumnsLevelsMax, out this.ColumnsLevelsTop);
+      ehq(controlsColumns, out this.ColumnsLevelsMin, out this.ColumnsLevelsMax, out this.ColumnsLevelsTop);
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.4", "get time");
       System.Collections.ArrayList conditionalFormattingMeasuresToFormat = new System.Collections.ArrayList();
       // Highlight rules count only when measures are shown on at least one axis. A rule's measure
@@ -323,7 +324,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       }
       // Children-count queries are listed only when IsChildrenCount() holds. Parent and highlight queries are
       // always listed.
-      if (this.IsChildrenCount())
+      if (IsChildrenCount())
       {
         foreach (DictionaryEntry dictionaryEntry in (IEnumerable) mdxBuilder.MDXForChildrenCounts)
         {
@@ -351,7 +352,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       aCaptions = new System.Collections.Generic.List<string>();
       Pair pair = (Pair) aState;
       OlapActionObjectBase second = (OlapActionObjectBase) pair.Second;
-      if (second.CoordinateType != OlapCoordinateType.actcoordInvokingTupleMembers)
+      if (second.CoordinateType != OlapCoordinateType.octCell)
       {
         // The root, whose Parent is null, is never examined. The match is a substring test of the
         // node name against the action's coordinate.
@@ -479,7 +480,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       }
       // ChartProperties can also be hidden by the navigation check above. Charts need both the
       // custom setting and the permission.
-      if (!this.CustomSettings.ChartingEnabled || !MideLia.ChartsAllowed)
+      if (!CustomSettings.ChartingEnabled || !MideLia.ChartsAllowed)
       {
         this.Actions.Visible("ChartProperties", false);
         this.Actions.Visible("ViewMode", false);

@@ -8,12 +8,9 @@ using System.Xml;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraTab;
-using DevExpress.XtraTab.ViewInfo;
 using LorsaZo.Business.Settings;
-using LorsaZo.Data;
 using LorsaZo.Olap.Designer;
 using LorsaZo.Windows.Forms.Description;
-using LorsaZo.Windows.Printing;
 using FormsFramework.Common;
 using FormsFramework.Windows.Forms;
 using FrameworkBase;
@@ -27,9 +24,7 @@ using OlapFramework.Data;
 using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
-using OlapFormsFramework.Windows.Forms.Grid.OlapGridProperties;
-using FormsFramework.Resources;
-using OlapFormsFramework.Resources;
+using ToolTipItem = OlapFormsFramework.Common.ToolTipItem;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
@@ -82,7 +77,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						foreach (MeasuresDragableControl el in grcRows.ItemControls)
 						{
 							// The break means only the first measure control is added to columns.
-							rcData.Columns.DragableControlAdd(MeasuresDragableControlCreate(el), false);
+							rcData.Columns.DragableControlAdd(_MeasuresDragableControlClone(el), false);
 							break;
 						}
 			}
@@ -156,7 +151,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (!existsAxisPage)
 						foreach (MeasuresDragableControl ec in grcRows.ItemControls)
 						{
-							another.DragableControlAdd(MeasuresDragableControlCreate(ec), false);
+							another.DragableControlAdd(_MeasuresDragableControlClone(ec), false);
 							break;
 						}
 				}
@@ -460,7 +455,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			if (!MideLia.TestMDX)
 				return;
 
-			EventGridPropertyChanged += new EventHandler<EventArgsOlapGridProperties>(TestMDXGridPropertyChanged);
+			EventGridPropertyChanged += new EventHandler<OlapGridProperties.EventArgsOlapGridProperties>(TestMDXGridPropertyChanged);
 		}
 
 		protected internal override Boolean PrintDataGet(out PrintData aPrintData, object aArgument)

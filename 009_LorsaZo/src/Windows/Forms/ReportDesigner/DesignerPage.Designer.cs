@@ -121,9 +121,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					if (dim == null) return null;
 					return DimensionsDragableControlCreate(dim);
 				};
-			grcColumns.EventLockControls += LockControl;
-			grcColumns.EventObjectAdded += odcItems_EventObjectAdded;
-			grcColumns.EventObjectRemoved += odcItems_EventObjectRemoved;
+			grcColumns.EventLockControls += OnEventDesignerPageStateChanged;
+			grcColumns.EventObjectAdded += RowsColumnsControl_EventDataControlChanged;
+			grcColumns.EventObjectRemoved += none_EventObjectRemoved;
 			// 
 			// splTopSplitter
 			// 
@@ -174,7 +174,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				};
 			grcRows.EventDragDrop += e => MeasuresDragableControlCreate(e.MetadataObject);
 
-			grcRows.EventLockControls += LockControl;
+			grcRows.EventLockControls += OnEventDesignerPageStateChanged;
 			grcRows.EventObjectAdded += (e, args) =>
 				{
 					var container = _MeasuresContainerGet();
@@ -236,8 +236,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				}
 				if (ovChart.Chart.Settings.ChartWisdom) _Refresh(RefreshFlag.rfMeasures); else _GridUpdate();
 			};
-			grcRows.EventMembersFormattingChange += _DimensionFormattingChange;
-			grcRows.EventMeasurePropertiesChanged += new EventHandlerMeasurePropertiesChanged(_MeasurePropertiesChanged);
+			grcRows.EventMembersFormattingChange += FormattingChanged;
+			grcRows.EventMeasurePropertiesChanged += new EventHandlerMeasurePropertiesChanged(statMeasureChanged);
 			// 
 			// actDMCPanel
 			// 
@@ -286,8 +286,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			OlapChartPropertiesUC1.Size = new System.Drawing.Size(144, 217);
 			OlapChartPropertiesUC1.TabIndex = 6;
 			OlapChartPropertiesUC1.EventMeasuresListRequired += new EventHandlerMeasuresListRequired(toolStripDropDownButtonProperties_MeasusListRequired);
-			OlapChartPropertiesUC1.EventPropertiesChanging += new EventHandlerPropertiesChanging(_cpProperties_EventPropertiesChanging);
-			OlapChartPropertiesUC1.EventPropertiesChanged += new EventHandler<EventArgsOlapChartPropertiesChanged>(_cpProperties_EventPropertiesChanged);
+			OlapChartPropertiesUC1.EventPropertiesChanging += new EventHandlerPropertiesChanging(OlapVisualizerGet);
+			OlapChartPropertiesUC1.EventPropertiesChanged += new EventHandler<EventArgsOlapChartPropertiesChanged>(ChartPropertiesChanged);
 			// 
 			// tabSplitter
 			// 
@@ -332,9 +332,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			rcData.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
 			rcData.EventDragableControlAction += OnEventDragableControlAction;
 			rcData.EventDragDropOver += (Control e, OlapDragDropObject args) => { return !ContainsHierarchyCheck(grcColumns, (IOlapDimension)args.MetadataObject); };
-			rcData.EventFormattingChange += rowsColumns_EventFormattingChange;
-			rcData.EventLockControls += LockControl;
-			rcData.EventMeasurePropertiesChanged += _MeasurePropertiesChanged;
+			rcData.EventFormattingChange += DoActionRequired;
+			rcData.EventLockControls += OnEventDesignerPageStateChanged;
+			rcData.EventMeasurePropertiesChanged += statMeasureChanged;
 			rcData.EventObjectIndexChanged += rowsColumns_EventObjectIndexChanged;
 			rcData.EventObjectRemoved += (e, args) =>
 				{
@@ -346,7 +346,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						_Refresh(RefreshFlag.rfMeasures);
 					}
 				};
-			rcData.EventObjectAdded += rowsColumns_EventObjectAdded;
+			rcData.EventObjectAdded += ControlDropped;
 			// 
 			// grpAnalisys
 			// 
@@ -363,7 +363,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			flAnalisys.Name = "_filter";
 			flAnalisys.Size = new System.Drawing.Size(600, 75);
 			flAnalisys.TabIndex = 1;
-			flAnalisys.EventChangedConfiguration += _filter_ConfigurationChanged;
+			flAnalisys.EventChangedConfiguration += FilterChanged;
 			flAnalisys.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
 			flAnalisys.EventControlAdd += e =>
 				{
@@ -387,7 +387,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			srSorting.Name = "_sorting";
 			srSorting.Size = new System.Drawing.Size(600, 75);
 			srSorting.TabIndex = 1;
-			srSorting.EventChangedConfiguration += _sorting_ConfigurationChanged;
+			srSorting.EventChangedConfiguration += SortingItemsChanged;
 			srSorting.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
 			srSorting.EventControlAdd += e =>
 				{
@@ -403,13 +403,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			ovChart.Name = "_ovGrid";
 			ovChart.Size = new System.Drawing.Size(200, 200);
 			ovChart.TabIndex = 12;
-			ovChart.EventControlRequired += _ovGrid_EventControlRequired;
+			ovChart.EventControlRequired += aOnEventControlRequired;
 			ovChart.EventPanelSizeChanged += (e, args) => ((IUpdatable)this).UpdateDone(false);
 			ovChart.EventMeasuresListRequired += new EventHandlerMeasuresListRequired(toolStripDropDownButtonProperties_MeasusListRequired);
-			ovChart.Panel.EventActionGrid += OnEventActionGrid;
-			ovChart.Panel.EventAction += OnEventGridTreeAction;
-			ovChart.Panel.EventGridSelectionChanged += new EventHandlerGridSelectionChanged(_ovGrid_EventGridSelectionChanged);
-			ovChart.Panel.EventLabelAction += new EventHandlerLabelAction(_ovGrid_EventLabelAction);
+			ovChart.Panel.EventActionGrid += tmpOnDesignerPageActionRequired;
+			ovChart.Panel.EventAction += UserDataTreeNodeDataTreeNodeActionRequired;
+			ovChart.Panel.EventGridSelectionChanged += new EventHandlerGridSelectionChanged(statEventArgsSet);
+			ovChart.Panel.EventLabelAction += new EventHandlerLabelAction(RowsColumnsControl_EventLabelActionRequired);
 			ovChart.Panel.EventWriteBack += (e, args) =>
 				{
 					if (args.Item == null) return;
@@ -436,8 +436,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					else if (e.Equals("UpdateProperties"))
 						((IActionListener)this).ActionPerform("UpdateProperties", args);
 				};
-			ovChart.Chart.EventGridAction += OnEventActionGrid;
-			ovChart.Chart.EventGridTreeAction += OnEventGridTreeAction;
+			ovChart.Chart.EventGridAction += tmpOnDesignerPageActionRequired;
+			ovChart.Chart.EventGridTreeAction += UserDataTreeNodeDataTreeNodeActionRequired;
 			// 
 			// splBottomSplitter
 			// 
@@ -500,6 +500,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// <summary>What changed in the page, for the automatic chart view.</summary>
 		private enum ChangeInfoKind { Any, Columns, Measures, Hierarchy }
 		private int[] RowsLevelsMin, RowsLevelsMax, RowsLevelsTop, ColumnsLevelsMin, ColumnsLevelsMax, ColumnsLevelsTop;
+		/// <summary>Highlight grids of the last result by rule ID (DataGridGet's ref argument).</summary>
+		private System.Collections.Hashtable DataGridResult;
+		private object _cachedColumnsInfo, _cachedRowsInfo, _cachedFilterInfo, _cachedMeasuresInfo, _cachedColumnsMembers, _cachedRowsMembers;
 		#endregion
 	}
 }

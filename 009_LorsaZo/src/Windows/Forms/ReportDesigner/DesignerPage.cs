@@ -18,7 +18,6 @@ using DevExpress.XtraBars.Ribbon;
 using FrameworkBase.Log;
 using FrameworkBase.Utils;
 
-using FormsFramework.Common.ResourceStrings;
 using FormsFramework.Common.Module;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
@@ -38,8 +37,8 @@ using LorsaZo.Business;
 using LorsaZo.Business.Interface;
 using LorsaZo.Olap.Selector;
 using LorsaZo.Olap.Designer;
-using LorsaZo.Windows.Forms.Olap.Designer;
 using LorsaZo.Windows.Forms.Charting;
+using LorsaZo.Res;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {	/// <summary>

@@ -9,9 +9,7 @@ using FormsFramework.Common;
 using FormsFramework.Windows.Forms;
 using OlapFramework;
 using OlapFormsFramework.Windows.Forms;
-using AddSubtotalForm=FormsFramework.Windows.Forms.AddSubtotalForm;
 using AdvancedForm=FormsFramework.Windows.Forms.AdvancedForm;
-using IDimensionLevel=OlapFramework.IDimensionLevel;
 
 #endregion
 

@@ -242,7 +242,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
 			AdvancedPanel vMainPanel= new AdvancedPanel();
 
 			vMainPanel.Size= ClientSize;
-			vMainPanel.BorderStyle= AdvancedBorderStyle.Fixed3DThick;
+			vMainPanel.BorderStyle= AdvancedBorderStyle.Style3D;
 			CopyControls(vMainPanel);
 
 			vTopMostControl.Controls.Add(vMainPanel);

@@ -60,7 +60,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			CollectionBaseEx clCompressionLvls = new CollectionBaseEx(5);
 			foreach (CompressionLevel nextLevel in System.Enum.GetValues(typeof(CompressionLevel)))
 			{
-				((IDictionary)clCompressionLvls).Add(nextLevel, nextLevel.StringGet()); 
+				((IDictionary)clCompressionLvls).Add(nextLevel, FrameworkBase.Utils.ResourceUtils.StringGet(nextLevel)); 
 			}
 			_cbCompressionLevel.Properties.DataSource = clCompressionLvls;
 			_cbCompressionLevel.Properties.DataBind();
@@ -171,7 +171,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			this._clbPages.TabIndex = 0;
 			this._clbPages.ItemCheck += delegate(object e, DevExpress.XtraEditors.Controls.ItemCheckEventArgs ex)
 			{
-				this._pnlButtons.Actions.Enable(FixedCommand.Ok, this._clbPages.CheckedItems.Count > 0);
+				this._pnlButtons.Actions.Enable(FixedCommand.OK, this._clbPages.CheckedItems.Count > 0);
 				this._btnSelectAll.Enabled = !(this._clbPages.CheckedItems.Count == this._clbPages.ItemCount);
 				this._btnUnselectAll.Enabled = this._clbPages.CheckedItems.Count > 0;
 			};
@@ -183,7 +183,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			this._lblCompressionLevel.Name = "_lblCompressionLevel";
 			this._lblCompressionLevel.Size = new System.Drawing.Size(117, 23);
 			this._lblCompressionLevel.TabIndex = 1;
-			this._lblCompressionLevel.Text = "ExportFormDesigner_lblCompressionLevel_Text".StringGet(this.ResourceAssembly);
+			this._lblCompressionLevel.Text = FrameworkBase.Utils.ResourceUtils.StringGet("ExportFormDesigner_lblCompressionLevel_Text", this.ResourceAssembly);
 			// 
 			// _cbCompressionLevel
 			// 
@@ -246,7 +246,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			this._pnlButtons.Text = "advancedPanel1";
 			this._pnlButtons.EventButtonClick += delegate(EventArgsCustomButtonClick e)
 			{
-				if (e.CommandKey.Equals(FixedCommand.Ok))
+				if (e.CommandKey.Equals(FixedCommand.OK))
 				{
 					DialogResult = DialogResult.OK;
 					this._selectedPages.Clear();

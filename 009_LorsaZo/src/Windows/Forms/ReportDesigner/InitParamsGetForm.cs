@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
+using FormsFramework;
 using FormsFramework.Common.EventArguments;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;

@@ -241,16 +241,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					HierarchySelectionKindEnum selectionKind = (HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(this.XmlConfiguration,
 																													  "SelectionKind",
 																													  typeof(HierarchySelectionKindEnum),
-																													  HierarchySelectionKindEnum.Tree);
+																													  HierarchySelectionKindEnum.skTree);
 
 					switch (selectionKind)
 					{
-						case HierarchySelectionKindEnum.Query:
+						case HierarchySelectionKindEnum.skMDX:
 							caption = ResourceUtils.StringGet("CommonHierarchyControl_Selection_MDX", this.ResourceAssembly);
 
 							break;
 
-						case HierarchySelectionKindEnum.Tree:
+						case HierarchySelectionKindEnum.skTree:
 							List<string> selectedItemCollection = new List<string>();
 
 							// A single selected member is shown as its parts joined with dots. Any
@@ -261,7 +261,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 							break;
 
-						case HierarchySelectionKindEnum.KeyRange:
+						case HierarchySelectionKindEnum.skKeyRange:
 							SelectionKeyRangeConfiguration keyRangeMemberConfiguration = new SelectionKeyRangeConfiguration(this.XmlConfiguration.FirstChild);
 
 							caption = keyRangeMemberConfiguration.ToString();

@@ -35,7 +35,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		{
 			// Yes and Cancel close the dialog, ClearAll unchecks every node but keeps it open, and
 			// any other key is ignored.
-			if (e.CommandKey.Equals(FixedCommand.Yes))
+			if (e.CommandKey.Equals(FixedCommand.OK))
 			{
 				DialogResult = DialogResult.OK;
 				Close();

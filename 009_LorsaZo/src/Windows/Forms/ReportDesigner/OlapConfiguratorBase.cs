@@ -77,7 +77,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             XmlNode hierarchy = result = XmlUtils.ChildNodeCreate(aNode, "Hierarchy");
             XmlUtils.AttributeValueSet(hierarchy, "ID", aHierarchy.ID);
             XmlUtils.AttributeValueSet(hierarchy, "Kind", HierarchyKindEnum.hkMetadata);
-            XmlUtils.AttributeValueSet(hierarchy, "SelectionKind", HierarchySelectionKindEnum.hskAdvanced);
+            XmlUtils.AttributeValueSet(hierarchy, "SelectionKind", HierarchySelectionKindEnum.skTree);
             if (aHierarchy.IsParentChild)
                 {
                 XmlUtils.AttributeValueSet(hierarchy, "IsParentChild", true);
@@ -395,14 +395,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             XmlNode hierarchy = XmlUtils.ChildNodeCreate(aConfiguration, "Hierarchy");
             XmlUtils.AttributeValueSet(hierarchy, "ID", aHierarchy);
             XmlUtils.AttributeValueSet(hierarchy, "Kind", HierarchyKindEnum.hkMetadata);
-            XmlUtils.AttributeValueSet(hierarchy, "SelectionKind", HierarchySelectionKindEnum.hskAdvanced);
+            XmlUtils.AttributeValueSet(hierarchy, "SelectionKind", HierarchySelectionKindEnum.skTree);
             XmlNode element = XmlUtils.ChildNodeAdd(hierarchy, "Selection");
             XmlUtils.AttributeValueSet(element, "OfflineMode", true);
             Int32 i = 0;
             foreach (MemberItem mi in aMembers)
                 {
                 bool isLast = i == (aMembers.Count - 1);
-                element = ElementConfigurationAdd(element, mi.LevelName, mi.UniqueName, mi.Caption, mi.Type == (Int32)MemberTypeEnum.Formula ? OlapMemberTypeEnum.Calculated : OlapMemberTypeEnum.Regular, (isLast ? aHasChildren : true), isLast);
+                element = ElementConfigurationAdd(element, mi.LevelName, mi.UniqueName, mi.Caption, mi.Type == (Int32)OlapMemberTypeEnum.Formula ? OlapMemberTypeEnum.Formula : OlapMemberTypeEnum.Regular, (isLast ? aHasChildren : true), isLast);
                 i++;
                 }
             return hierarchy;
@@ -431,7 +431,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             XmlNode hierarchy = XmlUtils.ChildNodeCreate(aConfiguration, "Hierarchy");
             XmlUtils.AttributeValueSet(hierarchy, "ID", aHierarchy);
             XmlUtils.AttributeValueSet(hierarchy, "Kind", HierarchyKindEnum.hkMetadata);
-            XmlUtils.AttributeValueSet(hierarchy, "SelectionKind", HierarchySelectionKindEnum.hskAdvanced);
+            XmlUtils.AttributeValueSet(hierarchy, "SelectionKind", HierarchySelectionKindEnum.skTree);
             XmlNode element = XmlUtils.ChildNodeAdd(hierarchy, "Selection");
             if (aOfflineMode)
                 {
@@ -439,7 +439,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 }
             foreach (MemberItem mi in aMembers)
                 {
-                element = ElementConfigurationAdd(element, mi.LevelName, mi.UniqueName, mi.Caption, mi.Type == (Int32)MemberTypeEnum.Formula ? OlapMemberTypeEnum.Calculated : OlapMemberTypeEnum.Regular, true, false);
+                element = ElementConfigurationAdd(element, mi.LevelName, mi.UniqueName, mi.Caption, mi.Type == (Int32)OlapMemberTypeEnum.Formula ? OlapMemberTypeEnum.Formula : OlapMemberTypeEnum.Regular, true, false);
                 }
             SetConfigurationAdd(element, aLevelID, aLevelCaption, aHasChildren, true, aOfflineMode);
             return hierarchy;
@@ -582,7 +582,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             OlapMemberTypeEnum memberType = ((OlapMemberTypeEnum)XmlUtils.AttributeEnumGet(aNode, "MemberType", typeof(OlapMemberTypeEnum), OlapMemberTypeEnum.Regular));
             switch (memberType)
                 {
-                case (OlapMemberTypeEnum.Calculated):
+                case (OlapMemberTypeEnum.Formula):
                 case (OlapMemberTypeEnum.Name):
                 case (OlapMemberTypeEnum.Property):
                 case (OlapMemberTypeEnum.Unary):
@@ -732,9 +732,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // Only formula members count as calculated; every other type is written as regular.
             switch (aType)
                 {
-                case ((int) MemberTypeEnum.Formula):
+                case ((int) OlapMemberTypeEnum.Formula):
                     {
-                    return (OlapMemberTypeEnum.Calculated);
+                    return (OlapMemberTypeEnum.Formula);
                     }
                 }
             return (OlapMemberTypeEnum.Regular);
@@ -797,7 +797,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 {
                 // A missing SelectionKind counts as advanced. Configurations of other kinds are
                 // returned unchanged.
-                if ((HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(aConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.hskAdvanced) == HierarchySelectionKindEnum.hskAdvanced)
+                if ((HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(aConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree) == HierarchySelectionKindEnum.skTree)
                     {
                     XmlNode selection = XmlUtils.ChildNodeFind(aConfiguration, "Selection");
                     if (selection != null)
@@ -899,7 +899,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             XmlNode result = XmlUtils.ChildNodeCreate(aControl.XmlConfiguration, "Hierarchy");
             XmlUtils.AttributeValueSet(result, "ID", aHierarchy.ID);
             XmlUtils.AttributeValueSet(result, "Kind", HierarchyKindEnum.hkMetadata);
-            XmlUtils.AttributeValueSet(result, "SelectionKind", HierarchySelectionKindEnum.hskAdvanced);
+            XmlUtils.AttributeValueSet(result, "SelectionKind", HierarchySelectionKindEnum.skTree);
             if (aHierarchy.IsParentChild)
                 {
                 XmlUtils.AttributeValueSet(result, "IsParentChild", true);
@@ -1233,10 +1233,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // Advanced selections yield one level per nesting depth, top selections the single
             // LevelID on Selection, and All selections none. A LevelID unknown to the hierarchy
             // throws KeyNotFoundException.
-            HierarchySelectionKindEnum soKind = (HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(aConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.hskAdvanced);
+            HierarchySelectionKindEnum soKind = (HierarchySelectionKindEnum)XmlUtils.AttributeEnumGet(aConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree);
             switch (soKind)
                 {
-                case (HierarchySelectionKindEnum.hskAdvanced):
+                case (HierarchySelectionKindEnum.skTree):
                     {
                     XmlNode selection = XmlUtils.ChildNodeFind(aConfiguration, "Selection");
                     if ((selection != null) && (selection.HasChildNodes))
@@ -1245,7 +1245,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         }
                     break;
                     }
-                case (HierarchySelectionKindEnum.hskTop):
+                case (HierarchySelectionKindEnum.skTop):
                     {
                     XmlNode selection = XmlUtils.ChildNodeFind(aConfiguration, "Selection");
                     if (selection != null)
@@ -1258,7 +1258,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         }
                     break;
                     }
-                case (HierarchySelectionKindEnum.hskAll):
+                case (HierarchySelectionKindEnum.skAll):
                     {
                     break;
                     }
@@ -1305,7 +1305,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             XmlNode result = XmlUtils.ChildNodeCreate(aConfiguration, "Hierarchy");
             XmlUtils.AttributeValueSet(result, "ID", "[Measures]");
             XmlUtils.AttributeValueSet(result, "Kind", HierarchyKindEnum.hkMember);
-            XmlUtils.AttributeValueSet(result, "SelectionKind", HierarchySelectionKindEnum.hskAdvanced);
+            XmlUtils.AttributeValueSet(result, "SelectionKind", HierarchySelectionKindEnum.skTree);
             XmlNode selection = XmlUtils.ChildNodeAdd(result, "Selection");
             // The single Element has no Selected attribute, so it reads as selected.
             XmlNode element = XmlUtils.ChildNodeAdd(selection, "Element");

@@ -1136,7 +1136,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             createSubCube.Append(" AS ");
             // For servers other than asv2005 the subcube body is wrapped in single quotes, so
             // quotes inside it are doubled: it's becomes it''s.
-            bool quoted = !(Measures.ConnectionInfo.ServerVersion == ASServerVersion.asv2005);
+            bool quoted = !(Measures.ConnectionInfo.ServerVersion == ASServerVersion.as2005);
             if (quoted)
             {
               createSubCube.Append("'");

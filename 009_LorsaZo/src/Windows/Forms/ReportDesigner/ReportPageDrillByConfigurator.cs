@@ -31,7 +31,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
         private static XmlNode ElementCreate(XmlNode aElement, MemberItem aMemberInfo, bool hasChildren, bool allMemberSelected)
         {
-            return OlapConfiguratorBase.ElementConfigurationAdd(aElement, aMemberInfo.LevelName, aMemberInfo.UniqueName, aMemberInfo.Caption, (aMemberInfo.Type == MemberTypeEnum.Calculated) ? OlapMemberTypeEnum.Calculated : OlapMemberTypeEnum.Standard, hasChildren, allMemberSelected);
+            return OlapConfiguratorBase.ElementConfigurationAdd(aElement, aMemberInfo.LevelName, aMemberInfo.UniqueName, aMemberInfo.Caption, (aMemberInfo.Type == (int)OlapMemberTypeEnum.Formula) ? OlapMemberTypeEnum.Formula : OlapMemberTypeEnum.Regular, hasChildren, allMemberSelected);
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         {
             XmlNode configurationHierarchy = XmlUtils.ChildNodeCreate(aConfiguration, "Hierarchy");
             XmlUtils.AttributeValueSet(configurationHierarchy, "ID", aMdxHierarchy.ID);
-            XmlUtils.AttributeValueSet(configurationHierarchy, "Kind", HierarchyKindEnum.DrillableMember);
-            XmlUtils.AttributeValueSet(configurationHierarchy, "SelectionKind", HierarchySelectionKindEnum.Simple);
+            XmlUtils.AttributeValueSet(configurationHierarchy, "Kind", HierarchyKindEnum.hkMember);
+            XmlUtils.AttributeValueSet(configurationHierarchy, "SelectionKind", HierarchySelectionKindEnum.skTree);
             if (aMdxHierarchy.IsParentChild)
             {
                 XmlUtils.AttributeValueSet(configurationHierarchy, "IsParentChild", true);
@@ -94,8 +94,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 return hierarchy;
             }
             // A missing SelectionKind attribute counts as Simple.
-            HierarchySelectionKindEnum selectionKind = (HierarchySelectionKindEnum) XmlUtils.AttributeEnumGet(aConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.Simple);
-            if (selectionKind == HierarchySelectionKindEnum.Simple)
+            HierarchySelectionKindEnum selectionKind = (HierarchySelectionKindEnum) XmlUtils.AttributeEnumGet(aConfiguration, "SelectionKind", typeof(HierarchySelectionKindEnum), HierarchySelectionKindEnum.skTree);
+            if (selectionKind == HierarchySelectionKindEnum.skTree)
             {
                 if (XmlUtils.ChildNodeFind(aConfiguration, "Filter") != null)
                 {
@@ -106,7 +106,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 SelectionCreate(selection, structure, levels, aDrillByLevel.LevelNumber, 0);
                 return hierarchy;
             }
-            if (selectionKind == HierarchySelectionKindEnum.Grid)
+            if (selectionKind == HierarchySelectionKindEnum.skGrid)
             {
                 LevelsCreate(aDrillByLevel, selection, levels, aPageConfigXML, aFirstMeasure, aCalculations, aIsTable);
             }
@@ -252,7 +252,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     string levelID = XmlUtils.AttributeStringGet(level, "LevelID", null);
                     string memberID = XmlUtils.AttributeStringGet(level, "MemberID", null);
                     string memberCaption = XmlUtils.AttributeStringGet(level, "Caption", string.Empty);
-                    OlapMemberTypeEnum dataType = (OlapMemberTypeEnum) XmlUtils.AttributeEnumGet(level, "MemberType", typeof(OlapMemberTypeEnum), OlapMemberTypeEnum.Standard);
+                    OlapMemberTypeEnum dataType = (OlapMemberTypeEnum) XmlUtils.AttributeEnumGet(level, "MemberType", typeof(OlapMemberTypeEnum), OlapMemberTypeEnum.Regular);
                     XmlNode element = OlapConfiguratorBase.ElementConfigurationAdd(aSelection, levelID, memberID, memberCaption, dataType, aLevelNumber < (aLevels.Count - 1), aLevelNumber == aDrillByLevelNumber);
                     if (aLevelNumber < aDrillByLevelNumber)
                     {

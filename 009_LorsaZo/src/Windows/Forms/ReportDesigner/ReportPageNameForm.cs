@@ -1,6 +1,7 @@
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
     using LorsaZo.Business.Interface;
+    using LorsaZo.Res;
     using DevExpress.Utils;
     using FormsFramework;
     using FormsFramework.Common.EventArguments;

@@ -90,7 +90,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 this.scatter.Redraw();
             };
             this.tabContent.SelectedTabPage = this.pageScatterParameters;
-            this.tabContent.ShowTabHeader = FormsFramework.TabHeaderShow.Never;
+            this.tabContent.ShowTabHeader = FormsFramework.TabHeaderShow.False;
             this.tabContent.Size = new System.Drawing.Size(150, 150);
             this.tabContent.TabIndex = 10;
             this.tabContent.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
@@ -149,7 +149,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // containerRowsColumns
             // 
             this.containerRowsColumns.AllowDrop = true;
-            this.containerRowsColumns.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+            this.containerRowsColumns.BorderStyle = FormsFramework.AdvancedBorderStyle.NoBorder;
             this.containerRowsColumns.Dock = System.Windows.Forms.DockStyle.Fill;
             this.containerRowsColumns.Horizontal = false;
             this.containerRowsColumns.Location = new System.Drawing.Point(3, 17);
@@ -208,7 +208,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // containerPages2
             // 
             this.containerPages2.AllowDrop = true;
-            this.containerPages2.BorderStyle = FormsFramework.AdvancedBorderStyle.None;
+            this.containerPages2.BorderStyle = FormsFramework.AdvancedBorderStyle.NoBorder;
             this.containerPages2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.containerPages2.Horizontal = false;
             this.containerPages2.Location = new System.Drawing.Point(3, 17);
@@ -423,7 +423,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     {
                         this.ScatterClear();
                         TmpFileNameStream.Position = 0;
-                        this.DataApply(XMLAResultParser.ScatterDataGet(new System.Xml.XmlTextReader(TmpFileNameStream), DragedLevelsGet(), DetailLevelsGet(), ColorLevelGet()));
+                        this.DataApply(XMLAResultParser.ScatterDataGet(new System.Xml.XmlTextReader(TmpFileNameStream), DragedLevelsGet(), MeasureIDsGet(), ColorLevelGet()));
                         ((IUpdatable)this).UpdateDone(true);
                     }
                     finally
@@ -445,8 +445,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             this.scatterSelection.Size = new System.Drawing.Size(175, 164);
             this.scatterSelection.TabIndex = 6;
             this.scatterSelection.Text = "_sScatterSelection";
-            this.scatterSelection.EventSequencingConfigChangingBegin += new EventHandler(this.OnEventSequencingConfigChangingBegin);
-            this.scatterSelection.EventSequencingConfigChangingEnd += new EventHandler(this.OnEventSequencingConfigChangingEnd);
+            this.scatterSelection.EventSequencingConfigChangingBegin += new EventHandler(this.EventsDisableHandler);
+            this.scatterSelection.EventSequencingConfigChangingEnd += new EventHandler(this.EventsEnableHandler);
             // 
             // scatterPages
             // 
@@ -479,8 +479,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     && !ContainsHierarchyCheck(this.containerPages2, (IOlapDimension)dragDrop.MetadataObject);
             };
             this.scatterPages.EventLockControls += new EventHandlerLockControls(ContainersLock);
-            this.scatterPages.EventSequencingConfigChangingBegin += new EventHandler(this.OnEventSequencingConfigChangingBegin);
-            this.scatterPages.EventSequencingConfigChangingEnd += new EventHandler(this.OnEventSequencingConfigChangingEnd);
+            this.scatterPages.EventSequencingConfigChangingBegin += new EventHandler(this.EventsDisableHandler);
+            this.scatterPages.EventSequencingConfigChangingEnd += new EventHandler(this.EventsEnableHandler);
             this.scatterPages.OdcPages.EventDragableControlAction += new EventHandler<EventArgsDragableControlAction>(this.OnEventDragableControlAction);
             // 
             // scatter

@@ -128,6 +128,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 		#region Actions
 		/// <summary>
+		/// Создает меню Scatter и пункты меню дизайнеров (меню Вид)
+		/// </summary>
+		private void DesignerInitialize()
+		{
+			ScatterMenuCreate();
+			ViewMenuCreate();
+		}
+
+		/// <summary>
 		/// Создает меню Вид
 		/// </summary>
 		private void ViewMenuCreate()
@@ -471,7 +480,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			scatter.DataInit(iold, scatterParameters.Gradient, scatterParameters.MinValue, scatterParameters.MaxValue);
 			scatterPages.PagesSet(iold.PagesMemberItems);
 			// Playback needs valid minimum X and Y values; the OK flag must be set on both.
-			scatterPages.CanPlay = iold != null && ((iold.Min.MX.ValueType & OlapScatterSimpleValue.ValueTypes.OK) != 0) && ((iold.Min.MY.ValueType & OlapScatterSimpleValue.ValueTypes.OK) != 0);
+			scatterPages.CanPlay = iold != null && ((iold.Min.MX.ValueType & MeasureValueType.mvtNumber) != 0) && ((iold.Min.MY.ValueType & MeasureValueType.mvtNumber) != 0);
 		}
 
 		/// <summary>

@@ -103,7 +103,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			MemberItem knownMember = knownMembers[(int)state];
 			// For member commands, state is an index into knownMembers, and the control is found
 			// by that member's level name.
-			OlapDragableXmlControl rowsAreaControl = GetAsOlapDragableXmlControl(containerPages2, knownMember.LevelName);
+			OlapDragableXmlControl rowsAreaControl = DragableXmlControlGet(containerPages2, knownMember.LevelName);
 
 			switch (action as string)
 			{
@@ -381,7 +381,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				treeMapData = XMLAResultParser.ScatterDataGet(
 					resultReader,
 					DragedLevelsGet(),
-					GetMeasuresForOlapRequest(),
+					MeasureIDsGet(),
 					ColorLevelGet());
 
 				Tracer.Write(
@@ -564,7 +564,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// <returns>Возвращает основной запрос MDX и запросы родительских элементов</returns>
 		protected override string MDXInformationGet()
 		{
-			TreeMapPageConfiguration configuration = new TreeMapPageConfiguration(this.Configuration.XmlDocument.DocumentElement);
+			OlapFramework.Olap.MDX.TreeMap.Configuration.TreeMapPageConfiguration configuration = new OlapFramework.Olap.MDX.TreeMap.Configuration.TreeMapPageConfiguration(this.Configuration.XmlDocument.DocumentElement);
 
 			TreeMapMDXBuilder builder = new TreeMapMDXBuilder(
 						configuration,
@@ -673,7 +673,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			OlapActionObjectBase selectedAction = action.First;
 
 			//Для drill-through
-			if (selectedAction.CoordinateType == OlapCoordinateType.DrillThroughMDX)
+			if (selectedAction.CoordinateType == OlapCoordinateType.octCell)
 			{
 				string nameMeasure = action.Second;
 

@@ -99,7 +99,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				{
 					// The handler is attached only when the copied data is scatter data. Pages are
 					// filled from that data.
-					scatterData.EventNonMDXConfigurationChanged += new EventHandler(DataNonMDXConfigurationChanged);
+					scatterData.EventNonMDXConfigurationChanged += new EventHandler(OnEventChangedNonMDXConfiguration);
 					scatterPages.PagesSet(scatterData.PagesMemberItems);
 				}
 
@@ -384,7 +384,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// Добавление описания последнего контейнера
 			if ((this.scatterParameters.OdcColor.ItemControls.Count > 0) &&											// Контейнер не пуст
 				(this.scatterParameters.Gradient != null) &&														// Установлен цветовой градиент
-				(this.scatterParameters.OdcColor.Items[0].ParentObject == null))									// Установленный элемент является непосредственно логическим уровнем, не обрабатывается из кросстаблицы
+				(((OlapMetadataObjectBase)this.scatterParameters.OdcColor.Items[0]).ParentObject == null))									// Установленный элемент является непосредственно логическим уровнем, не обрабатывается из кросстаблицы
 			{
 				// If the gradient type is not one of the three handled below, the resource stays
 				// at the measure key.

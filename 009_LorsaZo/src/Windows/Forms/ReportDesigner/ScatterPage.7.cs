@@ -89,7 +89,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 								string executeID;
 								bool aborted;
 								ThreadResult executeRequestResult;
-								OlapRequestInfo requiestInfo = new OlapRequestInfo(RequestKind.Page);
+								OlapRequestInfo requiestInfo = new OlapRequestInfo(RequestKind.rkComplex);
 								try
 								{
 									aborted = false;
@@ -280,17 +280,17 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									// null. message2 is set only for InvalidPageConfig.
 									switch (eaResult.ExceptionValidation.ErrorKind)
 									{
-										case PageValidationErrorKind.InvalidPageConfig: 
+										case PageValidationErrorKind.vkValidationFailed: 
 											logAsError = true;
 											message1 = FrameworkBase.Utils.ResourceUtils.StringGet("ScatterPage_MSG_Validation1", this.ResourceAssembly);
 											message2 = FrameworkBase.Utils.ResourceUtils.StringGet("ScatterPage_MSG_Validation2", this.ResourceAssembly);
 											logMsg = "Page validation failed.";
 											break;
-										case PageValidationErrorKind.ConnectionLost:
+										case PageValidationErrorKind.vkConnectionLost:
 											message1 = FrameworkBase.Utils.ResourceUtils.StringGet("ScatterPage_MSG_ConnectionLost", this.ResourceAssembly);
 											logMsg = "Connection is lost.";
 											break;
-										case PageValidationErrorKind.AnotherErrorResponse:
+										case PageValidationErrorKind.vkOtherErrorResponse:
 											logAsError = true;
 											message1 = FrameworkBase.Utils.ResourceUtils.StringGet("ScatterPage_MSG_OtherErrorResponse", this.ResourceAssembly);
 											logMsg = "Other MDX execution error occured.";

@@ -161,7 +161,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			SuspendLayout();
 			try {
 				// initialize configuration
-				Configuration = new ScatterPageConfiguration(aCubeID);
+				base.Configuration = new ScatterPageConfiguration(aCubeID);
 
 				// Only in MDX test mode do the XML and MDX editors get filled from the
 				// configuration, settings and generated MDX.
@@ -205,7 +205,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					};
 				}
 				// load settings
-				ControlsSettingsLoad();
+				InitializeComponent();
 
 				// set bar manager
 				this.scatterPages.OdcPages.BarManager = this.containerPages2.BarManager = containerRowsColumns.BarManager = this.scatterParameters.BarManager = scatter.BarManager = ShowInfo.BarInfo.BarManager;
@@ -319,7 +319,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			} else	// remove item
 			{
 				this.scatterParameters.OdcColor.DragableControlRemove(dragged, false);
-				ReportRequery();
+				DataUpdate();
 			}
 		}
 
@@ -450,7 +450,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// containers. Only dimension items move on to another candidate; any other item gives
 			// null as soon as its hierarchy is taken.
 			while ((level != null) && ((ContainsHierarchyCheck(scatterPages.OdcPages, (IOlapDimension) level)) || (ContainsHierarchyCheck(containerRowsColumns, (IOlapDimension) level) || (ContainsHierarchyCheck(containerPages2, (IOlapDimension) level))))) {
-				level = (inDimension ? OlapMetadataObjectRowsSink(level) : null);
+				level = (inDimension ? FirstLevelGet(level) : null);
 
 			}
 
@@ -523,7 +523,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			else {
 				foreach (OlapDragableXmlControl item in this.containerRowsColumns.ItemControls) {
 					if (((IOlapHierarchy) item.Item).Hierarchy == aLevel.Hierarchy) {
-						levelControl.XmlConfiguration = this.ReportPageDrillByConfigurator.ContextPrepare(aLevel, item.XmlConfiguration, ConfigInformationGet(), FirstMeasure, this.CalculatedMembersMDXInfo, false);
+						levelControl.XmlConfiguration = ReportPageDrillByConfigurator.ContextPrepare(aLevel, item.XmlConfiguration, ConfigInformationGet(), FirstMeasure, this.CalculatedMembersMDXInfo, false);
 						break;
 					}
 				}

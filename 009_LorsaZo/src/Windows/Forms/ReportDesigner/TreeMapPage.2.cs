@@ -73,7 +73,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             this.advancedGroupControl.Size = new Size(0xaf, 0x116);
             this.advancedGroupControl.TabIndex = 14;
             this.olapDragableContainerHierarchy.AllowDrop = true;
-            this.olapDragableContainerHierarchy.BorderStyle = AdvancedBorderStyle.None;
+            this.olapDragableContainerHierarchy.BorderStyle = AdvancedBorderStyle.NoBorder;
             this.olapDragableContainerHierarchy.Dock = DockStyle.Fill;
             this.olapDragableContainerHierarchy.Horizontal = false;
             this.olapDragableContainerHierarchy.Location = new Point(3, 0x11);
@@ -87,9 +87,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 if ((@do.Control is RowsColumnsDragableControl) || (@do.Control is SetDragableControl)) {
                     return true;
                 }
-                return ((@do.Control == null) && (@do.MetadataObject != null)) && (this.OlapHierarchyFindAny(@do.MetadataObject) != null);
+                return ((@do.Control == null) && (@do.MetadataObject != null)) && (this.MDXBuilderLevelGet(@do.MetadataObject) != null);
             };
-            this.olapDragableContainerHierarchy.EventDragDrop += new EventHandlerDragDrop(this._odcItems_EventDragDrop);
+            this.olapDragableContainerHierarchy.EventDragDrop += new OlapFormsFramework.EventHandlerDragDrop(this._odcItems_EventDragDrop);
             this.olapDragableContainerHierarchy.EventLockControls += new EventHandlerLockControls(this._LockControls);
             this.olapDragableContainerHierarchy.EventObjectAdded += new EventHandlerObjectAdded(this._odcItems_EventObjectAdded);
             this.splitterControl.Dock = DockStyle.Bottom;
@@ -112,7 +112,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             this.tmpuc_TreeMapParameters.Size = new Size(0xaf, 0xa4);
             this.tmpuc_TreeMapParameters.TabIndex = 6;
             this.tmpuc_TreeMapParameters.Text = "olapDragableContainer2";
-            this.tmpuc_TreeMapParameters.EventAction += new EventHandlerOlapTreeMapAction(this.AdvancedTreeMap_EventAction);
+            this.tmpuc_TreeMapParameters.EventAction += new EventHandlerOlapTreeMapAction(this.Olap_TreeMap_nodeMenuActionString);
             this.tmpuc_TreeMapParameters.EventChangedConfiguration += new EventHandler(this.OnEventChangedConfiguration);
             this.tmpuc_TreeMapParameters.EventColorChanged += delegate (object e, EventArgs @do) {
                 this.Actions.Enable("Highlight", this.tmpuc_TreeMapParameters.OdcColor.ItemControls.Count > 0);
@@ -134,7 +134,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             this.advancedTabControl.Location = new Point(0, 0);
             this.advancedTabControl.Name = "_tcFunctions";
             this.advancedTabControl.SelectedTabPage = this.atp_TreeMapData;
-            this.advancedTabControl.ShowTabHeader = TabHeaderShow.Never;
+            this.advancedTabControl.ShowTabHeader = TabHeaderShow.False;
             this.advancedTabControl.Size = new Size(600, 0x40);
             this.advancedTabControl.TabIndex = 6;
             this.advancedTabControl.TabPages.AddRange(new AdvancedTabPage[] { this.atp_TreeMapData });
@@ -168,22 +168,22 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             this.olapTreeMap.Name = "_otmTreeMap";
             this.olapTreeMap.Size = new Size(200, 200);
             this.olapTreeMap.TabIndex = 12;
-            this.olapTreeMap.EventAction += new EventHandlerOlapTreeMapAction(this.AdvancedTreeMap_EventAction);
+            this.olapTreeMap.EventAction += new EventHandlerOlapTreeMapAction(this.Olap_TreeMap_nodeMenuActionString);
             this.olapTreeMap.EventControlRequired += delegate (object e, EventArgsControlRequired @do) {
-                OlapDragableXmlControl control = this.DragableControlFindByLevel(this.tmuc_TreeMapData.OdcLevels, @do.Level);
+                OlapDragableXmlControl control = ControlGet(this.tmuc_TreeMapData.OdcLevels, @do.Level);
                 if (control is RowsColumnsDragableControl) {
-                    @do.ControlType = ControlType.Function;
+                    @do.ControlType = ControlType.ctHierarchy;
                 } else if (control is SetDragableControl) {
-                    @do.ControlType = ControlType.Sets;
+                    @do.ControlType = ControlType.ctSet;
                 } else {
-                    @do.ControlType = ControlType.Unknown;
+                    @do.ControlType = ControlType.ctNone;
                 }
             };
             this.olapTreeMap.EventDragDropAction += delegate (LabelControl e, LabelAction @do, DragEventArgs @in) {
                 LabelAction action = @do;
-                if (action != LabelAction.Over) {
-                    if (action != LabelAction.Leave) {
-                        if (action != LabelAction.Drop) {
+                if (action != LabelAction.laOver) {
+                    if (action != LabelAction.laLeave) {
+                        if (action != LabelAction.laDrop) {
                             return;
                         }
                         this.tmuc_TreeMapData.OdcLevels.DragDropPerform(@in);
@@ -295,7 +295,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             }
             // Metadata that is not a set must resolve to a hierarchy, and a null result refuses
             // the drop.
-            OlapMetadataObjectBase hierarchy3 = ReportPageBase.OlapMetadataObjectSink(this.OlapHierarchyFindAny(value.MetadataObject));
+            OlapMetadataObjectBase hierarchy3 = ReportPageBase.OlapMetadataObjectSink(this.MDXBuilderLevelGet(value.MetadataObject));
             if (hierarchy3 == null) {
                 return null;
             }
@@ -324,10 +324,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
         }
 
         /// <summary>
-        /// Returns null when no handler is registered under EventControlRequired.
+        /// Returns null when no handler is registered under eventCaptionsRequired.
         /// </summary>
         private object OlapCaptionsRequired(object e, CaptionsRequest a, string u) => 
-            (base.Events[EventControlRequired] != null) ? ((EventHandlerCaptionsRequired) base.Events[EventControlRequired])(e, a, u) : null;
+            (base.Events[eventCaptionsRequired] != null) ? ((EventHandlerCaptionsRequired) base.Events[eventCaptionsRequired])(e, a, u) : null;
 
         /// <summary>
         /// One lock call covers all five drop areas together.

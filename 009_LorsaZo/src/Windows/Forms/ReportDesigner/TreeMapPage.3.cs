@@ -50,7 +50,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			}
 			else if (args.Equals("Drillthrough"))
 			{
-				//performs the DrillThrough action
+				//performs the OnDrillthrough action
 				((IActionListener)this).ActionPerform("Drilthrough", new System.Web.UI.Pair(sender, sePa));
 			}
 			else if (args.Equals("ExportToPNG"))
@@ -79,7 +79,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			else
 			{
 				// All remaining commands act on the sender's member within its level.
-				OlapDragableXmlControl level = GetLevel(tmuc_TreeMapData.OdcLevels, sender.MemberItem.LevelName);
+				OlapDragableXmlControl level = ControlGet(tmuc_TreeMapData.OdcLevels, sender.MemberItem.LevelName);
 				if (args.Equals("DrillUp"))
 				{
 					DrillUpDownPerform(level, sender.MemberItem.UniqueName, true);
@@ -251,7 +251,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				List<string> measureIDs;
 				List<string> measureCaptions;
 				UniqueIDsGet(out measureIDs, out measureCaptions);
-				olapTreeMap.DataInit(olapTreeMapTree, tmpuc_TreeMapParameters.Gradient, dictionaryNames, measureIDs, measureCaptions, null, null, null, tmuc_TreeMapData.GroupCount, LevelIDsGet(true), LevelIDsGet(false), false);
+				olapTreeMap.DataInit(olapTreeMapTree, tmpuc_TreeMapParameters.Gradient, dictionaryNames, measureIDs, measureCaptions, null, null, null, tmuc_TreeMapData.GroupCount, MDXBuilderMeasuresGet(true), MDXBuilderMeasuresGet(false), false);
 
 				// The color range is read back only after DataInit has computed it from the data.
 				tmpuc_TreeMapParameters.ColorMeasureMin = olapTreeMap.MinColor;
@@ -336,7 +336,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			this.atc_Data.Location = new System.Drawing.Point(154, 88);
 			this.atc_Data.Name = "advancedTabControl1";
 			this.atc_Data.SelectedTabPage = this.atp_ShowMDXDesign;
-			this.atc_Data.ShowTabHeader = FormsFramework.TabHeaderShow.SingleTab;
+			this.atc_Data.ShowTabHeader = FormsFramework.TabHeaderShow.True;
 			this.atc_Data.Size = new System.Drawing.Size(489, 354);
 			this.atc_Data.TabPages.AddRange(new FormsFramework.Windows.Forms.AdvancedTabPage[] {
             this.atp_TreeMapParameters,

@@ -95,7 +95,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					parameter.Stream.Position = 0;
 					Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.3", "Calling XMLAResultParser.DataGridGet");
 					List<string> values, captions;
-					IndependentValuesGet(out values, out captions);
+					UniqueIDsGet(out values, out captions);
 					result = XMLAResultParser.TreeMapTreeGet(new XmlTextReader(parameter.Stream), DragedLevelsGet(), values, TreeMapStructureIsEmptyHide());
 					Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.4", "XMLAResultParser.DataGridGet successfully parsed result");
 				}
@@ -218,9 +218,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		#region MDXInformationGet
 		protected override string MDXInformationGet()
 		{
-			TreeMapPageConfiguration conf = new TreeMapPageConfiguration(Configuration.XmlDocument.DocumentElement);
+			OlapFramework.Olap.MDX.TreeMap.Configuration.TreeMapPageConfiguration conf = new OlapFramework.Olap.MDX.TreeMap.Configuration.TreeMapPageConfiguration(Configuration.XmlDocument.DocumentElement);
 			TreeMapMDXBuilder builder = new TreeMapMDXBuilder(conf, this.CalculatedMembersMDXInfo, this.ReportVersion.SubSelect, this.Measures.ConnectionInfo.ServerVersion);
-			builder.EventLeafLevelIDRequired += this.fbg;
+			builder.EventLeafLevelIDRequired += this.GetLastLevel;
 			builder.KeyRangeInfos = this.KeyRangeInfos;
 			StringBuilder retStringBuilder = new StringBuilder();
 			// Main query first, then one labelled section per parent-members query, keyed by the
@@ -272,7 +272,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						list[find] = tree.MemberItem;
 				tree = tree.Parent;
 			}
-			if (paction.CoordinateType == OlapCoordinateType.CellSet)
+			if (paction.CoordinateType == OlapCoordinateType.octCell)
 			{
 				if (!String.IsNullOrEmpty(measure))
 				{
@@ -325,7 +325,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			if ((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) != DesignerAction.daAdvancedNavigation)
 			{
 				this.Actions.Visible("Format", false);
-				eyn = true;
+				highlightViewOnly = true;
 				olapTreeMap.CanFormatting = false;
 				this.olapTreeMap.IsHighlightViewMode = true;
 				this.tmpuc_TreeMapParameters.CanFormatting = false;
@@ -360,7 +360,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			}
 			if (MideLia.HideDesigners)
 				((IActionListener)this).ActionPerform(ReportPageBase.ACTION_VIEV_ALL_HIDE, null);
-			this.olapTreeMap.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.fap);
+			this.olapTreeMap.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.IsTreeExpanded);
 		}
 		#endregion
 
@@ -419,7 +419,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				}
 				cnt++;
 			}
-			this.ezw(item);
+			this.MDXBuilderDrilluploadToMaxLevel(item);
 			cnt = 1;
 			// Only grouped levels are pinned. Each one's configuration is set to the member on the
 			// clicked path for that level, when such a member exists.
@@ -428,7 +428,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				if (cnt > this.tmuc_TreeMapData.GroupCount)
 					break;
 				OlapLevelObjectBase lastLevel = ReportPageBase.ControlLevelGet(lastItem);
-				OlapTreeMapTree lastMemberItem = this.fas(item, lastLevel);
+				OlapTreeMapTree lastMemberItem = SearchLevelTree(item, lastLevel);
 				if (lastMemberItem != null)
 				{
 					XmlNode configuration = ReportPageDrillByConfigurator.ControlConfigurationCreate(lastItem.XmlConfiguration, (OlapHierarchyObjectBase)lastLevel.ParentObject, lastMemberItem.MemberItem.UniqueName,
@@ -454,7 +454,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// existing slice, when there is one.
 			RowsColumnsDragableControl rows = this.RowsColumnsDragableControlCreate(oldDrillbyLevel);
 			if (isDrillByDoneIntheSameHierarchy)
-				rows.XmlConfiguration = this.ezv(oldDrillbyLevel, item, lastMemberToDrilled, rows.XmlConfiguration);
+				rows.XmlConfiguration = this.MDXBuilderDrillExtendedConfiguration(oldDrillbyLevel, item, lastMemberToDrilled, rows.XmlConfiguration);
 			else
 				if (drillByContext != null)
 					rows.XmlConfiguration = ReportPageDrillByConfigurator.ContextPrepare(oldDrillbyLevel, drillByContext, this.ConfigInformationGet(), this.FirstMeasure, this.CalculatedMembersMDXInfo, false);
@@ -494,13 +494,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			this.advancedGroupControl.Visible = settings.ShowContext;
 			this.panelTreeMap.Visible = settings.ShowParameters;
 			this.atp_TreeMapData.PageVisible = settings.ShowLevels;
-			this.far();
+			this.AvailabilityUpdate();
 		}
 		#endregion
 		#region PanelsVisibleUpdate
 		protected override void PanelsVisibleUpdate()
 		{
-			this.far();
+			this.AvailabilityUpdate();
 		}
 		#endregion
 		#region RowsColumnsDragableControlCreate

@@ -141,9 +141,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       }
 
       DescriptionSegment lMeasuresSegment = new DescriptionSegment(DescriptionSegmentName.dsnMeasures);
-      PageDescriptionMeasuresGet(lMeasuresSegment, "TreeMapPage_PageDescription_Measures_Size", aContainers[OdcTypes.odcSize].ItemControls);
-      PageDescriptionMeasuresGet(lMeasuresSegment, "TreeMapPage_PageDescription_Measures_Color", aContainers[OdcTypes.odcColor].ItemControls);
-      PageDescriptionMeasuresGet(lMeasuresSegment, "TreeMapPage_PageDescription_Measures_Text", aContainers[OdcTypes.odcText].ItemControls);
+      DescribeSegmentAppend(lMeasuresSegment, "TreeMapPage_PageDescription_Measures_Size", aContainers[OdcTypes.odcSize].ItemControls);
+      DescribeSegmentAppend(lMeasuresSegment, "TreeMapPage_PageDescription_Measures_Color", aContainers[OdcTypes.odcColor].ItemControls);
+      DescribeSegmentAppend(lMeasuresSegment, "TreeMapPage_PageDescription_Measures_Text", aContainers[OdcTypes.odcText].ItemControls);
       if (lMeasuresSegment.Items.Count > 0) {
         lResult.Segments.Add(lMeasuresSegment);
       }
@@ -279,7 +279,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         ++lIndex;
       }
       if (lLevelDrilled != null) {
-        OlapTreeMapTree lTreeDrilledNode = FindLevelNode(lTree, lLevelDrilled);
+        OlapTreeMapTree lTreeDrilledNode = SearchLevelTree(lTree, lLevelDrilled);
         // Drilling to a deeper level is refused when the node at the current level is a calculated
         // member. Drilling to the same or a shallower level is allowed.
         if (lTreeDrilledNode != null && lLevel.LevelNumber > lLevelDrilled.LevelNumber && lTreeDrilledNode.MemberItem.IsCalculatedMember) {

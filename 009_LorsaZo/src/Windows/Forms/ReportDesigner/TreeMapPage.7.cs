@@ -59,7 +59,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     {
                         if (((LorsaZo.Windows.Forms.ReportDesigner.Interface.IUpdatable)this).CanUpdateData)
                         {
-                            if (this._levelsEditor.OdcLevels.ItemControls.Count > 0)
+                            if (this.tmuc_TreeMapData.OdcLevels.ItemControls.Count > 0)
                             {
 #region Tracer
                                 Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.0", "entered case ACTION_DATA_UPDATE");
@@ -82,8 +82,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                 // the same path is also passed to the queue call while this stream
                                 // stays open.
                                 this.TmpFileNameStream = new FileStream(TmpFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
-                                OlapRequestInfo requestInfo = new OlapRequestInfo(RequestKind.Simple);
+                                OlapRequestInfo requestInfo = new OlapRequestInfo(RequestKind.rkSimpleOrSecurity);
 
+                                string requestId;
                                 try
                                 {
                                     Boolean isCancelled = false;
@@ -94,11 +95,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                     // is not busy, the loop runs once.
                                     do
                                     {
-                                        string requestId;
 #region Tracer
                                         Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.1", "Calling MDXExecuter.Instance.Queue");
 #endregion 		
-                                        requestId = MDXExecuter.Instance.Queue(this.Measures.ConnectionInfo, this.Measures.Database, this.Measures.Cube, this.Configuration.XmlDocument.DocumentElement.OuterXml, this.CalculatedMembersMDXInfo, false, this.ReportVersion.SubSelect, this.TmpFileName, this.MideLia.ActiveUserID, ref requestInfo);
+                                        requestId = MDXExecuter.Instance.Queue(this.Measures.ConnectionInfo, this.Measures.Database, this.Measures.Cube, this.Configuration.XmlDocument.DocumentElement.OuterXml, this.CalculatedMembersMDXInfo, false, this.ReportVersion.SubSelect, this.TmpFileName, MideLia.ActiveUserID, ref requestInfo);
 
                                         if (requestInfo.ServerBusy)
                                         {
@@ -335,7 +335,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                     // ConnectionLost.
                                     switch (executeRequestResult.ExceptionValidation.ErrorKind)
                                     {
-                                        case PageValidationErrorKind.ConnectionOK_ValidationFailed:
+                                        case PageValidationErrorKind.vkValidationFailed:
 #region problemReporterInfo
                                             logAsError = true;
 #endregion
@@ -345,13 +345,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                             problemReporterMessage = "Page validation failed.";
 #endregion
                                             break;
-                                        case PageValidationErrorKind.ConnectionLost:
+                                        case PageValidationErrorKind.vkConnectionLost:
                                             page1 = ResourceUtils.StringGet("TreeMapPage_MSG_ConnectionLost", this.ResourceAssembly);
 #region problemReporterInfo
                                             problemReporterMessage = "Connection is lost.";
 #endregion
                                             break;
-                                        case PageValidationErrorKind.OtherError:
+                                        case PageValidationErrorKind.vkOtherErrorResponse:
 #region problemReporterInfo
                                             logAsError = true;
 #endregion
@@ -502,7 +502,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 #region Tracer
                                             Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before olapTreeMap.DataInit");
 #endregion 									
-                                            this.TreeMapDataInit(odcTreeMap);
+                                            this.TreeDataUpdate(odcTreeMap);
 #region Tracer
                                             Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.19", "_otmTreeMap.DataInit finished");
 #endregion 									
@@ -544,19 +544,19 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                                 this.olapTreeMap.DataInit(null, (GradientKindClass)null, null, null, null, null, null, null, 0, null, null, true);
                                 // MinValue and MaxValue give the legend the widest possible range
                                 // while there is no data.
-                                this._gradientLegend.ColorMeasureMin = double.MinValue;
-                                this._gradientLegend.ColorMeasureMax = double.MaxValue;
+                                this.tmpuc_TreeMapParameters.ColorMeasureMin = double.MinValue;
+                                this.tmpuc_TreeMapParameters.ColorMeasureMax = double.MaxValue;
                                 this.IsActual = true;
                                 this.Designer.Actions.Enable("Print", false);
                                 this.Actions.Enable(ACTION_DATA_SHOW_MDX, false);
                                 this.Actions.Enable("SaveNRP", false);
                                 this.Actions.Enable("ExportPNG", false);
                                 this.Actions.Enable("Print", false);
-                                if (this.MideLia.TestMDX)
+                                if (MideLia.TestMDX)
                                 {
                                     // The TestMDX fields are cleared only when TestMDX is on.
-                                    this._lblTestMDX.Text = String.Empty;
-                                    this._txtTestMDX.Clear();
+                                    this.mdxEditor.Text = String.Empty;
+                                    this.xmlEditorDesign.Clear();
                                 }
                             }
                         }
@@ -566,7 +566,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             // it already holds, and the pending update is resumed.
                             if (this.olapTreeMap.Tree != null)
                             {
-                                this.TreeMapDataInit(this.olapTreeMap.Tree);
+                                this.TreeDataUpdate(this.olapTreeMap.Tree);
                             }
                             ((LorsaZo.Windows.Forms.ReportDesigner.Interface.IUpdatable)this).UpdateDataResume();
                         }
@@ -595,13 +595,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                 case ACTION_VIEV_ALL_HIDE:
                     {
                         // Layout is suspended so the three visibility changes and
-                        // PanelsLayoutUpdate are laid out in one pass.
+                        // AvailabilityUpdate are laid out in one pass.
                         this.SuspendLayout();
                         try
                         {
                             // The chained assignment sets the tab page and both panels to false.
                             this.atp_TreeMapData.PageVisible = this.advancedGroupControl.Visible = this.panelTreeMap.Visible = false;
-                            this.PanelsLayoutUpdate();
+                            this.AvailabilityUpdate();
                         }
                         finally
                         {
@@ -620,7 +620,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                             // Unlike the hide case, the settings panel is made visible as well, so
                             // the shown panels have a visible container.
                             this.atp_TreeMapData.PageVisible = this.panelTreeMap.Visible = this.advancedGroupControl.Visible = true;
-                            this.PanelsLayoutUpdate();
+                            this.AvailabilityUpdate();
                         }
                         finally
                         {
@@ -638,7 +638,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         // action's Selected state. Unselecting never hides the settings panel.
                         this.panelData.Visible = true;
                         this.advancedGroupControl.Visible = this.Actions[aKey].Selected;
-                        this.PanelsLayoutUpdate();
+                        this.AvailabilityUpdate();
                         break;
                     }
 
@@ -647,7 +647,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     {
                         this.panelData.Visible = true;
                         this.panelTreeMap.Visible = this.Actions[aKey].Selected;
-                        this.PanelsLayoutUpdate();
+                        this.AvailabilityUpdate();
                         break;
                     }
 
@@ -656,14 +656,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     {
                         // The tab page visibility follows the action's Selected state.
                         this.atp_TreeMapData.PageVisible = this.Actions[aKey].Selected;
-                        this.PanelsLayoutUpdate();
+                        this.AvailabilityUpdate();
                         break;
                     }
 
                 //----------
                 case "Highlight":
                     {
-                        this._gradientLegend.HighlightShow(this._highlightTarget);
+                        this.tmpuc_TreeMapParameters.HighlightShow(this.highlightViewOnly);
                         break;
                     }
 
@@ -765,7 +765,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         // aState must be a Pair of an OlapTreeMapTree and a String. Any other
                         // shape throws on the casts.
                         Pair drillThroughState = (Pair)aState;
-                        this.DrillThrough((OlapTreeMapTree)drillThroughState.First, (String)drillThroughState.Second);
+                        this.OnDrillthrough((OlapTreeMapTree)drillThroughState.First, (String)drillThroughState.Second);
                         break;
                     }
 

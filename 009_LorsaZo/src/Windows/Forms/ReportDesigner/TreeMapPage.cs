@@ -55,6 +55,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		// controls
 		private AdvancedGroupControl advancedGroupControl;
 		private bool isUpdating;
+		private bool highlightViewOnly;
 		private OlapDragableContainer olapDragableContainerHierarchy;
 		private OlapTreeMap olapTreeMap;
 		private AdvancedPanel panelData;
@@ -141,15 +142,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			{
 				// Configuration is created first because its XmlDocument is handed to both editors
 				// below.
-				this.Configuration = new TreeMapPageConfiguration(aCubeID);
+				base.Configuration = new TreeMapPageConfiguration(aCubeID);
 
 				if (MideLia.TestMDX)
 				{
 					this.InitializeMdxAcceptContextMenu();
-					this.EventTestMDXPropertyChanged += this.MDXTestPropertyChanged;
+					this.EventTestMDXPropertyChanged += this._pageData_TestMDXPropertyChanged;
 				}
 
-				this.Initialize();
+				this.InitializeComponent();
 
 				this.tmuc_TreeMapData.CalculatedMembers = this.CalculatedMembers;
 				this.tmuc_TreeMapData.Dimensions = aDimensions;
@@ -166,7 +167,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				{
 					// When the structure cannot be changed, the tab headers keep only their
 					// reserved height and the control is fixed at 60 pixels.
-					this.advancedTabControl.ShowTabHeader = TabHeaderShow.HeaderWithReservedHeight;
+					this.advancedTabControl.ShowTabHeader = TabHeaderShow.False;
 					this.advancedTabControl.Height = 60;
 				}
 
@@ -185,8 +186,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				// The designers submenu is added to the view menu but stays hidden.
 				this.barSubItemDesignersMeasure.Visibility = BarItemVisibility.Never;
 				aView.AddItem(this.barSubItemDesignersMeasure);
-				this.TreeMapMenuUpdate();
-				this.TreeMapActionUpdate();
+				this.InitializeManageToolStripItems();
+				this.InitializeViewToolStripItems();
 
 
 				// BarManagers set
@@ -357,7 +358,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			// stop with null, so null means no unused level was found.
 			while (ReportPageBase.ContainsHierarchyCheck(this.tmuc_TreeMapData.OdcLevels, (IOlapDimension)metaDataLevel) || ReportPageBase.ContainsHierarchyCheck(this.olapDragableContainerHierarchy, (IOlapDimension)metaDataLevel))
 			{
-				OlapMetadataObjectBase levelParent = isDimensionCategory ? this.GetCategoryOfLevel(metaDataLevel) : null;
+				OlapMetadataObjectBase levelParent = isDimensionCategory ? MetadataSibling(metaDataLevel) : null;
 				metaDataLevel = levelParent;
 				if (metaDataLevel == null)
 				{
@@ -370,7 +371,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		//---------------------------------------
 		private XmlNode MDXBuilderDrillExtendedConfiguration(OlapLevelObjectBase aLevel, OlapTreeMapTree aMemberTreeMapTree, OlapLevelObjectBase aDrillLevel, XmlNode aDrillXmlBase)
 		{
-			OlapTreeMapTree result = this.OlapTreeMapTreeMemberItemFind(aMemberTreeMapTree, aDrillLevel);
+			OlapTreeMapTree result = SearchLevelTree(aMemberTreeMapTree, aDrillLevel);
 
 			// If no tree node exists at the drill level, the base configuration is returned
 			// unchanged. The child flag is true only when the member estimates at least one child.
@@ -421,7 +422,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				}
 
 				// Drill
-				OlapTreeMapTree tmodTreeMapTreeFoundByLevel = this.OlapTreeMapTreeMemberItemFind(aRootMemberTreeMapTree, tmodLevelNew);
+				OlapTreeMapTree tmodTreeMapTreeFoundByLevel = SearchLevelTree(aRootMemberTreeMapTree, tmodLevelNew);
 
 				// If the tree holds a member at that level, the level becomes a drill-by context
 				// on that member. Otherwise the control moves across unchanged.
@@ -485,7 +486,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			{
 				// Only one member per hierarchy is kept, and a deeper level replaces a shallower
 				// one already collected.
-				int memberItemIndex = memberItems.FindIndex(delegate(MemberItem pItem) { return pItem.HierarchyUniqueName == aMemberTreeMapTree.MemberItem.HierarchyUniqueName; });
+				int memberItemIndex = memberItems.FindIndex(delegate(MemberItem pItem) { return pItem.Hierarchy == aMemberTreeMapTree.MemberItem.Hierarchy; });
 				if (memberItemIndex == -1)
 				{
 					memberItems.Add(aMemberTreeMapTree.MemberItem);

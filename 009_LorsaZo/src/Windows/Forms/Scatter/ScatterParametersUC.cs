@@ -899,7 +899,7 @@ namespace LorsaZo.Windows.Forms.Scatter
             // 
             this._odcSize.AllowDrop = true;
             this._odcSize.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowOnly;
-            this._odcSize.BorderStyle = FormsFramework.AdvancedBorderStyle.Bottom | FormsFramework.AdvancedBorderStyle.Top | FormsFramework.AdvancedBorderStyle.Left;
+            this._odcSize.BorderStyle = FormsFramework.AdvancedBorderStyle.Simple;
             this._odcSize.Dock = System.Windows.Forms.DockStyle.Top;
             this._odcSize.Horizontal = false;
             this._odcSize.IsMultiItem = false;
@@ -965,7 +965,7 @@ namespace LorsaZo.Windows.Forms.Scatter
             // 
             this._odcColor.AllowDrop = true;
             this._odcColor.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowOnly;
-            this._odcColor.BorderStyle = FormsFramework.AdvancedBorderStyle.Bottom | FormsFramework.AdvancedBorderStyle.Top | FormsFramework.AdvancedBorderStyle.Left;
+            this._odcColor.BorderStyle = FormsFramework.AdvancedBorderStyle.Simple;
             this._odcColor.Dock = System.Windows.Forms.DockStyle.Top;
             this._odcColor.Horizontal = false;
             this._odcColor.IsMultiItem = false;

@@ -536,7 +536,7 @@ namespace LorsaZo.Windows.Forms.Scatter {
             // _odcMeasureY
             // 
             this._odcMeasureY.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowOnly;
-            this._odcMeasureY.BorderStyle = FormsFramework.AdvancedBorderStyle.Horizontal;
+            this._odcMeasureY.BorderStyle = FormsFramework.AdvancedBorderStyle.Simple;
             this._odcMeasureY.Horizontal = false;
             this._odcMeasureY.IsMultiItem = false;
             this._odcMeasureY.Location = new System.Drawing.Point(0, 55);
@@ -548,7 +548,7 @@ namespace LorsaZo.Windows.Forms.Scatter {
             // 
             this._odcMeasureX.Anchor = ((System.Windows.Forms.AnchorStyles) ((System.Windows.Forms.AnchorStyles.Bottom)));
             this._odcMeasureX.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowOnly;
-            this._odcMeasureX.BorderStyle = FormsFramework.AdvancedBorderStyle.Horizontal;
+            this._odcMeasureX.BorderStyle = FormsFramework.AdvancedBorderStyle.Simple;
             this._odcMeasureX.Horizontal = false;
             this._odcMeasureX.IsMultiItem = false;
             this._odcMeasureX.Location = new System.Drawing.Point(35, 421);

@@ -124,7 +124,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			// The empty ID marks the "first measure" choice. ConfigurationGet writes no Measure
 			// attribute while it is selected, so the saved filter names no measure.
 			OlapMeasureObjectBase FirstEmptyMeasure = new DesignerMeasureObject("", ResourceUtils.StringGet("Common_Caption_FirstMeasure", ResourceAssembly));
-			FirstEmptyMeasure.MeasureType = OlapMeasureType.BATFirstMeasure;
+			FirstEmptyMeasure.MeasureType = OlapMeasureType.mtMeasure;
 			_Measures.Add("", FirstEmptyMeasure);
 
 			_oeMeasure.DataInit(_Measures, OlapEditMode.oemMeasures);

@@ -68,7 +68,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			CancelButton = _pnlButtons.CancelButton;
 			// Passes the Hierarchies child of the saved configuration, or null when there is no
 			// configuration.
-			_rco.Initialize(aParentNode, aXmlConfiguration == null ? null : XmlUtils.ChildNodeFind(aXmlConfiguration, DesignerEntityTypeEnum.Hierarchies.ToString()), aDimensions, aMeasures,
+			_rco.Initialize(aParentNode, aXmlConfiguration == null ? null : XmlUtils.ChildNodeFind(aXmlConfiguration, PageConfigurationBase.XML_HIERARCHIES), aDimensions, aMeasures,
 				aRowsControls, aColumnControls, aHierarchies, aCalculatedMembers, aProperties, aIsColumns, false);
 			if (aXmlConfiguration != null)
 			{
@@ -380,7 +380,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 
 		public XmlNode ConfigurationGet()
 		{
-			XmlNode lSortOrderNode = XmlUtils.ChildNodeCreate(fXmlContainerNode, DesignerEntityTypeEnum.SortOrder.ToString());
+			XmlNode lSortOrderNode = XmlUtils.ChildNodeCreate(fXmlContainerNode, PageConfigurationBase.XML_SORTORDER);
 
 			lSortOrderNode.AppendChild(_rco.ConfigurationGet());
 			// Kind is always written as the enum default, since the form offers no choice for it.

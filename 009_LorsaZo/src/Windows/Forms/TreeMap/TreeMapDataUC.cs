@@ -801,7 +801,7 @@ namespace LorsaZo.Windows.Forms.TreeMap
             this.tbcGrouping.Size = new System.Drawing.Size(509, 45);
             this.tbcGrouping.TabIndex = 2;
             this.odcLevels.Anchor = (AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right;
-            this.odcLevels.BorderStyle = AdvancedBorderStyle.InsetBottomLeft;
+            this.odcLevels.BorderStyle = AdvancedBorderStyle.Simple;
             this.odcLevels.Location = new System.Drawing.Point(93, 6);
             this.odcLevels.MeasuresFormattingCanChange = false;
             this.odcLevels.Name = "_odcLevels";

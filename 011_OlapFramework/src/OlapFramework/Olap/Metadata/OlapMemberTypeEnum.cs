@@ -13,5 +13,8 @@ namespace OlapFramework.Olap.Metadata
 		CalculatedMemberAdminCube,
 		CalculatedMemberAdminReport,
 		CalculatedMemberUserReport,
+		Name,
+		Property,
+		Unary,
 	}
 }

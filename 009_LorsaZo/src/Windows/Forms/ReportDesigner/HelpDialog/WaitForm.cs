@@ -80,7 +80,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner.HelpDialog
 
             AdvancedPanel lPanel = new AdvancedPanel();
             lPanel.Size = Size;
-            lPanel.BorderStyle = AdvancedBorderStyle.Single;
+            lPanel.BorderStyle = AdvancedBorderStyle.Simple;
             PanelControlsMove(lPanel);
             lMain.Controls.Add(lPanel);
             PanelDialogCenter(lMain, lPanel);

@@ -9,5 +9,8 @@ namespace OlapFramework.Olap.MDX.Configuration
 		skTreeBranch,
 		skKeyRange,
 		skMDX,
+		skTop,
+		skAll,
+		skGrid,
 	}
 }

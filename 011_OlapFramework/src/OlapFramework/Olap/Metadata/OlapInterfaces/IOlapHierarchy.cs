@@ -3,7 +3,7 @@ namespace OlapFramework.Olap.Metadata.OlapInterfaces
 	/// <summary>
 	/// Metadata object that knows the unique name of its hierarchy.
 	/// </summary>
-	public interface IOlapHierarchy
+	public interface IOlapHierarchy : IOlapDimension
 	{
 		string Hierarchy { get; }
 	}
