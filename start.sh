@@ -2,6 +2,7 @@
 # Runs parts of the product on this machine: ./start.sh <what>  (one function per case below)
 #   services  the desktop web service site (008), the licence service stand-in and an SMTP receiver, until Ctrl-C
 #   install   the installer wizard (002) under Mono, inside Xvfb when there is no display
+#   desktop   the desktop program (006) under Mono, inside Xvfb when there is no display: ./start.sh desktop [file]
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
@@ -44,8 +45,18 @@ install() {
   exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$exe" "$@"
 }
 
+desktop() {
+  build 006_BATDesktop/BATDesktop.csproj
+  local exe=006_BATDesktop/bin/Debug/net48/BATDesktop.exe args=() a
+  # A relative file path is taken from the folder ./start.sh was called in.
+  for a in "$@"; do case "$a" in /*) args+=("$a") ;; *) args+=("$OLDPWD/$a") ;; esac; done
+  if [ -n "${DISPLAY:-}" ]; then exec mono "$exe" "${args[@]}"; fi
+  exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$exe" "${args[@]}"
+}
+
 case "${1:-}" in
   services) services ;;
   install) shift; install "$@" ;;
-  *) echo "usage: ./start.sh services|install" >&2; exit 2 ;;
+  desktop) shift; desktop "$@" ;;
+  *) echo "usage: ./start.sh services|install|desktop [file]" >&2; exit 2 ;;
 esac

@@ -130,4 +130,39 @@ namespace LorsaZo
 		apReadOnly,
 		apAllow
 	}
+
+	/// <summary>Containers of a table page (DesignerPage) whose items make up the page description.</summary>
+	public enum DragableControlType
+	{
+		FormContext,
+		FormContextColumn,
+		FormContextMeasure,
+		FormContextRow,
+		FormFilterColumns,
+		FormFilterRow,
+		FormSortingColumns,
+		FormSortingRows
+	}
+
+	/// <summary>Containers of a tree-map page (TreeMapPage).</summary>
+	public enum OdcTypes
+	{
+		odcFloorFilter,
+		odcContextLevels,
+		odcSize,
+		odcColor,
+		odcText
+	}
+
+	/// <summary>Containers of a scatter page (ScatterPage).</summary>
+	public enum PageBarType
+	{
+		rsDetail,
+		rsTimeScale,
+		rsContext,
+		rsX,
+		rsY,
+		rsSize,
+		rsColor
+	}
 }

@@ -111,12 +111,13 @@ namespace FrameworkBase.Collections
     public bool IsSynchronized { get { return false; } }
     public object SyncRoot { get { return _Table.SyncRoot; } }
     void ICollection.CopyTo(Array aArray, int aIndex) { foreach (DictionaryEntry lEntry in this) aArray.SetValue(lEntry, aIndex++); }
-    object IList.this[int aIndex] { get { return new DictionaryEntry(_Keys[aIndex], _Table[_Keys[aIndex]]); } set { throw new NotSupportedException(); } }
+    /// <summary>The list view holds the values in collection order.</summary>
+    object IList.this[int aIndex] { get { return _Table[_Keys[aIndex]]; } set { throw new NotSupportedException(); } }
     int IList.Add(object aValue) { throw new NotSupportedException(); }
     void IList.Insert(int aIndex, object aValue) { throw new NotSupportedException(); }
     bool IList.Contains(object aValue) { return ((IList)this).IndexOf(aValue) >= 0; }
-    int IList.IndexOf(object aValue) { return aValue is DictionaryEntry ? _Keys.IndexOf(((DictionaryEntry)aValue).Key) : -1; }
-    void IList.Remove(object aValue) { if (aValue is DictionaryEntry) Remove(((DictionaryEntry)aValue).Key); }
+    int IList.IndexOf(object aValue) { for (int i = 0; i < _Keys.Count; i++) if (Equals(_Table[_Keys[i]], aValue)) return i; return -1; }
+    void IList.Remove(object aValue) { int lIndex = ((IList)this).IndexOf(aValue); if (lIndex >= 0) Remove(_Keys[lIndex]); }
     void IList.RemoveAt(int aIndex) { Remove(_Keys[aIndex]); }
     #endregion Interfaces
 
@@ -129,7 +130,7 @@ namespace FrameworkBase.Collections
 
       public Enumerator(CollectionBaseEx aCollection) { _Collection = aCollection; }
 
-      public DictionaryEntry Entry { get { return (DictionaryEntry)((IList)_Collection)[_Index]; } }
+      public DictionaryEntry Entry { get { object lKey = _Collection._Keys[_Index]; return new DictionaryEntry(lKey, _Collection._Table[lKey]); } }
       public object Key { get { return Entry.Key; } }
       public object Value { get { return Entry.Value; } }
       public object Current { get { return Entry; } }

@@ -31,6 +31,7 @@ using OlapFramework.Utils.Download;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
+using OlapFormsFramework.Windows.Forms.Grid.Charting;
 using ICSharpCode.SharpZipLib.Zip;
 using LorsaZo.Business.Settings;
 using LorsaZo.Log;
@@ -108,7 +109,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									{
 										Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.1", "Calling MDXExecuter.Instance.Queue");
 										requestID = MDXExecuter.Instance.Queue(Measures.ConnectionInfo, Measures.Database, Measures.Cube,
-											Configuration.XmlDocument.DocumentElement.OuterXml, CalculatedMembersMDXInfo, MDXParametersGet(),
+											Configuration.XmlDocument.DocumentElement.OuterXml, CalculatedMembersMDXInfo, IsChildrenCount(),
 											ReportVersion.SubSelect, TmpFileName, MideLia.ActiveUserID, ref requestInfo);
 										if (requestInfo.ServerBusy)
 										{
@@ -425,7 +426,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 												// ChangeState before the call. First holds
 												// "chart view not selected", and the other two hold
 												// the grid row and column counts.
-												ChartWisdomChange(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second = data.Grid.RowsCount,
+												StatusBarChangedRaise(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second = data.Grid.RowsCount,
 													ChangeState.Third = data.Grid.ColumnsCount);
 												Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.18", "Before ovChart.DataInit");
 												ovChart.DataInit(data, DataGridResult, Measures, Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected, false);
@@ -435,8 +436,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 												// rows/columns panel.
 												if ((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation)
 												{
-													ovChart.CanCollapseExpandSet(CanCollapseExpandSortGet(srSorting.Columns.ItemControls), CanCollapseExpandSortGet(srSorting.Rows.ItemControls));
-													ovChart.CanCollapseExpandSet(CanCollapseExpandGet(rcData.Columns.ItemControls), CanCollapseExpandGet(rcData.Rows.ItemControls));
+													ovChart.CanCollapseExpandSet(SortingHierarchiesCheck(srSorting.Columns.ItemControls), SortingHierarchiesCheck(srSorting.Rows.ItemControls));
+													ovChart.CanCollapseExpandSet(MultipleSelectionHierarchiesGet(rcData.Columns.ItemControls), MultipleSelectionHierarchiesGet(rcData.Rows.ItemControls));
 												}
 												Tracer.Write(TraceLevel.Info, "DesignerPage.ActionPerform.ACTION_DATA_UPDATE.label.19", "_ovGrid.DataInit finished");
 												IsActual = true;
@@ -470,7 +471,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							else
 							{
 								if (rcData.Rows.Items.Count == 0 && rcData.Columns.Items.Count == 0)
-									ChartWisdomChange(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second = 0, ChangeState.Third = 0);
+									StatusBarChangedRaise(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second = 0, ChangeState.Third = 0);
 								// With nothing placed there is no result, so the temp stream is
 								// disposed and set to null.
 								if (TmpFileNameStream != null)
@@ -486,8 +487,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 									Actions["TotalColumns"].Selected, Actions["TotalRows"].Selected, false);
 								if ((MideLia.AllowedActions & DesignerAction.daAdvancedNavigation) == DesignerAction.daAdvancedNavigation)
 								{
-									ovChart.CanCollapseExpandSet(CanCollapseExpandSortGet(srSorting.Columns.ItemControls), CanCollapseExpandSortGet(srSorting.Rows.ItemControls));
-									ovChart.CanCollapseExpandSet(CanCollapseExpandGet(rcData.Columns.ItemControls), CanCollapseExpandGet(rcData.Rows.ItemControls));
+									ovChart.CanCollapseExpandSet(SortingHierarchiesCheck(srSorting.Columns.ItemControls), SortingHierarchiesCheck(srSorting.Rows.ItemControls));
+									ovChart.CanCollapseExpandSet(MultipleSelectionHierarchiesGet(rcData.Columns.ItemControls), MultipleSelectionHierarchiesGet(rcData.Rows.ItemControls));
 								}
 								// An empty configuration counts as up to date, and printing,
 								// exporting and showing the MDX are disabled.
@@ -548,7 +549,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				        // expression.
 				        grpAnalisys.PageVisible = grpSorting.PageVisible = grpData.PageVisible = grcDMCPanel.Visible = grcTop.Visible = false;
                         Actions.Selected("ChartProperties", grcGridProperties.Visible = false);
-						ComponentSizesUpdate();
+						PanelsVisibilityUpdate();
 					}
 					finally
 					{
@@ -566,7 +567,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                         // The properties grid is shown only in chart or table-and-chart mode.
                         grcGridProperties.Visible = CanChangeStructure && (Actions["Chart"].Selected || Actions["TableAndChart"].Selected);
 						Actions.Selected("ChartProperties", CanChangeStructure);
-						ComponentSizesUpdate();
+						PanelsVisibilityUpdate();
 					}
 					finally
 					{
@@ -577,29 +578,29 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				case "Items":
 					_pnlSelectionParametersProperties.Visible = CanChangeStructure; // If user has a rights to change structure.
 					grcTop.Visible = Actions[aKey].Selected;
-					ComponentSizesUpdate();
+					PanelsVisibilityUpdate();
 					break;
 				case "Parameters":
 					_pnlSelectionParametersProperties.Visible = CanChangeStructure; // If user has a rights to change structure.
 					grcDMCPanel.Visible = CanChangeStructure && Actions[aKey].Selected;
-					ComponentSizesUpdate();
+					PanelsVisibilityUpdate();
 					break;
 				case "ChartProperties":
 					_pnlSelectionParametersProperties.Visible = CanChangeStructure; // If user has a rights to change structure.
 					grcGridProperties.Visible = CanChangeStructure && Actions[aKey].Selected;
-					ComponentSizesUpdate();
+					PanelsVisibilityUpdate();
 					break;
 				case "RowsColumns":
 					grpData.PageVisible = CanChangeStructure && Actions[aKey].Selected;
-					ComponentSizesUpdate();
+					PanelsVisibilityUpdate();
 					break;
 				case "Filter":
 					grpAnalisys.PageVisible = CanChangeStructure && Actions[aKey].Selected;
-					ComponentSizesUpdate();
+					PanelsVisibilityUpdate();
 					break;
 				case "Sorting":
 					grpSorting.PageVisible = CanChangeStructure && Actions[aKey].Selected;
-					ComponentSizesUpdate();
+					PanelsVisibilityUpdate();
 					break;
 				case "Scale":
 					// aState is the scale editor text, for example "150%", which becomes 150. Text
@@ -726,9 +727,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 										// Generate hierarchy captions instance
 										ExportHierarchyCaptions hierarchyCaptions = null;
 										hierarchyCaptions = new ExportHierarchyCaptions();
-                                        HierarchyCaptionsTo(hierarchyCaptions.Context, grcColumns.ItemControls, true);
-                                        HierarchyCaptionsTo(hierarchyCaptions.Columns, rcData.Columns.ItemControls, false);
-                                        HierarchyCaptionsTo(hierarchyCaptions.Rows, rcData.Rows.ItemControls, false);
+                                        ColumnNamesFill(hierarchyCaptions.Context, grcColumns.ItemControls, true);
+                                        ColumnNamesFill(hierarchyCaptions.Columns, rcData.Columns.ItemControls, false);
+                                        ColumnNamesFill(hierarchyCaptions.Rows, rcData.Rows.ItemControls, false);
 
 										// Add an additional information
 										if (MeasureToModify != null)
@@ -882,7 +883,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						DrillByEnd(aState, false);
 					break;
 				case "Drilthrough":
-					HyperLinkButtonClick((ToolTipItem)aState);
+					DrillthroughShow((ToolTipItem)aState);
 					break;
 				case ACTION_OLAP_ACTION:
 					// aState is a Pair whose Second is the OLAP action. The whole Pair is passed
@@ -892,15 +893,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					break;
 				case "Chart":
 					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.ovmChart;
-					ChartWisdomChange(ChangeState.First = false, ChangeState.Second, ChangeState.Third);
+					StatusBarChangedRaise(ChangeState.First = false, ChangeState.Second, ChangeState.Third);
 					break;
 				case "Table":
 					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.ovmPanel;
-					ChartWisdomChange(ChangeState.First = true, ChangeState.Second, ChangeState.Third);
+					StatusBarChangedRaise(ChangeState.First = true, ChangeState.Second, ChangeState.Third);
 					break;
 				case "TableAndChart":
 					MnuViewModifyRibbon.EditValue = OlapVisualizationMode.ovmPanelAndChart;
-					ChartWisdomChange(ChangeState.First = true, ChangeState.Second, ChangeState.Third);
+					StatusBarChangedRaise(ChangeState.First = true, ChangeState.Second, ChangeState.Third);
 					break;
 				case "ViewMode":
 					// aState must be an OlapVisualizationMode, and the cast throws otherwise.
@@ -958,7 +959,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					((IUpdatable)this).UpdateDone(false);
 
 					// First stays true unless the chart-only view is selected.
-					ChartWisdomChange(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second, ChangeState.Third);
+					StatusBarChangedRaise(ChangeState.First = !Actions["Chart"].Selected, ChangeState.Second, ChangeState.Third);
 					break;
 				case "ChartExportPNG":
 					// Returns before any dialog when TrialEnd is set on the chart.
@@ -1012,7 +1013,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					OlapDataItem measureInfo = (OlapDataItem)quickHighlightInfo.First;
 					// Existing rules for this measure are cleared first so the quick rule does not
 					// pile up on older ones.
-					HighlightRulesClear(measureInfo);
+					HighlightRemove(measureInfo);
 					HighlightRuleClass rule = new HighlightRuleClass();
 					rule.Name = StringGet("DesignerPage_QuickHighlight_Name", measureInfo.MeasureCaption);
 					rule.IsHighlight = false;
@@ -1094,7 +1095,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					break;
 					// Add highlight
 				case "HighlightAdd":
-					HighlightRuleAdd((OlapDataItem)aState);
+					HighlightRulesClick((OlapDataItem)aState);
 					break;
 					// Remove highlight
 				case "HighlightRemove":
@@ -1224,6 +1225,24 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
                     break;
 			}
 			return null;
+		}
+
+		/// <summary>What changed in the grid's layout.</summary>
+		private enum DataGridParamsChangeKind { RowsColumnsSwap }
+
+		/// <summary>
+		/// After rows and columns were swapped, the chart argument and the row and column counts
+		/// shown in the status bar swap with them.
+		/// </summary>
+		private void DataGridParamsChange(DataGridParamsChangeKind aKind)
+		{
+			if (aKind != DataGridParamsChangeKind.RowsColumnsSwap) return;
+			OlapChartSettings lSettings = ovChart.Chart.Settings;
+			lSettings.ChartArgument = lSettings.ChartArgument == OlapChartArgument.ocaRows ? OlapChartArgument.ocaColumns : OlapChartArgument.ocaRows;
+			int lRows = ChangeState.Second;
+			ChangeState.Second = ChangeState.Third;
+			ChangeState.Third = lRows;
+			StatusBarChangedRaise(ChangeState.First, ChangeState.Second, ChangeState.Third);
 		}
 	}
 }

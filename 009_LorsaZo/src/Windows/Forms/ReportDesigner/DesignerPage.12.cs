@@ -314,14 +314,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				ovChart.VisualizationLayout = ReportPage.Settings.Layout;
 				ovChart.PanelSize = ReportPage.Settings.PanelSize;
 				ovChart.Chart.Settings = ReportPage.Settings.ChartSettings;
-				ChartMeasuresFill(ReportPage.Settings.ChartSettings);
+				ChartPropertiesSet(ReportPage.Settings.ChartSettings);
 				ovChart.TotalColumnRowSet(ReportPage.Settings.TotalColumns, ReportPage.Settings.TotalRows);
 
-				ModeChangeUnCheck(ReportPage.Settings.Mode);
+				ToolbarButtonsVisibilityChange(ReportPage.Settings.Mode);
 				OlapChartPropertiesUC1.PropertiesInit(ovChart);
-				ChartTypeWizardGroupInit(ReportPage.Settings.ChartSettings.ChartType, false);
+				ChartTypeChange(ReportPage.Settings.ChartSettings.ChartType, false);
 
-				ChartWizardActionUnCheck(false);
+				ehy(false);
 				Actions.Selected("EmptyColumnsHide", ReportPage.Settings.EmptyColumnsHide);
 				Actions.Selected("EmptyRowsHide", ReportPage.Settings.EmptyRowsHide);
 				Actions.Selected("VisualTotals", ReportPage.Settings.VisualTotals);
@@ -332,8 +332,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				MnuViewModifyRibbon.EditValue = ReportPage.Settings.Mode;
 				// Mode is a flag set, so chart actions apply whenever the Chart flag is present,
 				// even when it is combined with other modes.
-				Actions.Enable("ChartProperties", (ReportPage.Settings.Mode & VisualizationMode.Chart) == VisualizationMode.Chart);
-				grcGridProperties.Visible = CanChangeStructure && (ReportPage.Settings.Mode & VisualizationMode.Chart) == VisualizationMode.Chart && ((DesignerPageOptions)ReportPage.Options).ShowChartProperties;
+				Actions.Enable("ChartProperties", (ReportPage.Settings.Mode & OlapVisualizationMode.ovmChart) == OlapVisualizationMode.ovmChart);
+				grcGridProperties.Visible = CanChangeStructure && (ReportPage.Settings.Mode & OlapVisualizationMode.ovmChart) == OlapVisualizationMode.ovmChart && ((DesignerPageOptions)ReportPage.Options).ShowChartProperties;
 
 				// Items visibility changes only when structure changes are not allowed but
 				// advanced navigation is. In that case the action is hidden when no items were

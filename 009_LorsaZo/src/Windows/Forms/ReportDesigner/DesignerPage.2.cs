@@ -201,7 +201,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             // The measures control takes the current chart settings and chart type only after it
             // is in the container.
             if (control is MeasuresDragableControl) {
-                ehw(ovChart.VisualizationMode);
+                ToolbarButtonsVisibilityChange(ovChart.VisualizationMode);
                 ((MeasuresDragableControl)control).ChartSettingsUpdate(ovChart.Chart.Settings);
                 ((MeasuresDragableControl)control).DefaultChartTypeChange(ovChart.Chart.Type);
             }

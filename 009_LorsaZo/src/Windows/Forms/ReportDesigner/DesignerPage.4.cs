@@ -177,7 +177,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// </summary>
 		private void VisualizationModesSet()
 		{
-            ehw(ovChart.VisualizationMode);
+            ToolbarButtonsVisibilityChange(ovChart.VisualizationMode);
             ChartPropertiesSet(ovChart.Chart.Settings);
             ChartTypeChange (ovChart.Chart.Type, false);			
 		}
@@ -213,7 +213,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// Only table mode sets the measure properties to None; chart and every other mode get
 		/// View. Rows, columns and grcRows are treated alike.
 		/// </summary>
-		private void ehw (OlapFormsFramework.Windows.Forms.Grid.OlapVisualizationMode mode)
+		private void ToolbarButtonsVisibilityChange (OlapFormsFramework.Windows.Forms.Grid.OlapVisualizationMode mode)
 		{
 			MeasuresDragableControl measures;
             OlapDragableContainer[] containers = new OlapDragableContainer[3];
@@ -409,7 +409,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             ehr("DesignerPage_Menu_TableExportPDF", MnuTable, "ExportToPDF", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportPDF);
             ehs("DesignerPage_Menu_TablePrint", MnuTable, "Print", DevExpress.XtraBars.BarButtonStyle.Default, true, MenuImage.Print);          
 		}
-		private void eic()
+		private void Localize()
 		{
             string resourceId = "DesignerPage_Menu_ViewAllShow";
             MenuItem showAllItem =

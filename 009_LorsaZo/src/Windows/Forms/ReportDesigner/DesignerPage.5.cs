@@ -454,7 +454,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                 }
                 else {
                     if (aAction.Equals("QuickCalculationAdd")) {
-                        tmpOnAddCalculatedMember(aData.Name, new Pair<string, QuickCalculationType>(aData.Name, (QuickCalculationType)aState));
+                        QuickCalculationInsert(aData.Name, new Pair<string, QuickCalculationType>(aData.Name, (QuickCalculationType)aState));
                         return;
                     }
                     else if (aAction.Equals("SortAdd")) {
@@ -463,62 +463,62 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
                         // runs only when ActionPerform returns true, and the early return skips
                         // OnEventChangedConfiguration.
                         if (srSorting.ActionPerform("Add", !aIsColumns, aData)) {
-                            tmpOnSortingsModelChanged(null, null);
+                            SortingItemsChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("SortActivateAll")) {
                         if (srSorting.ActionPerform("ActivateAll", !aIsColumns)) {
-                            tmpOnSortingsModelChanged(null, null);
+                            SortingItemsChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("SortDeactivateAll")) {
                         if (srSorting.ActionPerform("DeactivateAll", !aIsColumns)) {
-                            tmpOnSortingsModelChanged(null, null);
+                            SortingItemsChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("SortRemoveAll")) {
                         if (srSorting.ActionPerform("RemoveAll", !aIsColumns)) {
-                            tmpOnSortingsModelChanged(null, null);
+                            SortingItemsChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("QuickSort")) {
                         // Quick sort and quick filter also pass aState together with MeasureToModify.
                         if (srSorting.ActionPerform("QuickAdd", !aIsColumns, aData, new Pair(aState, MeasureToModify))) {
-                            tmpOnSortingsModelChanged(null, null);
+                            SortingItemsChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("FilterAdd")) {
                         if (flAnalisys.ActionPerform("Add", !aIsColumns, aData)) {
-                            tmpOnFilterModelChanged(null, null);
+                            FilterChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("FilterActivateAll")) {
                         if (flAnalisys.ActionPerform("ActivateAll", !aIsColumns)) {
-                            tmpOnFilterModelChanged(null, null);
+                            FilterChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("FilterDeactivateAll")) {
                         if (flAnalisys.ActionPerform("DeactivateAll", !aIsColumns)) {
-                            tmpOnFilterModelChanged(null, null);
+                            FilterChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("FilterRemoveAll")) {
                         if (flAnalisys.ActionPerform("RemoveAll", !aIsColumns)) {
-                            tmpOnFilterModelChanged(null, null);
+                            FilterChanged(null, null);
                         }
                         return;
                     }
                     else if (aAction.Equals("QuickFilter")) {
                         if (flAnalisys.ActionPerform("QuickAdd", !aIsColumns, aData, new Pair(aState, MeasureToModify))) {
-                            tmpOnFilterModelChanged(null, null);
+                            FilterChanged(null, null);
                         }
                         return;
                     }

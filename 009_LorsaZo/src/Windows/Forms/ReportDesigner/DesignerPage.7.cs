@@ -52,9 +52,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             }
             ExportHierarchyCaptions exportHierarchyCaptions = new ExportHierarchyCaptions();
 
-            HierarchyCaptionsTo(exportHierarchyCaptions.Context, grcColumns.ItemControls, true);
-            HierarchyCaptionsTo(exportHierarchyCaptions.Columns, rcData.Columns.ItemControls, false);
-            HierarchyCaptionsTo(exportHierarchyCaptions.Rows, rcData.Rows.ItemControls, false);
+            ColumnNamesFill(exportHierarchyCaptions.Context, grcColumns.ItemControls, true);
+            ColumnNamesFill(exportHierarchyCaptions.Columns, rcData.Columns.ItemControls, false);
+            ColumnNamesFill(exportHierarchyCaptions.Rows, rcData.Rows.ItemControls, false);
             if (MeasureToModify != null)
             {
                 exportHierarchyCaptions.Context.Add(StringGet("DesignerPage_PageDescription_Measures"), MeasureToModify.Caption);
@@ -238,6 +238,25 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             return result;
         }
         
+        /// <summary>The UPDATE CUBE statement DefineCellValue runs on a worker thread.</summary>
+        private UpdateCubeAction updateCubeAction;
+
+        /// <summary>Runs updateCubeAction and waits for it; a failure of the action is rethrown here.</summary>
+        private void ThreadExecuteDoWork(BackgroundWorkerEx aWorker, DoWorkEventArgs aEventArgs)
+        {
+            updateCubeAction.Execute();
+            updateCubeAction.WaitForFinish();
+            if (updateCubeAction.ExecutionThreadException != null)
+                throw updateCubeAction.ExecutionThreadException;
+        }
+
+        /// <summary>Cancels updateCubeAction (rolling back its transaction) and waits until it has stopped.</summary>
+        private void ThreadWaitExecuteDoWork(BackgroundWorkerEx aWorker, DoWorkEventArgs aEventArgs)
+        {
+            updateCubeAction.Cancel();
+            updateCubeAction.WaitForFinish();
+        }
+
         /// <summary>
         /// Будем ли мы применять старый тип отчета (графики) или полнофункциональный
         /// </summary>

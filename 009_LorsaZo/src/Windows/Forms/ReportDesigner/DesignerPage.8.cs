@@ -489,7 +489,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       // Runs after all visibility changes, so the designers start hidden.
       if (MideLia.HideDesigners)
         ((IActionListener) this).ActionPerform(ACTION_VIEV_ALL_HIDE, null);
-      this.ovChart.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.ego);
+      this.ovChart.EventHierarchySelectionNotify += new EventHandlerHierarchySelectionNotify(this.OnEventHierarchySelectionNotify);
+    }
+
+    /// <summary>
+    /// Hiding members and showing all children is allowed only for hierarchies that do not
+    /// carry a multiple selection on rows or columns.
+    /// </summary>
+    private bool OnEventHierarchySelectionNotify(string aHierarchyName)
+    {
+      return !MultipleSelectionHierarchiesGet(this.rcData.Rows.ItemControls).Contains(aHierarchyName) && !MultipleSelectionHierarchiesGet(this.rcData.Columns.ItemControls).Contains(aHierarchyName);
     }
 
     protected override void Dispose(bool aDisposing)

@@ -25,6 +25,7 @@ using OlapFramework.Olap;
 using OlapFramework.Olap.Metadata;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using ToolTipItem = OlapFormsFramework.Common.ToolTipItem;
+using LorsaZo.Windows.Forms.ReportDesigner.Interface;
 
 namespace LorsaZo.Windows.Forms.ReportDesigner
 {
@@ -51,17 +52,17 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 					aContext = DrillByContextPrepare(grcColumns, aItem);
 
-					SelectionStyleProcess(aItem, aToolTip.ItemTreeTop, rcData.Columns, ref existsAxisO, ref existsAxisMeasures);
-					SelectionStyleProcess(aItem, aToolTip.ItemTreeLeft, rcData.Rows, ref existsAxisP, ref existsAxisPage);
+					ContextControlsMove(aItem, aToolTip.ItemTreeTop, rcData.Columns, ref existsAxisO, ref existsAxisMeasures);
+					ContextControlsMove(aItem, aToolTip.ItemTreeLeft, rcData.Rows, ref existsAxisP, ref existsAxisPage);
 
 					RowsColumnsDragableControl ei = RowsColumnsDragableControlCreate(aItem);
 
 					// A style found on the top tree wins over one on the left tree. Context
 					// configuration applies only when neither tree had one.
 					if (existsAxisO)
-						ei.XmlConfiguration = DrillByStyleUpdate(aItem, aToolTip.ItemTreeTop, ei.XmlConfiguration);
+						ei.XmlConfiguration = DrillByConfigurationCreate(aItem, aToolTip.ItemTreeTop, ei.XmlConfiguration);
 					else if (existsAxisP)
-						ei.XmlConfiguration = DrillByStyleUpdate(aItem, aToolTip.ItemTreeLeft, ei.XmlConfiguration);
+						ei.XmlConfiguration = DrillByConfigurationCreate(aItem, aToolTip.ItemTreeLeft, ei.XmlConfiguration);
 					else if (aContext != null)
 		            	ei.XmlConfiguration = ReportPageDrillByConfigurator.ContextPrepare(
 		            		aItem, aContext, ConfigInformationGet(), FirstMeasure, CalculatedMembersMDXInfo, true);
@@ -96,12 +97,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 				aContext = DrillByContextPrepare(grcColumns, aItem);
 
-				SelectionStyleProcess(aItem, aDataTree, parent, ref existsAxisP, ref existsAxisPage);
+				ContextControlsMove(aItem, aDataTree, parent, ref existsAxisP, ref existsAxisPage);
 
 				RowsColumnsDragableControl ei = RowsColumnsDragableControlCreate(aItem);
 
 				if (existsAxisP)
-					ei.XmlConfiguration = DrillByStyleUpdate(aItem, aDataTree, ei.XmlConfiguration);
+					ei.XmlConfiguration = DrillByConfigurationCreate(aItem, aDataTree, ei.XmlConfiguration);
 				else if (aContext != null)
 					ei.XmlConfiguration = ReportPageDrillByConfigurator.ContextPrepare(
 						aItem, aContext, ConfigInformationGet(), FirstMeasure, CalculatedMembersMDXInfo, true);
@@ -157,7 +158,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				}
 			}
 			ChartWisdom();
-			EventChangedConfiguration(false);
+			OnEventChangedConfiguration(this, EventArgs.Empty);
 		}
 
 		protected override RowsColumnsDragableControl RowsColumnsDragableControlCreate(OlapMetadataObjectBase aItem)
@@ -182,8 +183,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 			// Columns feed the OY segment and rows the OX segment. Each call reports whether its
 			// axis had items.
-			bool existsAxisY = DescriptionPartPrepare(al, DescriptionSegmentName.dsnOY, aDictionary[DragableControlType.FormContextColumn].ItemControls);
-			bool existsAxisX = DescriptionPartPrepare(al, DescriptionSegmentName.dsnOX, aDictionary[DragableControlType.FormContextRow].ItemControls);
+			bool existsAxisY = DescriptionSegmentAdd(al, DescriptionSegmentName.dsnOY, aDictionary[DragableControlType.FormContextColumn].ItemControls);
+			bool existsAxisX = DescriptionSegmentAdd(al, DescriptionSegmentName.dsnOX, aDictionary[DragableControlType.FormContextRow].ItemControls);
 
 			#region ExistsAxisX
             DescriptionSegment me = new DescriptionSegment(DescriptionSegmentName.dsnContext);
@@ -207,14 +208,14 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			
 			#endregion
 
-            DescriptionPartPrepare(al, DescriptionSegmentName.dsnFilterColumns,
+            DescriptionSegmentAdd(al, DescriptionSegmentName.dsnFilterColumns,
                 aDictionary[DragableControlType.FormFilterColumns].ItemControls);
-            DescriptionPartPrepare(al, DescriptionSegmentName.dsnFilterRows,
+            DescriptionSegmentAdd(al, DescriptionSegmentName.dsnFilterRows,
                 aDictionary[DragableControlType.FormFilterRow].ItemControls);
 
-		    DescriptionPartPrepare(al, DescriptionSegmentName.dsnSortingColumns,
+		    DescriptionSegmentAdd(al, DescriptionSegmentName.dsnSortingColumns,
                 aDictionary[DragableControlType.FormSortingColumns].ItemControls);
-            DescriptionPartPrepare(al, DescriptionSegmentName.dsnSortingRows,
+            DescriptionSegmentAdd(al, DescriptionSegmentName.dsnSortingRows,
                 aDictionary[DragableControlType.FormSortingRows].ItemControls);
 			
 			#region Highlights
@@ -346,7 +347,46 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
 		    // Runs after the captions are updated so the configuration change picks up the new
 		    // language.
-		    EventChangedConfigurationHandler(this, null);
+		    OnEventChangedConfiguration(this, null);
+		}
+
+		/// <summary>Rebuilds the tooltips of the controls in all containers of the page.</summary>
+		private void ToolTipUpdate()
+		{
+			foreach (OlapDragableContainer lContainer in new OlapDragableContainer[] { rcData.Rows, rcData.Columns, grcColumns, grcRows, flAnalisys.Rows, flAnalisys.Columns, srSorting.Rows, srSorting.Columns })
+				foreach (OlapDragableControl lControl in lContainer.ItemControls)
+					lControl.ToolTipReset();
+		}
+
+		/// <summary>Undo and redo of the designer follow this page's edit stack.</summary>
+		private void EditStackToolTipUpdate()
+		{
+			Designer.Actions.Enable("Undo", ((IUpdatable)this).CanUndo);
+			Designer.Actions.Enable("Redo", ((IUpdatable)this).CanRedo);
+		}
+
+		/// <summary>Repaints the item containers so the controls show their captions anew; aLayout also lays them out.</summary>
+		private void ItemsCaptionUpdate(bool aLayout)
+		{
+			foreach (OlapDragableContainer lContainer in new OlapDragableContainer[] { grcColumns, grcRows, rcData.Rows, rcData.Columns })
+			{
+				if (aLayout) lContainer.PerformLayout();
+				lContainer.Invalidate(true);
+			}
+		}
+
+		/// <summary>Marks the objects configuration as changed; aForceUpdate makes the next data update run without auto-update.</summary>
+		private void EventChangedConfiguration(bool aForceUpdate)
+		{
+			ObjectsConfChanged = true;
+			if (aForceUpdate && UpdateBehavior == UpdateBehavior.ubDefault)
+				UpdateBehavior = UpdateBehavior.ubForce;
+		}
+
+		/// <summary>An empty page needs no query, so its (empty) grid is always brought up to date.</summary>
+		private bool IsUpdateRequired()
+		{
+			return rcData.Rows.Items.Count == 0 && rcData.Columns.Items.Count == 0;
 		}
 
 		/// <summary>
@@ -379,12 +419,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			Actions.Selected("Sorting", grpSorting.PageVisible = CanChangeStructure && aOptions.ShowSorting);
 
 			// Applied once after all visibility flags are set.
-			PanelsVisibleApply();
+			PanelsVisibilityUpdate();
 		}
 		
 		protected override void PanelsVisibleUpdate()
 		{
-			PanelsVisibleApply();
+			PanelsVisibilityUpdate();
 		}
 
 		/// <summary>
@@ -455,7 +495,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			if (!MideLia.TestMDX)
 				return;
 
-			EventGridPropertyChanged += new EventHandler<OlapGridProperties.EventArgsOlapGridProperties>(TestMDXGridPropertyChanged);
+			EventGridPropertyChanged += new EventHandler<OlapGridProperties.EventArgsOlapGridProperties>(MDXViewChanged);
 		}
 
 		protected internal override Boolean PrintDataGet(out PrintData aPrintData, object aArgument)

@@ -78,7 +78,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			_pnlSelectionParametersProperties.Size = new System.Drawing.Size(150, 510);
 			_pnlSelectionParametersProperties.TabIndex = 10;
 			_pnlSelectionParametersProperties.Text = "advancedPanel1";
-			_pnlSelectionParametersProperties.SizeChanged += (e, args) => BalanceControlsInPanel_v_2();
+			_pnlSelectionParametersProperties.SizeChanged += (e, args) => PanelsHeightAdjust();
 			// 
 			// grcTop
 			// 
@@ -192,7 +192,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						int index = _DragableControlGetItemIndex(rcData.Rows);
 						if (index != -1)
 						{
-							_DragableControlInsertToContainer(_MeasuresDragableControlClone(args), rcData.Rows, index + _DragableControlGetItemPosOffsetX(args), false);
+							ContainerControlAdd(_MeasuresDragableControlClone(args), rcData.Rows, index + _DragableControlGetItemPosOffsetX(args), false);
 							onColumns = false;
 						}
 						else
@@ -200,7 +200,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							index = _DragableControlGetItemIndex(rcData.Columns);
 							if (index != -1)
 							{
-								_DragableControlInsertToContainer(_MeasuresDragableControlClone(args), rcData.Columns, index + _DragableControlGetItemPosOffsetX(args), false);
+								ContainerControlAdd(_MeasuresDragableControlClone(args), rcData.Columns, index + _DragableControlGetItemPosOffsetX(args), false);
 								onColumns = true;
 							}
 							else foreach (MeasuresDragableControl i in grcRows.ItemControls)
@@ -220,7 +220,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 						if (i.Item.ID == args.Item.ID)
 						{
 							rcData.Rows.DragableControlRemove(i, false);
-							_DragableControlInsertToContainer(i, rcData.Rows, index + _DragableControlGetItemPosOffsetX(args), false);
+							ContainerControlAdd(i, rcData.Rows, index + _DragableControlGetItemPosOffsetX(args), false);
 						}
 				}
 				else
@@ -231,10 +231,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							if (i.Item.ID == args.Item.ID)
 							{
 								rcData.Columns.DragableControlRemove(i, false);
-								_DragableControlInsertToContainer(i, rcData.Columns, index + _DragableControlGetItemPosOffsetX(args), false);
+								ContainerControlAdd(i, rcData.Columns, index + _DragableControlGetItemPosOffsetX(args), false);
 							}
 				}
-				if (ovChart.Chart.Settings.ChartWisdom) _Refresh(RefreshFlag.rfMeasures); else _GridUpdate();
+				if (ovChart.Chart.Settings.ChartWisdom) _Refresh(RefreshFlag.rfMeasures); else OnEventChangedConfiguration(null, EventArgs.Empty);
 			};
 			grcRows.EventMembersFormattingChange += FormattingChanged;
 			grcRows.EventMeasurePropertiesChanged += new EventHandlerMeasurePropertiesChanged(statMeasureChanged);
@@ -252,7 +252,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				{
 					switch (e.CommandName)
 					{
-						case "Highlight": ManageHighlightRules(new List<OlapFormsFramework.Windows.Forms.Grid.HighlightRules.HighlightRuleClass>()); break;
+						case "Highlight": HighlightRulesShow(new List<OlapFormsFramework.Windows.Forms.Grid.HighlightRules.HighlightRuleClass>()); break;
 					}
 					return null;
 				};
@@ -342,7 +342,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					else if (args is MeasuresDragableControl)
 					{
 						if (grcRows.ItemControls.Count > 1)
-							_DragableControlRemove(args, grcRows, false);
+							ContainerControlRemove(args, grcRows, false);
 						_Refresh(RefreshFlag.rfMeasures);
 					}
 				};
@@ -413,7 +413,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			ovChart.Panel.EventWriteBack += (e, args) =>
 				{
 					if (args.Item == null) return;
-					if (_GridSave(args.Item, args.Value))
+					if (DefineCellValue(args.Item, args.Value))
 					{
 						if (Actions["WriteModeAutoUpdate"].Selected)
 						{
@@ -486,7 +486,47 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			grpSorting.ResumeLayout(false);
 			ResumeLayout(false);
 		}
-	
+
+		#region Container helpers
+		/// <summary>What a change in the containers touches: the grid axes or the measures.</summary>
+		private enum RefreshFlag { rfGrid, rfMeasures }
+
+		private void _Refresh(RefreshFlag aFlag)
+		{
+			_Refresh(aFlag, null);
+		}
+
+		/// <summary>Brings the automatic chart view up to date after a container change.</summary>
+		private void _Refresh(RefreshFlag aFlag, OlapMetadataObjectBase aItem)
+		{
+			OlapChartAutoViewChanged(aFlag == RefreshFlag.rfMeasures ? ChangeInfoKind.Measures : ChangeInfoKind.Hierarchy, aItem);
+		}
+
+		/// <summary>True when the container holds a control for the same item (matched by ID).</summary>
+		private static bool _DragableControlIsInContainer(OlapDragableControl aControl, OlapDragableContainer aContainer)
+		{
+			foreach (OlapDragableControl lControl in aContainer.ItemControls)
+				if (lControl.Item.ID == aControl.Item.ID) return true;
+			return false;
+		}
+
+		/// <summary>
+		/// After measures were placed on an axis: measure properties follow the view mode, and the
+		/// per-measure chart settings follow the axis the measures are on.
+		/// </summary>
+		private void _UpdateMeasurePositions(OlapDragableControl aControl, bool aOnColumns)
+		{
+			ToolbarButtonsVisibilityChange(ovChart.VisualizationMode);
+			ehy(true);
+		}
+
+		/// <summary>A measure moved within an axis is regrouped like a dropped one.</summary>
+		private void rowsColumns_EventObjectIndexChanged(OlapDragableContainer aSender, OlapDragableControl aControl)
+		{
+			if (aControl is MeasuresDragableControl) ControlDropped(aSender, aControl);
+		}
+		#endregion
+
 		#region Fields
 		private AdvancedPanel _pnlSelectionParametersProperties;
 		private AdvancedLabel _lblSelectionStatistics;

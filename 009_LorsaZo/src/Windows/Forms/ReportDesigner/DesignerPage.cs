@@ -35,6 +35,7 @@ using OlapFormsFramework.Windows.Forms.MDXEditor;
 
 using LorsaZo.Business;
 using LorsaZo.Business.Interface;
+using LorsaZo.Windows.Forms.ReportDesigner.Interface;
 using LorsaZo.Olap.Selector;
 using LorsaZo.Olap.Designer;
 using LorsaZo.Windows.Forms.Charting;
@@ -132,7 +133,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			this.SuspendLayout();
 			try
 			{
-				SetConfiguration(new PageConfiguration(aCubeID));
+				Configuration_set(new PageConfiguration(aCubeID));
 
 				if (MideLia.TestMDX)
 				{
@@ -188,7 +189,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				// MnuBar and MnuView are readonly, so they can only be set in this constructor.
 				MnuBar = aTollbarData;
 
-				DisplayPercentageMenu();
+				ToolBarInit();
 
 				MnuView = base.BarManagerHolder.AdvancedBarSubItemCreate();
 				MnuView.ResourceID = "DesignerPage_Menu_Designers";
@@ -222,6 +223,13 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			Deinitialize();
 		}
 
+		/// <summary>Builds the page's controls and its Table menu.</summary>
+		private void InterfaceInitialize()
+		{
+			InitializeComponent();
+			eib();
+		}
+
 		#endregion
 
 		#region Event handlers and controler methods
@@ -234,7 +242,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void OlapChartAutoViewChanged(ChangeInfoKind aSender, OlapMetadataObjectBase aObject)
 		{
 			// VisualizationMode is a flag set, so this only requires the Visualization bit.
-			if ((ovChart.VisualizationMode & VisualizationMode.Visualization) == VisualizationMode.Visualization)
+			if ((ovChart.VisualizationMode & OlapVisualizationMode.ovmChart) == OlapVisualizationMode.ovmChart)
 			{
 				bool lUpdated = false;
 				OlapChartSettings lSettings = ovChart.Chart.Settings;
@@ -244,8 +252,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					ObjectsConfChanged = true;
 					bool lChartReport = false;
 					bool lRowsRowsTested, lRowsColumnsTested, lColumnsRowsTested, lColumnsColumnsTested;
-					OlapHierarchyObjectBase lRowHierarchyNode = RowsColumnsTestChanged(rcData.Rows.ItemControls, out lRowsRowsTested, out lRowsColumnsTested);
-					OlapHierarchyObjectBase lColumnHierarchyNode = RowsColumnsTestChanged(rcData.Columns.ItemControls, out lColumnsRowsTested, out lColumnsColumnsTested);
+					OlapHierarchyObjectBase lRowHierarchyNode = ValueHierarchyExtract(rcData.Rows.ItemControls, out lRowsRowsTested, out lRowsColumnsTested);
+					OlapHierarchyObjectBase lColumnHierarchyNode = ValueHierarchyExtract(rcData.Columns.ItemControls, out lColumnsRowsTested, out lColumnsColumnsTested);
 					// A columns test on the columns side takes precedence over one on the rows
 					// side. Without either, the argument follows which hierarchies exist.
 					if (lColumnsColumnsTested)
@@ -316,7 +324,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					// Both branches that change the chart refresh the property panel and then
 					// signal a single control change.
 					OlapChartPropertiesUC1.PropertiesInit(ovChart, false);
-					SingleControlChange();
+					((IUpdatable)this).UpdateDone(false);
 				}
 			}
 		}

@@ -394,7 +394,7 @@ namespace LorsaZo.Windows.Forms.Scatter
 
             while (!_Validate(new OlapDragDropObject(result)))
             {
-                result = hierarchyFound ? ReportPageBase.OlapMetadataObjectSink(ScatterPage.ParentObjectGet(result.ParentObject)) : null;
+                result = hierarchyFound ? ReportPageBase.OlapMetadataObjectSink(ScatterPage.FirstLevelGet(result.ParentObject)) : null;
             }
             return result;
         }

@@ -271,14 +271,14 @@ namespace LorsaZo.Windows.Forms.TreeMap
                     RowsColumnsDragableControl rowsColumnsDragableControl = current2 as RowsColumnsDragableControl;
                     if (rowsColumnsDragableControl != null)
                     {
-                        rowsColumnsDragableControl.DennyLevelsSet(this.deniedLevels[current2.Item.Hierarchy]);
+                        rowsColumnsDragableControl.DennyLevelsSet(this.deniedLevels[((IOlapHierarchy)current2.Item).Hierarchy]);
                     }
                     else
                     {
                         SetDragableControl setDragableControl = current2 as SetDragableControl;
                         if (setDragableControl != null)
                         {
-                            setDragableControl.DennyLevelsSet(this.deniedLevels[current2.Item.Hierarchy]);
+                            setDragableControl.DennyLevelsSet(this.deniedLevels[((IOlapHierarchy)current2.Item).Hierarchy]);
                         }
                     }
                 }
@@ -304,7 +304,7 @@ namespace LorsaZo.Windows.Forms.TreeMap
         /// <summary>
         /// Finds the first level that is neither already in the strip nor vetoed by
         /// EventDragDropOver subscribers. Dimension and hierarchy drops advance to the level
-        /// TreeMapPage.OlapLevelObjectBaseGet returns. Dimension drops also fall back through the
+        /// TreeMapPage.MetadataSibling returns. Dimension drops also fall back through the
         /// parent object. A null result means no level can be dropped.
         /// </summary>
         private OlapMetadataObjectBase DropLevelFind(OlapMetadataObjectBase e)
@@ -329,10 +329,10 @@ namespace LorsaZo.Windows.Forms.TreeMap
                 }
                 while (TreeMapDataUC.LevelContains(this.odcLevels, (IOlapLevel)olapMetadataObjectBase) || !this.DragDropOverRaise(new OlapDragDropObject(olapMetadataObjectBase)))
                 {
-                    OlapMetadataObjectBase next = flag2 ? TreeMapPage.OlapLevelObjectBaseGet(olapMetadataObjectBase) : null;
+                    OlapMetadataObjectBase next = flag2 ? TreeMapPage.MetadataSibling(olapMetadataObjectBase) : null;
                     if (next == null)
                     {
-                        next = flag ? ReportPageBase.OlapMetadataObjectSink(TreeMapPage.OlapLevelObjectBaseGet(olapMetadataObjectBase.ParentObject)) : null;
+                        next = flag ? ReportPageBase.OlapMetadataObjectSink(TreeMapPage.MetadataSibling(olapMetadataObjectBase.ParentObject)) : null;
                     }
                     olapMetadataObjectBase = next;
                 }

@@ -64,7 +64,7 @@ namespace LorsaZo.Windows.Forms.Validation
 					ValidationResults.Add(aItem.ID, ValidationObject.voSet, ValidationAction.vaDeleted, aLocation);
 					return false;
 				}
-				if (aItem.Hierarchy != Sets[aItem.ID].Hierarchy)
+				if (aItem.Hierarchy != ((OlapFramework.Olap.Metadata.OlapSetObjectBase)Sets[aItem.ID]).Hierarchy)
 				{
 					ValidationResults.Add(aItem.ID + " (" + aItem.Hierarchy + ")", ValidationObject.voSet, ValidationAction.vaDeleted, aLocation);
 					return false;

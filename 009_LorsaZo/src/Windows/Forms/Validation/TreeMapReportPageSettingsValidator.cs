@@ -50,7 +50,7 @@ namespace LorsaZo.Windows.Forms.Validation
                         }
                         continue;
                     }
-                    else if (xItemSettings.Hierarchy != Sets[xItemSettings.ID].Hierarchy)
+                    else if (xItemSettings.Hierarchy != ((OlapFramework.Olap.Metadata.OlapSetObjectBase)Sets[xItemSettings.ID]).Hierarchy)
                     {
                         ValidationResults.Add(xItemSettings.ID + " (" + xItemSettings.Hierarchy + ")", ValidationObject.voSet, ValidationAction.vaDeleted, ValidationLocation.vlLevels);
                         aTreeMapPageSettings.TreeMapLevels.RemoveAt(i);

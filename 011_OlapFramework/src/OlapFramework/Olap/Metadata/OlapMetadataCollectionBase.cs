@@ -314,6 +314,12 @@ namespace OlapFramework.Olap.Metadata
       get { return (OlapMetadataObjectBase)base[aName]; }
     }
 
+    /// <summary>Item at the position in collection order.</summary>
+    public OlapMetadataObjectBase this[int aIndex]
+    {
+      get { return (OlapMetadataObjectBase)((System.Collections.IList)this)[aIndex]; }
+    }
+
     public OlapConnectionInfo ConnectionInfo
     {
       get { return _ConnectionInfo; }

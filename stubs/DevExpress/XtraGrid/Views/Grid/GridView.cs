@@ -446,7 +446,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                         dialog.ShowDialog(aGrid);
                     return;
                 }
-                if (e.Button != MouseButtons.Left || !OptionsCustomization.AllowSort || !column.OptionsColumn.AllowSort) return;
+                if (e.Button != MouseButtons.Left || !OptionsCustomization.AllowSort || column.OptionsColumn.AllowSort == DefaultBoolean.False) return;
                 ColumnSortOrder order = (column.SortOrder == ColumnSortOrder.Ascending) ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
                 BeginSort();
                 foreach (GridColumn other in Columns)
