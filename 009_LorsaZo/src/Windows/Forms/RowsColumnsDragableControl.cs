@@ -709,6 +709,14 @@ namespace LorsaZo.Windows.Forms
 		}
 
 		/// <summary>
+		/// Recomputes the drill buttons: by level position when the item is the current member level, else by the configuration rules.
+		/// </summary>
+		public void IsSelectedStateSet (bool aItemIsCurrentMemberLevel)
+		{
+			this.AdvancedDrillUpDownSet (aItemIsCurrentMemberLevel);
+		}
+
+		/// <summary>
 		/// Метод, генерации выделения элемента по его идентификатору
 		/// </summary>
 		/// <param name="aID">Идентификатор элемента, подлежащего выделению</param>

@@ -603,7 +603,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 							((IUpdatable)this).UpdateDone(false);
 							break;
 						case "SaveNRP":
-							this.Designer.SaveReportAs(false);
+							this.Designer.ExportToNRP(false);
 							
 							break;
 						case "ExportPNG":

@@ -303,7 +303,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					// Closing, slicing and dragging are allowed only when the report structure can
 					// be changed.
 					dragged.CanClose = dragged.CanUseSlice = dragged.CanDrag = this.CanChangeStructure;
-					dragged.UpdateImages(false);
+					dragged.IsSelectedStateSet(false);
 					this.scatterParameters.OdcColor.DragableControlAdd(dragged, false);
 					item2 = level;
 				}
@@ -333,6 +333,31 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void EventsEnableHandler(object aSender, EventArgs aE)
 		{
 			disableEventCount--;
+		}
+
+		/// <summary>
+		/// Colour container captions go through the page's handlers; while no sequencing change
+		/// runs, adding or removing a details level keeps the colour level in step (DragStart).
+		/// </summary>
+		private void EventsInitialize()
+		{
+			scatterParameters.OdcColor.EventCaptionsRequired += CaptionsRequiredRaise;
+			containerPages2.EventObjectAdded += delegate { if (disableEventCount == 0) DragStart(); };
+			containerPages2.EventObjectRemoved += delegate { if (disableEventCount == 0) DragStart(); };
+		}
+
+		/// <summary>The downloaded result can be parsed again when no colour level is set or its hierarchy was queried.</summary>
+		private bool ScatterDataReusable()
+		{
+			string colorHierarchy = GetHierarchyColorLevel();
+			return colorHierarchy == null || colorHierarchy == Configuration.XmlDocument.DocumentElement[PageConfigurationBase.XML_REPORTPARAMETERS]
+				.AttributeStringGet(ScatterPageConfiguration.XML_ATTRIBUTE_COLOR_HIERARCHY);
+		}
+
+		/// <summary>Empties the chart before the result is applied again.</summary>
+		private void ScatterClear()
+		{
+			scatter.DataInit(null, scatterParameters.Gradient, scatterParameters.MinValue, scatterParameters.MaxValue);
 		}
 
 		private static bool ContainsHierarchy(OlapDragableContainer aContainer, IOlapHierarchy aHierarchy)

@@ -139,7 +139,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             this.advancedTabControl.TabIndex = 6;
             this.advancedTabControl.TabPages.AddRange(new AdvancedTabPage[] { this.atp_TreeMapData });
             this.advancedTabControl.Text = "advancedTabControl2";
-            this.advancedTabControl.CloseButtonClick += new EventHandler(this._tcFunctions_CloseButtonClick);
+            this.advancedTabControl.EventPageCloseClick += new EventHandler(this.OnAdvancedTabControlSelectedPageChanged);
             this.atp_TreeMapData.Controls.Add(this.tmuc_TreeMapData);
             this.atp_TreeMapData.Name = "_tpData";
             this.atp_TreeMapData.Size = new Size(600, 0x41);

@@ -686,7 +686,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
                 case "SaveNRP":
                     {
-                        this.Designer.ReportSave(false);
+                        this.Designer.ExportToNRP(false);
                         break;
                     }
 
@@ -799,6 +799,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         }
         #endregion
 
+
+        #endregion
+
+        #region Private
+
+        /// <summary>The page counts as not actual while its query runs; grouping on the levels stays off until data arrives.</summary>
+        private void ExecutionPrepare()
+        {
+            this.IsActual = false;
+        }
 
         #endregion
 

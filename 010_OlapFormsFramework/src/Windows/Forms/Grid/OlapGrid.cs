@@ -607,6 +607,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 					this.tmpImage.Dispose();
 					this.tmpGraphics.Dispose();
 				}
+				if ( this.bufHDC == IntPtr.Zero )
+					return;
 				Win32Utils.DeleteObject(this.bufHBITMAP);
 				Win32Utils.DeleteDC(this.bufHDC);
 				Win32Utils.DeleteObject(this.tmpHBITMAP);
@@ -683,6 +685,18 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 				// Scale factor relative to 96 DPI: at 144 DPI it is 1.5. It is stored statically
 				// and so shared by all grids.
 				OlapGridProperties.DPIScale = ( Math.Max(graphics.DpiX, graphics.DpiY) / 96 );
+				if ( Environment.OSVersion.Platform == PlatformID.Unix )
+				{
+					// Mono has no gdi32 memory DCs: both buffers are bitmaps drawn through managed
+					// Graphics, and the DC handles stay zero.
+					bufImage.Dispose();
+					bufImage = new Bitmap(nWidth, Height);
+					bufGraphics = Graphics.FromImage(bufImage);
+					bufGraphics.Clear(BackColor);
+					tmpImage = new Bitmap(Width, Height);
+					tmpGraphics = Graphics.FromImage(tmpImage);
+					return;
+				}
 				IntPtr hdc = graphics.GetHdc();
 				bufHDC = Win32Utils.CreateCompatibleDC(hdc);
 				bufHBITMAP = bufImage.GetHbitmap();
@@ -1809,6 +1823,33 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 		{
 		}
 
+		/// <summary>
+		/// The drawn buffer is copied to the second buffer, the selection and hot-track frames go
+		/// on top of it there, and the result is copied to the window.
+		/// </summary>
+		protected override void OnPaint(PaintEventArgs aEventArgs)
+		{
+			lock ( FGraphicsSync )
+			{
+				if ( bufGraphics == null )
+					return;
+				if ( bufHDC == IntPtr.Zero )
+					tmpGraphics.DrawImageUnscaled(bufImage, 0, 0);
+				else
+					Win32Utils.BitBlt(tmpHDC, 0, 0, Width, Height, bufHDC, 0, 0, Win32Utils.RasterOperation.SRCCOPY);
+				SelectionDraw(tmpGraphics);
+				if ( tmpHDC == IntPtr.Zero )
+					aEventArgs.Graphics.DrawImageUnscaled(tmpImage, 0, 0);
+				else
+				{
+					IntPtr hdc = aEventArgs.Graphics.GetHdc();
+					Win32Utils.BitBlt(hdc, 0, 0, Width, Height, tmpHDC, 0, 0, Win32Utils.RasterOperation.SRCCOPY);
+					aEventArgs.Graphics.ReleaseHdc(hdc);
+				}
+			}
+			base.OnPaint(aEventArgs);
+		}
+
 		protected override void OnSizeChanged(EventArgs aEventArgs)
 		{
 			base.OnSizeChanged(aEventArgs);
@@ -2100,8 +2141,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 
 		public ToolTipControlInfo GetObjectInfo(Point aPoint)
 		{
-			ToolTipItem item = ToolTipShow ? FindCaption(aPoint.X, aPoint.Y, true) : null;
-			return item == null ? null : new ToolTipControlInfo(item, item.HintGet());
+			ToolTipItem item = ToolTipShow ? FindCaption(aPoint.X, aPoint.Y, false) : null;
+			return item == null ? null : new ToolTipControlInfo(item, item.IsData ? item.HintGet(FormatRules, FDefaultFormat) : item.HintGet());
 		}
 
 		protected void ToolTipAdd(ToolTipItem aToolTipItem)

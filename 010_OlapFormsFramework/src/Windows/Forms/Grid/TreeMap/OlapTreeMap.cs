@@ -508,6 +508,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 					_g.Dispose();
 				}
 
+				if (_mh == IntPtr.Zero)
+					return;
 				Win32Utils.DeleteObject(_hBitmap);
 				Win32Utils.DeleteDC(_mh);
 			}
@@ -556,6 +558,14 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 		/// </summary>
 		private void bitmapCreate()
 		{
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				// Mono has no gdi32 memory DCs: _g draws into _bm itself and _mh stays zero.
+				_bm = new Bitmap(Width, Height);
+				_g = Graphics.FromImage(_bm);
+				_g.Clear(BackColor);
+				return;
+			}
 			_bm = new Bitmap(Width, Height, PixelFormat.Format8bppIndexed);
 			Graphics graph = CreateGraphics();
 			IntPtr dc = graph.GetHdc();
@@ -692,6 +702,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 
 		private void fastSmoothRendering(Graphics graph, Rectangle area)
 		{
+			if (_mh == IntPtr.Zero)
+			{
+				graph.DrawImage(_bm, area, area, GraphicsUnit.Pixel);
+				return;
+			}
 			IntPtr dc = graph.GetHdc();
 			try
 			{
