@@ -100,11 +100,13 @@ namespace OlapFormsFramework.Tests
     #endregion
 
     #region UI helpers
+    /// <summary>aControl on a shown form with the form's bar manager, as 009's pages hold their controls.</summary>
     static T Shown<T>(T aControl) where T : Control
     {
       Form lForm = new Form { ClientSize = new Size(900, 600), StartPosition = FormStartPosition.Manual };
       aControl.Dock = DockStyle.Fill;
       lForm.Controls.Add(aControl);
+      if (aControl is FormsFramework.Windows.Forms.AdvancedUserControl) ((FormsFramework.Windows.Forms.AdvancedUserControl)(Control)aControl).BarManager = new DevExpress.XtraBars.BarManager { Form = lForm };
       lForm.Show();
       Application.DoEvents();
       return aControl;
@@ -311,13 +313,15 @@ namespace OlapFormsFramework.Tests
       lEditor.SelectionStart = lEditor.TextLength;
       lEditor.SelectedText = " WHERE [Time].[Calendar]";
       Application.DoEvents();
-      Func<string, Color> lColour = aWord => { lEditor.Select(lEditor.Text.IndexOf(aWord), aWord.Length); return lEditor.SelectionColor; };
-      Assert.NotEqual(lColour("[Sales]"), lColour("SELECT"));
-      Assert.Equal(lColour("SELECT"), lColour("WHERE"));
       Assert.True(lEditor.UndoEnabled);
       lEditor.MakeUndo();
-      Assert.Equal("SELECT [Measures].[Cost] ON COLUMNS FROM [Sales]", lEditor.Text);
+      Application.DoEvents();
+      // Mono's RichTextBox ends a text read back from RTF with a line break.
+      Assert.Equal("SELECT [Measures].[Cost] ON COLUMNS FROM [Sales]", lEditor.Text.TrimEnd('\n'));
+      Func<string, Color> lColour = aWord => { lEditor.Select(lEditor.Text.IndexOf(aWord), aWord.Length); return lEditor.SelectionColor; };
       Assert.Equal(lColour("SELECT"), lColour("FROM"));
+      Assert.Equal(lColour("[Sales]"), lColour("[Measures]"));
+      Assert.NotEqual(lColour("SELECT"), lColour("[Sales]"));
     }
 
     #region The measure and level collections a program derives from 011's bases

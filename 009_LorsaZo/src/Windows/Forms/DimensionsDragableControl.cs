@@ -408,6 +408,9 @@ namespace LorsaZo.Windows.Forms
 
     #region Public Properties (3) 
 
+    /// <summary>Whether the control sits in a vertical (column) layout; the NRP generator lays controls out horizontally.</summary>
+    public bool IsVertical { get; set; } = true;
+
     public bool CanUseSlice
     {
       get

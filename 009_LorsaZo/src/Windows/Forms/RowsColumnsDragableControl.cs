@@ -742,6 +742,9 @@ namespace LorsaZo.Windows.Forms
 		#endregion
 
 		#region Properties
+		/// <summary>Whether another hierarchy may be dropped on the control; false in generated NRP pages.</summary>
+		public bool IsHierarchyDropAllowed { get; set; } = true;
+
 		/// <summary>
 		/// Разрешено ли использование кнопки ослайса
 		/// </summary>

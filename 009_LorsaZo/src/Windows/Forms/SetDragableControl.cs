@@ -410,6 +410,9 @@ namespace LorsaZo.Windows.Forms
             }
         }
 
+		/// <summary>Whether the set's members may be filtered; false for sets in generated NRP pages.</summary>
+		public bool IsFilterable { get; set; } = true;
+
 		public bool CanUseSlice
 		{
 			get

@@ -56,7 +56,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         private object OnClickCustomButton(EventArgsCustomButtonClick e)
         {
             // Other commands leave the dialog open and do not store the choice.
-            if (e.CommandKey == FixedCommand.Close)
+            if (e.CommandKey.Equals(FixedCommand.Close))
             {
                 this._printObject = (DesignerPagePrintObject) _rgPrintObject.Properties.Items[_rgPrintObject.SelectedIndex].Value;
                 DialogResult = DialogResult.OK;

@@ -1838,6 +1838,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 				else
 					Win32Utils.BitBlt(tmpHDC, 0, 0, Width, Height, bufHDC, 0, 0, Win32Utils.RasterOperation.SRCCOPY);
 				SelectionDraw(tmpGraphics);
+				tmpGraphics.Flush();
 				if ( tmpHDC == IntPtr.Zero )
 					aEventArgs.Graphics.DrawImageUnscaled(tmpImage, 0, 0);
 				else
