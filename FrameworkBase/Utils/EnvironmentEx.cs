@@ -23,9 +23,6 @@ namespace FrameworkBase.Utils
     [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
     private static extern bool GetVersionEx(ref OSVERSIONINFOEX aVersionInfo);
 
-    [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
-    private static extern int SHGetFolderPath(IntPtr hwndOwner, int nFolder, IntPtr hToken, int dwFlags, StringBuilder pszPath);
-
     /// <summary>True on Windows NT-family systems (Win32 API available).</summary>
     public static bool IsWin32 { get { return Environment.OSVersion.Platform == PlatformID.Win32NT; } }
 
@@ -60,9 +57,8 @@ namespace FrameworkBase.Utils
     /// <summary>Path of a shell special folder.</summary>
     public static string FolderPathGet(CSIDL aFolder)
     {
-      StringBuilder lPath = new StringBuilder(260);
-      Marshal.ThrowExceptionForHR(SHGetFolderPath(IntPtr.Zero, (int)aFolder, IntPtr.Zero, 0, lPath));
-      return lPath.ToString();
+      // The CSIDL ids are the values of Environment.SpecialFolder, which asks the shell for them on Windows.
+      return Environment.GetFolderPath((Environment.SpecialFolder)aFolder);
     }
   }
 }

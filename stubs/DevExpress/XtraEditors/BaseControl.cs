@@ -10,7 +10,7 @@ namespace DevExpress.XtraEditors
 
     public BaseControl()
     {
-      SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
+      SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
     }
 
     /// <summary>The hint the DevExpress tooltip controller shows for the control.</summary>

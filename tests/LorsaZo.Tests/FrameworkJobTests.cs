@@ -1,0 +1,93 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Net.Sockets;
+using FrameworkBase.Business;
+using FrameworkBase.Exceptions;
+using LorsaZo.Business;
+using LorsaZo.Business.Settings;
+using LorsaZo.Exceptions;
+using LorsaZo.Viewer;
+using LorsaZo.Windows.Forms;
+using OlapFramework.Olap;
+using OlapFormsFramework.Windows.Forms.Grid;
+using Xunit;
+
+namespace LorsaZo.Tests
+{
+  /// <summary>FrameworkBase's jobs as 009's own classes use them: attribute validation, settings in XML, known exceptions.</summary>
+  public class FrameworkJobTests
+  {
+        [Fact]
+    public void DesignerProfileIsValidatedFromItsAttributes()
+    {
+      // The values a profile form hands over, as 004's BusinessObjectDMC loads them.
+      DesignerProfileClass lProfile = new DesignerProfileClass(BusinessObjectBase.NEW_ID);
+      Assert.True(lProfile.Load(new Hashtable { { "Name", "Analysts" }, { "Notes", null }, { "DrillthroughMaxRows", 1000 } }, null), "" + string.Join(";", lProfile.ErrorMessagesGet().AllKeys));
+      Assert.False(lProfile.HasErrors);
+
+      Assert.False(lProfile.Load(new Hashtable { { "Name", "" }, { "Notes", new string('n', 1025) }, { "DrillthroughMaxRows", 0 } }, null));
+      Assert.Equal(new[] { "DrillthroughMaxRows", "Name", "Notes" }, Sorted(lProfile.ErrorMessagesGet().AllKeys));
+
+      Assert.False(lProfile.Load(new Hashtable { { "Name", new string('a', 129) }, { "Notes", new string('n', 1024) }, { "DrillthroughMaxRows", 1001 } }, null));
+      Assert.Equal(new[] { "DrillthroughMaxRows", "Name" }, Sorted(lProfile.ErrorMessagesGet().AllKeys));
+    }
+
+    static string[] Sorted(string[] aKeys)
+    {
+      Array.Sort(aKeys, StringComparer.Ordinal);
+      return aKeys;
+    }
+
+    [Fact]
+    public void PageOptionsAndPageSettingsAreWrittenToXmlAndReadBackWithTheirDefaults()
+    {
+      DesignerPageOptions lOptions = new DesignerPageOptions();
+      Assert.Equal(100, lOptions.Scale);
+      lOptions.Scale = 75;
+      lOptions.ShowSorting = false;
+      DesignerPageOptions lRead = new DesignerPageOptions();
+      lRead.Load(lOptions.Save());
+      Assert.Equal(75, lRead.Scale);
+      Assert.False(lRead.ShowSorting);
+      Assert.True(lRead.ShowFilters && lRead.ShowContext && lRead.AutoUpdate);
+
+      // A new table page's settings as the designer makes them (Load(null), Save), then read back.
+      ReportPageSettings lDefaults = new ReportPageSettings();
+      lDefaults.Load(null);
+      ReportPageSettings lSettings = new ReportPageSettings();
+      lSettings.Load(lDefaults.Save());
+      Assert.True(lSettings.EmptyRowsHide && lSettings.EmptyColumnsHide);
+      Assert.False(lSettings.TotalRows || lSettings.TotalColumns || lSettings.VisualTotals);
+      Assert.Equal(OlapVisualizationMode.ovmPanel, lSettings.Mode);
+      Assert.Equal(256, lSettings.PanelSize);
+      Assert.Empty(lSettings.Rows);
+      Assert.Empty(lSettings.HighlightRules);
+      Assert.Equal(lDefaults.Save(), lSettings.Save());
+    }
+
+    [Fact]
+    public void KnownExceptionCheckRecognisesConnectionFailuresInAChainOnly()
+    {
+      // Opening a workbook whose server is gone: the cube test fails, MainForm rethrows it from its worker thread.
+      CubeInfo lCubeInfo = LorsaZoFixture.WorkbookNew().CubeInfo;
+      lCubeInfo.Server = "nosuchserver";
+      Exception lError;
+      Assert.False(lCubeInfo.Test(out lError));
+      string lMessage;
+      Assert.True(MideLia.KnownExceptionCheck(new ExceptionInAnotherThread(new ExceptionFramework("Test failed", lError)), out lMessage));
+      Assert.Equal(lError.Message, lMessage);
+      SocketException lSocket = new SocketException((int)SocketError.ConnectionRefused);
+      Assert.True(MideLia.KnownExceptionCheck(new ExceptionFramework("Fetch failed", lSocket), out lMessage));
+      Assert.Equal(lSocket.Message, lMessage);
+
+      // A file that is no report: NRPReader's own error is no connection failure.
+      string lFile = Path.GetTempFileName();
+      File.WriteAllText(lFile, "not a report");
+      ExceptionNrpReader lNrpError = Assert.Throws<ExceptionNrpReader>(() => new NRPReader(null).Read(lFile));
+      Assert.Equal(ExceptionNrpReaderType.enrtWrongSignature, lNrpError.Type);
+      Assert.False(MideLia.KnownExceptionCheck(new ExceptionInAnotherThread(lNrpError), out lMessage));
+      Assert.Equal(string.Empty, lMessage);
+    }
+  }
+}
