@@ -47,6 +47,7 @@ install() {
 
 desktop() {
   build 006_BATDesktop/BATDesktop.csproj
+  .ci/printer
   local exe=006_BATDesktop/bin/Debug/net48/BATDesktop.exe args=() a
   # A relative file path is taken from the folder ./start.sh was called in.
   for a in "$@"; do case "$a" in /*) args+=("$a") ;; *) args+=("$OLDPWD/$a") ;; esac; done

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -39,6 +40,20 @@ namespace FrameworkBase.Business
 		{
 			_ID = aID;
 			_IsNew = aID == NEW_ID;
+			DefaultValuesSet();
+		}
+
+		/// <summary>
+		/// Gives the properties that carry a DefaultValueAttribute their default value.
+		/// </summary>
+		private void DefaultValuesSet()
+		{
+			foreach (PropertyInfo tProperty in GetType().GetProperties(PROPERTY_FLAGS))
+			{
+				DefaultValueAttribute tDefault = (DefaultValueAttribute)Attribute.GetCustomAttribute(tProperty, typeof(DefaultValueAttribute));
+				if (tDefault != null && tProperty.CanWrite && tProperty.GetIndexParameters().Length == 0)
+					tProperty.SetValue(this, ValueConvert(tDefault.Value, tProperty.PropertyType), null);
+			}
 		}
 		#endregion
 

@@ -1,22 +1,40 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using ToolTipItem = OlapFormsFramework.Common.ToolTipItem;
+using FormsFramework.Common.Actions;
+using LorsaZo.Windows.Forms;
+using LorsaZo.Windows.Forms.CalculatedMembers;
+using LorsaZo.Windows.Forms.Highlight;
 using LorsaZo.Windows.Forms.ReportDesigner;
+using OlapFormsFramework.Common;
+using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFramework;
+using OlapFramework.Business.CalculatedMembers;
 using OlapFramework.Data;
+using OlapFramework.Olap.Metadata;
 using Xunit;
 
 namespace LorsaZo.Tests
 {
-  /// <summary>009's table page in its Designer, run against the Analysis Services stand-in as the desktop program runs it.</summary>
+  /// <summary>
+  /// 009's table page (DesignerPage) in its Designer, as 006's WorkbookForm hosts it, run against the Analysis Services stand-in:
+  /// the user drops hierarchies from the metadata panel, adds measures, and works in the grid's menus; the values shown are
+  /// compared with sums of the fact rows of stubs/AnalysisServices/Data/localhost.xml.
+  /// </summary>
   public class DesignerPageTests
   {
-    const string SalesAmount = "[Measures].[Sales Amount]";
+    const string SalesAmount = "[Measures].[Sales Amount]", Categories = "[Product].[Categories]", Products = "[Product].[Categories].[Product]";
 
-    /// <summary>Captions of the rows, of the columns and the values of a grid.</summary>
-    static Dictionary<string, double> Cells(OlapDataGrid aGrid, out List<string> aRows, out List<string> aColumns)
+    #region Helpers
+    /// <summary>The values the page's visualizer shows, keyed "row|column" by caption; aRows and aColumns in the order shown.</summary>
+    static Dictionary<string, double> Cells(DesignerPage aPage, out List<string> aRows, out List<string> aColumns)
     {
-      OlapDataArray lArray = aGrid.Grid;
+      OlapDataArray lArray = aPage.OlapVisualizer.LastData.Grid;
       aRows = Enumerable.Range(0, lArray.RowsCount).Select(r => lArray.TreeLeftGet(r).Caption).ToList();
       aColumns = Enumerable.Range(0, lArray.ColumnsCount).Select(c => lArray.TreeTopGet(c).Caption).ToList();
       Dictionary<string, double> lCells = new Dictionary<string, double>();
@@ -26,24 +44,171 @@ namespace LorsaZo.Tests
       return lCells;
     }
 
+    /// <summary>A table page with aRows on rows, aColumns (if any) on columns and Sales Amount, run once.</summary>
+    static DesignerPage PageRun(DesignerHost aHost, string aRows, string aColumns)
+    {
+      aHost.Drop(aHost.RowsColumns.Rows, aRows);
+      if (aColumns != null) aHost.Drop(aHost.RowsColumns.Columns, aColumns);
+      aHost.Measure(SalesAmount);
+      aHost.Update();
+      return (DesignerPage)aHost.Page;
+    }
+
+    /// <summary>What the tooltip machinery of a grid control shows at every 4th pixel.</summary>
+    static List<ToolTipItem> Items(Control aControl)
+    {
+      IToolTipControlClient lClient = (IToolTipControlClient)aControl;
+      List<ToolTipItem> lItems = new List<ToolTipItem>();
+      for (int lY = 1; lY < aControl.Height; lY += 4)
+        for (int lX = 1; lX < aControl.Width; lX += 4)
+        {
+          ToolTipControlInfo lInfo = lClient.GetObjectInfo(new Point(lX, lY));
+          if (lInfo != null && !lItems.Contains(lInfo.Object)) lItems.Add((ToolTipItem)lInfo.Object);
+        }
+      return lItems;
+    }
+
+    /// <summary>The user right-clicks a member of the row header and picks aAction (with its menu item's state) in its menu.</summary>
+    static void RowMenu(DesignerPage aPage, string aMember, string aAction, object aState)
+    {
+      IActionListener lListener = aPage.OlapVisualizer.Panel.ActionsHeaderLeft.Listener;
+      ToolTipItem lItem = Items((Control)lListener).First(i => i.ItemTree != null && i.ItemTree.Caption == aMember);
+      Point lPoint = Point.Round(lItem.Rectangle.Location + new Size(2, 2));
+      typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lListener, new object[] { new MouseEventArgs(MouseButtons.Right, 1, lPoint.X, lPoint.Y, 0) });
+      lListener.ActionPerform(aAction, aState);
+      Application.DoEvents();
+    }
+    #endregion
+
     [Fact]
     public void PageWithDimensionsOnRowsAndColumnsShowsTheSumsOfTheFacts()
     {
       using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
       {
-        DesignerPage lPage = (DesignerPage)lHost.Page;
-        lHost.Drop(lHost.RowsColumns.Rows, "[Product].[Categories]");
-        lHost.Drop(lHost.RowsColumns.Columns, "[Time].[Calendar]");
-        lHost.Measure(SalesAmount);
-        lHost.Update();
+        DesignerPage lPage = PageRun(lHost, Categories, "[Time].[Calendar]");
         List<string> lRows, lColumns;
-        Dictionary<string, double> lCells = Cells(lPage.OlapVisualizer.LastData, out lRows, out lColumns);
+        Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
         Dictionary<string, string> lCategories = LorsaZoFixture.MemberAt("Product", 0), lYears = LorsaZoFixture.MemberAt("Time", 0);
-        Dictionary<string, double> lSums = LorsaZoFixture.Sums("Sales Amount", k => lCategories[k[1]] + "|" + lYears[k[0]]);
+        Assert.Empty(lHost.Dialogs);
         Assert.Equal(lCategories.Values.Distinct(), lRows);
         Assert.Equal(lYears.Values.Distinct(), lColumns);
-        foreach (KeyValuePair<string, double> lSum in lSums)
+        foreach (KeyValuePair<string, double> lSum in LorsaZoFixture.Sums("Sales Amount", k => lCategories[k[1]] + "|" + lYears[k[0]]))
           Assert.Equal(lSum.Value, lCells[lSum.Key], 6);
+      }
+    }
+
+    [Fact]
+    public void DrillDownOnARowMemberShowsItsChildrenWithTheirSums()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, null);
+        RowMenu(lPage, "Clothing", OlapGridTree.ACTION_DRILL_DOWN, null);
+        List<string> lRows, lColumns;
+        Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
+        Dictionary<string, string> lCategories = LorsaZoFixture.MemberAt("Product", 0), lProducts = LorsaZoFixture.MemberAt("Product", 1);
+        Dictionary<string, double> lSums = LorsaZoFixture.Sums("Sales Amount", k => lCategories[k[1]] == "Clothing" ? lProducts[k[1]] : null);
+        Assert.Empty(lHost.Dialogs);
+        Assert.Equal(lSums.Keys.OrderBy(k => k), lRows.OrderBy(k => k));
+        foreach (KeyValuePair<string, double> lSum in lSums)
+          Assert.Equal(lSum.Value, lCells[lSum.Key + "|" + lColumns.Single()], 6);
+      }
+    }
+
+    [Fact]
+    public void QuickFilterAndQuickSortChangeTheRowsAsTheDataSays()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Products, null);
+        Dictionary<string, string> lProducts = LorsaZoFixture.MemberAt("Product", 1);
+        List<KeyValuePair<string, double>> lByValue = LorsaZoFixture.Sums("Sales Amount", k => lProducts[k[1]]).OrderByDescending(s => s.Value).ToList();
+        List<string> lRows, lColumns;
+        Cells(lPage, out lRows, out lColumns);
+        Assert.Equal(lProducts.Values.Distinct().OrderBy(p => p), lRows.OrderBy(p => p));
+
+        // Filter > Top 10 on a product: the ten best-selling products stay.
+        RowMenu(lPage, lRows[0], OlapGridTree.ACTION_QUICK_FILTER, new QuickFilterState(OlapFramework.Olap.MDX.Configuration.AxisFilterFunctionEnum.affTopCount, 10) { Caption = "Top 10" });
+        Cells(lPage, out lRows, out lColumns);
+        Assert.Equal(lByValue.Take(10).Select(s => s.Key).OrderBy(p => p), lRows.OrderBy(p => p));
+
+        // Sort > Descending (break hierarchy): the rows follow the values down.
+        RowMenu(lPage, lRows[0], OlapGridTree.ACTION_QUICK_SORT, new System.Web.UI.Pair(false, true));
+        Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
+        Assert.Equal(lByValue.Take(10).Select(s => s.Key), lRows);
+        Assert.Equal(lByValue.Take(10).Select(s => s.Value), lRows.Select(r => lCells[r + "|" + lColumns.Single()]));
+        Assert.Empty(lHost.Dialogs);
+      }
+    }
+
+    [Fact]
+    public void CalculatedMeasureShowsTheDifferenceOfTwoMeasures()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, null);
+        // New calculated measure > Relationship > Difference of Sales Amount and Cost, named Margin.
+        lHost.Answer<CalculatedMeasureForm>(f => { f.WizardType = CalculatedMemberWizard.cmwRelationship; f.DialogResult = DialogResult.OK; });
+        lHost.Answer<CalculatedMeasureRelationshipForm>(f =>
+        {
+          f.MemberName = "Margin";
+          f.RelationshipType = RelationshipType.rtDifference;
+          f.MeasureX = SalesAmount;
+          f.MeasureY = "[Measures].[Cost]";
+          f.AcceptButton.PerformClick();
+        });
+        ((IActionListener)lHost.Metadata).ActionPerform("MeasureNewOnReport", lHost.Metadata.Measures[SalesAmount]);
+        OlapMeasureObjectBase lMargin = lHost.Metadata.Measures.Values.Cast<OlapMeasureObjectBase>().Single(m => m.Caption == "Margin");
+        lHost.Measure(lMargin.ID);
+        lHost.Update();
+
+        List<string> lRows, lColumns;
+        Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
+        Dictionary<string, string> lCategories = LorsaZoFixture.MemberAt("Product", 0);
+        Dictionary<string, double> lSales = LorsaZoFixture.Sums("Sales Amount", k => lCategories[k[1]]), lCost = LorsaZoFixture.Sums("Cost", k => lCategories[k[1]]);
+        Assert.Empty(lHost.Dialogs);
+        Assert.Equal(new[] { "Sales Amount", "Margin" }, lColumns);
+        foreach (string lCategory in lSales.Keys)
+        {
+          Assert.Equal(lSales[lCategory], lCells[lCategory + "|Sales Amount"], 6);
+          Assert.Equal(lSales[lCategory] - lCost[lCategory], lCells[lCategory + "|Margin"], 6);
+        }
+      }
+    }
+
+    [Fact]
+    public void HighlightRuleColoursTheCellsAboveItsValue()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, "[Time].[Calendar]");
+        List<string> lRows, lColumns;
+        List<double> lValues = Cells(lPage, out lRows, out lColumns).Values.OrderBy(v => v).ToList();
+        decimal lThreshold = (decimal)lValues[lValues.Count / 2];
+        // A data cell's menu > Add highlight; the rule: values greater than the median.
+        lHost.Answer<HighlightRulesForm>(f =>
+        {
+          Control lRule = DesignerHost.Find<HighlightRuleUC>(f);
+          ((DevExpress.XtraEditors.BaseEdit)lRule.Controls.Find("_condition", true)[0]).EditValue = OlapFormsFramework.Windows.Forms.Grid.HighlightRules.HighlightCondition.hcGreater;
+          ((DevExpress.XtraEditors.BaseEdit)lRule.Controls.Find("_seFrom", true)[0]).EditValue = lThreshold;
+          f.AcceptButton.PerformClick();
+        });
+        ((IActionListener)lPage).ActionPerform("HighlightAdd", lPage.OlapVisualizer.LastData.Grid[0, 0]);
+        Application.DoEvents();
+
+        Assert.Empty(lHost.Dialogs);
+        OlapFormsFramework.Windows.Forms.Grid.HighlightRules.HighlightRuleClass lRuleShown = Assert.Single(lPage.OlapVisualizer.Panel.HighlightRules.Cast<OlapFormsFramework.Windows.Forms.Grid.HighlightRules.HighlightRuleClass>());
+        Color lColour = lRuleShown.HighlightKind.BackColor;
+        Control lGrid = (Control)lPage.OlapVisualizer.Panel.ActionsGrid.Listener;
+        using (Bitmap lBitmap = new Bitmap(lGrid.Width, lGrid.Height))
+        {
+          lGrid.DrawToBitmap(lBitmap, new Rectangle(Point.Empty, lGrid.Size));
+          List<ToolTipItem> lCells = Items(lGrid);
+          Assert.Equal(lValues.Count, lCells.Count);
+          foreach (ToolTipItem lCell in lCells)
+            Assert.True(((decimal)lCell.ItemData.Value > lThreshold) == (lBitmap.GetPixel((int)lCell.Rectangle.Left + 3, (int)lCell.Rectangle.Top + 3).ToArgb() == lColour.ToArgb()), lCell.ItemData.Value + " at " + lCell.Rectangle);
+          Assert.InRange(lCells.Count(c => (decimal)c.ItemData.Value > lThreshold), 1, lCells.Count - 1);
+        }
       }
     }
   }

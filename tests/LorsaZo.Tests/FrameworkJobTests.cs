@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using FrameworkBase.Business;
 using FrameworkBase.Exceptions;
@@ -23,20 +24,20 @@ namespace LorsaZo.Tests
     {
       // The values a profile form hands over, as 004's BusinessObjectDMC loads them.
       DesignerProfileClass lProfile = new DesignerProfileClass(BusinessObjectBase.NEW_ID);
-      Assert.True(lProfile.Load(new Hashtable { { "Name", "Analysts" }, { "Notes", null }, { "DrillthroughMaxRows", 1000 } }, null), "" + string.Join(";", lProfile.ErrorMessagesGet().AllKeys));
+      Assert.True(lProfile.Load(new Hashtable { { "Name", "Analysts" }, { "Notes", null }, { "DrillthroughMaxRows", 1000 } }, null), string.Join(";", Failed(lProfile)));
       Assert.False(lProfile.HasErrors);
 
       Assert.False(lProfile.Load(new Hashtable { { "Name", "" }, { "Notes", new string('n', 1025) }, { "DrillthroughMaxRows", 0 } }, null));
-      Assert.Equal(new[] { "DrillthroughMaxRows", "Name", "Notes" }, Sorted(lProfile.ErrorMessagesGet().AllKeys));
+      Assert.Equal(new[] { "DrillthroughMaxRows", "Name", "Notes" }, Failed(lProfile));
 
       Assert.False(lProfile.Load(new Hashtable { { "Name", new string('a', 129) }, { "Notes", new string('n', 1024) }, { "DrillthroughMaxRows", 1001 } }, null));
-      Assert.Equal(new[] { "DrillthroughMaxRows", "Name" }, Sorted(lProfile.ErrorMessagesGet().AllKeys));
+      Assert.Equal(new[] { "DrillthroughMaxRows", "Name" }, Failed(lProfile));
     }
 
-    static string[] Sorted(string[] aKeys)
+    /// <summary>The properties that failed, as a form lists them.</summary>
+    static string[] Failed(BusinessObjectBase aObject)
     {
-      Array.Sort(aKeys, StringComparer.Ordinal);
-      return aKeys;
+      return aObject.ErrorMessagesGet().Keys.Cast<string>().OrderBy(k => k, StringComparer.Ordinal).ToArray();
     }
 
     [Fact]

@@ -2,8 +2,9 @@
 //   Workbook lBook = LorsaZoFixture.WorkbookNew(PageType.Table);            // a workbook on the stand-in's Sales cube, as 006's MainForm makes one
 //   using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(lBook)) {      // a shown form hosting 009's Designer, as 006's WorkbookForm does
 //     DesignerPage lPage = (DesignerPage)lHost.Page;                       // the page of the selected tab, loaded
-//     lHost.Drop(lHost.Rows, "[Product].[Categories]"); lHost.Measure("[Measures].[Sales Amount]"); lHost.Update(); ... }
-//   LorsaZoFixture.Facts(...) sums the fact rows of stubs/AnalysisServices/Data/localhost.xml.
+//     lHost.Drop(lHost.RowsColumns.Rows, "[Product].[Categories]"); lHost.Measure("[Measures].[Sales Amount]"); lHost.Update();
+//     ... lPage.OlapVisualizer.LastData.Grid holds the values shown; lHost.Answer<SomeForm>(f => ...) answers a dialog; lHost.Dialogs lists unanswered ones }
+//   LorsaZoFixture.MemberAt(...) and Sums(...) sum the fact rows of stubs/AnalysisServices/Data/localhost.xml.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -116,10 +117,27 @@ namespace LorsaZo.Tests
     public readonly Form Form = new Form { ClientSize = new Size(1200, 800), StartPosition = FormStartPosition.Manual };
     public readonly Designer Designer;
     public readonly Workbook Workbook;
+    /// <summary>The texts of the unanswered dialogs the program opened while the host ran; each is closed at once (Cancel).</summary>
+    public readonly List<string> Dialogs = new List<string>();
+    readonly Timer mDialogTimer = new Timer { Interval = 300 };
+    readonly Dictionary<Type, Action<Form>> mAnswers = new Dictionary<Type, Action<Form>>();
+    readonly HashSet<Form> mAnswered = new HashSet<Form>();
 
     public DesignerHost(Workbook aWorkbook)
     {
       Workbook = aWorkbook;
+      mDialogTimer.Tick += delegate
+      {
+        foreach (Form lDialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && mAnswered.Add(f)).ToList())
+          if (mAnswers.ContainsKey(lDialog.GetType()))
+            mAnswers[lDialog.GetType()](lDialog);
+          else
+          {
+            Dialogs.Add(lDialog.GetType().Name + ": " + Texts(lDialog));
+            lDialog.DialogResult = DialogResult.Cancel;
+          }
+      };
+      mDialogTimer.Start();
       BarManager lManager = new BarManager { Form = Form };
       lManager.MainMenu = new Bar { BarName = "Main menu" };
       lManager.StatusBar = new Bar { BarName = "Status bar" };
@@ -133,6 +151,9 @@ namespace LorsaZo.Tests
       Form.Show();
       Application.DoEvents();
     }
+
+    /// <summary>Until disposed, aAnswer answers every dialog of type T the program shows, as the user would.</summary>
+    public void Answer<T>(Action<T> aAnswer) where T : Form { mAnswers[typeof(T)] = f => aAnswer((T)f); }
 
     /// <summary>The page of the selected tab.</summary>
     public ReportPageBase Page { get { return (ReportPageBase)Find<XtraTabControl>(Designer).SelectedTabPage.Controls[0]; } }
@@ -150,12 +171,12 @@ namespace LorsaZo.Tests
       return null;
     }
 
-    /// <summary>The user drops a hierarchy of the metadata panel onto a container of the page.</summary>
-    public void Drop(OlapDragableContainer aContainer, string aHierarchy)
+    /// <summary>The user drops a hierarchy or a level of the metadata panel onto a container of the page.</summary>
+    public void Drop(OlapDragableContainer aContainer, string aID)
     {
-      OlapMetadataObjectBase lHierarchy = Metadata.Dimensions.Values.Cast<OlapMetadataObjectBase>()
-        .SelectMany(d => d.Children.Values.Cast<OlapMetadataObjectBase>()).Single(h => h.ID == aHierarchy);
-      aContainer.DragDropPerform(new DragEventArgs(new DataObject(new OlapDragDropObject(lHierarchy)), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+      IEnumerable<OlapMetadataObjectBase> lHierarchies = Metadata.Dimensions.Values.Cast<OlapMetadataObjectBase>().SelectMany(d => d.Children.Values.Cast<OlapMetadataObjectBase>());
+      OlapMetadataObjectBase lItem = lHierarchies.Concat(lHierarchies.SelectMany(h => h.Children.Values.Cast<OlapMetadataObjectBase>())).First(o => o.ID == aID);
+      aContainer.DragDropPerform(new DragEventArgs(new DataObject(new OlapDragDropObject(lItem)), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
       Application.DoEvents();
     }
 
@@ -173,8 +194,14 @@ namespace LorsaZo.Tests
       Application.DoEvents();
     }
 
+    static string Texts(Control aControl)
+    {
+      return string.Join(" ", new[] { aControl.Text }.Concat(aControl.Controls.Cast<Control>().Select(Texts)).Where(t => !string.IsNullOrEmpty(t)));
+    }
+
     public void Dispose()
     {
+      mDialogTimer.Dispose();
       Form.Close();
       Form.Dispose();
     }

@@ -64,12 +64,12 @@ namespace LorsaZo.Tests
       ((BusinessObjectBase)lOpened).Fetch();
 
       Assert.Equal("Sales report", lOpened.Report.Name);
-      Assert.Equal(1, lOpened.Report.ReportVersion.Number);
+      Assert.Equal(lWorkbook.Report.ReportVersion.Number, lOpened.Report.ReportVersion.Number);
       Assert.Equal(new[] { "localhost", LorsaZoFixture.Database, LorsaZoFixture.Cube, "Sales" }, new[] { lOpened.CubeInfo.Server, lOpened.CubeInfo.DB, lOpened.CubeInfo.Cube, lOpened.CubeInfo.Alias });
       Assert.Equal(OlapConnectionType.octAS, lOpened.CubeInfo.ConnectionType);
       ReportPage[] lRead = lOpened.Report.ReportVersion.Pages.Values.Cast<ReportPage>().OrderBy(p => p.SortOrder).ToArray();
       Assert.Equal(new[] { "Sales by year", "Categories map" }, lRead.Select(p => p.Name));
-      Assert.Equal(new[] { PageType.Table, PageType.TreeMap }, lRead.Select(p => p.PageType));
+      Assert.Equal("Table TreeMap", string.Join(" ", lRead.Select(p => p.PageType)));
       Assert.True(XNode.DeepEquals(XElement.Parse(lTable.SettingsData), XElement.Parse(lRead[0].SettingsData)));
       Assert.True(XNode.DeepEquals(XElement.Parse(lTreeMap.SettingsData), XElement.Parse(lRead[1].SettingsData)));
       Assert.Equal(150, ((DesignerPageOptions)lRead[0].Options).Scale);

@@ -1756,7 +1756,7 @@ namespace LorsaZo.Utils
     {
       _privateFonts.Clear();
       // Fonts folder next to the system folder, used for entries that hold a bare file name.
-      string fontsFolder = Path.GetDirectoryName(Environment.SystemDirectory) + @"\Fonts\";
+      string fontsFolder = Environment.GetFolderPath(Environment.SpecialFolder.Fonts) + @"\";
 
       string fontsRegistryPath;
       switch (Environment.OSVersion.Platform)

@@ -61,14 +61,8 @@ namespace DevExpress.XtraEditors
       lPopup.Items.Clear();
       lContent.Visible = false;
       lContent.Parent = null;
-      BeginInvokeDispose(lPopup);
       Properties.RaiseCloseUp();
       CloseUp?.Invoke(this, EventArgs.Empty);
-    }
-
-    private void BeginInvokeDispose(ToolStripDropDown aPopup)
-    {
-      if (IsHandleCreated) BeginInvoke(new MethodInvoker(aPopup.Dispose)); else aPopup.Dispose();
     }
 
     protected override void OnButtonClick(ButtonPressedEventArgs aArgs)

@@ -23,5 +23,6 @@ namespace LorsaZo.Business.Interface
 		OlapConnectionInfo ConnectionInfoGet(ASAccessInfo aAccessInfo);
 		bool IsEquel(ICubeInfo aCubeInfo);
 		ASServerInfo ServerInfoGet();
+		bool Test(out System.Exception aException, bool aResetExecutor);
 	}
 }

@@ -365,7 +365,7 @@ namespace LorsaZo.Windows.Forms
             XmlUtils.AttributeValueSet (mdxConfiguration, "ID", selectedLevel.Hierarchy);
             XmlUtils.AttributeValueSet (mdxConfiguration, "Kind", OlapFramework.Olap.MDX.Configuration.HierarchyKindEnum.hkRegular);
             XmlUtils.AttributeValueSet (mdxConfiguration, "SelectionKind",
-                                        OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skMDX);
+                                        OlapFramework.Olap.MDX.Configuration.HierarchySelectionKindEnum.skTree);
 
             // The parent must be an OlapHierarchyObjectBase, or this cast throws
             // InvalidCastException.

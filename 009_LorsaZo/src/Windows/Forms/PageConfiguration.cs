@@ -170,7 +170,7 @@ namespace LorsaZo.Windows.Forms
             XmlUtils.AttributeValueSet (hierarchy, XML_ID, MEASURES_HIERARCHY_ID);
             // Для измерения мер:
             XmlUtils.AttributeValueSet (hierarchy, XML_KIND, HierarchyKindEnum.hkMeasures);
-            XmlUtils.AttributeValueSet (hierarchy, XML_SELECTION_KIND, HierarchySelectionKindEnum.skMDX);
+            XmlUtils.AttributeValueSet (hierarchy, XML_SELECTION_KIND, HierarchySelectionKindEnum.skTree);
 
             XmlNode selection = XmlUtils.ChildNodeCreate (hierarchy, XML_SELECTION);
             hierarchy.AppendChild (selection);

@@ -6,7 +6,7 @@ using DevExpress.XtraBars.Forms;
 
 namespace DevExpress.XtraBars.Ribbon
 {
-    public class GalleryDropDown : PopupMenu
+    public class GalleryDropDown : PopupMenu, ISupportInitialize
     {
         private SubMenuControlForm mForm;
 
@@ -62,6 +62,10 @@ namespace DevExpress.XtraBars.Ribbon
             mForm = null;
             BarControl = null;
         }
+
+        /// <summary>Designer-code brackets around the gallery's settings; nothing is deferred.</summary>
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
 
         internal void ItemClickPerform(GalleryItem aItem)
         {

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.XtraEditors.ScrollHelpers.ScrollBarEditorsAPIHelper (DevExpress WinForms): gives a control a vertical System.Windows.Forms.VScrollBar.
+// Stand-in for DevExpress.XtraEditors.ScrollHelpers.ScrollBarEditorsAPIHelper (DevExpress WinForms): skins the native scroll bars of a control; here VScroll/HScroll follow them.
 using System;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
@@ -12,13 +12,14 @@ namespace DevExpress.XtraEditors.ScrollHelpers
     public UserLookAndFeel LookAndFeel { get; set; }
     public Control Owner { get; private set; }
 
-    /// <summary>Puts the scroll bars on the control.</summary>
+    /// <summary>Follows the native scroll bars of the control; adds no child controls (callers cast every child of the owner).</summary>
     public void Init(Control aOwner, UserLookAndFeel aLookAndFeel)
     {
       Owner = aOwner;
       LookAndFeel = aLookAndFeel;
-      aOwner.Controls.Add(VScroll);
-      aOwner.Controls.Add(HScroll);
+      ScrollableControl lScrollable = aOwner as ScrollableControl;
+      if (lScrollable != null)
+        aOwner.Layout += delegate { VScroll.Visible = lScrollable.VerticalScroll.Visible; HScroll.Visible = lScrollable.HorizontalScroll.Visible; };
     }
 
     /// <summary>Handles the owner's window messages; the scroll bars are real controls, so there is nothing to route.</summary>

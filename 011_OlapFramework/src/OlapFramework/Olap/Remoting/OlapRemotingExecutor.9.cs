@@ -142,7 +142,7 @@ namespace OlapFramework.Olap.Remoting
 			{
 				ReconnectMD(aParameter);
 				bool compressed = aParameter.CompressionLevel >= 0;
-				Stream target = aParameter.StreamToWriteInto ?? new FileStream(aParameter.FilenamePhysical, FileMode.Create, FileAccess.Write);
+				Stream target = aParameter.StreamToWriteInto ?? new FileStream(aParameter.FilenamePhysical, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 				try
 				{
 					if (compressed)

@@ -1,0 +1,254 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using ICSharpCode.SharpZipLib.Zip;
+using LorsaZo.Business.Settings;
+using LorsaZo.Olap.Designer;
+using FormsFramework.Tests;
+using FormsFramework.Windows.Forms;
+using FormsFramework.Windows.Forms.DMC;
+using FormsFramework.Windows.Forms.Editors;
+using LorsaZo.Utils;
+using LorsaZo.Viewer;
+using LorsaZo.Windows.Forms.ReportDesigner;
+using OlapFramework;
+using OlapFormsFramework.Windows.Forms.Grid;
+using OlapFramework.Data;
+using OlapFramework.Olap;
+using OlapFramework.Olap.MDX;
+using OlapFramework.Olap.Metadata;
+using Xunit;
+using X = DocumentFormat.OpenXml.Spreadsheet;
+
+namespace LorsaZo.Tests
+{
+  /// <summary>The table page's exports (DesignerPage.11's ExportToExcel2007, ExportToODS, ExportToPDF) of a grid from the stand-in, read back.</summary>
+  public class ExportTests
+  {
+    /// <summary>Product categories on rows, years on columns: the query a table page sends, fed to the page's visualizer as DesignerPage does.</summary>
+    const string PageXml = "<Page PageType='Table'><ReportParameters Cube='Sales'/><Highlight/><Columns><Hierarchies><Hierarchy ID='[Time].[Calendar]'><Selection><Set LevelID='[Time].[Calendar].[Year]' Selected='true'/></Selection></Hierarchy></Hierarchies><Filters/><SortOrders/></Columns>" +
+      "<Rows><Hierarchies><Hierarchy ID='[Product].[Categories]'><Selection><Set LevelID='[Product].[Categories].[Category]' Selected='true'/></Selection></Hierarchy></Hierarchies><Filters/><SortOrders/></Rows><Slice><Hierarchies/></Slice></Page>";
+
+    /// <summary>A shown visualizer holding the page's grid, and the measures of the cube.</summary>
+    static OlapVisualizer PageVisualizer(out DesignerMeasureCollection aMeasures)
+    {
+      OlapConnectionInfo lConnection = LorsaZoFixture.WorkbookNew().CubeInfo.ConnectionInfoGet();
+      aMeasures = new DesignerMeasureCollection(lConnection, LorsaZoFixture.Database, LorsaZoFixture.Cube);
+      aMeasures.Fetch();
+      OlapRequestInfo lRequest = new OlapRequestInfo(RequestKind.rkComplex);
+      string lFile = Path.GetTempFileName();
+      MDXExecuter.Instance.ResultGet(MDXExecuter.Instance.Queue(lConnection, LorsaZoFixture.Database, LorsaZoFixture.Cube, PageXml, null, false, false, lFile, 0, ref lRequest), null, new MemoryStream(), null);
+      Hashtable lHighlights = null;
+      OlapDataGrid lGrid;
+      using (FileStream lStream = File.OpenRead(lFile))
+        lGrid = XMLAResultParser.DataGridGet(new XmlTextReader(lStream), ref lHighlights, new[] { int.MaxValue }, new[] { int.MinValue }, new[] { int.MaxValue }, new[] { int.MinValue },
+          new[] { int.MaxValue }, new[] { int.MaxValue }, true, true, null, null, null, null, null, false);
+      Form lForm = new Form { ClientSize = new Size(900, 600), StartPosition = FormStartPosition.Manual };
+      OlapVisualizer lVisualizer = new OlapVisualizer { Dock = DockStyle.Fill };
+      lForm.Controls.Add(lVisualizer);
+      lVisualizer.BarManager = new DevExpress.XtraBars.BarManager { Form = lForm };
+      lForm.Show();
+      // The page's settings go to the panel as DesignerPage's SettingsLoad puts them.
+      ReportPageSettings lSettings = new ReportPageSettings();
+      lSettings.Load(WorkbookTests.TablePageSettings());
+      lVisualizer.Panel.HighlightRules = lSettings.HighlightRules;
+      lVisualizer.Chart.MeasuresFormatRules = lVisualizer.Panel.DataFormatRules = lSettings.DataFormatRules;
+      lVisualizer.Panel.RowFormatRules = lSettings.RowFormatRules;
+      lVisualizer.Panel.ColumnFormatRules = lSettings.ColumnFormatRules;
+      lVisualizer.DataInit(lGrid, lHighlights, aMeasures, false, false, false);
+      Application.DoEvents();
+      return lVisualizer;
+    }
+
+    /// <summary>Row caption, column caption, value and text of every cell of the exported grid.</summary>
+    static List<Tuple<string, string, double, string>> Cells(OlapDataGrid aData)
+    {
+      OlapDataArray lArray = aData.Grid;
+      Assert.True(lArray.RowsCount > 1 && lArray.ColumnsCount > 1);
+      return (from r in Enumerable.Range(0, lArray.RowsCount) from c in Enumerable.Range(0, lArray.ColumnsCount)
+              select Tuple.Create(lArray.TreeLeftGet(r).Caption, lArray.TreeTopGet(c).Caption, Convert.ToDouble(lArray[r, c].Value, CultureInfo.InvariantCulture), lArray[r, c].Text)).ToList();
+    }
+
+    /// <summary>Each value stands in the sheet where the row of its row caption meets the column of its column caption.</summary>
+    static void SheetHolds(Dictionary<Point, string> aSheet, List<Tuple<string, string, double, string>> aCells)
+    {
+      foreach (Tuple<string, string, double, string> lCell in aCells)
+      {
+        int lRow = aSheet.First(s => s.Value == lCell.Item1).Key.Y, lColumn = aSheet.First(s => s.Value == lCell.Item2).Key.X;
+        Assert.Equal(lCell.Item3, double.Parse(aSheet[new Point(lColumn, lRow)], CultureInfo.InvariantCulture), 6);
+      }
+    }
+
+    [Fact]
+    public void ExcelOdsAndPdfExportsHoldTheGridsValues()
+    {
+      DesignerMeasureCollection lMeasures;
+      OlapVisualizer lVisualizer = PageVisualizer(out lMeasures);
+      try
+      {
+        List<Tuple<string, string, double, string>> lCells = Cells(lVisualizer.ExportDataGet().Data);
+        string lFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Directory.CreateDirectory(lFolder);
+
+        // Excel 2007, as the page's ExportToExcel2007 runs it.
+        string lXlsx = Path.Combine(lFolder, "Sales - Page 1.xlsx");
+        ExportHierarchyCaptions lCaptions = new ExportHierarchyCaptions();
+        lCaptions.Rows.Add("Categories", "Product");
+        lCaptions.Columns.Add("Calendar", "Time");
+        using (OpenXmlExcelExporter lExporter = new OpenXmlExcelExporter(lXlsx, lVisualizer.ExportDataGet(), "Sales", "Page 1", "tester", lMeasures.Values.Cast<OlapMeasureObjectBase>().ToDictionary(m => m.ID), lCaptions))
+          lExporter.Export();
+        using (SpreadsheetDocument lDocument = SpreadsheetDocument.Open(lXlsx, false))
+        {
+          WorkbookPart lBook = lDocument.WorkbookPart;
+          X.Sheet lSheet = lBook.Workbook.Descendants<X.Sheet>().First();
+          string[] lShared = lBook.SharedStringTablePart == null ? new string[0] : lBook.SharedStringTablePart.SharedStringTable.Elements<X.SharedStringItem>().Select(s => s.InnerText).ToArray();
+          SheetHolds(((WorksheetPart)lBook.GetPartById(lSheet.Id)).Worksheet.Descendants<X.Cell>().Where(c => c.CellValue != null || c.InlineString != null).ToDictionary(
+            c => CellPoint(c.CellReference.Value),
+            c => c.InlineString != null ? c.InlineString.InnerText : c.DataType != null && c.DataType.Value == X.CellValues.SharedString ? lShared[int.Parse(c.CellValue.Text)] : c.CellValue.Text), lCells);
+        }
+
+        // OpenDocument spreadsheet, as the page's ExportToODS runs it.
+        string lOds = Path.Combine(lFolder, "Sales - Page 1.ods");
+        ExportUtils.DataGridToODSExport(lOds, lVisualizer.ExportDataGet(), "Sales", "Page 1", "tester");
+        XNamespace lTable = "urn:oasis:names:tc:opendocument:xmlns:table:1.0", lOffice = "urn:oasis:names:tc:opendocument:xmlns:office:1.0";
+        List<List<string>> lOdsRows;
+        using (ZipFile lZip = new ZipFile(lOds))
+        using (Stream lContent = lZip.GetInputStream(lZip.GetEntry("content.xml")))
+          lOdsRows = XDocument.Load(lContent).Descendants(lTable + "table-row").Select(r => r.Elements().SelectMany(c => Enumerable.Repeat((string)c.Attribute(lOffice + "value") ?? c.Value,
+            (int?)c.Attribute(lTable + "number-columns-repeated") ?? 1)).ToList()).ToList();
+        // The sheet's cells stand in order: the top header's captions first, then per row its caption and its values.
+        Assert.Equal(lCells.Select(c => c.Item2).Distinct(), lOdsRows[0]);
+        foreach (IGrouping<string, Tuple<string, string, double, string>> lRow in lCells.GroupBy(c => c.Item1))
+          Assert.Equal(lRow.Select(c => c.Item3), lOdsRows.Single(r => r[0] == lRow.Key).Skip(1).Select(v => double.Parse(v, CultureInfo.InvariantCulture)));
+
+        // PDF, as the page's ExportToPDF runs it (page size from the page's client size), on a machine with the font it asks for.
+        FontRegister("Verdana (TrueType)");
+        Assert.True(ExportUtils.CanExportToPDFRTF(lVisualizer.Width, lVisualizer.Height, false));
+        string lPdf = Path.Combine(lFolder, "Sales - Page 1.pdf");
+        using (FileStream lStream = File.Create(lPdf))
+          ExportUtils.DataGridToPDFRTFExport(lStream, lVisualizer.ExportDataGet(), lVisualizer.Width, lVisualizer.Height, "Sales", "Page 1", "tester", false);
+        List<string> lTexts = PdfTexts(lPdf);
+        Assert.Contains("Sales - Page 1", lTexts);
+        foreach (IGrouping<string, Tuple<string, string, double, string>> lRow in lCells.GroupBy(c => c.Item1))
+        {
+          int lAt = lTexts.IndexOf(lRow.Key);
+          Assert.True(lAt >= 0, lRow.Key + " in " + string.Join("|", lTexts));
+          Assert.Equal(lRow.Select(c => c.Item4), lTexts.Skip(lAt + 1).Take(lRow.Count()));
+        }
+        foreach (string lColumn in lCells.Select(c => c.Item2).Distinct())
+          Assert.Contains(lColumn, lTexts);
+      }
+      finally
+      {
+        lVisualizer.FindForm().Dispose();
+      }
+    }
+
+    /// <summary>
+    /// Lists a TrueType font under a name in the registry's font list, as Windows lists its fonts (under Mono the
+    /// registry is Mono's own file store, which holds no fonts).
+    /// </summary>
+    static void FontRegister(string aName)
+    {
+      using (Microsoft.Win32.RegistryKey lFonts = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Fonts"))
+        if (lFonts.GetValue(aName) == null && Environment.OSVersion.Platform == PlatformID.Unix)
+          lFonts.SetValue(aName, new[] { "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf", "/usr/share/fonts/truetype/liberation/LiberationSans-Regular.ttf" }.First(File.Exists));
+    }
+
+    [Fact]
+    public void NrpExportIsReadBackWithItsPasswordAndRefusedWithAWrongOne()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = (DesignerPage)lHost.Page;
+        lHost.Drop(lHost.RowsColumns.Rows, "[Product].[Categories]");
+        lHost.Drop(lHost.RowsColumns.Columns, "[Time].[Calendar]");
+        lHost.Measure("[Measures].[Sales Amount]");
+        lHost.Update();
+        List<Tuple<string, string, double, string>> lShown = Cells(lPage.OlapVisualizer.ExportDataGet().Data);
+
+        // Designer's "Save all to NRP": the export form with a password, then the file dialog.
+        string lFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".nrp");
+        using (Ui.When<ExportForm>(f => { Ui.Find<AdvancedTextEdit>(f).Single(t => t.Name == "_txtPassword").Text = "s3cret"; ((ActionPanel)f.Controls.Find("_pnlButtons", true)[0]).AcceptButton.PerformClick(); }))
+        using (Ui.When<Form>(f => { if (f.GetType().Name == "DialogForm") { f.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = lFile; f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick(); } }))
+          ((FormsFramework.Common.Actions.IActionListener)lHost.Designer).ActionPerform("SaveAllToNRP", null);
+        byte[] lHead = File.ReadAllBytes(lFile).Take(4).ToArray();
+        Assert.Equal(new byte[] { (byte)'Y', (byte)'S', 7, 3 }, lHead);
+
+        // Opened with its password, the report holds the page and the grid the page showed.
+        NRPReader lReader = new NRPReader(lHost.Form);
+        using (Ui.When<PasswordForm>(f => Answer(f, "s3cret")))
+          Assert.True(lReader.Read(lFile));
+        DesignerPageData lRead = (DesignerPageData)lReader.Pages.Single();
+        Assert.Equal(lHost.Page.Text, lRead.PageName);
+        Assert.Equal(lShown.Select(c => c.Item1 + "|" + c.Item2 + "|" + c.Item3), Cells(lRead.DataGrid).Select(c => c.Item1 + "|" + c.Item2 + "|" + c.Item3));
+
+        // A wrong password is refused with a message and asked again; cancelled, nothing is read.
+        int lAsked = 0;
+        string lMessage = null;
+        using (Ui.When<PasswordForm>(f => Answer(f, lAsked++ == 0 ? "wrong" : null)))
+        using (Ui.When<AdvancedMessageBox>(b => { lMessage = b.Text; Ui.Find<AdvancedButton>(b).First().PerformClick(); }))
+          Assert.False(lReader.Read(lFile));
+        Assert.Equal(2, lAsked);
+        Assert.NotNull(lMessage);
+      }
+    }
+
+    /// <summary>Types a password into the password form and presses OK, or presses Cancel for null.</summary>
+    static void Answer(PasswordForm aForm, string aPassword)
+    {
+      BusinessObjectDMC lDmc = Ui.Find<BusinessObjectDMC>(aForm).Single();
+      if (aPassword == null)
+        lDmc.CancelButton.PerformClick();
+      else
+      {
+        lDmc.EditorGet("Password").EditValue = aPassword;
+        lDmc.AcceptButton.PerformClick();
+      }
+    }
+
+    static Point CellPoint(string aReference)
+    {
+      Match lMatch = Regex.Match(aReference, "^([A-Z]+)([0-9]+)$");
+      return new Point(lMatch.Groups[1].Value.Aggregate(0, (n, ch) => n * 26 + ch - 'A' + 1) - 1, int.Parse(lMatch.Groups[2].Value) - 1);
+    }
+
+    /// <summary>
+    /// The text strings (Tj) of a PDF's first page in drawing order, decoded through the fonts' ToUnicode maps
+    /// (the export writes Identity-H fonts) with iTextSharp's PdfReader and tokeniser.
+    /// </summary>
+    static List<string> PdfTexts(string aFile)
+    {
+      iTextSharp.text.pdf.PdfReader lReader = new iTextSharp.text.pdf.PdfReader(aFile);
+      Dictionary<int, string> lUnicode = new Dictionary<int, string>();
+      iTextSharp.text.pdf.PdfDictionary lFonts = lReader.GetPageN(1).GetAsDict(iTextSharp.text.pdf.PdfName.Resources).GetAsDict(iTextSharp.text.pdf.PdfName.Font);
+      foreach (iTextSharp.text.pdf.PdfName lName in lFonts.Keys)
+      {
+        iTextSharp.text.pdf.PrStream lMap = (iTextSharp.text.pdf.PrStream)iTextSharp.text.pdf.PdfReader.GetPdfObject(lFonts.GetAsDict(lName).Get(iTextSharp.text.pdf.PdfName.Tounicode));
+        string lCMap = Encoding.ASCII.GetString(iTextSharp.text.pdf.PdfReader.GetStreamBytes(lMap));
+        foreach (Match lRange in Regex.Matches(lCMap, "<([0-9a-fA-F]+)>\\s*<([0-9a-fA-F]+)>\\s*<([0-9a-fA-F]+)>"))
+          for (int lCode = Convert.ToInt32(lRange.Groups[1].Value, 16), lChar = Convert.ToInt32(lRange.Groups[3].Value, 16); lCode <= Convert.ToInt32(lRange.Groups[2].Value, 16); lCode++, lChar++)
+            lUnicode[lCode] = char.ConvertFromUtf32(lChar);
+      }
+      List<string> lTexts = new List<string>();
+      iTextSharp.text.pdf.PrTokeniser lTokens = new iTextSharp.text.pdf.PrTokeniser(lReader.GetPageContent(1));
+      while (lTokens.NextToken())
+        if (lTokens.TokenType == iTextSharp.text.pdf.PrTokeniser.TK_STRING)
+        {
+          string lBytes = lTokens.StringValue;
+          lTexts.Add(string.Concat(Enumerable.Range(0, lBytes.Length / 2).Select(i => lUnicode[lBytes[2 * i] << 8 | lBytes[2 * i + 1]])));
+        }
+      return lTexts;
+    }
+  }
+}
