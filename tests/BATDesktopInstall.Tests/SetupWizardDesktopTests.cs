@@ -13,6 +13,7 @@ using DevExpress.XtraEditors;
 using FormsFramework.Tests;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
+using FormsFramework.Windows.Forms.Wizards;
 using InstallFramework.Common;
 using InstallFramework.Utils;
 using InstallFramework.Windows.Forms.Wizards;
@@ -23,15 +24,16 @@ using Xunit;
 namespace BATDesktopInstall.Tests
 {
   /// <summary>
-  /// The desktop installer's wizard (SetupWizardDesktop) driven page by page as a user would, with DesktopInstaller
-  /// installing into a temporary folder (typed as a drive path, which MONO_IOMAP=all maps onto /tmp) and Mono's registry
-  /// seeded with what Windows has: the install keys and the prerequisites the prerequisites step looks for.
+  /// The desktop installer's wizard (SetupWizardDesktop) driven page by page as a user would, DesktopInstaller installing
+  /// into a temporary folder; Mono's registry and files are seeded with what Windows has: the install keys and the
+  /// prerequisites the prerequisites step looks for. Shortcuts are not looked at (WScript.Shell is not there).
   /// </summary>
   public class SetupWizardDesktopTests : IDisposable
   {
     private const string UNINSTALL = @"Software\Microsoft\Windows\CurrentVersion\Uninstall";
+    /// <summary>The folder step takes a path holding a drive ("[a-zA-Z]:\\.*"): here, a folder named "C:\BAT" in Dir.</summary>
     private static readonly string Dir = Path.Combine(Path.GetTempPath(), "t002_desktop");
-    private static readonly string Typed = "C:" + Dir.Replace('/', '\\');
+    private static readonly string Typed = Path.Combine(Dir, @"C:\BAT");
     private static readonly string[] Guids = { "a07ccd0c-8148-11d0-87bb-00c04fc33942", "B9776FC2-70D8-4664-A0DF-998114524D67", "2933BF90-7B36-11d2-B20E-00C04F983E60", "53F9C3BC-275F-4FA5-B3E6-25EDCD512023" };
     private static readonly string[] Associations = { ".nwb", "nwbfile", ".cub", "cubfile" };
     private static bool mStarted;
@@ -147,7 +149,7 @@ namespace BATDesktopInstall.Tests
       {
         T vPage = Ui.Find<T>(mForm).FirstOrDefault();
         if (vPage != null) return vPage;
-        Assert.True(vWatch.Elapsed < TimeSpan.FromSeconds(aSeconds), "the wizard did not reach " + typeof(T).Name + " but " + string.Join(", ", Ui.Find<FormsFramework.Windows.Forms.Wizards.WizardPage>(mForm).Select(p => p.GetType().Name)) + "; " + string.Join(" / ", mMessages));
+        Assert.True(vWatch.Elapsed < TimeSpan.FromSeconds(aSeconds), "the wizard did not reach " + typeof(T).Name + " but " + string.Join(", ", Ui.Find<WizardPage>(mForm).Select(p => p.GetType().Name)) + "; " + string.Join(" / ", mMessages));
         Application.DoEvents();
       }
     }
@@ -170,6 +172,7 @@ namespace BATDesktopInstall.Tests
       return Until<StepDirectory>();
     }
 
+    /// <summary>An evaluation install into Typed, to the end of the wizard.</summary>
     private void Install()
     {
       Ui.Find<ButtonEdit>(DirectoryStep()).First().Text = Typed;
@@ -204,7 +207,7 @@ namespace BATDesktopInstall.Tests
     public void Directory_RefusesAnInvalidFolder()
     {
       StepDirectory vStep = DirectoryStep();
-      foreach (string vFolder in new[] { "Program Files", @"C:\dev\null\BAT" })
+      foreach (string vFolder in new[] { "Program Files", @"/proc/C:\BAT" })
       {
         Ui.Find<ButtonEdit>(vStep).First().Text = vFolder;
         Next();
@@ -219,18 +222,19 @@ namespace BATDesktopInstall.Tests
     public void Install_CopiesTheProductIntoTheFolder_WritesItsUninstallEntryAndFileAssociations()
     {
       Install();
-      foreach (string vFile in Installer.FilesList) Assert.True(File.Exists(Path.Combine(Dir, vFile)), vFile);
-      Assert.True(File.Exists(Path.Combine(Dir, "bin/BATDesktopInstall.exe")));
+      Assert.NotEmpty(Installer.FilesList);
+      foreach (string vFile in Installer.FilesList) Assert.True(File.Exists(Path.Combine(Typed, vFile)), vFile);
+      Assert.True(File.Exists(Path.Combine(Typed, "bin/BATDesktopInstall.exe")));
       using (RegistryKey vEntry = UninstallEntry)
       {
         Assert.Equal(Typed, vEntry.GetValue("InstallLocation"));
         Assert.Equal(Installer.ProductLongName, vEntry.GetValue("DisplayName"));
-        Assert.StartsWith(Typed + @"\bin\BATDesktopInstall.exe", (string)vEntry.GetValue("UninstallString"));
+        Assert.StartsWith(Path.Combine(Typed, "bin", "BATDesktopInstall.exe") + ", Version=", (string)vEntry.GetValue("UninstallString"));
       }
       foreach (string vExtension in new[] { "nwb", "cub" })
       {
         Assert.Equal(vExtension + "file", Registry.ClassesRoot.OpenSubKey("." + vExtension).GetValue(string.Empty));
-        Assert.Equal("\"" + Typed + "\\BATDesktop.exe\" \"%1\"", Registry.ClassesRoot.OpenSubKey(vExtension + @"file\shell\open\command").GetValue(string.Empty));
+        Assert.Equal("\"" + Path.Combine(Typed, "BATDesktop.exe") + "\" \"%1\"", Registry.ClassesRoot.OpenSubKey(vExtension + @"file\shell\open\command").GetValue(string.Empty));
       }
     }
 

@@ -9,7 +9,6 @@ using ToolTipItem = OlapFormsFramework.Common.ToolTipItem;
 using FormsFramework.Common.Actions;
 using LorsaZo.Windows.Forms;
 using LorsaZo.Windows.Forms.CalculatedMembers;
-using LorsaZo.Windows.Forms.Highlight;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Windows.Forms.Grid;
@@ -68,14 +67,16 @@ namespace LorsaZo.Tests
       return lItems;
     }
 
-    /// <summary>The user right-clicks a member of the row header and picks aAction (with its menu item's state) in its menu.</summary>
-    static void RowMenu(DesignerPage aPage, string aMember, string aAction, object aState)
+    /// <summary>The user right-clicks a member of the row (or column) header and picks aAction (with its menu item's state) in its menu.</summary>
+    static void HeaderMenu(DesignerPage aPage, bool aColumns, string aMember, string aAction, object aState)
     {
-      IActionListener lListener = aPage.OlapVisualizer.Panel.ActionsHeaderLeft.Listener;
+      IActionListener lListener = (aColumns ? aPage.OlapVisualizer.Panel.ActionsHeaderTop : aPage.OlapVisualizer.Panel.ActionsHeaderLeft).Listener;
       ToolTipItem lItem = Items((Control)lListener).First(i => i.ItemTree != null && i.ItemTree.Caption == aMember);
       Point lPoint = Point.Round(lItem.Rectangle.Location + new Size(2, 2));
       typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lListener, new object[] { new MouseEventArgs(MouseButtons.Right, 1, lPoint.X, lPoint.Y, 0) });
       lListener.ActionPerform(aAction, aState);
+      // The menu closes once an item is picked.
+      ((DevExpress.XtraBars.PopupMenu)typeof(OlapGridTree).GetField("FMenuActions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lListener)).HidePopup();
       Application.DoEvents();
     }
     #endregion
@@ -103,7 +104,7 @@ namespace LorsaZo.Tests
       using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
       {
         DesignerPage lPage = PageRun(lHost, Categories, null);
-        RowMenu(lPage, "Clothing", OlapGridTree.ACTION_DRILL_DOWN, null);
+        HeaderMenu(lPage, false, "Clothing", OlapGridTree.ACTION_DRILL_DOWN, null);
         List<string> lRows, lColumns;
         Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
         Dictionary<string, string> lCategories = LorsaZoFixture.MemberAt("Product", 0), lProducts = LorsaZoFixture.MemberAt("Product", 1);
@@ -127,13 +128,13 @@ namespace LorsaZo.Tests
         Cells(lPage, out lRows, out lColumns);
         Assert.Equal(lProducts.Values.Distinct().OrderBy(p => p), lRows.OrderBy(p => p));
 
-        // Filter > Top 10 on a product: the ten best-selling products stay.
-        RowMenu(lPage, lRows[0], OlapGridTree.ACTION_QUICK_FILTER, new QuickFilterState(OlapFramework.Olap.MDX.Configuration.AxisFilterFunctionEnum.affTopCount, 10) { Caption = "Top 10" });
+        // Filter > Top 10 on the measure's column: the ten best-selling products stay.
+        HeaderMenu(lPage, true, "Sales Amount", OlapGridTree.ACTION_QUICK_FILTER, new QuickFilterState(OlapFramework.Olap.MDX.Configuration.AxisFilterFunctionEnum.affTopCount, 10) { Caption = "Top 10" });
         Cells(lPage, out lRows, out lColumns);
         Assert.Equal(lByValue.Take(10).Select(s => s.Key).OrderBy(p => p), lRows.OrderBy(p => p));
 
-        // Sort > Descending (break hierarchy): the rows follow the values down.
-        RowMenu(lPage, lRows[0], OlapGridTree.ACTION_QUICK_SORT, new System.Web.UI.Pair(false, true));
+        // Sort > Descending (break hierarchy) on the measure's column: the rows follow the values down.
+        HeaderMenu(lPage, true, "Sales Amount", OlapGridTree.ACTION_QUICK_SORT, new System.Web.UI.Pair(false, true));
         Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
         Assert.Equal(lByValue.Take(10).Select(s => s.Key), lRows);
         Assert.Equal(lByValue.Take(10).Select(s => s.Value), lRows.Select(r => lCells[r + "|" + lColumns.Single()]));
@@ -177,39 +178,39 @@ namespace LorsaZo.Tests
     }
 
     [Fact]
-    public void HighlightRuleColoursTheCellsAboveItsValue()
+    public void QuickHighlightShadesTheCellsByTheirValues()
     {
       using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
       {
         DesignerPage lPage = PageRun(lHost, Categories, "[Time].[Calendar]");
-        List<string> lRows, lColumns;
-        List<double> lValues = Cells(lPage, out lRows, out lColumns).Values.OrderBy(v => v).ToList();
-        decimal lThreshold = (decimal)lValues[lValues.Count / 2];
-        // A data cell's menu > Add highlight; the rule: values greater than the median.
-        lHost.Answer<HighlightRulesForm>(f =>
-        {
-          Control lRule = DesignerHost.Find<HighlightRuleUC>(f);
-          ((DevExpress.XtraEditors.BaseEdit)lRule.Controls.Find("_condition", true)[0]).EditValue = OlapFormsFramework.Windows.Forms.Grid.HighlightRules.HighlightCondition.hcGreater;
-          ((DevExpress.XtraEditors.BaseEdit)lRule.Controls.Find("_seFrom", true)[0]).EditValue = lThreshold;
-          f.AcceptButton.PerformClick();
-        });
-        ((IActionListener)lPage).ActionPerform("HighlightAdd", lPage.OlapVisualizer.LastData.Grid[0, 0]);
-        Application.DoEvents();
+        // A data cell's menu > Quick highlight > the first gradient (one colour).
+        ((IActionListener)lPage).ActionPerform("QuickHighlight", new System.Web.UI.Pair(lPage.OlapVisualizer.LastData.Grid[0, 0], "0"));
+        for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
 
         Assert.Empty(lHost.Dialogs);
-        OlapFormsFramework.Windows.Forms.Grid.HighlightRules.HighlightRuleClass lRuleShown = Assert.Single(lPage.OlapVisualizer.Panel.HighlightRules.Cast<OlapFormsFramework.Windows.Forms.Grid.HighlightRules.HighlightRuleClass>());
-        Color lColour = lRuleShown.HighlightKind.BackColor;
+        Assert.Single(lPage.OlapVisualizer.Panel.HighlightRules);
         Control lGrid = (Control)lPage.OlapVisualizer.Panel.ActionsGrid.Listener;
         using (Bitmap lBitmap = new Bitmap(lGrid.Width, lGrid.Height))
         {
-          lGrid.DrawToBitmap(lBitmap, new Rectangle(Point.Empty, lGrid.Size));
+          // As the screen shows it.
+          using (Graphics lGraphics = Graphics.FromImage(lBitmap)) lGraphics.CopyFromScreen(lGrid.PointToScreen(Point.Empty), Point.Empty, lGrid.Size);
           List<ToolTipItem> lCells = Items(lGrid);
-          Assert.Equal(lValues.Count, lCells.Count);
-          foreach (ToolTipItem lCell in lCells)
-            Assert.True(((decimal)lCell.ItemData.Value > lThreshold) == (lBitmap.GetPixel((int)lCell.Rectangle.Left + 3, (int)lCell.Rectangle.Top + 3).ToArgb() == lColour.ToArgb()), lCell.ItemData.Value + " at " + lCell.Rectangle);
-          Assert.InRange(lCells.Count(c => (decimal)c.ItemData.Value > lThreshold), 1, lCells.Count - 1);
+          List<string> lRows, lColumns;
+          Assert.Equal(Cells(lPage, out lRows, out lColumns).Count, lCells.Count);
+          // The gradient colours the figures: the greater the value, the stronger (darker) its ink; the smallest and the greatest differ.
+          List<KeyValuePair<decimal, int>> lShades = lCells.Select(c => new KeyValuePair<decimal, int>((decimal)c.ItemData.Value, Ink(lBitmap, c.Rectangle))).OrderBy(p => p.Key).ToList();
+          for (int i = 1; i < lShades.Count; i++)
+            Assert.True(lShades[i].Value <= lShades[i - 1].Value + 6, string.Join(", ", lShades));
+          Assert.True(lShades.Last().Value < lShades.First().Value - 100, string.Join(", ", lShades));
         }
       }
+    }
+
+    /// <summary>The darkest colour (sum of R, G, B) inside a cell, i.e. the colour of its figures.</summary>
+    static int Ink(Bitmap aBitmap, RectangleF aCell)
+    {
+      Rectangle lInside = Rectangle.Inflate(Rectangle.Round(aCell), -2, -2);
+      return Enumerable.Range(lInside.Left, lInside.Width).SelectMany(x => Enumerable.Range(lInside.Top, lInside.Height).Select(y => aBitmap.GetPixel(x, y))).Min(c => c.R + c.G + c.B);
     }
   }
 }

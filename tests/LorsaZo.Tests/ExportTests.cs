@@ -14,7 +14,6 @@ using DocumentFormat.OpenXml.Packaging;
 using ICSharpCode.SharpZipLib.Zip;
 using LorsaZo.Business.Settings;
 using LorsaZo.Olap.Designer;
-using FormsFramework.Tests;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FormsFramework.Windows.Forms.Editors;
@@ -175,30 +174,34 @@ namespace LorsaZo.Tests
         lHost.Drop(lHost.RowsColumns.Columns, "[Time].[Calendar]");
         lHost.Measure("[Measures].[Sales Amount]");
         lHost.Update();
-        List<Tuple<string, string, double, string>> lShown = Cells(lPage.OlapVisualizer.ExportDataGet().Data);
+        List<Tuple<string, string, double, string>> lShown = Cells(lPage.OlapVisualizer.LastData);
 
-        // Designer's "Save all to NRP": the export form with a password, then the file dialog.
+        // Designer's "Save all to NRP": the export form with a password, then the file dialog (Mono's own form).
         string lFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".nrp");
-        using (Ui.When<ExportForm>(f => { Ui.Find<AdvancedTextEdit>(f).Single(t => t.Name == "_txtPassword").Text = "s3cret"; ((ActionPanel)f.Controls.Find("_pnlButtons", true)[0]).AcceptButton.PerformClick(); }))
-        using (Ui.When<Form>(f => { if (f.GetType().Name == "DialogForm") { f.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = lFile; f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick(); } }))
-          ((FormsFramework.Common.Actions.IActionListener)lHost.Designer).ActionPerform("SaveAllToNRP", null);
-        byte[] lHead = File.ReadAllBytes(lFile).Take(4).ToArray();
-        Assert.Equal(new byte[] { (byte)'Y', (byte)'S', 7, 3 }, lHead);
+        lHost.Answer<ExportForm>(f => { ((AdvancedTextEdit)f.Controls.Find("_txtPassword", true)[0]).Text = "s3cret"; ((ActionPanel)f.Controls.Find("_pnlButtons", true)[0]).AcceptButton.PerformClick(); });
+        lHost.Answer<Form>(f =>
+        {
+          f.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = lFile;
+          f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+        });
+        ((FormsFramework.Common.Actions.IActionListener)lHost.Designer).ActionPerform("SaveAllToNRP", null);
+        Assert.Empty(lHost.Dialogs);
+        Assert.Equal(new byte[] { (byte)'Y', (byte)'S', 7, 3 }, File.ReadAllBytes(lFile).Take(4));
 
         // Opened with its password, the report holds the page and the grid the page showed.
         NRPReader lReader = new NRPReader(lHost.Form);
-        using (Ui.When<PasswordForm>(f => Answer(f, "s3cret")))
-          Assert.True(lReader.Read(lFile));
+        lHost.Answer<PasswordForm>(f => Answer(f, "s3cret"));
+        Assert.True(lReader.Read(lFile));
         DesignerPageData lRead = (DesignerPageData)lReader.Pages.Single();
-        Assert.Equal(lHost.Page.Text, lRead.PageName);
+        Assert.Equal(lPage.Text, lRead.PageName);
         Assert.Equal(lShown.Select(c => c.Item1 + "|" + c.Item2 + "|" + c.Item3), Cells(lRead.DataGrid).Select(c => c.Item1 + "|" + c.Item2 + "|" + c.Item3));
 
-        // A wrong password is refused with a message and asked again; cancelled, nothing is read.
+        // A wrong password is refused with a message and asked again; cancelled then, nothing is read.
         int lAsked = 0;
         string lMessage = null;
-        using (Ui.When<PasswordForm>(f => Answer(f, lAsked++ == 0 ? "wrong" : null)))
-        using (Ui.When<AdvancedMessageBox>(b => { lMessage = b.Text; Ui.Find<AdvancedButton>(b).First().PerformClick(); }))
-          Assert.False(lReader.Read(lFile));
+        lHost.Answer<PasswordForm>(f => Answer(f, lAsked++ == 0 ? "wrong" : null));
+        lHost.Answer<AdvancedMessageBox>(b => { lMessage = b.Text; DesignerHost.Find<AdvancedButton>(b).PerformClick(); });
+        Assert.False(lReader.Read(lFile));
         Assert.Equal(2, lAsked);
         Assert.NotNull(lMessage);
       }
@@ -207,7 +210,7 @@ namespace LorsaZo.Tests
     /// <summary>Types a password into the password form and presses OK, or presses Cancel for null.</summary>
     static void Answer(PasswordForm aForm, string aPassword)
     {
-      BusinessObjectDMC lDmc = Ui.Find<BusinessObjectDMC>(aForm).Single();
+      BusinessObjectDMC lDmc = DesignerHost.Find<BusinessObjectDMC>(aForm);
       if (aPassword == null)
         lDmc.CancelButton.PerformClick();
       else

@@ -129,8 +129,8 @@ namespace LorsaZo.Tests
       mDialogTimer.Tick += delegate
       {
         foreach (Form lDialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && mAnswered.Add(f)).ToList())
-          if (mAnswers.ContainsKey(lDialog.GetType()))
-            mAnswers[lDialog.GetType()](lDialog);
+          if (AnswerGet(lDialog.GetType()) != null)
+            mAnswers[AnswerGet(lDialog.GetType())](lDialog);
           else
           {
             Dialogs.Add(lDialog.GetType().Name + ": " + Texts(lDialog));
@@ -154,6 +154,8 @@ namespace LorsaZo.Tests
 
     /// <summary>Until disposed, aAnswer answers every dialog of type T the program shows, as the user would.</summary>
     public void Answer<T>(Action<T> aAnswer) where T : Form { mAnswers[typeof(T)] = f => aAnswer((T)f); }
+    /// <summary>The type answered for a dialog's type: itself or its nearest base type with an answer (null for none).</summary>
+    Type AnswerGet(Type aType) { return aType == null || mAnswers.ContainsKey(aType) ? aType : AnswerGet(aType.BaseType); }
 
     /// <summary>The page of the selected tab.</summary>
     public ReportPageBase Page { get { return (ReportPageBase)Find<XtraTabControl>(Designer).SelectedTabPage.Controls[0]; } }

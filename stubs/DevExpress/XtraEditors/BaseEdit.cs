@@ -23,8 +23,10 @@ namespace DevExpress.XtraEditors
       EditorClassInfo lInfo = EditorClassInfo;
       fProperties = lInfo != null ? (RepositoryItem)Activator.CreateInstance(lInfo.RepositoryType) : new RepositoryItem();
       fProperties.OwnerEdit = this;
-      Size = new Size(100, 20);
     }
+
+    /// <summary>The size an editor starts with; taken without raising SizeChanged, as a control's default size is.</summary>
+    protected override Size DefaultSize => new Size(100, 20);
 
     public event EventHandler EditValueChanged;
     public event ChangingEventHandler EditValueChanging;

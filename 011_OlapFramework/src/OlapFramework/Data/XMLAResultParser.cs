@@ -2997,6 +2997,9 @@ namespace OlapFramework.Data
 						if (aSwapAxes)
 							ret.Reverse();
 					}
+					else if (aReader.IsStartElement(XML_NODE_RESULT_MAIN))
+						aReader.Skip();
+					aReader.ReadEndElement();            // nameNode == RESULT_ROOT
 					return ret;
 				}
 				catch (ExceptionASReturnedErrorsInMDDataSet)

@@ -387,7 +387,7 @@ namespace OlapFramework.Olap.MDX
 			// names aligned with the index FiltersMDXGet passes for the same position.
 			foreach (AxisFilterConfiguration lFilters in this.mPageConfig.Columns.Filters)
 			{
-				if (lFilters.Kind == AxisFilterKindEnum.afkHierarchies)
+				if (lFilters.Kind == AxisFilterKindEnum.afkVisual)
 				{
 					foreach (HierarchyConfiguration lHierarchyConfiguration in lFilters.Hierarchies)
 					{
@@ -408,7 +408,7 @@ namespace OlapFramework.Olap.MDX
 
 			foreach (AxisFilterConfiguration lFilters in this.mPageConfig.Rows.Filters)
 			{
-				if (lFilters.Kind == AxisFilterKindEnum.afkHierarchies)
+				if (lFilters.Kind == AxisFilterKindEnum.afkVisual)
 				{
 					foreach (HierarchyConfiguration lHierarchyConfiguration in lFilters.Hierarchies)
 					{
@@ -1158,7 +1158,7 @@ namespace OlapFramework.Olap.MDX
 
 			StringBuilder lFilter = new StringBuilder();
 
-			if (aFilterConfig.Kind == AxisFilterKindEnum.afkHierarchies)
+			if (aFilterConfig.Kind == AxisFilterKindEnum.afkVisual)
 			{
 				lFilter.Append(OperatorNameGet(aFilterConfig.Function));
 
@@ -1452,7 +1452,7 @@ namespace OlapFramework.Olap.MDX
 
 			foreach (AxisFilterConfiguration lFilterConfig in aFilters)
 			{
-				if (lFilterConfig.Kind == AxisFilterKindEnum.afkHierarchies)
+				if (lFilterConfig.Kind == AxisFilterKindEnum.afkVisual)
 				{
 					foreach (HierarchyConfiguration lHierarchyConfigurationT in lFilterConfig.Hierarchies)
 					{

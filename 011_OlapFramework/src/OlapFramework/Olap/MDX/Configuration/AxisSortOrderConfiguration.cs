@@ -6,7 +6,7 @@ namespace OlapFramework.Olap.MDX.Configuration
 {
     /// <summary>
     /// One sort rule for an axis. Kind decides which payload is filled: Hierarchies only for
-    /// asokHierarhy, MDXTuple only for asokMDX; the other one stays null.
+    /// asokVisual, MDXTuple only for asokMDX; the other one stays null.
     /// </summary>
     public class AxisSortOrderConfiguration : XmlElementConfigurationBase
     {
@@ -28,7 +28,7 @@ namespace OlapFramework.Olap.MDX.Configuration
             _method = (AxisSortOrderMethodEnum)XmlUtils.AttributeEnumGet(aXmlNode, "Method",
                 typeof(AxisSortOrderMethodEnum), AxisSortOrderMethodEnum.asomASC);
 
-            if (_kind == AxisSortOrderKindEnum.asokHierarhy)
+            if (_kind == AxisSortOrderKindEnum.asokVisual)
             {
                 _hierarchyConfigurations = new HierarchiesConfiguration(XmlUtils.ChildNodeFind(aXmlNode, "Hierarchies"));
             }
@@ -41,9 +41,8 @@ namespace OlapFramework.Olap.MDX.Configuration
         }
         public override string ToString()
         {
-            // Every kind other than asokHierarhy prints the MDX part, so asokVisual also shows
-            // "MDX=".
-            return "Method=" + _method + "; Kind=" + _kind + "; " + (Kind == AxisSortOrderKindEnum.asokHierarhy ?
+            // Every kind other than asokVisual prints the MDX part.
+            return "Method=" + _method + "; Kind=" + _kind + "; " + (Kind == AxisSortOrderKindEnum.asokVisual ?
                 "Hierarchies=" + _hierarchyConfigurations :
                 "MDX=" + _mdx
             );

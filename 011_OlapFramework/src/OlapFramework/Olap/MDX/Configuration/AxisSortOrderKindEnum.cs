@@ -7,6 +7,5 @@ namespace OlapFramework.Olap.MDX.Configuration
 	{
 		asokVisual,
 		asokMDX,
-		asokHierarhy,
 	}
 }

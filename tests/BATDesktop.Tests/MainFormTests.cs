@@ -1,0 +1,240 @@
+// The jobs of 006's main window (connect, open, save, close) driven through MainForm's IActionListener.ActionPerform,
+// against the Analysis Services stand-in (Data Source=localhost, "Sales Sample"/Sales). The licence check stays in
+// force: the nag may show, and is closed as a user would close it (its Close button once the countdown ends).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using BATDesktop;
+using BATDesktop.Business;
+using BATDesktop.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTab;
+using FormsFramework.Common.Actions;
+using FormsFramework.Tests;
+using FormsFramework.Windows.Forms;
+using FormsFramework.Windows.Forms.Wizards;
+using LorsaZo.Windows.Forms;
+using LorsaZo.Windows.Forms.ReportDesigner;
+using OlapFormsFramework.Common;
+using OlapFormsFramework.Windows.Forms;
+using OlapFramework.Data;
+using OlapFramework.Olap;
+using OlapFramework.Olap.Metadata;
+using Xunit;
+
+namespace BATDesktop.Tests
+{
+  /// <summary>A shown main window; modal dialogs are answered by a timer as a user would answer them.</summary>
+  public sealed class Desk : IDisposable
+  {
+    public readonly MainForm Main;
+    /// <summary>The texts of the message boxes and other unexpected dialogs shown, each closed with Cancel.</summary>
+    public readonly List<string> Dialogs = new List<string>();
+    public readonly Dictionary<string, Func<Form, bool>> Answers = new Dictionary<string, Func<Form, bool>>();
+    readonly HashSet<Form> mDone = new HashSet<Form>();
+    readonly Timer mTimer = new Timer { Interval = 200 };
+
+    static Desk()
+    {
+      FrameworkBase.Config.ConfigMapBase.AllowPostDeserializeActions = false;
+      MideLia.Initialize();
+    }
+
+    public Desk()
+    {
+      // The licence nag and the update dialog close through their Close buttons (once enabled).
+      Answers["LicenseMessageBox"] = f => Press(f, "_btnClose");
+      Answers["UpdatesDialog"] = f => Press(f, "_btnClose");
+      mTimer.Tick += delegate
+      {
+        foreach (Form lForm in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !mDone.Contains(f)).ToList())
+        {
+          Func<Form, bool> lAnswer;
+          if (Answers.TryGetValue(lForm.GetType().Name, out lAnswer)) { try { if (lAnswer(lForm)) mDone.Add(lForm); } catch (Exception e) { Console.Error.WriteLine("DBG " + e); mDone.Add(lForm); } }
+          else if (lForm is AdvancedMessageBox) { mDone.Add(lForm); Dialogs.Add(Texts(lForm)); lForm.DialogResult = DialogResult.Cancel; }
+        }
+      };
+      mTimer.Start();
+      Main = new MainForm();
+      Main.Show();
+      Application.DoEvents();
+    }
+
+    public IActionListener Actions { get { return (IActionListener)Main; } }
+    public WorkbookForm Window { get { return (WorkbookForm)Main.ActiveMdiChild; } }
+    public WorkbookXBO Workbook { get { return (WorkbookXBO)typeof(WorkbookForm).GetMethod("GetWorkbook", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Window, null); } }
+    public ReportPageBase Page { get { return (ReportPageBase)Ui.Find<XtraTabControl>(Window).First().SelectedTabPage.Controls[0]; } }
+
+    public static T Field<T>(object aObject, string aName)
+    {
+      return (T)aObject.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aObject);
+    }
+
+    /// <summary>Clicks a button of a form when it is enabled; false while it is not.</summary>
+    public static bool Press(Control aForm, string aButton)
+    {
+      Button lButton = Field<Button>(aForm, aButton);
+      if (!lButton.Enabled) return false;
+      lButton.PerformClick();
+      Application.DoEvents();
+      return true;
+    }
+
+    /// <summary>Opens a workbook on the stand-in's cube as Connect does with the wizard's result (MainForm.workbookOpen).</summary>
+    public void Connect()
+    {
+      WorkbookXBO lWorkbook = new WorkbookXBO { CubeInfo = new CubeInfoXBO { Alias = "Sales", Server = "localhost", DB = "Sales Sample", Cube = "Sales", ConnectionType = OlapConnectionType.octAS, UseIntegratedSecurity = true }, Report = new ReportXBO() };
+      lWorkbook.SetCaption("Workbook 1");
+      typeof(MainForm).GetMethod("workbookOpen", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Main, new object[] { lWorkbook });
+      Application.DoEvents();
+    }
+
+    /// <summary>Drops Geography on rows and double-clicks Sales Amount, then Update; gives the cells by row caption.</summary>
+    public Dictionary<string, double> GeographySales()
+    {
+      DimensionsMeasures lMetadata = Ui.Find<DimensionsMeasures>(Window).First();
+      OlapMetadataObjectBase lHierarchy = lMetadata.Dimensions.Values.Cast<OlapMetadataObjectBase>().SelectMany(d => d.Children.Values.Cast<OlapMetadataObjectBase>()).First(h => h.ID == "[Geography].[Locations]");
+      Ui.Find<RowsColumns>(Page).First().Rows.DragDropPerform(new DragEventArgs(new DataObject(new OlapDragDropObject(lHierarchy)), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+      Page.MeasureAdd((OlapMeasureObjectBase)lMetadata.Measures["[Measures].[Sales Amount]"]);
+      ((IActionListener)Page).ActionPerform("Update", null);
+      Application.DoEvents();
+      return Cells(Page);
+    }
+
+    public static Dictionary<string, double> Cells(ReportPageBase aPage)
+    {
+      OlapDataArray lArray = ((DesignerPage)aPage).OlapVisualizer.LastData.Grid;
+      return Enumerable.Range(0, lArray.RowsCount).ToDictionary(r => lArray.TreeLeftGet(r).Caption, r => Convert.ToDouble(lArray[r, 0].Value));
+    }
+
+    /// <summary>The sample's Sales Amount summed per country (stubs/AnalysisServices/Data/localhost.xml).</summary>
+    public static Dictionary<string, double> SampleSums()
+    {
+      XElement lCube = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(OlapConnectionType).Assembly.Location), "Data/localhost.xml")).Descendants("Cube").First();
+      Dictionary<string, string> lCountry = lCube.Elements("Dimension").Single(d => (string)d.Attribute("Name") == "Geography").Descendants("Member").Where(m => !m.HasElements)
+        .ToDictionary(m => (string)m.Attribute("Key"), m => (string)m.AncestorsAndSelf("Member").Last().Attribute("Name"));
+      int lDimension = lCube.Elements("Dimension").Select(d => (string)d.Attribute("Name")).ToList().IndexOf("Geography");
+      return lCube.Descendants("F").GroupBy(f => lCountry[f.Attribute("k").Value.Split(' ')[lDimension]])
+        .ToDictionary(g => g.Key, g => g.Sum(f => double.Parse(f.Attribute("m").Value.Split(' ')[0], CultureInfo.InvariantCulture)));
+    }
+
+    static string Texts(Control aControl)
+    {
+      return string.Join(" ", new[] { aControl.Text }.Concat(aControl.Controls.Cast<Control>().Select(Texts)).Where(t => !string.IsNullOrEmpty(t)));
+    }
+
+    public void Dispose()
+    {
+      foreach (WorkbookForm lWindow in Main.MdiChildren.Cast<WorkbookForm>()) lWindow.CloseForce = true;
+      Main.Close();
+      Main.Dispose();
+      mTimer.Dispose();
+    }
+  }
+
+  public class MainFormTests
+  {
+    static void AssertSums(Dictionary<string, double> aCells)
+    {
+      Dictionary<string, double> lSums = Desk.SampleSums();
+      Assert.Equal(lSums.Keys.OrderBy(k => k), aCells.Keys.OrderBy(k => k));
+      foreach (KeyValuePair<string, double> lSum in lSums) Assert.Equal(lSum.Value, aCells[lSum.Key], 6);
+    }
+
+    [Fact]
+    public void ConnectRunsTheWizardAndOpensAWorkbookWhosePageShowsTheSums()
+    {
+      using (Desk lDesk = new Desk())
+      {
+        bool lEmptyServerRefused = false;
+        lDesk.Answers["BATWizardForm"] = f =>
+        {
+          WizardForm lWizard = (WizardForm)f;
+          Func<WizardPage> lPage = () => Ui.Find<WizardPage>(lWizard).First(p => p.Visible);
+          Desk.Field<RadioGroup>(lPage(), "_rgConnectionType").SelectedIndex = 1;
+          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
+          WizardPage lConnection = lPage();
+          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
+          lEmptyServerRefused = lPage() == lConnection;
+          Desk.Field<TextEdit>(lConnection, "_cbeServer").EditValue = "localhost";
+          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
+          WizardPage lCubes = lPage();
+          Desk.Field<ComboBoxEdit>(lCubes, "_cbDatabase").EditValue = "Sales Sample";
+          Application.DoEvents();
+          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
+          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
+          return true;
+        };
+        lDesk.Actions.ActionPerform("Connect", null);
+        Assert.True(lEmptyServerRefused);
+        Assert.Empty(lDesk.Dialogs);
+        Assert.Equal("Sales", lDesk.Workbook.CubeInfo.Cube);
+        Assert.Equal("Sales Sample", lDesk.Workbook.CubeInfo.DB);
+        AssertSums(lDesk.GeographySales());
+      }
+    }
+
+    static string m_Saved;
+
+    /// <summary>A workbook with the Geography page saved to a .nwb through "Save" (the path as the save dialog gives it).</summary>
+    static string WorkbookSave(Desk aDesk)
+    {
+      aDesk.Connect();
+      aDesk.GeographySales();
+      string lPath = Path.Combine(Path.GetTempPath(), "t006-" + Guid.NewGuid().ToString("N") + ".nwb");
+      aDesk.Workbook.XmlFilePath = lPath;
+      Assert.Equal(true, aDesk.Actions.ActionPerform("Save", null));
+      return lPath;
+    }
+
+    [Fact]
+    public void SaveWritesTheWorkbookWithItsPage()
+    {
+      using (Desk lDesk = new Desk())
+      {
+        string lPath = WorkbookSave(lDesk);
+        Assert.True(File.Exists(lPath));
+        Assert.Contains("Geography", File.ReadAllText(lPath));
+        Assert.False(lDesk.Workbook.IsDirty);
+        File.Delete(lPath);
+      }
+    }
+
+    [Fact]
+    public void OpenShowsTheSavedPageAgain()
+    {
+      string lPath;
+      using (Desk lDesk = new Desk()) lPath = WorkbookSave(lDesk);
+      using (Desk lDesk = new Desk())
+      {
+        lDesk.Actions.ActionPerform("Open", lPath);
+        Application.DoEvents();
+        Assert.Empty(lDesk.Dialogs);
+        Assert.Equal(lPath, lDesk.Workbook.XmlFilePath);
+        AssertSums(Desk.Cells(lDesk.Page));
+      }
+      File.Delete(lPath);
+    }
+
+    [Fact]
+    public void CloseAsksToSaveAChangedWorkbookAndClosesItsWindow()
+    {
+      using (Desk lDesk = new Desk())
+      {
+        lDesk.Connect();
+        lDesk.GeographySales();
+        Assert.True(lDesk.Workbook.IsDirty);
+        lDesk.Answers["AdvancedMessageBox"] = f => { lDesk.Dialogs.Add(f.Text); f.DialogResult = DialogResult.No; return true; };
+        lDesk.Actions.ActionPerform("Close", null);
+        Application.DoEvents();
+        Assert.Single(lDesk.Dialogs);
+        Assert.Empty(lDesk.Main.MdiChildren);
+      }
+    }
+  }
+}
