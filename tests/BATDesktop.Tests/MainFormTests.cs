@@ -60,7 +60,9 @@ namespace BATDesktop.Tests
         }
       };
       mTimer.Start();
+      Console.Error.WriteLine("DBG0 " + System.Configuration.ConfigurationManager.GetSection("olapDataPortalSection") + AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
       Main = new MainForm();
+      Console.Error.WriteLine("DBG1 " + System.Configuration.ConfigurationManager.GetSection("olapDataPortalSection"));
       Main.Show();
       Application.DoEvents();
     }
