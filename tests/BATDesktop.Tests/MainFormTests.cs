@@ -43,6 +43,12 @@ namespace BATDesktop.Tests
     {
       FrameworkBase.Config.ConfigMapBase.AllowPostDeserializeActions = false;
       MideLia.Initialize();
+      // Mono's first file dialog puts System.Web's configuration system in place, which finds no sections in a domain
+      // without an entry assembly (the xunit domain); the client configuration system is put back.
+      FieldInfo lSystem = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+      object lClient = lSystem.GetValue(null);
+      new OpenFileDialog().Dispose();
+      lSystem.SetValue(null, lClient);
     }
 
     public Desk()
@@ -55,14 +61,12 @@ namespace BATDesktop.Tests
         foreach (Form lForm in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !mDone.Contains(f)).ToList())
         {
           Func<Form, bool> lAnswer;
-          if (Answers.TryGetValue(lForm.GetType().Name, out lAnswer)) { try { if (lAnswer(lForm)) mDone.Add(lForm); } catch (Exception e) { Console.Error.WriteLine("DBG " + e); mDone.Add(lForm); } }
+          if (Answers.TryGetValue(lForm.GetType().Name, out lAnswer)) { Console.Error.WriteLine("DBG> " + lForm.GetType().Name); try { if (lAnswer(lForm)) mDone.Add(lForm); } catch (Exception e) { Console.Error.WriteLine("DBG " + e); mDone.Add(lForm); } Console.Error.WriteLine("DBG< " + lForm.GetType().Name); }
           else if (lForm is AdvancedMessageBox) { mDone.Add(lForm); Dialogs.Add(Texts(lForm)); lForm.DialogResult = DialogResult.Cancel; }
         }
       };
       mTimer.Start();
-      Console.Error.WriteLine("DBG0 " + System.Configuration.ConfigurationManager.GetSection("olapDataPortalSection") + AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
       Main = new MainForm();
-      Console.Error.WriteLine("DBG1 " + System.Configuration.ConfigurationManager.GetSection("olapDataPortalSection"));
       Main.Show();
       Application.DoEvents();
     }
@@ -157,19 +161,16 @@ namespace BATDesktop.Tests
         lDesk.Answers["BATWizardForm"] = f =>
         {
           WizardForm lWizard = (WizardForm)f;
-          Func<WizardPage> lPage = () => Ui.Find<WizardPage>(lWizard).First(p => p.Visible);
+          Func<WizardPage> lPage = () => (WizardPage)typeof(WizardForm).GetProperty("PageCurrent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lWizard);
+          if (lPage() == null) return false;
+          Console.Error.WriteLine("DBG " + lPage().GetType().AssemblyQualifiedName + string.Join(",", lPage().GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(x => x.Name)));
           Desk.Field<RadioGroup>(lPage(), "_rgConnectionType").SelectedIndex = 1;
-          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
           WizardPage lConnection = lPage();
-          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
           lEmptyServerRefused = lPage() == lConnection;
           Desk.Field<TextEdit>(lConnection, "_cbeServer").EditValue = "localhost";
-          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
           WizardPage lCubes = lPage();
           Desk.Field<ComboBoxEdit>(lCubes, "_cbDatabase").EditValue = "Sales Sample";
           Application.DoEvents();
-          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
-          lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name);
           return true;
         };
         lDesk.Actions.ActionPerform("Connect", null);

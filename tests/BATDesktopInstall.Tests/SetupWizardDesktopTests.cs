@@ -14,10 +14,12 @@ using FormsFramework.Tests;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.Editors;
 using FormsFramework.Windows.Forms.Wizards;
+using FrameworkBase.AppSettings;
 using InstallFramework.Common;
 using InstallFramework.Utils;
 using InstallFramework.Windows.Forms.Wizards;
 using InstallFramework.Windows.Forms.Wizards.Common;
+using LorsaZo;
 using Microsoft.Win32;
 using Xunit;
 
@@ -37,8 +39,12 @@ namespace BATDesktopInstall.Tests
     private static readonly string[] Guids = { "a07ccd0c-8148-11d0-87bb-00c04fc33942", "B9776FC2-70D8-4664-A0DF-998114524D67", "2933BF90-7B36-11d2-B20E-00C04F983E60", "53F9C3BC-275F-4FA5-B3E6-25EDCD512023" };
     private static readonly string[] Associations = { ".nwb", "nwbfile", ".cub", "cubfile" };
     private static bool mStarted;
+    /// <summary>An exception the wizard's UI thread met (as the exception a finished worker's error becomes).</summary>
+    private static Exception mError;
 
-    private readonly List<string> mSeededKeys = new List<string>(), mSeededFiles = new List<string>(), mMessages = new List<string>();
+    private readonly List<string> mSeededFiles = new List<string>(), mMessages = new List<string>();
+    /// <summary>The keys the test made (the first missing one of each path), taken away after it.</summary>
+    private readonly List<Tuple<RegistryKey, string>> mSeededKeys = new List<Tuple<RegistryKey, string>>();
     private readonly string mCurrentDirectory = Environment.CurrentDirectory, mWorkDirectory = Path.Combine(Path.GetTempPath(), "t002_cwd");
     private InstallWizardForm mForm;
     private SetupWizardDesktop mSetup;
@@ -59,25 +65,24 @@ namespace BATDesktopInstall.Tests
       Application.ThreadException -= (ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(ThreadExceptionEventHandler), vHandler);
       vHandler = typeof(MainClass).GetMethod("AppDomain_OnUnhandledException", BindingFlags.Static | BindingFlags.NonPublic);
       AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Delegate.CreateDelegate(typeof(UnhandledExceptionEventHandler), vHandler);
+      Application.ThreadException += (s, e) => mError = e.Exception;
     }
 
     public SetupWizardDesktopTests()
     {
-      Start();
       try
       {
+        using (RegistryKey vKey = Seed(Registry.LocalMachine, @"Software\Microsoft\.NETFramework")) vKey.SetValue("InstallRoot", "/usr/lib/mono/");
+        Seed(Registry.LocalMachine, UNINSTALL).Close();
+        Seed(Registry.CurrentUser, UNINSTALL).Close();
+        Seed(Registry.CurrentUser, @"Software\Classes").Close();
+        Start();
         Clean();
-        using (RegistryKey vKey = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\.NETFramework")) vKey.SetValue("InstallRoot", "/usr/lib/mono/");
-        Registry.LocalMachine.CreateSubKey(UNINSTALL).Close();
-        Registry.CurrentUser.CreateSubKey(UNINSTALL).Close();
-        Registry.CurrentUser.CreateSubKey(@"Software\Classes").Close();
+        // The desktop settings, which the install writes and the remove keeps.
+        Seed(Registry.CurrentUser, AppSettingsUtils.RegKeyPrivatePathGet(LorsaZoDefs.ASSEMBLY_COMPANY, LorsaZoDefs.PRODUCT_GROUP_NAME, ProductInfo.Version, LorsaZoDefs.PRODUCT_SHORT_NAME_DESKTOP)).Close();
         // The prerequisites (Analysis Services OLE DB, ADOMD.NET, MSXML 6, Native Client): their COM classes and files.
-        foreach (string vKey in new[] { "CLSID", "Wow6432Node" }.Concat(Guids.SelectMany(g => new[] { @"CLSID\{" + g + "}", @"Wow6432Node\CLSID\{" + g + "}" })))
-          if (Registry.ClassesRoot.OpenSubKey(vKey) == null)
-          {
-            Registry.ClassesRoot.CreateSubKey(vKey).Close();
-            if (!mSeededKeys.Any(k => vKey.StartsWith(k + @"\"))) mSeededKeys.Add(vKey);
-          }
+        foreach (string vKey in Guids.SelectMany(g => new[] { @"CLSID\{" + g + "}", @"Wow6432Node\CLSID\{" + g + "}" }))
+          Seed(Registry.ClassesRoot, vKey).Close();
         Directory.CreateDirectory(mWorkDirectory);
         Environment.CurrentDirectory = mWorkDirectory;
         foreach (string vFile in new[] { ASPrerequisitesInfo.PATH_ADOMD, ASPrerequisitesInfo.PATH_MSXML6, ASPrerequisitesInfo.PATH_OLE_DB })
@@ -90,10 +95,19 @@ namespace BATDesktopInstall.Tests
     {
       if (mForm != null) { mForm.ForceClose(); mForm.Dispose(); }
       Clean();
-      foreach (string vKey in mSeededKeys) Registry.ClassesRoot.DeleteSubKeyTree(vKey, false);
+      foreach (Tuple<RegistryKey, string> vKey in mSeededKeys) vKey.Item1.DeleteSubKeyTree(vKey.Item2, false);
       foreach (string vFile in mSeededFiles) unlink(FileName(vFile));
       Environment.CurrentDirectory = mCurrentDirectory;
       if (Directory.Exists(mWorkDirectory)) Directory.Delete(mWorkDirectory, true);
+    }
+
+    /// <summary>Opens key aPath of aHive, making it (and noting the first of its keys that was missing) when it is not there.</summary>
+    private RegistryKey Seed(RegistryKey aHive, string aPath)
+    {
+      string[] vPath = aPath.Split('\\');
+      string vMissing = Enumerable.Range(1, vPath.Length).Select(n => string.Join(@"\", vPath.Take(n))).FirstOrDefault(k => aHive.OpenSubKey(k) == null);
+      if (vMissing != null) mSeededKeys.Add(Tuple.Create(aHive, vMissing));
+      return aHive.CreateSubKey(aPath);
     }
 
     [DllImport("libc")] private static extern int creat(string aPath, int aMode);
@@ -127,6 +141,8 @@ namespace BATDesktopInstall.Tests
     private StepWelcome Run()
     {
       if (mForm != null) { mForm.ForceClose(); mForm.Dispose(); }
+      // As under Application.Run: the wizard's workers report and finish on this thread (not on xunit's context).
+      SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
       InstallerBase.Instantianate(typeof(DesktopInstaller));
       mSetup = new SetupWizardDesktop(Installer, true);
       Installer.State = mSetup.State;
@@ -149,6 +165,7 @@ namespace BATDesktopInstall.Tests
       {
         T vPage = Ui.Find<T>(mForm).FirstOrDefault();
         if (vPage != null) return vPage;
+        if (mError != null) throw new InvalidOperationException("the wizard failed", Interlocked.Exchange(ref mError, null));
         Assert.True(vWatch.Elapsed < TimeSpan.FromSeconds(aSeconds), "the wizard did not reach " + typeof(T).Name + " but " + string.Join(", ", Ui.Find<WizardPage>(mForm).Select(p => p.GetType().Name)) + "; " + string.Join(" / ", mMessages));
         Application.DoEvents();
       }
@@ -172,12 +189,15 @@ namespace BATDesktopInstall.Tests
       return Until<StepDirectory>();
     }
 
-    /// <summary>An evaluation install into Typed, to the end of the wizard.</summary>
+    /// <summary>
+    /// An evaluation install into Typed, to the end of the wizard; the finish page's options (run the program, show
+    /// the log) are unticked: BATDesktop.exe would be started and left running.
+    /// </summary>
     private void Install()
     {
       Ui.Find<ButtonEdit>(DirectoryStep()).First().Text = Typed;
       Next();
-      Until<StepFinish>(180);
+      foreach (AdvancedCheckEdit vOption in Ui.Find<AdvancedCheckEdit>(Until<StepFinish>(60))) vOption.Checked = false;
       Next();
       Assert.Equal(DialogResult.OK, mForm.DialogResult);
     }
@@ -247,7 +267,7 @@ namespace BATDesktopInstall.Tests
       Next();
       Until<StepRemoveOrRepair>();
       Next();
-      Until<StepFinish>(180);
+      Until<StepFinish>(60);
       Next();
       Assert.Equal(DialogResult.OK, mForm.DialogResult);
       Assert.Empty(Directory.Exists(Dir) ? Directory.GetFiles(Dir, "*", SearchOption.AllDirectories) : new string[0]);

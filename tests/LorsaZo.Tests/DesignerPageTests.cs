@@ -9,6 +9,9 @@ using ToolTipItem = OlapFormsFramework.Common.ToolTipItem;
 using FormsFramework.Common.Actions;
 using LorsaZo.Windows.Forms;
 using LorsaZo.Windows.Forms.CalculatedMembers;
+using LorsaZo.Windows.Forms.Highlight;
+using FormsFramework.Windows.Forms.DMC;
+using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using OlapFormsFramework.Common;
 using OlapFormsFramework.Windows.Forms.Grid;
@@ -202,6 +205,52 @@ namespace LorsaZo.Tests
           for (int i = 1; i < lShades.Count; i++)
             Assert.True(lShades[i].Value <= lShades[i - 1].Value + 6, string.Join(", ", lShades));
           Assert.True(lShades.Last().Value < lShades.First().Value - 100, string.Join(", ", lShades));
+        }
+      }
+    }
+
+    [Fact]
+    public void HighlightRuleColoursTheCellsItMatches()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, "[Time].[Calendar]");
+        List<string> lRows, lColumns;
+        List<decimal> lValues = Cells(lPage, out lRows, out lColumns).Values.Select(Convert.ToDecimal).OrderBy(v => v).ToList();
+        decimal lThreshold = Math.Round(lValues[lValues.Count / 2]);
+        Color lOrange = Color.FromArgb(255, 160, 0);
+        // A data cell's menu > Add highlight: in the rule's tab the user picks "greater than" the threshold and, through
+        // the Highlight button's dialog, an orange background, then saves.
+        lHost.Answer<HighlightKindForm>(f => { BusinessObjectDMC lDmc = DesignerHost.Find<BusinessObjectDMC>(f); lDmc.EditorGet("BackColor").EditValue = lOrange; f.AcceptButton.PerformClick(); });
+        lHost.Answer<HighlightRulesForm>(f => f.BeginInvoke((MethodInvoker)delegate
+        {
+          HighlightRuleUC lRule = DesignerHost.Find<HighlightRuleUC>(f);
+          Func<string, Control> lField = n => (Control)typeof(HighlightRuleUC).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lRule);
+          ((DevExpress.XtraEditors.BaseEdit)lField("_condition")).EditValue = HighlightCondition.hcGreater;
+          ((DevExpress.XtraEditors.SpinEdit)lField("_seFrom")).Value = lThreshold;
+          ((Button)lField("_btnHighlight")).PerformClick();
+          f.AcceptButton.PerformClick();
+        }));
+        ((IActionListener)lPage).ActionPerform("HighlightAdd", lPage.OlapVisualizer.LastData.Grid[0, 0]);
+        for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+
+        Assert.Empty(lHost.Dialogs);
+        HighlightRuleClass lAdded = (HighlightRuleClass)Assert.Single(lPage.OlapVisualizer.Panel.HighlightRules);
+        Assert.Equal(HighlightCondition.hcGreater, lAdded.Condition);
+        Control lGrid = (Control)lPage.OlapVisualizer.Panel.ActionsGrid.Listener;
+        using (Bitmap lBitmap = new Bitmap(lGrid.Width, lGrid.Height))
+        {
+          using (Graphics lGraphics = Graphics.FromImage(lBitmap)) lGraphics.CopyFromScreen(lGrid.PointToScreen(Point.Empty), Point.Empty, lGrid.Size);
+          List<ToolTipItem> lCells = Items(lGrid);
+          Assert.Equal(lValues.Count, lCells.Count);
+          // A cell is orange (most of its inside) exactly when its value is above the threshold.
+          foreach (ToolTipItem lCell in lCells)
+          {
+            Rectangle lInside = Rectangle.Inflate(Rectangle.Round(lCell.Rectangle), -2, -2);
+            int lOrangePixels = Enumerable.Range(lInside.Left, lInside.Width).SelectMany(x => Enumerable.Range(lInside.Top, lInside.Height).Select(y => lBitmap.GetPixel(x, y))).Count(c => c.ToArgb() == lOrange.ToArgb());
+            Assert.True(Convert.ToDecimal(lCell.ItemData.Value) > lThreshold == lOrangePixels > lInside.Width * lInside.Height / 2, lCell.ItemData.Value + ": " + lOrangePixels);
+          }
+          Assert.Contains(lCells, c => Convert.ToDecimal(c.ItemData.Value) > lThreshold);
         }
       }
     }

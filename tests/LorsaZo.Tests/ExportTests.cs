@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
@@ -8,68 +7,67 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using System.Xml;
 using System.Xml.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using ICSharpCode.SharpZipLib.Zip;
-using LorsaZo.Business.Settings;
-using LorsaZo.Olap.Designer;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FormsFramework.Windows.Forms.Editors;
-using LorsaZo.Utils;
 using LorsaZo.Viewer;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using OlapFramework;
-using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFramework.Data;
-using OlapFramework.Olap;
-using OlapFramework.Olap.MDX;
-using OlapFramework.Olap.Metadata;
 using Xunit;
 using X = DocumentFormat.OpenXml.Spreadsheet;
 
 namespace LorsaZo.Tests
 {
-  /// <summary>The table page's exports (DesignerPage.11's ExportToExcel2007, ExportToODS, ExportToPDF) of a grid from the stand-in, read back.</summary>
+  /// <summary>
+  /// The table page's exports (DesignerPage.11's ExportToExcel2007, ExportToODS, ExportToPDF) and the Designer's
+  /// "Save all to NRP", run through their commands and dialogs in the Designer on the stand-in's data, read back.
+  /// </summary>
   public class ExportTests
   {
-    /// <summary>Product categories on rows, years on columns: the query a table page sends, fed to the page's visualizer as DesignerPage does.</summary>
-    const string PageXml = "<Page PageType='Table'><ReportParameters Cube='Sales'/><Highlight/><Columns><Hierarchies><Hierarchy ID='[Time].[Calendar]'><Selection><Set LevelID='[Time].[Calendar].[Year]' Selected='true'/></Selection></Hierarchy></Hierarchies><Filters/><SortOrders/></Columns>" +
-      "<Rows><Hierarchies><Hierarchy ID='[Product].[Categories]'><Selection><Set LevelID='[Product].[Categories].[Category]' Selected='true'/></Selection></Hierarchy></Hierarchies><Filters/><SortOrders/></Rows><Slice><Hierarchies/></Slice></Page>";
+    const string SalesAmount = "[Measures].[Sales Amount]";
 
-    /// <summary>A shown visualizer holding the page's grid, and the measures of the cube.</summary>
-    static OlapVisualizer PageVisualizer(out DesignerMeasureCollection aMeasures)
+    /// <summary>A table page with product categories on rows, years on columns and the sales amount, run.</summary>
+    static DesignerPage PageRun(DesignerHost aHost)
     {
-      OlapConnectionInfo lConnection = LorsaZoFixture.WorkbookNew().CubeInfo.ConnectionInfoGet();
-      aMeasures = new DesignerMeasureCollection(lConnection, LorsaZoFixture.Database, LorsaZoFixture.Cube);
-      aMeasures.Fetch();
-      OlapRequestInfo lRequest = new OlapRequestInfo(RequestKind.rkComplex);
-      string lFile = Path.GetTempFileName();
-      MDXExecuter.Instance.ResultGet(MDXExecuter.Instance.Queue(lConnection, LorsaZoFixture.Database, LorsaZoFixture.Cube, PageXml, null, false, false, lFile, 0, ref lRequest), null, new MemoryStream(), null);
-      Hashtable lHighlights = null;
-      OlapDataGrid lGrid;
-      using (FileStream lStream = File.OpenRead(lFile))
-        lGrid = XMLAResultParser.DataGridGet(new XmlTextReader(lStream), ref lHighlights, new[] { int.MaxValue }, new[] { int.MinValue }, new[] { int.MaxValue }, new[] { int.MinValue },
-          new[] { int.MaxValue }, new[] { int.MaxValue }, true, true, null, null, null, null, null, false);
-      Form lForm = new Form { ClientSize = new Size(900, 600), StartPosition = FormStartPosition.Manual };
-      OlapVisualizer lVisualizer = new OlapVisualizer { Dock = DockStyle.Fill };
-      lForm.Controls.Add(lVisualizer);
-      lVisualizer.BarManager = new DevExpress.XtraBars.BarManager { Form = lForm };
-      lForm.Show();
-      // The page's settings go to the panel as DesignerPage's SettingsLoad puts them.
-      ReportPageSettings lSettings = new ReportPageSettings();
-      lSettings.Load(WorkbookTests.TablePageSettings());
-      lVisualizer.Panel.HighlightRules = lSettings.HighlightRules;
-      lVisualizer.Chart.MeasuresFormatRules = lVisualizer.Panel.DataFormatRules = lSettings.DataFormatRules;
-      lVisualizer.Panel.RowFormatRules = lSettings.RowFormatRules;
-      lVisualizer.Panel.ColumnFormatRules = lSettings.ColumnFormatRules;
-      lVisualizer.DataInit(lGrid, lHighlights, aMeasures, false, false, false);
-      Application.DoEvents();
-      return lVisualizer;
+      aHost.Drop(aHost.RowsColumns.Rows, "[Product].[Categories]");
+      aHost.Drop(aHost.RowsColumns.Columns, "[Time].[Calendar]");
+      aHost.Measure(SalesAmount);
+      aHost.Update();
+      return (DesignerPage)aHost.Page;
     }
 
-    /// <summary>Row caption, column caption, value and text of every cell of the exported grid.</summary>
+    /// <summary>Runs a command whose file dialog (Mono's own form) gets aFile; "open the file now?" gets No.</summary>
+    static void Command(DesignerHost aHost, FormsFramework.Common.Actions.IActionListener aListener, string aCommand, string aFile)
+    {
+      List<string> lErrors = new List<string>();
+      aHost.Answer<Form>(f =>
+      {
+        if (f.GetType().Name != "DialogForm") return;
+        f.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = aFile;
+        f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+      });
+      aHost.Answer<AdvancedMessageBox>(b =>
+      {
+        List<AdvancedButton> lButtons = All(b).OfType<AdvancedButton>().ToList();
+        if (!lButtons.Any(x => x.DialogResult == DialogResult.No)) lErrors.Add(string.Join(" ", All(b).Select(c => c.Text)));
+        (lButtons.FirstOrDefault(x => x.DialogResult == DialogResult.No) ?? lButtons[0]).PerformClick();
+      });
+      aListener.ActionPerform(aCommand, null);
+      Assert.Empty(lErrors);
+      Assert.Empty(aHost.Dialogs);
+      Assert.True(File.Exists(aFile), aCommand);
+    }
+
+    static IEnumerable<Control> All(Control aParent)
+    {
+      return aParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+    }
+
+    /// <summary>Row caption, column caption, value and text of every cell of a grid.</summary>
     static List<Tuple<string, string, double, string>> Cells(OlapDataGrid aData)
     {
       OlapDataArray lArray = aData.Grid;
@@ -91,21 +89,15 @@ namespace LorsaZo.Tests
     [Fact]
     public void ExcelOdsAndPdfExportsHoldTheGridsValues()
     {
-      DesignerMeasureCollection lMeasures;
-      OlapVisualizer lVisualizer = PageVisualizer(out lMeasures);
-      try
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
       {
-        List<Tuple<string, string, double, string>> lCells = Cells(lVisualizer.ExportDataGet().Data);
+        DesignerPage lPage = PageRun(lHost);
+        List<Tuple<string, string, double, string>> lCells = Cells(lPage.OlapVisualizer.LastData);
         string lFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         Directory.CreateDirectory(lFolder);
 
-        // Excel 2007, as the page's ExportToExcel2007 runs it.
-        string lXlsx = Path.Combine(lFolder, "Sales - Page 1.xlsx");
-        ExportHierarchyCaptions lCaptions = new ExportHierarchyCaptions();
-        lCaptions.Rows.Add("Categories", "Product");
-        lCaptions.Columns.Add("Calendar", "Time");
-        using (OpenXmlExcelExporter lExporter = new OpenXmlExcelExporter(lXlsx, lVisualizer.ExportDataGet(), "Sales", "Page 1", "tester", lMeasures.Values.Cast<OlapMeasureObjectBase>().ToDictionary(m => m.ID), lCaptions))
-          lExporter.Export();
+        string lXlsx = Path.Combine(lFolder, "Sales.xlsx");
+        Command(lHost, lPage, "ExportToExcel2007", lXlsx);
         using (SpreadsheetDocument lDocument = SpreadsheetDocument.Open(lXlsx, false))
         {
           WorkbookPart lBook = lDocument.WorkbookPart;
@@ -116,9 +108,8 @@ namespace LorsaZo.Tests
             c => c.InlineString != null ? c.InlineString.InnerText : c.DataType != null && c.DataType.Value == X.CellValues.SharedString ? lShared[int.Parse(c.CellValue.Text)] : c.CellValue.Text), lCells);
         }
 
-        // OpenDocument spreadsheet, as the page's ExportToODS runs it.
-        string lOds = Path.Combine(lFolder, "Sales - Page 1.ods");
-        ExportUtils.DataGridToODSExport(lOds, lVisualizer.ExportDataGet(), "Sales", "Page 1", "tester");
+        string lOds = Path.Combine(lFolder, "Sales.ods");
+        Command(lHost, lPage, "ExportToODS", lOds);
         XNamespace lTable = "urn:oasis:names:tc:opendocument:xmlns:table:1.0", lOffice = "urn:oasis:names:tc:opendocument:xmlns:office:1.0";
         List<List<string>> lOdsRows;
         using (ZipFile lZip = new ZipFile(lOds))
@@ -130,14 +121,12 @@ namespace LorsaZo.Tests
         foreach (IGrouping<string, Tuple<string, string, double, string>> lRow in lCells.GroupBy(c => c.Item1))
           Assert.Equal(lRow.Select(c => c.Item3), lOdsRows.Single(r => r[0] == lRow.Key).Skip(1).Select(v => double.Parse(v, CultureInfo.InvariantCulture)));
 
-        // PDF, as the page's ExportToPDF runs it (page size from the page's client size), on a machine with the font it asks for.
+        // PDF, on a machine with the font the export asks for.
         FontRegister("Verdana (TrueType)");
-        Assert.True(ExportUtils.CanExportToPDFRTF(lVisualizer.Width, lVisualizer.Height, false));
-        string lPdf = Path.Combine(lFolder, "Sales - Page 1.pdf");
-        using (FileStream lStream = File.Create(lPdf))
-          ExportUtils.DataGridToPDFRTFExport(lStream, lVisualizer.ExportDataGet(), lVisualizer.Width, lVisualizer.Height, "Sales", "Page 1", "tester", false);
+        string lPdf = Path.Combine(lFolder, "Sales.pdf");
+        Command(lHost, lPage, "ExportToPDF", lPdf);
         List<string> lTexts = PdfTexts(lPdf);
-        Assert.Contains("Sales - Page 1", lTexts);
+        Assert.Contains(lPage.Tag + " - " + lPage.Text, lTexts);
         foreach (IGrouping<string, Tuple<string, string, double, string>> lRow in lCells.GroupBy(c => c.Item1))
         {
           int lAt = lTexts.IndexOf(lRow.Key);
@@ -146,10 +135,6 @@ namespace LorsaZo.Tests
         }
         foreach (string lColumn in lCells.Select(c => c.Item2).Distinct())
           Assert.Contains(lColumn, lTexts);
-      }
-      finally
-      {
-        lVisualizer.FindForm().Dispose();
       }
     }
 
@@ -169,23 +154,13 @@ namespace LorsaZo.Tests
     {
       using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
       {
-        DesignerPage lPage = (DesignerPage)lHost.Page;
-        lHost.Drop(lHost.RowsColumns.Rows, "[Product].[Categories]");
-        lHost.Drop(lHost.RowsColumns.Columns, "[Time].[Calendar]");
-        lHost.Measure("[Measures].[Sales Amount]");
-        lHost.Update();
+        DesignerPage lPage = PageRun(lHost);
         List<Tuple<string, string, double, string>> lShown = Cells(lPage.OlapVisualizer.LastData);
 
-        // Designer's "Save all to NRP": the export form with a password, then the file dialog (Mono's own form).
+        // Designer's "Save all to NRP": the export form with a password, then the file dialog.
         string lFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".nrp");
         lHost.Answer<ExportForm>(f => { ((AdvancedTextEdit)f.Controls.Find("_txtPassword", true)[0]).Text = "s3cret"; ((ActionPanel)f.Controls.Find("_pnlButtons", true)[0]).AcceptButton.PerformClick(); });
-        lHost.Answer<Form>(f =>
-        {
-          f.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = lFile;
-          f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
-        });
-        ((FormsFramework.Common.Actions.IActionListener)lHost.Designer).ActionPerform("SaveAllToNRP", null);
-        Assert.Empty(lHost.Dialogs);
+        Command(lHost, lHost.Designer, "SaveAllToNRP", lFile);
         Assert.Equal(new byte[] { (byte)'Y', (byte)'S', 7, 3 }, File.ReadAllBytes(lFile).Take(4));
 
         // Opened with its password, the report holds the page and the grid the page showed.
@@ -196,7 +171,7 @@ namespace LorsaZo.Tests
         Assert.Equal(lPage.Text, lRead.PageName);
         Assert.Equal(lShown.Select(c => c.Item1 + "|" + c.Item2 + "|" + c.Item3), Cells(lRead.DataGrid).Select(c => c.Item1 + "|" + c.Item2 + "|" + c.Item3));
 
-        // A wrong password is refused with a message and asked again; cancelled then, nothing is read.
+        // A wrong password is refused with a message and asked again; the form closed then, nothing is read.
         int lAsked = 0;
         string lMessage = null;
         lHost.Answer<PasswordForm>(f => Answer(f, lAsked++ == 0 ? "wrong" : null));
@@ -207,12 +182,12 @@ namespace LorsaZo.Tests
       }
     }
 
-    /// <summary>Types a password into the password form and presses OK, or presses Cancel for null.</summary>
+    /// <summary>Types a password into the password form and presses OK, or closes the form for null.</summary>
     static void Answer(PasswordForm aForm, string aPassword)
     {
       BusinessObjectDMC lDmc = DesignerHost.Find<BusinessObjectDMC>(aForm);
       if (aPassword == null)
-        lDmc.CancelButton.PerformClick();
+        aForm.Close();
       else
       {
         lDmc.EditorGet("Password").EditValue = aPassword;

@@ -23,6 +23,13 @@ namespace FormsFramework.Utils {
         public CachedBmp(int aWidth, int aHeight, Graphics aGraphics):this(aWidth, aHeight, aGraphics, PixelFormat.Format8bppIndexed) {
         }
         public CachedBmp(int aWidth, int aHeight, Graphics aGraphics, PixelFormat aPixelFormat) {
+            if (Environment.OSVersion.Platform == PlatformID.Unix) {
+                // Mono has no gdi32 memory DCs: BufferedGraphics draws into a 32-bit _Bitmap
+                // itself and _BitmapDC stays zero.
+                _Bitmap = new Bitmap(aWidth, aHeight);
+                _BufferedGraphics = Graphics.FromImage(_Bitmap);
+                return;
+            }
             _Bitmap = new Bitmap(aWidth, aHeight, aPixelFormat);
             // The caller's DC is only borrowed to make a compatible memory DC and is released at
             // the end. aGraphics cannot be used while the DC is held.
@@ -46,11 +53,13 @@ namespace FormsFramework.Utils {
         public void Dispose() {
             if(_Bitmap != null) {
                 _Bitmap.Dispose();
+                if (_BitmapDC != IntPtr.Zero)
                 Win32Utils.DeleteObject(_BitmapHandle);
                 _Bitmap = null;
             }
             if(_BufferedGraphics != null) {
                 _BufferedGraphics.Dispose();
+                if (_BitmapDC != IntPtr.Zero)
                 Win32Utils.DeleteDC(_BitmapDC);
                 _BufferedGraphics = null;
             }
@@ -72,6 +81,10 @@ namespace FormsFramework.Utils {
         public void Draw(Graphics aDestination, Rectangle aBitmapPart, Point aDestinationPoint) {
             // The part is copied 1:1 with no scaling. finally releases the destination DC even if
             // BitBlt throws.
+            if (_BitmapDC == IntPtr.Zero) {
+                aDestination.DrawImage(_Bitmap, new Rectangle(aDestinationPoint, aBitmapPart.Size), aBitmapPart, GraphicsUnit.Pixel);
+                return;
+            }
             IntPtr LDC = aDestination.GetHdc();
             try {
                 Win32Utils.BitBlt(LDC, 

@@ -80,7 +80,7 @@ namespace DevExpress.XtraEditors
         Controls.Add(lButton);
       }
       int lIndex = Properties.Items.GetItemIndexByValue(EditValue);
-      if (lIndex >= 0) fSelectedIndex = lIndex; else if (fSelectedIndex >= Properties.Items.Count) fSelectedIndex = -1;
+      if (lIndex >= 0 && EditValue != null) fSelectedIndex = lIndex; else if (fSelectedIndex >= Properties.Items.Count) fSelectedIndex = -1;
       ItemsArrange();
       EditValueShow();
       ResumeLayout();

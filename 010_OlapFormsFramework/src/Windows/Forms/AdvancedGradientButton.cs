@@ -40,6 +40,7 @@ namespace OlapFormsFramework.Windows.Forms
             bufferBitmap.Dispose();
             // The HBITMAP from GetHbitmap is a separate GDI object. Disposing the Bitmap does not
             // free it, so DeleteObject is needed.
+            if (bufferDC != IntPtr.Zero)
             Win32Utils.DeleteObject(bufferBitmapHandle);
             bufferBitmap = null;
          }
@@ -47,6 +48,7 @@ namespace OlapFormsFramework.Windows.Forms
          if (bufferGraphics != null)
          {
             bufferGraphics.Dispose();
+            if (bufferDC != IntPtr.Zero)
             Win32Utils.DeleteDC(bufferDC);
             bufferGraphics = null;
          }         
@@ -57,6 +59,15 @@ namespace OlapFormsFramework.Windows.Forms
          gradientRect = GradientRectangle;
          // Both sides are clamped to 1, because Bitmap throws on a zero or negative size.
          // GradientRectangle goes negative once the client is under 13 px.
+         if (Environment.OSVersion.Platform == PlatformID.Unix)
+         {
+            // Mono has no gdi32 memory DCs: bufferGraphics draws into bufferBitmap itself and
+            // bufferDC stays zero.
+            bufferBitmap = new Bitmap(gradientRect.Width > 0 ? gradientRect.Width : 1, gradientRect.Height > 0 ? gradientRect.Height : 1);
+            bufferGraphics = Graphics.FromImage(bufferBitmap);
+            bufferGraphics.Clear(this.BackColor);
+            return;
+         }
          bufferBitmap = new Bitmap(gradientRect.Width > 0 ? gradientRect.Width : 1, gradientRect.Height > 0 ? gradientRect.Height : 1, PixelFormat.Format24bppRgb);
          Graphics Graph = this.CreateGraphics();
          IntPtr p = Graph.GetHdc();
@@ -101,7 +112,9 @@ namespace OlapFormsFramework.Windows.Forms
       {
          base.OnPaint(aEventArgs);
          
-         if (Enabled && gradientKind != null)
+         if (Enabled && gradientKind != null && bufferDC == IntPtr.Zero)
+            aEventArgs.Graphics.DrawImageUnscaled(bufferBitmap, gradientRect.Left, gradientRect.Top);
+         else if (Enabled && gradientKind != null)
          {
             // ReleaseHdc runs in finally because the Graphics cannot be used while its HDC is
             // taken, and it is needed again for the border below.

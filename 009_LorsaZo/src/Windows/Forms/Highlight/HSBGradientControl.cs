@@ -75,6 +75,7 @@ namespace LorsaZo.Windows.Forms.Highlight
           {
               fMemoryImage.Dispose();
 
+              if (fMemoryHDC != IntPtr.Zero)
               Win32Utils.DeleteObject(fMemoryHBitmap);
               fMemoryImage = null;
           }
@@ -82,6 +83,7 @@ namespace LorsaZo.Windows.Forms.Highlight
           {
               fMemoryGraphics.Dispose();
 
+              if (fMemoryHDC != IntPtr.Zero)
               Win32Utils.DeleteDC(fMemoryHDC);
               fMemoryGraphics = null;
           }
@@ -93,6 +95,15 @@ namespace LorsaZo.Windows.Forms.Highlight
       /// </summary>
       private void InitMemoryImage()
       {
+          if (Environment.OSVersion.Platform == PlatformID.Unix)
+          {
+              // Mono has no gdi32 memory DCs: fMemoryGraphics draws into fMemoryImage itself and
+              // fMemoryHDC stays zero.
+              fMemoryImage = new Bitmap(ClientRectangle.Width, ClientRectangle.Height);
+              fMemoryGraphics = Graphics.FromImage(fMemoryImage);
+              fMemoryGraphics.Clear(BackColor);
+              return;
+          }
           fMemoryImage = new Bitmap(ClientRectangle.Width, ClientRectangle.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
           Graphics formGraphics = CreateGraphics();
@@ -109,6 +120,7 @@ namespace LorsaZo.Windows.Forms.Highlight
 
       private void DrawContent()
       {
+Console.WriteLine("DBGDRAW " + GetHashCode() + " " + (fGradientKind==null) + " " + HueSelection+ " " + Parent);
         // Each client column is drawn as a one-pixel vertical line, so a wider control gives a
         // finer gradient.
         for(int i = ClientRectangle.Left; i < ClientRectangle.Right; i++)
@@ -151,6 +163,12 @@ namespace LorsaZo.Windows.Forms.Highlight
 
       protected override void OnPaint(PaintEventArgs aEventArgs)
       {
+          if (fMemoryHDC == IntPtr.Zero)
+          {
+              DrawContent();
+              aEventArgs.Graphics.DrawImage(fMemoryImage, aEventArgs.ClipRectangle, aEventArgs.ClipRectangle, GraphicsUnit.Pixel);
+              return;
+          }
           IntPtr hdc = aEventArgs.Graphics.GetHdc();
           try
           {
@@ -192,7 +210,7 @@ namespace LorsaZo.Windows.Forms.Highlight
       [global::System.ComponentModel.Browsable(false)]
       public GradientKindClass GradientKind
       {
-        set { fGradientKind = value; }
+        set { fGradientKind = value; Console.WriteLine("DBGGK " + GetHashCode() + " " + (value==null) + Environment.StackTrace); }
         get { return fGradientKind; }
       }
 

@@ -845,6 +845,21 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 		{
 			const int R2_NOT = 6;
 			const int PS_SOLID = 0;
+			if ( bufHDC == IntPtr.Zero )
+			{
+				// Mono has no gdi32 raster operations: the pixels under the line are inverted one by
+				// one, so a second call restores them as R2_NOT does.
+				for ( int i = 0; i < ( aVertical ? bufImage.Width : bufImage.Height ); i++ )
+				{
+					int x = aVertical ? i : aCoord, y = aVertical ? aCoord : i;
+					if ( x < 0 || y < 0 || x >= bufImage.Width || y >= bufImage.Height )
+						continue;
+					Color color = bufImage.GetPixel(x, y);
+					bufImage.SetPixel(x, y, Color.FromArgb(255 - color.R, 255 - color.G, 255 - color.B));
+				}
+				Invalidate();
+				return;
+			}
 			int oldRop = Win32Utils.SetROP2(bufHDC, R2_NOT);
 			IntPtr pen = Win32Utils.IntCreatePen(PS_SOLID, 1, ColorTranslator.ToWin32(Color.Black));
 			IntPtr oldPen = Win32Utils.SelectObject(bufHDC, pen);
