@@ -162,15 +162,19 @@ namespace BATDesktop.Tests
         {
           WizardForm lWizard = (WizardForm)f;
           Func<WizardPage> lPage = () => (WizardPage)typeof(WizardForm).GetProperty("PageCurrent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lWizard);
+          Action lNext = () => { lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name); };
           if (lPage() == null) return false;
-          Console.Error.WriteLine("DBG " + lPage().GetType().AssemblyQualifiedName + string.Join(",", lPage().GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(x => x.Name)));
           Desk.Field<RadioGroup>(lPage(), "_rgConnectionType").SelectedIndex = 1;
+          lNext();
           WizardPage lConnection = lPage();
+          lNext();
           lEmptyServerRefused = lPage() == lConnection;
           Desk.Field<TextEdit>(lConnection, "_cbeServer").EditValue = "localhost";
-          WizardPage lCubes = lPage();
-          Desk.Field<ComboBoxEdit>(lCubes, "_cbDatabase").EditValue = "Sales Sample";
+          lNext();
+          Desk.Field<ComboBoxEdit>(lPage(), "_cbDatabase").EditValue = "Sales Sample";
           Application.DoEvents();
+          lNext();
+          lNext();
           return true;
         };
         lDesk.Actions.ActionPerform("Connect", null);

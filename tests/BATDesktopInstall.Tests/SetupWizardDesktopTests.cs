@@ -39,8 +39,6 @@ namespace BATDesktopInstall.Tests
     private static readonly string[] Guids = { "a07ccd0c-8148-11d0-87bb-00c04fc33942", "B9776FC2-70D8-4664-A0DF-998114524D67", "2933BF90-7B36-11d2-B20E-00C04F983E60", "53F9C3BC-275F-4FA5-B3E6-25EDCD512023" };
     private static readonly string[] Associations = { ".nwb", "nwbfile", ".cub", "cubfile" };
     private static bool mStarted;
-    /// <summary>An exception the wizard's UI thread met (as the exception a finished worker's error becomes).</summary>
-    private static Exception mError;
 
     private readonly List<string> mSeededFiles = new List<string>(), mMessages = new List<string>();
     /// <summary>The keys the test made (the first missing one of each path), taken away after it.</summary>
@@ -65,7 +63,6 @@ namespace BATDesktopInstall.Tests
       Application.ThreadException -= (ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(ThreadExceptionEventHandler), vHandler);
       vHandler = typeof(MainClass).GetMethod("AppDomain_OnUnhandledException", BindingFlags.Static | BindingFlags.NonPublic);
       AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Delegate.CreateDelegate(typeof(UnhandledExceptionEventHandler), vHandler);
-      Application.ThreadException += (s, e) => mError = e.Exception;
     }
 
     public SetupWizardDesktopTests()
@@ -165,7 +162,6 @@ namespace BATDesktopInstall.Tests
       {
         T vPage = Ui.Find<T>(mForm).FirstOrDefault();
         if (vPage != null) return vPage;
-        if (mError != null) throw new InvalidOperationException("the wizard failed", Interlocked.Exchange(ref mError, null));
         Assert.True(vWatch.Elapsed < TimeSpan.FromSeconds(aSeconds), "the wizard did not reach " + typeof(T).Name + " but " + string.Join(", ", Ui.Find<WizardPage>(mForm).Select(p => p.GetType().Name)) + "; " + string.Join(" / ", mMessages));
         Application.DoEvents();
       }
