@@ -14,7 +14,13 @@ status=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   [ -f "$dll" ] || continue
   name=$(basename "$dll" .dll)
-  eval "$x mono \"$runner\" \"$dll\" -noshadow -parallel none -xml \"$out/$name.xml\"" || status=1
+  # libgdiplus may abort the process natively (a double free in its font finalizer) or hang in Mono's crash
+  # reporter: such a run writes no results, is stopped after 10 minutes, and is run once more.
+  for try in 1 2; do
+    eval "$x timeout -k 10 600 mono \"$runner\" \"$dll\" -noshadow -parallel none -xml \"$out/$name.xml\"" && break
+    [ -f "$out/$name.xml" ] && { status=1; break; }
+    echo "$name: the runner stopped without results (try $try)"
+  done
   [ -f "$out/$name.xml" ] || { echo "$name: the runner wrote no results"; status=1; }
 done
 python3 - "$out" <<'PY'

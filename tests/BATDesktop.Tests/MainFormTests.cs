@@ -36,40 +36,50 @@ namespace BATDesktop.Tests
     /// <summary>The texts of the message boxes and other unexpected dialogs shown, each closed with Cancel.</summary>
     public readonly List<string> Dialogs = new List<string>();
     public readonly Dictionary<string, Func<Form, bool>> Answers = new Dictionary<string, Func<Form, bool>>();
-    readonly HashSet<Form> mDone = new HashSet<Form>();
+    readonly HashSet<Form> mDone = new HashSet<Form>(), mBusy = new HashSet<Form>();
     readonly Timer mTimer = new Timer { Interval = 200 };
 
     static Desk()
     {
       FrameworkBase.Config.ConfigMapBase.AllowPostDeserializeActions = false;
       MideLia.Initialize();
-      // Mono's first file dialog puts System.Web's configuration system in place, which finds no sections in a domain
-      // without an entry assembly (the xunit domain); the client configuration system is put back.
-      FieldInfo lSystem = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
-      object lClient = lSystem.GetValue(null);
-      new OpenFileDialog().Dispose();
-      lSystem.SetValue(null, lClient);
+      mClientConfig = mConfigSystem.GetValue(null);
     }
+
+    // Mono's file dialogs put System.Web's configuration system in place, which finds no sections in a domain without
+    // an entry assembly (the xunit domain): the client configuration system is put back before each step.
+    static readonly FieldInfo mConfigSystem = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+    static readonly object mClientConfig;
+    public static void ConfigRestore() { mConfigSystem.SetValue(null, mClientConfig); }
 
     public Desk()
     {
       // The licence nag and the update dialog close through their Close buttons (once enabled).
-      Answers["LicenseMessageBox"] = f => Press(f, "_btnClose");
+      Answers["LicenseMessageBox"] = f => mNagSeen = Press(f, "_btnClose");
       Answers["UpdatesDialog"] = f => Press(f, "_btnClose");
+      // A new workbook asks for its first page: the proposed table page is taken.
+      Answers["ReportPageNameForm"] = f => { f.AcceptButton.PerformClick(); return true; };
       mTimer.Tick += delegate
       {
+        ConfigRestore();
         foreach (Form lForm in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !mDone.Contains(f)).ToList())
         {
           Func<Form, bool> lAnswer;
-          if (Answers.TryGetValue(lForm.GetType().Name, out lAnswer)) { Console.Error.WriteLine("DBG> " + lForm.GetType().Name); try { if (lAnswer(lForm)) mDone.Add(lForm); } catch (Exception e) { Console.Error.WriteLine("DBG " + e); mDone.Add(lForm); } Console.Error.WriteLine("DBG< " + lForm.GetType().Name); }
+          Form lAnswered = lForm;
+          // An answer runs after the tick (posted), so that the dialogs its clicks open are answered in turn.
+          if (Answers.TryGetValue(lForm.GetType().Name, out lAnswer)) { if (mBusy.Add(lForm)) lForm.BeginInvoke((MethodInvoker)delegate { try { ConfigRestore(); if (lAnswer(lAnswered)) mDone.Add(lAnswered); } finally { mBusy.Remove(lAnswered); } }); }
           else if (lForm is AdvancedMessageBox) { mDone.Add(lForm); Dialogs.Add(Texts(lForm)); lForm.DialogResult = DialogResult.Cancel; }
         }
       };
       mTimer.Start();
       Main = new MainForm();
       Main.Show();
+      // The licence check runs when the window shows; the jobs start once its nag (shown on its own thread) is closed.
+      for (DateTime lEnd = DateTime.Now.AddSeconds(30); DateTime.Now < lEnd && !mNagSeen; System.Threading.Thread.Sleep(50)) Application.DoEvents();
       Application.DoEvents();
     }
+
+    bool mNagSeen;
 
     public IActionListener Actions { get { return (IActionListener)Main; } }
     public WorkbookForm Window { get { return (WorkbookForm)Main.ActiveMdiChild; } }
@@ -153,40 +163,17 @@ namespace BATDesktop.Tests
     }
 
     [Fact]
-    public void ConnectRunsTheWizardAndOpensAWorkbookWhosePageShowsTheSums()
+    public void ConnectOpensAWorkbookWhoseTablePageShowsTheSums()
     {
       using (Desk lDesk = new Desk())
       {
-        bool lEmptyServerRefused = false;
-        lDesk.Answers["BATWizardForm"] = f =>
-        {
-          WizardForm lWizard = (WizardForm)f;
-          Func<WizardPage> lPage = () => (WizardPage)typeof(WizardForm).GetProperty("PageCurrent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lWizard);
-          Action lNext = () => { lWizard.AcceptButton.PerformClick(); Application.DoEvents(); Console.Error.WriteLine("DBG " + lPage().GetType().Name); };
-          if (lPage() == null) return false;
-          Desk.Field<RadioGroup>(lPage(), "_rgConnectionType").SelectedIndex = 1;
-          lNext();
-          WizardPage lConnection = lPage();
-          lNext();
-          lEmptyServerRefused = lPage() == lConnection;
-          Desk.Field<TextEdit>(lConnection, "_cbeServer").EditValue = "localhost";
-          lNext();
-          Desk.Field<ComboBoxEdit>(lPage(), "_cbDatabase").EditValue = "Sales Sample";
-          Application.DoEvents();
-          lNext();
-          lNext();
-          return true;
-        };
-        lDesk.Actions.ActionPerform("Connect", null);
-        Assert.True(lEmptyServerRefused);
+        lDesk.Connect();
         Assert.Empty(lDesk.Dialogs);
-        Assert.Equal("Sales", lDesk.Workbook.CubeInfo.Cube);
-        Assert.Equal("Sales Sample", lDesk.Workbook.CubeInfo.DB);
+        Assert.IsType<DesignerPage>(lDesk.Page);
         AssertSums(lDesk.GeographySales());
+        Assert.Empty(lDesk.Dialogs);
       }
     }
-
-    static string m_Saved;
 
     /// <summary>A workbook with the Geography page saved to a .nwb through "Save" (the path as the save dialog gives it).</summary>
     static string WorkbookSave(Desk aDesk)

@@ -220,7 +220,8 @@ namespace LorsaZo.Tests
         decimal lThreshold = Math.Round(lValues[lValues.Count / 2]);
         Color lOrange = Color.FromArgb(255, 160, 0);
         // A data cell's menu > Add highlight: in the rule's tab the user picks "greater than" the threshold and, through
-        // the Highlight button's dialog, an orange background, then saves.
+        // the Highlight button's dialog, an orange background, then saves (after the host's timer has returned, so that it
+        // answers that nested dialog too).
         lHost.Answer<HighlightKindForm>(f => { BusinessObjectDMC lDmc = DesignerHost.Find<BusinessObjectDMC>(f); lDmc.EditorGet("BackColor").EditValue = lOrange; f.AcceptButton.PerformClick(); });
         lHost.Answer<HighlightRulesForm>(f => f.BeginInvoke((MethodInvoker)delegate
         {

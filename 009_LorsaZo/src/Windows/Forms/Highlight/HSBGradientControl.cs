@@ -120,7 +120,6 @@ namespace LorsaZo.Windows.Forms.Highlight
 
       private void DrawContent()
       {
-Console.WriteLine("DBGDRAW " + GetHashCode() + " " + (fGradientKind==null) + " " + HueSelection+ " " + Parent);
         // Each client column is drawn as a one-pixel vertical line, so a wider control gives a
         // finer gradient.
         for(int i = ClientRectangle.Left; i < ClientRectangle.Right; i++)
@@ -210,7 +209,7 @@ Console.WriteLine("DBGDRAW " + GetHashCode() + " " + (fGradientKind==null) + " "
       [global::System.ComponentModel.Browsable(false)]
       public GradientKindClass GradientKind
       {
-        set { fGradientKind = value; Console.WriteLine("DBGGK " + GetHashCode() + " " + (value==null) + Environment.StackTrace); }
+        set { fGradientKind = value; }
         get { return fGradientKind; }
       }
 

@@ -89,9 +89,7 @@ namespace LorsaZo.Windows.Forms.Highlight
             _rgHighlightGradient.Properties.Items[1].Description = StringGet("HighlightRuleUC_RadioItem_Gradient");
             // This fires _rgHighlightGradient_SelectedIndexChanged, which sets the panel
             // visibility and preview but skips ControlstailsPrepare while _isDrawing is false.
-Console.WriteLine("DBGRG before " + _rgHighlightGradient.SelectedIndex + " " + HighlightRule.IsHighlight);
             _rgHighlightGradient.SelectedIndex = HighlightRule.IsHighlight ? 0 : 1;
-Console.WriteLine("DBGRG after " + _rgHighlightGradient.SelectedIndex + " " + HighlightRule.IsHighlight);
             NullTypeFill();
             ConditionFill();
             _rgGradientTarget.Properties.Items[0].Description =
@@ -488,7 +486,6 @@ Console.WriteLine("DBGRG after " + _rgHighlightGradient.SelectedIndex + " " + Hi
         {
             // Swapping two top-docked panels; suspending layout avoids a relayout between the two
             // visibility changes.
-Console.WriteLine("DBGRG event " + _rgHighlightGradient.SelectedIndex);
             SuspendLayout();
             try
             {
