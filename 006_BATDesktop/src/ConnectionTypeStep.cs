@@ -77,7 +77,10 @@ public sealed class ConnectionTypeStep : ConnectWizardPage
 
         cubeInfo = this.GetWizardState().CubeInfo;
 
-        // Needs a selected item; with SelectedIndex -1 the indexer throws.
+        // A new cube info (octUnknown) starts with no item selected: the page is not accepted until one is.
+        if (this._rgConnectionType.SelectedIndex < 0)
+            return false;
+
         cubeInfo.ConnectionType = (OlapConnectionType)this._rgConnectionType.Properties.Items[this._rgConnectionType.SelectedIndex].Value;
 
         return ret;

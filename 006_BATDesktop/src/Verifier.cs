@@ -19,12 +19,12 @@ internal static class Verifier
     }
 
     /// <summary>
-    /// Throws when the trial period of an unlicensed copy has ended.
+    /// Throws when the copy is neither licensed nor in its trial period, also when no trial record can be kept.
     /// </summary>
     public static void VerifyCubeCreationAllowed()
     {
         DesktopLicenseChecker checker = DesktopLicenseChecker.GetInstance();
-        if (!checker.IsLicensed && !checker.IsTrial && checker.DaysAfterInstallation != Int32.MaxValue)
+        if (!checker.IsLicensed && !checker.IsTrial)
             throw new ExceptionLicense(ExceptionLicenseType.eltTrialPeriodEnd);
     }
 }

@@ -12,10 +12,13 @@ using System.Xml.Linq;
 using BATDesktop;
 using BATDesktop.Business;
 using BATDesktop.Windows.Forms;
+using BATDesktopLicenser;
+using BATDesktopLicenser.Exceptions;
 using DevExpress.XtraTab;
 using FormsFramework.Common.Actions;
 using FormsFramework.Tests;
 using FormsFramework.Windows.Forms;
+using LorsaZo.AppSettings;
 using LorsaZo.Windows.Forms;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using OlapFormsFramework.Common;
@@ -227,6 +230,51 @@ namespace BATDesktop.Tests
         Assert.Single(lDesk.Dialogs);
         Assert.Empty(lDesk.Main.MdiChildren);
       }
+    }
+
+    /// <summary>
+    /// A copy with no licence and no trial (no trial record can be kept under Mono) saves no new connection. BATDesktop.exe
+    /// is started as the user starts it, so that it is the entry assembly (its folder is the licence folder), and closed
+    /// once its licence nag is closed; the error handlers its Main sets up are taken away again.
+    /// </summary>
+    [Fact]
+    public void SaveOfANewConnectionIsRefusedWithoutLicenceOrTrial()
+    {
+      bool lNagSeen = false;
+      using (Timer lTimer = new Timer { Interval = 200 })
+      {
+        lTimer.Tick += delegate
+        {
+          foreach (Form lForm in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+            if (lForm is LicenseMessageBox || lForm is UpdatesDialog) lNagSeen |= Desk.Press(lForm, "_btnClose");
+            else if (lForm is MainForm && lNagSeen) lForm.Close();
+        };
+        lTimer.Start();
+        Assert.Equal(0, AppDomain.CurrentDomain.ExecuteAssembly(typeof(MainForm).Assembly.Location));
+      }
+      Application.ThreadException -= (System.Threading.ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(System.Threading.ThreadExceptionEventHandler), typeof(AppStartup).GetMethod("_Application_ThreadException", BindingFlags.Static | BindingFlags.NonPublic));
+      AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Delegate.CreateDelegate(typeof(UnhandledExceptionEventHandler), typeof(AppStartup).GetMethod("_CurrentDomain_UnhandledException", BindingFlags.Static | BindingFlags.NonPublic));
+      CubeInfoXBO lCubeInfo = new CubeInfoXBO { Alias = "Sales", Server = "localhost", DB = "Sales Sample", Cube = "Sales", ConnectionType = OlapConnectionType.octAS, UseIntegratedSecurity = true };
+      Assert.Equal(ExceptionLicenseType.eltTrialPeriodEnd, Assert.Throws<ExceptionLicense>(() => lCubeInfo.Save()).Type);
+      Assert.True(lCubeInfo.IsNew);
+    }
+
+    /// <summary>The hint delay set in Options is read back after a restart (a new settings object on the registry key).</summary>
+    [Fact]
+    public void OptionsHintDelayStaysAfterRestart()
+    {
+      int lOld = BATPrivateRegSettings.Instance.HintDelay;
+      BATPrivateRegSettings.Instance.HintDelay = lOld;
+      BATPrivateRegSettings.Instance.Save();
+      using (Desk lDesk = new Desk())
+      {
+        lDesk.Answers["SettingsForm"] = f => { Desk.Field<DevExpress.XtraEditors.SpinEdit>(f, "_seHintDelay").EditValue = lOld + 3; f.AcceptButton.PerformClick(); return true; };
+        lDesk.Actions.ActionPerform("Settings", null);
+      }
+      BATPrivateRegSettings.Refresh();
+      Assert.Equal(lOld + 3, BATPrivateRegSettings.Instance.HintDelay);
+      BATPrivateRegSettings.Instance.HintDelay = lOld;
+      BATPrivateRegSettings.Instance.Save();
     }
   }
 }

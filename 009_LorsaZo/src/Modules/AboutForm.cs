@@ -31,10 +31,9 @@ namespace LorsaZo.Modules
 
 		private void InitializeComponent()
 		{
-			string lVersion = typeof(AboutForm).Assembly.GetName().Version.ToString();
 			this._lblProduct = LabelCreate(LorsaZoDefs.PRODUCT_GROUP_NAME, 12);
 			this._lblProduct.Font = new Font(this.Font, FontStyle.Bold);
-			this._lblVersion = LabelCreate(Strings.AboutForm_lblVersion_Text() + " " + lVersion, 36);
+			this._lblVersion = LabelCreate(Strings.AboutForm_lblVersion_Text() + " " + ProductInfo.Version, 36);
 			this._lblCompany = LabelCreate(LorsaZoDefs.ASSEMBLY_COMPANY, 60);
 			this._lblEmail = LabelCreate(Strings.AboutForm_lblEmail_Text() + " " + LorsaZoDefs.ERROR_SEND_MAIL_ADDRESS, 84);
 			this._lblCredits = LabelCreate(Strings.AboutForm_lblCredits_Text() + " " + Strings.AboutForm_Credits_Text(), 108);

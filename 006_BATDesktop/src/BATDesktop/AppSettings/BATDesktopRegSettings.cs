@@ -32,6 +32,18 @@ namespace BATDesktop.AppSettings
 		{
 		}
 
+		/// <summary>
+		/// The inherited values are set and saved through BATPrivateRegSettings.Instance (the Options dialog, the
+		/// designer), a second object on the same registry key: they are taken from it first, so that this
+		/// object's stale copies don't write over them.
+		/// </summary>
+		public override void Save()
+		{
+			foreach (SettingsProperty lProperty in BATPrivateRegSettings.Instance.Properties)
+				this[lProperty.Name] = BATPrivateRegSettings.Instance[lProperty.Name];
+			base.Save();
+		}
+
 		#region AutoUpdates
 
 		[UserScopedSetting]
