@@ -1,2 +1,0 @@
--- Name of the machine the server runs on.
-SELECT CONVERT(nvarchar(128), SERVERPROPERTY('MachineName'))

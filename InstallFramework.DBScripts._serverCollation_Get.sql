@@ -1,2 +1,0 @@
--- Default collation of the server.
-SELECT CONVERT(nvarchar(128), SERVERPROPERTY('Collation')) AS collation
