@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using InstallFramework.Utils;
 using Microsoft.Win32;
@@ -37,6 +38,18 @@ namespace InstallFramework.Tests
       vInstaller.Uninstall(new InstallWorker());
       Assert.Empty(TestInstaller.InstalledFiles());
       Assert.False(Registered());
+    }
+
+    [Fact]
+    public void PreviousVersions_FindsAnOlderVersionsUninstallKey_WhateverItsCase()
+    {
+      string vOld = TestInstaller.UNINSTALL + @"\T4PRODUCT V1.2.3.1";
+      Registry.CurrentUser.CreateSubKey(vOld).Close();
+      try
+      {
+        Assert.Equal(new Version(1, 2, 3, 1), Assert.Single(TestInstaller.Create().PreviousVersions).First);
+      }
+      finally { Registry.CurrentUser.DeleteSubKeyTree(vOld, false); }
     }
 
     [Fact]

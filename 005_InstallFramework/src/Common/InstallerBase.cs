@@ -2100,15 +2100,15 @@ namespace InstallFramework.Common {
         private void InstalledVersionsFind(RegistryKey aPlace, InstallType aType) {
 
             foreach (string subKey in aPlace.GetSubKeyNames()) {
-                // Only uninstall keys named exactly "<Product> v" plus a four-part version count
-                // as installed versions. Spaces and square brackets in Product are escaped; other
+                // Only uninstall keys named "<Product> v" plus a four-part version, in any case (the
+                // registry ignores case), count as installed versions. Spaces and square brackets in Product are escaped; other
                 // characters go into the pattern as they are. These names match the keys written
                 // under ProductLongName, which use the full Version.ToString(); that is four parts
                 // when all four parts of Version are set.
                 Match m = Regex.Match(
                     subKey
                     , "^" + Product.Replace(" ", @"\s").Replace("[", @"\[").Replace("]", @"\]") + @"\sv(?'version'\d+(\.\d+){3})$"
-                    , RegexOptions.ExplicitCapture | RegexOptions.Compiled);
+                    , RegexOptions.ExplicitCapture | RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
                 if (m.Success) {
                     Version v = new Version(m.Groups["version"].Value);

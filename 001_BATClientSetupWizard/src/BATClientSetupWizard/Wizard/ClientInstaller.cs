@@ -76,27 +76,29 @@ namespace BATClientSetupWizard.Wizard
         {
             base.FilesInstall();
 
-            // The file list, self-copy and batch file are handled only when decompression succeeds
-            // or an uninstall is being rolled back. Otherwise this method records nothing after
-            // the base call.
-            if (FilesDecompress(InstallDirectory) || IsRollingBackUninstall)
+            bool decompressed = FilesDecompress(InstallDirectory);
+
+            // The folder and the file list are recorded even when unpacking was cancelled, so the
+            // rollback removes the files already unpacked.
+            StringCollection filesList = FilesList;
+
+            // Saves as Current Installtion Info.
+            InstallationInfo.ApplicationDir.Value = InstallDirectory;
+
+            // Log as Current Installtion Info.
+            foreach (string file in filesList)
             {
-                // Only save the list if the decompression is succesful.
-                StringCollection filesList = FilesList;
+                InstallationInfo.ApplicationDir.Add(file);
+            }
 
-                // Saves as Current Installtion Info.
-                InstallationInfo.ApplicationDir.Value = InstallDirectory;
-
-                // Log as Current Installtion Info.
-                foreach (string file in filesList)
-                {
-                    InstallationInfo.ApplicationDir.Add(file);
-                }
-
+            // The self-copy and batch file are handled only when decompression succeeds or an
+            // uninstall is being rolled back.
+            if (decompressed || IsRollingBackUninstall)
+            {
                 // Copies the starting assembly into "bin". The entry is recorded relative to the
                 // install folder, so a later uninstall can find it.
                 SelfInstall(_mStartingAssemblyPath, Path.Combine(InstallDirectory, "bin"));
-                InstallationInfo.ApplicationDir.Add(@"\bin\" + Path.GetFileName(_mStartingAssemblyPath));
+                InstallationInfo.ApplicationDir.Add(Path.Combine("bin", Path.GetFileName(_mStartingAssemblyPath)));
 
                 #region Localhost setting
 
