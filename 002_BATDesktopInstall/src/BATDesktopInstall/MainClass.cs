@@ -196,7 +196,8 @@ namespace BATDesktopInstall
         Install.Utils.ResourceManager.EmbeddedAssemblies.AddRange(new string[] {
           "InstallFramework.dll",
           "ICSharpCode.SharpZipLib.dll",
-          "BATClientSetupWizard.dll"
+          "BATClientSetupWizard.dll",
+          "System.Resources.Extensions.dll"
           });
         TYPE_MainClass.GetMethod(METHODNAME_SECURITY_OMIT, 
           BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);

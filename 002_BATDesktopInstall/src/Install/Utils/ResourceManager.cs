@@ -105,9 +105,9 @@ namespace Install.Utils
       using( ICSharpCode.SharpZipLib.Zip.ZipInputStream s = new ICSharpCode.SharpZipLib.Zip.ZipInputStream( aStream ) )
       {
         ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry;
-        // The pattern is neither anchored nor escaped. Any entry whose name contains aEntryName,
-        // then one character, then dll or exe, matches.
-        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex( string.Format( "{0}.(dll|exe)", aEntryName ), System.Text.RegularExpressions.RegexOptions.IgnoreCase );
+        // The pattern is anchored and escaped: only an entry named exactly aEntryName plus ".dll"
+        // or ".exe" (any case) matches, so "FormsFramework" does not take "OlapFormsFramework.dll".
+        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex( string.Format( @"^{0}\.(dll|exe)$", System.Text.RegularExpressions.Regex.Escape( aEntryName ) ), System.Text.RegularExpressions.RegexOptions.IgnoreCase );
         System.IO.Stream stream1 = null;
         while( ( theEntry = s.GetNextEntry() ) != null )
         {
