@@ -23,8 +23,8 @@ namespace FrameworkBase.Utils
     [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
     private static extern bool GetVersionEx(ref OSVERSIONINFOEX aVersionInfo);
 
-    /// <summary>True on Windows NT-family systems (Win32 API available).</summary>
-    public static bool IsWin32 { get { return Environment.OSVersion.Platform == PlatformID.Win32NT; } }
+    /// <summary>True on a 32-bit Windows (an NT-family system that is not 64-bit).</summary>
+    public static bool IsWin32 { get { return Environment.OSVersion.Platform == PlatformID.Win32NT && !Environment.Is64BitOperatingSystem; } }
 
     /// <summary>True on Windows Server editions.</summary>
     public static bool IsServerOS
@@ -42,7 +42,7 @@ namespace FrameworkBase.Utils
     {
       get
       {
-        if (!IsWin32) return OSVersion.osUnknown;
+        if (Environment.OSVersion.Platform != PlatformID.Win32NT) return OSVersion.osUnknown;
         Version lVersion = Environment.OSVersion.Version;
         switch (lVersion.Major)
         {
