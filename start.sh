@@ -16,11 +16,12 @@ services() {
   mkdir -p "$site/bin" "$lic/bin" "$mails"
   cp 008_BATDesktopServiceFramework/bin/Debug/net48/*.dll stubs/WebHost/bin/Debug/net48/WebHost.exe "$site/bin/"
   cp 007_BATDesktopLicenser/bin/Debug/net48/*.dll stubs/WebHost/bin/Debug/net48/WebHost.exe "$lic/bin/"
-  # The installer package the update catalogue (Site/Updates.xml) names.
+  # The installer package the update catalogue (Site/Updates.xml) names: this build's installer (002).
+  build 002_BATDesktopInstall/BATDesktopInstall.csproj
   local zip="$site/Updates/2.27.1.0/Light/BATDesktopSetup.zip"
-  [ -f "$zip" ] || python3 -c 'import os, sys, zipfile
+  python3 -c 'import os, sys, zipfile
 os.makedirs(os.path.dirname(sys.argv[1]), exist_ok=True)
-zipfile.ZipFile(sys.argv[1], "w").writestr("README.txt", "BAT Desktop 2.27.1.0 installer package (placeholder)\n")' "$zip"
+zipfile.ZipFile(sys.argv[1], "w").write(sys.argv[2], "BATDesktopInstall.exe")' "$zip" 002_BATDesktopInstall/bin/Debug/net48/BATDesktopInstall.exe
   trap 'kill $pids 2>/dev/null' EXIT
   trap 'exit 130' INT TERM
   python3 stubs/MailReceiver/smtp_receiver.py 2525 "$mails" & pids="$pids $!"
