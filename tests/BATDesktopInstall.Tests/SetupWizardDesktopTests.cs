@@ -255,6 +255,20 @@ namespace BATDesktopInstall.Tests
     }
 
     [Fact]
+    public void CancelWhileUnpacking_LeavesNoFiles()
+    {
+      Ui.Find<ButtonEdit>(DirectoryStep()).First().Text = Typed;
+      Next();
+      Until<StepSetup>();
+      for (Stopwatch vWatch = Stopwatch.StartNew(); !Directory.Exists(Typed) || Directory.GetFiles(Typed).Length < 3; Application.DoEvents())
+        Assert.True(vWatch.Elapsed < TimeSpan.FromSeconds(30), "nothing was unpacked");
+      mForm.CancelButton.PerformClick();
+      Until<StepCancel>(60);
+      Assert.Empty(Directory.GetFiles(Dir, "*", SearchOption.AllDirectories));
+      Assert.Null(UninstallEntry);
+    }
+
+    [Fact]
     public void SecondRun_OffersRemoveOrRepair_RemoveTakesTheProductAway()
     {
       Install();
