@@ -154,7 +154,7 @@ namespace FrameworkBase.Business
 			_IsDeleted = aIsDeleted;
 		}
 
-		public int ID { get { return _ID; } protected set { _ID = value; } }
+		public int ID { get { return _ID; } protected internal set { _ID = value; } }
 		public bool IsNew { get { return _IsNew; } }
 		public bool IsDirty { get { return _IsDirty; } }
 		public bool IsDeleted { get { return _IsDeleted; } }

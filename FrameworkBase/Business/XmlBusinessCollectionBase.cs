@@ -51,13 +51,14 @@ namespace FrameworkBase.Business
 		}
 
 		/// <summary>
-		/// A new item of ItemType under the next free key.
+		/// A new item of ItemType under the next free key, which is also its ID.
 		/// </summary>
 		public virtual BusinessObjectBase New()
 		{
 			int tKey = 0;
 			foreach (object tExisting in Keys) tKey = Math.Max(tKey, (int)tExisting + 1);
 			BusinessObjectBase rItem = (BusinessObjectBase)Activator.CreateInstance(_ItemType, true);
+			rItem.ID = tKey;
 			rItem.DirtyMark();
 			Add(tKey, rItem);
 			_NewKeys.Add(tKey);

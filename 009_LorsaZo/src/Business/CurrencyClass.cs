@@ -19,9 +19,9 @@ namespace LorsaZo.Business
             : base(aCultureInfo.LCID)
         {
             string lNativeName = aCultureInfo.NativeName;
-            // NativeName must contain '('. Otherwise IndexOf returns -1 and Substring throws. For
-            // example, "$" and "English (United States)" give "$ (United States)".
-            _Name = string.Format("{0} {1}", aCultureInfo.NumberFormat.CurrencySymbol, lNativeName.Substring(lNativeName.IndexOf('(')));
+            // From the '(' on, or the whole NativeName when it has none. For example, "$" and
+            // "English (United States)" give "$ (United States)".
+            _Name = string.Format("{0} {1}", aCultureInfo.NumberFormat.CurrencySymbol, lNativeName.Substring(Math.Max(0, lNativeName.IndexOf('('))));
         }
 
         public string Name

@@ -904,6 +904,9 @@ namespace LorsaZo.Utils
     private static void AreaWrite(SpreadsheetDocument aSpreadsheetDocument, OlapDataTree aTree, int aLevelIndex, bool aHorizontal, List<FormatRuleClass> aFormats)
     {
       int deep = aLevelIndex;
+      // The top header rows start with empty corner cells above the aLevelIndex left header columns.
+      for (int i = 0; aHorizontal && i < aTree.Level * aLevelIndex; i++)
+        aSpreadsheetDocument.TableCollection[0].RowCollection[i / aLevelIndex].CellCollection.Add(new Cell(aSpreadsheetDocument.TableCollection[0]));
       NodesWrite(aSpreadsheetDocument, aTree, aLevelIndex, aTree.Level - 1, aHorizontal, aFormats, ref deep);
     }
 

@@ -26,7 +26,7 @@ namespace LorsaZo.Windows.Forms
 			// A missing Method attribute counts as Breaking.
 			AxisSortOrderMethodEnum Method = (AxisSortOrderMethodEnum) XmlUtils.AttributeEnumGet (XmlConfiguration, "Method", typeof (AxisSortOrderMethodEnum),
 			                                                                                      AxisSortOrderMethodEnum.asomBASC);
-			if (Method == AxisSortOrderMethodEnum.asomBASC) 
+			if (Method == AxisSortOrderMethodEnum.asomDESC) 
 				return true;
 
 			return Method == AxisSortOrderMethodEnum.asomASC;

@@ -55,11 +55,15 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
         private object OnClickCustomButton(EventArgsCustomButtonClick e)
         {
-            // Other commands leave the dialog open and do not store the choice.
+            // Close (the Ok button) stores the choice; Cancel closes without it, so nothing prints.
             if (e.CommandKey.Equals(FixedCommand.Close))
             {
                 this._printObject = (DesignerPagePrintObject) _rgPrintObject.Properties.Items[_rgPrintObject.SelectedIndex].Value;
                 DialogResult = DialogResult.OK;
+                Close();
+            }
+            else if (e.CommandKey.Equals(FixedCommand.Cancel))
+            {
                 Close();
             }
 

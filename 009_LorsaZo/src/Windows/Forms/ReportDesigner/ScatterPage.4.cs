@@ -532,10 +532,9 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			//Из каждого контейнера берём первый элемент
 			foreach (OlapDragableContainer odcMeasure in container)
 			{
-				// Only the first control of each container is used.
+				// Only the first control of each container is used; an empty container gives null.
 				enumerator = odcMeasure.ItemControls.GetEnumerator();
-				enumerator.MoveNext();
-				measureControl = enumerator.Current as MeasuresDragableControl;
+				measureControl = enumerator.MoveNext() ? enumerator.Current as MeasuresDragableControl : null;
 				listOfUniqueControls.Add(measureControl);
 			}
 

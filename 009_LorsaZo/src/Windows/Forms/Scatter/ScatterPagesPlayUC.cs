@@ -730,9 +730,9 @@ namespace LorsaZo.Windows.Forms.Scatter
 
             // Ticks are sized from the trackbar's current width, so later resizing leaves them as
             // they are. Example: 5 pages gives mPagesCount 4. A width of 305 gives 76.25 per page,
-            // so TickFrequency is 77 and Maximum is 308.
-            double onePageLength = ((double)this._tbPagePosition.Width / (double)this.mPagesCount);
-            _tbPagePosition.Properties.Maximum = (int)Math.Ceiling(onePageLength) * mPagesCount;
+            // so TickFrequency is 77 and Maximum is 308. With no second page, Maximum is 0.
+            double onePageLength = ((double)this._tbPagePosition.Width / (double)Math.Max(1, this.mPagesCount));
+            _tbPagePosition.Properties.Maximum = (int)Math.Ceiling(onePageLength) * Math.Max(0, mPagesCount);
             _tbPagePosition.Properties.TickFrequency = (int)Math.Ceiling(onePageLength);
             _tbPagePosition.Properties.LargeChange = _tbPagePosition.Properties.TickFrequency;
 

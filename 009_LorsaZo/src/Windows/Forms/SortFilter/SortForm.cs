@@ -74,16 +74,15 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			{
 				AxisSortOrderMethodEnum lMethodVal;
 
-				// A missing Method reads as BasedOnHierarchyTwoWay, which loads as ascending with
-				// the hierarchy box clear.
+				// A missing Method reads as DESC, which loads as descending with the hierarchy box
+				// checked.
 				lMethodVal = (AxisSortOrderMethodEnum)XmlUtils.AttributeEnumGet(aXmlConfiguration, "Method", typeof(AxisSortOrderMethodEnum), AxisSortOrderMethodEnum.asomDESC );
-				// The two BasedOnHierarchy values mean ascending (index 0) and the two
-				// BasedOnFirstMeasure values mean descending. This mapping must stay the inverse
-				// of the one in ConfigurationGet.
-				_rgAscDesc.SelectedIndex = lMethodVal == AxisSortOrderMethodEnum.asomASC || lMethodVal == AxisSortOrderMethodEnum.asomDESC ? 0 : 1;
-				// The values without TwoWay mean the hierarchy is kept. For example,
-				// BasedOnFirstMeasure loads as descending with the box checked.
-				_chSaveHierarchy.Checked = lMethodVal == AxisSortOrderMethodEnum.asomASC || lMethodVal == AxisSortOrderMethodEnum.asomBASC;
+				// ASC and BASC mean ascending (index 0), DESC and BDESC descending. This mapping
+				// must stay the inverse of the one in ConfigurationGet.
+				_rgAscDesc.SelectedIndex = lMethodVal == AxisSortOrderMethodEnum.asomASC || lMethodVal == AxisSortOrderMethodEnum.asomBASC ? 0 : 1;
+				// The values without B keep the hierarchy. For example, DESC loads as descending
+				// with the box checked.
+				_chSaveHierarchy.Checked = lMethodVal == AxisSortOrderMethodEnum.asomASC || lMethodVal == AxisSortOrderMethodEnum.asomDESC;
 			}
 		}
 
@@ -386,9 +385,8 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			// Kind is always written as the enum default, since the form offers no choice for it.
 			XmlUtils.AttributeValueSet(lSortOrderNode, "Kind", default(AxisSortOrderKindEnum));
 			// Direction picks the family and the box picks the variant. Ascending with the
-			// hierarchy kept gives BasedOnHierarchy, and descending without it gives
-			// BasedOnFirstMeasureTwoWay.
-			AxisSortOrderMethodEnum lMethodVal = _rgAscDesc.SelectedIndex == 0 ? (_chSaveHierarchy.Checked ? AxisSortOrderMethodEnum.asomASC : AxisSortOrderMethodEnum.asomDESC) : (_chSaveHierarchy.Checked ? AxisSortOrderMethodEnum.asomBASC : AxisSortOrderMethodEnum.asomBDESC);
+			// hierarchy kept gives ASC, and descending with it broken gives BDESC.
+			AxisSortOrderMethodEnum lMethodVal = _rgAscDesc.SelectedIndex == 0 ? (_chSaveHierarchy.Checked ? AxisSortOrderMethodEnum.asomASC : AxisSortOrderMethodEnum.asomBASC) : (_chSaveHierarchy.Checked ? AxisSortOrderMethodEnum.asomDESC : AxisSortOrderMethodEnum.asomBDESC);
 			XmlUtils.AttributeValueSet(lSortOrderNode, "Method", lMethodVal);
 
 			return lSortOrderNode;
