@@ -14,11 +14,27 @@ namespace WebHost
 	/// </summary>
 	public static class Program
 	{
+		private static string _Root;
+		private static RequestHost _Host;
+
+		/// <summary>
+		/// ASP.NET unloads the application's domain when web.config or bin changes: the next request gets a new one.
+		/// </summary>
+		private static RequestHost HostRenew(RequestHost aUnloaded)
+		{
+			lock (typeof(Program))
+			{
+				if (_Host == aUnloaded) _Host = (RequestHost)ApplicationHost.CreateApplicationHost(typeof(RequestHost), "/", _Root);
+				return _Host;
+			}
+		}
+
 		public static void Main(string[] aArgs)
 		{
 			string vRoot = Path.GetFullPath(aArgs[0]);
 			int vPort = Int32.Parse(aArgs[1]);
-			RequestHost vHost = (RequestHost)ApplicationHost.CreateApplicationHost(typeof(RequestHost), "/", vRoot);
+			_Root = vRoot;
+			_Host = (RequestHost)ApplicationHost.CreateApplicationHost(typeof(RequestHost), "/", vRoot);
 			HttpListener vListener = new HttpListener();
 			vListener.Prefixes.Add(String.Format("http://127.0.0.1:{0}/", vPort));
 			vListener.Start();
@@ -26,11 +42,11 @@ namespace WebHost
 			while (true)
 			{
 				HttpListenerContext vContext = vListener.GetContext();
-				ThreadPool.QueueUserWorkItem(delegate { ContextProcess(vHost, vContext); });
+				ThreadPool.QueueUserWorkItem(delegate { ContextProcess(vContext); });
 			}
 		}
 
-		private static void ContextProcess(RequestHost aHost, HttpListenerContext aContext)
+		private static void ContextProcess(HttpListenerContext aContext)
 		{
 			try
 			{
@@ -45,7 +61,10 @@ namespace WebHost
 				vRequest.InputStream.CopyTo(vBody);
 				int vStatus;
 				string[] vResponseHeaders;
-				byte[] vData = aHost.RequestProcess(vRequest.HttpMethod, vRequest.Url.AbsolutePath, vRequest.Url.Query.TrimStart('?'), vHeaders.ToArray(), vBody.ToArray(), out vStatus, out vResponseHeaders);
+				byte[] vData;
+				for (RequestHost vHost = _Host; ; vHost = HostRenew(vHost))
+					try { vData = vHost.RequestProcess(vRequest.HttpMethod, vRequest.Url.AbsolutePath, vRequest.Url.Query.TrimStart('?'), vHeaders.ToArray(), vBody.ToArray(), out vStatus, out vResponseHeaders); break; }
+					catch (AppDomainUnloadedException) { }
 				HttpListenerResponse vResponse = aContext.Response;
 				vResponse.StatusCode = vStatus;
 				for (int i = 0; i < vResponseHeaders.Length; i += 2)
@@ -89,7 +108,7 @@ namespace WebHost
 	/// </summary>
 	public class WorkerRequest : SimpleWorkerRequest
 	{
-		private readonly string _Verb, _Path;
+		private readonly string _Verb, _Path, _FilePath, _PathInfo;
 		private readonly string[] _Headers;
 		private readonly byte[] _Body;
 		public readonly ManualResetEvent Done = new ManualResetEvent(false);
@@ -100,6 +119,10 @@ namespace WebHost
 		public WorkerRequest(string aVerb, string aPath, string aQuery, string[] aHeaders, byte[] aBody) : base(aPath.TrimStart('/'), aQuery, TextWriter.Null)
 		{
 			_Verb = aVerb; _Path = aPath; _Headers = aHeaders; _Body = aBody;
+			// SimpleWorkerRequest would take all below the first folder as path info: the file path runs to the first name with an extension.
+			int vDot = aPath.IndexOf('.'), vEnd = vDot < 0 ? -1 : aPath.IndexOf('/', vDot);
+			_FilePath = vEnd < 0 ? aPath : aPath.Substring(0, vEnd);
+			_PathInfo = vEnd < 0 ? String.Empty : aPath.Substring(vEnd);
 		}
 
 		private string HeaderGet(string aName)
@@ -111,6 +134,9 @@ namespace WebHost
 
 		public override string GetHttpVerbName() { return _Verb; }
 		public override string GetUriPath() { return _Path; }
+		public override string GetFilePath() { return _FilePath; }
+		public override string GetPathInfo() { return _PathInfo; }
+		public override string GetFilePathTranslated() { return Path.Combine(GetAppPathTranslated(), _FilePath.TrimStart('/')); }
 		public override string GetRemoteAddress() { return "127.0.0.1"; }
 		public override string GetLocalAddress() { return "127.0.0.1"; }
 		public override string GetKnownRequestHeader(int aIndex) { return HeaderGet(GetKnownRequestHeaderName(aIndex)); }

@@ -44,7 +44,7 @@ namespace FrameworkBase.Business.DataPortal
 				DataPortalBase tDataPortal = DataPortalFactory.DataPortalCreate(aDataPortalID);
 				DataPortalDescription tDescription = tDataPortal.Description;
 				object tRequest = DataPortalRemoteProxy.Deserialize(aRequest);
-				object[] tAction = tRequest as object[];
+				object[] tAction = tRequest is DataPortalParameter[] ? null : tRequest as object[];
 				bool tIsLogon = tAction != null && tAction[0] is LogonPortalAction && (LogonPortalAction)tAction[0] == LogonPortalAction.lpaUserLogon;
 				if (tDescription.TicketUse && !tIsLogon && (aTicket == null || !aTicket.ValidCheck(tDescription.TicketTimeout, tDescription.TicketKey)))
 					throw new ExceptionAuthenticateRequest();
