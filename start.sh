@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Runs parts of the product on this machine: ./start.sh <what>  (one function per case below)
-#   services  the desktop web service site (008), the licence service stand-in and an SMTP receiver, until Ctrl-C
+#   services  the desktop web service site (008), the licence service stand-in, an SMTP receiver and the site of 009's
+#             data portal services, until Ctrl-C
 #   install   the installer wizard (002) under Mono, inside Xvfb when there is no display
 #   desktop   the desktop program (006) under Mono, inside Xvfb when there is no display: ./start.sh desktop [file]
 set -eu
@@ -9,10 +10,13 @@ export MONO_IOMAP=all
 build() { dotnet build "$1" -nologo -v q -clp:ErrorsOnly; }
 
 services() {
-  local site=008_BATDesktopServiceFramework/Site lic=stubs/LicenseService mails=out/mails pids=""
+  local site=008_BATDesktopServiceFramework/Site lic=stubs/LicenseService mails=out/mails portals=009_LorsaZo/Site pids=""
   build 007_BATDesktopLicenser/BATDesktopLicenser.csproj
   build 008_BATDesktopServiceFramework/BATDesktopServiceFramework.csproj
+  build 009_LorsaZo/LorsaZo.csproj
   build stubs/WebHost/WebHost.csproj
+  mkdir -p "$portals/bin"
+  cp -r 009_LorsaZo/bin/Debug/net48/*.dll 009_LorsaZo/bin/Debug/net48/Data stubs/WebHost/bin/Debug/net48/WebHost.exe "$portals/bin/"
   mkdir -p "$site/bin" "$lic/bin" "$mails"
   cp 008_BATDesktopServiceFramework/bin/Debug/net48/*.dll stubs/WebHost/bin/Debug/net48/WebHost.exe "$site/bin/"
   cp 007_BATDesktopLicenser/bin/Debug/net48/*.dll stubs/WebHost/bin/Debug/net48/WebHost.exe "$lic/bin/"
@@ -26,6 +30,7 @@ zipfile.ZipFile(sys.argv[1], "w").writestr("README.txt", "BAT Desktop 2.27.1.0 i
   python3 stubs/MailReceiver/smtp_receiver.py 2525 "$mails" & pids="$pids $!"
   (cd "$site" && exec mono bin/WebHost.exe . 8081) & pids="$pids $!"
   (cd "$lic" && exec mono bin/WebHost.exe . 8082) & pids="$pids $!"
+  (cd "$portals" && exec mono bin/WebHost.exe . 8083) & pids="$pids $!"
   sleep 2
   cat <<TXT
 Desktop web service : http://127.0.0.1:8081/DesktopWebService.asmx   (appSettings DesktopWebServiceUrl)
@@ -33,6 +38,8 @@ Installer download  : http://127.0.0.1:8081/Download.aspx            (appSetting
 Error log upload    : http://127.0.0.1:8081/ErrorLogger.aspx
 Licence service     : http://127.0.0.1:8082/DesktopLicWebService.asmx (appSettings DesktopLicWebServiceUrl; refuses every call)
 SMTP receiver       : 127.0.0.1:2525, mails saved in $(pwd)/$mails
+OLAP data portal    : http://127.0.0.1:8083/BATOlapDataPortalService.asmx (OlapDataPortalRemote; Analysis Services stand-in)
+Business data portal: http://127.0.0.1:8083/BATDataPortalService.asmx     (DataPortalRemote; needs SQL Server)
 Ctrl-C stops them.
 TXT
   wait
