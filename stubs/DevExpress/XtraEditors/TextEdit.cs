@@ -67,12 +67,12 @@ namespace DevExpress.XtraEditors
       fTextShowing = false;
     }
 
-    /// <summary>The value typed text stands for: a number under a numeric mask, a date under a date mask, else the text.</summary>
+    /// <summary>The value typed text stands for: a number under a numeric mask (of the type of the number it replaces), a date under a date mask, else the text.</summary>
     protected virtual object ParseEditText(string aText)
     {
       if (aText.Length == 0 && Properties.AllowNullInput != DefaultBoolean.False && !(EditValue is string)) return null;
       if (Properties.Mask.MaskType == MaskType.Numeric)
-        return decimal.TryParse(aText, NumberStyles.Any, CultureInfo.CurrentCulture, out decimal lNumber) ? (object)lNumber : EditValue;
+        return decimal.TryParse(aText, NumberStyles.Any, CultureInfo.CurrentCulture, out decimal lNumber) ? (EditValue is ValueType && EditValue is IConvertible ? Convert.ChangeType(lNumber, EditValue.GetType()) : lNumber) : EditValue;
       if (Properties.Mask.MaskType == MaskType.DateTime)
         return DateTime.TryParse(aText, out DateTime lDate) ? (object)lDate : EditValue;
       return aText;

@@ -6,7 +6,7 @@ using DevExpress.XtraEditors.ViewInfo;
 
 namespace DevExpress.XtraEditors
 {
-  public class TrackBarControl : BaseEdit
+  public class TrackBarControl : BaseEdit, System.ComponentModel.ISupportInitialize
   {
     private readonly TrackBar fBar;
     private bool fShowing;
@@ -76,5 +76,8 @@ namespace DevExpress.XtraEditors
     }
 
     protected override void OnPaint(PaintEventArgs aArgs) { }
+
+    public void BeginInit() { }
+    public void EndInit() { }
   }
 }
