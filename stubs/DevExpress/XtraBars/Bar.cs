@@ -8,6 +8,7 @@ namespace DevExpress.XtraBars
 {
     public class Bar : Component
     {
+        private BarManager mManager;
         private string mText;
         private bool mVisible = true;
 
@@ -24,7 +25,18 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection ItemLinks { get; private set; }
         public LinksInfo LinksPersistInfo { get; private set; }
         public BarOptions OptionsBar { get; private set; }
-        public BarManager Manager { get; set; }
+        /// <summary>The manager; setting it adds the bar to the manager's bars and lays them out.</summary>
+        public BarManager Manager
+        {
+            get { return mManager; }
+            set
+            {
+                mManager = value;
+                if (value == null || value.Bars.Contains(this)) return;
+                value.Bars.Add(this);
+                value.ForceInitialize();
+            }
+        }
         public string BarName { get; set; }
         public int DockCol { get; set; }
         public int DockRow { get; set; }
