@@ -1,4 +1,5 @@
 // Stand-in for DevExpress.XtraEditors.TextBoxMaskBox (DevExpress WinForms), built on System.Windows.Forms.TextBox: the text box inside a TextEdit.
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace DevExpress.XtraEditors
@@ -8,5 +9,8 @@ namespace DevExpress.XtraEditors
     public TextBoxMaskBox(TextEdit aOwnerEdit) { OwnerEdit = aOwnerEdit; BorderStyle = System.Windows.Forms.BorderStyle.None; }
 
     public TextEdit OwnerEdit { get; }
+
+    /// <summary>A TextBox refuses a see-through colour (an editor's Transparent): it takes the colour opaque.</summary>
+    public override Color BackColor { get => base.BackColor; set => base.BackColor = value.A < 255 && !value.IsEmpty ? Color.FromArgb(255, value) : value; }
   }
 }
