@@ -23,7 +23,8 @@ namespace DevExpress.XtraTab
       EndUpdate();
     }
 
-    protected override void InsertItem(int aIndex, XtraTabPage aItem) { aItem.TabControl = TabControl; base.InsertItem(aIndex, aItem); }
+    /// <summary>Takes a page once: a page already added (by the tab control's Controls.Add) is not added again.</summary>
+    protected override void InsertItem(int aIndex, XtraTabPage aItem) { if (Contains(aItem)) return; aItem.TabControl = TabControl; base.InsertItem(aIndex, aItem); }
 
     protected override void RemoveItem(int aIndex) { this[aIndex].TabControl = null; base.RemoveItem(aIndex); }
 
