@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using OlapFramework.Olap;
+using OlapFramework.Olap.DataPortal.Parameters;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.Security;
@@ -67,6 +68,22 @@ namespace OlapFramework.Tests
       Assert.False(lRole.WriteBackEnabled);
       XElement lPermission = XDocument.Load(DataFile).Descendants("DimensionPermission").Single();
       Assert.Equal(lPermission.Attribute("AllowedSet").Value.Trim('{', '}').Split(',').Select(m => m.Trim()), (string[])lRole.Restrictions["[Geography].[City]"]);
+    }
+
+    [Fact]
+    public void RoleSetDeletedAndRestoredKeepsItsRights()
+    {
+      RoleInfo lRole = new RoleInfo("Test Writers", true, true);
+      lRole.Restrictions["[Product].[Product]"] = new[] { "[Product].[Categories].&[P01]" };
+      SecurityManager.Instance.RoleInfoSet(Server, Database, Cube, lRole);
+      RolesBackupInfo lBackup = SecurityManager.Instance.RolesBackupGet(Server, Database, new List<string> { lRole.Name });
+      SecurityManager.Instance.RoleInfoDelete(Server, Database, Cube, lRole.Name);
+      Assert.Null(SecurityManager.Instance.RoleInfoGet(Server, Database, Cube, lRole.Name));
+      SecurityManager.Instance.RolesBackupRestore(Server, Database, null, lBackup, RolesRestoreKind.rrkOverwrite);
+      RoleInfo lRestored = SecurityManager.Instance.RoleInfoGet(Server, Database, Cube, lRole.Name);
+      SecurityManager.Instance.RoleInfoDelete(Server, Database, lRole.Name);
+      Assert.True(lRestored.DrillthroughEnabled && lRestored.WriteBackEnabled);
+      Assert.Equal(new[] { "[Product].[Categories].&[P01]" }, (string[])lRestored.Restrictions["[Product].[Product]"]);
     }
 
     [Fact]

@@ -17,16 +17,16 @@ namespace Microsoft.AnalysisServices
             return base.Add(item);
         }
 
-        /// <summary>Makes an item with a new ID and the name, and adds it.</summary>
-        public new DataSourcePermission Add(string name)
+        /// <summary>Makes a permission of the role with a new name and ID, and adds it.</summary>
+        public new DataSourcePermission Add(string roleId)
         {
-            return Add(name, GetNewID(name));
+            return Add(roleId, GetNewName(), GetNewID());
         }
 
-        /// <summary>Makes an item with the name and the ID, and adds it.</summary>
-        public DataSourcePermission Add(string name, string id)
+        /// <summary>Makes a permission of the role with the name and the ID, and adds it.</summary>
+        public DataSourcePermission Add(string roleId, string name, string id)
         {
-            DataSourcePermission item = new DataSourcePermission(null, name, id);
+            DataSourcePermission item = new DataSourcePermission(roleId, name, id);
             base.Add(item);
             return item;
         }

@@ -141,9 +141,10 @@ namespace Microsoft.AnalysisServices
             LocalServer.AmoObjectSave(obj);
         }
 
-        /// <summary>Drops the object on the server and removes it from its collection.</summary>
+        /// <summary>Drops the object on the server and removes it from its collection; the roles of its database are kept in the data file.</summary>
         internal void ObjectDrop(MajorObject obj, DropOptions options)
         {
+            Database database = obj is Database ? null : ((IMajorObject)obj).ParentDatabase;
             CommandSend("Delete", delegate(XmlWriter writer)
             {
                 writer.WriteStartElement("Object");
@@ -157,6 +158,10 @@ namespace Microsoft.AnalysisServices
             if (obj.ParentCollection != null)
             {
                 obj.ParentCollection.Remove(obj, options == DropOptions.AlterOrDeleteDependents);
+            }
+            if (database != null)
+            {
+                LocalServer.AmoObjectSave(database);
             }
         }
 

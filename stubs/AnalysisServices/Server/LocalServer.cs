@@ -228,7 +228,7 @@ namespace OlapFramework.AdomdClient.Server
             RolesSave(major.ParentServer.DataSource, db.Name, ServerAmo.RolesRead(db));
         }
 
-        /// <summary>Executes an XMLA command sent through AMO: a Statement runs as MDX, Delete is accepted (the AMO Update that follows keeps the change); returns the XMLA answer.</summary>
+        /// <summary>Executes an XMLA command sent through AMO: a Statement runs as MDX, Delete is accepted (AMO's Drop then keeps the roles left); returns the XMLA answer.</summary>
         internal static string AmoExecute(string dataSource, string command)
         {
             XmlDocument document = new XmlDocument();

@@ -1,4 +1,4 @@
-// Stand-in for the Analysis Services server: ServerAmo, the in-process server's model as AMO objects (read for Server.Connect, roles written back on Update).
+// Stand-in for the Analysis Services server: ServerAmo, the in-process server's model as AMO objects (read for Server.Connect, roles written back on Update); each database has one data source, which its cubes read.
 namespace OlapFramework.AdomdClient.Server
 {
     using System;
@@ -16,10 +16,13 @@ namespace OlapFramework.AdomdClient.Server
                 Database db = new Database(d.Name, d.Name);
                 db.Description = d.Description;
                 server.Databases.Add(db);
+                db.DataSources.Add(new OlapDataSource(d.Name, d.Name));
+                db.DataSourceViews.Add(d.Name, d.Name).DataSourceID = d.Name;
                 foreach (ServerCube c in d.Cubes)
                 {
                     Cube cube = new Cube(c.Name, c.Name);
                     cube.Description = c.Description;
+                    cube.Source = new DataSourceViewBinding(d.Name);
                     db.Cubes.Add(cube);
                     foreach (ServerHierarchy h in c.Hierarchies)
                     {

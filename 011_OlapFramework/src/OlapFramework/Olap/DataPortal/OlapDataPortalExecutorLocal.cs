@@ -799,7 +799,6 @@ namespace OlapFramework.Olap.DataPortal
 		/// </summary>
 		private void ThreadConnectionsFromPoolRemove(object objectState)
 			{
-			System.Threading.Thread.CurrentThread.SetApartmentState(System.Threading.ApartmentState.MTA);
 			ThreadParameterSecurity threadParameter=(ThreadParameterSecurity)objectState;
 			System.Security.Principal.WindowsImpersonationContext impersonationContext=
 				threadParameter.Identity.Impersonate();

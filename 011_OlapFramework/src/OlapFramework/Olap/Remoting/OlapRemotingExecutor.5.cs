@@ -514,7 +514,7 @@ namespace OlapFramework.Olap.Remoting
                                             // is logged as failed.
                                             Microsoft.AnalysisServices.CubePermission cubePermission = amoCube.CubePermissions.Add(roleIdByName[roleInfo.Name]);
                                             cubePermission.Read = Microsoft.AnalysisServices.ReadAccess.Allowed;
-                                            cubePermission.ReadSourceData = roleInfo.DrillthroughEnabled ? Microsoft.AnalysisServices.ReadSourceDataAccess.Basic : Microsoft.AnalysisServices.ReadSourceDataAccess.None;
+                                            cubePermission.ReadSourceData = roleInfo.DrillthroughEnabled ? Microsoft.AnalysisServices.ReadSourceDataAccess.Allowed : Microsoft.AnalysisServices.ReadSourceDataAccess.None;
                                             foreach (System.Collections.DictionaryEntry restriction in roleInfo.Restrictions)
                                             {
                                                 string restrictionKey = (string)restriction.Key;
