@@ -87,6 +87,17 @@ namespace OlapFramework.Tests
     }
 
     [Fact]
+    public void DrillthroughReturnsTheFactRowsOfTheCell()
+    {
+      bool lFailed;
+      string lQuery = "DRILLTHROUGH MAXROWS 1000\n" + MDXBuilderBase.MDXForDrillthroughGet("[Sales]", new[] { "[Product].[Categories].&[BIK]" }, "[Measures].[Sales Amount]");
+      System.Data.DataTable lRows = MDXExecuter.Instance.Drillthrough(Connection, Database, lQuery, null, null, out lFailed);
+      Assert.False(lFailed);
+      Assert.Equal(114, lRows.Rows.Count);
+      Assert.Equal(590900d, lRows.Rows.Cast<System.Data.DataRow>().Sum(r => (double)r["[Internet Sales].[Sales Amount]"]));
+    }
+
+    [Fact]
     public void PageQueryReturnsTheSumsOfTheFactRows()
     {
       OlapRequestInfo lRequest = new OlapRequestInfo(RequestKind.rkComplex);

@@ -187,12 +187,12 @@ namespace OlapFramework.AdomdClient.Server
                 {
                     if (!h.IsMeasures)
                     {
-                        ColumnWrite(w, q, columns[c++], facts[r].Members[h.FactIndex].Name);
+                        ColumnWrite(w, q, columns[c++], facts[r].Members[h.FactIndex].Name, null);
                     }
                 }
                 foreach (double v in facts[r].Values)
                 {
-                    ColumnWrite(w, q, columns[c++], v.ToString("R", CultureInfo.InvariantCulture));
+                    ColumnWrite(w, q, columns[c++], v.ToString("R", CultureInfo.InvariantCulture), "xsd:double");
                 }
                 w.WriteEndElement();
             }
@@ -350,11 +350,17 @@ namespace OlapFramework.AdomdClient.Server
             w.WriteEndElement();
         }
 
-        private static void ColumnWrite(XmlWriter w, MdxQuery q, string column, string value)
+        private static void ColumnWrite(XmlWriter w, MdxQuery q, string column, string value, string type)
         {
             if (q.Returns.Count == 0 || q.Returns.Exists(delegate(MdxNode r) { return string.Equals(r.IdText, column, StringComparison.OrdinalIgnoreCase); }))
             {
-                w.WriteElementString(XmlConvert.EncodeLocalName(column), value);
+                w.WriteStartElement(XmlConvert.EncodeLocalName(column));
+                if (type != null)
+                {
+                    w.WriteAttributeString("xsi", "type", "http://www.w3.org/2001/XMLSchema-instance", type);
+                }
+                w.WriteString(value);
+                w.WriteEndElement();
             }
         }
 

@@ -558,6 +558,12 @@ namespace OlapFramework.Olap.Remoting
 		{
 			OlapDataPortalResultTable rid = null;
 
+			// Without an OLE DB provider (Mono has none) the query runs on the ADOMD connection.
+			if (_connectionOleDb == null)
+			{
+				return DrillthroughAdomdPrivate(parameters);
+			}
+
 			ReconnectOleDbAndAdomd(parameters);
 
 			using (OleDbCommand drillCmd = new OleDbCommand())
@@ -649,6 +655,60 @@ namespace OlapFramework.Olap.Remoting
 
 			}
 
+			return rid;
+		}
+
+		/// <summary>Executes Drillthrough on the ADOMD connection, whose answer is a rowset of "row" elements;
+		/// a cell typed xsd:double gives a double.</summary>
+		private OlapDataPortalResultTable DrillthroughAdomdPrivate(OlapDataPortalParameterDrillthrough parameters)
+		{
+			OlapDataPortalResultTable rid;
+			ArrayList list = new ArrayList();
+			ReconnectMD(parameters);
+			try
+			{
+				if (parameters.UseSubCube)
+				{
+					new AdomdCommand(StringUtils.MDXEncode(parameters.SubCubeCreate), _connectionAdoMd).ExecuteNonQuery();
+				}
+				XmlDocument answer = new XmlDocument();
+				answer.Load(new AdomdCommand(StringUtils.MDXEncode(parameters.DrillQuery), _connectionAdoMd).ExecuteXmlReader());
+				List<string> columnNames = new List<string>();
+				foreach (XmlElement row in answer.DocumentElement.SelectNodes("*[local-name()='row']"))
+				{
+					object[] values = new object[row.ChildNodes.Count];
+					for (int c = 0; c < values.Length; c++)
+					{
+						XmlElement cell = (XmlElement)row.ChildNodes[c];
+						values[c] = cell.GetAttribute("type", "http://www.w3.org/2001/XMLSchema-instance") == "xsd:double" ? (object)XmlConvert.ToDouble(cell.InnerText) : cell.InnerText;
+						if (list.Count == 0)
+						{
+							columnNames.Add(XmlConvert.DecodeName(row.ChildNodes[c].LocalName));
+						}
+					}
+					list.Add(values);
+				}
+				rid = SetDefaultResultTable(false, columnNames.ToArray(), true);
+			}
+			catch (AdomdErrorResponseException ex)
+			{
+				list.Add(new object[] { ex.Message, ex.ErrorCode });
+				rid = SetDefaultResultTable(true, new[] { "Message", "ErrorCode" }, new[] { typeof(string), typeof(int) });
+			}
+			finally
+			{
+				if (parameters.UseSubCube)
+				{
+					try
+					{
+						new AdomdCommand(StringUtils.MDXEncode(parameters.SubCubeDrop), _connectionAdoMd).ExecuteNonQuery();
+					}
+					catch (AdomdException)
+					{
+					}
+				}
+			}
+			rid.DataSet(list);
 			return rid;
 		}
 
