@@ -6,7 +6,11 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using OlapFramework.Olap;
+using OlapFramework.Olap.DataPortal;
 using OlapFramework.Olap.DataPortal.Parameters;
+using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
+using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Actions;
+using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.Security;
@@ -100,28 +104,72 @@ namespace OlapFramework.Tests
     [Fact]
     public void PageQueryReturnsTheSumsOfTheFactRows()
     {
-      OlapRequestInfo lRequest = new OlapRequestInfo(RequestKind.rkComplex);
-      string lFile = Path.GetTempFileName();
-      string lID = MDXExecuter.Instance.Queue(Connection, Database, Cube, OfflineTests.PageXml("", "[Measures].[Sales Amount]"), null, false, false, lFile, 0, ref lRequest);
-      MDXExecuter.Instance.ResultGet(lID, null, new MemoryStream(), null);
-      XNamespace lMd = "urn:schemas-microsoft-com:xml-analysis:mddataset";
-      XDocument lResult = XDocument.Load(lFile);
-      List<List<string>> lAxes = lResult.Descendants(lMd + "Axis").Where(a => (string)a.Attribute("name") != "SlicerAxis").Select(a => a.Descendants(lMd + "Caption").Select(c => c.Value).ToList()).ToList();
-      Dictionary<int, double> lCells = lResult.Descendants(lMd + "Cell").ToDictionary(c => (int)c.Attribute("CellOrdinal"), c => double.Parse(c.Element(lMd + "Value").Value, CultureInfo.InvariantCulture));
-
+      Dictionary<string, double> lCells = PageCells(Connection), lSums = new Dictionary<string, double>();
       Dictionary<string, string> lYears = TopMembers(CubeXml, "Time"), lCategories = TopMembers(CubeXml, "Product");
-      Dictionary<string, double> lSums = new Dictionary<string, double>();
       foreach (XElement lFact in CubeXml.Descendants("F"))
       {
         string[] lKeys = lFact.Attribute("k").Value.Split(' ');
         string lCell = lYears[lKeys[0]] + "|" + lCategories[lKeys[1]];
         lSums[lCell] = (lSums.ContainsKey(lCell) ? lSums[lCell] : 0) + double.Parse(lFact.Attribute("m").Value.Split(' ')[0], CultureInfo.InvariantCulture);
       }
-      Assert.Equal(lYears.Values.Distinct(), lAxes[0]);
-      Assert.Equal(lCategories.Values.Distinct(), lAxes[1]);
+      Assert.Equal(lYears.Values.Distinct().SelectMany(y => lCategories.Values.Distinct().Select(c => y + "|" + c)).OrderBy(k => k), lCells.Keys.OrderBy(k => k));
+      foreach (string lCell in lCells.Keys)
+        Assert.Equal(lSums[lCell], lCells[lCell], 6);
+    }
+
+    [Fact]
+    public void LocalCubeHoldsTheChosenDimensionsMeasuresAndSlice()
+    {
+      SourceServerItem lSource = new SourceServerItem { ServerName = "localhost", ServerVersion = ASServerVersion.as2005 };
+      DestinationServerItem lServer = new DestinationServerItem(lSource) { Selected = true };
+      SourceDatabaseItem lDatabase = new SourceDatabaseItem { DatabaseName = Database };
+      lSource.Items.Add(lDatabase);
+      lServer.Items.Add(new DestinationDatabaseItem(lDatabase) { Selected = true });
+      SourceCubeItem lSourceCube = new SourceCubeItem { CubeName = Cube };
+      lDatabase.Items.Add(lSourceCube);
+      DestinationCubeItem lCube = new DestinationCubeItem(lSourceCube) { Selected = true };
+      lServer.Items[0].Items.Add(lCube);
+      lCube.DimensionsCreate();
+      lCube.MeasureGroupsCreate();
+      foreach (DestinationDimensionItem lDimension in lCube.Dimensions)
+        lDimension.ItemsCreate();
+      lCube.MeasureGroups[0].ItemsCreate();
+      foreach (DestinationDimensionItem lDimension in lCube.Dimensions)
+        foreach (DestinationHierarchyItem lHierarchy in lDimension.HierarchyItems)
+          lHierarchy.Selected = lDimension.Selected = lDimension.Name != "Geography";
+      foreach (DestinationMeasureItem lMeasure in lCube.MeasureGroups[0].Items)
+        lMeasure.Selected = lMeasure.Name == "Sales Amount";
+      DestinationHierarchyItem lTime = lCube.Dimensions.Cast<DestinationDimensionItem>().Single(d => d.Name == "Time").HierarchyItems[0];
+      lTime.MembersFetch();
+      lTime.HasSliceDefined = true;
+      lTime.Members[0].ItemsCreate();
+      foreach (DestinationMemberItem lMember in lTime.Members[0].Items)
+        lMember.Selected = lMember.Name.Contains("2024");
+      GenerationAction lAction = lServer.CreateActionExecute();
+      Assert.True(lAction.Status == ActionStatus.asSuccessed, "" + lAction.ExecutionThreadException);
+      Dictionary<string, double> lCells = PageCells(new OlapConnectionInfo(new LocalCubeInfo(lAction.LCPath, null, ASServerVersion.as2005), MDXUniqueNameStyle.unsKeyPath));
+      Assert.Equal(PageCells(Connection).Where(c => c.Key.StartsWith("2024|")), lCells);
+      XDocument lFile = XDocument.Load(lAction.LCPath);
+      Assert.Equal(new[] { "Time", "Product", "Sales Amount" }, lFile.Descendants("Dimension").Concat(lFile.Descendants("Measure")).Select(e => e.Attribute("Name").Value));
+    }
+
+    /// <summary>The cells of the page of years by categories with Sales Amount, keyed "year|category".</summary>
+    static Dictionary<string, double> PageCells(OlapConnectionInfo aConnection)
+    {
+      OlapRequestInfo lRequest = new OlapRequestInfo(RequestKind.rkComplex);
+      string lFile = Path.GetTempFileName();
+      string lID = MDXExecuter.Instance.Queue(aConnection, Database, Cube, OfflineTests.PageXml("", "[Measures].[Sales Amount]"), null, false, false, lFile, 0, ref lRequest);
+      MDXExecuter.Instance.ResultGet(lID, null, new MemoryStream(), null);
+      XNamespace lMd = "urn:schemas-microsoft-com:xml-analysis:mddataset";
+      XDocument lResult = XDocument.Load(lFile);
+      List<List<string>> lAxes = lResult.Descendants(lMd + "Axis").Where(a => (string)a.Attribute("name") != "SlicerAxis").Select(a => a.Descendants(lMd + "Caption").Select(c => c.Value).ToList()).ToList();
+      Dictionary<int, double> lValues = lResult.Descendants(lMd + "Cell").ToDictionary(c => (int)c.Attribute("CellOrdinal"), c => double.Parse(c.Element(lMd + "Value").Value, CultureInfo.InvariantCulture));
+      Dictionary<string, double> lCells = new Dictionary<string, double>();
       for (int lRow = 0; lRow < lAxes[1].Count; lRow++)
         for (int lColumn = 0; lColumn < lAxes[0].Count; lColumn++)
-          Assert.Equal(lSums[lAxes[0][lColumn] + "|" + lAxes[1][lRow]], lCells[lRow * lAxes[0].Count + lColumn], 6);
+          if (lValues.ContainsKey(lRow * lAxes[0].Count + lColumn))
+            lCells[lAxes[0][lColumn] + "|" + lAxes[1][lRow]] = lValues[lRow * lAxes[0].Count + lColumn];
+      return lCells;
     }
 
     /// <summary>The caption of the top level member above each leaf key of a dimension of the data file.</summary>

@@ -91,7 +91,7 @@ namespace OlapFramework.AdomdClient.Server
             }
         }
 
-        /// <summary>Executes the statement (MDX SELECT, DRILLTHROUGH or UPDATE CUBE) and returns the answer as MDDataSet XML (a rowset for DRILLTHROUGH, an empty root for UPDATE CUBE).</summary>
+        /// <summary>Executes the statement (MDX SELECT, DRILLTHROUGH or UPDATE CUBE, or on a .cub the XMLA batch that creates it) and returns the answer as MDDataSet XML (a rowset for DRILLTHROUGH, an empty root for UPDATE CUBE and a batch).</summary>
         internal static string Execute(string sessionId, string catalog, string statement)
         {
             lock (sync)
@@ -114,6 +114,17 @@ namespace OlapFramework.AdomdClient.Server
 
         private static string ExecutePrivate(ServerSession session, string catalog, string statement)
         {
+            if (statement != null && statement.TrimStart().StartsWith("<"))
+            {
+                if (!session.File.EndsWith(".cub", StringComparison.OrdinalIgnoreCase))
+                {
+                    throw ErrorCreate("The server runs XMLA batches only to create a local cube.");
+                }
+                ServerLocalCube.BatchRun(session.File, statement);
+                files.Remove(session.File);
+                documents.Remove(session.File);
+                return EmptyAnswer;
+            }
             {
                 MdxQuery query = MdxParser.QueryParse(statement ?? string.Empty);
                 ServerDatabase database = DatabaseGet(session.File, catalog ?? session.Catalog);
@@ -207,12 +218,14 @@ namespace OlapFramework.AdomdClient.Server
         #endregion
 
         #region AMO
-        /// <summary>Reads the databases of the data source into the AMO server.</summary>
+        /// <summary>Reads the databases and the version of the data source into the AMO server.</summary>
         internal static void AmoServerLoad(Microsoft.AnalysisServices.Server server, string dataSource)
         {
             lock (sync)
             {
                 ServerAmo.ServerLoad(server, DatabasesGet(dataSource));
+                string version = documents[FileGet(dataSource)].DocumentElement.GetAttribute("Version");
+                server.version = string.IsNullOrEmpty(version) ? DefaultVersion : version;
             }
         }
 
@@ -286,7 +299,7 @@ namespace OlapFramework.AdomdClient.Server
         }
 
         /// <summary>The data file of the data source: the .cub path itself, or "name.xml" in the data folder.</summary>
-        private static string FileGet(string dataSource)
+        internal static string FileGet(string dataSource)
         {
             if (string.IsNullOrEmpty(dataSource))
             {
@@ -347,7 +360,7 @@ namespace OlapFramework.AdomdClient.Server
             return databases;
         }
 
-        private static ServerDatabase DatabaseGet(string file, string catalog)
+        internal static ServerDatabase DatabaseGet(string file, string catalog)
         {
             List<ServerDatabase> databases = DatabasesLoad(file);
             ServerDatabase database = string.IsNullOrEmpty(catalog) ? (databases.Count > 0 ? databases[0] : null)

@@ -34,11 +34,17 @@ namespace OlapFramework.AdomdClient.Server
                     foreach (KeyValuePair<string, bool> g in c.MeasureGroups)
                     {
                         MeasureGroup group = cube.MeasureGroups.Add(g.Key, g.Key);
+                        foreach (CubeDimension cd in cube.Dimensions)
+                        {
+                            group.Dimensions.Add(new RegularMeasureGroupDimension(cd.ID));
+                        }
                         foreach (ServerMember m in c.Measures.Members)
                         {
                             if (m.MeasureGroup == g.Key)
                             {
-                                group.Measures.Add(m.Name, m.Name).FormatString = m.FormatString;
+                                Measure measure = group.Measures.Add(m.Name, m.Name);
+                                measure.FormatString = m.FormatString;
+                                measure.Source = new DataItem(new ColumnBinding("Facts", m.Name), System.Data.OleDb.OleDbType.Double);
                             }
                         }
                     }

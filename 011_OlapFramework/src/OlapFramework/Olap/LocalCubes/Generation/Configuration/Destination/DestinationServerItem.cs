@@ -121,6 +121,18 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
               Scripter.WriteEndBatch(x);
             }
 
+            // Without an installed MSOLAP provider (Mono has no OLE DB at all) the batch goes
+            // through the ADOMD client, which writes the .cub named by the data source.
+            if (OleDbProvider.NewestProvider == null)
+            {
+                using (OlapFramework.AdomdClient.AdomdConnection cn = new OlapFramework.AdomdClient.AdomdConnection("Data Source=" + _ServerName))
+                {
+                    cn.Open();
+                    new OlapFramework.AdomdClient.AdomdCommand(vSummaryBuilder.ToString(), cn).ExecuteNonQuery();
+                }
+                return CreationResult.CreationSuccessedResult;
+            }
+
             OleDbConnectionStringBuilder vBuilder = new OleDbConnectionStringBuilder();
             vBuilder.Provider = "MSOLAP.4";
             // Takes the stored name directly, not the ServerName property with its
