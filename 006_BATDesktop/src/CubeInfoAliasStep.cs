@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BATDesktop.Business;
+using BATDesktopLicenser.Exceptions;
 using LorsaZo.Business;
 using LorsaZo.Windows.Forms;
 using FormsFramework.Windows.Forms;
@@ -53,6 +54,14 @@ public sealed class CubeInfoAliasStep : ConnectWizardPage
         throw;
       
       AdvancedMessageBox.Show(this, ex.Message, null, MessageBoxButtons.OK, MessageBoxIcon.Error);
+
+      return false;
+    }
+    catch (ExceptionLicense)
+    {
+      // A copy that is neither licensed nor in its trial saves no new connection: the licence box says so.
+      using (LicenseMessageBox frm = new LicenseMessageBox())
+        frm.ShowDialog(this);
 
       return false;
     }
