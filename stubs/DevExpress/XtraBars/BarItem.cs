@@ -84,7 +84,7 @@ namespace DevExpress.XtraBars
 
         internal virtual void ToolItemUpdate(ToolStripItem aToolItem, BarItemLink aLink)
         {
-            aToolItem.Text = Caption;
+            if (!(aToolItem is ToolStripControlHost)) aToolItem.Text = Caption;
             aToolItem.ToolTipText = Hint;
             aToolItem.Enabled = Enabled;
             aToolItem.Image = Glyph;
