@@ -425,6 +425,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             aGrid.CellFormatting += (s, e) =>
             {
                 GridColumn column = (e.ColumnIndex >= 0) ? aGrid.Columns[e.ColumnIndex].Tag as GridColumn : null;
+                // A column the binding finds no property for (rows of a list that is also a dictionary bind as its entries) shows the row's own property.
+                if (column != null && e.RowIndex >= 0 && !aGrid.Columns[e.ColumnIndex].IsDataBound) e.Value = GetRowCellValue(e.RowIndex, column);
                 if (column != null && column.ColumnEdit != null && !(aGrid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn))
                 {
                     e.Value = column.ColumnEdit.GetDisplayText(e.Value);
