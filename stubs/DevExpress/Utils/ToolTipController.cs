@@ -14,6 +14,7 @@ namespace DevExpress.Utils
     private static ToolTipController sDefault;
     private readonly ToolTip fToolTip = new ToolTip();
     private readonly Dictionary<Control, SuperToolTip> fSuperTips = new Dictionary<Control, SuperToolTip>();
+    private readonly List<Control> fWatched = new List<Control>();
     private Control fShownOn;
     private object fShownObject;
 
@@ -50,6 +51,13 @@ namespace DevExpress.Utils
       HideHint();
       fShownOn = aControl;
       fToolTip.Show(aText, aControl, lPoint);
+      // The hint leaves with its control: when it or a parent is hidden or taken off (a wizard page left).
+      for (Control lParent = aControl; lParent != null; lParent = lParent.Parent) { lParent.VisibleChanged += ShownOnChanged; lParent.ParentChanged += ShownOnChanged; fWatched.Add(lParent); }
+    }
+
+    private void ShownOnChanged(object aSender, EventArgs aArgs)
+    {
+      if (fShownOn != null && (!fShownOn.Visible || fShownOn.FindForm() == null)) HideHint();
     }
 
     public void ShowHint(ToolTipControllerShowEventArgs aArgs, Point aScreenPoint)
@@ -71,6 +79,8 @@ namespace DevExpress.Utils
 
     public void HideHint()
     {
+      foreach (Control lControl in fWatched) { lControl.VisibleChanged -= ShownOnChanged; lControl.ParentChanged -= ShownOnChanged; }
+      fWatched.Clear();
       if (fShownOn != null && !fShownOn.IsDisposed) fToolTip.Hide(fShownOn);
       fShownOn = null;
       fShownObject = null;
