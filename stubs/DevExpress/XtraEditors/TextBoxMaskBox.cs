@@ -10,6 +10,9 @@ namespace DevExpress.XtraEditors
 
     public TextEdit OwnerEdit { get; }
 
+    /// <summary>Mono gives a new text box handle its first height back: the editor lays it out again to fill it (a memo's many lines).</summary>
+    protected override void OnHandleCreated(System.EventArgs aArgs) { base.OnHandleCreated(aArgs); Parent?.PerformLayout(); }
+
     /// <summary>A TextBox refuses a see-through colour (an editor's Transparent): it takes the colour opaque.</summary>
     public override Color BackColor { get => base.BackColor; set => base.BackColor = value.A < 255 && !value.IsEmpty ? Color.FromArgb(255, value) : value; }
   }

@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.XtraEditors.TextEdit (DevExpress WinForms), built on System.Windows.Forms.TextBox (its MaskBox).
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -12,6 +13,7 @@ namespace DevExpress.XtraEditors
   public class TextEdit : BaseEdit
   {
     private bool fTextShowing;
+    private bool fBackColorSet;
 
     public TextEdit()
     {
@@ -23,6 +25,9 @@ namespace DevExpress.XtraEditors
     public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
 
     public override string EditorTypeName => "TextEdit";
+
+    /// <summary>The window colour (a text field's white) until a colour is set, not the parent's.</summary>
+    public override Color BackColor { get => fBackColorSet ? base.BackColor : SystemColors.Window; set { fBackColorSet = !value.IsEmpty; base.BackColor = value; } }
 
     public TextBoxMaskBox MaskBox { get; private set; }
     public bool IsMaskBoxAvailable => MaskBox != null && Controls.Contains(MaskBox) && MaskBox.Visible;
