@@ -84,7 +84,8 @@ namespace DevExpress.XtraBars
 
         internal virtual void ToolItemUpdate(ToolStripItem aToolItem, BarItemLink aLink)
         {
-            aToolItem.Text = Caption;
+            // A hosted editor's text is its value, not the item's caption.
+            if (!(aToolItem is ToolStripControlHost)) aToolItem.Text = Caption;
             aToolItem.ToolTipText = Hint;
             aToolItem.Enabled = Enabled;
             aToolItem.Image = Glyph;
