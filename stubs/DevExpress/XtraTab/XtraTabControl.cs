@@ -96,7 +96,8 @@ namespace DevExpress.XtraTab
     {
       Alignment = fHeaderLocation == TabHeaderLocation.Bottom ? TabAlignment.Bottom : fHeaderLocation == TabHeaderLocation.Left ? TabAlignment.Left : fHeaderLocation == TabHeaderLocation.Right ? TabAlignment.Right : TabAlignment.Top;
       if (fShowTabHeader == DefaultBoolean.False) { Appearance = TabAppearance.FlatButtons; SizeMode = TabSizeMode.Fixed; ItemSize = new Size(0, 1); }
-      else { Appearance = TabAppearance.Normal; SizeMode = TabSizeMode.Normal; ItemSize = fDefaultItemSize; }
+      // Mono reads an empty ItemSize as tabs 0 high: shown headers get the height of a line of their font.
+      else { Appearance = TabAppearance.Normal; SizeMode = TabSizeMode.Normal; ItemSize = fDefaultItemSize.IsEmpty ? new Size(0, Font.Height + 7) : fDefaultItemSize; }
     }
 
     protected override void OnSelecting(TabControlCancelEventArgs aArgs)
