@@ -11,6 +11,8 @@ namespace DevExpress.XtraEditors
     public BaseControl()
     {
       SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
+      // A control that reports its own hints gets them from the default controller, as in DevExpress.
+      if (this is DevExpress.Utils.IToolTipControlClient) DevExpress.Utils.ToolTipController.DefaultController.AddClientControl(this);
     }
 
     /// <summary>The hint the DevExpress tooltip controller shows for the control.</summary>

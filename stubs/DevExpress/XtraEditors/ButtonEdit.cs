@@ -77,6 +77,9 @@ namespace DevExpress.XtraEditors
         if (lFill && lButton.Caption.Length > 0) lControl.Width = TextRenderer.MeasureText(lButton.Caption, Font).Width + 10;
         lControl.FlatAppearance.BorderSize = 0;
         lControl.Click += (aSender, aArgs) => PerformClick((EditorButton)((Control)aSender).Tag);
+        // The editor sees the mouse over its buttons, in its own coordinates (hints ask it which button is there).
+        lControl.MouseMove += (aSender, aArgs) => { Control lSender = (Control)aSender; OnMouseMove(new MouseEventArgs(aArgs.Button, aArgs.Clicks, aArgs.X + lSender.Left, aArgs.Y + lSender.Top, aArgs.Delta)); };
+        lControl.MouseLeave += (aSender, aArgs) => OnMouseLeave(aArgs);
         fButtonControls.Add(lControl);
         Controls.Add(lControl);
       }

@@ -65,12 +65,12 @@ namespace DevExpress.XtraEditors
       CloseUp?.Invoke(this, EventArgs.Empty);
     }
 
+    /// <summary>The action button drops the popup down; every button, the action button too, then raises ButtonClick.</summary>
     protected override void OnButtonClick(ButtonPressedEventArgs aArgs)
     {
       if (Properties.Buttons.IndexOf(aArgs.Button) == Properties.ActionButtonIndex)
       {
         if (IsPopupOpen) ClosePopup(); else ShowPopup();
-        return;
       }
       base.OnButtonClick(aArgs);
     }
