@@ -49,7 +49,11 @@ namespace DevExpress.XtraBars
 
         internal void ToolItemsFill(ToolStripItemCollection aTarget, bool aMenu)
         {
+            // The items made before are disposed here: left to the finalizer, a hosted editor's disposal fails under Mono.
+            ToolStripItem[] old = new ToolStripItem[aTarget.Count];
+            aTarget.CopyTo(old, 0);
             aTarget.Clear();
+            foreach (ToolStripItem item in old) item.Dispose();
             foreach (BarItemLink link in this)
             {
                 if (link.BeginGroup && aTarget.Count > 0) aTarget.Add(new ToolStripSeparator());
