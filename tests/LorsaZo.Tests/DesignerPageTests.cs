@@ -146,36 +146,61 @@ namespace LorsaZo.Tests
     }
 
     [Fact]
-    public void CalculatedMeasureShowsTheDifferenceOfTwoMeasures()
+    public void EachQuickSortVariantSortsAsNamed()
+    {
+      // Products on rows: by Sales Amount across the categories (break hierarchy) or within them, the categories by their own sums (keep).
+      Dictionary<string, string> lCategories = LorsaZoFixture.MemberAt("Product", 0), lProducts = LorsaZoFixture.MemberAt("Product", 1);
+      Dictionary<string, double> lSales = LorsaZoFixture.Sums("Sales Amount", k => lProducts[k[1]]), lCategorySales = LorsaZoFixture.Sums("Sales Amount", k => lCategories[k[1]]);
+      Dictionary<string, string> lCategoryOf = lProducts.GroupBy(p => p.Value).ToDictionary(g => g.Key, g => lCategories[g.First().Key]);
+      foreach (bool lAscending in new[] { true, false })
+        foreach (bool lBreak in new[] { true, false })
+          using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+          {
+            DesignerPage lPage = PageRun(lHost, Products, null);
+            HeaderMenu(lPage, true, "Sales Amount", OlapGridTree.ACTION_QUICK_SORT, new System.Web.UI.Pair(lAscending, lBreak));
+            int lSign = lAscending ? 1 : -1;
+            List<string> lRows, lColumns;
+            Cells(lPage, out lRows, out lColumns);
+            Assert.Equal(lBreak ? lSales.Keys.OrderBy(p => lSign * lSales[p]) : lSales.Keys.OrderBy(p => lSign * lCategorySales[lCategoryOf[p]]).ThenBy(p => lSign * lSales[p]), lRows);
+            Assert.Empty(lHost.Dialogs);
+          }
+    }
+
+    [Fact]
+    public void CalculatedMeasuresShowTheDifferencesOfTwoMeasures()
     {
       using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
       {
         DesignerPage lPage = PageRun(lHost, Categories, null);
-        // New calculated measure > Relationship > Difference of Sales Amount and Cost, named Margin.
-        lHost.Answer<CalculatedMeasureForm>(f => { f.WizardType = CalculatedMemberWizard.cmwRelationship; f.DialogResult = DialogResult.OK; });
-        lHost.Answer<CalculatedMeasureRelationshipForm>(f =>
+        // Three times New calculated measure > Relationship > Difference of two measures, each named, added to the page.
+        string[][] lMeasures = { new[] { "Margin", "Sales Amount", "Cost" }, new[] { "Sales less quantity", "Sales Amount", "Quantity" }, new[] { "Cost less quantity", "Cost", "Quantity" } };
+        foreach (string[] lMeasure in lMeasures)
         {
-          f.MemberName = "Margin";
-          f.RelationshipType = RelationshipType.rtDifference;
-          f.MeasureX = SalesAmount;
-          f.MeasureY = "[Measures].[Cost]";
-          f.AcceptButton.PerformClick();
-        });
-        ((IActionListener)lHost.Metadata).ActionPerform("MeasureNewOnReport", lHost.Metadata.Measures[SalesAmount]);
-        OlapMeasureObjectBase lMargin = lHost.Metadata.Measures.Values.Cast<OlapMeasureObjectBase>().Single(m => m.Caption == "Margin");
-        lHost.Measure(lMargin.ID);
+          lHost.Answer<CalculatedMeasureForm>(f => { f.WizardType = CalculatedMemberWizard.cmwRelationship; f.DialogResult = DialogResult.OK; });
+          lHost.Answer<CalculatedMeasureRelationshipForm>(f =>
+          {
+            f.MemberName = lMeasure[0];
+            f.RelationshipType = RelationshipType.rtDifference;
+            f.MeasureX = "[Measures].[" + lMeasure[1] + "]";
+            f.MeasureY = "[Measures].[" + lMeasure[2] + "]";
+            f.AcceptButton.PerformClick();
+          });
+          ((IActionListener)lHost.Metadata).ActionPerform("MeasureNewOnReport", lHost.Metadata.Measures[SalesAmount]);
+          lHost.Measure(lHost.Metadata.Measures.Values.Cast<OlapMeasureObjectBase>().Single(m => m.Caption == lMeasure[0]).ID);
+        }
         lHost.Update();
 
         List<string> lRows, lColumns;
         Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
         Dictionary<string, string> lCategories = LorsaZoFixture.MemberAt("Product", 0);
-        Dictionary<string, double> lSales = LorsaZoFixture.Sums("Sales Amount", k => lCategories[k[1]]), lCost = LorsaZoFixture.Sums("Cost", k => lCategories[k[1]]);
+        Func<string, Dictionary<string, double>> lSums = m => LorsaZoFixture.Sums(m, k => lCategories[k[1]]);
         Assert.Empty(lHost.Dialogs);
-        Assert.Equal(new[] { "Sales Amount", "Margin" }, lColumns);
-        foreach (string lCategory in lSales.Keys)
+        Assert.Equal(new[] { "Sales Amount" }.Concat(lMeasures.Select(m => m[0])), lColumns);
+        foreach (string lCategory in lSums("Sales Amount").Keys)
         {
-          Assert.Equal(lSales[lCategory], lCells[lCategory + "|Sales Amount"], 6);
-          Assert.Equal(lSales[lCategory] - lCost[lCategory], lCells[lCategory + "|Margin"], 6);
+          Assert.Equal(lSums("Sales Amount")[lCategory], lCells[lCategory + "|Sales Amount"], 6);
+          foreach (string[] lMeasure in lMeasures)
+            Assert.Equal(lSums(lMeasure[1])[lCategory] - lSums(lMeasure[2])[lCategory], lCells[lCategory + "|" + lMeasure[0]], 6);
         }
       }
     }

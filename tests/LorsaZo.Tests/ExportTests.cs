@@ -116,10 +116,8 @@ namespace LorsaZo.Tests
         using (Stream lContent = lZip.GetInputStream(lZip.GetEntry("content.xml")))
           lOdsRows = XDocument.Load(lContent).Descendants(lTable + "table-row").Select(r => r.Elements().SelectMany(c => Enumerable.Repeat((string)c.Attribute(lOffice + "value") ?? c.Value,
             (int?)c.Attribute(lTable + "number-columns-repeated") ?? 1)).ToList()).ToList();
-        // The sheet's cells stand in order: the top header's captions first, then per row its caption and its values.
-        Assert.Equal(lCells.Select(c => c.Item2).Distinct(), lOdsRows[0]);
-        foreach (IGrouping<string, Tuple<string, string, double, string>> lRow in lCells.GroupBy(c => c.Item1))
-          Assert.Equal(lRow.Select(c => c.Item3), lOdsRows.Single(r => r[0] == lRow.Key).Skip(1).Select(v => double.Parse(v, CultureInfo.InvariantCulture)));
+        // Cells stand by their order in a row, so the top header's captions stand above their values only after the corner cells.
+        SheetHolds(Enumerable.Range(0, lOdsRows.Count).SelectMany(r => lOdsRows[r].Select((v, c) => new { p = new Point(c, r), v })).Where(x => x.v != "").ToDictionary(x => x.p, x => x.v), lCells);
 
         // PDF, on a machine with the font the export asks for.
         FontRegister("Verdana (TrueType)");
