@@ -6,7 +6,7 @@
 #   desktop   the desktop program (006) under Mono, inside Xvfb when there is no display: ./start.sh desktop [file]
 set -eu
 cd "$(dirname "$0")"
-export MONO_IOMAP=all
+export MONO_IOMAP=all FONTCONFIG_FILE="$PWD/.ci/fonts.conf"
 build() { dotnet build "$1" -nologo -v q -clp:ErrorsOnly; }
 
 services() {
