@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -116,6 +117,22 @@ namespace LorsaZo.Tests
         Assert.Equal(lSums.Keys.OrderBy(k => k), lRows.OrderBy(k => k));
         foreach (KeyValuePair<string, double> lSum in lSums)
           Assert.Equal(lSum.Value, lCells[lSum.Key + "|" + lColumns.Single()], 6);
+      }
+    }
+
+    [Fact]
+    public void DrillthroughOnACellShowsItsFactRowsInTheDrillthroughForm()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, null);
+        DataTable lShown = null;
+        lHost.Answer<DrillthroughForm>(f => { DevExpress.XtraGrid.GridControl lGrid = DesignerHost.Find<DevExpress.XtraGrid.GridControl>(f); lShown = lGrid.Visible ? (DataTable)lGrid.DataSource : null; f.Close(); });
+        ToolTipItem lCell = Items((Control)lPage.OlapVisualizer.Panel.ActionsGrid.Listener).First(i => i.ItemTreeLeft != null && i.ItemTreeLeft.Caption == "Bikes");
+        ((IActionListener)lPage).ActionPerform("Drilthrough", lCell);
+        Assert.Empty(lHost.Dialogs);
+        Assert.Equal(114, lShown.Rows.Count);
+        Assert.Equal(590900d, lShown.Rows.Cast<DataRow>().Sum(r => (double)r["[Internet Sales].[Sales Amount]"]));
       }
     }
 

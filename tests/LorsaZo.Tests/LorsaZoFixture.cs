@@ -38,7 +38,7 @@ namespace LorsaZo.Tests
   public sealed class CalculatedMember : CalculatedMemberXBOBase { public CalculatedMember() { } }
   public sealed class CalculatedMembers : CalculatedMembersXBCBase<CalculatedMember> { }
   [Serializable] public sealed class ReportVersion : ReportVersionXBOBase<ReportPages, CalculatedMembers> { public ReportVersion() { } }
-  [Serializable] public sealed class Report : ReportXBOBase<ReportVersion> { public Report() { } }
+  [Serializable] public sealed class Report : ReportXBOBase<ReportVersion> { public Report() { } public override int DrillThroughMaxRows { get { return 1000; } } }
   [Serializable] public sealed class Workbook : WorkbookXBOBase<CubeInfo, Report> { public Workbook() { } }
   #endregion
 

@@ -601,6 +601,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 			Name = "DrillthroughForm";
 			StartPosition = FormStartPosition.CenterParent;
 			((System.ComponentModel.ISupportInitialize) _aplDrillthrough).EndInit ();
+			((System.ComponentModel.ISupportInitialize) _tcMain).EndInit ();
 			((System.ComponentModel.ISupportInitialize) _grcDrillthrough).EndInit ();
 			((System.ComponentModel.ISupportInitialize) _grvDrillthrough).EndInit ();
 			_tpTable.ResumeLayout (false);
