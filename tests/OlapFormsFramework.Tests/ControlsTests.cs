@@ -11,6 +11,8 @@ using System.Xml;
 using System.Xml.Linq;
 using DevExpress.Utils;
 using FormsFramework.Common.Actions;
+using FormsFramework.Windows.Forms.TreeViewAdv.Tree;
+using OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.SliceTree;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
@@ -19,6 +21,8 @@ using OlapFormsFramework.Windows.Forms.Grid.TreeMap;
 using OlapFormsFramework.Windows.Forms.MDXEditor;
 using OlapFramework.Data;
 using OlapFramework.Olap;
+using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
+using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Metadata;
 using Xunit;
@@ -322,6 +326,25 @@ namespace OlapFormsFramework.Tests
       Assert.Equal(lColour("SELECT"), lColour("FROM"));
       Assert.Equal(lColour("[Sales]"), lColour("[Measures]"));
       Assert.NotEqual(lColour("SELECT"), lColour("[Sales]"));
+    }
+
+    [Fact]
+    public void SliceTreeOfTheLocalCubeWizardListsTheChildrenOfAMember()
+    {
+      SourceServerItem lSource = new SourceServerItem { ServerName = "localhost", ServerVersion = ASServerVersion.as2005 };
+      SourceDatabaseItem lDatabase = new SourceDatabaseItem { DatabaseName = Database };
+      lSource.Items.Add(lDatabase);
+      SourceCubeItem lSourceCube = new SourceCubeItem { CubeName = Cube };
+      lDatabase.Items.Add(lSourceCube);
+      DestinationServerItem lServer = new DestinationServerItem(lSource);
+      lServer.Items.Add(new DestinationDatabaseItem(lDatabase));
+      DestinationCubeItem lCube = new DestinationCubeItem(lSourceCube);
+      lServer.Items[0].Items.Add(lCube);
+      lCube.DimensionsCreate();
+      DestinationDimensionItem lTime = lCube.Dimensions.Cast<DestinationDimensionItem>().Single(d => d.Name == "Time");
+      lTime.ItemsCreate();
+      SliceTreeNode lAll = new SliceTreeModel(lTime.HierarchyItems[0], null).ChildrenGet(TreePath.Empty).Cast<SliceTreeNode>().Single();
+      Assert.Equal(new[] { "2023", "2024" }, lAll.Children.Select(n => n.Member.Caption));
     }
 
     #region The measure and level collections a program derives from 011's bases

@@ -98,8 +98,8 @@ public class SliceTreeNode {
             this.Status = FrameworkBase.Utils.ResourceUtils.StringGet("SliceTreeNode_Status_ExecutingRequest", this.GetType().Assembly, FrameworkBase.FrameworkBaseDefs.CurrentCulture);
             this.ChangesRaise();
 
-            // Items are recreated only when their state is not the enum's default value.
-            if (this.Member.Items.State != default(global::OlapFramework.Olap.LocalCubes.Generation.Configuration.DestinationObjectsCollectionState)) {
+            // Items are fetched only while they are still offline (not fetched before).
+            if (this.Member.Items.State == global::OlapFramework.Olap.LocalCubes.Generation.Configuration.DestinationObjectsCollectionState.docsOffline) {
                 this.Member.ItemsCreate();
             }
 
