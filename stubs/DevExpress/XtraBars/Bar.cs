@@ -113,6 +113,8 @@ namespace DevExpress.XtraBars
                 Strip.Dock = vertical ? System.Windows.Forms.DockStyle.Left : System.Windows.Forms.DockStyle.Top;
                 if (vertical) Strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
                 if (Strip is ToolStrip && !(Strip is MenuStrip) && !(Strip is StatusStrip)) Strip.GripStyle = ToolStripGripStyle.Hidden;
+                // Bars wrap their links onto more rows rather than hide them in an overflow.
+                if (!vertical && !(Strip is StatusStrip)) Strip.LayoutStyle = ToolStripLayoutStyle.Flow;
                 StripFill();
             }
             return Strip;

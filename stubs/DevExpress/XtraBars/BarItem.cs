@@ -88,9 +88,9 @@ namespace DevExpress.XtraBars
             if (!(aToolItem is ToolStripControlHost)) aToolItem.Text = Caption;
             aToolItem.ToolTipText = Hint;
             aToolItem.Enabled = Enabled;
+            // The caption shows beside the glyph on toolbars too: the product's glyphs are blank placeholders, and Mono's
+            // IsOnDropDown, true while a strip not yet laid out overflows, left some buttons glyph-only (the toolbar's Save).
             aToolItem.Image = Glyph;
-            if (Glyph != null && !aToolItem.IsOnDropDown && !(aToolItem is ToolStripMenuItem))
-                aToolItem.DisplayStyle = ToolStripItemDisplayStyle.Image;
             aToolItem.Visible = aLink.Visible && (Visibility == BarItemVisibility.Always || Visibility == BarItemVisibility.OnlyInRuntime);
             ToolStripMenuItem menuItem = aToolItem as ToolStripMenuItem;
             if (menuItem != null && ItemShortcut != null) menuItem.ShortcutKeyDisplayString = ItemShortcut.ToString();
