@@ -61,12 +61,13 @@ namespace DevExpress.XtraEditors
         lButton.Changed -= EditorButtonChanged;
         lButton.Changed += EditorButtonChanged;
         if (!lButton.Visible) continue;
+        string lText = lButton.Image != null ? string.Empty : lButton.Caption.Length > 0 ? lButton.Caption : ButtonTextGet(lButton);
         Button lControl = new Button
         {
           Dock = lButton.IsLeft ? DockStyle.Left : DockStyle.Right,
           Width = lButton.Width > 0 ? lButton.Width : 18,
-          Text = lButton.Image != null ? string.Empty : lButton.Caption.Length > 0 ? lButton.Caption : ButtonTextGet(lButton),
           Image = lButton.Image,
+          BackColor = SystemColors.Control,
           Enabled = lButton.Enabled && !Properties.ReadOnly,
           Tag = lButton,
           FlatStyle = FlatStyle.Flat,
@@ -76,7 +77,10 @@ namespace DevExpress.XtraEditors
         };
         if (lFill && lButton.Caption.Length > 0) lControl.Width = TextRenderer.MeasureText(lButton.Caption, Font).Width + 10;
         lControl.FlatAppearance.BorderSize = 0;
-        lControl.Click += (aSender, aArgs) => PerformClick((EditorButton)((Control)aSender).Tag);
+        // Mono draws no text that does not fit a button's inner margins (a small button's glyph): the text is drawn here.
+        lControl.Paint += (aSender, aArgs) => TextRenderer.DrawText(aArgs.Graphics, lText, lControl.Font, lControl.ClientRectangle, lControl.Enabled ? lControl.ForeColor : SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+        // A click on a button is a click on the editor too (the installers' folder fields open their dialog on Click).
+        lControl.Click += (aSender, aArgs) => { PerformClick((EditorButton)((Control)aSender).Tag); OnClick(aArgs); };
         // The editor sees the mouse over its buttons, in its own coordinates (hints ask it which button is there).
         lControl.MouseMove += (aSender, aArgs) => { Control lSender = (Control)aSender; OnMouseMove(new MouseEventArgs(aArgs.Button, aArgs.Clicks, aArgs.X + lSender.Left, aArgs.Y + lSender.Top, aArgs.Delta)); };
         lControl.MouseLeave += (aSender, aArgs) => OnMouseLeave(aArgs);
@@ -85,6 +89,9 @@ namespace DevExpress.XtraEditors
       }
       MaskBox.BringToFront();
     }
+
+    /// <summary>A click in the text box types there: the editor's Click is its buttons'.</summary>
+    protected override void OnMaskBoxClick(EventArgs aArgs) { }
 
     /// <summary>The text of a button without caption or image.</summary>
     protected virtual string ButtonTextGet(EditorButton aButton) => aButton.GlyphText;

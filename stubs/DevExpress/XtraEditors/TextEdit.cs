@@ -50,7 +50,7 @@ namespace DevExpress.XtraEditors
       MaskBox.KeyPress += (aSender, aArgs) => OnKeyPress(aArgs);
       MaskBox.MouseDown += (aSender, aArgs) => OnMouseDown(aArgs);
       MaskBox.MouseUp += (aSender, aArgs) => OnMaskBoxMouseUp(aArgs);
-      MaskBox.Click += (aSender, aArgs) => OnClick(aArgs);
+      MaskBox.Click += (aSender, aArgs) => OnMaskBoxClick(aArgs);
       MaskBox.DoubleClick += (aSender, aArgs) => OnDoubleClick(aArgs);
       Controls.Add(MaskBox);
     }
@@ -63,6 +63,7 @@ namespace DevExpress.XtraEditors
     public void DeselectAll() => MaskBox.DeselectAll();
 
     protected virtual void OnMaskBoxMouseUp(MouseEventArgs aArgs) => OnMouseUp(aArgs);
+    protected virtual void OnMaskBoxClick(EventArgs aArgs) => OnClick(aArgs);
 
     protected override void EditValueShow()
     {
