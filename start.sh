@@ -48,7 +48,20 @@ TXT
 
 install() {
   build 002_BATDesktopInstall/BATDesktopInstall.csproj
-  local exe=002_BATDesktopInstall/bin/Debug/net48/BATDesktopInstall.exe
+  local exe=$PWD/002_BATDesktopInstall/bin/Debug/net48/BATDesktopInstall.exe k
+  local reg="${MONO_REGISTRY_PATH:-/etc/mono/registry}"; local net="$reg/LocalMachine/software/microsoft/.netframework"
+  # Keys every Windows has that Mono's registry lacks (a folder per key, names in lower case, values in values.xml):
+  # .NETFramework's InstallRoot (here Mono's framework folder), the Uninstall keys and the user's Software\Classes.
+  for k in "$net" {"$reg/LocalMachine","$HOME/.mono/registry/CurrentUser"}/software/microsoft/windows/currentversion/uninstall \
+    "$HOME/.mono/registry/CurrentUser/software/classes"; do mkdir -p "$k"; done
+  [ -e "$net/values.xml" ] || echo '<values><value name="InstallRoot" type="string">/usr/lib/mono/</value></values>' > "$net/values.xml"
+  # The prerequisites page's components, which nothing calls here (the Analysis Services stand-in in OlapFramework.dll
+  # stands in for the client libraries): their COM classes, and their files where the page looks (Program Files and the
+  # system folder are "" under Mono, so in the current folder and in /).
+  for k in a07ccd0c-8148-11d0-87bb-00c04fc33942 b9776fc2-70d8-4664-a0df-998114524d67 2933bf90-7b36-11d2-b20e-00c04f983e60 \
+    53f9c3bc-275f-4fa5-b3e6-25edcd512023; do mkdir -p "$reg/ClassesRoot/clsid/{$k}" "$reg/ClassesRoot/wow6432node/clsid/{$k}"; done
+  mkdir -p out/install && cd out/install
+  touch -a /MsXml6.dll 'Microsoft.NET\ADOMD.NET\100\Microsoft.AnalysisServices.AdomdClient.dll' 'Microsoft Analysis Services\AS OLEDB\10\msolap100.dll'
   if [ -n "${DISPLAY:-}" ]; then exec mono "$exe" "$@"; fi
   exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$exe" "$@"
 }
