@@ -31,7 +31,7 @@ namespace DevExpress.XtraEditors
 
     public override string EditorTypeName => "CheckEdit";
 
-    public override string Text { get => Properties.Caption; set => Properties.Caption = value; }
+    public override string Text { get => Properties.Caption ?? ""; set => Properties.Caption = value; }
 
     public CheckState CheckState
     {
