@@ -1271,8 +1271,8 @@ namespace OlapFramework.Olap.MDX
 		}
 
 		/// <summary>
-		/// A single filter, or several joined by AND, are chained so each filters the previous
-		/// output. For OR or EXCEPT, the first filter names its input inline as
+		/// A single filter, or several joined by AND or AFTER, are chained so each filters the
+		/// previous output. For OR or EXCEPT, the first filter names its input inline as
 		/// [SET_&lt;axis&gt;_FILTER]. The later filters run on that named input and are joined left
 		/// to right, as in Union(Union(F1, F2), F3).
 		/// </summary>
@@ -1289,7 +1289,7 @@ namespace OlapFramework.Olap.MDX
 				return aInSetMDX;
 			}
 
-			if (aAxisFilters.Count == 1 || aAxisFilters.JoinType == FilterJoinType.fjtAnd)
+			if (aAxisFilters.Count == 1 || aAxisFilters.JoinType == FilterJoinType.fjtAnd || aAxisFilters.JoinType == FilterJoinType.fjtAfter)
 			{
 				int lIndex = 0;
 				foreach (AxisFilterConfiguration lFilterConfig in aAxisFilters)
