@@ -52,13 +52,14 @@ namespace LorsaZo.Windows.Forms.SortFilter
     }
 
     /// <summary>
-    /// Only one axis is written, chosen by _isRows. Its hierarchies come before the overrides, and
-    /// that order is the order in the XML.
+    /// Only one axis is written: the one across from the sorted or filtered axis (the columns when
+    /// _isRows), whose members give the tuple the values are read at. Its hierarchies come before
+    /// the overrides, and that order is the order in the XML.
     /// </summary>
     public XmlNode ConfigurationGet() {
       XmlNode aXmlNode = XmlUtils.ChildNodeCreate(_parentNode, "Hierarchies");
 
-      XmlConfigurationsAppend(aXmlNode, _isRows ? _odcRows : _odcColumns);
+      XmlConfigurationsAppend(aXmlNode, _isRows ? _odcColumns : _odcRows);
       XmlConfigurationsAppend(aXmlNode, _ocOverrideContext.OdcOverrideContext);
 
       return aXmlNode;
@@ -119,7 +120,10 @@ namespace LorsaZo.Windows.Forms.SortFilter
         foreach (OlapDragableControl i in aControls) {
           OlapMetadataObjectBase item = i.Item;
           bool isMeasure = item is OlapMeasureObjectBase || item.ID == "[Measures]";
-          string id = isMeasure ? "[Measures]" : item.ID;
+          // Header members and saved settings are keyed by hierarchy, also for a level on the axis.
+          string id = isMeasure ? "[Measures]" : ReportPageBase.ControlHierarchyGet(i)?.ID ?? item.ID;
+          // Each measure on the axis is a control of its own; the measures hierarchy is listed once.
+          if (aIDs.Contains(id)) continue;
           OlapDragableXmlControl control = isMeasure ? (OlapDragableXmlControl)new MeasureControl(item, _parentNode) : new HierarchyControl(item, _parentNode, _calculatedMembers, aProperties);
           control.XmlConfiguration = HierarchyConfigurationGet(id, aXmlConfiguration, aHierarchies, item);
           aContainer.DragableControlAdd(control);
