@@ -68,7 +68,7 @@ namespace DevExpress.XtraEditors
           Width = lButton.Width > 0 ? lButton.Width : 18,
           Image = lButton.Image,
           BackColor = SystemColors.Control,
-          Enabled = lButton.Enabled && !Properties.ReadOnly,
+          Enabled = lButton.Enabled,
           Tag = lButton,
           FlatStyle = FlatStyle.Flat,
           TabStop = false,
