@@ -93,6 +93,13 @@ namespace DevExpress.XtraEditors
     /// <summary>A click in the text box types there: the editor's Click is its buttons'.</summary>
     protected override void OnMaskBoxClick(EventArgs aArgs) { }
 
+    /// <summary>A hidden text box leaves its display text drawn on the editor, beside its buttons.</summary>
+    protected override void OnPaint(PaintEventArgs aArgs)
+    {
+      base.OnPaint(aArgs);
+      if (MaskBox != null && !MaskBox.Visible) TextRenderer.DrawText(aArgs.Graphics, Text, Font, new Rectangle(Padding.Left, 0, Width - Padding.Horizontal, Height), ForeColor, TextFormatFlags.VerticalCenter);
+    }
+
     /// <summary>The text of a button without caption or image.</summary>
     protected virtual string ButtonTextGet(EditorButton aButton) => aButton.GlyphText;
 

@@ -71,6 +71,7 @@ namespace DevExpress.XtraEditors
       fTextShowing = true;
       MaskBox.Text = Properties.GetDisplayText(EditValue);
       fTextShowing = false;
+      Invalidate();
     }
 
     /// <summary>The value typed text stands for: a number under a numeric mask (of the type of the number it replaces), a date under a date mask, else the text.</summary>
