@@ -23,6 +23,15 @@ namespace DevExpress.XtraEditors.Repository
 
     public override string EditorTypeName => "ComboBoxEdit";
 
+    /// <summary>Copies the items too (a bar's editor is made from its repository item).</summary>
+    public override void Assign(RepositoryItem aItem)
+    {
+      BeginUpdate();
+      base.Assign(aItem);
+      if (aItem is RepositoryItemComboBox lItem) { Items.Clear(); foreach (object lEntry in lItem.Items) Items.Add(lEntry); DropDownRows = lItem.DropDownRows; }
+      EndUpdate();
+    }
+
     protected internal void RaiseSelectedIndexChanged(EventArgs aArgs) => SelectedIndexChanged?.Invoke(OwnerEdit, aArgs);
   }
 }
