@@ -86,14 +86,14 @@ namespace DevExpress.XtraEditors
       ResumeLayout();
     }
 
-    /// <summary>Lays the items out in Properties.Columns columns; 0 puts them in one column when they fit, else in one row.</summary>
+    /// <summary>Lays the items out in Properties.Columns columns; 0 puts them in one column when they fit the editor's height, else in one row.</summary>
     private void ItemsArrange()
     {
       if (fButtons.Count == 0) return;
       int lItemHeight = ViewInfo.ItemHeightGet();
       Rectangle lArea = ClientRectangle;
       lArea.Inflate(-3, -2);
-      int lColumns = Properties.Columns > 0 ? Properties.Columns : fButtons.Count * lItemHeight <= lArea.Height ? 1 : fButtons.Count;
+      int lColumns = Properties.Columns > 0 ? Properties.Columns : fButtons.Count * lItemHeight <= ClientSize.Height ? 1 : fButtons.Count;
       int lRows = (fButtons.Count + lColumns - 1) / lColumns;
       int lWidth = Math.Max(1, lArea.Width / lColumns), lHeight = Math.Max(lItemHeight, lArea.Height / Math.Max(1, lRows));
       for (int i = 0; i < fButtons.Count; i++)
