@@ -11,5 +11,8 @@ namespace DevExpress.XtraEditors.Repository
     public PictureSizeMode SizeMode { get => fSizeMode; set { fSizeMode = value; OnPropertiesChanged(); } }
 
     public override string EditorTypeName => "PictureEdit";
+
+    /// <summary>An image has no text (its editor's Text is empty, not the image's type name).</summary>
+    public override string GetDisplayText(object aValue) => aValue is System.Drawing.Image ? string.Empty : base.GetDisplayText(aValue);
   }
 }
