@@ -15,7 +15,9 @@ using FormsFramework.Windows.Forms.DMC;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using OlapFormsFramework.Common;
+using OlapFormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid;
+using DevExpress.XtraEditors.Controls;
 using OlapFramework;
 using OlapFramework.Business.CalculatedMembers;
 using OlapFramework.Data;
@@ -295,6 +297,31 @@ namespace LorsaZo.Tests
           }
           Assert.Contains(lCells, c => Convert.ToDecimal(c.ItemData.Value) > lThreshold);
         }
+      }
+    }
+
+    [Fact]
+    public void NextOnASliceHierarchyShowsTheSumsOfTheNextMember()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, "[Time].[Calendar]");
+        // The user drags the years from the columns to the slice, points at the slice's Next button (its hint names the next year) and clicks it.
+        OlapDragableContainer lSlice = (OlapDragableContainer)lPage.Controls.Find("_odcItems", true).Single();
+        lSlice.DragDropPerform(new DragEventArgs(new DataObject(new OlapDragDropObject(DesignerHost.Find<RowsColumnsDragableControl>(lHost.RowsColumns.Columns))), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+        DimensionsDragableControl lControl = DesignerHost.Find<DimensionsDragableControl>(lSlice);
+        Func<Button> lNext = () => lControl.Controls.OfType<Button>().Single(b => Equals(((EditorButton)b.Tag).Tag, "Next"));
+        typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lNext(), new object[] { new MouseEventArgs(MouseButtons.None, 0, 2, 5, 0) });
+        Dictionary<string, string> lCategories = LorsaZoFixture.MemberAt("Product", 0), lYears = LorsaZoFixture.MemberAt("Time", 0);
+        string lYear = lYears.Values.Distinct().OrderBy(y => y).ElementAt(1);
+        Assert.Equal(lYear, ((EditorButton)lNext().Tag).ToolTip);
+        lNext().PerformClick();
+        Application.DoEvents();
+        List<string> lRows, lColumns;
+        Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
+        Assert.Empty(lHost.Dialogs);
+        foreach (KeyValuePair<string, double> lSum in LorsaZoFixture.Sums("Sales Amount", k => lYears[k[0]] == lYear ? lCategories[k[1]] : null))
+          Assert.Equal(lSum.Value, lCells[lSum.Key + "|" + lColumns.Single()], 6);
       }
     }
 
