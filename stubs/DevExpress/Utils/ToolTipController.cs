@@ -96,12 +96,14 @@ namespace DevExpress.Utils
     {
       aControl.MouseMove += ClientMouseMove;
       aControl.MouseLeave += ClientMouseLeave;
+      aControl.MouseDown += ClientMouseLeave;
     }
 
     public void RemoveClientControl(Control aControl)
     {
       aControl.MouseMove -= ClientMouseMove;
       aControl.MouseLeave -= ClientMouseLeave;
+      aControl.MouseDown -= ClientMouseLeave;
     }
 
     private void ClientMouseMove(object aSender, MouseEventArgs aArgs)
@@ -117,7 +119,8 @@ namespace DevExpress.Utils
       fShownObject = lInfo.Object ?? lInfo;
       fToolTip.ToolTipTitle = lInfo.Title ?? string.Empty;
       string lText = lInfo.SuperTip != null ? lInfo.SuperTip.ToString() : lInfo.Text;
-      if (!string.IsNullOrEmpty(lText)) fToolTip.Show(lText, lControl, aArgs.X + 12, aArgs.Y + 20);
+      // The hint leaves after AutoPopDelay, as DevExpress hints do, when no mouse leave comes (a drop, a dialog opened from the control).
+      if (!string.IsNullOrEmpty(lText)) fToolTip.Show(lText, lControl, aArgs.X + 12, aArgs.Y + 20, AutoPopDelay);
     }
 
     private void ClientMouseLeave(object aSender, EventArgs aArgs) => HideHint();
