@@ -325,6 +325,31 @@ namespace LorsaZo.Tests
       }
     }
 
+    [Fact]
+    public void UndoAfterASliceChangeRestoresThePage()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, "[Time].[Calendar]");
+        // The user drags the years to the slice, clicks its Next button and then the page's Undo.
+        OlapDragableContainer lSlice = (OlapDragableContainer)lPage.Controls.Find("_odcItems", true).Single();
+        lSlice.DragDropPerform(new DragEventArgs(new DataObject(new OlapDragDropObject(DesignerHost.Find<RowsColumnsDragableControl>(lHost.RowsColumns.Columns))), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+        Application.DoEvents();
+        List<string> lRows, lColumns;
+        Dictionary<string, double> lBefore = Cells(lPage, out lRows, out lColumns);
+        Func<Button> lNext = () => DesignerHost.Find<DimensionsDragableControl>(lSlice).Controls.OfType<Button>().Single(b => Equals(((EditorButton)b.Tag).Tag, "Next"));
+        typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lNext(), new object[] { new MouseEventArgs(MouseButtons.None, 0, 2, 5, 0) });
+        lNext().PerformClick();
+        Application.DoEvents();
+        Assert.NotEqual(lBefore, Cells(lPage, out lRows, out lColumns));
+        lHost.Designer.Undo();
+        Application.DoEvents();
+        Assert.Empty(lHost.Dialogs);
+        Assert.NotNull(DesignerHost.Find<DimensionsDragableControl>(lSlice));
+        Assert.Equal(lBefore, Cells(lPage, out lRows, out lColumns));
+      }
+    }
+
     /// <summary>The darkest colour (sum of R, G, B) inside a cell, i.e. the colour of its figures.</summary>
     static int Ink(Bitmap aBitmap, RectangleF aCell)
     {

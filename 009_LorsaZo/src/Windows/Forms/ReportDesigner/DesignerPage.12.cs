@@ -286,7 +286,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 					}
 					else
 					{
-						DimensionDragableControlAdd(iSettings, grcColumns);
+						DimensionsDragableControlAdd(iSettings, grcColumns);
 					}
 				}
 				foreach (ItemSettings iSettings in ReportPage.Settings.Parameters)
