@@ -72,22 +72,11 @@ namespace DevExpress.XtraTreeList.Nodes
             }
         }
 
-        /// <summary>Expands or collapses without the Before/After events.</summary>
+        /// <summary>Expands or collapses as Expanded does: BeforeExpand still comes, so a handler may fetch the children (the member selector counts on it).</summary>
         public bool ExpandedInternal
         {
             get { return Expanded; }
-            set
-            {
-                TreeList.EventsLock++;
-                try
-                {
-                    Expanded = value;
-                }
-                finally
-                {
-                    TreeList.EventsLock--;
-                }
-            }
+            set { Expanded = value; }
         }
 
         public bool Visible
