@@ -19,8 +19,8 @@ namespace DevExpress.Utils
     public string GetDisplayText(object aValue)
     {
       if (aValue == null || aValue == DBNull.Value) return string.Empty;
-      if (FormatType == FormatType.None || string.IsNullOrEmpty(FormatString)) return aValue.ToString();
-      return string.Format(Format, "{0:" + FormatString + "}", aValue);
+      if (FormatType == FormatType.None || (string.IsNullOrEmpty(FormatString) && Format == null)) return aValue.ToString();
+      return string.Format(Format, string.IsNullOrEmpty(FormatString) ? "{0}" : "{0:" + FormatString + "}", aValue);
     }
   }
 }
