@@ -33,7 +33,8 @@ namespace DevExpress.XtraEditors
       if (lContent == null) return;
       lContent.Visible = true;
       fPopupHost = new ToolStripControlHost(lContent) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = lContent.Size };
-      fPopup = new ToolStripDropDown { Padding = Padding.Empty, AutoSize = true };
+      // The popup takes the editor's font, not a tool strip's, which its content would inherit after measuring its items.
+      fPopup = new ToolStripDropDown { Padding = Padding.Empty, AutoSize = true, Font = Font };
       fPopup.Items.Add(fPopupHost);
       fPopup.Closed += PopupClosed;
       Properties.RaisePopup();
@@ -75,9 +76,10 @@ namespace DevExpress.XtraEditors
       base.OnButtonClick(aArgs);
     }
 
-    protected override void OnMaskBoxMouseUp(MouseEventArgs aArgs)
+    /// <summary>A click on the text of an editor whose text box is disabled or hidden (a click on its text box comes here too) drops the popup down.</summary>
+    protected override void OnMouseUp(MouseEventArgs aArgs)
     {
-      base.OnMaskBoxMouseUp(aArgs);
+      base.OnMouseUp(aArgs);
       if (aArgs.Button == MouseButtons.Left && Properties.TextEditStyle != TextEditStyles.Standard && Properties.ShowDropDown != ShowDropDown.Never && !IsPopupOpen)
         ShowPopup();
     }
