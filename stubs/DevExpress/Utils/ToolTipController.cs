@@ -30,7 +30,8 @@ namespace DevExpress.Utils
 
     public void ShowHint(string aText, Control aControl, ToolTipLocation aLocation)
     {
-      if (aControl == null || string.IsNullOrEmpty(aText)) { HideHint(); return; }
+      // No hint for a control out of sight (an editor's error tip asked for after its form closed).
+      if (aControl == null || string.IsNullOrEmpty(aText) || !aControl.Visible) { HideHint(); return; }
       Size lSize = TextRenderer.MeasureText(aText, SystemFonts.StatusFont);
       Point lPoint;
       switch (aLocation)
