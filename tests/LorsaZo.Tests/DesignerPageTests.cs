@@ -12,6 +12,7 @@ using LorsaZo.Windows.Forms;
 using LorsaZo.Windows.Forms.CalculatedMembers;
 using LorsaZo.Windows.Forms.Highlight;
 using FormsFramework.Windows.Forms.DMC;
+using FormsFramework.Windows.Forms;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using OlapFormsFramework.Common;
@@ -355,6 +356,29 @@ namespace LorsaZo.Tests
     {
       Rectangle lInside = Rectangle.Inflate(Rectangle.Round(aCell), -2, -2);
       return Enumerable.Range(lInside.Left, lInside.Width).SelectMany(x => Enumerable.Range(lInside.Top, lInside.Height).Select(y => aBitmap.GetPixel(x, y))).Min(c => c.R + c.G + c.B);
+    }
+
+    [Fact]
+    public void QuickFiltersGreaterAndLessKeepARowEqualToTheValueOnlyWhenNamedEqual()
+    {
+      // Cities on rows; the measure's Filter > Greater, Greater equal, Less, Less equal, with Munich's own sum typed in the filter form.
+      Dictionary<string, string> lCities = LorsaZoFixture.MemberAt("Geography", 1);
+      Dictionary<string, double> lSums = LorsaZoFixture.Sums("Sales Amount", k => lCities[k[2]]);
+      foreach (string lFilter in new[] { "Greater", "Greater equal", "Less", "Less equal" })
+        using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+        {
+          DesignerPage lPage = PageRun(lHost, "[Geography].[Locations].[City]", null);
+          lHost.Answer<LorsaZo.Windows.Forms.SortFilter.FilterForm>(f => { ((DevExpress.XtraEditors.SpinEdit)f.Controls.Find("_seX", true)[0]).Value = (decimal)lSums["Munich"]; f.AcceptButton.PerformClick(); });
+          object lGrid = lPage.OlapVisualizer.Panel.ActionsHeaderTop.Listener;
+          typeof(OlapGridTree).GetMethod("MenuActionsGet", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lGrid, null);
+          AdvancedBarButtonItem lItem = ((IList<AdvancedBarButtonItem>)typeof(OlapGridTree).GetField("FQuickFilterItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lGrid)).Single(i => i.Caption == lFilter);
+          HeaderMenu(lPage, true, "Sales Amount", OlapGridTree.ACTION_QUICK_FILTER, lItem.Tag);
+          List<string> lRows, lColumns;
+          Cells(lPage, out lRows, out lColumns);
+          int lSign = lFilter.StartsWith("Greater") ? 1 : -1;
+          Assert.Equal(lSums.Keys.Where(c => lSign * lSums[c].CompareTo(lSums["Munich"]) > 0 || c == "Munich" && lFilter.EndsWith("equal")).OrderBy(c => c), lRows.OrderBy(c => c));
+          Assert.Empty(lHost.Dialogs);
+        }
     }
   }
 }

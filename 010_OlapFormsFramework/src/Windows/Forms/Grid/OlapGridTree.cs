@@ -1738,10 +1738,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 
 				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Equal")).BeginGroup = true;
 				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_NotEqual"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterGreater, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Greater"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterGreaterNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_GreaterEqual"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterLess, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Less"));
-				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterLessNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_LessEqual"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterGreaterNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Greater"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterGreater, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_GreaterEqual"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterLessNotEqual, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Less"));
+				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterLess, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_LessEqual"));
 				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affFilterBetween, -1, "OlapGridTree_PopUpMenu_Filter_QuickFilter_Between"));
 
 				MenuItemFilterGet().AddItem(CreateQuickFilter(AxisFilterFunctionEnum.affTopCount, -100, "OlapGridTree_PopUpMenu_Filter_QuickFilter_CustomCondition")).BeginGroup = true;
