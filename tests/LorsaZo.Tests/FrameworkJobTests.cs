@@ -1,8 +1,12 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Windows.Forms;
+using FormsFramework.Common.Actions;
+using FormsFramework.Windows.Forms.DMC;
 using FrameworkBase.Business;
 using FrameworkBase.Exceptions;
 using LorsaZo.Business;
@@ -10,6 +14,9 @@ using LorsaZo.Business.Settings;
 using LorsaZo.Exceptions;
 using LorsaZo.Viewer;
 using LorsaZo.Windows.Forms;
+using LorsaZo.Windows.Forms.CalculatedMembers;
+using OlapFramework;
+using OlapFramework.Business.CalculatedMembers;
 using OlapFramework.Olap;
 using OlapFormsFramework.Windows.Forms.Grid;
 using Xunit;
@@ -89,6 +96,30 @@ namespace LorsaZo.Tests
       Assert.Equal(ExceptionNrpReaderType.enrtWrongSignature, lNrpError.Type);
       Assert.False(MideLia.KnownExceptionCheck(new ExceptionInAnotherThread(lNrpError), out lMessage));
       Assert.Equal(string.Empty, lMessage);
+    }
+
+    [Fact]
+    public void CustomMdxMeasureFormShowsItsButtonBarAndSavesTheMeasure()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        // Measures tree > New > Custom MDX > Next; the MDX editor must end above the button bar, whose Save adds the measure.
+        Rectangle lEditor = Rectangle.Empty, lBar = Rectangle.Empty;
+        lHost.Answer<CalculatedMeasureForm>(f => { f.WizardType = CalculatedMemberWizard.cmwCustomMDX; f.DialogResult = DialogResult.OK; });
+        lHost.Answer<MemberEditForm>(f =>
+        {
+          ActionPanel lPanel = (ActionPanel)f.Controls.Find("_apMain", true)[0];
+          lEditor = f.Controls.Find("_ameMDXEditor", true)[0].Bounds;
+          lBar = lPanel.Bounds;
+          f.MemberName = "Margin";
+          f.MDX = "[Measures].[Sales Amount] - [Measures].[Cost]";
+          lPanel.AcceptButton.PerformClick();
+        });
+        ((IActionListener)lHost.Metadata).ActionPerform("MeasureNewOnReport", null);
+        Assert.True(lEditor.Bottom <= lBar.Top, lEditor + " overlaps " + lBar);
+        Assert.True(lHost.Metadata.Measures.Contains("[Measures].[Margin]"));
+        Assert.Empty(lHost.Dialogs);
+      }
     }
   }
 }

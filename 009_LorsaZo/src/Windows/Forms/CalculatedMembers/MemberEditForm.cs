@@ -186,9 +186,8 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 				Text = StringGet(_bMemberMode ? "MemberEditForm_FormMemberCaption_Text" : "MemberEditForm_FormMeasureCaption_Text");
 
 				// Member mode shows two extra rows for hierarchy and member, so the MDX editor
-				// starts at 87 instead of 61 and the client height grows from 606 to 635.
+				// starts at 87 instead of 61; InitializeComponent gave the client 635 instead of 606.
 				_ameMDXEditor.Location = new Point(6, _bMemberMode ? 87 : 61);
-				ClientSize = new Size(844, _bMemberMode ? 635 : 606);
 
 				// In member mode the name box lines up with the parent fields at x 157, width 418;
 				// in measure mode it starts at 107 with width 463.
@@ -513,6 +512,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6, 13);
 			this.AutoScaleMode = AutoScaleMode.Font;
+			this.ClientSize = new System.Drawing.Size(844, _bMemberMode ? 635 : 606);
 			this.Controls.Add(this._lblMemberName);
 			this.Controls.Add(this._txtMemberName);
 			this.Controls.Add(this._lblFormatString);
