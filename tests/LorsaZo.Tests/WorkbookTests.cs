@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
 using FrameworkBase.Business;
@@ -8,6 +10,8 @@ using LorsaZo.Business;
 using LorsaZo.Business.Interface;
 using LorsaZo.Business.Settings;
 using LorsaZo.Business.XML;
+using OlapFormsFramework.Windows.Forms;
+using OlapFormsFramework.Windows.Forms.Grid.Scatter;
 using OlapFramework;
 using OlapFramework.Olap;
 using Xunit;
@@ -95,6 +99,36 @@ namespace LorsaZo.Tests
       Assert.True(XNode.DeepEquals(XDocument.Load(lFile).Root, XDocument.Load(lAgain).Root), File.ReadAllText(lFile) + "\n----\n" + File.ReadAllText(lAgain));
       Exception lError;
       Assert.True(lOpened.CubeInfo.Test(out lError), "" + lError);
+    }
+
+    [Fact]
+    public void AClickedScatterPointIsSavedWithThePageAndReadBack()
+    {
+      // Countries in Details, Sales Amount on X, Cost on Y, Refresh; a click at the plot's top right corner selects the country
+      // with the most of both (saving threw ArgumentOutOfRangeException in ScatterSelectionSave); the designer saves, then the workbook.
+      Workbook lWorkbook = LorsaZoFixture.WorkbookNew(PageType.Scatter);
+      string lCountry;
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(lWorkbook))
+      {
+        lHost.Drop((OlapDragableContainer)lHost.Page.Controls.Find("_odcDetails", true)[0], "[Geography].[Locations].[Country]");
+        lHost.Measure("[Measures].[Sales Amount]");
+        lHost.Measure("[Measures].[Cost]");
+        lHost.Update();
+        OlapScatter lScatter = DesignerHost.Find<OlapScatter>(lHost.Page);
+        typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lScatter, new object[] { new MouseEventArgs(MouseButtons.Left, 1, lScatter.Width - 30, 30, 0) });
+        OlapScatterFormsData lData = lScatter.Data;
+        lCountry = lData.ItemsMemberItems[Enumerable.Range(0, lData.ItemsCount).OrderBy(i => lData.Pages[0][i].MX.NumericValue).Last()][0].UniqueName;
+        lHost.Designer.SaveAll();
+      }
+      string lFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".nwb");
+      lWorkbook.XmlFilePath = lFile;
+      ((BusinessObjectBase)lWorkbook).Save();
+      Workbook lOpened = new Workbook { XmlFilePath = lFile };
+      ((BusinessObjectBase)lOpened).Fetch();
+      ReportPage lPage = lOpened.Report.ReportVersion.Pages.Values.Cast<ReportPage>().Single();
+      lPage.ScatterSettings.Load(lPage.SettingsData);
+      Assert.Equal(new[] { "[Geography].[Locations].[Country]" }, lPage.ScatterSettings.Selection.Details);
+      Assert.Equal(new[] { lCountry }, lPage.ScatterSettings.Selection.SelectedItems.Single());
     }
   }
 }

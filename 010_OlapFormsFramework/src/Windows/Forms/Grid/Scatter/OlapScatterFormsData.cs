@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using FrameworkBase.Utils;
 using OlapFramework.Data;
 using OlapFramework.Olap.Metadata;
@@ -98,7 +99,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Scatter
         /// </summary>
         public void ClearTrails()
         {
-            _selection.SelectionStartPageIDs.Clear();
+            for (int i = 0; i < _selection.SelectionStartPageIDs.Count; i++)
+                _selection.SelectionStartPageIDs[i] = _selection.SelectedPageID;
             onSelectionChanged(false);
         }
 
@@ -151,7 +153,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Scatter
         public void ItemSelect(int aItemID)
         {
             if (selectedItemIndexGet(aItemID) < 0)
+            {
                 _selection.SelectedItems.Add(itemIDGet(aItemID));
+                _selection.SelectionStartPageIDs.Add(_selection.SelectedPageID);
+                _selection.HintsLocationShift.Add(Point.Empty);
+                _selection.Details = _detailsCaptions.ConvertAll(x => x.First).ToArray();
+            }
             onSelectionChanged(false);
         }
 
@@ -170,13 +177,19 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Scatter
         {
             int index = selectedItemIndexGet(aItemID);
             if (index >= 0)
+            {
                 _selection.SelectedItems.RemoveAt(index);
+                _selection.SelectionStartPageIDs.RemoveAt(index);
+                _selection.HintsLocationShift.RemoveAt(index);
+            }
             onSelectionChanged(false);
         }
 
         public void ItemsAllUnselect()
         {
             _selection.SelectedItems.Clear();
+            _selection.SelectionStartPageIDs.Clear();
+            _selection.HintsLocationShift.Clear();
             onSelectionChanged(false);
         }
 
