@@ -205,5 +205,21 @@ namespace OlapFramework.Tests
       protected override OlapMemberObjectBase MemberGet(string aID, string aCaption) { return new Member(aID, aCaption); }
     }
     #endregion
+
+    [Fact]
+    public void LocalCubeWithoutMeasuresOpensAndShowsItsMembers()
+    {
+      XDocument lData = XDocument.Load(DataFile);
+      lData.Descendants("MeasureGroup").Remove();
+      string lFile = Path.ChangeExtension(Path.GetTempFileName(), ".cub"), lResult = Path.GetTempFileName();
+      lData.Save(lFile);
+      OlapConnectionInfo lLocal = new OlapConnectionInfo(new LocalCubeInfo(lFile, null, ASServerVersion.as2005), MDXUniqueNameStyle.unsKeyPath);
+      Assert.Contains("[Measures]", Fetched(new Dims(lLocal, Database, Cube)));
+      Assert.Empty(Fetched(new Measures(lLocal, Database, Cube)));
+      OlapRequestInfo lRequest = new OlapRequestInfo(RequestKind.rkComplex);
+      MDXExecuter.Instance.ResultGet(MDXExecuter.Instance.Queue(lLocal, Database, Cube, OfflineTests.PageXml("", ""), null, false, false, lResult, 0, ref lRequest), null, new MemoryStream(), null);
+      XNamespace lMd = "urn:schemas-microsoft-com:xml-analysis:mddataset";
+      Assert.Equal(TopMembers(CubeXml, "Product").Values.Distinct(), XDocument.Load(lResult).Descendants(lMd + "Axis").Single(a => (string)a.Attribute("name") == "Axis1").Descendants(lMd + "Caption").Select(c => c.Value));
+    }
   }
 }

@@ -93,7 +93,7 @@ namespace OlapFramework.AdomdClient.Server
             List<ServerMember> slicer = new List<ServerMember>();
             foreach (ServerHierarchy h in cube.Hierarchies)
             {
-                if (!used.Contains(h))
+                if (!used.Contains(h) && coord[h.Index] != null)
                 {
                     slicer.Add(coord[h.Index]);
                 }

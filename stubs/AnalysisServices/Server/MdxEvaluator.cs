@@ -253,7 +253,7 @@ namespace OlapFramework.AdomdClient.Server
             ServerMember calc = null;
             foreach (ServerMember m in coord)
             {
-                if (m.Expression != null && (calc == null || m.SolveOrder > calc.SolveOrder))
+                if (m != null && m.Expression != null && (calc == null || m.SolveOrder > calc.SolveOrder))
                 {
                     calc = m;
                 }
@@ -276,7 +276,7 @@ namespace OlapFramework.AdomdClient.Server
                 }
             }
             ServerMember measure = coord[cube.Measures.Index];
-            if (measure.MeasureIndex < 0)
+            if (measure == null || measure.MeasureIndex < 0)
             {
                 return null;
             }

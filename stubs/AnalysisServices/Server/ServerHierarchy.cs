@@ -36,7 +36,7 @@ namespace OlapFramework.AdomdClient.Server
             get { return FactIndex < 0; }
         }
 
-        /// <summary>The default member: All, or the first measure.</summary>
+        /// <summary>The default member: All, or the first measure; null for [Measures] of a cube without measures.</summary>
         internal ServerMember DefaultMember
         {
             get { return AllMember ?? (Members.Count > 0 ? Members[0] : null); }

@@ -75,7 +75,7 @@ namespace OlapFramework.AdomdClient.Server
                     {
                         foreach (ServerHierarchy h in c.Hierarchies)
                         {
-                            table.Rows.Add(dbName, null, c.Name, h.DimensionUniqueName, h.Name, h.UniqueName, h.Name, h.DimensionType, (uint)h.Members.Count, h.DefaultMember.UniqueName, h.AllMember != null ? h.AllMember.UniqueName : null, null, (short)0, false, false, 1, true, (uint)1, true, true, (ushort)1, string.Empty);
+                            table.Rows.Add(dbName, null, c.Name, h.DimensionUniqueName, h.Name, h.UniqueName, h.Name, h.DimensionType, (uint)h.Members.Count, h.DefaultMember != null ? h.DefaultMember.UniqueName : null, h.AllMember != null ? h.AllMember.UniqueName : null, null, (short)0, false, false, 1, true, (uint)1, true, true, (ushort)1, string.Empty);
                         }
                     }
                     break;
