@@ -11,10 +11,15 @@ using System.Xml;
 using System.Xml.Linq;
 using DevExpress.Utils;
 using FormsFramework.Common.Actions;
+using FormsFramework.Windows.Forms.Editors;
 using FormsFramework.Windows.Forms.TreeViewAdv.Tree;
+using FormsFramework.Windows.Forms.Wizards;
+using OlapFormsFramework.Modules.Wizards.LCGeneration;
+using OlapFormsFramework.Modules.Wizards.LCGeneration.Steps;
 using OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.SliceTree;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
+using OlapFormsFramework.Windows.Forms.Grid.Formatting;
 using OlapFormsFramework.Windows.Forms.Grid.HighlightRules;
 using OlapFormsFramework.Windows.Forms.Grid.Scatter;
 using OlapFormsFramework.Windows.Forms.Grid.TreeMap;
@@ -23,6 +28,7 @@ using OlapFramework.Data;
 using OlapFramework.Olap;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
+using OlapFramework.Olap.LocalCubes.InitStructs;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Metadata;
 using Xunit;
@@ -56,11 +62,11 @@ namespace OlapFormsFramework.Tests
     }
 
     /// <summary>Runs a page as 009's designer page does (Queue, ResultGet, DataGridGet); aDocument is the result file.</summary>
-    static OlapDataGrid PageGrid(string aPageXml, out XDocument aDocument, out Hashtable aHighlights)
+    static OlapDataGrid PageGrid(string aPageXml, out XDocument aDocument, out Hashtable aHighlights, OlapConnectionInfo aConnection = null)
     {
       OlapRequestInfo lRequest = new OlapRequestInfo(RequestKind.rkComplex);
       string lFile = Path.GetTempFileName();
-      string lID = MDXExecuter.Instance.Queue(Connection, Database, Cube, aPageXml, null, false, false, lFile, 0, ref lRequest);
+      string lID = MDXExecuter.Instance.Queue(aConnection ?? Connection, Database, Cube, aPageXml, null, false, false, lFile, 0, ref lRequest);
       MDXExecuter.Instance.ResultGet(lID, null, new MemoryStream(), null);
       aDocument = XDocument.Load(lFile);
       aHighlights = null;
@@ -258,7 +264,8 @@ namespace OlapFormsFramework.Tests
       XmlTextReader lReader = MDDataSetReader("SELECT {" + SalesAmount + ", " + Cost + "} ON COLUMNS, {[Product].[Categories].[Product].AllMembers} ON ROWS FROM [Sales]", out lDocument);
       OlapLevelObjectBase lProducts = Level("[Product].[Categories]", "[Product].[Categories].[Product]");
       OlapTreeMapTree lTree = XMLAResultParser.TreeMapTreeGet(lReader, new List<OlapLevelObjectBase> { lProducts }, new List<string> { SalesAmount, Cost }, true);
-      OlapTreeMap lMap = Shown(new OlapTreeMap());
+      // The format rules as 009's tree-map page sets them from its settings (the map reads them when the pointer moves over it).
+      OlapTreeMap lMap = Shown(new OlapTreeMap { MeasuresFormatRules = new FormatRulesClass(new List<FormatRuleClass>(), true) });
       lMap.DataInit(lTree, new GradientKindClass(), new Dictionary<string, string> { { lProducts.ID, lProducts.Caption } }, new List<string> { SalesAmount, Cost },
         new List<string> { "Sales Amount", "Cost" }, null, null, null, 1, null, null, false);
       Application.DoEvents();
@@ -345,6 +352,39 @@ namespace OlapFormsFramework.Tests
       lTime.ItemsCreate();
       SliceTreeNode lAll = new SliceTreeModel(lTime.HierarchyItems[0], null).ChildrenGet(TreePath.Empty).Cast<SliceTreeNode>().Single();
       Assert.Equal(new[] { "2023", "2024" }, lAll.Children.Select(n => n.Member.Caption));
+    }
+
+    [Fact]
+    public void LocalCubeWizardWalkedWithItsDefaultsPreselectsThePageMeasuresAndItsCubeShowsThePageFigures()
+    {
+      // The page Product categories x (Sales Amount, Quantity), as 009's designer hands it to the wizard.
+      CubeStructure lPage = new CubeStructure();
+      lPage.DimensionHierarchyAppend("[Product].[Categories]");
+      lPage.MeasureAdd(SalesAmount);
+      lPage.MeasureAdd("[Measures].[Quantity]");
+      lPage.CalculatedMeasuresForm(new Dictionary<string, bool>());
+      string lPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cub"), lPageXml = PageXml(MeasuresSet(SalesAmount, "[Measures].[Quantity]"));
+      using (WizardForm lForm = new WizardForm(null, "Local cube", null, typeof(WizardState)))
+      {
+        WizardState lState = (WizardState)lForm.State;
+        lState.InitParams = new InitParams { Server = "localhost", ServerVersion = ASServerVersion.as2005, Database = Database, Cube = Cube, CubeStructure = lPage, Restrictions = new CubeRestrictions() };
+        StepGenerate lGenerate = new StepGenerate(true);
+        lForm.PageAdd(new StepStart(), PageType.ptStart);
+        foreach (WizardPage lStep in new WizardPage[] { new StepDimensions(), new StepMeasures(), new StepSlice(), new StepScripts(), lGenerate, new StepReport() })
+          lForm.PageAdd(lStep, PageType.ptNormal);
+        lForm.PageAdd(new StepSaveSchema(), PageType.ptFinish);
+        lForm.Show();
+        for (int lStep = 0; lStep < 2; lStep++) { lForm.AcceptButton.PerformClick(); Application.DoEvents(); }
+        Assert.Equal(new[] { "Quantity", "Sales Amount" }, lState.Cube.MeasureGroups[0].Items.Cast<DestinationMeasureItem>().Where(m => m.Selected).Select(m => m.Name).OrderBy(n => n));
+        FileSaver lSaver = (FileSaver)typeof(StepGenerate).GetField("_fsLC", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lGenerate);
+        for (int lStep = 0; lStep < 4; lStep++) { if (lGenerate.Parent != null) lSaver.FileName = lSaver.Text = lPath; lForm.AcceptButton.PerformClick(); Application.DoEvents(); }
+      }
+      XDocument lDocument;
+      Hashtable lHighlights;
+      Func<OlapDataGrid, List<string>> lFigures = g => Enumerable.Range(0, g.Grid.RowsCount).SelectMany(r => Enumerable.Range(0, g.Grid.ColumnsCount).Select(c => g.Grid.TreeLeftGet(r).Caption + "|" + g.Grid.TreeTopGet(c).Caption + "|" + g.Grid[r, c].Value)).ToList();
+      List<string> lServer = lFigures(PageGrid(lPageXml, out lDocument, out lHighlights));
+      Assert.Equal(6, lServer.Count);
+      Assert.Equal(lServer, lFigures(PageGrid(lPageXml, out lDocument, out lHighlights, new OlapConnectionInfo(new LocalCubeInfo(lPath, null, ASServerVersion.as2005), MDXUniqueNameStyle.unsKeyPath))));
     }
 
     #region The measure and level collections a program derives from 011's bases

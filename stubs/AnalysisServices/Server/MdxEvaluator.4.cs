@@ -114,7 +114,8 @@ namespace OlapFramework.AdomdClient.Server
             {
                 AxisWrite(w, "Axis" + k, axes[k], q.AxesProperties[k]);
             }
-            AxisWrite(w, "SlicerAxis", new List<ServerMember[]> { slicer.ToArray() }, null);
+            // With every hierarchy on an axis the slicer is written as <Tuples />, as the result parser reads it.
+            AxisWrite(w, "SlicerAxis", slicer.Count > 0 ? new List<ServerMember[]> { slicer.ToArray() } : new List<ServerMember[]>(), null);
             w.WriteEndElement();
             w.WriteStartElement("CellData");
             int cells = 1;

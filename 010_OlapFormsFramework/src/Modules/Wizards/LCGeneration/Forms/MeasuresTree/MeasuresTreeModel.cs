@@ -57,12 +57,13 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
 
         #region Event Raisers
 
-        private void RaiseNodeAdded(MeasuresTreeNode aNode)
+        private MeasuresTreeNode RaiseNodeAdded(MeasuresTreeNode aNode)
         {
             if (NodeAdded != null)
             {
                 NodeAdded(this, new NodeEventArgs {Node = aNode});
             }
+            return aNode;
         }
 
         #endregion
@@ -95,7 +96,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
                 foreach (string group in groups)
                 {
                     // Folder nodes carry no object and no parent.
-                    yield return new MeasuresTreeNode(group, "", null, NodeTypeEnum.MeasureGroup, null);
+                    yield return RaiseNodeAdded(new MeasuresTreeNode(group, "", null, NodeTypeEnum.MeasureGroup, null));
                 }
             }
             else
@@ -137,23 +138,23 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
                             // A measure with children is always typed Measure, whatever its
                             // DataType. Its children are returned as siblings under the same
                             // folder, not nested under it.
-                            yield return new MeasuresTreeNode(measure.Name, "", measure, NodeTypeEnum.Measure, parent);
+                            yield return RaiseNodeAdded(new MeasuresTreeNode(measure.Name, "", measure, NodeTypeEnum.Measure, parent));
                             foreach (IMeasureObject child in measure.Childs)
                             {
-                                yield return new MeasuresTreeNode(child.Name, "", child, NodeTypeEnum.Hierarchy, parent);
+                                yield return RaiseNodeAdded(new MeasuresTreeNode(child.Name, "", child, NodeTypeEnum.Hierarchy, parent));
                             }
                         }
                         else
                         {
                             // DataType "BagMeasure" maps to IntermediateMeasure and "Folder" to
                             // Folder. Every other value maps to Measure.
-                            yield return new MeasuresTreeNode(measure.Name, "", measure,
+                            yield return RaiseNodeAdded(new MeasuresTreeNode(measure.Name, "", measure,
                                                               measure.DataType == "BagMeasure"
                                                                   ? NodeTypeEnum.IntermediateMeasure
                                                                   : measure.DataType == "Folder"
                                                                         ? NodeTypeEnum.Folder
                                                                         : NodeTypeEnum.Measure,
-                                                              parent);
+                                                              parent));
                         }
                     }
                 }
@@ -161,7 +162,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
                 {
                     // Expanding any non-folder node yields one Hierarchy node with the same text
                     // and no object.
-                    yield return new MeasuresTreeNode(parent.Text, "", null, NodeTypeEnum.Hierarchy, null);
+                    yield return RaiseNodeAdded(new MeasuresTreeNode(parent.Text, "", null, NodeTypeEnum.Hierarchy, null));
                 }
                 
             }
