@@ -63,8 +63,6 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
             {
                 NodeAdded(this, new NodeEventArgs {Node = aNode});
             }
-            if (aNode.Parent != null)
-                aNode.Parent.Children.Add(aNode);
             return aNode;
         }
 

@@ -34,6 +34,8 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
       _object = aObject;
       _nodeType = aNodeType;
       _parent = aParent;
+      if (aParent != null)
+        aParent.Children.Add(this);
       _canExpand = aNodeType == NodeTypeEnum.MeasureGroup;
       _canCheck = aObject != null;
     }
