@@ -119,7 +119,7 @@ namespace BATClientSetupWizard.Wizard
                         {
                             // The full path written here contains the version string.
                             // FilesUninstall searches for that string before it deletes the file.
-                            sw.WriteLine(string.Format(@"START ""{0}\{1}""", (InstallDirectory), _mStartingAssemblyFileNameWithExt));
+                            sw.WriteLine(string.Format(@"START """" ""{0}\{1}""", (InstallDirectory), _mStartingAssemblyFileNameWithExt));
                             sw.WriteLine("EXIT");
                         }
                     }
