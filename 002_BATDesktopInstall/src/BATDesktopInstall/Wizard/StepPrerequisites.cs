@@ -62,7 +62,15 @@ namespace BATDesktopInstall.Wizard
 			{
 				get => _IsInstalled;
 				// The panel colour follows the state: green when installed, rose when missing.
-				set => _OwnPanel.Appearance.BackColor = (_IsInstalled = value) ? Color.LightGreen : Color.MistyRose;
+				set
+				{
+					_IsInstalled = value;
+					Color backColor = value ? Color.LightGreen : Color.MistyRose;
+					if (_OwnPanel.InvokeRequired)
+						_OwnPanel.BeginInvoke((MethodInvoker) (() => _OwnPanel.Appearance.BackColor = backColor));
+					else
+						_OwnPanel.Appearance.BackColor = backColor;
+				}
 			}
 
 			public AdvancedPanel OwnPanel => _OwnPanel;
@@ -439,7 +447,7 @@ namespace BATDesktopInstall.Wizard
 				// The same variable is reused for the worker that waits on the installer. The
 				// final Join keeps this method from returning until the exit has been handled.
 				decompressWorker = new BackgroundWorkerEx(ForProcessExitWait, true, new object[] { prerequisitesInstaller, aPrerequisite });
-				if (! decompressWorker.Join(AsyncWaitTime))
+				while (! decompressWorker.Join(AsyncWaitTime))
 				{
 					using (var workingForm = new WorkingForm())
 					{
@@ -548,7 +556,8 @@ namespace BATDesktopInstall.Wizard
 
 		private void RefreshWorker_EventProgressChanged(BackgroundWorkerEx aSender, ProgressChangedEventArgs aEventArgs)
 		{
-			NextPanelSelect((Prerequisite) aEventArgs.UserState);
+			// Progress is raised on the polling thread, so the panels are switched on the UI thread.
+			BeginInvoke((MethodInvoker) (() => NextPanelSelect((Prerequisite) aEventArgs.UserState)));
 		}
 
 		/// <summary>
