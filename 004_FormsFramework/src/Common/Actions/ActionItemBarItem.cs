@@ -37,11 +37,11 @@ namespace FormsFramework.Common.Actions
         {
             if (aDisposing)
             {
-                // Chooses the handler to remove by runtime type, mirroring the two constructors.
+                // The click handler is always removed, as the BarItem constructor also accepts edit
+                // items; edit items also lose the edit-value handler.
                 var barEditItemMenuItem = BarItem as BarEditItem;
-                if (barEditItemMenuItem == null)
-                    BarItem.ItemClick -= BarButtonItem_ItemClick;
-                else
+                BarItem.ItemClick -= BarButtonItem_ItemClick;
+                if (barEditItemMenuItem != null)
                     barEditItemMenuItem.EditValueChanged -= BarEditItemMenuItem_EditValueChanged;
             }
             base.Dispose(aDisposing);
