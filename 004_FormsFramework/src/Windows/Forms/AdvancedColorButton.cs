@@ -36,8 +36,8 @@ namespace FormsFramework.Windows.Forms
         {
             base.OnPaint(aEventArgs);
             // DrawRectangle covers width + 1 pixels, so subtracting 13 leaves an equal 6-pixel
-            // margin on each side. An 80 × 30 clip at (0, 0) gives a 67 × 17 swatch at (6, 6).
-            Rectangle vRectangle = new Rectangle(aEventArgs.ClipRectangle.X + 6, aEventArgs.ClipRectangle.Y + 6, aEventArgs.ClipRectangle.Width - 13, aEventArgs.ClipRectangle.Height - 13);
+            // margin on each side. An 80 × 30 client area gives a 67 × 17 swatch at (6, 6).
+            Rectangle vRectangle = new Rectangle(ClientRectangle.X + 6, ClientRectangle.Y + 6, ClientRectangle.Width - 13, ClientRectangle.Height - 13);
             aEventArgs.Graphics.FillRectangle(mBackBrush, vRectangle);
             aEventArgs.Graphics.DrawRectangle(mBorderPen, vRectangle);
         }
