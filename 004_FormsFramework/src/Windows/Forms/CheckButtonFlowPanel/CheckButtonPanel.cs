@@ -76,7 +76,9 @@ namespace FormsFramework.Windows.Forms.CheckButtonFlowPanel
         /// </summary>
         public void DataBind()
         {
-            // Each call appends new buttons without removing existing ones.
+            // Each call removes the existing buttons before adding new ones.
+            while (this.Controls.Count > 0)
+                this.Controls[0].Dispose();
             foreach (CheckButtonPanelItem item in this.Items)
             {
                 CheckButton checkButton = new CheckButton();
