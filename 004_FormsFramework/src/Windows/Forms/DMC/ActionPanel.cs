@@ -142,6 +142,7 @@ namespace FormsFramework.Windows.Forms.DMC
 				// meets keys left over from the previous build.
 				_flowPanel.Controls.Clear();
 				_buttons.Clear();
+				Actions.Clear();
 				CreateButtons();
 				((IMultiLanguage)this).LanguageUpdate();
 			}
