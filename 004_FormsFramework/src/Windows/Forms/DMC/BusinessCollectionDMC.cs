@@ -185,9 +185,9 @@ namespace FormsFramework.Windows.Forms.DMC
         private void DmcGridDragOver(Object aSender, DragEventArgs aEventArgs)
         {
             // Drops are refused when there is no grid configuration, dropping is not allowed, the
-            // control is read-only, or the source offers no effect. Only DragDataWrapper data is
+            // control is read-only, or the source does not offer a move. Only DragDataWrapper data is
             // accepted, as a move.
-            if (this.ConfigurationGrid == null || !this.ConfigurationGrid.AllowDrop || this.ReadOnly || aEventArgs.Effect == DragDropEffects.None)
+            if (this.ConfigurationGrid == null || !this.ConfigurationGrid.AllowDrop || this.ReadOnly || (aEventArgs.AllowedEffect & DragDropEffects.Move) == DragDropEffects.None)
                 aEventArgs.Effect = DragDropEffects.None;
             else
 				if (aEventArgs.Data.GetDataPresent(typeof(BusinessCollectionTreeDragDragObject)))
@@ -314,7 +314,7 @@ namespace FormsFramework.Windows.Forms.DMC
 
         private void DmcViewMouseUp(Object aSender, MouseEventArgs aEventArgs)
         {
-            if (aEventArgs.Button == MouseButtons.Right && ConfigurationGrid.Popup != null)
+            if (aEventArgs.Button == MouseButtons.Right && ConfigurationGrid != null && ConfigurationGrid.Popup != null)
             {
                 // A new menu is built on every right click. It is kept in the field so that
                 // DmcViewDisposed can hide it.
