@@ -78,10 +78,10 @@ namespace FormsFramework.Windows.Forms.DMC {
         private void DmcTreeDragOver(object aSender, DragEventArgs aEventArgs) {
             if ((ConfigurationGrid == null) || !ConfigurationGrid.AllowDrop || ReadOnly) {
                 aEventArgs.Effect = DragDropEffects.None;
+                return;
             }
 
-            // A node dragged inside the tree keeps Move only if the effect is already Move, so the
-            // None set above cancels it.
+            // A node dragged inside the tree keeps Move only if the effect is already Move.
             if ((aEventArgs.Data.GetDataPresent(typeof(TreeListNode))) && (aEventArgs.Effect == DragDropEffects.Move)) {
                 aEventArgs.Effect = DragDropEffects.Move;
             } else if ((aEventArgs.Data.GetData(typeof(BusinessCollectionTreeDragDragObject)) is BusinessCollectionTreeDragDragObject) && ((aEventArgs.KeyState & 4) == 0)) {
