@@ -86,6 +86,7 @@ namespace FormsFramework.Windows.Forms.DMC.Configuration
       ArrayList wList = new ArrayList ();
       //===== Read Columns definition ======
       XmlNode wXmlNode = XmlUtils.ChildNodeFind(aXmlNode, "Columns");
+      if (wXmlNode != null)
       foreach (XmlNode wXmlChildNode in wXmlNode.ChildNodes)
         {
         // Only comments are skipped here. Whitespace and any other node whose name is not "Column"
