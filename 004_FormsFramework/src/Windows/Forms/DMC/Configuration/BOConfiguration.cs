@@ -52,6 +52,7 @@ namespace FormsFramework.Windows.Forms.DMC.Configuration
       System.Collections.ArrayList wList = new System.Collections.ArrayList ();
       //===== Read Columns definition ======
       XmlNode wXmlNode = XmlUtils.ChildNodeFind(aXmlNode, "Columns");
+      if (wXmlNode != null)
       foreach (XmlNode wXmlChildNode in wXmlNode.ChildNodes)
         {
         // Only elements named "Column" become columns. Comments and whitespace are skipped first.
