@@ -60,9 +60,9 @@ namespace FormsFramework.Windows.Forms.Editors
 					// The first item that matches wins; an enum also matches an item holding its
 					// int value, e.g. 2. The (int) unboxing only succeeds for enums whose
 					// underlying type is int.
-					if (lImageComboBoxItem.Value.Equals(value) ||
+					if (object.Equals(lImageComboBoxItem.Value, value) ||
 						value != null && value.GetType().IsEnum && 
-						lImageComboBoxItem.Value.Equals((int) value))
+						object.Equals(lImageComboBoxItem.Value, (int) value))
 					{
 						this.SelectedItem = lImageComboBoxItem;
 						return;
