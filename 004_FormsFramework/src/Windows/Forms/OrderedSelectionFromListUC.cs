@@ -331,7 +331,7 @@ namespace FormsFramework.Windows.Forms
 		    this.btnDown.Click += new EventHandler((System.Object e, EventArgs es) =>
 		    {
 			    Int32 index = this.lbSelected.SelectedIndex;
-			    if (index + 1 < this.lbSelected.Items.Count)
+			    if (index >= 0 && index + 1 < this.lbSelected.Items.Count)
 			    {
 				    Object item = this.lbSelected.SelectedItem;
 				    this.lbSelected.Items.RemoveAt(index);
