@@ -99,7 +99,12 @@ namespace FormsFramework.Windows.Forms.RepositoryItems
                return string.Empty;
          }
          
-         // Other types treat format as a composite format string. An empty or null format gives
+         // Other formattable types apply a format specifier and the provider through IFormattable;
+         // a format holding a placeholder, such as the hint default "{0}", stays composite.
+         if (arg is IFormattable && (format == null || format.IndexOf('{') < 0))
+            return ((IFormattable)arg).ToString(format, formatProvider);
+
+         // Remaining types treat format as a composite format string. An empty or null format gives
          // "{0}", which is the plain ToString text.
          string fmt=(format == null || format.Length == 0)?"{0}":format;
          return string.Format(fmt, arg);
