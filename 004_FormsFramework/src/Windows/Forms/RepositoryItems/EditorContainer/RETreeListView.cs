@@ -171,6 +171,7 @@ namespace FormsFramework.Windows.Forms.RepositoryItems.EditorContainer
 			if (!IsHandleCreated)
 				CreateHandle();
 
+			_actionCollection = actionCollection;
 			DefaultInitialisation();
 
 			// A control without a parent has no BindingContext, so one is created for the data
