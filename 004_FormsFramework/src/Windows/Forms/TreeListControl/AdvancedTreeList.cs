@@ -124,9 +124,8 @@ namespace FormsFramework.Windows.Forms.TreeListControl {
             base.OnMouseDown(aEventArgs);
             if (aEventArgs.Button == MouseButtons.Left) {
                 TreeListHitInfo TreeListHitInfo = this.CalcHitInfo(new Point(aEventArgs.X, aEventArgs.Y));
-                // A left click on either the expand button or the state image toggles the node and
-                // focuses its Checked cell.
-                if (TreeListHitInfo.HitInfoType == HitInfoType.Button || TreeListHitInfo.HitInfoType == HitInfoType.StateImage) {
+                // A left click on the state image toggles the node and focuses its Checked cell.
+                if (TreeListHitInfo.HitInfoType == HitInfoType.StateImage) {
                     this.ProcessCheck(TreeListHitInfo.Node);
                     this.ProcessCheckedColumn(TreeListHitInfo.Node);
                 }
