@@ -200,6 +200,8 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
         {
             lock (this)
             {
+                TreeRowMapItem removed = Children[aChild];
+                int removedRows = (Expanded ? 1 : 0) + (removed.mExpanded ? removed.Count : 0);
                 Children.RemoveAt(aChild);
 
                 // Later siblings shift down one place, so their Row is decremented to match.
@@ -209,7 +211,7 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
                 TreeRowMapItem parent = this;
                 do
                 {
-                    parent.Count--;
+                    parent.Count -= removedRows;
                     parent = parent.Parent;
                 } while (parent != null);
             }
@@ -229,11 +231,11 @@ namespace FormsFramework.Windows.Forms.TreeViewAdv.Tree
                 if (mHeight > 0)
                 {
                     TreeRowMapItem parent = Parent;
-                    do
+                    while (parent != null)
                     {
                         parent.mHeight -= mHeight;
                         parent = parent.Parent;
-                    } while (parent != null);
+                    }
                 }
                 mHeight = 0;
             }
