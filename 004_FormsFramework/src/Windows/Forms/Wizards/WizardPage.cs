@@ -115,9 +115,10 @@ namespace FormsFramework.Windows.Forms.Wizards
         protected Binding BindingToBoolInvertedGet(string aProperty, object aSource, string aMember, DataSourceUpdateMode aSourceUpdateMode)
         {
             Binding binding = new Binding(aProperty, aSource, aMember, false, aSourceUpdateMode);
-            // Only Format is handled, so the value is inverted on its way to the control. The
-            // source value must be a non-null bool or the unboxing cast throws.
+            // Format and Parse are both handled, so the value is inverted on its way to the
+            // control and back. The source value must be a non-null bool or the unboxing cast throws.
             binding.Format += new ConvertEventHandler(this.BooleanFormatInvertValue);
+            binding.Parse += new ConvertEventHandler(this.BooleanFormatInvertValue);
             return binding;
         }
 
@@ -271,7 +272,11 @@ namespace FormsFramework.Windows.Forms.Wizards
                     // state.
                     control.EnabledChanged += delegate (object sender, EventArgs e) {
                         Control key = (Control) sender;
-                        this._controlToAsteriskMap[key].ForeColor = key.Enabled ? this.AsteriskEnabledColor : this.AsteriskDisabledColor;
+                        Control asterisk;
+                        if (this._controlToAsteriskMap.TryGetValue(key, out asterisk))
+                        {
+                            asterisk.ForeColor = key.Enabled ? this.AsteriskEnabledColor : this.AsteriskDisabledColor;
+                        }
                         key.BackColor = key.Enabled ? this.ControlEnabledColor : this.ControlDisabledColor;
                     };
                     Control.ControlCollection controls = control.Parent.Controls;
