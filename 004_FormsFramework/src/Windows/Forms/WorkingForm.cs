@@ -160,17 +160,17 @@ namespace FormsFramework.Windows.Forms
     {
       MethodInvoker lMethodClose = null;
 
-      // m_Lock is held for the whole wait and close, and Dispose takes the same lock, so disposal
-      // cannot interleave with this thread ending the worker and closing the form.
+      // Register this thread for abort after the main thread will finish
+      m_WaitThread = Thread.CurrentThread;
+
+      // Wait for close
+      WaitHandle lEvent = (WaitHandle)aWaitHandle;
+      lEvent.WaitOne();
+
+      // m_Lock is held while ending the worker and posting the close, and Dispose takes the same
+      // lock, so disposal cannot interleave with this thread ending the worker and closing the form.
       lock (m_Lock)
       {
-        // Register this thread for abort after the main thread will finish
-        m_WaitThread = Thread.CurrentThread;
-
-        // Wait for close
-        WaitHandle lEvent = (WaitHandle)aWaitHandle;
-        lEvent.WaitOne();
-
         // Abort background worker from another thread.
         // This frees background worker thread from doing anything when AC finished
         EndBackgroundWorker();
@@ -188,7 +188,7 @@ namespace FormsFramework.Windows.Forms
               m_Finished = true;
               DialogResult = DialogResult.OK;
             };
-          Invoke(lMethodClose);
+          BeginInvoke(lMethodClose);
         }
       }
 
