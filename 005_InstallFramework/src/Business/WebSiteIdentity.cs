@@ -182,9 +182,9 @@ namespace InstallFramework.Business
 
 			if (!_IP.Equals("All unassigned", StringComparison.OrdinalIgnoreCase))
 			{
-				System.Net.IPAddress lIP = System.Net.IPAddress.Parse(_IP);
+				System.Net.IPAddress lIP;
 
-				if (lIP.Equals(System.Net.IPAddress.Broadcast) || lIP.Equals(System.Net.IPAddress.Any))
+				if (!System.Net.IPAddress.TryParse(_IP, out lIP) || lIP.Equals(System.Net.IPAddress.Broadcast) || lIP.Equals(System.Net.IPAddress.Any))
 					ErrorMessageAdd("IP", Strings.Error_InvalidIP);
 			}
 
