@@ -116,7 +116,7 @@ namespace InstallFramework.Common {
         private bool? _IsNewerVersionInstalled;
         private bool? _IsOlderVersionInstalled;
         private bool? _IsRunFromInstalledDirectory;
-        private bool? _IsSilentInstallation = false;
+        private bool? _IsSilentInstallation;
         #endregion
 
         #region Constructors
@@ -1493,6 +1493,8 @@ namespace InstallFramework.Common {
 
                     if (problematicProcesses.Count > 0)
                         this.EventPendingOperationRaise(PendingOperation.poProcessesMustBeClosed, problematicProcesses.ToArray());
+                    else
+                        this._pendingOperationAction = PendingOperationAction.aNone;
                 }
                 else
                 {
@@ -1734,8 +1736,10 @@ namespace InstallFramework.Common {
                             }
                         }
 
-                        if (codeGroup != null)
+                        if (codeGroup != null) {
                             rootCodeGroup.RemoveChild(codeGroup);
+                            SecurityManager.SavePolicy();
+                        }
                     }
                 }
             }
