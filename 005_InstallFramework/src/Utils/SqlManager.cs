@@ -114,7 +114,7 @@ namespace InstallFramework.Utils
     /// </summary>
     public static bool ConnectionCheck(string aServer, string aCatalog, out ExceptionInstaller aException)
     {
-      return ConnectionCheck(aServer, aCatalog, WindowsSecurityManager.FullLoggedUsername, String.Empty, out aException);
+      return ConnectionCheck(aServer, aCatalog, String.Empty, String.Empty, out aException);
     }
     /// <summary>
     /// Check server connection with an specific catalog using sql server authentication
