@@ -79,7 +79,7 @@ namespace InstallFramework.Utils
       bool fileExists = File.Exists(aEntryFile.FileName);
       // A missing source file is still packed as an entry with size 0 and the CRC of no data.
       FileStream fileInput = null;
-      Byte[] buffer = null;
+      Byte[] buffer = new Byte[0];
       if (fileExists)
       {
         fileInput = new System.IO.FileStream(aEntryFile.FileName, FileMode.Open, FileAccess.Read, FileShare.Read);
