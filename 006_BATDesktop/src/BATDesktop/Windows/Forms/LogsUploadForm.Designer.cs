@@ -383,8 +383,17 @@ namespace BATDesktop.Windows.Forms
 			base.StartPosition = FormStartPosition.CenterParent;
 			base.Closed+= delegate(object sender, EventArgs e) 
 			{
-				if (Directory.Exists(m_temporary))
-					Directory.Delete(m_temporary, true);
+				try
+				{
+					if (Directory.Exists(m_temporary))
+						Directory.Delete(m_temporary, true);
+				}
+				catch (IOException)
+				{
+				}
+				catch (UnauthorizedAccessException)
+				{
+				}
 			};
 			((System.ComponentModel.ISupportInitialize)(m_pnlTop)).EndInit();
 			m_pnlTop.ResumeLayout(false);
