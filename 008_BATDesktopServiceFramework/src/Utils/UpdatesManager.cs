@@ -36,6 +36,7 @@ namespace BATDesktopServiceFramework.Utils
 
                 FileSystemWatcher fsw = new FileSystemWatcher(updatesFileDir, updatesFileName);
                 fsw.Changed += OnUpdatesFileChanged;
+                fsw.EnableRaisingEvents = true;
             }
             catch (Exception ex)
             {
