@@ -148,12 +148,13 @@ namespace LorsaZo.Business
             set
             {
                 // Only a real change notifies. The field is set first so handlers read the new
-                // value. The profile must belong to a DesignerProfilesClass for the cast to
-                // succeed.
+                // value. The owner is told only when the profile belongs to a
+                // DesignerProfilesClass.
                 if (_AllowedActions != value)
                 {
                     _AllowedActions = value;
-                    ((DesignerProfilesClass)OwnerCollection).OnAllowedActionsChanged(this); 
+                    DesignerProfilesClass lOwner = OwnerCollection as DesignerProfilesClass;
+                    if (lOwner != null) lOwner.OnAllowedActionsChanged(this); 
                 }
             }
         }
