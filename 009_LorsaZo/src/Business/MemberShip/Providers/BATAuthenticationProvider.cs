@@ -29,6 +29,7 @@ namespace LorsaZo.Business.MemberShip.Providers
 		/// </summary>
 		private bool PerformBatAuthentication(IApplicationUser aUser) {
 			aUser.UserAccounts.Clear();
+			aUser.IsAuthenticated = false;
 			string login = aUser.Login;
 			LoginsClass loginsCol = new LoginsClass(login, aUser.Password);
 			loginsCol.Fetch();
