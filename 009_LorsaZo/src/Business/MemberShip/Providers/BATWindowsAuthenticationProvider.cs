@@ -32,6 +32,7 @@ namespace LorsaZo.Business.MemberShip.Providers
 		private bool PerformWindowsAuthentication(IApplicationUser aUser)
 		{
 			aUser.UserAccounts.Clear();
+			aUser.IsAuthenticated = false;
 			string windowsLogin = aUser.Login;
 			// Expects "Domain\Login". Without a backslash, parts[1] throws
 			// IndexOutOfRangeException.
