@@ -136,7 +136,7 @@ namespace LorsaZo.Business
 			lResult.Append("; ByPassOnLocal: ");	lResult.Append(this.ByPassOnLocal.ToString());
 			lResult.Append("; Kind: ");	lResult.Append(this.Kind.ToString());
 			lResult.Append("; Login: ");	lResult.Append(this.Login);
-			lResult.Append("; Password: ");	lResult.Append(this.Password);
+			lResult.Append("; Password: ");	lResult.Append(string.IsNullOrEmpty(this.Password) ? "" : "****");
 			lResult.Append("; Port: ");	lResult.Append(this.Port);
 			lResult.Append("; Server: ");	lResult.Append(this.Server);
 
