@@ -83,7 +83,10 @@ namespace LorsaZo.Business
 			// Options are written back to the string before the base builds the parameters, so the
 			// saved row holds the current options. Page types other than designer, scatter and
 			// tree-map leave Options null here.
-			_PageOptions = Options.Save();
+			if (Options != null)
+			{
+				_PageOptions = Options.Save();
+			}
 
 			DataPortalParameter[] parameters = base.UpdateProcessBegin(out aIndex);
 
@@ -325,8 +328,7 @@ namespace LorsaZo.Business
         #region IComparable Members
         /// <summary>
         /// Non-custom pages come before custom ones, then ascending SortOrder. A null or non-page
-        /// argument sorts before this page. Never returns 0: with equal SortOrder the result is -1
-        /// whichever side is asked.
+        /// argument sorts before this page. Equal SortOrder on the same side gives 0.
         /// </summary>
         public int CompareTo(object aObj)
         {
@@ -338,8 +340,9 @@ namespace LorsaZo.Business
             if (!_IsCustom && aPage.IsCustom) return -1;
 
             if (this._SortOrder > aPage.SortOrder) return 1;
+            if (this._SortOrder < aPage.SortOrder) return -1;
 
-            return -1;
+            return 0;
         }
         #endregion
     }
