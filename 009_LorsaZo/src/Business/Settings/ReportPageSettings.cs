@@ -539,6 +539,11 @@ namespace LorsaZo.Business.Settings
                 _Parameters = new List<ItemSettings>(0);
                 _Rows = new List<ItemSettings>(0);
                 _Columns = new List<ItemSettings>(0);
+                _RowFilters = new List<FilterSettings>(0);
+                _ColumnFilters = new List<FilterSettings>(0);
+                _RowSorting = new List<SortOrderSettings>(0);
+                _ColumnSorting = new List<SortOrderSettings>(0);
+                _VisibleProperties.Clear();
                 _RowFiltersJoinType = DEFAULT_FILTER_JOIN_TYPE;
                 _ColumnFiltersJoinType = DEFAULT_FILTER_JOIN_TYPE;
                 _HighlightRules = new List<HighlightRuleClass>(0);
