@@ -366,7 +366,7 @@ namespace LorsaZo.Business.Settings
 						// after the last dot is dropped, giving "[Dim].[Hier]". That yields
 						// dimension "Dim" and hierarchy "Hier". With no further dot, both names
 						// come from the same text.
-						string withoutMeasureID = rule.ItemID.Substring(0, rule.ItemID.LastIndexOf('.'));
+						string withoutMeasureID = rule.ItemID.LastIndexOf('.') >= 0 ? rule.ItemID.Substring(0, rule.ItemID.LastIndexOf('.')) : rule.ItemID;
 						int dotIndex = withoutMeasureID.IndexOf('.');
 						string dimensionName = (dotIndex > 0 ? withoutMeasureID.Substring(0, dotIndex) : withoutMeasureID).TrimStart('[');
 						dimensionName = dimensionName.TrimEnd(']');
