@@ -147,7 +147,8 @@ namespace LorsaZo.Business.Settings {
 			}
 			// The selection is always built with an array, which is empty when there is no Details
 			// node.
-			_Selection = new OlapScatterSelection(hierarchies ?? new string[] {});
+			hierarchies = hierarchies ?? new string[] {};
+			_Selection = new OlapScatterSelection(hierarchies);
 
 			_Selection.SelectedPageID = XmlUtils.AttributeStringGet(e, XML_SCATTER_ATTRIBUTE_PAGEID, SCATTER_PAGEID_DEFAULT);
 			_Selection.Opacity = XmlUtils.AttributeIntGet(e, XML_SCATTER_ATTRIBUTE_OPACITY, SCATTER_OPACITY_DEFAULT);
