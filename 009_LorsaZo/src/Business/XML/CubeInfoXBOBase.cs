@@ -328,7 +328,7 @@ namespace LorsaZo.Business.XML
 							(
 							aCubeInfo.Login != this._Login
 							||
-							aCubeInfo.Password != this._Password
+							aCubeInfo.Password != this.Password
 							)
 							return false;
 					}
@@ -341,7 +341,7 @@ namespace LorsaZo.Business.XML
 						(
 						aCubeInfo.FilePath != this._FilePath
 						||
-						aCubeInfo.Password != this._Password
+						aCubeInfo.Password != this.Password
 						)
 						return false;
 					break;
