@@ -231,9 +231,8 @@ namespace LorsaZo.Business.XML
       if ( lrPage == null )
         return 1;
 
-      // Never returns 0. Equal sort orders give -1 both ways, even for a page compared with
-      // itself. Pages sharing a SortOrder therefore have no fixed order between them.
-      return _SortOrder <= lrPage.SortOrder ? -1 : 1;
+      // Equal sort orders give 0, including a page compared with itself.
+      return _SortOrder.CompareTo( lrPage.SortOrder );
     }
 
     #endregion
