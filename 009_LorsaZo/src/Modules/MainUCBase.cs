@@ -873,7 +873,7 @@ namespace LorsaZo.Modules
 				if (isLonghornSupported || skinStyle != SkinStyle.WindowsXP)
 					_riStyle.Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ResourceUtils.StringGet(skinStyle), skinStyle));
 			}
-			_riStyle.EndInit();
+			_riStyle.Items.EndUpdate();
 
 			SkinStyle skin = AppSettings.BATSharedFileSettings.Instance.Skin;
 			_tiStyle.EditValue = skin;
