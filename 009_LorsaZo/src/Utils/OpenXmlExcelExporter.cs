@@ -1955,7 +1955,7 @@ namespace LorsaZo.Utils {
       _categoryAxis.Append(CreateScaling());
       _categoryAxis.Append(CreateAxisPosition(Charts.AxisPositionValues.Bottom));
       _categoryAxis.Append(CreateTickLabelPosition());
-      _categoryAxis.Append(CreateCrossingAxis(12345678));
+      _categoryAxis.Append(CreateCrossingAxis(87654321));
       _categoryAxis.Append(CreateCrosses());
       _categoryAxis.Append(_autoLabeled);
       _categoryAxis.Append(_labelAlignment1);
@@ -2232,7 +2232,8 @@ namespace LorsaZo.Utils {
         _type.Append(CreateAxisId(12345678));
         _type.Append(CreateAxisId(87654321));
 
-        if(mNeedPerspective) {
+        if(mChartType == OlapChartType.octManhattanBar || mChartType == OlapChartType.octArea3D ||
+          IsLine3D()) {
           _type.Append(CreateAxisId(12348765));
         }
       }
@@ -2253,7 +2254,7 @@ namespace LorsaZo.Utils {
       _valueAxis1.Append(new Charts.MajorGridlines());
       _valueAxis1.Append(CreateNumberFormat());
       _valueAxis1.Append(CreateTickLabelPosition());
-      _valueAxis1.Append(CreateCrossingAxis(87654321));
+      _valueAxis1.Append(CreateCrossingAxis(12345678));
       _valueAxis1.Append(CreateCrosses());
       _valueAxis1.Append(_crossBetween1);
 
