@@ -64,6 +64,7 @@ namespace LorsaZo.Utils
                         }
                         break;
                     case FrameworkBase.WebProxyKind.System:
+                        WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
                         if (WebRequest.DefaultWebProxy != null)
                         {
                             WebProxyAuthorize(vProxy, WebRequest.DefaultWebProxy);
