@@ -55,7 +55,8 @@ namespace LorsaZo.Utils
         {
             return this.WFFormatCode == aStyle.FormatCode &&
                 this.WFFontName == aStyle.FontName && this.WFFontSize == aStyle.FontSize && this.WFTextColorRgb == aStyle.TextColorRgb && this.WFBackColorRgb == aStyle.BackColorRgb &&
-                this.WFIsBold == aStyle.IsBold && this.WFIsItalic == aStyle.IsItalic && this.WFIsStrikeout == aStyle.IsStrikeout && this.WFIsUnderline == aStyle.IsUnderline;
+                this.WFIsBold == aStyle.IsBold && this.WFIsItalic == aStyle.IsItalic && this.WFIsStrikeout == aStyle.IsStrikeout && this.WFIsUnderline == aStyle.IsUnderline &&
+                this.WFAlignHorizontal == aStyle.AlignHorizontal && this.WFAlignVertical == aStyle.AlignVertical && this.WFOrientation == aStyle.Orientation;
         }
 
         public override int GetHashCode()
