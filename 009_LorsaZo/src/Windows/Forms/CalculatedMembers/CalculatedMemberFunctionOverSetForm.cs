@@ -358,7 +358,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 			// hierarchy.
 			string hId = OlapFrameworkDefs.CALCULATED_MEMBER_ID_GET(!string.IsNullOrEmpty(ParentMember) ? ParentMember : ParentHierarchy, MemberName);
 			// Keeping an unchanged ID while editing does not count as a duplicate of itself.
-			return id!=hId && CalculatedMemberUtils.MemberExists(this, calculatedMembers, uniqueId, hId, memberType);
+			return id!=hId && CalculatedMemberUtils.MemberExists(this, calculatedMembersAll, uniqueId, hId, memberType);
 		}
 
 		/// <summary>
