@@ -579,7 +579,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 		/// </summary>
 		public string FormatString
 		{
-			get { return _cbFormatString.EditValue.ToString(); }
+			get { return Convert.ToString(_cbFormatString.EditValue); }
 			// A value missing from the dictionary keys falls back to Standard rather than being
 			// rejected.
 			set { _cbFormatString.EditValue = (_cbFormatString.Properties.DataSource as IDictionary).Contains(value) ? value : "Standard"; }	// Standard je výchozí format string serveru
