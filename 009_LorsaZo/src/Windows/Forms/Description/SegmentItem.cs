@@ -37,12 +37,12 @@ namespace LorsaZo.Windows.Forms.Description {
             string prefix = "{\\b\\fs20 ";
             // The name is translated for ltName, ltBoth and ltNameComplexValue, and is literal
             // otherwise. It is shown bold at 10 pt.
-            string param = prefix + ((this.fLocalizableType == LocalizableType.ltName) || (this.fLocalizableType == LocalizableType.ltBoth) ||
+            string param = prefix + RtfEscape((this.fLocalizableType == LocalizableType.ltName) || (this.fLocalizableType == LocalizableType.ltBoth) ||
                     (this.fLocalizableType == LocalizableType.ltNameComplexValue) ? ResourceUtils.StringGet(this.fName, typeof(SegmentItem).Assembly) : this.fName) + "}";
             // The complex kinds render ComplexValue, which must then be set. ltValue and ltBoth
             // translate the value. Other kinds show it as stored.
             string val = "{\\fs20 " + ((this.fLocalizableType == LocalizableType.ltComplexValue) || (this.fLocalizableType == LocalizableType.ltNameComplexValue) ? this.fComplexValue.ToRtf() :
-                    ((this.fLocalizableType == LocalizableType.ltValue) || (this.fLocalizableType == LocalizableType.ltBoth) ?
+                    RtfEscape((this.fLocalizableType == LocalizableType.ltValue) || (this.fLocalizableType == LocalizableType.ltBoth) ?
                         ResourceUtils.StringGet(this.fValue, typeof(SegmentItem).Assembly) : this.fValue)) + "}";
 
             // Label and value are combined through the SegmentItem_Format resource, so their order
@@ -51,6 +51,13 @@ namespace LorsaZo.Windows.Forms.Description {
             buf.Append("\\par ");
 
             return buf.ToString();
+        }
+
+        private static string RtfEscape(string aText) {
+            if (aText == null) {
+                return null;
+            }
+            return aText.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
         }
 
         internal void XmlLoad(XmlNode aNode) {
