@@ -195,6 +195,10 @@ namespace LorsaZo.Windows.Forms
     /// </summary>
     private void ContextPagingMemberSelect(bool aForward)
     {
+      ContextPagingInitialize();
+      if ((aForward ? _nextPreviousContextPaging.NextMember : _nextPreviousContextPaging.PreviousMember) == null)
+        return;
+
       if (aForward)
         _nextPreviousContextPaging.PagingForward();
       else
