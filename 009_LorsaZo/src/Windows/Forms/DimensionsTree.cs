@@ -134,8 +134,8 @@ namespace LorsaZo.Windows.Forms
     {
       bool NewOnCube;
 
-      // The menu is built once, on the first right-click. Its layout is fixed by tree mode and
-      // NewOnCube at that moment, so later changes to IsCalculatedMembersTree do not rebuild it.
+      // The menu is built on the first right-click. Its layout is fixed by tree mode and
+      // NewOnCube at that moment; changing IsCalculatedMembersTree discards it for a rebuild.
       if (this.PopupMenu == null)
       {
         this.PopupMenu = new DevExpress.XtraBars.PopupMenu(BarManager);
@@ -391,7 +391,12 @@ namespace LorsaZo.Windows.Forms
       get { return this.fCalculatedMembersTree; }
       set
       {
-        // The popup menu, once built, keeps its earlier layout.
+        // A popup menu built for the other mode is discarded and rebuilt on next use.
+        if (this.fCalculatedMembersTree != value && this.PopupMenu != null)
+        {
+          this.PopupMenu.Dispose();
+          this.PopupMenu = null;
+        }
         this.fCalculatedMembersTree = value;
         ActionsUpdateTree();
       }
