@@ -100,8 +100,7 @@ namespace LorsaZo.Windows.Forms.Formatting
 
             this._dmcNumberFormat.DataBind();
 
-            this._dmcDateFormat.DataSource = _formatRuleCurrent.Format =
-                (FormatSettings)_formatRuleDefault.Format.Clone();
+            this._dmcDateFormat.DataSource = _formatRuleCurrent.Format;
 
             this._dmcDateFormat.DataBind();
 
