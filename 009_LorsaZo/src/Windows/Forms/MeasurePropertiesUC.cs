@@ -181,7 +181,14 @@ namespace LorsaZo.Windows.Forms
 
         void IMultiLanguage.LanguageUpdate()
         {
-            GalleryFill();
+            if (defaultChartType.HasValue)
+            {
+                GalleryFill(defaultChartType.Value);
+            }
+            else
+            {
+                GalleryFill();
+            }
             // Uses the same pane limit as DefaultChartTypeChange. While no default has been given,
             // all panes are listed.
             ComboFill(_acbPane, typeof(OlapChartPane), !defaultChartType.HasValue || OlapChart.ChartTypeSupportsMultiPanes(defaultChartType.Value) ? int.MaxValue : 0);
