@@ -410,50 +410,56 @@ namespace LorsaZo.Windows.Forms
                 }
             }
             this.BeginUpdate();
-            children.Fetch(true);
-            int index = 0;
-            foreach (DictionaryEntry entry in (IEnumerable) children)
+            try
             {
-                // Merges the fetched children into the existing nodes by object identity, so
-                // Fetch(true) has to hand back the same instances for unchanged members. Each
-                // entry that is not already at its position gets a new, unticked node moved to
-                // that position, which pushes the old nodes down. Example: old [A,B,C], fetched
-                // [B,C,D] gives [B',C',D',A,B,C].
-                if ((index >= aNode.Nodes.Count) || !ReferenceEquals(aNode.Nodes[index].Tag, entry.Value))
+                children.Fetch(true);
+                int index = 0;
+                foreach (DictionaryEntry entry in (IEnumerable) children)
                 {
-                    OlapMetadataObjectBase tag = (OlapMetadataObjectBase) entry.Value;
-                    TreeListNode node = this.AppendNode(new object[] { tag.Caption, tag.ID, false }, aNode, tag.ImageIndex, tag.ImageIndex, 0);
-                    node.HasChildren = tag.EstimatedChildrenCount != 0;
-                    node.Tag = tag;
-                    base.SetNodeIndex(node, index);
-                }
-                index++;
-            }
-            // Nodes past the fetched count are leftovers. A leftover with an earlier twin replaces
-            // that twin, so it keeps its tick in the right position. One without a twin has left
-            // the data and is reported. In the example, C and B replace C' and B', A is dropped,
-            // and the result is [B,C,D'].
-            while (index < aNode.Nodes.Count)
-            {
-                TreeListNode node2 = aNode.Nodes[aNode.Nodes.Count - 1];
-                bool flag = false;
-                for (int i = 0; i < (aNode.Nodes.Count - 1); i++)
-                {
-                    if (ReferenceEquals(aNode.Nodes[i].Tag, node2.Tag))
+                    // Merges the fetched children into the existing nodes by object identity, so
+                    // Fetch(true) has to hand back the same instances for unchanged members. Each
+                    // entry that is not already at its position gets a new, unticked node moved to
+                    // that position, which pushes the old nodes down. Example: old [A,B,C], fetched
+                    // [B,C,D] gives [B',C',D',A,B,C].
+                    if ((index >= aNode.Nodes.Count) || !ReferenceEquals(aNode.Nodes[index].Tag, entry.Value))
                     {
-                        aNode.Nodes.RemoveAt(i);
-                        base.SetNodeIndex(node2, i);
-                        flag = true;
-                        break;
+                        OlapMetadataObjectBase tag = (OlapMetadataObjectBase) entry.Value;
+                        TreeListNode node = this.AppendNode(new object[] { tag.Caption, tag.ID, false }, aNode, tag.ImageIndex, tag.ImageIndex, 0);
+                        node.HasChildren = tag.EstimatedChildrenCount != 0;
+                        node.Tag = tag;
+                        base.SetNodeIndex(node, index);
+                    }
+                    index++;
+                }
+                // Nodes past the fetched count are leftovers. A leftover with an earlier twin replaces
+                // that twin, so it keeps its tick in the right position. One without a twin has left
+                // the data and is reported. In the example, C and B replace C' and B', A is dropped,
+                // and the result is [B,C,D'].
+                while (index < aNode.Nodes.Count)
+                {
+                    TreeListNode node2 = aNode.Nodes[aNode.Nodes.Count - 1];
+                    bool flag = false;
+                    for (int i = 0; i < (aNode.Nodes.Count - 1); i++)
+                    {
+                        if (ReferenceEquals(aNode.Nodes[i].Tag, node2.Tag))
+                        {
+                            aNode.Nodes.RemoveAt(i);
+                            base.SetNodeIndex(node2, i);
+                            flag = true;
+                            break;
+                        }
+                    }
+                    if (!flag)
+                    {
+                        aNode.Nodes.RemoveAt(aNode.Nodes.Count - 1);
+                        aMissing.Add(node2);
                     }
                 }
-                if (!flag)
-                {
-                    aNode.Nodes.RemoveAt(aNode.Nodes.Count - 1);
-                    aMissing.Add(node2);
-                }
             }
-            this.EndUpdate();
+            finally
+            {
+                this.EndUpdate();
+            }
         }
 
         private void NodesSetExpandedStyle(bool aCollapsed)
@@ -760,8 +766,14 @@ namespace LorsaZo.Windows.Forms
                     {
                         List<TreeListNode> list = new List<TreeListNode>();
                         ((Control) this).Cursor = Cursors.WaitCursor;
-                        this.FetchAndCheckUncheckNewElements(base.FocusedNode, false, list);
-                        ((Control) this).Cursor = Cursors.Default;
+                        try
+                        {
+                            this.FetchAndCheckUncheckNewElements(base.FocusedNode, false, list);
+                        }
+                        finally
+                        {
+                            ((Control) this).Cursor = Cursors.Default;
+                        }
                         if (list.Count > 0)
                         {
                             this.MissingNodesShow(list);
@@ -773,8 +785,14 @@ namespace LorsaZo.Windows.Forms
                     {
                         List<TreeListNode> list = new List<TreeListNode>();
                         ((Control) this).Cursor = Cursors.WaitCursor;
-                        this.FetchAndCheckUncheckNewElements(base.FocusedNode, true, list);
-                        ((Control) this).Cursor = Cursors.Default;
+                        try
+                        {
+                            this.FetchAndCheckUncheckNewElements(base.FocusedNode, true, list);
+                        }
+                        finally
+                        {
+                            ((Control) this).Cursor = Cursors.Default;
+                        }
                         if (list.Count > 0)
                         {
                             this.MissingNodesShow(list);
@@ -1165,41 +1183,47 @@ namespace LorsaZo.Windows.Forms
                         if (children != null)
                         {
                             base.BeginUpdate();
-                            children.Fetch(true);
-                            int num = 0;
-                            foreach (DictionaryEntry entry in (System.Collections.IEnumerable)children)
+                            try
                             {
-                                if ((num >= base.Nodes.Count) || !ReferenceEquals(base.Nodes[num].Tag, entry.Value))
+                                children.Fetch(true);
+                                int num = 0;
+                                foreach (DictionaryEntry entry in (System.Collections.IEnumerable)children)
                                 {
-                                    OlapMetadataObjectBase base3 = (OlapMetadataObjectBase)entry.Value;
-                                    TreeListNode node = base.AppendNode(new object[] { base3.Caption, base3.ID, false }, null, base3.ImageIndex, base3.ImageIndex, 0);
-                                    node.HasChildren = base3.EstimatedChildrenCount != 0;
-                                    node.Tag = base3;
-                                    base.SetNodeIndex(node, num);
-                                }
-                                num++;
-                            }
-                            while (num < base.Nodes.Count)
-                            {
-                                TreeListNode node2 = base.Nodes[base.Nodes.Count - 1];
-                                bool flag = false;
-                                for (int i = 0; i < (base.Nodes.Count - 1); i++)
-                                {
-                                    if (ReferenceEquals(base.Nodes[i].Tag, node2.Tag))
+                                    if ((num >= base.Nodes.Count) || !ReferenceEquals(base.Nodes[num].Tag, entry.Value))
                                     {
-                                        base.Nodes.RemoveAt(i);
-                                        base.SetNodeIndex(node2, i);
-                                        flag = true;
-                                        break;
+                                        OlapMetadataObjectBase base3 = (OlapMetadataObjectBase)entry.Value;
+                                        TreeListNode node = base.AppendNode(new object[] { base3.Caption, base3.ID, false }, null, base3.ImageIndex, base3.ImageIndex, 0);
+                                        node.HasChildren = base3.EstimatedChildrenCount != 0;
+                                        node.Tag = base3;
+                                        base.SetNodeIndex(node, num);
+                                    }
+                                    num++;
+                                }
+                                while (num < base.Nodes.Count)
+                                {
+                                    TreeListNode node2 = base.Nodes[base.Nodes.Count - 1];
+                                    bool flag = false;
+                                    for (int i = 0; i < (base.Nodes.Count - 1); i++)
+                                    {
+                                        if (ReferenceEquals(base.Nodes[i].Tag, node2.Tag))
+                                        {
+                                            base.Nodes.RemoveAt(i);
+                                            base.SetNodeIndex(node2, i);
+                                            flag = true;
+                                            break;
+                                        }
+                                    }
+                                    if (!flag)
+                                    {
+                                        base.Nodes.RemoveAt(base.Nodes.Count - 1);
+                                        list.Add(node2);
                                     }
                                 }
-                                if (!flag)
-                                {
-                                    base.Nodes.RemoveAt(base.Nodes.Count - 1);
-                                    list.Add(node2);
-                                }
                             }
-                            base.EndUpdate();
+                            finally
+                            {
+                                base.EndUpdate();
+                            }
                         }
                     }
                     foreach (TreeListNode node3 in base.Nodes)
