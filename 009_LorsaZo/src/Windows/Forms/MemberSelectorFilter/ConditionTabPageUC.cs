@@ -324,6 +324,7 @@ namespace LorsaZo.Windows.Forms.MemberSelectorFilter
                     ? this._tbPropertyY.Right - this._tbPropertyX.Left - 161
                     : this._tbPropertyY.Right - this._tbPropertyX.Left;
             }
+            if (this._cbPropertyCondition.SelectedValue == null || this._cbPropertyComparison.SelectedValue == null) return;
             this._tbPropertyX.Visible = !(this._dePropertyX.Visible = (int)(FilterComparison)this._cbPropertyComparison.SelectedValue == ComparisonDateTime
                 && ((int)(FilterCondition)this._cbPropertyCondition.SelectedValue & ConditionDateFlag) == ConditionDateFlag);
             if (FilterConditionClass.ConditionHasTwoParameters((FilterCondition)this._cbPropertyCondition.SelectedValue))
