@@ -122,6 +122,7 @@ namespace LorsaZo.Windows.Forms
                         isMeasureChain = false;
 
                         FillHierarchies (hierarchies, measuresChain);
+                        measuresChain.Clear ();
                     }
 
                     // Items without a configuration are skipped. The control's own node is
