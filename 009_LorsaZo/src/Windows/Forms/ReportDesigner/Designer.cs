@@ -1378,6 +1378,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 
         private void _ValidationReportShow(String aSettings, IReportPage aReportPage)
         {
+            if (aSettings == null)
+                return;
             String lRootName = null;
             // Page types not listed leave the root name null, so the wrapped document gets an
             // unnamed root element.
