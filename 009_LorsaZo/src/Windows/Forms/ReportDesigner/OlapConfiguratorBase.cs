@@ -1105,6 +1105,11 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             // is of level 2 and is marked as having children because 3 < 4.
             Int32 parentLevelNumber = ((MemberItem)iDs[iDs.Count - 1]).LevelNumber + 1;
             OlapLevelObjectBase level = aHierarchy.LevelGet(parentLevelNumber);
+            if (level == null)
+                {
+                aIsOk = false;
+                return (null);
+                }
             return (SetSelect(aConfiguration, aHierarchy.ID, iDs, level.ID, level.Caption, (parentLevelNumber + 1 < aHierarchy.Children.Count), false));
             }
 
