@@ -198,7 +198,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             for (int index = aMembers.Count - 1; index >= 0; index--)
             {
                 MemberItem item = aMembers[index];
-                if ((item.LevelNumber == 0) || ((item.LevelNumber == aLevelNumber) && (item.ParentUniqueName == aParentUniqueName)))
+                if (((aLevelNumber == 0) && (item.LevelNumber == 0)) || ((item.LevelNumber == aLevelNumber) && (item.ParentUniqueName == aParentUniqueName)))
                 {
                     aAddLevel = true;
                     aMembers.Remove(item);
