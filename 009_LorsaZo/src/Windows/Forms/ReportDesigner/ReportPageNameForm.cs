@@ -203,6 +203,8 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
             base.ResourceID = "ReportPageNameForm_FormCaption_Text";
+            this._plMain.EndInit();
+            this._apButtons.EndInit();
             base.ResumeLayout(false);
         }
 
