@@ -443,12 +443,15 @@ namespace LorsaZo.Windows.Forms.Scatter
           }
         }
 
+        int slot = 0;
         for (int i = 0; i < numberoflevels; i++)
         {
           // The color level is skipped here because it is inserted at the front below. Levels are
-          // matched by ID (First), not by caption.
+          // matched by ID (First), not by caption. Its member list is dropped as well, so the
+          // remaining lists stay in step with the combo entries.
           if (!this.fData.ColorsFromLevel || (this.fData.DetailsCaptions[i].First != this.fData.ColorLevel.First))
           {
+            _groupcolumn_items[slot++] = _groupcolumn_items[i];
             _cbGroups.Properties.Items.Add(new ImageComboBoxItem(this.fData.DetailsCaptions[i].Second, this.fData.DetailsCaptions[i].First));
           }
         }
