@@ -326,6 +326,14 @@ namespace LorsaZo.Windows.Forms.Scatter
 
 		protected override void OnPaint(PaintEventArgs aEventArgs)
 		{
+			if (mBuffer == null)
+			{
+				Redraw();
+				if (mBuffer == null)
+				{
+					return;
+				}
+			}
 			mBuffer.Draw(aEventArgs.Graphics, aEventArgs.ClipRectangle);
 		}
 
