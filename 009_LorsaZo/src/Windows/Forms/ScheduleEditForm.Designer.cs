@@ -85,7 +85,7 @@ namespace LorsaZo.Windows.Forms
             {
                 _usersChanged = false;
                 // activate save button
-                _apButtons.Actions.Enable("Save", _rolesChanged);
+                _apButtons.Actions.Enable("Save", true);
 
                 // fetch new users from role
                 LoadRoleUsers((int)e.Value);
@@ -144,7 +144,7 @@ namespace LorsaZo.Windows.Forms
             }
             if (_chbEvery.Checked)
             {
-                if (_teTill.Time < _teOccurrenceTime.Time)
+                if (_teTill.Time.TimeOfDay < _teOccurrenceTime.Time.TimeOfDay)
                 {
                     ControlErrorShow(_teTill, StringGet("ScheduleEditForm_ERROR_TillLessThenFrom"));
                     return false;
