@@ -556,7 +556,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.MinimumSize = new System.Drawing.Size(450, 440);
-			this.Name = "FilterForm";
+			base.Name = "FilterForm";
 			this.ShowInTaskbar = false;
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.ResourceID = "FilterForm_FormCaption_Text";
