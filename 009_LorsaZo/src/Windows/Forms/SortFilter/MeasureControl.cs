@@ -79,8 +79,8 @@ namespace LorsaZo.Windows.Forms.SortFilter
 						// non-null configuration must have that nesting.
 						this.Item.OwnerCollection.Find(XmlUtils.AttributeStringGet(value.FirstChild.FirstChild, "MemberID", string.Empty), out vFindItem);
 						// The caption and tree selection are refreshed only when the configured
-						// measure differs from the current Item.
-						if (vFindItem != this.Item)
+						// measure is found and differs from the current Item.
+						if ((vFindItem != null) && (vFindItem != this.Item))
 							OnCaptionSet((OlapFramework.Olap.Metadata.OlapMeasureObjectBase)vFindItem);
 					}
 				}
