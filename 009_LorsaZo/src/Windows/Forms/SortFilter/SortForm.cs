@@ -322,7 +322,7 @@ namespace LorsaZo.Windows.Forms.SortFilter
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
-			this.Name = "SortForm";
+			base.Name = "SortForm";
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.ResourceID = "SortForm_FormCaption_Text";
