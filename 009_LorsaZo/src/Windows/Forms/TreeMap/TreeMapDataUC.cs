@@ -603,7 +603,7 @@ namespace LorsaZo.Windows.Forms.TreeMap
         {
             set
             {
-                this.tbcGrouping.Enabled = true;
+                this.tbcGrouping.Enabled = value;
             }
         }
 
