@@ -159,7 +159,7 @@ using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
 
                         // If the parent's children are not loaded yet, reading Children loads them
                         // here.
-                        foreach (DimensionsTreeNode _node in Parent.Children) {
+                        foreach (DimensionsTreeNode _node in new List<DimensionsTreeNode>(Parent.Children)) {
                             if (_node.Checked) {
                                 _найден = true;
 
