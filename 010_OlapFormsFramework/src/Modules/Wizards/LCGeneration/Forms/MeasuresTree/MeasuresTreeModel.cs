@@ -111,7 +111,7 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.MeasuresTree
                     // Splits the key back into group and subgroup, e.g. "Sales.\Net" gives
                     // ["Sales","Net"]. If a name itself contains ".\", the parts count is neither
                     // 1 nor 2, so that folder lists nothing.
-                    string[] parts = parent.Text.Split(new[] {".\\"}, StringSplitOptions.RemoveEmptyEntries);
+                    string[] parts = parent.Text.Split(new[] {".\\"}, StringSplitOptions.None);
 
                     List<IMeasureObject> measures = new List<IMeasureObject>();
 
