@@ -76,7 +76,8 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Steps
 
             // Seeded only while empty, so edits survive revisiting the page.
             if (string.IsNullOrEmpty(_memoScript.Text))
-                this._memoScript.Text = this.WizardState.Cube.SourceCube.ScriptWithoutCalculations;
+                this._memoScript.Text = string.IsNullOrEmpty(this.WizardState.Cube.Script) ?
+                    this.WizardState.Cube.SourceCube.ScriptWithoutCalculations : this.WizardState.Cube.Script;
 
             _cheIncludeScript.Checked = !string.IsNullOrEmpty(this.WizardState.Cube.Script);
             // Called explicitly because CheckedChanged does not fire when the value is unchanged.
