@@ -346,8 +346,11 @@ namespace OlapFormsFramework.Utils
             {
                 if (currentTree.NameHierchy == "[Measures]")
                     currentTree = currentTree.Parent;
+                if (currentTree == null) break;
+                if (treeFromData == null) return false;
                 if (treeFromData.NameHierchy == "[Measures]")
                     treeFromData = treeFromData.Parent;
+                if (treeFromData == null) return false;
                 if (currentTree.Name != treeFromData.Name) return false;
                 currentTree = currentTree.Parent;
                 treeFromData = treeFromData.Parent;
