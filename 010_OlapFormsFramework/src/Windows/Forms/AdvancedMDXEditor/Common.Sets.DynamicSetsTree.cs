@@ -177,6 +177,10 @@ namespace OlapFormsFramework.Windows.Forms.AdvancedMDXEditor
         protected override void OnKeyDown(KeyEventArgs aEventArgs)
         {
             base.OnKeyDown(aEventArgs);
+            if (FocusedNode == null)
+            {
+                return;
+            }
             switch (aEventArgs.KeyData)
             {
                 case Keys.Return:
