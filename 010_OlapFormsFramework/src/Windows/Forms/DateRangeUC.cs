@@ -286,9 +286,9 @@ namespace OlapFormsFramework.Windows.Forms {
 			switch ((int)l - 0x10000) {
 				// d
 				case 0:
-					// N = 3 counted gives today-3 through today; not counted gives today-4 through
+					// N = 3 counted gives today-2 through today; not counted gives today-3 through
 					// yesterday.
-					start = now.AddDays(-iseLL - incl);
+					start = now.AddDays(1 - iseLL - incl);
 					fail = now.AddDays(-incl);
 					break;
 				// m
