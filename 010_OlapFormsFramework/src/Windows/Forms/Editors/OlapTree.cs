@@ -1068,7 +1068,7 @@ namespace OlapFormsFramework.Windows.Forms.Editors
 			foreach ( TreeListNode node in aNodes )
 			{
 				OlapMetadataObjectBase item		= (OlapMetadataObjectBase)node.Tag;
-				if ( item.CanCheck && !this._IsRoleRestrictionsKPIs ? aIDs.Contains( item.ID ) : aIDs.Contains( item.Caption ) )
+				if ( item.CanCheck && ( !this._IsRoleRestrictionsKPIs ? aIDs.Contains( item.ID ) : aIDs.Contains( item.Caption ) ) )
 				{
 					if ( !(bool)node.GetValue( COLUMN_CHECK ) )
 					{
@@ -1490,29 +1490,34 @@ namespace OlapFormsFramework.Windows.Forms.Editors
 		{
 			this.BeginUpdate();
 
-			TreeListNode vchNode				= this.FindNodeByKeyID( aKeyID );
-			if ( vchNode != null )
+			try
 			{
-				OlapTreeFolderObjectBase folder	= vchNode.ParentNode.Tag as OlapTreeFolderObjectBase;
-				if ( folder != null )
+				TreeListNode vchNode				= this.FindNodeByKeyID( aKeyID );
+				if ( vchNode != null )
 				{
-					folder.Children.Remove( aKeyID );
-
-					if ( folder.Children.Count == 0 )
+					OlapTreeFolderObjectBase folder	= ( vchNode.ParentNode != null ) ? vchNode.ParentNode.Tag as OlapTreeFolderObjectBase : null;
+					if ( folder != null )
 					{
-						if ( vchNode.ParentNode.ParentNode != null )
+						folder.Children.Remove( aKeyID );
+
+						if ( folder.Children.Count == 0 )
 						{
-							( (OlapMetadataObjectBase)vchNode.ParentNode.ParentNode.Tag ).Children.Remove( folder.ID );
+							if ( vchNode.ParentNode.ParentNode != null )
+							{
+								( (OlapMetadataObjectBase)vchNode.ParentNode.ParentNode.Tag ).Children.Remove( folder.ID );
+							}
+
+							this.Nodes.Remove( vchNode.ParentNode );
 						}
-
-						this.Nodes.Remove( vchNode.ParentNode );
 					}
+
+					this.Nodes.Remove( vchNode );
 				}
-
-				this.Nodes.Remove( vchNode );
 			}
-
-			this.EndUpdate();
+			finally
+			{
+				this.EndUpdate();
+			}
 		}
 
 
@@ -1783,10 +1788,14 @@ namespace OlapFormsFramework.Windows.Forms.Editors
 					break;
 
 				case Keys.Return:
+					if ( this.FocusedNode == null )
+						break;
 					this.FocusedNode.Expanded	= !this.FocusedNode.Expanded;
 					break;
 
 				case Keys.Left:
+					if ( this.FocusedNode == null )
+						break;
 					if ( this.FocusedNode.Expanded )
 					{
 						this.FocusedNode.Expanded	= false;
@@ -1798,6 +1807,8 @@ namespace OlapFormsFramework.Windows.Forms.Editors
 					break;
 
 				case Keys.Right:
+					if ( this.FocusedNode == null )
+						break;
 					if ( this.FocusedNode.Expanded )
 					{
 						this.FocusedNode		= this.FocusedNode.FirstNode;
