@@ -290,6 +290,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 				case OlapChartType.octFullStackedBar:
 				case OlapChartType.octPie:
 				case OlapChartType.octDoughnut:
+				case OlapChartType.octFullStackedArea:
+				case OlapChartType.octFullStackedSplineArea:
 				case OlapChartType.octArea:
 				case OlapChartType.octSplineArea:
 				case OlapChartType.octStackedArea:
