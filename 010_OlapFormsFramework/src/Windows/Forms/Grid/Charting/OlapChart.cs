@@ -722,11 +722,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             }
             // Example: 525 / 14 gives 37 labels.
             int maxItems = availableSize / perItemSize;
-            // Arguments sit at indexes 0 to maxValue, so maxValue + 0.5 spans all of them. The
+            // Arguments sit at indexes 0 to maxValue, so -0.5 to maxValue + 0.5, a width of
+            // maxValue + 1, spans all of them. The
             // visible width is capped at the number of labels that fit. With 100 arguments
             // (maxValue 99) and 37 labels fitting, 37 units are shown. With 5 arguments (maxValue
-            // 4), the whole 4.5 units are shown.
-            double minForVisible = Math.Min((maxValue + 0.5), maxItems);
+            // 4), the whole 5 units are shown.
+            double minForVisible = Math.Min((maxValue + 1), maxItems);
             // This is the highest start that still reaches the last argument. It never goes below
             // -0.5, the left edge of the first argument. In the 100-argument example it is 99 − 37
             // = 62.
