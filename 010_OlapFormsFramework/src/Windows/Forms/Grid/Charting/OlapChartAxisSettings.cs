@@ -114,6 +114,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 );
                 _Orientation = XmlUtils.AttributeIntGet(aNode, XML_ATTRIBUTE_AXIS_ORIENTATION, DEFAULT_ORIENTATION);
                 _VisibleGridLines = XmlUtils.AttributeBoolGet(aNode, XML_ATTRIBUTE_AXIS_VISIBLE_GRID_LINES, DEFAULT_VISIBLE_GRID_LINES);
+                _VisiblePart = XmlUtils.AttributeIntGet(aNode, XML_ATTRIBUTE_AXIS_VISIBLE_PART, DEFAULT_VISIBLE_PART);
 
                 // If there is no Font child element, the font stays null.
                 XmlNode tFontNode = XmlUtils.ChildNodeFind(aNode, "Font");
@@ -149,6 +150,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 if (_VisibleGridLines != DEFAULT_VISIBLE_GRID_LINES)
                 {
                     XmlUtils.AttributeValueSet(aNode, XML_ATTRIBUTE_AXIS_VISIBLE_GRID_LINES, _VisibleGridLines);
+                }
+                if (_VisiblePart != DEFAULT_VISIBLE_PART)
+                {
+                    XmlUtils.AttributeValueSet(aNode, XML_ATTRIBUTE_AXIS_VISIBLE_PART, _VisiblePart);
                 }
 
                 if (_Font != null)
