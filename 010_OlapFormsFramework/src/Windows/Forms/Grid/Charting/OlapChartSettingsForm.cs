@@ -82,6 +82,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
     private EventHandlerChartSettingsChanged settingsChangedEvent;
 
     /// <summary>
+    /// Pages the caller asked to hide from display on the form.
+    /// </summary>
+    private SettingsPage hiddenPages;
+
+    /// <summary>
     /// Represents a container maintaining (unmanaged) components in this form.
     /// </summary>
     private System.ComponentModel.IContainer components;
@@ -319,6 +324,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       // is shown.
       allowLoop = true;
       settingsChangedEvent = aSettingsChangedEvent;
+      hiddenPages = aHiddenPages;
       InitializeComponent();
       VisualizationLayoutSetup(aRotate);
       buttonPreview_Setup();
@@ -629,7 +635,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       OlapChartSettings lSettings = this.settings;
 
       OlapChartAxisSettings lCAS = lSettings.AxisSettingsGet(lID);
-      using (AxisSettingsForm lASF = new AxisSettingsForm(lCAS, _cbYAxis.Properties.Items[lID].Description, settings.ChartRotate))
+      using (AxisSettingsForm lASF = new AxisSettingsForm(lCAS, _cbMeasureYAxis.Properties.Items[_cbMeasureYAxis.SelectedIndex].Description, settings.ChartRotate))
       {
         // Settings change only when the sub-form is confirmed and reports edits.
         if (lASF.ShowDialog(this) == DialogResult.OK && lASF.IsDirty)
@@ -1284,12 +1290,16 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
       this._ucGeneral.EventChartTypeChanged += new System.EventHandler((object x, EventArgs y) => {
         if (OlapChart.ChartTypeIsXYChart(settings.ChartType))
         {
-          if (!_tcMain.TabPages.Contains(_tpXAxis))
+          if (!_tcMain.TabPages.Contains(_tpXAxis) && (hiddenPages & SettingsPage.ocspXAxis) != SettingsPage.ocspXAxis)
           {
-            int lIndex = _tcMain.TabPages.IndexOf(_tpMeasures);
+            int lIndex = 0;
+            foreach (XtraTabPage lPage in new XtraTabPage[] { _tpGeneral, _tpAppearance, _tpLegend, _tpLabels })
+              if (_tcMain.TabPages.Contains(lPage))
+                lIndex++;
             _tcMain.TabPages.Insert(lIndex, _tpXAxis);
-            _tcMain.TabPages.Insert(lIndex + 2, _tpYAxes);
           }
+          if (!_tcMain.TabPages.Contains(_tpYAxes) && (hiddenPages & SettingsPage.ocspYAxes) != SettingsPage.ocspYAxes)
+            _tcMain.TabPages.Insert(_tcMain.TabPages.Count, _tpYAxes);
         }
         else if (_tcMain.TabPages.Contains(_tpXAxis))
         {
