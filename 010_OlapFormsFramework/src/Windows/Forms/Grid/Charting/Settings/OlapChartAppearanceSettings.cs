@@ -139,7 +139,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting.Settings
                 this._ChartTitle = XmlUtils.AttributeStringGet(aNode, XML_ATTRIBUTE_CHART_TITLE, DEFAULT_CHART_TITLE);
                 this._TitlePosition = (OlapChartTitlePosition)XmlUtils.AttributeEnumGet(aNode, XML_ATTRIBUTE_TITLE_POSITION, typeof(OlapChartTitlePosition), DEFAULT_TITLE_POSITION);
                 // The colour is stored as a single ARGB integer.
-                this._ColorBack = Color.FromArgb(XmlUtils.AttributeIntGet(aNode, XML_ATTRIBUTE_COLOR_BACK, DEFAULT_COLOR_BACK.ToArgb()));
+                if (aNode.Attributes != null && aNode.Attributes[XML_ATTRIBUTE_COLOR_BACK] != null)
+                {
+                    this._ColorBack = Color.FromArgb(XmlUtils.AttributeIntGet(aNode, XML_ATTRIBUTE_COLOR_BACK, DEFAULT_COLOR_BACK.ToArgb()));
+                }
                 this._ShowPaneX = XmlUtils.AttributeBoolGet(aNode, XML_ATTRIBUTE_SHOW_PANE_X, DEFAULT_SHOW_PANE_X); 
 
                 OlapChartPaneSettings vPaneSettings;
