@@ -101,7 +101,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting.Settings
                 this._ID = (OlapChartPane)XmlUtils.AttributeEnumGet(aNode, XML_ATTRIBUTE_ID, typeof(OlapChartPane), OlapChartPane.ocpNotShow);
                 this._ChangeTitle = XmlUtils.AttributeBoolGet(aNode, XML_ATTRIBUTE_CHANGE_TITLE, false);
                 this._TitleName = XmlUtils.AttributeStringGet(aNode, XML_ATTRIBUTE_TITLE_NAME, DEFAULT_TITLE_NAME);
-                this._ColorBack = Color.FromArgb(XmlUtils.AttributeIntGet(aNode, XML_ATTRIBUTE_COLOR_BACK, DEFAULT_COLOR_BACK.ToArgb()));
+                if (aNode.Attributes != null && aNode.Attributes[XML_ATTRIBUTE_COLOR_BACK] != null)
+                    this._ColorBack = Color.FromArgb(XmlUtils.AttributeIntGet(aNode, XML_ATTRIBUTE_COLOR_BACK, DEFAULT_COLOR_BACK.ToArgb()));
             }
         }
 
