@@ -93,7 +93,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Formatting
 
 		#region Data
 		private AlignHorizontal _AlignHorizontal;
-		private AlignVertical _AlignVertical;
+		private AlignVertical _AlignVertical = ALIGN_VERTICAL_DEFAULT;
 		private Orientation _Orientation;
 		#endregion
 	}
