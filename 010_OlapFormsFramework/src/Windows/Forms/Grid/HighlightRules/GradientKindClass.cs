@@ -145,10 +145,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.HighlightRules
 		public XmlNode Save(XmlNode aNode)
 		{
 			#region compatibility
-			// Old-format settings never write GradientType. Only the UseSlider attribute written
-			// below tells a reload that they are two-color.
+			// Old-format two-color settings never write GradientType. Only the UseSlider attribute
+			// written below tells a reload that they are two-color.
 			if (GradientType != GRADIENT_DEFAULT)
-				if (!_isOldType)
+				if (!_isOldType || GradientType != GradientType.gtTwoColors)
 					XmlUtils.AttributeValueSet(aNode, XML_ATTRIBUTE_GRADIENT_TYPE, GradientType);
 			#endregion
 			if (GradientType != GradientType.gtRainbow)
@@ -160,12 +160,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.HighlightRules
 					XmlUtils.AttributeValueSet(aNode, XML_ATTRIBUTE_COLOR_BEGIN, String.Format("0x{0:X2}", ColorBegin));
 				if ((GradientType == GradientType.gtTwoColors || !Reversed) && ColorEnd != COLOR_END_DEFAULT)
 					XmlUtils.AttributeValueSet(aNode, XML_ATTRIBUTE_COLOR_END, String.Format("0x{0:X2}", ColorEnd));
+				#region compatibility
+				if (GradientType == GradientType.gtTwoColors && _isOldType)
+					XmlUtils.AttributeValueSet(aNode, XML_ATTRIBUTE_USE_SLIDER, true);
+				#endregion
 				if (GradientType == GradientType.gtTwoColors && Slider != SLIDER_DEFAULT)
 				{
-					#region compatibility
-					if (_isOldType)
-						XmlUtils.AttributeValueSet(aNode, XML_ATTRIBUTE_USE_SLIDER, true);
-					#endregion
 					XmlUtils.AttributeValueSet(aNode, XML_ATTRIBUTE_SLIDER, Slider);
 				}
 				#region compatibility
