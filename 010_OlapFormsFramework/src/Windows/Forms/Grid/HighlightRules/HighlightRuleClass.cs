@@ -160,8 +160,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.HighlightRules
 			_HighlightKind = new HighlightKindClass( aRule.HighlightKind);
 			_IsHighlight = aRule.IsHighlight;
 			_Measures = aRule.Measures;
-			_MeasureID = string.Copy( aRule.MeasureID);
-			_Name = string.Copy( aRule.Name);
+			_MeasureID = aRule.MeasureID == null ? null : string.Copy( aRule.MeasureID);
+			_Name = aRule.Name == null ? null : string.Copy( aRule.Name);
 			_NullType = aRule.NullType;
 			_NullValue = aRule.NullValue;
 			_Precision = aRule.Precision;
@@ -224,6 +224,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.HighlightRules
 			// The Measures element is always written, even with no entries.
 			XmlNode measures = XmlUtils.ChildNodeAdd( aNode, XML_MEASURES);
 
+            if( _Measures != null)
             foreach( string measureID in _Measures)
 			{
 				XmlNode measure = XmlUtils.ChildNodeAdd( measures, XML_MEASURE);
