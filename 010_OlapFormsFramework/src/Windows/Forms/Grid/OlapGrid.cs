@@ -2057,7 +2057,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 			// CF_HTML header used only to measure its own length. Each offset field is padded to
 			// ten digits, so this template and the real header below are the same length. With
 			// CRLF line ends the header is 105 characters and HTML_START is 36, so StartHTML is
-			// 105 and StartFragment is 141. For a table of t characters, EndFragment is 141 + t
+			// 105 and StartFragment is 141. For a table of t UTF-8 bytes, EndFragment is 141 + t
 			// and EndHTML is 177 + t. Changing any of these strings or the digit count shifts
 			// every offset.
 			const string CLIPBOARD_HEADER =
@@ -2072,13 +2072,13 @@ namespace OlapFormsFramework.Windows.Forms.Grid
 			clipboardHtml.Append("StartHTML:");
 			clipboardHtml.AppendLine(CLIPBOARD_HEADER.Length.ToString("0000000000"));
 			clipboardHtml.Append("EndHTML:");
-			// Offsets are counted in string characters from the start of the header, so the
+			// Offsets are counted in UTF-8 bytes from the start of the header, so the
 			// wrapper and table must be appended in exactly this order.
-			clipboardHtml.AppendLine(( CLIPBOARD_HEADER.Length + HTML_START.Length + table.Length + HTML_END.Length ).ToString("0000000000"));
+			clipboardHtml.AppendLine(( CLIPBOARD_HEADER.Length + HTML_START.Length + Encoding.UTF8.GetByteCount(table) + HTML_END.Length ).ToString("0000000000"));
 			clipboardHtml.Append("StartFragment:");
 			clipboardHtml.AppendLine(( CLIPBOARD_HEADER.Length + HTML_START.Length ).ToString("0000000000"));
 			clipboardHtml.Append("EndFragment:");
-			clipboardHtml.AppendLine(( CLIPBOARD_HEADER.Length + HTML_START.Length + table.Length ).ToString("0000000000"));
+			clipboardHtml.AppendLine(( CLIPBOARD_HEADER.Length + HTML_START.Length + Encoding.UTF8.GetByteCount(table) ).ToString("0000000000"));
 			clipboardHtml.Append(HTML_START);
 			clipboardHtml.Append(table);
 			clipboardHtml.Append(HTML_END);
