@@ -74,7 +74,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
     private FormatRulesClass FormatRulesColumnField;
     private Hashtable HighlightValuesField;
     private OlapMeasureCollectionBase MeasuresField;
-    private int ScaleField;
+    private int ScaleField = SCALE_DEF;
     private readonly ScrollBarEditorsAPIHelper _scrollHelperLeft;
     private readonly ScrollBarEditorsAPIHelper _scrollHelperTop;
     private readonly PrintData PrintDataField = new PrintData();
@@ -1857,7 +1857,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid
         // Editor control text is empty and old value is null
         if ((aGridEditToolTipItem.ItemData == null && string.IsNullOrEmpty(aText)) ||
            // Editor control text is equals to old value
-            (aGridEditToolTipItem.ItemData != null && aGridEditToolTipItem.ItemData.Value.ToString() == aText))
+            (aGridEditToolTipItem.ItemData != null && Convert.ToString(aGridEditToolTipItem.ItemData.Value) == aText))
           GridEditCancel();
           // Syntax error(value cannot be converted to GridEditStyleField type)
         else
