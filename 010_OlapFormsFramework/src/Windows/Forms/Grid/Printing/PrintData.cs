@@ -143,7 +143,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Printing {
 			headerDescriptionHeight = headerShowDescription ? headerDescription.Split(new string[]{Environment.NewLine}, StringSplitOptions.None).Length * descriptionFont.Height : 0;
 			headerHeight += headerDescriptionHeight;
 			headerHeight += DEFAULT_SIGNATURE_SPACING;
-			signatureHeight = signatureHeight + (signatureShow ? signature.Split(new string[]{Environment.NewLine}, StringSplitOptions.None).Length * signatureFont.Height : 0);
+			signatureHeight = (signatureShow ? signature.Split(new string[]{Environment.NewLine}, StringSplitOptions.None).Length * signatureFont.Height : 0);
 			signatureHeight += DEFAULT_SIGNATURE_SPACING;
 			
 			// ajustar el area de impresión
