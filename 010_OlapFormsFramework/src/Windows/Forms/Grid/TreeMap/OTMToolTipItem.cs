@@ -54,6 +54,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
             }
             else if ((fType & OTMToolTipItemType.itLineHorizontal) == OTMToolTipItemType.itLineHorizontal)
             {
+                if (fItems == null) return this;
                 OTMToolTipItem result = fItems.Find(delegate(OTMToolTipItem x)
                                                         {return x.Rectangle.X <= aX && x.Rectangle.Right >= aX
                                                               && x.fRectangle.Y <= aY && x.fRectangle.Bottom >= aY; });
@@ -61,6 +62,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
             }
             else if ((fType & OTMToolTipItemType.itLineVertical) == OTMToolTipItemType.itLineVertical)
             {
+                if (fItems == null) return this;
                 OTMToolTipItem result = fItems.Find(delegate(OTMToolTipItem x)
                                                         {return x.Rectangle.X <= aX && x.Rectangle.Right >= aX
                                                               && x.fRectangle.Y <= aY && x.fRectangle.Bottom >= aY; });
