@@ -510,8 +510,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 
 				if (_mh == IntPtr.Zero)
 					return;
-				Win32Utils.DeleteObject(_hBitmap);
 				Win32Utils.DeleteDC(_mh);
+				Win32Utils.DeleteObject(_hBitmap);
 			}
 		} // bitmapRelease
 
@@ -1540,8 +1540,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 				if (_hasData)
 					item = _tti != null ? _tti.ToolTipItemGet(aEventArgs.X, aEventArgs.Y) : null;
 				CheckItem(ref line, 1002);
-				// Clicking the root group selects nothing when there are no grouping levels.
-				if (item != null && ((item.Type & OTMToolTipItemType.itGroup) != OTMToolTipItemType.itGroup || _groupCount != 0))
+				// Clicking the root selects nothing, and neither does a group when there are no
+				// grouping levels.
+				if (item != null && item.Parent != null &&
+				    ((item.Type & OTMToolTipItemType.itGroup) != OTMToolTipItemType.itGroup || _groupCount != 0))
 					_selectedItem = item.Tree;
 				else
 					_selectedItem = null;
