@@ -428,7 +428,10 @@ namespace OlapFormsFramework.Windows.Forms.MDXEditor
                     return;
                 }
                 if (!ReadOnly)
+                {
                     DoDragDrop(mDraggedTextBuffer, DragDropEffects.Move);
+                    mInternalDrag = false;
+                }
             }
         }
 
@@ -447,6 +450,7 @@ namespace OlapFormsFramework.Windows.Forms.MDXEditor
             if (Text.Length > 25000)
             {
                 AddUndoState(null, null);
+                base.OnTextChanged(aEventArgs);
                 return;
             }
 
@@ -562,6 +566,8 @@ namespace OlapFormsFramework.Windows.Forms.MDXEditor
             // Both stacks are replaced after loading, so states pushed while the file was read are
             // discarded.
             InitObjects();
+            mClearUndoBuffer = true;
+            AddUndoState(null, null);
         }
 
         /// <summary>
@@ -571,6 +577,8 @@ namespace OlapFormsFramework.Windows.Forms.MDXEditor
         {
             base.LoadFile(aFileName, aFileType);
             InitObjects();
+            mClearUndoBuffer = true;
+            AddUndoState(null, null);
         }
 
         /// <summary>
@@ -580,6 +588,8 @@ namespace OlapFormsFramework.Windows.Forms.MDXEditor
         {
             base.LoadFile(aStream, aStreamType);
             InitObjects();
+            mClearUndoBuffer = true;
+            AddUndoState(null, null);
         }
 
         /// <summary>
