@@ -663,6 +663,7 @@ namespace OlapFormsFramework.Windows.Forms
             {
                ((OlapDragableControl)itemControls[i]).Parent = null;
             }
+            pnlContentHorizontalScrollPosition = 0;
          }
          finally
          {
@@ -733,6 +734,12 @@ namespace OlapFormsFramework.Windows.Forms
 
          if (!multiItem)
          {
+            if (horizontal)
+            {
+               EndUpdate();
+               if (currentContainer != null)
+                  currentContainer.AutoScroll = ruAutoScroll;
+            }
             // In single-item mode the control fills the panel.
             container.Properties.AutoHeight = false;
             container.Dock = DockStyle.Fill;
