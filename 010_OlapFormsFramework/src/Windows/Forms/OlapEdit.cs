@@ -72,7 +72,7 @@ namespace OlapFormsFramework.Windows.Forms
         /// <summary>
         /// OK is enabled only for a node whose tag is neither null, a folder nor a dimension. In
         /// member-selector mode the tag must also be a member, or the cast throws, and its level
-        /// number must be below the configured limit.
+        /// number must be below the configured limit; a negative limit sets no limit.
         /// </summary>
         private void _treeSelect_FocusedNodeChanged(object sender, FocusedNodeChangedEventArgs e)
         {
@@ -83,7 +83,7 @@ namespace OlapFormsFramework.Windows.Forms
             else if (FEditMode == OlapEditMode.oemMemberSelector)
             {
                 OlapMemberObjectBase member = (OlapMemberObjectBase)e.Node.Tag;
-                if (member.LevelNumber >= FMemberLevel)
+                if (FMemberLevel >= 0 && member.LevelNumber >= FMemberLevel)
                     CurentObjFlag = false;
             }
             // An invalid node leaves FCurrentItem at the last valid pick, but OK is disabled, so
