@@ -72,11 +72,12 @@ namespace Microsoft.AnalysisServices
         override internal bool HasSameDimensionalityAndGranularity(MeasureGroupDimension obj)
         {
             // Only another data mining measure group dimension can match. The result rests on the
-            // trimmed case cube dimension IDs alone.
+            // base comparison and the trimmed case cube dimension IDs.
             DataMiningMeasureGroupDimension dmobj = obj as DataMiningMeasureGroupDimension;
             if (dmobj == null)
                 return false;
             return
+                base.HasSameDimensionalityAndGranularity(obj) &&
                 Utils.AreTrimmedIDsEqual(this.caseCubeDimensionID, dmobj.caseCubeDimensionID);
         }
         #endregion Dimensionality
