@@ -423,9 +423,9 @@ namespace Microsoft.AnalysisServices
 					{
 						errors.Add(this, ValidationSR.DataItems_DataType_IsInvalid(AllowedBindingsHelper.DimensionAttributeKeyColumns, i, keyColumn.DataType.ToString()));
 					}
-					// A key column that maps nulls to the unknown member is reported unless the
-					// dimension's UnknownMember is Hidden or None.
-					if (keyColumn.NullProcessing == NullProcessing.UnknownMember && parent.UnknownMember != UnknownMemberBehavior.Hidden && parent.UnknownMember != UnknownMemberBehavior.None)
+					// A key column that maps nulls to the unknown member is reported when the
+					// dimension's UnknownMember is None.
+					if (keyColumn.NullProcessing == NullProcessing.UnknownMember && parent.UnknownMember == UnknownMemberBehavior.None)
 					{
 						errors.Add(this, ValidationSR.DataItem_NullProcessing_UnknownMemberForKey(AllowedBindingsHelper.DimensionAttributeKeyColumns, i));
 					}
