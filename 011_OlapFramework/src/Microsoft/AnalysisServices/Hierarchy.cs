@@ -249,10 +249,10 @@ namespace Microsoft.AnalysisServices
                                 // never adds a second entry for the same hierarchy.
                                 if (hierarchies.Contains(id))
                                 {
-                                    // The index is clamped to the cube dimension's own count.
-                                    // Index 5 into a list of 3 places the hierarchy at position 3,
+                                    // The index is clamped to the cube dimension's last index.
+                                    // Index 5 into a list of 3 places the hierarchy at position 2,
                                     // the end.
-                                    hierarchies.Move(id, Math.Min(index, hierarchies.Count));
+                                    hierarchies.Move(id, Math.Min(index, hierarchies.Count - 1));
                                 }
                                 else
                                 {
