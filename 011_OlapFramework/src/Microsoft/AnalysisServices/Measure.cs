@@ -269,15 +269,11 @@ namespace Microsoft.AnalysisServices
             if (Utils.IsStandardEdition(serverEdition))
             {
                 // AggregateFunctions not supported.
-                if (this.aggregateFunction != AggregationFunction.Default &&
-                    this.aggregateFunction != AggregationFunction.Count &&
-                    this.aggregateFunction != AggregationFunction.Max &&
-                    this.aggregateFunction != AggregationFunction.Min &&
-                    this.aggregateFunction != AggregationFunction.DistinctCount &&
+                if (this.IsSemiadditive &&
                     this.aggregateFunction != AggregationFunction.LastChild)
                 {
-                    // On Standard Edition only Default, Count, Max, Min, DistinctCount and
-                    // LastChild are accepted. A measure using Sum, for example, gets an error
+                    // On Standard Edition semiadditive functions other than LastChild are
+                    // rejected. A measure using FirstChild, for example, gets an error
                     // here.
                     errors.Add(
                         this,
