@@ -432,6 +432,7 @@ namespace Microsoft.AnalysisServices
                 else
                 {
                     TableMiningStructureColumn tableColumn = parent.Columns.Find(((MiningModelColumn)parentComponent).SourceColumnID) as TableMiningStructureColumn;
+                    if (tableColumn == null) return null;
                     return tableColumn.Columns.Find(this.sourceColumnID);
                 }
             }
