@@ -81,9 +81,9 @@ namespace Microsoft.AnalysisServices
             }
             else if (string.Compare(columnType, MiningStructureColumnTypes.Text, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
             {
-                // Text columns cannot be Continuous, Ordered or Cyclical; only the discrete kinds
-                // are offered.
-                return new string[] { MiningStructureColumnContents.Discrete, MiningStructureColumnContents.Discretized };
+                // Text columns cannot be Continuous, Ordered, Cyclical or Discretized; only
+                // Discrete is offered.
+                return new string[] { MiningStructureColumnContents.Discrete };
             }
             else if ((string.Compare(columnType, MiningStructureColumnTypes.Double, true, System.Globalization.CultureInfo.InvariantCulture) == 0) ||
                 (string.Compare(columnType, MiningStructureColumnTypes.Long, true, System.Globalization.CultureInfo.InvariantCulture) == 0))
