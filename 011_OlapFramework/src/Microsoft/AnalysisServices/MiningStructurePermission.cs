@@ -41,7 +41,7 @@ namespace Microsoft.AnalysisServices
         /// </summary>
         public new MiningStructurePermission CopyTo(MiningStructurePermission obj)
         {
-            base.CopyTo(obj, true);
+            CopyTo(obj, true);
             return obj;
         }
         
