@@ -177,16 +177,19 @@ namespace Microsoft.AnalysisServices
 			if (!base.Validate(errors, includeDetailedErrors, serverEdition))
 				return false;
 
-			// Success means no new errors were added. Every dimension permission is still
-			// validated after one fails, so all their errors are collected.
-			int errorCount = errors.Count;
+			// Success means no new errors were added, or, without a collection, that every check
+			// passed. Every dimension permission is still validated after one fails, so all their
+			// errors are collected.
+			int errorCount = (errors != null) ? errors.Count : 0;
+			bool isValid = true;
 
 			foreach(CubeDimensionPermission cubeDimPerm in this.DimensionPermissions)
 			{
-				cubeDimPerm.Validate(errors, includeDetailedErrors, serverEdition);
+				if (!cubeDimPerm.Validate(errors, includeDetailedErrors, serverEdition))
+					isValid = false;
 			}
 
-			return (errorCount == errors.Count);
+			return (errors != null) ? (errorCount == errors.Count) : isValid;
 		}
 
         #region Properties
