@@ -239,8 +239,11 @@ namespace OlapFramework.Business.Filter
             // Save hierarchies data
             //
 
-            lResult.AppendChild(
-                lResult.OwnerDocument.ImportNode(_HierarchiesData.FirstChild, true));
+            if (_HierarchiesData != null && _HierarchiesData.FirstChild != null)
+                lResult.AppendChild(
+                    lResult.OwnerDocument.ImportNode(_HierarchiesData.FirstChild, true));
+            else
+                lResult.AppendChild(XmlUtils.ChildNodeCreate(lResult, XML_HIERARCHIES));
             return lResult;
         }
 
