@@ -137,6 +137,7 @@ namespace OlapFramework.Business.Sorting {
                this._Measure = XmlUtils.AttributeStringGet(aNode, XML_ATTRIBUTE_MEASURE, String.Empty);
                this._MeasureCaption = XmlUtils.AttributeStringGet(aNode, XML_ATTRIBUTE_MEASURE_CAPTION, this._Measure);
 
+               this._HierarchiesData = new XmlDocument();
                XmlNode contextData = XmlUtils.ChildElementFind(aNode, XML_HIERARCHIES);
                if (contextData != null)
                   this._HierarchiesData.AppendChild(this._HierarchiesData.ImportNode(contextData.CloneNode(true), true));
