@@ -237,6 +237,12 @@ namespace OlapFramework.Common.AbortableThreadPools
 				// QueueUserWorkItem.
 				ExecutionContext.Run(lWorkItem.ExecutionContext, lContext, null);
 			}
+			catch (Exception lException)
+			{
+				// Stored while the item is still registered in _Threads, so ResultSet keeps it.
+				if (lWorkItem != null)
+					this.ResultSet(lWorkItem.ID, new ThreadResult(lException));
+			}
 			finally
 			{
 				// Runs also when the callback throws or the thread is aborted. If Cancel already
