@@ -287,6 +287,9 @@ namespace OlapFramework.Data {
             int number = this._RowsCount;
             this._RowsCount = this._ColumnsCount;
             this._ColumnsCount = number;
+            int totals = this._totalRows;
+            this._totalRows = this._totalColumns;
+            this._totalColumns = totals;
             OlapDataItem[,] olapDataItemArray = this._items;
             this._items = new OlapDataItem[this._RowsCount, this._ColumnsCount];
             for (int i = 0; i < this._RowsCount; i++) {
