@@ -328,7 +328,10 @@ namespace OlapFramework.Data
     /// <param name="aUpdateChildren">If children levels must be updated.</param>
     internal void ChildAdd(OlapDataTree aNewItem, bool aUpdateChildren)
     {
-      this._changed = true;
+      for (OlapDataTree node = this; node != null; node = node._Parent)
+      {
+        node._changed = true;
+      }
 
       if (aUpdateChildren)
       {
@@ -384,7 +387,10 @@ namespace OlapFramework.Data
     /// <param name="aIndex">Node index in the collection of children.</param>
     internal void ChildRemove(int aIndex)
     {
-      this._changed = true;
+      for (OlapDataTree node = this; node != null; node = node._Parent)
+      {
+        node._changed = true;
+      }
       this._Children.RemoveAt(aIndex);
     }
 
@@ -882,7 +888,7 @@ namespace OlapFramework.Data
     {
       get
       {
-        // The cache is rebuilt only when this node's own children have changed.
+        // The cache is rebuilt when children of this node or of any descendant have changed.
         if (this._changed)
         {
           _Leafs = LeafsGet();
@@ -1343,7 +1349,7 @@ namespace OlapFramework.Data
         foreach (OlapDataTree olapDataTree in _Children)
         {
           child = olapDataTree.UsedPropertiesGet();
-          for (int i = 0; i < _PropertiesToShowValues.Count; i++)
+          for (int i = 0; i < _PropertiesToShowValues.Count && i < child.Length; i++)
           {
             result[i] |= child[i];
           }
