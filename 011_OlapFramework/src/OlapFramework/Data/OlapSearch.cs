@@ -175,7 +175,7 @@ namespace OlapFramework.Data
                     }
                 }
                 // If the scan hits the end with no match, it restarts from the first cell.
-                if ((this.LastRow != 0) || (this.LastColumn != 0))
+                if ((this.LastRow != 0) || (this.LastColumn != -step))
                 {
                     this.LastRow = 0;
                     this.LastColumn = -step;
@@ -198,7 +198,7 @@ namespace OlapFramework.Data
                     }
                 }
                 // The backward scan restarts from the last cell instead.
-                if ((this.LastRow != (this.Rows - 1)) || (this.LastColumn != (this.Columns - 1)))
+                if ((this.LastRow != (this.Rows - 1)) || (this.LastColumn != ((this.Columns - 1) + step)))
                 {
                     this.LastRow = this.Rows - 1;
                     this.LastColumn = (this.Columns - 1) + step;
