@@ -68,14 +68,11 @@ namespace OlapFramework.Data
             aTree._VerticeHeight = (byte) (this._VerticeHeight + 1);
             // Before processing, children are only appended, and ChildrenSortParentsUpdate later
             // totals and sorts them. After it, the new size and flags are added up the chain from
-            // this node's parent. The child goes before the first smaller sibling, which keeps the
+            // this node itself. The child goes before the first smaller sibling, which keeps the
             // order descending.
             if (this._isProcessed)
             {
-                if (this._Parent != null)
-                {
-                    this.CalculateMeasuresChanges(this._Parent, aTree, true);
-                }
+                this.CalculateMeasuresChanges(this, aTree, true);
                 int index = this._Childrens.FindIndex(a => a._Measures[M_SIZE_ID] < aTree._Measures[M_SIZE_ID]);
                 if (index != -1)
                 {
@@ -182,10 +179,17 @@ namespace OlapFramework.Data
                     {
                         // The later duplicate's children move to the earlier one and are
                         // re-parented, and the flags are ORed into this node.
-                        this._Childrens[index - 1]._Childrens.AddRange(this._Childrens[index]._Childrens);
-                        foreach (OlapTreeMapTree tree in this._Childrens[index]._Childrens)
+                        if (this._Childrens[index]._Childrens != null)
                         {
-                            tree._Parent = this._Childrens[index - 1];
+                            if (this._Childrens[index - 1]._Childrens == null)
+                            {
+                                this._Childrens[index - 1]._Childrens = new List<OlapTreeMapTree>();
+                            }
+                            this._Childrens[index - 1]._Childrens.AddRange(this._Childrens[index]._Childrens);
+                            foreach (OlapTreeMapTree tree in this._Childrens[index]._Childrens)
+                            {
+                                tree._Parent = this._Childrens[index - 1];
+                            }
                         }
                         for (int i = 0; i < this._MeasuresFlags.Count; i++)
                         {
