@@ -583,9 +583,10 @@ namespace OlapFramework.Data
                                     }
                                     else
                                     {
-                                        // Members of type 4 are stored as 0 without reading their
-                                        // Value text.
-                                        cnt = ((MemberItem)al[cellOrdinal]).Type == 4 ? 0 : XmlConvert.ToInt32(aReader.ReadString());
+                                        // Members of type 4 are stored as 0. Their Value text is
+                                        // read and ignored.
+                                        string cntText = aReader.ReadString();
+                                        cnt = ((MemberItem)al[cellOrdinal]).Type == 4 ? 0 : XmlConvert.ToInt32(cntText);
                                     }
 
                                     aReader.ReadEndElement();
@@ -3330,6 +3331,7 @@ namespace OlapFramework.Data
                 /// <exception cref="FrameworkBase.Exceptions.ExceptionFramework">Framework Exception</exception>
                 public static OlapScatterData ScatterDataGet(XmlTextReader aReader, List<OlapLevelObjectBase> aLevels, List<string> aMeasures, OlapLevelObjectBase aColorLevel)
                 {
+                    System.Threading.Monitor.Enter(mSyncRoot);
                     try 
                     {
                         // These argument checks sit inside try, so they reach the caller wrapped
@@ -3422,6 +3424,7 @@ namespace OlapFramework.Data
                     finally 
                     {
                         mDimensionsReload = null;
+                        System.Threading.Monitor.Exit(mSyncRoot);
                     }
                 }
 
@@ -3444,6 +3447,7 @@ namespace OlapFramework.Data
                 public static OlapTreeMapTree TreeMapTreeGet(XmlTextReader aReader, List<OlapLevelObjectBase> aLevels,
                                               List<string> aMeasures, bool aHideEmptyItems)
                 {
+                    System.Threading.Monitor.Enter(mSyncRoot);
                     try
                     {
                         // crutch to disable RequestExpression and XMLStructure info blocks
@@ -3511,6 +3515,7 @@ namespace OlapFramework.Data
                     finally
                     {
                         mDimensionsReload = null;
+                        System.Threading.Monitor.Exit(mSyncRoot);
                     }
                 }                
                 #endregion TreeMap
