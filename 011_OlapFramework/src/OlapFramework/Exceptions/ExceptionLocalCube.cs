@@ -54,7 +54,7 @@ namespace OlapFramework.Exceptions
 		public override void GetObjectData(SerializationInfo aSerializationInfo, StreamingContext aStreamingContext)
 		{
 			base.GetObjectData(aSerializationInfo, aStreamingContext);
-			aSerializationInfo.AddValue("Type", Id, typeof(ExceptionLocalCubeType));
+			aSerializationInfo.AddValue("Type", fType, typeof(ExceptionLocalCubeType));
 		}
 
 		/// <summary>
