@@ -8,7 +8,8 @@ using System.Text;
 namespace OlapFramework.Olap
 {
     /// <summary>
-    /// Equality and hashing ignore case for names, credentials and extra parameters.
+    /// Equality and hashing ignore case for names, user names and extra parameters; passwords are
+    /// compared exactly.
     /// </summary>
     [Serializable]
     public class ConnectionString
@@ -229,14 +230,15 @@ namespace OlapFramework.Olap
                         return false;
                 }
             // Catalog counts only when neither side is as2005, and an asUnknown version matches
-            // any version. Every later field must match, with strings compared ignoring case.
+            // any version. Every later field must match, with strings other than passwords
+            // compared ignoring case.
             if (string.Equals(aConnectionString._DataSource,_DataSource,StringComparison.OrdinalIgnoreCase))
                 if (aConnectionString._DataSourceVersion == _DataSourceVersion || aConnectionString.DataSourceVersion == ASServerVersion.asUnknown || _DataSourceVersion == ASServerVersion.asUnknown)
                     if (aConnectionString._DataSourceVersion == ASServerVersion.as2005 || _DataSourceVersion == ASServerVersion.as2005 || string.Equals(aConnectionString._Catalog, _Catalog, StringComparison.OrdinalIgnoreCase))
                         if (string.Equals(aConnectionString._ConnectTo, _ConnectTo, StringComparison.OrdinalIgnoreCase))
                             if (aConnectionString._LocaleID == _LocaleID)
                                 if (string.Equals(aConnectionString._Roles, _Roles, StringComparison.OrdinalIgnoreCase) && string.Equals(aConnectionString._EffectiveUserName, _EffectiveUserName, StringComparison.OrdinalIgnoreCase))
-                                    if (string.Equals(aConnectionString._UserName,_UserName,StringComparison.OrdinalIgnoreCase) && string.Equals(aConnectionString._Password, _Password, StringComparison.OrdinalIgnoreCase) && string.Equals(aConnectionString._EncryptionPassword, _EncryptionPassword, StringComparison.OrdinalIgnoreCase))
+                                    if (string.Equals(aConnectionString._UserName,_UserName,StringComparison.OrdinalIgnoreCase) && string.Equals(aConnectionString._Password, _Password, StringComparison.Ordinal) && string.Equals(aConnectionString._EncryptionPassword, _EncryptionPassword, StringComparison.Ordinal))
                                         if (aConnectionString._UseSSPI.Equals(_UseSSPI) && aConnectionString._UseExistingFile.Equals(_UseExistingFile))
                                             if (aConnectionString._MDXCompatibility.Equals(_MDXCompatibility) && aConnectionString._MDXUniqueNameStyle.Equals(_MDXUniqueNameStyle))
                                                 if (aConnectionString._SafetyOptions.Equals(_SafetyOptions))
