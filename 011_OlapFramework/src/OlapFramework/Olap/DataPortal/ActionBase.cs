@@ -129,6 +129,7 @@ namespace OlapFramework.Olap.DataPortal
             // this run ends.
             _executionThreadException = null;
             ExecutionEvent.Reset();
+            _Status = ActionStatus.asRunning;
             _executionThread = new Thread(new ThreadStart(delegate
                 {
                     try
