@@ -575,6 +575,11 @@ namespace OlapFramework.Olap.DataPortal
 				{
 				OlapProcessPoolClient.Instance.OlapProcessPool.Cancel(new Guid((string)(objectStateArray[0])));
 				}
+			catch(Exception e)
+				{
+				FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Error,
+					"OlapDataPortalExecutorLocal.ThreadCancel", e.ToString());
+				}
 			finally
 				{
 				impersonationContext.Undo();
@@ -703,6 +708,11 @@ namespace OlapFramework.Olap.DataPortal
 				{
 				mdxStatisticsObject.Details.IsAutoFetched=false;
 				mdxStatisticsObject.Save();
+				}
+			catch(Exception e)
+				{
+				FrameworkBase.Log.Tracer.Write(System.Diagnostics.TraceLevel.Error,
+					"OlapDataPortalExecutorLocal.ThreadMDXStatisticsSave", e.ToString());
 				}
 			finally
 				{
