@@ -300,13 +300,13 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination {
                 return this._SliceConfig;
             }
             set {
-                DateRangeSliceConfiguration config;
-                this._SliceConfig = config = value;
+                DateRangeSliceConfiguration config = value;
                 if ((config != null)) {
                     this.HasSliceDefined = true;
                     // Setting a date range config clears individual member selections.
                     this.ClearSelection(Members);
                 }
+                this._SliceConfig = config;
             }
         }
         
