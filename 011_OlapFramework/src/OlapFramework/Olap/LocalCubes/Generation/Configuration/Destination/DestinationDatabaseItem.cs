@@ -167,7 +167,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
 		void IDisposable.Dispose()
 		{
-			this._SourceDatabase.Destination = null;
+			if (this._SourceDatabase != null) this._SourceDatabase.Destination = null;
 		}
 
 		#endregion
