@@ -56,9 +56,16 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
         private void CreateItemsOnDemand()
         {
-            // ItemsCreate always replaces both collections with the source items' Destination
-            // objects, so earlier selections in these collections are dropped.
-            this.ItemsCreate();
+            // ItemsCreate replaces both collections with the source items' Destination objects,
+            // so it runs only when neither collection holds items yet.
+            if ((this._AttributeItems == null || this._AttributeItems.Count == 0) && (this._HierarchyItems == null || this._HierarchyItems.Count == 0))
+            {
+                this.ItemsCreate();
+            }
+            else
+            {
+                this.SourceDimension.ItemsFetch();
+            }
             if (this._AttributeItems == null || this._AttributeItems.Count == 0)
             {
                 // With no existing attributes, every source attribute is copied and selected.
