@@ -93,7 +93,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
 
         [XmlSave]
         [XmlPropertySource]
-        public StructureObjectBase Source
+        protected override StructureObjectBase Source
         {
             get { return this.SourceKpi; }
         }
