@@ -98,6 +98,8 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
             foreach (DestinationDatabaseItem vDatabase in _Items)
             {
                 CreationResult vResult = vDatabase.Create(aParameter);
+                if (vResult != CreationResult.CreationSuccessedResult)
+                    return vResult;
             }
 
             StringBuilder vSummaryBuilder = new StringBuilder();
@@ -289,7 +291,8 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination
             if (_Server != null)
                 _Server.Dispose();
 
-            _SourceServer.Destination = null;
+            if (_SourceServer != null)
+                _SourceServer.Destination = null;
         }
 
         #endregion
