@@ -274,7 +274,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Source
 		{
 			List<string> measureNames = new List<string>();
 			// With no template attribute the result is an empty list.
-			if (!string.IsNullOrEmpty(TemplateAttributeName))
+			if (!string.IsNullOrEmpty(TemplateAttributeName) && TemplateDestinationAttribute != null)
 			{
 				foreach (MeasureGroup current in GetAsSourceCube().Cube.MeasureGroups)
 				{
