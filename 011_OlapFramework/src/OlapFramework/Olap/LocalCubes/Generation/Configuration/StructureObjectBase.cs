@@ -14,6 +14,7 @@ using OlapFramework.Common.AbortableThreadPools;
 using System.Threading;
 using FrameworkBase.Utils;
 using System.Net;
+using System.Globalization;
 
 namespace OlapFramework.Olap.LocalCubes.Generation.Configuration
 {   
@@ -471,7 +472,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration
                             {
                                 // The property type must be convertible from a string through
                                 // Convert.ChangeType.
-                                lProperty.SetValue(this, Convert.ChangeType(aReader.ReadString(), lProperty.PropertyType), null);
+                                lProperty.SetValue(this, Convert.ChangeType(aReader.ReadString(), lProperty.PropertyType, CultureInfo.InvariantCulture), null);
                                 break;
                             }
                         }
