@@ -107,6 +107,11 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation
             }
             // The selected action runs even when the request reported crsFailed. The exception
             // stored above can then be replaced by the action's one.
+            if (result.SelectedAction == null)
+            {
+                state.State = ValidationCaseState.vcsFailed;
+                return false;
+            }
             ActionExecutionResultBase ar = result.SelectedAction.Execute();
             state.Messages.Add(ar.Message);
 
@@ -231,6 +236,11 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Validation
             {
                 state.Messages.Add(string.Format("'{0}' measure validation failed", item.Name));
                 state.Exception = result.Exception;
+            }
+            if (result.SelectedAction == null)
+            {
+                state.State = ValidationCaseState.vcsFailed;
+                return false;
             }
             ActionExecutionResultBase ar = result.SelectedAction.Execute();
             state.Messages.Add(ar.Message);
