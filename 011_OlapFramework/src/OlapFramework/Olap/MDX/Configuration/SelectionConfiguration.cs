@@ -57,6 +57,10 @@ namespace OlapFramework.Olap.MDX.Configuration
                 this._ParentChildLevels = new Dictionary<string, bool>();
                 foreach (XmlNode node2 in node)
                 {
+                    if (!(node2 is XmlElement))
+                    {
+                        continue;
+                    }
                     // Add throws on a repeated ID. A missing ID becomes the empty string, so two
                     // entries without an ID also collide. IsParent defaults to true.
                     this._ParentChildLevels.Add(XmlUtils.AttributeStringGet(node2, "ID", string.Empty), XmlUtils.AttributeBoolGet(node2, "IsParent", true));
