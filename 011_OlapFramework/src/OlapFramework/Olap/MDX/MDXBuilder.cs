@@ -250,7 +250,7 @@ namespace OlapFramework.Olap.MDX
 
 			if (this.mAxisColumnsHasHierarchies)
 			{
-				this.mLastOnColumns = this.mPageConfig.Columns.Hierarchies[lIndex].ID;
+				this.mLastOnColumns = LastNonMeasureIDGet(this.mPageConfig.Columns.Hierarchies);
 			}
 
 			lIndex = -1;
@@ -280,7 +280,7 @@ namespace OlapFramework.Olap.MDX
 
 			if (this.mAxisRowsHasHierarchies)
 			{
-				this.mLastOnRows = this.mPageConfig.Rows.Hierarchies[lIndex].ID;
+				this.mLastOnRows = LastNonMeasureIDGet(this.mPageConfig.Rows.Hierarchies);
 			}
 
 			foreach (HierarchyConfiguration lHierarchyConfig in this.mPageConfig.Slice.Hierarchies)
@@ -1078,6 +1078,21 @@ namespace OlapFramework.Olap.MDX
 		private static string Indentation(string aMDX)
 		{
 			return aMDX.Replace("\n", "\n\t\t");
+		}
+
+		private static string LastNonMeasureIDGet(HierarchiesConfiguration aHierarchies)
+		{
+			string lResult = null;
+
+			foreach (HierarchyConfiguration lHierarchyConfig in aHierarchies)
+			{
+				if (lHierarchyConfig.Kind != HierarchyKindEnum.hkMeasures)
+				{
+					lResult = lHierarchyConfig.ID;
+				}
+			}
+
+			return lResult;
 		}
 
 		/// <summary>
