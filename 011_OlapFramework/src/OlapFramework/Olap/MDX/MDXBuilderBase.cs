@@ -211,7 +211,9 @@ namespace OlapFramework.Olap.MDX
       b.Append(TAB);
       // Hierarchize puts the set and all its ascendants in hierarchy order, with parents before
       // children.
-      b.Append("{Hierarchize(Generate(THE_SET, Ascendants(THE_SET.CurrentMember)))}");
+      b.Append("{Hierarchize(Generate(THE_SET, Ascendants(");
+      b.Append(aHierarchyID);
+      b.Append(".CurrentMember)))}");
       b.Append(" DIMENSION PROPERTIES PARENT_UNIQUE_NAME, CHILDREN_CARDINALITY ON COLUMNS,");
       b.Append(ENTER);
       b.Append(TAB);
