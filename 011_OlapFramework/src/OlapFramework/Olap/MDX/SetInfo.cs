@@ -226,6 +226,8 @@ namespace OlapFramework.Olap.MDX
       string res = string.Empty;
       StringBuilder sbFormat = new StringBuilder();
       int count = 0;
+      if (aMaxItems == -1)
+        aMaxItems = int.MaxValue;
       if (aSelectionTree.ElementConfigurationList != null)
         res = SelectionTreeBuildElementList(aSelectionTree.ElementConfigurationList, aLevels, sbFormat, ref count, aMaxItems);
       else if (aSelectionTree.SetConfiguration != null)
@@ -859,7 +861,7 @@ namespace OlapFramework.Olap.MDX
                   }
                   break;
               }
-              if (member != null)
+              if (!string.IsNullOrEmpty(member))
               {
                 res.Append(member);
                 res.Append(", ");
