@@ -358,7 +358,7 @@ namespace OlapFramework.Olap.MDX
 		}
 		private string GroupBuild(string aHierarchyID, string aSet, FilterJoinType aGroupConditionJoinType, FilterConditionsClass aConditions, int aGroupIndex, int aTabsCount)
 		{
-			return GroupBuild(aHierarchyID, aSet, aGroupConditionJoinType, aConditions, aGroupIndex, aConditions.Count - 1, aTabsCount);
+			return aConditions.Count > 0 ? GroupBuild(aHierarchyID, aSet, aGroupConditionJoinType, aConditions, aGroupIndex, aConditions.Count - 1, aTabsCount) : null;
 		}
 		/// <summary>
 		/// Conditions nest left-deep from index 0, one extra tab per level. With AND and three
@@ -632,7 +632,7 @@ namespace OlapFramework.Olap.MDX
 			while (aSet.StartsWith(TAB))
 				aSet = aSet.Substring(TAB.Length);
 			aSet = aSet.StartsWith("{") ? aSet : "{" + aSet + "}";
-			string cond = FilterBuildInternal(aHierarchyID, aSet, aFilter.JoinType, aFilter.Groups, aFilter.Groups.Count - 1, 0);
+			string cond = aFilter.Groups.Count > 0 ? FilterBuildInternal(aHierarchyID, aSet, aFilter.JoinType, aFilter.Groups, aFilter.Groups.Count - 1, 0) : null;
 			if (string.IsNullOrEmpty(cond))
 				return aSet;
 			return cond;
