@@ -819,6 +819,7 @@ namespace OlapFramework.Olap.MDX.TreeMap
 			// -1 means no indentation. Only tree and key-range selections go through the filter.
 			int aTabCount = -1;
 			String selSet = SetNotFilteredGet(aTabCount, false);
+			SetNotSorted = selSet;
 
 			switch (hierarchyConfiguration.SelectionKind)
 			{
