@@ -60,6 +60,7 @@ namespace OlapFramework.Olap.Metadata
       _ConnectionInfo = aConnectionInfo;
       // Here the item type is read from the XML instead of being passed in.
       XmlLoad (aXmlNode);
+      ItemTypeConstructorGreate ();
     }
     #endregion
     #region Private methods
@@ -215,7 +216,7 @@ namespace OlapFramework.Olap.Metadata
       _ItemType = Type.GetType (aXmlNode.AttributeStringGet ("ItemType", null));
 
       ConstructorInfo lConstructor = ItemType.GetConstructor
-        (new Type[] {typeof (ASAccessInfo), typeof (ASServerInfo), typeof (XmlNode)});
+        (new Type[] {typeof (OlapConnectionInfo), typeof (XmlNode)});
 
       foreach (XmlNode lOlapMetadataNode in aXmlNode)
       {
