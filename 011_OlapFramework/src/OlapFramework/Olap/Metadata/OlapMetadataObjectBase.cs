@@ -147,7 +147,7 @@ namespace OlapFramework.Olap.Metadata
 			// from the first child node, which is where XmlSave writes the collection.
 			if (Children != null)
 			{
-				_Children			= (OlapMetadataCollectionBase)Children.GetType ().GetConstructor (new Type [] { typeof (OlapConnectionInfo), typeof (XmlNode) }).Invoke (new Object [] { _ConnectionInfo, aXmlNode.FirstChild });
+				Children			= (OlapMetadataCollectionBase)Children.GetType ().GetConstructor (new Type [] { typeof (OlapConnectionInfo), typeof (XmlNode) }).Invoke (new Object [] { _ConnectionInfo, aXmlNode.FirstChild });
 			}
 		}
 
