@@ -193,10 +193,10 @@ namespace OlapFramework.Olap
         string[] lList = aAdditionalParameter.Split(new char[] { ';' });
         foreach (string lItem in lList)
         {
-          if (!String.IsNullOrEmpty(lItem))
+          if (!String.IsNullOrEmpty(lItem.Trim()))
           {
-            string[] lPair = lItem.Split(new char[] { '=' });
-            this._AdditionalParameters.Add(lPair[0].Trim(), lPair[1].Trim());
+            string[] lPair = lItem.Split(new char[] { '=' }, 2);
+            this._AdditionalParameters.Add(lPair[0].Trim(), lPair.Length > 1 ? lPair[1].Trim() : String.Empty);
           }
         }
       }
