@@ -235,7 +235,10 @@ namespace OlapFramework.Olap.Remoting
 
 		public OlapExecutorState OlapExecutorStateGet(Guid aGuid)
 		{
-			return HistoryTableUnit.GetOlapExecutorState(aGuid);
+			lock (_syncRoot)
+			{
+				return HistoryTableUnit.GetOlapExecutorState(aGuid);
+			}
 		}
 
         public void ProcessesForConnectionClose(OlapFramework.Olap.DataPortal.Parameters.OlapDataPortalParameterBase aParameter)
