@@ -273,7 +273,10 @@ namespace OlapFramework.Olap.Remoting
                                 cp.Write = Microsoft.AnalysisServices.WriteAccess.Allowed;
                                 // Write-back needs both cube write access and a cell permission
                                 // granting read-write on all cells.
-                                cp.CellPermissions.Add(new Microsoft.AnalysisServices.CellPermission(Microsoft.AnalysisServices.CellPermissionAccess.ReadWrite, "true"));
+                                if (!cp.CellPermissions.Contains(Microsoft.AnalysisServices.CellPermissionAccess.ReadWrite))
+                                {
+                                    cp.CellPermissions.Add(new Microsoft.AnalysisServices.CellPermission(Microsoft.AnalysisServices.CellPermissionAccess.ReadWrite, "true"));
+                                }
                                 cp.Process = true;
                             }
                             // Drill-through is stored as ReadSourceData, which is the value read
