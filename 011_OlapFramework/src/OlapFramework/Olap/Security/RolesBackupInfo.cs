@@ -40,8 +40,8 @@ namespace OlapFramework.Olap.Security
 			return roleBackupInfo;
 		}
 		/// <summary>
-		/// Removes only the first entry whose role matches, so the same role on other cubes stays.
-		/// The break is required: continuing to enumerate the keys after Remove would throw.
+		/// Removes every entry whose role matches, on every cube. Keys are gathered first and
+		/// removed afterwards, because removing from a Dictionary while enumerating its keys throws.
 		/// </summary>
 		public void RoleInfoByRoleRemove(String aRole)
 		{
@@ -50,14 +50,18 @@ namespace OlapFramework.Olap.Security
 					return;
 				}
 			CubeRole cubeRole;
+			List<CubeRole> cubeRolesToRemove = new List<CubeRole>();
 			foreach (CubeRole cubeRoleItem in _Data.Keys)
 				{
 					cubeRole = cubeRoleItem;
 					if (String.Compare(cubeRole.Role, aRole, StringComparison.OrdinalIgnoreCase) == 0)
 						{
-							_Data.Remove(cubeRoleItem);
-							break;
+							cubeRolesToRemove.Add(cubeRoleItem);
 						}
+				}
+			foreach (CubeRole cubeRoleItem in cubeRolesToRemove)
+				{
+					_Data.Remove(cubeRoleItem);
 				}
 		}
 		/// <summary>
