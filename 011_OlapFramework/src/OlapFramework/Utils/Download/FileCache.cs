@@ -54,13 +54,14 @@ namespace OlapFramework.Utils.Download
 
 		#region Thread Logic
 		private static System.Threading.RegisteredWaitHandle _cleanseThread;
+		private System.Threading.RegisteredWaitHandle _ownCleanseThread;
 
 		~FileCache()
 		{
-            System.Threading.RegisteredWaitHandle lCleanseThread1 = _cleanseThread;
+            System.Threading.RegisteredWaitHandle lCleanseThread1 = _ownCleanseThread;
             if (lCleanseThread1 != null)
             {
-                bool ok = _cleanseThread.Unregister(null);
+                bool ok = lCleanseThread1.Unregister(null);
             }
         }
 		#endregion Thread Logic
@@ -124,7 +125,9 @@ namespace OlapFramework.Utils.Download
 
             if (_Instance == null) return;
 
-            System.Collections.IEnumerable files = System.IO.Directory.GetFiles(_Instance._physicalDir, "*.zip");
+            System.Collections.IEnumerable files;
+            try { files = System.IO.Directory.GetFiles(_Instance._physicalDir, "*.zip"); }
+            catch { return; }
 
 			foreach (string file in files)
 				if ((lNow - System.IO.File.GetCreationTime(file)).TotalMinutes > ONE_DAY)
@@ -187,6 +190,7 @@ namespace OlapFramework.Utils.Download
                         3600000, //1h 
 						false
                     );
+					if (_Instance != null) _Instance._ownCleanseThread = _cleanseThread;
 				}
 				return _Instance;
 			}
