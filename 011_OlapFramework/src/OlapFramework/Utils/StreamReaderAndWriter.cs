@@ -55,7 +55,14 @@ namespace OlapFramework.Utils
 
 		public override int ReadBlock(char[] aBuffer, int aIndex, int aCount)
 		{
-			int result = base.ReadBlock(aBuffer, aIndex, aCount);
+			int result = 0;
+			int read;
+			do
+			{
+				read = base.Read(aBuffer, aIndex + result, aCount - result);
+				result += read;
+			}
+			while (0 < read && result < aCount);
 			if (HasTextWriterTo())
 			{
 				GetTextWriterTo().Write(aBuffer, aIndex, result);
