@@ -55,5 +55,18 @@ namespace InstallFramework.Tests
       Assert.Equal("new sub/b.txt", Read(vTarget, "sub/b.txt"));
       Assert.Equal("new sub/deep/c.txt", Read(vTarget, "sub/deep/c.txt"));
     }
+
+    [Fact]
+    public void Compress_PacksAMissingFileAsAnEmptyEntry()
+    {
+      string vRoot = Path.Combine(Path.GetTempPath(), "t004_zip_missing"), vZip = Path.Combine(vRoot, "files.zip");
+      if (Directory.Exists(vRoot)) Directory.Delete(vRoot, true);
+      Directory.CreateDirectory(vRoot);
+      File.WriteAllText(Path.Combine(vRoot, "a.txt"), "a");
+      var vPacked = new List<string>();
+      ZipUtils.Compress(new[] { new ZipEntryFile("gone.txt", Path.Combine(vRoot, "gone.txt")), new ZipEntryFile("a.txt", Path.Combine(vRoot, "a.txt")) }, vZip, 9, vPacked.Add);
+      Assert.Equal(new[] { "gone.txt", "a.txt" }, vPacked);
+      Assert.Equal(2, ZipUtils.ZipEntiesCountGet(vZip));
+    }
   }
 }
