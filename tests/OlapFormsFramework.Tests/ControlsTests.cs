@@ -387,6 +387,53 @@ namespace OlapFormsFramework.Tests
       Assert.Equal(lServer, lFigures(PageGrid(lPageXml, out lDocument, out lHighlights, new OlapConnectionInfo(new LocalCubeInfo(lPath, null, ASServerVersion.as2005), MDXUniqueNameStyle.unsKeyPath))));
     }
 
+    [Fact]
+    public void ChartAppearanceWithoutABackColourReloadsAndSavesWithTheDefaultBackground()
+    {
+      XmlDocument lDocument = new XmlDocument();
+      lDocument.LoadXml("<Appearance ChartTitle='Sales'><ChartPane ID='ocpPane1' TitleName='Cost'/></Appearance>");
+      OlapFormsFramework.Windows.Forms.Grid.Charting.Settings.OlapChartAppearanceSettings lAppearance = new OlapFormsFramework.Windows.Forms.Grid.Charting.Settings.OlapChartAppearanceSettings();
+      lAppearance.Load(lDocument.DocumentElement);
+      Assert.Equal(Color.Empty, lAppearance.ColorBack);
+      Assert.Equal(Color.Empty, lAppearance.ChartPaneGet(OlapChartPane.ocpPane1).ColorBack);
+      XmlDocument lSaved = new XmlDocument();
+      lAppearance.Save(lSaved.AppendChild(lSaved.CreateElement("Chart")));
+      Assert.DoesNotContain("ColorBack", lSaved.OuterXml);
+    }
+
+    [Fact]
+    public void OldFormatTwoColourGradientKeepsItsTypeAndColoursThroughSaveAndReload()
+    {
+      XmlDocument lDocument = new XmlDocument();
+      lDocument.LoadXml("<Gradient UseSlider='true' ColorBegin='0x10' ColorEnd='0x60'/>");
+      XmlNode lSaved = new GradientKindClass(lDocument.DocumentElement).Save(lDocument.CreateElement("Gradient"));
+      GradientKindClass lReloaded = new GradientKindClass(lSaved);
+      Assert.Equal(GradientType.gtTwoColors, lReloaded.GradientType);
+      Assert.Equal((byte)0x10, lReloaded.ColorBegin);
+      Assert.Equal((byte)0x60, lReloaded.ColorEnd);
+    }
+
+    [Fact]
+    public void PrintingTheSameGridTwiceReservesTheSameSignatureHeight()
+    {
+      Assert.NotEmpty(PrinterSettings.InstalledPrinters.Cast<string>());
+      OlapFormsFramework.Windows.Forms.Grid.Printing.PrintData lPrint = new OlapFormsFramework.Windows.Forms.Grid.Printing.PrintData();
+      lPrint.InitPrint(2000, 3000);
+      int lFirst = lPrint.SignatureHeight;
+      lPrint.InitPrint(2000, 3000);
+      Assert.Equal(lFirst, lPrint.SignatureHeight);
+    }
+
+    [Fact]
+    public void TreeMapLineWithoutItemsIsItselfTheItemUnderThePointer()
+    {
+      foreach (OTMToolTipItemType lType in new[] { OTMToolTipItemType.itLineHorizontal, OTMToolTipItemType.itLineVertical })
+      {
+        OTMToolTipItem lLine = new OTMToolTipItem(null, new RectangleF(0, 0, 100, 20), lType);
+        Assert.Same(lLine, lLine.ToolTipItemGet(10, 10));
+      }
+    }
+
     #region The measure and level collections a program derives from 011's bases
     class Measure : OlapMeasureObjectBase { public Measure(string aID, string aCaption) : base(aID, aCaption) { } protected override OlapMetadataCollectionBase ChildCollectionCreate() { return null; } }
     class Measures : OlapMeasureCollectionBase { public Measures() : base(Connection, typeof(Measure), ControlsTests.Database, ControlsTests.Cube) { } }
