@@ -360,10 +360,10 @@ namespace Microsoft.AnalysisServices
 								// rather than inserted, so it is never listed twice.
 								if (attributes.Contains(id))
 								{
-									// The index is clamped to the cube attribute count. Index 5
-									// with 3 cube attributes becomes 3, which puts the attribute
-									// at the end.
-									attributes.Move(id, Math.Min(index, attributes.Count));
+									// The index is clamped to the last cube attribute index.
+									// Index 5 with 3 cube attributes becomes 2, which puts the
+									// attribute at the end.
+									attributes.Move(id, Math.Min(index, attributes.Count - 1));
 								}
 								else
 								{
