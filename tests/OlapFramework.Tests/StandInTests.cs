@@ -5,6 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
+using OlapFramework.Business.Filter;
+using OlapFramework.Business.Sorting;
+using OlapFramework.Data;
+using OlapFramework.Exceptions;
 using OlapFramework.Olap;
 using OlapFramework.Olap.DataPortal;
 using OlapFramework.Olap.DataPortal.Parameters;
@@ -220,6 +224,68 @@ namespace OlapFramework.Tests
       MDXExecuter.Instance.ResultGet(MDXExecuter.Instance.Queue(lLocal, Database, Cube, OfflineTests.PageXml("", ""), null, false, false, lResult, 0, ref lRequest), null, new MemoryStream(), null);
       XNamespace lMd = "urn:schemas-microsoft-com:xml-analysis:mddataset";
       Assert.Equal(TopMembers(CubeXml, "Product").Values.Distinct(), XDocument.Load(lResult).Descendants(lMd + "Axis").Single(a => (string)a.Attribute("name") == "Axis1").Descendants(lMd + "Caption").Select(c => c.Value));
+    }
+
+    [Fact]
+    public void TreeMapTileSizesFollowAddedAndMergedTiles()
+    {
+      OlapTreeMapTree lRoot = new OlapTreeMapTree(2, new OlapFramework.Data.MemberItem("[Product]", "[Product].[All]", 0, null));
+      lRoot.Add(Tile("[Product].&[A]", 3));
+      lRoot.Add(Tile("[Product].&[B]", 2));
+      double lMin = double.MaxValue, lMax = double.MinValue;
+      lRoot.ChildrenSortParentsUpdate(ref lMin, ref lMax);
+      lRoot.Add(Tile("[Product].&[C]", 4));
+      Assert.Equal(9d, lRoot.Measures[OlapTreeMapTree.M_SIZE_ID]);
+      Assert.Equal(new[] { 4d, 3d, 2d }, lRoot.Childrens.Select(t => t.Measures[OlapTreeMapTree.M_SIZE_ID]));
+
+      OlapTreeMapTree lMerged = new OlapTreeMapTree(2, new OlapFramework.Data.MemberItem("[Product]", "[Product].[All]", 0, null)), lLater = Tile("[Product].&[A]", 0);
+      lMerged.Add(Tile("[Product].&[A]", 1));
+      lMerged.Add(lLater);
+      lLater.Add(Tile("[Product].&[A1]", 1));
+      lMerged.SubTreeRearange();
+      Assert.Equal(new[] { "[Product].&[A1]" }, lMerged.Childrens.Single().Childrens.Select(t => t.MemberItem.UniqueName));
+    }
+
+    static OlapTreeMapTree Tile(string aUniqueName, double aSize)
+    {
+      return new OlapTreeMapTree(new[] { aSize, 0d }, new string[2], new[] { MeasureValueType.mvtNumber, MeasureValueType.mvtNumber }, new OlapFramework.Data.MemberItem("[Product]", aUniqueName, 1, null));
+    }
+
+    [Fact]
+    public void FilterAndSortConditionsSaveAndLoadAgain()
+    {
+      XmlDocument lDocument = new XmlDocument();
+      lDocument.LoadXml("<Rules/>");
+      FilterConditionClass lCondition = new FilterConditionClass { ConditionType = FilterConditionType.fctMeasureValue, Measure = "[Measures].[Sales Amount]", Parameter1 = "3" };
+      FilterConditionClass lLoaded = new FilterConditionClass();
+      lLoaded.Load(lCondition.Save(lDocument.DocumentElement));
+      Assert.Equal("[Measures].[Sales Amount]", lLoaded.Measure);
+      Assert.False(lLoaded.ContextIsOverridden());
+
+      lDocument.LoadXml("<SortOrder Type='1' Measure='[Measures].[Cost]'><Hierarchies><Hierarchy ID='[Time].[Calendar]'/></Hierarchies></SortOrder>");
+      SortOrderClass lSortOrder = new SortOrderClass();
+      lSortOrder.Load(lDocument.DocumentElement);
+      lSortOrder.Load(lDocument.DocumentElement);
+      Assert.Equal("[Measures].[Cost]", lSortOrder.Measure);
+      Assert.True(lSortOrder.ContextIsOverridden());
+    }
+
+    [Fact]
+    public void LocalCubeFailureKeepsItsTypeAcrossProcesses()
+    {
+      ExceptionLocalCube lSent = new ExceptionLocalCube(ExceptionLocalCubeType.elcLockedFile, new IOException("in use"));
+      System.Runtime.Serialization.Formatters.Binary.BinaryFormatter lFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+      MemoryStream lStream = new MemoryStream();
+      lFormatter.Serialize(lStream, lSent);
+      lStream.Position = 0;
+      Assert.Equal(ExceptionLocalCubeType.elcLockedFile, ((ExceptionLocalCube)lFormatter.Deserialize(lStream)).Type);
+    }
+
+    [Fact]
+    public void ConnectionStringsWithPasswordsOfOtherCaseDiffer()
+    {
+      Assert.NotEqual(ConnectionString.Parse("Data Source=localhost;User Id=me;Password=Secret"), ConnectionString.Parse("Data Source=localhost;User Id=me;Password=secret"));
+      Assert.Equal(ConnectionString.Parse("Data Source=localhost;User Id=me;Password=Secret"), ConnectionString.Parse("Data Source=LOCALHOST;User Id=ME;Password=Secret"));
     }
   }
 }
