@@ -271,6 +271,19 @@ namespace OlapFramework.Tests
     }
 
     [Fact]
+    public void SearchWithoutAHitEndsInBothDirections()
+    {
+      OlapDataTree lTop = new OlapDataTree("Years"), lLeft = new OlapDataTree("Categories");
+      lTop.ChildAdd(new OlapDataTree("2023"));
+      lLeft.ChildAdd(new OlapDataTree("Bikes"));
+      OlapSearch lSearch = new OlapSearch(lTop, lLeft, new OlapDataArray(lLeft, lTop)) { Pattern = "Boats" };
+      Assert.False(lSearch.FindNext(true));
+      Assert.False(lSearch.FindNext(false));
+      lSearch.Pattern = "bikes";
+      Assert.True(lSearch.FindNext(true));
+    }
+
+    [Fact]
     public void LocalCubeFailureKeepsItsTypeAcrossProcesses()
     {
       ExceptionLocalCube lSent = new ExceptionLocalCube(ExceptionLocalCubeType.elcLockedFile, new IOException("in use"));
