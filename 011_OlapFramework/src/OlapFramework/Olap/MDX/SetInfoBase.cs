@@ -139,7 +139,7 @@ namespace OlapFramework.Olap.MDX
 								break;
 						}
 						
-						if (member != null)
+						if (!string.IsNullOrEmpty(member))
 						{
 							builder.Append(member);
 							builder.Append(COMMA);
