@@ -1131,6 +1131,7 @@ namespace OlapFramework.Olap.MDX
     protected override void SetNotSortedCalculate()
     {
       string set = SetNotFilteredGet(-1, false);
+      SetNotSorted = set;
       switch (FHierarchyConfig.SelectionKind)
       {
         case HierarchySelectionKindEnum.skTree:
