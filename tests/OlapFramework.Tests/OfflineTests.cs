@@ -105,5 +105,14 @@ namespace OlapFramework.Tests
       Assert.Equal(2, lLoaded.SortOrders.Count);
       Assert.Equal(SortOrderType.sotProperty, ((SortOrderClass)lLoaded.SortOrders[1]).Type);
     }
+
+    [Fact]
+    public void AdditionalParametersKeepEqualsSignsInValuesAndSkipBlankItems()
+    {
+      OlapConnectionInfo lInfo = new OlapConnectionInfo(new ASServerInfo("localhost", ASServerVersion.as2005));
+      lInfo.AdditionalParametersSet("Timeout=30;Extended Properties=\"Provider=MSOLAP\"; ");
+      Assert.Equal(2, lInfo.AdditionalParameters.Count);
+      Assert.Equal("\"Provider=MSOLAP\"", lInfo.AdditionalParameters["Extended Properties"]);
+    }
   }
 }
