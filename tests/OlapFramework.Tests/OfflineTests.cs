@@ -114,5 +114,23 @@ namespace OlapFramework.Tests
       Assert.Equal(2, lInfo.AdditionalParameters.Count);
       Assert.Equal("\"Provider=MSOLAP\"", lInfo.AdditionalParameters["Extended Properties"]);
     }
+
+    [Fact]
+    public void MeasuresBeforeAHierarchyOnColumnsLeaveThatHierarchyLastOnColumns()
+    {
+      string lPage = "<Page PageType='Table'><ReportParameters Cube='Sales'/><Highlight/>" +
+        "<Columns><Hierarchies><Hierarchy ID='[Measures]' Kind='hkMeasures'><Selection><Element LevelID='[Measures].[MeasuresLevel]' MemberID='[Measures].[Growth]'/></Selection></Hierarchy>" +
+        "<Hierarchy ID='[Time].[Calendar]'><Selection><Set LevelID='[Time].[Calendar].[Year]' Selected='true'/></Selection></Hierarchy></Hierarchies><Filters/><SortOrders/></Columns>" +
+        "<Rows><Hierarchies><Hierarchy ID='[Product].[Categories]'><Selection><Set LevelID='[Product].[Categories].[Category]' Selected='true'/></Selection></Hierarchy></Hierarchies><Filters/><SortOrders/></Rows>" +
+        "<Slice><Hierarchies/></Slice></Page>";
+      Dictionary<string, CalculationMDX> lCalculations = new Dictionary<string, CalculationMDX> { { "[Measures].[Growth]", new CalculationMDX("Percent", "[Measures].[Sales Amount]/(<<HIERARCHY.LastOnColumns>>.PrevMember, [Measures].[Sales Amount])", 1, false, 0) } };
+      Assert.Contains("/([Time].[Calendar].PrevMember, [Measures].[Sales Amount])", new MDXBuilder(lPage, lCalculations, false, ASServerVersion.as2005).MDX);
+    }
+
+    [Fact]
+    public void AnEmptyFilterGroupIsSkipped()
+    {
+      Assert.Contains("TopCount(", RowsSet("<Filter><Group/><Group>" + Condition("Condition='fcTopCount' Parameter1='2'") + "</Group></Filter>"));
+    }
   }
 }
