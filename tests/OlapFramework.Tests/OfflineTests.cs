@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Xml;
 using OlapFramework.Business.Filter;
 using OlapFramework.Business.Sorting;
 using OlapFramework.Olap;
 using OlapFramework.Olap.MDX;
+using OlapFramework.Utils;
 using Xunit;
 
 namespace OlapFramework.Tests
@@ -131,6 +134,18 @@ namespace OlapFramework.Tests
     public void AnEmptyFilterGroupIsSkipped()
     {
       Assert.Contains("TopCount(", RowsSet("<Filter><Group/><Group>" + Condition("Condition='fcTopCount' Parameter1='2'") + "</Group></Filter>"));
+    }
+
+    [Fact]
+    public void ReadBlockCopiesEachCharacterOnce()
+    {
+      StringWriter lCopy = new StringWriter();
+      using (StreamReaderAndWriter lReader = new StreamReaderAndWriter(new MemoryStream(Encoding.UTF8.GetBytes("<Row/>")), Encoding.UTF8, false, lCopy))
+      {
+        char[] lBuffer = new char[16];
+        Assert.Equal(6, lReader.ReadBlock(lBuffer, 0, lBuffer.Length));
+      }
+      Assert.Equal("<Row/>", lCopy.ToString());
     }
   }
 }
