@@ -29,7 +29,7 @@ namespace LorsaZo.Windows.Forms.Description {
             List<string> l = new List<string>();
 
             foreach(Pair<string, bool> p in this.fParams) {
-                l.Add(p.Second ? ResourceUtils.StringGet(p.First, typeof(ComplexValue).Assembly) : p.First);
+                l.Add((p.Second ? ResourceUtils.StringGet(p.First, typeof(ComplexValue).Assembly) : p.First).Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}"));
             }
 
             return ResourceUtils.StringFormat(typeof(ComplexValue).Assembly, this.fFormat, l.ToArray());
