@@ -41,6 +41,15 @@ namespace LorsaZo.Tests
       Assert.Equal(new[] { "DrillthroughMaxRows", "Name" }, Failed(lProfile));
     }
 
+    [Fact]
+    public void DesignerProfileTakesTheAllowedActionsOfItsForm()
+    {
+      // A profile edited on its own, not in a DesignerProfilesClass, gets the allowed actions ticked on the form.
+      DesignerProfileClass lProfile = new DesignerProfileClass(BusinessObjectBase.NEW_ID);
+      Assert.True(lProfile.Load(new Hashtable { { "Name", "Analysts" }, { "AllowedActions", DesignerAction.daAllFunctions } }, null), string.Join(";", Failed(lProfile)));
+      Assert.Equal(DesignerAction.daAllFunctions, lProfile.AllowedActions);
+    }
+
     /// <summary>The properties that failed, as a form lists them.</summary>
     static string[] Failed(BusinessObjectBase aObject)
     {
@@ -117,6 +126,26 @@ namespace LorsaZo.Tests
         });
         ((IActionListener)lHost.Metadata).ActionPerform("MeasureNewOnReport", null);
         Assert.True(lEditor.Bottom <= lBar.Top, lEditor + " overlaps " + lBar);
+        Assert.True(lHost.Metadata.Measures.Contains("[Measures].[Margin]"));
+        Assert.Empty(lHost.Dialogs);
+      }
+    }
+
+    [Fact]
+    public void CustomMdxMeasureWithItsFormatStringClearedIsSaved()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        // The user empties the format box before Save; the MDX test runs with no format string.
+        lHost.Answer<CalculatedMeasureForm>(f => { f.WizardType = CalculatedMemberWizard.cmwCustomMDX; f.DialogResult = DialogResult.OK; });
+        lHost.Answer<MemberEditForm>(f =>
+        {
+          f.MemberName = "Margin";
+          f.MDX = "[Measures].[Sales Amount] - [Measures].[Cost]";
+          ((DevExpress.XtraEditors.BaseEdit)f.Controls.Find("_cbFormatString", true)[0]).EditValue = null;
+          ((ActionPanel)f.Controls.Find("_apMain", true)[0]).AcceptButton.PerformClick();
+        });
+        ((IActionListener)lHost.Metadata).ActionPerform("MeasureNewOnReport", null);
         Assert.True(lHost.Metadata.Measures.Contains("[Measures].[Margin]"));
         Assert.Empty(lHost.Dialogs);
       }
