@@ -351,6 +351,23 @@ namespace LorsaZo.Tests
       }
     }
 
+    [Fact]
+    public void APageStoredWithoutSettingsOpensWithDefaultsAndShowsTheSums()
+    {
+      Workbook lWorkbook = LorsaZoFixture.WorkbookNew(PageType.Table);
+      ((ReportPage)lWorkbook.Report.ReportVersion.Pages[0]).SettingsData = null;
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(lWorkbook))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, null);
+        List<string> lRows, lColumns;
+        Dictionary<string, double> lCells = Cells(lPage, out lRows, out lColumns);
+        Dictionary<string, string> lCategories = LorsaZoFixture.MemberAt("Product", 0);
+        Assert.Empty(lHost.Dialogs);
+        foreach (KeyValuePair<string, double> lSum in LorsaZoFixture.Sums("Sales Amount", k => lCategories[k[1]]))
+          Assert.Equal(lSum.Value, lCells[lSum.Key + "|" + lColumns.Single()], 6);
+      }
+    }
+
     /// <summary>The darkest colour (sum of R, G, B) inside a cell, i.e. the colour of its figures.</summary>
     static int Ink(Bitmap aBitmap, RectangleF aCell)
     {
