@@ -368,6 +368,35 @@ namespace LorsaZo.Tests
       }
     }
 
+    [Fact]
+    public void ANumberFormatSetAfterSetDefaultIsKept()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, null);
+        // Format > Data: the user picks Sales Amount, clicks "Set default", then sets a number format with 3 decimals and saves.
+        lHost.Answer<LorsaZo.Windows.Forms.Formatting.FormattingForm>(f =>
+        {
+          LorsaZo.Windows.Forms.Formatting.FormattingDataUC lData = DesignerHost.Find<LorsaZo.Windows.Forms.Formatting.FormattingDataUC>(f);
+          Func<string, object> lField = n => typeof(LorsaZo.Windows.Forms.Formatting.FormattingDataUC).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lData);
+          DesignerHost.Find<DevExpress.XtraTab.XtraTabControl>(f).SelectedTabPage = (DevExpress.XtraTab.XtraTabPage)lData.Parent;
+          Application.DoEvents();
+          typeof(LorsaZo.Windows.Forms.Formatting.FormattingDataUC).GetMethod("SelectNode", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lData, new object[] { SalesAmount });
+          ((Button)lField("_btnUpdate")).PerformClick();
+          BusinessObjectDMC lNumber = (BusinessObjectDMC)lField("_dmcNumberFormat");
+          lNumber.EditorGet("NumberCategory").EditValue = OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.fcNumber;
+          lNumber.EditorGet("DecimalPlaces").EditValue = 3;
+          f.AcceptButton.PerformClick();
+        });
+        ((IActionListener)lPage).ActionPerform("Formatting", null);
+        Application.DoEvents();
+        Assert.Empty(lHost.Dialogs);
+        OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatSettings lFormat = lPage.OlapVisualizer.Panel.DataFormatRules.FindByMeasureID(SalesAmount).Format;
+        Assert.Equal(OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatNumberCategory.fcNumber, lFormat.NumberCategory);
+        Assert.Equal(3, lFormat.DecimalPlaces);
+      }
+    }
+
     /// <summary>The darkest colour (sum of R, G, B) inside a cell, i.e. the colour of its figures.</summary>
     static int Ink(Bitmap aBitmap, RectangleF aCell)
     {
