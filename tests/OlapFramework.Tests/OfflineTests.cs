@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Xml;
 using OlapFramework.Business.Filter;
 using OlapFramework.Business.Sorting;
 using OlapFramework.Olap;
 using OlapFramework.Olap.MDX;
+using OlapFramework.Utils;
 using Xunit;
 
 namespace OlapFramework.Tests
@@ -104,6 +107,45 @@ namespace OlapFramework.Tests
       Assert.False(lLoaded.ForAllLevels);
       Assert.Equal(2, lLoaded.SortOrders.Count);
       Assert.Equal(SortOrderType.sotProperty, ((SortOrderClass)lLoaded.SortOrders[1]).Type);
+    }
+
+    [Fact]
+    public void AdditionalParametersKeepEqualsSignsInValuesAndSkipBlankItems()
+    {
+      OlapConnectionInfo lInfo = new OlapConnectionInfo(new ASServerInfo("localhost", ASServerVersion.as2005));
+      lInfo.AdditionalParametersSet("Timeout=30;Extended Properties=\"Provider=MSOLAP\"; ");
+      Assert.Equal(2, lInfo.AdditionalParameters.Count);
+      Assert.Equal("\"Provider=MSOLAP\"", lInfo.AdditionalParameters["Extended Properties"]);
+    }
+
+    [Fact]
+    public void MeasuresBeforeAHierarchyOnColumnsLeaveThatHierarchyLastOnColumns()
+    {
+      string lPage = "<Page PageType='Table'><ReportParameters Cube='Sales'/><Highlight/>" +
+        "<Columns><Hierarchies><Hierarchy ID='[Measures]' Kind='hkMeasures'><Selection><Element LevelID='[Measures].[MeasuresLevel]' MemberID='[Measures].[Growth]'/></Selection></Hierarchy>" +
+        "<Hierarchy ID='[Time].[Calendar]'><Selection><Set LevelID='[Time].[Calendar].[Year]' Selected='true'/></Selection></Hierarchy></Hierarchies><Filters/><SortOrders/></Columns>" +
+        "<Rows><Hierarchies><Hierarchy ID='[Product].[Categories]'><Selection><Set LevelID='[Product].[Categories].[Category]' Selected='true'/></Selection></Hierarchy></Hierarchies><Filters/><SortOrders/></Rows>" +
+        "<Slice><Hierarchies/></Slice></Page>";
+      Dictionary<string, CalculationMDX> lCalculations = new Dictionary<string, CalculationMDX> { { "[Measures].[Growth]", new CalculationMDX("Percent", "[Measures].[Sales Amount]/(<<HIERARCHY.LastOnColumns>>.PrevMember, [Measures].[Sales Amount])", 1, false, 0) } };
+      Assert.Contains("/([Time].[Calendar].PrevMember, [Measures].[Sales Amount])", new MDXBuilder(lPage, lCalculations, false, ASServerVersion.as2005).MDX);
+    }
+
+    [Fact]
+    public void AnEmptyFilterGroupIsSkipped()
+    {
+      Assert.Contains("TopCount(", RowsSet("<Filter><Group/><Group>" + Condition("Condition='fcTopCount' Parameter1='2'") + "</Group></Filter>"));
+    }
+
+    [Fact]
+    public void ReadBlockCopiesEachCharacterOnce()
+    {
+      StringWriter lCopy = new StringWriter();
+      using (StreamReaderAndWriter lReader = new StreamReaderAndWriter(new MemoryStream(Encoding.UTF8.GetBytes("<Row/>")), Encoding.UTF8, false, lCopy))
+      {
+        char[] lBuffer = new char[16];
+        Assert.Equal(6, lReader.ReadBlock(lBuffer, 0, lBuffer.Length));
+      }
+      Assert.Equal("<Row/>", lCopy.ToString());
     }
   }
 }

@@ -360,10 +360,10 @@ namespace Microsoft.AnalysisServices
 								// rather than inserted, so it is never listed twice.
 								if (attributes.Contains(id))
 								{
-									// The index is clamped to the cube attribute count. Index 5
-									// with 3 cube attributes becomes 3, which puts the attribute
-									// at the end.
-									attributes.Move(id, Math.Min(index, attributes.Count));
+									// The index is clamped to the last cube attribute index.
+									// Index 5 with 3 cube attributes becomes 2, which puts the
+									// attribute at the end.
+									attributes.Move(id, Math.Min(index, attributes.Count - 1));
 								}
 								else
 								{
@@ -423,9 +423,9 @@ namespace Microsoft.AnalysisServices
 					{
 						errors.Add(this, ValidationSR.DataItems_DataType_IsInvalid(AllowedBindingsHelper.DimensionAttributeKeyColumns, i, keyColumn.DataType.ToString()));
 					}
-					// A key column that maps nulls to the unknown member is reported unless the
-					// dimension's UnknownMember is Hidden or None.
-					if (keyColumn.NullProcessing == NullProcessing.UnknownMember && parent.UnknownMember != UnknownMemberBehavior.Hidden && parent.UnknownMember != UnknownMemberBehavior.None)
+					// A key column that maps nulls to the unknown member is reported when the
+					// dimension's UnknownMember is None.
+					if (keyColumn.NullProcessing == NullProcessing.UnknownMember && parent.UnknownMember == UnknownMemberBehavior.None)
 					{
 						errors.Add(this, ValidationSR.DataItem_NullProcessing_UnknownMemberForKey(AllowedBindingsHelper.DimensionAttributeKeyColumns, i));
 					}
