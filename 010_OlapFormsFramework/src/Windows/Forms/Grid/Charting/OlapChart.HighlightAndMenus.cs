@@ -188,7 +188,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     SyncBackColor();
                     break;
                 case OlapChartSettingsChanged.ocscPaneTitle:
-                    afz();
+                    PaneTitlesPrepare();
                     // The pane title is redrawn at once rather than waiting for the next paint.
                     this.Refresh();
                     break;
@@ -202,10 +202,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     Legend.Visible = fSettings.ShowLegend;
                     if (fSettings.LegendPosition == OlapChartLegendPosition.oclpAuto)
                     {
-                        afo();
+                        LegendPositionAutoSet();
                     }
-                    aga();
-                    agb();
+                    PaneWeightsCalc();
+                    PiesArrange();
                     EndInit();
                     // The scroll range is recomputed after EndInit because showing or hiding the
                     // legend changes the plot area.
@@ -216,8 +216,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     break;
                 case OlapChartSettingsChanged.ocscLegendPosition:
                     BeginInit();
-                    afq();
-                    aga();
+                    LegendPositionUpdate();
+                    PaneWeightsCalc();
                     EndInit();
                     if (fSettings.EnableXScrolling && fSettings.AutomaticScrolling)
                     {
@@ -225,7 +225,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     }
                     break;
                 case OlapChartSettingsChanged.ocscLegendFont:
-                    afp();
+                    LegendFontApply();
                     break;
                 case OlapChartSettingsChanged.ocscLabelsShow:
                     DataSettingsInit();
@@ -243,7 +243,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     EndInit();
                     break;
                 case OlapChartSettingsChanged.ocscXAxisScrolling:
-                    age();
+                    XScrollingSetup();
                     break;
                 case OlapChartSettingsChanged.ocscXAxisFont:
                 case OlapChartSettingsChanged.ocscXAxisOrientation:
@@ -476,27 +476,27 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 {
                     ControlUtils.BSIDrillByCreate(GetBASISeriesDrillByOnNewPage(), EventDrillByRequiredRaise(), (sender, e) => EventGridActionRaise(fToolTipItem, ACTION_DRILL_BY_ON_NEW_PAGE, e.Item.Tag), BarManagerHolder);
                 }
-                fChartPopupMenu.AddItem(aft(ACTION_DRILL_UP,
+                fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_DRILL_UP,
                                                           "OlapChart_PopUpMenu_DrillUp")).BeginGroup = true;
-                fChartPopupMenu.AddItem(aft(ACTION_DRILL_DOWN,
+                fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_DRILL_DOWN,
                                                           "OlapChart_PopUpMenu_DrillDown"));
-                fChartPopupMenu.AddItem(afu(ACTION_DRILLTHROUGH,
+                fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_DRILLTHROUGH,
                                                                     "OlapChart_PopUpMenu_Drillthrough",
                                                                     u.pr)).BeginGroup = true;
                 fChartPopupMenu.AddItem(GetBASISeriesActions());
                 GetBASISeriesActions().AddItem(GetBarActionNoActions());
                 // The hide/show series item is kept in a field so it can be reached after the menu
                 // is built.
-                fHideSeriesLink = fChartPopupMenu.AddItem(afu(ACTION_HIDE_SHOW_SERIES,
+                fHideSeriesLink = fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_HIDE_SHOW_SERIES,
                                                                     "OlapChart_PopUpMenu_HideSeries", u.none));
                 fHideSeriesLink.BeginGroup = true;
-                fChartPopupMenu.AddItem(afu(ACTION_EXPORT_OPEN_XML_EXCEL,
+                fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPORT_OPEN_XML_EXCEL,
                                                                     "OlapChart_PopUpMenu_ExportToOpenXmlExcel",
                                                                    u.up1)).BeginGroup = true;
-                fChartPopupMenu.AddItem(afu(ACTION_EXPORT_PNG,
+                fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPORT_PNG,
                                                                     "OlapChart_PopUpMenu_ExportPNG",
                                                                     u.pp));
-                fChartPopupMenu.AddItem(afu(ACTION_PRINT,
+                fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_PRINT,
                                                                     "OlapChart_PopUpMenu_Print",
                                                                     u.print)).BeginGroup = true;
             }
@@ -527,9 +527,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             if (fSeriesPopupMenu == null)
             {
                 fSeriesPopupMenu = new PopupMenu(BarManager);
-                fSeriesPopupMenu.AddItem(afu(ACTION_EXPAND,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPAND,
                                                           "OlapChart_PopUpMenu_Expand", u.up));
-                fSeriesPopupMenu.AddItem(afu(ACTION_COLLAPSE,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_COLLAPSE,
                                                           "OlapChart_PopUpMenu_Collapse", u.cp));
                 fSeriesPopupMenu.AddItem(GetBASIPointsDrillBy()).BeginGroup = true;
                 if (fPointActionsEnabled && !IsViewMode)
@@ -542,28 +542,28 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 {
                     ControlUtils.BSIDrillByCreate(GetBASIPointsDrillByOnNewPage(), EventDrillByRequiredRaise(), new ItemClickEventHandler(DrillthroughItemClick), BarManagerHolder);
                 }
-                fSeriesPopupMenu.AddItem(aft(ACTION_DRILL_UP,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_DRILL_UP,
                                                                     "OlapChart_PopUpMenu_DrillUp")).BeginGroup = true;
-                fSeriesPopupMenu.AddItem(aft(ACTION_DRILL_DOWN,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_DRILL_DOWN,
                                                                     "OlapChart_PopUpMenu_DrillDown"));
-                fSeriesPopupMenu.AddItem(aft(ACTION_HIDE_ITEM,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_HIDE_ITEM,
                                                                     "OlapChart_PopUpMenu_HideItems")).BeginGroup = true;
-                fSeriesPopupMenu.AddItem(aft(ACTION_HIDE_SIBLINGS,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_HIDE_SIBLINGS,
                                                                     "OlapChart_PopUpMenu_HideSiblings"));
-                fSeriesPopupMenu.AddItem(aft(ACTION_SHOW_ALL_CHILDREN,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_SHOW_ALL_CHILDREN,
                                                                     "OlapChart_PopUpMenu_ShowAllChildren"));
                 fSeriesPopupMenu.AddItem(GetBASIPointsActions()).BeginGroup = true;
                 GetBASIPointsActions().AddItem(GetBarActionNoActions2());
-                fHideSeriesCellsLink = fSeriesPopupMenu.AddItem(afu(ACTION_HIDE_SHOW_SERIES,
+                fHideSeriesCellsLink = fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_HIDE_SHOW_SERIES,
                                                                     "OlapChart_PopUpMenu_HideSeries", u.none));
                 fHideSeriesCellsLink.BeginGroup = true;
-                fSeriesPopupMenu.AddItem(afu(ACTION_EXPORT_OPEN_XML_EXCEL,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPORT_OPEN_XML_EXCEL,
                                                                     "OlapChart_PopUpMenu_ExportToOpenXmlExcel",
                                                                    u.up1)).BeginGroup = true;
-                fSeriesPopupMenu.AddItem(afu(ACTION_EXPORT_PNG,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPORT_PNG,
                                                                     "OlapChart_PopUpMenu_ExportPNG",
                                                                     u.pp));
-                fSeriesPopupMenu.AddItem(afu(ACTION_PRINT,
+                fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_PRINT,
                                                                     "OlapChart_PopUpMenu_Print",
                                                                     u.print)).BeginGroup = true;
             }

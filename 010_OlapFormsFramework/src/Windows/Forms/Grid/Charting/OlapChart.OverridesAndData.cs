@@ -34,7 +34,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			if (fBarManagerHolder != null)
 				((IMultiLanguage)fBarManagerHolder).LanguageUpdate();
 
-			afz();
+			PaneTitlesPrepare();
 			LabelsTextUpdate();
 		}
 #endregion
@@ -500,7 +500,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 				else
 				{
 					base.OnPaint(aEventArgs);
-					afy(aEventArgs.Graphics);
+					PaneTitlesDraw(aEventArgs.Graphics);
 				}
 				
 				// Stale data is shaded over the chart. The trial notice is drawn last and covers
@@ -537,12 +537,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 			base.BeginInit();
 
 			if (Settings.LegendPosition != OlapChartLegendPosition.oclpAuto)
-				afq();
+				LegendPositionUpdate();
 
-			afl();
+			LimitMessageCenter();
 			SyncXAxisLabels();
-			aga();
-			age();
+			PaneWeightsCalc();
+			XScrollingSetup();
 
 			base.EndInit();
 			

@@ -56,7 +56,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <summary>
         /// Centers the limit message controls on the component.
         /// </summary>
-        private void afl()
+        private void LimitMessageCenter()
         {
             // All three controls are positioned together, so only fInfoLabel is checked for creation.
             if (fInfoLabel == null)
@@ -75,7 +75,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event args.</param>
-        private void afn(object sender, EventArgs e)
+        private void LinkLabel_Click(object sender, EventArgs e)
         {
             Cursor oldCursor = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
@@ -94,12 +94,12 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <summary>
         /// Normalizes the position of the legend.
         /// </summary>
-        private void afo()
+        private void LegendPositionAutoSet()
         {
             // Non-XY diagrams and non-XY chart types always get the legend on the right.
             if (!(Diagram is XYDiagram) || !ChartTypeIsXYChart(Type))
             {
-                afr(OlapChartLegendPosition.oclpRight);
+                LegendPositionSet(OlapChartLegendPosition.oclpRight);
                 return;
             }
             // Estimated width of a legend entry; if it exceeds an eighth of the control width (100
@@ -108,17 +108,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     5.5 * fMaxSeriesTitleLength;
             if (legendWidth > Width / 8.0)
             {
-                afr(OlapChartLegendPosition.oclpBottom);
+                LegendPositionSet(OlapChartLegendPosition.oclpBottom);
             }
             else
             {
-                afr(OlapChartLegendPosition.oclpRight);
+                LegendPositionSet(OlapChartLegendPosition.oclpRight);
             }
         }
         /// <summary>
         /// Applies the legend font.
         /// </summary>
-        private void afp()
+        private void LegendFontApply()
         {
             if (fSettings.LegendFont is FontClass font)
             {
@@ -130,19 +130,19 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <summary>
         /// Sets position of legend.
         /// </summary>
-        private void afq()
+        private void LegendPositionUpdate()
         {
             if (fSettings.LegendPosition == OlapChartLegendPosition.oclpAuto)
             {
-                afo();
+                LegendPositionAutoSet();
                 return;
             }
-            afr(fSettings.LegendPosition);
+            LegendPositionSet(fSettings.LegendPosition);
         }
         /// <summary>
         /// Sets position of legend.
         /// </summary>
-        private void afr(OlapChartLegendPosition position)
+        private void LegendPositionSet(OlapChartLegendPosition position)
         {
             switch (position)
             {
@@ -187,7 +187,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <param name="itemName">Measure or dimension level name.</param>
         /// <param name="defaultText">Default string.</param>
         /// <returns>Formatted value.</returns>
-        private string afs(double value, string itemName, string defaultText)
+        private string FormattedValueGet(double value, string itemName, string defaultText)
         {
             #region find a formatting rule and representation
             // The rule and the presentation are looked up again only when itemName differs from
@@ -258,9 +258,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <param name="actionCallersId">Action caller ID.</param>
         /// <param name="resourceId">Resource ID.</param>
         /// <returns>Button on toolbar.</returns>
-        private AdvancedBarButtonItem aft(object actionCallersId, string resourceId)
+        private AdvancedBarButtonItem BarButtonItemCreate(object actionCallersId, string resourceId)
         {
-            return afu(actionCallersId, resourceId, u.none);
+            return BarButtonItemCreate(actionCallersId, resourceId, u.none);
         }
         /// <summary>
         /// Creates and initializes a button on a toolbar.
@@ -269,7 +269,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <param name="resourceId">Resource ID.</param>
         /// <param name="image">Image index.</param>
         /// <returns>Button on toolbar.</returns>
-        private AdvancedBarButtonItem afu(object actionCallersId, string resourceId, u image)
+        private AdvancedBarButtonItem BarButtonItemCreate(object actionCallersId, string resourceId, u image)
         {
             var button = BarManagerHolder.AdvancedBarButtonItemCreate();
             button.ResourceID = resourceId;
@@ -287,7 +287,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         /// <param name="chartType">OLAP chart type.</param>
         /// <returns>Corresponding type of view in DevExpress.XtraCharts.ChartControl</returns>
-        private static int afv(OlapChartType chartType)
+        private static int ChartTypeGroupGet(OlapChartType chartType)
         {
             switch (chartType)
             {
@@ -360,7 +360,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// </summary>
         /// <param name="pane">Pane.</param>
         /// <returns>Range.</returns>
-        private Rectangle? afx(XYDiagramPaneBase pane)
+        private Rectangle? PaneBoundsGet(XYDiagramPaneBase pane)
         {
             Rectangle? bounds = null;
             // Reads the private field "lastMappingBounds" through reflection; if the field is
@@ -378,7 +378,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// Draws headings.
         /// </summary>
         /// <param name="graphics">Graphics to draw on.</param>
-        private void afy(Graphics graphics)
+        private void PaneTitlesDraw(Graphics graphics)
         {
             if (Diagram is not XYDiagram diagram)
             {
@@ -393,7 +393,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 // Title 0 belongs to the default pane and title i to Panes[i - 1], so fAttributes may hold
                 // at most Panes.Count + 1 entries.
                 XYDiagramPaneBase pane = i != 0 ? diagram.Panes[i - 1] : diagram.DefaultPane;
-                Rectangle? bounds = afx(pane);
+                Rectangle? bounds = PaneBoundsGet(pane);
                 // A pane with no mapped bounds gets no title.
                 if (bounds == null)
                 {
@@ -419,7 +419,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <summary>
         /// Prepares the titles of the panes.
         /// </summary>
-        private void afz()
+        private void PaneTitlesPrepare()
         {
             if (fXAxisLabelFormatting == null)
             {
@@ -457,7 +457,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <summary>
         /// Calculate the weight of the pane, so that all the space chart was evenly exhausted.
         /// </summary>
-        private void aga()
+        private void PaneWeightsCalc()
         {
             if (!(Diagram is XYDiagram diagram))
             {
@@ -467,7 +467,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             {
                 return;
             }
-            // Non-rotated panes are spaced 20 pixels apart, leaving room for the titles that afy
+            // Non-rotated panes are spaced 20 pixels apart, leaving room for the titles that PaneTitlesDraw
             // draws 20 pixels above each pane.
             diagram.PaneDistance = Rotate ? 0 : 20;
             // The extra weight goes to the default pane when rotated and to the last pane
@@ -496,7 +496,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <summary>
         /// Arranges the pie series in a grid.
         /// </summary>
-        private void agb()
+        private void PiesArrange()
         {
             var diagram3D = Diagram as SimpleDiagram3D;
             var diagram = Diagram as SimpleDiagram;
@@ -655,7 +655,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                     else
                     {
                         internalChart.DrawContent(gr, pageMainBounds);
-                        afy(gr);
+                        PaneTitlesDraw(gr);
                     }
                     gr.Transform = oldTransMatrix;
                 }
@@ -702,7 +702,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <summary>
         /// Sets up scrolling along the X axis.
         /// </summary>
-        private void age()
+        private void XScrollingSetup()
         {
             if (!(Diagram is XYDiagram diagram))
             {

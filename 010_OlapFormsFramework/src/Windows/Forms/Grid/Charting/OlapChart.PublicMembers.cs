@@ -24,7 +24,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 		{
 			if (IsChart3D)
 			{
-				// 3D types are rendered to an in-memory bitmap first, so that afy can draw on the
+				// 3D types are rendered to an in-memory bitmap first, so that PaneTitlesDraw can draw on the
 				// image through a Graphics before it is written to the file.
 				using (System.IO.Stream stream = new System.IO.MemoryStream())
 				{
@@ -33,7 +33,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 					// the save and both disposals must stay inside this using block.
 					System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(stream);
 					System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
-					afy(graphics);
+					PaneTitlesDraw(graphics);
 					bitmap.Save(aFilePath, System.Drawing.Imaging.ImageFormat.Png);
 					graphics.Dispose();
 					bitmap.Dispose();
@@ -56,8 +56,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 
 		public static bool ChartTypeIsApplicable(OlapChartType aDefaultChartType, OlapChartType aChartType)
 		{
-			// Two types are applicable to each other when afv maps them to the same value.
-			return afv(aDefaultChartType) == afv(aChartType);
+			// Two types are applicable to each other when ChartTypeGroupGet maps them to the same value.
+			return ChartTypeGroupGet(aDefaultChartType) == ChartTypeGroupGet(aChartType);
 		}
 
 		public static bool ChartTypeIsAreaType(OlapChartType aChartType)

@@ -163,7 +163,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 						}
 					}
 					lineNumber = 24;
-					afz();
+					PaneTitlesPrepare();
 					lineNumber = 242;
 					int chartSeriesIndex = 0;
 					// Series are taken by SeriesOrderGet rank 0 to 4, then by source index. chartSeriesIndex
@@ -244,19 +244,19 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 							// rotated.
 							double labelWidthFactor = Rotate ? 5.6 : 4.2;
 							fPanesTextWidth = fMaxArgumentLength * labelWidthFactor;
-							aga();
+							PaneWeightsCalc();
 						}
 					}
 					lineNumber = 39;
 					SimpleDiagram simpleDiagram = base.Diagram as SimpleDiagram;
 					if (simpleDiagram != null) {
 						simpleDiagram.LayoutDirection = Rotate ? LayoutDirection.Vertical : LayoutDirection.Horizontal;
-						agb();
+						PiesArrange();
 					}
 					SimpleDiagram3D simpleDiagram3D = base.Diagram as SimpleDiagram3D;
 					if (simpleDiagram3D != null) {
 						simpleDiagram3D.LayoutDirection = Rotate ? LayoutDirection.Vertical : LayoutDirection.Horizontal;
-						agb();
+						PiesArrange();
 					}
 					// EndInit runs only after every series, pane and axis is set. On an exception,
 					// the finally block still resumes layout and restores the cursor.
@@ -490,7 +490,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 			fLinkLabel.Size = new Size(base.Width, 20);
 			fLinkLabel.TextAlign = ContentAlignment.TopCenter;
 			fLinkLabel.Visible = false;
-			fLinkLabel.Click += new EventHandler(afn);
+			fLinkLabel.Click += new EventHandler(LinkLabel_Click);
 			fAdditionalLinkLabel = new LinkLabel();
 			fAdditionalLinkLabel.AutoSize = false;
 			fAdditionalLinkLabel.BackColor = Color.Transparent;
@@ -542,7 +542,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting {
 			base.Controls.Add(fInfoLabel);
 			base.Controls.Add(fLinkLabel);
 			base.Controls.Add(fAdditionalLinkLabel);
-			afl();
+			LimitMessageCenter();
 		}
 		private void LabelsTextUpdate() {
 			// All three labels are created together, so checking fInfoLabel covers all of them and allows

@@ -1174,7 +1174,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                         {
                             double value = Decimal.ToDouble((decimal)item.Value);
                             point = new SeriesPoint(pointTitles[j], value);
-                            caption = afs(value, item.MeasureID, item.Text);
+                            caption = FormattedValueGet(value, item.MeasureID, item.Text);
                             toolTip += item.MeasureCaption + ": " + caption;
                         }
                         else
@@ -1213,11 +1213,11 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             Legend.Visible = ShowLegend;
             SyncTitle();
             SyncBackColor();
-            afq();
-            afp();
+            LegendPositionUpdate();
+            LegendFontApply();
             EndInit();
             DataSettingsInit();
-            age();
+            XScrollingSetup();
         }
 
         /// <summary>
