@@ -482,23 +482,23 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                                                           "OlapChart_PopUpMenu_DrillDown"));
                 fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_DRILLTHROUGH,
                                                                     "OlapChart_PopUpMenu_Drillthrough",
-                                                                    u.pr)).BeginGroup = true;
+                                                                    ChartImage.pr)).BeginGroup = true;
                 fChartPopupMenu.AddItem(GetBASISeriesActions());
                 GetBASISeriesActions().AddItem(GetBarActionNoActions());
                 // The hide/show series item is kept in a field so it can be reached after the menu
                 // is built.
                 fHideSeriesLink = fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_HIDE_SHOW_SERIES,
-                                                                    "OlapChart_PopUpMenu_HideSeries", u.none));
+                                                                    "OlapChart_PopUpMenu_HideSeries", ChartImage.none));
                 fHideSeriesLink.BeginGroup = true;
                 fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPORT_OPEN_XML_EXCEL,
                                                                     "OlapChart_PopUpMenu_ExportToOpenXmlExcel",
-                                                                   u.up1)).BeginGroup = true;
+                                                                   ChartImage.up1)).BeginGroup = true;
                 fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPORT_PNG,
                                                                     "OlapChart_PopUpMenu_ExportPNG",
-                                                                    u.pp));
+                                                                    ChartImage.pp));
                 fChartPopupMenu.AddItem(BarButtonItemCreate(ACTION_PRINT,
                                                                     "OlapChart_PopUpMenu_Print",
-                                                                    u.print)).BeginGroup = true;
+                                                                    ChartImage.print)).BeginGroup = true;
             }
             return fChartPopupMenu;
         }
@@ -528,9 +528,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
             {
                 fSeriesPopupMenu = new PopupMenu(BarManager);
                 fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPAND,
-                                                          "OlapChart_PopUpMenu_Expand", u.up));
+                                                          "OlapChart_PopUpMenu_Expand", ChartImage.up));
                 fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_COLLAPSE,
-                                                          "OlapChart_PopUpMenu_Collapse", u.cp));
+                                                          "OlapChart_PopUpMenu_Collapse", ChartImage.cp));
                 fSeriesPopupMenu.AddItem(GetBASIPointsDrillBy()).BeginGroup = true;
                 if (fPointActionsEnabled && !IsViewMode)
                 {
@@ -555,17 +555,17 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 fSeriesPopupMenu.AddItem(GetBASIPointsActions()).BeginGroup = true;
                 GetBASIPointsActions().AddItem(GetBarActionNoActions2());
                 fHideSeriesCellsLink = fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_HIDE_SHOW_SERIES,
-                                                                    "OlapChart_PopUpMenu_HideSeries", u.none));
+                                                                    "OlapChart_PopUpMenu_HideSeries", ChartImage.none));
                 fHideSeriesCellsLink.BeginGroup = true;
                 fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPORT_OPEN_XML_EXCEL,
                                                                     "OlapChart_PopUpMenu_ExportToOpenXmlExcel",
-                                                                   u.up1)).BeginGroup = true;
+                                                                   ChartImage.up1)).BeginGroup = true;
                 fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_EXPORT_PNG,
                                                                     "OlapChart_PopUpMenu_ExportPNG",
-                                                                    u.pp));
+                                                                    ChartImage.pp));
                 fSeriesPopupMenu.AddItem(BarButtonItemCreate(ACTION_PRINT,
                                                                     "OlapChart_PopUpMenu_Print",
-                                                                    u.print)).BeginGroup = true;
+                                                                    ChartImage.print)).BeginGroup = true;
             }
             return fSeriesPopupMenu;
         }

@@ -34,7 +34,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <summary>
         /// Image indexes in Images.
         /// </summary>
-        private enum u
+        private enum ChartImage
         {
             none = -1,
             up,
@@ -260,7 +260,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <returns>Button on toolbar.</returns>
         private AdvancedBarButtonItem BarButtonItemCreate(object actionCallersId, string resourceId)
         {
-            return BarButtonItemCreate(actionCallersId, resourceId, u.none);
+            return BarButtonItemCreate(actionCallersId, resourceId, ChartImage.none);
         }
         /// <summary>
         /// Creates and initializes a button on a toolbar.
@@ -269,13 +269,13 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
         /// <param name="resourceId">Resource ID.</param>
         /// <param name="image">Image index.</param>
         /// <returns>Button on toolbar.</returns>
-        private AdvancedBarButtonItem BarButtonItemCreate(object actionCallersId, string resourceId, u image)
+        private AdvancedBarButtonItem BarButtonItemCreate(object actionCallersId, string resourceId, ChartImage image)
         {
             var button = BarManagerHolder.AdvancedBarButtonItemCreate();
             button.ResourceID = resourceId;
-            // Enum values of u index the fImages image list directly, so their order must match it;
-            // u.none adds no glyph.
-            if (image != u.none)
+            // Enum values of ChartImage index the fImages image list directly, so their order must match it;
+            // ChartImage.none adds no glyph.
+            if (image != ChartImage.none)
             {
                 button.Glyph = fImages[(int) image];
             }
