@@ -517,7 +517,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void _UpdateMeasurePositions(OlapDragableControl aControl, bool aOnColumns)
 		{
 			ToolbarButtonsVisibilityChange(ovChart.VisualizationMode);
-			ehy(true);
+			ChartMeasurePropertiesUpdate(true);
 		}
 
 		/// <summary>A measure moved within an axis is regrouped like a dropped one.</summary>

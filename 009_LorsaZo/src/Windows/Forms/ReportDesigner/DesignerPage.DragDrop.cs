@@ -184,7 +184,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         private void ChartPropertiesChanged(object sender, LorsaZo.EventArguments.EventArgsOlapChartPropertiesChanged e)
         {
             this.ChartTypeChange(this.ovChart.Chart.Type, true);
-            this.ehy(true);
+            this.ChartMeasurePropertiesUpdate(true);
             // The chart data is refreshed only when the event asks for it.
             if (e.DataUpdate == true)
             {

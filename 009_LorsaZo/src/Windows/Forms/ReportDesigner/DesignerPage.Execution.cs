@@ -97,7 +97,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
           // hierarchy on columns or rows. In every other case MeasureToModify is null.
           this.MeasureToModify = this.grcRows.Items.Count == 1 && ItemControlGetByMemberName(this.rcData.Columns, "[Measures]") == null && ItemControlGetByMemberName(this.rcData.Rows, "[Measures]") == null ? this.grcRows.Items[0] as OlapMeasureObjectBase : null;
           Tracer.Write(TraceLevel.Info, "DesignerPage.ExecuteRequest.4", "Calling XMLAResultParser.DataGridGet");
-          Hashtable metadataPropertiesToShow = this.eke();
+          Hashtable metadataPropertiesToShow = this.PropertiesToShowGet();
           Hashtable visibleCaptions = NRPGenerator.VisiblePropertiesCaptionsGet(metadataPropertiesToShow, this.Properties);
           // True only when the columns axis is empty, the rows axis is not, and at least one
           // measure is chosen.
@@ -191,7 +191,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
     /// Hashtable.Add throws if the same ID occurs twice across both axes. Without an XmlDocument
     /// the table is empty.
     /// </summary>
-    private Hashtable eke()
+    private Hashtable PropertiesToShowGet()
     {
       Hashtable hashtable = new Hashtable();
       if (this.Configuration.XmlDocument != null)
@@ -244,10 +244,10 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
       ICollection controlsColumns = this.rcData.Columns.ItemControls;
       ICollection controlsMeasures = this.grcRows.ItemControls;
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.2", "get time");
-      // ehq fills the row and column index arrays that ExecuteRequest later passes to DataGridGet.
-      ehq(controlsRows, out this.RowsLevelsMin, out this.RowsLevelsMax, out this.RowsLevelsTop);
+      // AxisLevelsGet fills the row and column index arrays that ExecuteRequest later passes to DataGridGet.
+      AxisLevelsGet(controlsRows, out this.RowsLevelsMin, out this.RowsLevelsMax, out this.RowsLevelsTop);
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.3", "get time");
-      ehq(controlsColumns, out this.ColumnsLevelsMin, out this.ColumnsLevelsMax, out this.ColumnsLevelsTop);
+      AxisLevelsGet(controlsColumns, out this.ColumnsLevelsMin, out this.ColumnsLevelsMax, out this.ColumnsLevelsTop);
       Tracer.Write(TraceLevel.Info, "DesignerPage.ConfigurationPrepare.4", "get time");
       System.Collections.ArrayList conditionalFormattingMeasuresToFormat = new System.Collections.ArrayList();
       // Highlight rules count only when measures are shown on at least one axis. A rule's measure

@@ -84,7 +84,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         /// RowsColumns with levels 1..3 whose TopVisibleLevel is level 2, Measures] gives maxLevels
         /// {0, 3}, topLevels {Int32.MaxValue, 2} and minLevels {Int32.MaxValue, Int32.MaxValue}.
         /// </summary>
-        private static void ehq(ICollection controls, out int[] minLevels, out int[] maxLevels, out int[] topLevels)
+        private static void AxisLevelsGet(ICollection controls, out int[] minLevels, out int[] maxLevels, out int[] topLevels)
         {
             ArrayList topLevelList = new ArrayList(controls.Count);
             ArrayList maxLevelList = new ArrayList(controls.Count);
@@ -150,16 +150,16 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             for (int i = 0; i < minLevels.Length; i++) minLevels[i] = Int32.MaxValue;
             topLevels = (int[])topLevelList.ToArray(typeof(Int32));
         }		
-		private FormsFramework.Windows.Forms.AdvancedBarButtonItem ehr
+		private FormsFramework.Windows.Forms.AdvancedBarButtonItem MenuButtonAdd
             (string resourceId, DevExpress.XtraBars.BarSubItem parent, object actionKey, DevExpress.XtraBars.BarButtonStyle style, MenuImage glyph)
         {
-            return ehs(resourceId, parent, actionKey, style, false, glyph);
+            return MenuButtonAdd(resourceId, parent, actionKey, style, false, glyph);
         }
         /// <summary>
         /// glyph indexes MenuImages by its enum value; MenuImage.None leaves the item without a glyph. Each item
         /// is also registered in this page's actions under actionKey.
         /// </summary>
-        private FormsFramework.Windows.Forms.AdvancedBarButtonItem ehs
+        private FormsFramework.Windows.Forms.AdvancedBarButtonItem MenuButtonAdd
             (string resourceId, DevExpress.XtraBars.BarSubItem parent, object actionKey, DevExpress.XtraBars.BarButtonStyle style,
              bool beginGroup, MenuImage glyph)
         {
@@ -262,7 +262,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		/// columns when the chart argument is Dimension, rows otherwise. MeasuresAreOnXAxis is
 		/// always set to the opposite of that flag.
 		/// </summary>
-		private void ehy(bool showMessage)
+		private void ChartMeasurePropertiesUpdate(bool showMessage)
 		{
             bool chartPropertiesEnabled = true;
             if (this.ovChart.Chart.Argument == OlapChartArgument.ocaColumns)
@@ -365,30 +365,30 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         }
         /// <summary>
         /// Builds the Table menu, with the view-mode choices in a submenu inside it. Items created
-        /// through ehs with true start a new group.
+        /// through MenuButtonAdd with true start a new group.
         /// </summary>
-        private void eib()
+        private void TableMenuCreate()
 		{
             MnuTable = this.BarManagerHolder.AdvancedBarSubItemCreate();
             MnuTable.ResourceID = "DesignerPage_Menu_Table";            
             FormsFramework.Windows.Forms.AdvancedBarButtonItem swapItem = 
-                ehr("DesignerPage_Menu_TableSwap", MnuTable, "RowColumnsSwap", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.TableSwap);
-            ehr("DesignerPage_Menu_TableRowsHide", MnuTable, "EmptyRowsHide", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
-            ehr("DesignerPage_Menu_TableColumnsHide", MnuTable, "EmptyColumnsHide", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);           
+                MenuButtonAdd("DesignerPage_Menu_TableSwap", MnuTable, "RowColumnsSwap", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.TableSwap);
+            MenuButtonAdd("DesignerPage_Menu_TableRowsHide", MnuTable, "EmptyRowsHide", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            MenuButtonAdd("DesignerPage_Menu_TableColumnsHide", MnuTable, "EmptyColumnsHide", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);           
 
             this.MnuViewMode = this.BarManagerHolder.AdvancedBarSubItemCreate();
             MnuViewMode.ResourceID = "DesignerPage_Menu_ViewMode";
             MnuTable.AddItem(MnuViewMode);
-            ehr("DesignerPage_Menu_ViewMode_Table", MnuViewMode, "Table", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
-            ehr("DesignerPage_Menu_ViewMode_Chart", MnuViewMode, "Chart", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
-            ehr("DesignerPage_Menu_ViewMode_TableAndChart", MnuViewMode, "TableAndChart", 
+            MenuButtonAdd("DesignerPage_Menu_ViewMode_Table", MnuViewMode, "Table", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            MenuButtonAdd("DesignerPage_Menu_ViewMode_Chart", MnuViewMode, "Chart", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            MenuButtonAdd("DesignerPage_Menu_ViewMode_TableAndChart", MnuViewMode, "TableAndChart", 
                 DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
             
-            ehs("DesignerPage_Menu_TableVisualTotals", MnuTable, "VisualTotals", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);
-            ehs("DesignerPage_Menu_TableTotalColumns", MnuTable, "TotalColumns", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);            
-            ehr("DesignerPage_Menu_TableTotalRows", MnuTable, "TotalRows", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            MenuButtonAdd("DesignerPage_Menu_TableVisualTotals", MnuTable, "VisualTotals", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);
+            MenuButtonAdd("DesignerPage_Menu_TableTotalColumns", MnuTable, "TotalColumns", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);            
+            MenuButtonAdd("DesignerPage_Menu_TableTotalRows", MnuTable, "TotalRows", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
             
-            MnuViewSearch = this.ehr("DesignerPage_Menu_ViewSearch", MnuTable, "Search", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None); 
+            MnuViewSearch = this.MenuButtonAdd("DesignerPage_Menu_ViewSearch", MnuTable, "Search", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None); 
             // Ctrl+F opens search.
             MnuViewSearch.ItemShortcut = new DevExpress.XtraBars.BarShortcut(Keys.Control | Keys.F);
             
@@ -401,26 +401,26 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
             actDMCPanel.Actions.Add(new FormsFramework.Common.Actions.Action("Highlight", 
                 new FormsFramework.Common.Actions.ActionItemBarItem(highlightItem)));
             
-            ehr("DesignerPage_Menu_TableFormatting", MnuTable, "Formatting", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.Formatting);
-            ehs("DesignerPage_Menu_TableExportExcel", MnuTable, "ExportToExcel", DevExpress.XtraBars.BarButtonStyle.Default, true, MenuImage.ExportExcel);
-            ehr("DesignerPage_Menu_TableExportExcel2007", MnuTable, "ExportToExcel2007", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportExcel);
-            ehr("DesignerPage_Menu_TableExportODS", MnuTable, "ExportToODS", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportODS);
-            ehr("DesignerPage_Menu_TableExportRTF", MnuTable, "ExportToRTF", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportRTF);
-            ehr("DesignerPage_Menu_TableExportPDF", MnuTable, "ExportToPDF", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportPDF);
-            ehs("DesignerPage_Menu_TablePrint", MnuTable, "Print", DevExpress.XtraBars.BarButtonStyle.Default, true, MenuImage.Print);          
+            MenuButtonAdd("DesignerPage_Menu_TableFormatting", MnuTable, "Formatting", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.Formatting);
+            MenuButtonAdd("DesignerPage_Menu_TableExportExcel", MnuTable, "ExportToExcel", DevExpress.XtraBars.BarButtonStyle.Default, true, MenuImage.ExportExcel);
+            MenuButtonAdd("DesignerPage_Menu_TableExportExcel2007", MnuTable, "ExportToExcel2007", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportExcel);
+            MenuButtonAdd("DesignerPage_Menu_TableExportODS", MnuTable, "ExportToODS", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportODS);
+            MenuButtonAdd("DesignerPage_Menu_TableExportRTF", MnuTable, "ExportToRTF", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportRTF);
+            MenuButtonAdd("DesignerPage_Menu_TableExportPDF", MnuTable, "ExportToPDF", DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.ExportPDF);
+            MenuButtonAdd("DesignerPage_Menu_TablePrint", MnuTable, "Print", DevExpress.XtraBars.BarButtonStyle.Default, true, MenuImage.Print);          
 		}
 		private void Localize()
 		{
             string resourceId = "DesignerPage_Menu_ViewAllShow";
             MenuItem showAllItem =
-            this.ehr(resourceId, MnuView, ACTION_VIEV_ALL_SHOW, DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None);
-            this.ehr("DesignerPage_Menu_ViewAllHide", MnuView, ACTION_VIEV_ALL_HIDE, DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None);            
-            this.ehs("DesignerPage_Menu_ViewItems", MnuView, "Items", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);
-            this.ehr("DesignerPage_Menu_ViewParameters", MnuView, "Parameters", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
-            this.ehr("DesignerPage_Menu_ViewChartProperties", MnuView, "ChartProperties", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
-            this.ehr("DesignerPage_Menu_ViewRowsColumns", MnuView, "RowsColumns", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
-            this.ehr("DesignerPage_Menu_ViewFilter", MnuView, "Filter", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
-            this.ehr("DesignerPage_Menu_ViewSorting", MnuView, "Sorting", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.MenuButtonAdd(resourceId, MnuView, ACTION_VIEV_ALL_SHOW, DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None);
+            this.MenuButtonAdd("DesignerPage_Menu_ViewAllHide", MnuView, ACTION_VIEV_ALL_HIDE, DevExpress.XtraBars.BarButtonStyle.Default, MenuImage.None);            
+            this.MenuButtonAdd("DesignerPage_Menu_ViewItems", MnuView, "Items", DevExpress.XtraBars.BarButtonStyle.Check, true, MenuImage.None);
+            this.MenuButtonAdd("DesignerPage_Menu_ViewParameters", MnuView, "Parameters", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.MenuButtonAdd("DesignerPage_Menu_ViewChartProperties", MnuView, "ChartProperties", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.MenuButtonAdd("DesignerPage_Menu_ViewRowsColumns", MnuView, "RowsColumns", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.MenuButtonAdd("DesignerPage_Menu_ViewFilter", MnuView, "Filter", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
+            this.MenuButtonAdd("DesignerPage_Menu_ViewSorting", MnuView, "Sorting", DevExpress.XtraBars.BarButtonStyle.Check, MenuImage.None);
 		}
 		/// <summary>
 		/// A control already on rows, columns or as a set may always be dropped. A new metadata

@@ -339,7 +339,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
         }
         public void VisiblePropertiesInfoGet(out Hashtable aVisibleProperties, out Hashtable aVisiblePropertiesCaptions)
         {
-            aVisibleProperties = eke();
+            aVisibleProperties = PropertiesToShowGet();
             aVisiblePropertiesCaptions = NRPGenerator.VisiblePropertiesCaptionsGet(aVisibleProperties, Properties);
         }
 

@@ -321,7 +321,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				OlapChartPropertiesUC1.PropertiesInit(ovChart);
 				ChartTypeChange(ReportPage.Settings.ChartSettings.ChartType, false);
 
-				ehy(false);
+				ChartMeasurePropertiesUpdate(false);
 				Actions.Selected("EmptyColumnsHide", ReportPage.Settings.EmptyColumnsHide);
 				Actions.Selected("EmptyRowsHide", ReportPage.Settings.EmptyRowsHide);
 				Actions.Selected("VisualTotals", ReportPage.Settings.VisualTotals);

@@ -227,7 +227,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 		private void InterfaceInitialize()
 		{
 			InitializeComponent();
-			eib();
+			TableMenuCreate();
 		}
 
 		#endregion
