@@ -117,7 +117,7 @@ namespace OlapFramework.Data {
         /// dropped, and every total is summed again from the non-total cells. Each measure in a
         /// list gets one total column or row.
         /// </summary>
-        internal void ti(bool aColumnTotals, bool aRowTotals, List<string> aColumnMeasures, List<string> aRowMeasures, Hashtable aFormatStrings) {
+        internal void TotalsInit(bool aColumnTotals, bool aRowTotals, List<string> aColumnMeasures, List<string> aRowMeasures, Hashtable aFormatStrings) {
             // An empty axis never gets totals.
             aColumnTotals = aColumnTotals & this._ColumnsCount > 0;
             aRowTotals = aRowTotals & this._RowsCount > 0;
@@ -176,7 +176,7 @@ namespace OlapFramework.Data {
         /// Calls TotalCaptionRefresh on every total cell. Cells where a total row meets a total column are reached
         /// by both loops.
         /// </summary>
-        internal void tj() {
+        internal void TotalsTranslate() {
             for (int i = this._ColumnsCount - this._totalColumns; i < this._ColumnsCount; i++) {
                 for (int j = 0; j < this._RowsCount; j++) {
                     OlapDataItem item = this._items[j, i];

@@ -67,14 +67,14 @@ namespace OlapFramework.Data
 
       _HeaderTop.TotalsInit(aTotalColumns, rowMeasures);
       _HeaderLeft.TotalsInit(aTotalRows, dummy2);
-      _Grid.ti(aTotalColumns, aTotalRows, columnMeasures, dummy1, aMeasureFormats);
+      _Grid.TotalsInit(aTotalColumns, aTotalRows, columnMeasures, dummy1, aMeasureFormats);
     }
     
     public void TotalsTranslate()
     {
       _HeaderTop.TotalsTranslate();
       _HeaderLeft.TotalsTranslate();
-      _Grid.tj();
+      _Grid.TotalsTranslate();
     }
 
     /// <summary>
