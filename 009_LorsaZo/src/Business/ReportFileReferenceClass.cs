@@ -41,7 +41,7 @@ namespace LorsaZo.Business
 		}
 
         //Static methods
-        private static DBParameterCollection bag(int aReportID, string aFileName)
+        private static DBParameterCollection InsertParametersGet(int aReportID, string aFileName)
         {
             // Builds the insert parameters. The whole file is read and compressed in memory into
             // one entry named "Data" at level 6. If the file is missing or unreadable, OpenRead
@@ -89,7 +89,7 @@ namespace LorsaZo.Business
 
         public static int FileWrite(int aReportID, string aFileName)
         {
-            object res = ScalarExecute("sprReportFileReference_Insert", CommandType.StoredProcedure, bag(aReportID, aFileName));
+            object res = ScalarExecute("sprReportFileReference_Insert", CommandType.StoredProcedure, InsertParametersGet(aReportID, aFileName));
 
             // -1 when the insert returns no value. Any other result must be a boxed int, or the
             // cast throws.
@@ -114,9 +114,9 @@ namespace LorsaZo.Business
             TransactionStep ts = new TransactionStep(r, DataPortalCommand.Update);
             steps.Add(ts);
 
-            // bag runs here, so the file is read and compressed before the transaction starts.
+            // InsertParametersGet runs here, so the file is read and compressed before the transaction starts.
             // r.ID is still the unsaved report's ID at this point.
-            TransactionStep ss = new TransactionStep(DataPortalCommand.Insert, "sprReportFileReference_Insert", CommandType.StoredProcedure, bag(r.ID, aFileName), null);
+            TransactionStep ss = new TransactionStep(DataPortalCommand.Insert, "sprReportFileReference_Insert", CommandType.StoredProcedure, InsertParametersGet(r.ID, aFileName), null);
             ss.ForeignKeySet("@rfr_rptID", ts);
             steps.Add(ss);
 
