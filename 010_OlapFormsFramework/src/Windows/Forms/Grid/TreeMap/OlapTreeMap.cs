@@ -127,7 +127,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 		private List<OlapMeasureFormat> _measuresFormats;
 		private List<string> _measuresIDs;
 		private List<OlapMeasureValueType> _measuresValueTypes;
-		private IntPtr _mh;
+		private IntPtr _hMemoryDC;
 		private PopupMenu _pm;
 		private readonly PrintData _printData = new PrintData();
 		private OlapTreeMapTree _selectedItem;
@@ -508,9 +508,9 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 					_g.Dispose();
 				}
 
-				if (_mh == IntPtr.Zero)
+				if (_hMemoryDC == IntPtr.Zero)
 					return;
-				Win32Utils.DeleteDC(_mh);
+				Win32Utils.DeleteDC(_hMemoryDC);
 				Win32Utils.DeleteObject(_hBitmap);
 			}
 		} // bitmapRelease
@@ -560,7 +560,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 		{
 			if (Environment.OSVersion.Platform == PlatformID.Unix)
 			{
-				// Mono has no gdi32 memory DCs: _g draws into _bm itself and _mh stays zero.
+				// Mono has no gdi32 memory DCs: _g draws into _bm itself and _hMemoryDC stays zero.
 				_bm = new Bitmap(Width, Height);
 				_g = Graphics.FromImage(_bm);
 				_g.Clear(BackColor);
@@ -569,10 +569,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 			_bm = new Bitmap(Width, Height, PixelFormat.Format8bppIndexed);
 			Graphics graph = CreateGraphics();
 			IntPtr dc = graph.GetHdc();
-			_mh = Win32Utils.CreateCompatibleDC(dc);
+			_hMemoryDC = Win32Utils.CreateCompatibleDC(dc);
 			_hBitmap = _bm.GetHbitmap();
-			Win32Utils.SelectObject(_mh, _hBitmap);
-			_g = Graphics.FromHdc(_mh);
+			Win32Utils.SelectObject(_hMemoryDC, _hBitmap);
+			_g = Graphics.FromHdc(_hMemoryDC);
 			_g.Clear(BackColor);
 			graph.ReleaseHdc(dc);
 			graph.Dispose();
@@ -702,7 +702,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 
 		private void fastSmoothRendering(Graphics graph, Rectangle area)
 		{
-			if (_mh == IntPtr.Zero)
+			if (_hMemoryDC == IntPtr.Zero)
 			{
 				graph.DrawImage(_bm, area, area, GraphicsUnit.Pixel);
 				return;
@@ -710,7 +710,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 			IntPtr dc = graph.GetHdc();
 			try
 			{
-				Win32Utils.BitBlt(dc, area.X, area.Y, area.Width, area.Height, _mh, area.X, area.Y,
+				Win32Utils.BitBlt(dc, area.X, area.Y, area.Width, area.Height, _hMemoryDC, area.X, area.Y,
 				                  Win32Utils.RasterOperation.SRCCOPY);
 			} finally
 			{
