@@ -186,7 +186,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 				}
 			};
 			this.DragLeave += delegate(object x, EventArgs y) { onDragAction(LabelAction.laLeave, null); };
-			this.DragOver += new DragEventHandler(drag);
+			this.DragOver += new DragEventHandler(OlapTreeMap_DragOver);
 		}
 
 		#endregion Constructor
@@ -587,10 +587,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.TreeMap
 			return (area * size) / totalSize;
 		} // getRectangleArea
 
-		private void drag(object x, DragEventArgs y)
+		private void OlapTreeMap_DragOver(object x, DragEventArgs y)
 		{
 			onDragAction(LabelAction.laOver, y);
-		} // drag
+		} // OlapTreeMap_DragOver
 
         /// <summary>
         /// Resets state that printing or a previous draw may have changed before laying out the
