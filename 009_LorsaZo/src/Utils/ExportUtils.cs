@@ -1891,7 +1891,7 @@ namespace LorsaZo.Utils
     }
 
     /// <summary>
-    /// Writes the top header level by level from the top, because PdfLib fills the table row by
+    /// Writes the top header level by level from the top, because iTextSharp fills the table row by
     /// row. Nodes of a lower level wait in the queue until their level's pass. The property rows of
     /// a level go before that level's nodes.
     /// </summary>
@@ -2766,7 +2766,7 @@ namespace LorsaZo.Utils
           List<FormatRuleClass> data_formats = aExportData.DataFormatRules != null && aExportData.DataFormatRules.Rules != null ? aExportData.DataFormatRules.Rules : new List<FormatRuleClass>(0);
 
           int index = 0;
-          // PdfLib places cells in the order they are added. So the top header rows go first,
+          // iTextSharp places cells in the order they are added. So the top header rows go first,
           // followed by the left header, which interleaves each header row with its data cells.
           TableWrite(table, aExportData.Data.HeaderTop, top_formats);
           TableWrite(table, aExportData.Data, aExportData.Data.HeaderLeft, ref index, left_formats, data_formats, aExportData.HighlightRules, aExportData.HighlightValues);
