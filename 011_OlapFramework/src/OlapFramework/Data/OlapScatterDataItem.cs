@@ -95,7 +95,7 @@ namespace OlapFramework.Data
         public bool MeasureInterpolatedGet(int aMeasureIndex)
         {
             // aMeasureIndex is expected in 0..3; index 2 tests mask 4.
-            return this._IsInterpolated[((int)1) << aMeasureIndex];
+            return this._IsInterpolated[1 << aMeasureIndex];
         }
         /// <summary>
         /// Устанавливает значение, указывающее, была ли проведена интерпаляция по заданном измерени
@@ -104,7 +104,7 @@ namespace OlapFramework.Data
         /// <param name="aValue">Флаг, который показываед, была ли проведена интерполяция</param>
         public void MeasureInterpolatedSet(int aMeasureIndex, bool aValue)
         {
-            this._IsInterpolated[((int)1) << aMeasureIndex] = aValue;
+            this._IsInterpolated[1 << aMeasureIndex] = aValue;
         }
         /// <summary>
         /// Возвращает true, если элемент (точка) может быть показан на точечной диаграмме (OlapScatterChartView), и false, если нет
@@ -116,7 +116,7 @@ namespace OlapFramework.Data
                 MeasureValueType mvType = this._measures[0].ValueType;
                 // True only when bit 0 is set in both the X and Y value types. This is a bitwise
                 // test, not the mvtNumber mask used by CanXShow and CanYShow.
-                return (((((int)mvType) & ((int)this._measures[1].ValueType)) & ((int)1)) != 0);
+                return (((((int)mvType) & ((int)this._measures[1].ValueType)) & 1) != 0);
             }
         }
         /// <summary>

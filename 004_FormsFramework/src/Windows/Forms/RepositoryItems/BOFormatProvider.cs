@@ -62,9 +62,9 @@ namespace FormsFramework.Windows.Forms.RepositoryItems
                   // tsNull yields null, which string.Format writes as empty text.
                   return null;
                case FrameworkBase.ThreeState.tsFalse:
-                  return ((bool)false).ToString(formatProvider);
+                  return false.ToString(formatProvider);
                case FrameworkBase.ThreeState.tsTrue:
-                  return ((bool)true).ToString(formatProvider);
+                  return true.ToString(formatProvider);
                default:
                   break;
             }

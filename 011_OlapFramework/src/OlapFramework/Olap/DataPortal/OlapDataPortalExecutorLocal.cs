@@ -676,11 +676,11 @@ namespace OlapFramework.Olap.DataPortal
 				//Queue the queueRequest to the executor
 				if(requestInfo.ServerBusy)
 					{
-					return (string)executorID.ToString();;
+					return executorID.ToString();
 					}
 		
 				executor.Queue(parameterPage);
-				return (string)executorID.ToString();;
+				return executorID.ToString();
 				}
 			finally
 				{
