@@ -229,8 +229,7 @@ namespace LorsaZo.Business.Settings
 			var tXml = XmlRoot.ChildNodeCreate("Element");
 			tXml.AttributeValueSet("LevelID", "[Measures].[MeasuresLevel]");
 			tXml.AttributeValueSet("MemberID", aID);
-			var tItem = new ItemSettings(aID, tXml);
-			return tItem;
+			return new ItemSettings(aID, tXml);
 		}
 
 		/// <summary>

@@ -488,8 +488,7 @@ namespace OlapFramework.Olap.Remoting
                     command.ExecuteNonQuery();
 				}
 
-				OlapDataPortalResultStatus status = new OlapDataPortalResultStatus(true);
-				return status;
+				return new OlapDataPortalResultStatus(true);
 			}
 			catch(Exception)
 			{
