@@ -186,11 +186,11 @@ public class SliceTreeNode {
             this.CheckedApply();
         }
 
-        bool local_1;
+        bool anySiblingChecked;
 
         switch (newVal) {
             case System.Windows.Forms.CheckState.Unchecked:
-                local_1 = false;
+                anySiblingChecked = false;
                 
                 // _checked already holds the new value, so this node counts in the scan. If
                 // sibling A is checked and B is unchecked, the parent becomes Indeterminate. If
@@ -198,13 +198,13 @@ public class SliceTreeNode {
                 if (this.Parent != null) {
                     foreach (var node3 in this.Parent.Children) {
                         if (node3.Checked != System.Windows.Forms.CheckState.Unchecked) {
-                            local_1 = true;
+                            anySiblingChecked = true;
 
                             break;
                         }
                     }
 
-                    var nodeCheckState5 = !local_1 ? System.Windows.Forms.CheckState.Unchecked : System.Windows.Forms.CheckState.Indeterminate;
+                    var nodeCheckState5 = !anySiblingChecked ? System.Windows.Forms.CheckState.Unchecked : System.Windows.Forms.CheckState.Indeterminate;
 
                     this.Parent._SetChecked(nodeCheckState5);
                 }
