@@ -54,12 +54,12 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             if ((control != null) && (control.XmlConfiguration == null)) {
                 grcColumns.EventChangedConfiguration -= OnEventChangedConfiguration;
                 grcColumns.EventChangedNonMDXConfiguration -= OnEventChangedNonMDXConfiguration;
-                grcColumns.EventObjectRemoved -= none_EventObjectRemoved;
+                grcColumns.EventObjectRemoved -= grcColumns_EventObjectRemoved;
                 // When SelectionShow returns false, the sorting and filter rules are not checked.
                 if (control.SelectionShow()) {
                     RowsColumnsControl_RestrictionsCheckAndRemove(aControl);
                 }
-                grcColumns.EventObjectRemoved += none_EventObjectRemoved;
+                grcColumns.EventObjectRemoved += grcColumns_EventObjectRemoved;
                 grcColumns.EventChangedNonMDXConfiguration += OnEventChangedNonMDXConfiguration;
                 grcColumns.EventChangedConfiguration += OnEventChangedConfiguration;
             }
@@ -68,7 +68,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner {
             }
         }
 
-        private void none_EventObjectRemoved(OlapDragableContainer aSender, OlapDragableControl aItem) {
+        private void grcColumns_EventObjectRemoved(OlapDragableContainer aSender, OlapDragableControl aItem) {
         }
 
         private void RowsColumnsControl_RestrictionsCheckAndRemove(OlapDragableControl aControl) {

@@ -123,7 +123,7 @@ namespace LorsaZo.Windows.Forms.ReportDesigner
 				};
 			grcColumns.EventLockControls += OnEventDesignerPageStateChanged;
 			grcColumns.EventObjectAdded += RowsColumnsControl_EventDataControlChanged;
-			grcColumns.EventObjectRemoved += none_EventObjectRemoved;
+			grcColumns.EventObjectRemoved += grcColumns_EventObjectRemoved;
 			// 
 			// splTopSplitter
 			// 
