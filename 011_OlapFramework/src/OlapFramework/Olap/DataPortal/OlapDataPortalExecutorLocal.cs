@@ -83,7 +83,7 @@ namespace OlapFramework.Olap.DataPortal
 				}
 			finally
 				{
-				// Renewal is gated by the same yu() test as the check. It runs whether the action
+				// Renewal is gated by the same TicketUse test as the check. It runs whether the action
 				// succeeded or its exception was packed into the result.
 				if(dataPortalObject.TicketUse)
 					{
@@ -368,7 +368,7 @@ namespace OlapFramework.Olap.DataPortal
 			if(dataPortalObject.TicketUse)
 				{
 				// Unlike the other query methods, this one passes 0 as the first ValidCheck
-				// argument instead of yv().
+				// argument instead of TicketTimeout.
 				if(dataPortalTicket==null || !dataPortalTicket.ValidCheck(0, dataPortalObject.TicketKey))
 					throw new ExceptionAuthenticateRequest();
 				}
