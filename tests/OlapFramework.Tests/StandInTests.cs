@@ -79,6 +79,15 @@ namespace OlapFramework.Tests
     }
 
     [Fact]
+    public void CubesCheckKeepsTheCubesThatExist()
+    {
+      CollectionInfo lCubes = new CollectionInfo();
+      lCubes.Items.Add(Database, new List<string> { Cube, "No Such Cube" });
+      CollectionInfo lFound = SecurityManager.Instance.CubesExistCheck(Server, lCubes);
+      Assert.Equal(new[] { Cube }, (List<string>)lFound.Items[Database]);
+    }
+
+    [Fact]
     public void RoleSetDeletedAndRestoredKeepsItsRights()
     {
       RoleInfo lRole = new RoleInfo("Test Writers", true, true);

@@ -726,7 +726,7 @@ namespace OlapFramework.Olap.Remoting
             }
             else
             {
-                PerformCubeCheck(threadParameter);
+                PerformCubesCheck(threadParameter);
             }
             // Checking for exception
             if (threadParameter.Exception != null)
