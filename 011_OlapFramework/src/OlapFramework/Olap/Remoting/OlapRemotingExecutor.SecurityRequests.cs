@@ -485,7 +485,7 @@ namespace OlapFramework.Olap.Remoting
         }
         int rowActionType = (int)row["ACTION_TYPE"];
         string content = (string)row["CONTENT"];
-        string description = (string)row["DESCRIPTION"];
+        string description = row["DESCRIPTION"] as string;
         rows.Add(new object[] { actionName, actionCaption, rowActionType, content, description });
       }
       Result.DataSet(rows);
