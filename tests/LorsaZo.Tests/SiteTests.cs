@@ -9,6 +9,9 @@ using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Xml.Linq;
+using FrameworkBase.Business;
+using FrameworkBase.Business.DataPortal;
+using LorsaZo.Business;
 using OlapFramework.Olap;
 using OlapFramework.Olap.DataPortal;
 using OlapFramework.Olap.DataPortal.Parameters;
@@ -16,7 +19,7 @@ using Xunit;
 
 namespace LorsaZo.Tests
 {
-  /// <summary>009's services site (009_LorsaZo/Site) served by WebHost.exe on a free port, as ./start.sh services serves it.</summary>
+  /// <summary>009's services site (009_LorsaZo/Site) served by WebHost.exe on a free port, as ./start.sh services serves it, and the rows of its business data portal.</summary>
   public class SiteTests
   {
     [Fact]
@@ -73,6 +76,26 @@ namespace LorsaZo.Tests
         lHost.WaitForExit(5000);
         try { Directory.Delete(lSite, true); } catch (IOException) { }
       }
+    }
+
+    /// <summary>A report as the business data portal's sprReport_Select returns it and sprReport_Update takes it.</summary>
+    sealed class ReportRow : ReportClass
+    {
+      public ReportRow() : base(BusinessObjectBase.NEW_ID) { }
+      public void Load(string[] aColumns, params object[] aValues) { FetchProcessEnd(new DataPortalResult(null) { ColumnNames = aColumns, Rows = new object[] { aValues } }); }
+      public DBParameterCollection Insert() { int lIndex; return UpdateProcessBegin(out lIndex)[0].DBParameters; }
+    }
+
+    [Fact]
+    public void AReportKeepsItsCubeApartFromItsOwnKey()
+    {
+      // A new report of cube 3 is inserted with its key still new; report 5 of cube 3 is read back as the select returns it.
+      DBParameterCollection lInsert = new ReportRow { Name = "Sales report", CubeID = 3 }.Insert();
+      Assert.Equal(BusinessObjectBase.NEW_ID, lInsert["@rptID"].Value);
+      Assert.Equal(3, lInsert["@rpt_cubeID"].Value);
+      ReportRow lReport = new ReportRow();
+      lReport.Load(new[] { "rptID", "rpt_cubeID", "rptName" }, 5, 3, "Sales report");
+      Assert.Equal(new[] { 5, 3 }, new[] { lReport.ID, lReport.CubeID });
     }
 
     private static string SourceDirGet([CallerFilePath] string aFile = "") { return Path.GetDirectoryName(aFile); }

@@ -181,7 +181,7 @@ namespace LorsaZo.Business
 			get { return _CanAdminUserEdit; }
 			set { _CanAdminUserEdit = value; }
 		}
-		[DBField("rptID")]
+		[DBField("rpt_cubeID")]
 		[AllowNull(false)]
 		[Updatable(UpdateType.Insert)]
 		public int CubeID
