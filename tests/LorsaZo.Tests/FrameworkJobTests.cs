@@ -9,6 +9,7 @@ using FormsFramework.Common.Actions;
 using FormsFramework.Windows.Forms.DMC;
 using FrameworkBase.Business;
 using FrameworkBase.Exceptions;
+using FrameworkBase.Log;
 using LorsaZo.Business;
 using LorsaZo.Business.Settings;
 using LorsaZo.Exceptions;
@@ -16,6 +17,7 @@ using LorsaZo.Viewer;
 using LorsaZo.Windows.Forms;
 using LorsaZo.Windows.Forms.CalculatedMembers;
 using OlapFramework;
+using OlapFramework.AdomdClient;
 using OlapFramework.Business.CalculatedMembers;
 using OlapFramework.Olap;
 using OlapFormsFramework.Windows.Forms.Grid;
@@ -105,6 +107,21 @@ namespace LorsaZo.Tests
       Assert.Equal(ExceptionNrpReaderType.enrtWrongSignature, lNrpError.Type);
       Assert.False(MideLia.KnownExceptionCheck(new ExceptionInAnotherThread(lNrpError), out lMessage));
       Assert.Equal(string.Empty, lMessage);
+    }
+
+    [Fact]
+    public void AServerErrorOnAQueryIsShownAndTheProgramGoesOn()
+    {
+      // The server answers a query with an error while no window of the program is active: its message box is closed, the program runs on.
+      LogRecord lFatal = null;
+      Timer lTimer = new Timer { Interval = 300 };
+      lTimer.Tick += delegate { foreach (Form lBox in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList()) lBox.DialogResult = DialogResult.Cancel; };
+      MideLia.CustomFatalErrorHandler = r => lFatal = r;
+      lTimer.Start();
+      try { MideLia.ExceptionShow(new ExceptionFramework("Query failed", new AdomdErrorResponseException("The member does not exist."))); }
+      finally { lTimer.Dispose(); MideLia.CustomFatalErrorHandler = null; }
+      Assert.Null(lFatal);
+      Assert.False(MideLia.Terminating);
     }
 
     [Fact]

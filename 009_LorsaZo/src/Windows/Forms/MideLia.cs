@@ -627,9 +627,6 @@ namespace LorsaZo.Windows.Forms
 
                     // Если форма, на которой возникла ошибка - закрываем ее
                     Form form = AdvancedForm.LastActiveForm;
-                    // When there is no last active form, execution continues into the general
-                    // block below. The same error is then also treated as an internal error and
-                    // the application exits.
                     if (form != null)
                     {
                         // Setting DialogResult closes the form, and Invoke runs that on the form's
@@ -638,8 +635,8 @@ namespace LorsaZo.Windows.Forms
                             form.Invoke(new MethodInvoker(() => { form.DialogResult = DialogResult.Cancel; }));
                         else
                             form.DialogResult = DialogResult.Cancel;
-                        return;
                     }
+                    return;
                 }
 
                 {
