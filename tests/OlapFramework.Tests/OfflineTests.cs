@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Xml;
+using FrameworkBase.Log;
 using OlapFramework.Business.Filter;
 using OlapFramework.Business.Sorting;
 using OlapFramework.Olap;
 using OlapFramework.Olap.MDX;
+using OlapFramework.Olap.Remoting;
 using OlapFramework.Utils;
 using Xunit;
 
@@ -50,6 +53,22 @@ namespace OlapFramework.Tests
       Assert.Equal(OlapConnectionType.octLocalCube, lToCube.Type);
       Assert.Equal(ASServerVersion.as2005, lToCube.ServerVersion);
       Assert.Equal("/data/sales.cub", lToCube.ToString());
+    }
+
+    [Fact]
+    public void TheExecutorTracesConnectionStringsWithoutTheirPasswords()
+    {
+      string lTrace = Path.GetTempFileName();
+      Tracer.ForceInitialize(lTrace, TraceLevel.Verbose, "OfflineTests");
+      try
+      {
+        new OlapRemotingExecutor().InitializeMD(ConnectionString.Parse("Data Source=localhost;User Id=me;Password=secret"), new OlapConnectionInfo(new ASServerInfo("localhost", ASServerVersion.as2005)), "MSOLAP", 60, 3600, 3600, 3600, false);
+      }
+      finally { Tracer.Close(); }
+      string lText = File.ReadAllText(lTrace);
+      File.Delete(lTrace);
+      Assert.Contains("Before creating new AdoMd connection. Connection string : data source=\"localhost\";User Id=me;Password=*****;", lText);
+      Assert.DoesNotContain("secret", lText);
     }
 
     [Fact]

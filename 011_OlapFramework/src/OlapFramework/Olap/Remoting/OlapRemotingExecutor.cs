@@ -10,6 +10,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Serialization.Formatters;
 using System.Security;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 using System.Xml;
@@ -223,7 +224,7 @@ namespace OlapFramework.Olap.Remoting
       }
       catch (Exception exception)
       {
-        string message = string.Format("Failed to open OleDb Connection with ConnectioString={0}", _connectionOleDb.ConnectionString);
+        string message = string.Format("Failed to open OleDb Connection with ConnectioString={0}", PasswordsMask(_connectionOleDb.ConnectionString));
         throw new ExceptionOlapDataPortalExecutor(message, exception);
       }
     }
@@ -240,6 +241,15 @@ namespace OlapFramework.Olap.Remoting
       // becomes "Data Source=x;Catalog=y;PROVIDER=P;Connect Timeout=0;".
       result = StringUtils.StringSuffixForce(result, ";") + string.Format("Connect Timeout={0};", 0);
       return result;
+    }
+
+    /// <summary>
+    /// Hides the values of the password keys for traces and messages: "User Id=me;Password=secret"
+    /// gives "User Id=me;Password=*****".
+    /// </summary>
+    private static string PasswordsMask(string aConnectionString)
+    {
+      return Regex.Replace(aConnectionString, @"(password\s*=)[^;]*", "$1*****", RegexOptions.IgnoreCase);
     }
 
     private void SetServerVersion(ASServerVersion aVersion)
@@ -342,13 +352,13 @@ namespace OlapFramework.Olap.Remoting
 
       SetTimeouts(aTimeoutDrillthrough, aTimeoutIdle, aTimeoutWorking, aCleanseInterval, aUseRemoting);
 
-      Tracer.Write(TraceLevel.Verbose, "OlapRemotingExecutor.InitializeMD", string.Format("Before creating new AdoMd connection. Connection string : {0}", aConnectionString));
+      Tracer.Write(TraceLevel.Verbose, "OlapRemotingExecutor.InitializeMD", string.Format("Before creating new AdoMd connection. Connection string : {0}", PasswordsMask(aConnectionString.ToString())));
 
       _connectionAdoMd = new Connection(aConnectionString.ToString());
 
       string strAS2005ConnectionString = ProcessedConnectionStringOleDB(aConnectionString, aProvider);
 
-      Tracer.Write(TraceLevel.Verbose, "OlapRemotingExecutor.InitializeMD", string.Format("Before creating new OleDb connection. Connection string : {0}", strAS2005ConnectionString));
+      Tracer.Write(TraceLevel.Verbose, "OlapRemotingExecutor.InitializeMD", string.Format("Before creating new OleDb connection. Connection string : {0}", PasswordsMask(strAS2005ConnectionString)));
 
       // Without an installed MSOLAP provider (Mono has no OLE DB at all) the ADOMD connection serves alone.
       if (OleDbProvider.NewestProvider != null)
