@@ -2,12 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml;
 using FrameworkBase.Log;
 using OlapFramework.Business.Filter;
 using OlapFramework.Business.Sorting;
 using OlapFramework.Olap;
+using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
+using OlapFramework.Olap.LocalCubes.InitStructs;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Remoting;
 using OlapFramework.Utils;
@@ -69,6 +72,22 @@ namespace OlapFramework.Tests
       File.Delete(lTrace);
       Assert.Contains("Before creating new AdoMd connection. Connection string : data source=\"localhost\";User Id=me;Password=*****;", lText);
       Assert.DoesNotContain("secret", lText);
+    }
+
+    [Fact]
+    public void OnlyDimensionRestrictionsChooseTheDimensionsOfALocalCube()
+    {
+      SourceServerItem lSource = new SourceServerItem { ServerName = StandInTests.Server.Server, ServerVersion = ASServerVersion.as2005 };
+      SourceDatabaseItem lDatabase = new SourceDatabaseItem { DatabaseName = StandInTests.Database };
+      lSource.Items.Add(lDatabase);
+      SourceCubeItem lCube = new SourceCubeItem { CubeName = StandInTests.Cube };
+      lDatabase.Items.Add(lCube);
+      lCube.Restrictions = new CubeRestrictions { DimensionHierarchyRestrictions = CubeRestrictions.DimensionRestrictionsPrepare(new List<string> { "[Time].[Calendar]" }) };
+      lCube.DimensionsFetch();
+      Assert.Equal(new[] { "Time" }, lCube.Dimensions.Select(d => d.DimensionName));
+      lCube.Restrictions = new CubeRestrictions { KpiRestrictions = new List<string>() };
+      lCube.DimensionsFetch();
+      Assert.Equal(new[] { "Geography", "Product", "Time" }, lCube.Dimensions.Select(d => d.DimensionName).OrderBy(n => n));
     }
 
     [Fact]

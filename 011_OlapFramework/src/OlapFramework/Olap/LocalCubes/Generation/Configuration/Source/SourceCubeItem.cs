@@ -254,7 +254,7 @@ namespace OlapFramework.Olap.LocalCubes.Generation.Configuration.Source
             SourceObjectsCollection<SourceDimensionItem> objSrcDims = new SourceObjectsCollection<SourceDimensionItem>(this);
             foreach (SourceDimensionItem objSrcDim in objSrcDimC)
             {
-                if ((this.Restrictions != null) && (this.Restrictions.KpiRestrictions != null) && this.Restrictions.DimensionRestrictionFind(objSrcDim.DimensionName) == null) continue;
+                if ((this.Restrictions != null) && (this.Restrictions.DimensionHierarchyRestrictions != null) && this.Restrictions.DimensionRestrictionFind(objSrcDim.DimensionName) == null) continue;
                 bool addit = false;
                 if (this.Destination != null)
                     foreach (DestinationDimensionItem objItm in this.Destination.Dimensions)
