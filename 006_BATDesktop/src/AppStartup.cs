@@ -153,6 +153,8 @@ public sealed class AppStartup
 
                 if (error == 10)
                 {
+                    // Its own handle would keep the named mutex alive after the other copy exits.
+                    _mutexGlobal.Close();
                     _mutexGlobal = new Mutex(false, "BATDesktop", out globalMutexIsMine);
                     error = 0;
                 }

@@ -240,11 +240,16 @@ namespace BATDesktop.Tests
     [Fact]
     public void SaveOfANewConnectionIsRefusedWithoutLicenceOrTrial()
     {
-      bool lNagSeen = false;
+      bool lNagSeen = false, lStarted = false;
+      // Started while a first copy still holds its mutex: it starts once that copy has gone (else it is interrupted).
+      System.Threading.Mutex lFirst = new System.Threading.Mutex(false, "BATDesktop");
+      System.Threading.Thread lMain = System.Threading.Thread.CurrentThread;
+      new System.Threading.Thread(() => { System.Threading.Thread.Sleep(500); lFirst.Close(); System.Threading.Thread.Sleep(30000); if (!lStarted) lMain.Interrupt(); }) { IsBackground = true }.Start();
       using (Timer lTimer = new Timer { Interval = 200 })
       {
         lTimer.Tick += delegate
         {
+          lStarted = true;
           foreach (Form lForm in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
             if (lForm is LicenseMessageBox || lForm is UpdatesDialog) lNagSeen |= Desk.Press(lForm, "_btnClose");
             else if (lForm is MainForm && lNagSeen) lForm.Close();
