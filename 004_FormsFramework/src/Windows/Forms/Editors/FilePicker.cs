@@ -171,9 +171,9 @@ namespace FormsFramework.Windows.Forms.Editors
 				}
 				else
 					value = this.FileName;
+				// Cancelling the dialog leaves Text as it was.
+				Text = value;
 			}
-			// Cancelling the dialog leaves value empty, so Text is cleared.
-			Text = value;
 		}
 
         private void UpdateFilterResourceID()
