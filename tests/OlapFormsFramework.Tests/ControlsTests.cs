@@ -17,6 +17,7 @@ using FormsFramework.Windows.Forms.Wizards;
 using OlapFormsFramework.Modules.Wizards.LCGeneration;
 using OlapFormsFramework.Modules.Wizards.LCGeneration.Steps;
 using OlapFormsFramework.Modules.Wizards.LCGeneration.Forms.SliceTree;
+using OlapFormsFramework.Windows.Forms.AdvancedMDXEditor.Metadata;
 using OlapFormsFramework.Windows.Forms.Grid;
 using OlapFormsFramework.Windows.Forms.Grid.Charting;
 using OlapFormsFramework.Windows.Forms.Grid.Formatting;
@@ -432,6 +433,21 @@ namespace OlapFormsFramework.Tests
         OTMToolTipItem lLine = new OTMToolTipItem(null, new RectangleF(0, 0, 100, 20), lType);
         Assert.Same(lLine, lLine.ToolTipItemGet(10, 10));
       }
+    }
+
+    [Fact]
+    public void EditorCubeHandsItsCalculatedMembersToTheFetchedDimensionsHierarchiesAndLevels()
+    {
+      OlapMemberCollectionBase lCalculated = new EditorMemberCollection(Connection, Database, Cube, null, null, null, null, null);
+      OlapCubeObjectBase lCube = (OlapCubeObjectBase)new EditorCubeCollection(Connection, Database, Cube, "Sales", lCalculated)[Cube];
+      EditorDimensionObject lTime = lCube.Children.Values.Cast<EditorDimensionObject>().Single(d => d.Caption == "Time");
+      Assert.All(lCube.Children.Values.Cast<EditorDimensionObject>(), d => Assert.Same(lCalculated, d.CalculatedMembers));
+      lTime.Children.Fetch();
+      EditorHierarchyObject lCalendar = lTime.Children.Values.Cast<EditorHierarchyObject>().First();
+      Assert.Same(lCalculated, lCalendar.CalculatedMembers);
+      lCalendar.Children.Fetch();
+      Assert.NotEmpty(lCalendar.Children.Values);
+      Assert.All(lCalendar.Children.Values.Cast<EditorLevelObject>(), l => Assert.Same(lCalculated, l.CalculatedMembers));
     }
 
     #region The measure and level collections a program derives from 011's bases

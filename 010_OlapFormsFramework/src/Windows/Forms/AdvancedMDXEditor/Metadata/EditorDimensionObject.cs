@@ -50,10 +50,10 @@ return new EditorHierarchyCollection(ConnectionInfo, Database, Cube, ID, Calcula
 //*************************************************************************
 
 //-------------------------------------------------------------------------
-[MetadataObjectProperty(InitSource.srcDataPortalResult, "CalculatedMembers")]
+[MetadataObjectProperty(InitSource.srcOwnerCollection, "CalculatedMembers")]
 public OlapMemberCollectionBase CalculatedMembers
 {
-// The attribute ties this property to InitSource.srcDataPortalResult under the name CalculatedMembers. The
+// The attribute fills this property from the owner collection's CalculatedMembers on a fetch. The
 // setter lets objects built without the three-argument constructor receive the members later.
 get { return FCalculatedMembers; }
 set { FCalculatedMembers = value; }

@@ -51,10 +51,10 @@ return new EditorMemberCollection(ConnectionInfo, Database, Cube, Dimension, Hie
 //*************************************************************************
 
 //-------------------------------------------------------------------------
-[MetadataObjectProperty(InitSource.srcDataPortalResult, "CalculatedMembers")]
+[MetadataObjectProperty(InitSource.srcOwnerCollection, "CalculatedMembers")]
 public OlapMemberCollectionBase CalculatedMembers
 {
-// The attribute ties this property to InitSource.srcDataPortalResult under the name CalculatedMembers. A null
+// The attribute fills this property from the owner collection's CalculatedMembers on a fetch. A null
 // value reaches the member collection unchanged.
 get { return FCalculatedMembers; }
 set { FCalculatedMembers = value; }
