@@ -574,11 +574,13 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
                 if (IsChart3D)
                 {
                     // 3D charts are snapshotted once as a bitmap through SetViewImage, and each page draws
-                    // it back through GetViewImage.
+                    // it back through GetViewImage. The snapshot is a copy, as the stream is disposed here.
                     using (Stream ms = new MemoryStream())
                     {
                         ExportToImage(ms, ImageFormat.Bmp);
-                        SetViewImage(new Bitmap(ms));
+                        ms.Position = 0;
+                        using (Bitmap bitmap = new Bitmap(ms))
+                            SetViewImage(new Bitmap(bitmap));
                     }
                 }
             }

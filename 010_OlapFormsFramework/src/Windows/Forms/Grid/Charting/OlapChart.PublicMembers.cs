@@ -29,6 +29,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 				using (System.IO.Stream stream = new System.IO.MemoryStream())
 				{
 					base.ExportToImage(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+					stream.Position = 0;
 					// GDI+ needs the source stream to stay open for the bitmap's whole life, so
 					// the save and both disposals must stay inside this using block.
 					System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(stream);
