@@ -16,6 +16,7 @@ namespace FormsFramework.Utils {
         private Graphics _BufferedGraphics;
         private IntPtr _BitmapHandle;
         private IntPtr _BitmapDC;
+        private IntPtr _OldBitmapHandle;
 
         /// <summary>
         /// With no format given, the bitmap defaults to 8bpp indexed.
@@ -41,7 +42,7 @@ namespace FormsFramework.Utils {
             _BitmapHandle = _Bitmap.GetHbitmap();
             // Once the bitmap is selected, BufferedGraphics draws into it and BitBlt reads from
             // it.
-            Win32Utils.SelectObject(_BitmapDC, _BitmapHandle);
+            _OldBitmapHandle = Win32Utils.SelectObject(_BitmapDC, _BitmapHandle);
             _BufferedGraphics =  Graphics.FromHdc(_BitmapDC);
             aGraphics.ReleaseHdc(DC);
         }
@@ -53,8 +54,11 @@ namespace FormsFramework.Utils {
         public void Dispose() {
             if(_Bitmap != null) {
                 _Bitmap.Dispose();
-                if (_BitmapDC != IntPtr.Zero)
-                Win32Utils.DeleteObject(_BitmapHandle);
+                // A bitmap still selected into a DC cannot be deleted, so the DC's own is put back.
+                if (_BitmapDC != IntPtr.Zero) {
+                    Win32Utils.SelectObject(_BitmapDC, _OldBitmapHandle);
+                    Win32Utils.DeleteObject(_BitmapHandle);
+                }
                 _Bitmap = null;
             }
             if(_BufferedGraphics != null) {
