@@ -25,6 +25,7 @@ namespace LorsaZo.Windows.Forms.Highlight
       private IntPtr fMemoryHDC;
       private Bitmap fMemoryImage;
       private IntPtr fMemoryHBitmap;
+      private IntPtr fMemoryOldHBitmap;
       private GradientKindClass fGradientKind;
 
       public HSBGradientControl()
@@ -75,8 +76,12 @@ namespace LorsaZo.Windows.Forms.Highlight
           {
               fMemoryImage.Dispose();
 
+              // A bitmap still selected into a DC cannot be deleted, so the DC's own is put back.
               if (fMemoryHDC != IntPtr.Zero)
-              Win32Utils.DeleteObject(fMemoryHBitmap);
+              {
+                  Win32Utils.SelectObject(fMemoryHDC, fMemoryOldHBitmap);
+                  Win32Utils.DeleteObject(fMemoryHBitmap);
+              }
               fMemoryImage = null;
           }
           if (fMemoryGraphics != null)
@@ -111,7 +116,7 @@ namespace LorsaZo.Windows.Forms.Highlight
           formHDC = formGraphics.GetHdc();
           fMemoryHDC = Win32Utils.CreateCompatibleDC(formHDC);
           fMemoryHBitmap = fMemoryImage.GetHbitmap();
-          Win32Utils.SelectObject(fMemoryHDC, fMemoryHBitmap);
+          fMemoryOldHBitmap = Win32Utils.SelectObject(fMemoryHDC, fMemoryHBitmap);
           fMemoryGraphics = Graphics.FromHdc(fMemoryHDC);
           fMemoryGraphics.Clear(BackColor);
           formGraphics.ReleaseHdc(formHDC);
