@@ -102,7 +102,7 @@ namespace LorsaZo.Windows.Forms.Highlight
       {
         switch (_measureType)
         {
-          case MeasureDataType.mdtDateTime: return (decimal)((DateTime)_deCenter.EditValue).ToOADate();
+          case MeasureDataType.mdtDateTime: return (decimal)_deCenter.DateTime.ToOADate();
           case MeasureDataType.mdtNumberPercentage: return _seCenter.Value / 100;
           default: return _seCenter.Value;
         }
