@@ -302,6 +302,46 @@ namespace LorsaZo.Tests
     }
 
     [Fact]
+    public void HighlightRuleMovedToAMeasureShownAsDatesTakesDateBoundsAndGradientSettings()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        DesignerPage lPage = PageRun(lHost, Categories, null);
+        lHost.Measure("[Measures].[Quantity]");
+        lHost.Update();
+        // Format > Data has Quantity shown as dates.
+        OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatRuleClass lDates = new OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatRuleClass(true) { ItemID = "[Measures].[Quantity]" };
+        lDates.Format.FormatType = OlapFormsFramework.Windows.Forms.Grid.Formatting.FormatType.ftDate;
+        lPage.OlapVisualizer.Panel.DataFormatRules.Rules.Add(lDates);
+        // A data cell's menu > Add highlight: the user picks Quantity as the rule's measure, switches to Gradient and, in
+        // the gradient dialog's advanced settings of the one-colour gradient, ticks the begin value, then saves both.
+        // A failure closes the dialog and is kept, so that the test ends.
+        List<Exception> lErrors = new List<Exception>();
+        Action<Form, System.Action> lUser = (f, a) => { try { a(); } catch (Exception e) { lErrors.Add(e); f.Close(); } };
+        lHost.Answer<GradientKindForm>(f => lUser(f, () => { ((GradientAdvSettingsUC)typeof(GradientKindForm).GetField("_gkAdvSettingsUCOneColor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f)).UseBeginValue = true; f.AcceptButton.PerformClick(); }));
+        lHost.Answer<HighlightRulesForm>(f => f.BeginInvoke((MethodInvoker)(() => lUser(f, () =>
+        {
+          HighlightRuleUC lRule = DesignerHost.Find<HighlightRuleUC>(f);
+          Func<string, Control> lField = n => (Control)typeof(HighlightRuleUC).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lRule);
+          ((OlapFormsFramework.Windows.Forms.Editors.MeasureEdit)lField("_meMeasure")).MeasureID = "[Measures].[Quantity]";
+          ((DevExpress.XtraEditors.RadioGroup)lField("_rgHighlightGradient")).SelectedIndex = 1;
+          ((Button)lField("_btnGradient")).PerformClick();
+          f.AcceptButton.PerformClick();
+        }))));
+        ((IActionListener)lPage).ActionPerform("HighlightAdd", lPage.OlapVisualizer.LastData.Grid[0, 0]);
+        for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+
+        Assert.Empty(lErrors);
+        Assert.Empty(lHost.Dialogs);
+        HighlightRuleClass lAdded = (HighlightRuleClass)Assert.Single(lPage.OlapVisualizer.Panel.HighlightRules);
+        Assert.Equal("[Measures].[Quantity]", lAdded.MeasureID);
+        // The bounds start again from today, in the rule's OLE Automation dates.
+        Assert.Equal((decimal)DateTime.Today.ToOADate(), lAdded.ValueFrom);
+        Assert.True(lAdded.GradientKind.UseBeginValue);
+      }
+    }
+
+    [Fact]
     public void NextOnASliceHierarchyShowsTheSumsOfTheNextMember()
     {
       using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))

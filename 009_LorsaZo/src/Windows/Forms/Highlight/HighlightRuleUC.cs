@@ -339,7 +339,7 @@ namespace LorsaZo.Windows.Forms.Highlight
                     if (lMeasureDataType != _measureDataType)
                     {
                         _measureDataType = lMeasureDataType;
-                        _deNullValue.EditValue = _deFrom.EditValue = _deTo.EditValue = DateTime.Today;
+                        _deNullValue.EditValue = _deTo.EditValue = _deFrom.EditValue = DateTime.Today;
                     }
 
                     _deFrom.Visible = true;
@@ -539,7 +539,7 @@ namespace LorsaZo.Windows.Forms.Highlight
                 HighlightRule.ValueFrom = (decimal) ((DateTime) _deFrom.EditValue).ToOADate();
                 if (ConditionIsBetween())
                 {
-                    if (((DateTime) _deFrom.EditValue) > ((DateTime) _deTo.EditValue))
+                    if (((DateTime) _deFrom.EditValue) > _deTo.DateTime)
                     {
                         _deTo.EditValue = _deFrom.EditValue;
                     }
