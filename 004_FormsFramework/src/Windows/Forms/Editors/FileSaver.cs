@@ -127,10 +127,11 @@ namespace FormsFramework.Windows.Forms.Editors
 			}
 
 			if(saveFileDialog.ShowDialog() == DialogResult.OK)
+			{
 				value = FileName;
-
-			// Cancelling the dialog leaves value empty, so Text is cleared.
-			Text = value;
+				// Cancelling the dialog leaves Text as it was.
+				Text = value;
+			}
 		}
 
 		private void UpdateFilterResourceID()
