@@ -201,7 +201,7 @@ namespace FormsFramework.Windows.Forms.RepositoryItems.EditorContainer
 		/// <returns>TreeListNode where mouse was pressed</returns>
 		public TreeListNode GetHitNode(Point p)
 		{
-			// Returns a node only for these hit areas. Cells and all other areas give null.
+			// These hit areas lie outside the node's cells and give null; elsewhere the node under the point, if any, is returned.
 			TreeListHitTest hitTest = Handler.GetHitTest(p);
 			if (hitTest.HitInfoType == DevExpress.XtraTreeList.HitInfoType.StateImage
 				|| hitTest.HitInfoType == DevExpress.XtraTreeList.HitInfoType.Button
@@ -210,8 +210,8 @@ namespace FormsFramework.Windows.Forms.RepositoryItems.EditorContainer
 				|| hitTest.HitInfoType == DevExpress.XtraTreeList.HitInfoType.RowFooter
 				|| hitTest.HitInfoType == DevExpress.XtraTreeList.HitInfoType.HScrollBar
 				|| hitTest.HitInfoType == DevExpress.XtraTreeList.HitInfoType.VScrollBar)
-				return hitTest.Node;
-			return null;
+				return null;
+			return hitTest.Node;
 		}
 
 		/// <summary>
