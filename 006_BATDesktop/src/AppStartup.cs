@@ -13,6 +13,7 @@ public sealed class AppStartup
 {
     private static MainForm _mainForm;
     private static Mutex _mutexGlobal;
+    private static Mutex _mutexMachine;
     private static LorsaZo.Windows.Forms.MideLia.DelegateCustomFatalErrorHandler _fatalErrorHandler;
     private static Boolean _settingsChecked = false;
 
@@ -56,18 +57,17 @@ public sealed class AppStartup
         Boolean globalMutexIsMine;
 
         // Machine-wide name, so an instance in another session is refused too. The handle is
-        // disposed on return, so this only tests ownership at this moment.
-        using (Mutex mutex = new Mutex(false, "Global\\BATDesktopGlobal", out globalMutexIsMine))
+        // kept for the whole run, so copies started later in any session are refused.
+        _mutexMachine = new Mutex(false, "Global\\BATDesktopGlobal", out globalMutexIsMine);
+
+        if (!globalMutexIsMine)
         {
-            if (!globalMutexIsMine)
-            {
-                AdvancedMessageBox.Show(null, LocalizedStrings.MainFormMessageOnlyOneInstanceAllowed());
+            AdvancedMessageBox.Show(null, LocalizedStrings.MainFormMessageOnlyOneInstanceAllowed());
 
-                return false;
-            }
-
-            return true;
+            return false;
         }
+
+        return true;
     }
 
     private static void _ApplicationInitializeEvents()
@@ -246,8 +246,9 @@ public sealed class AppStartup
         // Closed only after the message loop ends, so copies started meanwhile hand their file to
         // this window.
         _mutexGlobal.Close();
+        _mutexMachine.Close();
 
-        // Retry requests a restart. The mutex is already closed, so the new process can own it.
+        // Retry requests a restart. The mutexes are already closed, so the new process can own them.
         if (_mainForm.DialogResult == DialogResult.Retry)
         {
             Application.Restart();

@@ -235,12 +235,13 @@ namespace BATDesktop.Tests
     /// <summary>
     /// A copy with no licence and no trial (no trial record can be kept under Mono) saves no new connection. BATDesktop.exe
     /// is started as the user starts it, so that it is the entry assembly (its folder is the licence folder), and closed
-    /// once its licence nag is closed; the error handlers its Main sets up are taken away again.
+    /// once its licence nag is closed; the error handlers its Main sets up are taken away again. While it runs, a copy in
+    /// another session finds its machine-wide mutex taken.
     /// </summary>
     [Fact]
     public void SaveOfANewConnectionIsRefusedWithoutLicenceOrTrial()
     {
-      bool lNagSeen = false, lStarted = false;
+      bool lNagSeen = false, lStarted = false, lMachineTaken = false;
       // Started while a first copy still holds its mutex: it starts once that copy has gone (else it is interrupted).
       System.Threading.Mutex lFirst = new System.Threading.Mutex(false, "BATDesktop");
       System.Threading.Thread lMain = System.Threading.Thread.CurrentThread;
@@ -252,13 +253,20 @@ namespace BATDesktop.Tests
           lStarted = true;
           foreach (Form lForm in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
             if (lForm is LicenseMessageBox || lForm is UpdatesDialog) lNagSeen |= Desk.Press(lForm, "_btnClose");
-            else if (lForm is MainForm && lNagSeen) lForm.Close();
+            else if (lForm is MainForm && lNagSeen)
+            {
+              bool lMachineFree;
+              new System.Threading.Mutex(false, "Global\\BATDesktopGlobal", out lMachineFree).Close();
+              lMachineTaken = !lMachineFree;
+              lForm.Close();
+            }
         };
         lTimer.Start();
         Assert.Equal(0, AppDomain.CurrentDomain.ExecuteAssembly(typeof(MainForm).Assembly.Location));
       }
       Application.ThreadException -= (System.Threading.ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(System.Threading.ThreadExceptionEventHandler), typeof(AppStartup).GetMethod("_Application_ThreadException", BindingFlags.Static | BindingFlags.NonPublic));
       AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Delegate.CreateDelegate(typeof(UnhandledExceptionEventHandler), typeof(AppStartup).GetMethod("_CurrentDomain_UnhandledException", BindingFlags.Static | BindingFlags.NonPublic));
+      Assert.True(lMachineTaken);
       CubeInfoXBO lCubeInfo = new CubeInfoXBO { Alias = "Sales", Server = "localhost", DB = "Sales Sample", Cube = "Sales", ConnectionType = OlapConnectionType.octAS, UseIntegratedSecurity = true };
       Assert.Equal(ExceptionLicenseType.eltTrialPeriodEnd, Assert.Throws<ExceptionLicense>(() => lCubeInfo.Save()).Type);
       Assert.True(lCubeInfo.IsNew);
