@@ -478,7 +478,7 @@ namespace OlapFramework.Olap.Remoting
       foreach (DataRow row in ActionRowsGet(aConnection, cube, coordinate, coordinateType, actionType))
       {
         string actionName = (string)row["ACTION_NAME"];
-        string actionCaption = (string)row["ACTION_CAPTION"];
+        string actionCaption = row["ACTION_CAPTION"] as string;
         if(string.IsNullOrEmpty(actionCaption))
         {
           actionCaption=actionName;
