@@ -182,7 +182,7 @@ namespace OlapFramework.Olap.Remoting
     {
       if (_connectionOleDb.State == ConnectionState.Open)
       {
-        if (!string.Equals(_connectionAdoMd.CatalogConnectionStringProperty, aParameter.Database) && !string.IsNullOrEmpty(aParameter.Database))
+        if (!string.Equals(_connectionOleDb.Database, aParameter.Database) && !string.IsNullOrEmpty(aParameter.Database))
         {
           _connectionOleDb.ChangeDatabase(_connectionString.Catalog = aParameter.Database);
         }
