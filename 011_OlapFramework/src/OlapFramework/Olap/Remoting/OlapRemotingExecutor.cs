@@ -314,20 +314,16 @@ namespace OlapFramework.Olap.Remoting
 
     private void _CleanseTimerCallback(object aState, bool aTimedOut)
     {
-      // An executor marked as in use is never killed by the timer.
-      if (_usedNow)
-      {
-        return;
-      }
       double idleSeconds = SecondsSinceLastUsed();
       // One cleanse interval is added because a tick can come up to one interval late. For
-      // example, with idle 300 and interval 60, the executor is killed once more than 360 seconds
-      // have passed since the last MarkUsed or MarkUnused.
-      if (idleSeconds > _timeoutIdle + _cleanseInterval)
+      // example, with idle 300 and interval 60, an executor not in use is killed once more than
+      // 360 seconds have passed since the last MarkUsed or MarkUnused.
+      if (!_usedNow && idleSeconds > _timeoutIdle + _cleanseInterval)
       {
         Kill();
         return;
       }
+      // An executor in use is killed once its request has run longer than the working timeout.
       if (SecondsSinceLastUsed() > _timeoutWorking + _cleanseInterval)
       {
         Kill();
