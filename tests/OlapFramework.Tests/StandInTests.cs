@@ -15,6 +15,7 @@ using OlapFramework.Olap.DataPortal.Parameters;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Destination.Actions;
 using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source;
+using OlapFramework.Olap.LocalCubes.Generation.Configuration.Source.Actions;
 using OlapFramework.Olap.MDX;
 using OlapFramework.Olap.Metadata;
 using OlapFramework.Olap.Security;
@@ -112,6 +113,13 @@ namespace OlapFramework.Tests
       Assert.False(lFailed);
       Assert.Equal(114, lRows.Rows.Count);
       Assert.Equal(590900d, lRows.Rows.Cast<System.Data.DataRow>().Sum(r => (double)r["[Internet Sales].[Sales Amount]"]));
+    }
+
+    [Fact]
+    public void ActionOnAnUnknownServerFailsWithTheConnectionError()
+    {
+      Exception lError = Assert.ThrowsAny<Exception>(() => ActionExecutor.ExecuteAction(new ScriptsFetchAction("nosuchserver", ASServerVersion.as2005, Database, Cube), null));
+      Assert.IsType<OlapFramework.AdomdClient.AdomdConnectionException>(lError.InnerException);
     }
 
     [Fact]

@@ -88,6 +88,8 @@ namespace OlapFramework.Olap.Remoting
       }
       catch (Exception)
       {
+        // Handed to the caller, which returns it inside the queue result.
+        throw;
       }
     }
 
