@@ -17,6 +17,7 @@ namespace OlapFormsFramework.Windows.Forms
       private IntPtr bufferDC;
       private Bitmap bufferBitmap;
       private IntPtr bufferBitmapHandle;
+      private IntPtr bufferOldBitmapHandle;
       private GradientKindClass gradientKind;
       private Rectangle gradientRect;
 
@@ -40,8 +41,12 @@ namespace OlapFormsFramework.Windows.Forms
             bufferBitmap.Dispose();
             // The HBITMAP from GetHbitmap is a separate GDI object. Disposing the Bitmap does not
             // free it, so DeleteObject is needed.
+            // A bitmap still selected into a DC cannot be deleted, so the DC's own is put back.
             if (bufferDC != IntPtr.Zero)
-            Win32Utils.DeleteObject(bufferBitmapHandle);
+            {
+               Win32Utils.SelectObject(bufferDC, bufferOldBitmapHandle);
+               Win32Utils.DeleteObject(bufferBitmapHandle);
+            }
             bufferBitmap = null;
          }
          
@@ -75,7 +80,7 @@ namespace OlapFormsFramework.Windows.Forms
          // GetHbitmap makes a GDI copy, and drawing through bufferGraphics changes only that copy.
          // bufferBitmap itself supplies just the width and height.
          bufferBitmapHandle = bufferBitmap.GetHbitmap();
-         Win32Utils.SelectObject(bufferDC, bufferBitmapHandle);
+         bufferOldBitmapHandle = Win32Utils.SelectObject(bufferDC, bufferBitmapHandle);
          bufferGraphics = Graphics.FromHdc(bufferDC);
          bufferGraphics.Clear(this.BackColor);
          Graph.ReleaseHdc(p);
