@@ -337,7 +337,7 @@ namespace OlapFormsFramework.Tests
     }
 
     [Fact]
-    public void SliceTreeOfTheLocalCubeWizardListsTheChildrenOfAMember()
+    public void SliceTreeOfTheLocalCubeWizardListsTheChildrenOfAMemberAndCheckingAPartlyCheckedMemberSelectsIt()
     {
       SourceServerItem lSource = new SourceServerItem { ServerName = "localhost", ServerVersion = ASServerVersion.as2005 };
       SourceDatabaseItem lDatabase = new SourceDatabaseItem { DatabaseName = Database };
@@ -351,8 +351,20 @@ namespace OlapFormsFramework.Tests
       lCube.DimensionsCreate();
       DestinationDimensionItem lTime = lCube.Dimensions.Cast<DestinationDimensionItem>().Single(d => d.Name == "Time");
       lTime.ItemsCreate();
-      SliceTreeNode lAll = new SliceTreeModel(lTime.HierarchyItems[0], null).ChildrenGet(TreePath.Empty).Cast<SliceTreeNode>().Single();
+      SliceTreeModel lModel = new SliceTreeModel(lTime.HierarchyItems[0], null);
+      SliceTreeNode lAll = lModel.ChildrenGet(TreePath.Empty).Cast<SliceTreeNode>().Single();
       Assert.Equal(new[] { "2023", "2024" }, lAll.Children.Select(n => n.Member.Caption));
+
+      // The user checks 2023, then its now partly checked parent: the parent is checked in 2023's place.
+      SliceTreeNode l2023 = lAll.Children.First();
+      l2023.Checked = CheckState.Checked;
+      Assert.Equal(CheckState.Indeterminate, lAll.Checked);
+      lAll.Checked = CheckState.Checked;
+      Assert.Equal(CheckState.Checked, lAll.Checked);
+      Assert.Equal(CheckState.Unchecked, l2023.Checked);
+      lModel.Save();
+      Assert.True(lAll.Member.Selected);
+      Assert.False(l2023.Member.Selected);
     }
 
     [Fact]

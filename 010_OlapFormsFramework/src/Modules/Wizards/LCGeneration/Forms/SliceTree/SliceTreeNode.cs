@@ -194,8 +194,9 @@ public class SliceTreeNode {
                 
                 // _checked already holds the new value, so this node counts in the scan. If
                 // sibling A is checked and B is unchecked, the parent becomes Indeterminate. If
-                // every sibling is unchecked, it becomes Unchecked.
-                if (this.Parent != null) {
+                // every sibling is unchecked, it becomes Unchecked. A checked parent is left as it
+                // is, because its own check is what unchecks its children.
+                if (this.Parent != null && this.Parent._checked != System.Windows.Forms.CheckState.Checked) {
                     foreach (var node3 in this.Parent.Children) {
                         if (node3.Checked != System.Windows.Forms.CheckState.Unchecked) {
                             anySiblingChecked = true;
