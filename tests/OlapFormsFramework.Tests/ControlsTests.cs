@@ -192,7 +192,7 @@ namespace OlapFormsFramework.Tests
     }
 
     [Fact]
-    public void ChartDataInitMakesOneSeriesPerMeasureWithOnePointPerMember()
+    public void ChartDataInitMakesOneSeriesPerMeasureWithOnePointPerMemberAndDropsThemWhenTheLimitFallsBelowTheCells()
     {
       XDocument lDocument;
       Hashtable lHighlights;
@@ -207,6 +207,12 @@ namespace OlapFormsFramework.Tests
         for (int lPoint = 0; lPoint < lCategories.Count; lPoint++)
           Assert.Equal(double.Parse(lCells[lPoint * lMeasures.Count + lSeries].Element(Md + "Value").Value, System.Globalization.CultureInfo.InvariantCulture), lOne.Points[lPoint].Values[0], 6);
       }
+
+      // The user lowers the maximum data items below the cell count in the chart's settings form, which previews it so.
+      lChart.Settings = new OlapChartSettings(lChart.Settings) { MaxDataItems = lCells.Count - 1 };
+      lChart.DataUpdate(OlapChartSettingsChanged.ocscMaxDataItems);
+      Assert.True(lChart.TooMuchData);
+      Assert.Empty(lChart.Series);
     }
 
     [Fact]

@@ -702,6 +702,10 @@ namespace OlapFormsFramework.Windows.Forms.Grid.Charting
 						Series.Clear();
 					}
 				}
+				else
+				{
+					TooMuchDataSet(true);
+				}
 
 				LabelsTextUpdate();
 				return;
