@@ -407,6 +407,41 @@ namespace OlapFormsFramework.Tests
     }
 
     [Fact]
+    public void LocalCubeWizardStartedFromASavedModelHoldsEachCalculationOfThePageOnce()
+    {
+      // A page with the custom calculation Margin; the first wizard saves its model as StepSaveSchema does, the second starts from that file.
+      CubeStructure lPage = new CubeStructure();
+      lPage.DimensionHierarchyAppend("[Product].[Categories]");
+      lPage.MeasureAdd(SalesAmount);
+      lPage.MeasureAdd("[Measures].[Margin]");
+      lPage.CalculatedMeasuresForm(new Dictionary<string, bool> { { "Margin", true } });
+      string lPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+      foreach (bool lFromFile in new[] { false, true })
+        using (WizardForm lForm = new WizardForm(null, "Local cube", null, typeof(WizardState)))
+        {
+          WizardState lState = (WizardState)lForm.State;
+          lState.InitParams = new InitParams { Server = "localhost", ServerVersion = ASServerVersion.as2005, Database = Database, Cube = Cube, CubeStructure = lPage, Restrictions = new CubeRestrictions() };
+          StepStart lStart = new StepStart();
+          lForm.PageAdd(lStart, PageType.ptStart);
+          lForm.PageAdd(new StepDimensions(), PageType.ptNormal);
+          lForm.PageAdd(new StepSaveSchema(), PageType.ptFinish);
+          lForm.Show();
+          if (lFromFile)
+          {
+            ((FormsFramework.Windows.Forms.AdvancedRadioGroup)typeof(StepStart).GetField("_rgSettings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lStart)).SelectedIndex = 1;
+            FilePicker lPicker = (FilePicker)typeof(StepStart).GetField("_fpModel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lStart);
+            lPicker.FileName = lPicker.Text = lPath;
+          }
+          lForm.AcceptButton.PerformClick();
+          Application.DoEvents();
+          Assert.Equal(new[] { "[Measures].[Margin]" }, lState.Cube.CustomCalculations.Select(c => c.SourceCalculation.ID));
+          if (!lFromFile)
+            using (XmlWriter lWriter = new XmlTextWriter(lPath, System.Text.Encoding.UTF8))
+              ((System.Xml.Serialization.IXmlSerializable)lState.Cube).WriteXml(lWriter);
+        }
+    }
+
+    [Fact]
     public void ChartAppearanceWithoutABackColourReloadsAndSavesWithTheDefaultBackground()
     {
       XmlDocument lDocument = new XmlDocument();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using DevExpress.XtraEditors;
@@ -331,6 +332,9 @@ namespace OlapFormsFramework.Modules.Wizards.LCGeneration.Steps
                 if (cm.Type == CalculatedMeasureType.cmtCustom)
                 {
                     DestinationObjectsCollection<DestinationCalculationItem> target = WizardState.Cube.CustomCalculations;
+                    // A calculation the model file already holds keeps its entry and is not added again.
+                    if (target.Any(c => c.SourceCalculation.ID == cm.ID))
+                        continue;
                     DestinationCalculationItem calc = new DestinationCalculationItem(new SourceCalculationItem(cm.ID, cm.CaptionNew, cm.MDX));
                     calc.Selected = ((cm.Visible) ? setCustomCalculations : false);
 
