@@ -149,8 +149,8 @@ namespace OlapFormsFramework.Windows.Forms.Grid.HighlightRules
 		}
 
 		/// <summary>
-		/// The two kinds are copied through their own constructors. Measures is the same list
-		/// instance as aRule's, so a change to one rule's list shows in the other.
+		/// The two kinds are copied through their own constructors. Measures is a new list with
+		/// aRule's entries, so a change to one rule's list leaves the other as it is.
 		/// </summary>
 		public HighlightRuleClass( HighlightRuleClass aRule) : this()
 		{
@@ -159,7 +159,7 @@ namespace OlapFormsFramework.Windows.Forms.Grid.HighlightRules
 			_GradientTarget = aRule.GradientTarget;
 			_HighlightKind = new HighlightKindClass( aRule.HighlightKind);
 			_IsHighlight = aRule.IsHighlight;
-			_Measures = aRule.Measures;
+			_Measures = aRule.Measures == null ? null : new System.Collections.Generic.List<string>( aRule.Measures);
 			_MeasureID = aRule.MeasureID == null ? null : string.Copy( aRule.MeasureID);
 			_Name = aRule.Name == null ? null : string.Copy( aRule.Name);
 			_NullType = aRule.NullType;
