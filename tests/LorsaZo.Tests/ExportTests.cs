@@ -13,6 +13,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using FormsFramework.Windows.Forms;
 using FormsFramework.Windows.Forms.DMC;
 using FormsFramework.Windows.Forms.Editors;
+using LorsaZo.Business.Settings;
 using LorsaZo.Viewer;
 using LorsaZo.Windows.Forms.ReportDesigner;
 using OlapFramework;
@@ -177,6 +178,33 @@ namespace LorsaZo.Tests
         Assert.False(lReader.Read(lFile));
         Assert.Equal(2, lAsked);
         Assert.NotNull(lMessage);
+      }
+    }
+
+    [Fact]
+    public void NrpExportOfAPageWithoutMeasuresIsReadBack()
+    {
+      // A role that may see the cube's hierarchies but none of its measures.
+      RoleRestrictionsSettings lRole = new RoleRestrictionsSettings();
+      lRole.Load("<RoleRestrictions><Measures/></RoleRestrictions>");
+      using (DesignerHost lHost = new DesignerHost(LorsaZoFixture.WorkbookNew(PageType.Table), new[] { lRole }))
+      {
+        // Categories on rows and years on columns: the page shows the cube's default measure.
+        lHost.Drop(lHost.RowsColumns.Rows, "[Product].[Categories]");
+        lHost.Drop(lHost.RowsColumns.Columns, "[Time].[Calendar]");
+        lHost.Update();
+        DesignerPage lPage = (DesignerPage)lHost.Page;
+        List<Tuple<string, string, double, string>> lShown = Cells(lPage.OlapVisualizer.LastData);
+
+        // "Save all to NRP" without a password writes the page's measures as an empty Measures element.
+        string lFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".nrp");
+        lHost.Answer<ExportForm>(f => ((ActionPanel)f.Controls.Find("_pnlButtons", true)[0]).AcceptButton.PerformClick());
+        Command(lHost, lHost.Designer, "SaveAllToNRP", lFile);
+
+        NRPReader lReader = new NRPReader(lHost.Form);
+        Assert.True(lReader.Read(lFile));
+        DesignerPageData lRead = (DesignerPageData)lReader.Pages.Single();
+        Assert.Equal(lShown.Select(c => c.Item1 + "|" + c.Item2 + "|" + c.Item3), Cells(lRead.DataGrid).Select(c => c.Item1 + "|" + c.Item2 + "|" + c.Item3));
       }
     }
 

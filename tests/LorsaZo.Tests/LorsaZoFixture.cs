@@ -123,7 +123,8 @@ namespace LorsaZo.Tests
     readonly Dictionary<Type, Action<Form>> mAnswers = new Dictionary<Type, Action<Form>>();
     readonly HashSet<Form> mAnswered = new HashSet<Form>();
 
-    public DesignerHost(Workbook aWorkbook)
+    /// <summary>aRestrictions: the roles' restrictions the designer is opened with (null: none).</summary>
+    public DesignerHost(Workbook aWorkbook, IEnumerable<RoleRestrictionsSettings> aRestrictions = null)
     {
       Workbook = aWorkbook;
       mDialogTimer.Tick += delegate
@@ -145,7 +146,7 @@ namespace LorsaZo.Tests
       lManager.Bars.Add(lManager.StatusBar);
       Designer = new Designer(new ModuleShowInfo(new ModuleBarInfo(lManager), Form, false)) { Dock = DockStyle.Fill };
       Form.Controls.Add(Designer);
-      Designer.DataInit(new ASAccessInfo(aWorkbook.CubeInfo.LCID), aWorkbook.Report.ReportVersion, aWorkbook.CubeInfo, aWorkbook.Report);
+      Designer.DataInit(new ASAccessInfo(aWorkbook.CubeInfo.LCID), aWorkbook.Report.ReportVersion, aWorkbook.CubeInfo, aWorkbook.Report, aRestrictions);
       Designer.ControlsInit();
       Form.Shown += delegate { Designer.Initialize(); Designer.DataLoad(); };
       Form.Show();

@@ -486,7 +486,7 @@ namespace LorsaZo.Viewer
                 // This second form also receives the measures, the visible properties and the
                 // ReverseData flag read above.
                 if ( aReader.IsStartElement( @"root" ) )
-                    lGrid = XMLAResultParser.DataGridGet( aReader, ref lHighlightValues, new int[]{ int.MaxValue }, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MaxValue}, false, false, lMeasureID, lMeasureCaption, lMeasures.Measures, lPropertiesID, lPropertiesCaption, lReverseData );
+                    lGrid = XMLAResultParser.DataGridGet( aReader, ref lHighlightValues, new int[]{ int.MaxValue }, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MinValue}, new int[]{int.MaxValue}, new int[]{int.MaxValue}, false, false, lMeasureID, lMeasureCaption, lMeasures == null ? null : lMeasures.Measures, lPropertiesID, lPropertiesCaption, lReverseData );
 
                 lPage.DataGrid = lGrid;
                 lPage.HighlightValues = lHighlightValues;
