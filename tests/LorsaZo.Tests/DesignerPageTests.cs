@@ -226,6 +226,32 @@ namespace LorsaZo.Tests
     }
 
     [Fact]
+    public void RelationshipFormKeepsItsMeasureEditorsInsideTheFormulaPanelForEachType()
+    {
+      using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))
+      {
+        // New calculated measure > Relationship: from the default type the user clicks each other type (and back), then cancels.
+        List<string> lOutside = new List<string>();
+        lHost.Answer<CalculatedMeasureForm>(f => { f.WizardType = CalculatedMemberWizard.cmwRelationship; f.DialogResult = DialogResult.OK; });
+        lHost.Answer<CalculatedMeasureRelationshipForm>(f =>
+        {
+          Control lPanel = (Control)typeof(CalculatedMeasureRelationshipForm).GetField("_pnlFormula", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+          foreach (RelationshipType lType in Enum.GetValues(typeof(RelationshipType)))
+          {
+            f.RelationshipType = RelationshipType.rtRatioOfOtherMeasure;
+            f.RelationshipType = lType;
+            lOutside.AddRange(lPanel.Controls.OfType<OlapEdit>().Where(e => e.Visible && e.Right > lPanel.ClientSize.Width).Select(e => lType + " " + e.Name));
+          }
+          f.CancelButton.PerformClick();
+        });
+        ((IActionListener)lHost.Metadata).ActionPerform("MeasureNewOnReport", lHost.Metadata.Measures[SalesAmount]);
+
+        Assert.Empty(lHost.Dialogs);
+        Assert.Empty(lOutside);
+      }
+    }
+
+    [Fact]
     public void QuickHighlightShadesTheCellsByTheirValues()
     {
       using (DesignerHost lHost = LorsaZoFixture.DesignerOpen(LorsaZoFixture.WorkbookNew(PageType.Table)))

@@ -316,6 +316,7 @@ namespace LorsaZo.Windows.Forms.CalculatedMembers
 					_oeMeasureX.Location = new System.Drawing.Point(91, 38);
 					_oeMeasureX.Size = new System.Drawing.Size(150, 20);
 					_oeMeasureY.Location = new System.Drawing.Point(264, 38);
+					_oeMeasureY.Size = new System.Drawing.Size(150, 20);
 					_oeMeasureY.Visible = true;
 					_oeHierarchy.Visible = false;
 					_lblMeasureZ.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
