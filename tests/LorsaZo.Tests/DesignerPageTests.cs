@@ -341,10 +341,17 @@ namespace LorsaZo.Tests
         lPage.OlapVisualizer.Panel.DataFormatRules.Rules.Add(lDates);
         // A data cell's menu > Add highlight: the user picks Quantity as the rule's measure, switches to Gradient and, in
         // the gradient dialog's advanced settings of the one-colour gradient, ticks the begin value, then saves both.
-        // A failure closes the dialog and is kept, so that the test ends.
+        // A failure closes the dialog and is kept, so that the test ends. A subscriber of the settings' change event hears the tick.
         List<Exception> lErrors = new List<Exception>();
         Action<Form, System.Action> lUser = (f, a) => { try { a(); } catch (Exception e) { lErrors.Add(e); f.Close(); } };
-        lHost.Answer<GradientKindForm>(f => lUser(f, () => { ((GradientAdvSettingsUC)typeof(GradientKindForm).GetField("_gkAdvSettingsUCOneColor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f)).UseBeginValue = true; f.AcceptButton.PerformClick(); }));
+        bool lHeard = false;
+        lHost.Answer<GradientKindForm>(f => lUser(f, () =>
+        {
+          GradientAdvSettingsUC lSettings = (GradientAdvSettingsUC)typeof(GradientKindForm).GetField("_gkAdvSettingsUCOneColor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+          lSettings.EventAdvSettingsUCChange += (aBegin, aCenter, aEnd, aBeginValue, aCenterValue, aEndValue) => lHeard = aBegin;
+          lSettings.UseBeginValue = true;
+          f.AcceptButton.PerformClick();
+        }));
         lHost.Answer<HighlightRulesForm>(f => f.BeginInvoke((MethodInvoker)(() => lUser(f, () =>
         {
           HighlightRuleUC lRule = DesignerHost.Find<HighlightRuleUC>(f);
@@ -364,6 +371,7 @@ namespace LorsaZo.Tests
         // The bounds start again from today, in the rule's OLE Automation dates.
         Assert.Equal((decimal)DateTime.Today.ToOADate(), lAdded.ValueFrom);
         Assert.True(lAdded.GradientKind.UseBeginValue);
+        Assert.True(lHeard);
       }
     }
 

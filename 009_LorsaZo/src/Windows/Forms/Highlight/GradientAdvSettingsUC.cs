@@ -182,11 +182,11 @@ namespace LorsaZo.Windows.Forms.Highlight
     {
       add
       {
-        Events.AddHandler(_event, value);
+        _event += value;
       }
       remove 
       {
-        Events.RemoveHandler(_event, value);
+        _event -= value;
       }
     }
 
