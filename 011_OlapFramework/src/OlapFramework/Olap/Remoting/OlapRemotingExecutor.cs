@@ -325,7 +325,8 @@ namespace OlapFramework.Olap.Remoting
         Kill();
         return;
       }
-      // An executor in use is killed once its request has run longer than the working timeout.
+      // In use or not, an executor is killed once the working timeout has passed since the last
+      // MarkUsed or MarkUnused, so a request that hangs is ended too.
       if (SecondsSinceLastUsed() > _timeoutWorking + _cleanseInterval)
       {
         Kill();
